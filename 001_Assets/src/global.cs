@@ -1,0 +1,4 @@
+namespace RAIN.Motion.Instantaneous
+{
+	using UnityEngine;
+}

@@ -1,0 +1,32 @@
+using System.Reflection;
+
+[System.Serializable]
+sealed class MessageGuildChangeLeader : MessageGuild
+{
+	[Obfuscation(Exclude = true)]
+	internal static readonly string URL = "//{0}/{1}/guild/change_leader";
+
+	internal MessageGuildChangeLeader(int userId, FinishedCallback onFinished)
+		: base(onFinished)
+	{
+		MessageSendData sendData = new MessageSendData();
+		sendData.user_id = userId;
+		this.SendData = sendData;
+	}
+
+	// ゲーム反映
+	internal override void ReflectedGame()
+	{
+	}
+
+	[System.Serializable]
+	internal class MessageSendData : DataBasis
+	{
+		internal	int	user_id;
+	}
+
+	[System.Serializable]
+	internal class MessageRecieveData:DataBasis
+	{
+	}
+}

@@ -1,0 +1,51 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal class AbilityEffect_3000412 : AbilityEffectEx
+{
+	private EnemyCommonData thisEnemy;
+
+	private GameObject buffPrefab;
+
+	internal override void OnDestroy()
+	{
+		buffPrefab = null;
+		base.OnDestroy();
+	}
+
+	internal override IEnumerator MakeEffect()
+	{
+		SoundUtility.PlayNpcVoice("QATOR_LIMIT_01");
+		thisEnemy = enemyController.thisEnemy;
+		yield return StartCoroutine(checkAttackEnd());
+		StartCoroutine(MakeAbilityEffectOnTarget(rootTransform.position));
+		yield return true;
+	}
+
+	internal override IEnumerator MakeAbilityEffectOnTarget(Vector3 targetPos)
+	{
+		if (controller == null)
+		{
+			controller = thisEnemy.abilityController;
+		}
+		SoundUtility.PlaySE(thisEnemy.gameObject, "COMBAT_M_ARMOR_ZERO_01_MAGIC_WALL");
+		if (thisEnemy.GetCommonPrefabKey7() != null)
+		{
+			buffPrefab = AbilityEffectDefinition.swi(thisEnemy.GetCommonPrefabKey7());
+		}
+		BuffAll(VisualEffectTarget.Hip, BattleBuffType.RaidBoss_GabrielMagicBarrier, buffPrefab);
+		yield return StartCoroutine(WaitForSecondsAndBoundByPause(0.8f));
+		controller.status = AbilityController.AbilityStatus.Resulted;
+		End();
+		yield return true;
+	}
+
+	private IEnumerator checkAttackEnd()
+	{
+		while (!thisEnemy.IsCurrentAnimation(EnemyCommonData.Animation.Idle))
+		{
+			yield return false;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+internal enum MissionAreaCategory
+{
+	Normal,
+	Chapter,
+	Tutorial,
+	Event,
+	Episode,
+	LimitValue
+}

@@ -1,0 +1,8 @@
+internal enum MissionCategory
+{
+	Normal,
+	Chapter,
+	Tutorial,
+	Episode,
+	LimitValue
+}

@@ -1,0 +1,7 @@
+internal enum MissionSelectIconCategory
+{
+	Mission,
+	Chapter,
+	Mission_And_Chapter,
+	LimitValue
+}

@@ -1,0 +1,6 @@
+internal enum MissionWorkingFlag
+{
+	Non,
+	Release,
+	Development
+}

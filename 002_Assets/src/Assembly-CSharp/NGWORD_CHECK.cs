@@ -1,0 +1,6 @@
+internal enum NGWORD_CHECK
+{
+	TypeName = 1,
+	TypeString,
+	TypeMax
+}

@@ -1,0 +1,49 @@
+internal enum NpcWeaponCategory
+{
+	[WeaponCategoryAttribute(WeaponCategory.Sword)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_SWORD")]
+	Sword = 1,
+	[WeaponCategoryAttribute(WeaponCategory.Spear)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_SPEAR")]
+	Spear,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_MAGICAL_GUN")]
+	[WeaponCategoryAttribute(WeaponCategory.MagicalGun)]
+	MagicalGun,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_CARD")]
+	Card,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_FLUTE")]
+	Flute,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_BOW")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Bow,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_MACE")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Mace,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_SCYTHE")]
+	Scythe,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_WHIP")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Whip,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_WRESTLING")]
+	Wrestling,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_KATANA")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Katana,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_TWO_PISTOLS")]
+	TwoPistols,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_RAPIER")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Rapier,
+	[NameTextAttribute("C_PARAMETER_WEAPON_CATEGORY_DAGGER")]
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	Dagger,
+	LimitValue,
+	[WeaponCategoryAttribute(WeaponCategory.Empty)]
+	[NameTextAttribute("C_EVENT_NAME_UNKOWN")]
+	Empty = 0
+}

@@ -1,0 +1,6 @@
+internal enum OwnedCategory
+{
+	DeliveryItem = 1,
+	Item,
+	LimitValue
+}

@@ -1,0 +1,7 @@
+internal enum PointHistoryType
+{
+	All,
+	Like,
+	Battle,
+	HomeComimng
+}

@@ -1,0 +1,12 @@
+internal enum PurchasePathType
+{
+	Shop = 1,
+	MissionGameOver,
+	RaidMissionGameOver,
+	MissionSelectShortageAct,
+	RaidShortageAct,
+	GachaShortageCrystal,
+	SynthGenerateRecovery,
+	SynthReinforceRecovery,
+	LimitValue
+}

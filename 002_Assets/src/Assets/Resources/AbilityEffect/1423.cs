@@ -1,0 +1,21 @@
+using System.Collections;
+using System.Collections.Generic;
+using RAIN.BehaviorTrees;
+using CParamDef = RAIN.BehaviorTrees.BTCustomParameterDefinition;
+using CParamType = RAIN.BehaviorTrees.BTCustomParameterDefinition.CustomParameterType;
+using UnityEngine;
+
+// ホーリージャ：レーザー
+internal class AbilityEffect_1423:AbilityEffect_ProcessMagicHolyDarkLite
+{
+	protected override IEnumerator LoadResources()
+    {
+        yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("HOLY_MAZZLE", res => { handEffectPrefab = res; }));
+        yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("AERO_LITE_PROJECTILE", res => { projectileEffectPrefab = res; }));
+        yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("AERO_LITE", res => { hitEffectPrefab = res; }));
+        shotSE = "COMBAT_HOLY_SHOT_L";
+        hitSE = "COMBAT_HOLY_HIT_L";
+
+        yield return true;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections;
+using System.Collections.Generic;
+using RAIN.BehaviorTrees;
+using CParamDef = RAIN.BehaviorTrees.BTCustomParameterDefinition;
+using CParamType = RAIN.BehaviorTrees.BTCustomParameterDefinition.CustomParameterType;
+using UnityEngine;
+
+// ダークJA:メガ爆弾
+internal class AbilityEffect_1605:AbilityEffect_ProcessMagicBOM
+{
+	protected override IEnumerator LoadResources()
+    {
+        yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("DARK_BOMB_ROOT_S", res => { bombEffectPrefab = res; }));
+        shotSE = "COMBAT_DARK_BOM_SHOT_01";
+        yield return true;
+    }
+}

@@ -1,0 +1,8 @@
+class HomeContentDelivery
+{
+	internal bool isFromTitle = false;
+	public HomeContentDelivery(bool parameterIsFromTitle = false)
+	{
+		this.isFromTitle = parameterIsFromTitle;
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[global::System.Serializable]
+internal sealed class OwnedFigureItemData : OwnedNonStackableItemData
+{
+	OwnedFigureItemData()
+		: base(ItemCategory.Figure)
+	{
+	}
+}

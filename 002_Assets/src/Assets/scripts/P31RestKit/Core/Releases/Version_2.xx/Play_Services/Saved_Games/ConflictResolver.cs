@@ -1,0 +1,4 @@
+namespace Nortatec
+{
+	public delegate byte[] ConflictsResolver(int stateKey, byte[] local, byte[] remote);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+internal sealed class SpecRankingContentRecordRewardFrameD : MonoBehaviour
+{
+}

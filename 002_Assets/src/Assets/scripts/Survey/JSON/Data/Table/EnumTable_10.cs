@@ -1,0 +1,6 @@
+internal enum AvatarUserType
+{
+	Mission = 0,
+	EventEquip = 1,
+	LimitValue = 2
+}

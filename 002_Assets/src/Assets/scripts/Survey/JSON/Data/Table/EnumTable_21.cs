@@ -1,0 +1,5 @@
+internal enum CharacterMakeDeliveryType
+{
+	MyProfile = 0,
+	ItemBox = 1
+}

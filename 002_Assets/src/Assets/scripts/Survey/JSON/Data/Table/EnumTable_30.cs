@@ -1,0 +1,7 @@
+internal enum EpisodeNpcStatus
+{
+	Default = 0,
+	Glasses = 1,
+	NonGlasses = 2,
+	Finis = 3
+}

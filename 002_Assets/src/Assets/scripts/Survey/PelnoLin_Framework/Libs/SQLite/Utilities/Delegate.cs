@@ -1,0 +1,2 @@
+public delegate void ContentFinishedCallback(bool success);
+public delegate void ContentCompletedCallback();

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CameraPointSetting_EventEnd : MonoBehaviour {
+
+	public CameraPointSetting endSetting;
+}

@@ -1,0 +1,7 @@
+interface IiTweenSetting
+{
+	void StartITween();
+	void Stop();
+	void Skip();
+	string Key{get;}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public sealed class iTweenSettingValueRect : iTweenSettingValue<Rect>
+{
+}

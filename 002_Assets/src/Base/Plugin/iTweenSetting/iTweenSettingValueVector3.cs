@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public sealed class iTweenSettingValueVector3 : iTweenSettingValue<Vector3>
+{
+}

@@ -1,0 +1,10 @@
+namespace Nortatec
+{
+	public enum ParticipantStatus
+	{
+		Invited = 1,
+		Joined,
+		Left,
+		Declined
+	}
+}

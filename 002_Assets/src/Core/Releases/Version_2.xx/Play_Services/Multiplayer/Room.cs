@@ -1,0 +1,10 @@
+namespace Nortatec
+{
+	public enum RoomStatus
+	{
+		Inviting,
+		AutoMatching,
+		Connecting,
+		Active
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// ULTIMA
+internal class AbilityEffect_1002 : AbilityEffect_1001
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// ULTIMA
+internal class AbilityEffect_1003 : AbilityEffect_1001
+{
+}

@@ -1,0 +1,7 @@
+internal enum RaidCategory
+{
+	Practice = 1,
+	Mission,
+	MissionRaid,
+    LimitValue
+}

@@ -1,0 +1,7 @@
+internal enum RaidRankingAwardCategory
+{
+	PersonAll = 1,
+	PersonPlatoon,
+	Platoon,
+	LimitValue
+}

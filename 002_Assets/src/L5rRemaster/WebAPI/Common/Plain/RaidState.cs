@@ -1,0 +1,9 @@
+internal enum RaidState
+{
+	OutsidePeriod = 1,
+	NoticeBegins,
+	BeforeStart,
+	DuringPeriod,
+	PeriodEnd,
+    LimitValue
+}

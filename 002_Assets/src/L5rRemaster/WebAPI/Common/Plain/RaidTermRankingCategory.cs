@@ -1,0 +1,6 @@
+internal enum RaidTermRankingCategory
+{
+	Normal = 1,
+	Event,
+    LimitValue
+}

@@ -1,0 +1,9 @@
+internal enum RarityCategory
+{
+	Common = 1,
+	Uncommon,
+	Rare,
+	SuperRare,
+	SuperSuperRare,
+	LimitValue
+}

@@ -1,0 +1,8 @@
+internal enum RarityColor
+{
+	Common = 1,
+	Uncommon,
+	Rare,
+    SuperRare,
+    LimitValue
+}

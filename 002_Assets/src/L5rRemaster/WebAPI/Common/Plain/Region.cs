@@ -1,0 +1,7 @@
+internal enum Region
+{
+	Non,
+	ja,
+	en,
+	LimitValue
+}

@@ -1,0 +1,6 @@
+internal enum RequestGachaType
+{
+    FriendGacha = 1,
+    CrystalGacha,
+	TicketGacha
+}

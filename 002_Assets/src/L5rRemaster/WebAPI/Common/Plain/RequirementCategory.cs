@@ -1,0 +1,10 @@
+internal enum RequirementCategory
+{
+	MapEvent = 1,
+	AttendEvent,
+	FunctionNpc,
+	QuestEvent,
+	NormalEvent,
+	TalkEvent,
+	LimitValue
+}

@@ -1,0 +1,7 @@
+internal enum RequirementConditionCour
+{
+	Non,
+	OldUser,
+	NewUser,
+	LimitValue
+}

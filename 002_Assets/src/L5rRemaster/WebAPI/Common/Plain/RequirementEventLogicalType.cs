@@ -1,0 +1,7 @@
+internal enum RequirementEventLogicalType
+{
+	Non,
+	AlreadyCleared,
+	NotClear,
+	Kind
+}

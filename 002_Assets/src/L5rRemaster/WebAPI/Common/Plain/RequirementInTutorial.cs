@@ -1,0 +1,7 @@
+internal enum RequirementInTutorial
+{
+    Non,
+    Completed,
+    InProgress,
+    LimitValue
+}

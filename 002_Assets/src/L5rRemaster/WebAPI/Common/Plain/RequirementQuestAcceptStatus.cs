@@ -1,0 +1,10 @@
+internal enum RequirementQuestAcceptStatus
+{
+	Non,
+	NotAccept,
+	Accepted,
+	Met,
+	AlreadyCleared,
+	NotClear,
+    LimitValue
+}

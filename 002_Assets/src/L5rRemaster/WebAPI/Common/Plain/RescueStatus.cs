@@ -1,0 +1,6 @@
+internal enum RescueStatus
+{
+	Normal = 1,
+	Dead,
+	LimitValue
+}

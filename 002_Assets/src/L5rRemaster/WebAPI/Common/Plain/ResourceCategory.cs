@@ -1,0 +1,9 @@
+public enum ResourceCategory
+{
+	Non,
+	BGM,
+	SE,
+	Voice,
+	MP,
+	LimitValue
+}

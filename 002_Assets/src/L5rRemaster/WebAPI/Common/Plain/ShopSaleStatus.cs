@@ -1,0 +1,7 @@
+internal enum ShopSaleStatus
+{
+	Non,
+	Sale,
+	DiscountSale,
+	LimitValue
+}

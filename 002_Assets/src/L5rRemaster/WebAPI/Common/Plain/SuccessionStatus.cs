@@ -1,0 +1,6 @@
+internal enum SuccessionStatus
+{
+	Ok = 0,
+	Crystal = 1,
+	LimitValue
+}

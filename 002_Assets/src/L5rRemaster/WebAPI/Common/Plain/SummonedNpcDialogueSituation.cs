@@ -1,0 +1,8 @@
+internal enum SummonedNpcDialogueSituation
+{
+	Mission,
+	RaidMission,
+	MissionExit,
+	RaidMissionExit,
+	LimitValue
+}

@@ -1,0 +1,6 @@
+internal enum TermRankingCategory
+{
+	Nomal = 1,
+	Raid,
+	LimitValue
+}

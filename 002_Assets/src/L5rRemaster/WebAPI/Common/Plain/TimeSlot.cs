@@ -1,0 +1,8 @@
+internal enum TimeSlot
+{
+	Morning = 1,
+	Day,
+	Evening,
+	Night,
+	LimitValue
+}

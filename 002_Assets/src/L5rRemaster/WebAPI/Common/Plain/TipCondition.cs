@@ -1,0 +1,12 @@
+internal enum TipCondition
+{
+	Non,
+	InEvlatro,
+	ToEvlatro,
+	ToHome,
+	BeforeMission,
+	AfterMission,
+	BeforeRaid,
+	AfterRaid,
+	LimitValue
+}

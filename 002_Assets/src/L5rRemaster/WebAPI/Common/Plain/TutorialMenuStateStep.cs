@@ -1,0 +1,7 @@
+internal enum TutorialMenuStateStep
+{
+	Non,
+	Start,
+	Standby = 100,
+	End = -1
+}

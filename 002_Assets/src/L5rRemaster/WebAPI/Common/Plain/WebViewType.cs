@@ -1,0 +1,6 @@
+internal enum WebViewType
+{
+	Normal,
+    Adventure,
+    Calendar
+}

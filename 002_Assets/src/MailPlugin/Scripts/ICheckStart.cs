@@ -1,0 +1,4 @@
+public interface ICheckStart
+{
+    bool isStart{get;}
+}

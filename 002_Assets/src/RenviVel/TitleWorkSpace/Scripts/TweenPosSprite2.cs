@@ -1,0 +1,193 @@
+using UnityEngine;
+
+internal class TweenPosSprite2 : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject moveEndTarget;
+
+	[SerializeField]
+	private string moveEndFunc = "EndMove";
+
+	[SerializeField]
+	private float inDelay;
+
+	[SerializeField]
+	private float outDelay;
+
+	[SerializeField]
+	private float inTime = 0.5f;
+
+	[SerializeField]
+	private float outTime = 0.35f;
+
+	[SerializeField]
+	private iTween.EaseType inEaseType = iTween.EaseType.easeOutQuart;
+
+	[SerializeField]
+	private iTween.EaseType outEaseType = iTween.EaseType.easeOutQuart;
+
+	protected Vector3 inPos = Vector3.zero;
+
+	protected Vector3[] outPos;
+
+	internal bool dispIn
+	{
+		get;
+		set;
+	}
+
+	internal float InDelay
+	{
+		get
+		{
+			return this.inDelay;
+		}
+		set
+		{
+			this.inDelay = value;
+		}
+	}
+
+	internal float OutDelay
+	{
+		get
+		{
+			return this.outDelay;
+		}
+		set
+		{
+			this.outDelay = value;
+		}
+	}
+
+	internal float InTime
+	{
+		get
+		{
+			return this.inTime;
+		}
+		set
+		{
+			this.inTime = value;
+		}
+	}
+
+	internal float OutTime
+	{
+		get
+		{
+			return this.outTime;
+		}
+		set
+		{
+			this.outTime = value;
+		}
+	}
+
+	internal iTween.EaseType InType
+	{
+		get
+		{
+			return this.inEaseType;
+		}
+		set
+		{
+			this.inEaseType = value;
+		}
+	}
+
+	internal iTween.EaseType OutType
+	{
+		get
+		{
+			return this.outEaseType;
+		}
+		set
+		{
+			this.outEaseType = value;
+		}
+	}
+
+	internal void Init(Vector2 outPos, Vector2 outPos2)
+	{
+		this.inPos = base.transform.localPosition;
+		this.outPos = new Vector3[]
+		{
+			new Vector3(outPos.x, outPos.y, this.inPos.z),
+			new Vector3(outPos2.x, outPos2.y, this.inPos.z)
+		};
+		this.ResetPos(false);
+	}
+
+	internal virtual void ResetPos(bool dispIn)
+	{
+		base.transform.localPosition = ((!dispIn) ? this.outPos[0] : this.inPos);
+	}
+
+	internal void SetEndTarget(GameObject obj)
+	{
+		this.moveEndTarget = obj;
+	}
+
+	internal void SetEndFunc(string str)
+	{
+		this.moveEndFunc = str;
+	}
+
+	internal void SetEnd(GameObject obj, string str)
+	{
+		this.SetEndTarget(obj);
+		this.SetEndFunc(str);
+	}
+
+	internal void DispIn()
+	{
+		this.OnMove(true, 0f);
+	}
+
+	internal void DispOut()
+	{
+		this.OnMove(false, 0f);
+	}
+
+	internal virtual void OnMove(bool dispIn = true, float delay = 0f)
+	{
+		this.dispIn = dispIn;
+		Utility.SetActiveWithChildren(base.gameObject, true);
+		base.transform.localPosition = ((!dispIn) ? this.inPos : this.outPos[0]);
+		Vector3 vector = (!dispIn) ? this.outPos[1] : this.inPos;
+		float time = (!dispIn) ? this.outTime : this.inTime;
+		delay += ((!dispIn) ? this.outDelay : this.inDelay);
+		iTween.EaseType easeType = (!dispIn) ? this.outEaseType : this.inEaseType;
+		iTween.Stop(base.gameObject);
+		iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
+		{
+			"position",
+			vector,
+			"time",
+			time,
+			"delay",
+			delay,
+			"islocal",
+			true,
+			"easetype",
+			easeType,
+			"oncompletetarget",
+			base.gameObject,
+			"oncomplete",
+			"OnComplate"
+		}));
+	}
+
+	private void OnComplate()
+	{
+		if (!this.dispIn)
+		{
+			Utility.SetActiveWithChildren(base.gameObject, false);
+		}
+		if (null != this.moveEndTarget)
+		{
+			this.moveEndTarget.SendMessage(this.moveEndFunc, base.gameObject);
+		}
+	}
+}

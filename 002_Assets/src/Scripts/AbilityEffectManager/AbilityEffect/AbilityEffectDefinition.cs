@@ -1,0 +1,93 @@
+using System.Collections;
+using UnityEngine;
+
+internal class AbilityEffectDefinition : MonoBehaviour
+{
+	internal static AbilityEffectPrefabManager PrefabManager;
+
+	private static readonly string EffectResourcePath = "Mission/System/AbilityEffect/";
+
+	internal static bool IsResourceEffectPath(string path)
+	{
+		return path.IndexOf("common_effect") >= 0 || path.IndexOf("magic_gun") >= 0;
+	}
+
+	internal static IEnumerator GetEffectPrefabCoroutine(string effectName, System.Action<GameObject> onComplete)
+	{
+		GameObject effectPrefab = null;
+		if (AbilityEffectDefinition.PrefabManager != null)
+		{
+			effectPrefab = AbilityEffectDefinition.PrefabManager.GetEffectPrefab(effectName);
+			if (effectPrefab != null)
+			{
+				onComplete(effectPrefab);
+				yield break;
+			}
+		}
+		Debug.__n8bda4360a0a2357974bc7c8c("GetEffectPrefabCoroutine name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
+		yield return SingletonMonoBehaviour<ExternalResourceManager>.Instance.StartCoroutine(GetExternalEffectPrefab(effectName, onComplete));
+ 	}
+	
+	internal static GameObject LoadEffectPrefab(string effectName)
+	{
+		GameObject gameObject = null;
+		if (AbilityEffectDefinition.PrefabManager != null)
+		{
+			gameObject = AbilityEffectDefinition.PrefabManager.GetEffectPrefab(effectName);
+			if (gameObject != null)
+			{
+				return gameObject;
+			}
+		}
+		string text = AbilityEffectDefinition.EffectResourcePath + Database<AbilityEffectPrefabDatabase, AbilityEffectPrefabData>.Get(effectName).path;
+		Debug.__n8bda4360a0a2357974bc7c8c("GetEffectPrefab name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
+		gameObject = (Resources.Load(text) as GameObject);
+		return gameObject;
+	}
+
+	internal static IEnumerator GetExternalEffectPrefab(string effectName, System.Action<GameObject> onComplete, bool isModal)
+	{
+		string text = AbilityEffectDefinition.EffectResourcePath + Database<AbilityEffectPrefabDatabase, AbilityEffectPrefabData>.Get(effectName).path;
+		string text2 = text + ".prefab";
+		if (AbilityEffectDefinition.IsResourceEffectPath(text))
+		{
+			Debug.__neca09b525f39105b6e3fe487("**[S]editorPath=" + text2);
+			GameObject gameObject = Resources.Load(text) as GameObject;
+			onComplete(gameObject);
+		}
+		else
+		{
+			string directoryName = System.IO.Path.GetDirectoryName(text2);
+			string fileName = System.IO.Path.GetFileName(text);
+			string text3 = directoryName + "/" + fileName;
+			bool flag = false;
+			Debug.__neca09b525f39105b6e3fe487("**[S]editorPath=" + text2);
+			Debug.__neca09b525f39105b6e3fe487("**[S]packPath=" + text3);
+			Debug.__neca09b525f39105b6e3fe487("**[S]fileName=" + fileName);
+			GameObject loadedPrefab = null;
+			if (isModal)
+			{
+				SingletonMonoBehaviour<ExternalResourceManager>.Instance.StartCoroutine(ExternalResourceManager.FunctionalLoad<GameObject>(text, text2, text3, fileName, null, (GameObject _asset) => loadedPrefab = _asset, flag, true));
+			}
+			else
+			{
+				SingletonMonoBehaviour<ExternalResourceManager>.Instance.StartCoroutine(ExternalResourceManager.FunctionalLoadWithNoModal<GameObject>(text, text2, text3, fileName, null, (GameObject _asset) => loadedPrefab = _asset, flag, true));
+			}
+			while (loadedPrefab == null)
+			{
+				yield return null;
+			}
+			onComplete(loadedPrefab);
+		}
+ 	}
+	
+	internal static IEnumerator GetExternalEffectPrefab(string effectName, System.Action<GameObject> onComplete)
+	{
+		yield return SingletonMonoBehaviour<ExternalResourceManager>.Instance.StartCoroutine(GetExternalEffectPrefab(effectName, onComplete, true));
+	}
+
+	internal static GameObject GetEffectPrefab(string effectName)
+	{
+		return LoadEffectPrefab(effectName) as GameObject;
+	}
+}

@@ -1,0 +1,39 @@
+using System.Collections;
+using UnityEngine;
+
+internal class AbilityEffect_4201 : AbilityEffect_ProcessMagicSimple
+{
+	public AbilityEffect_4201()
+	{
+	}
+
+	protected override IEnumerator LoadResources()
+	{
+		yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("ESUNA_HAND", delegate(GameObject res)
+		{
+			this.handEffectPrefab = res;
+		}));
+		yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("ESUNA", delegate(GameObject res)
+		{
+			this.magicEffectPrefab = res;
+		}));
+		this.magicEffectStartWaitTime = 0.2f;
+		this.effectOnTargetWaitTime = 1f;
+		this.endWaitTime = 1.2f;
+		yield return true;
+	}
+
+	protected override void ProcessMagicEffect()
+	{
+		AbilityEffect.EffectParam param = new AbilityEffect.EffectParam(AbilityEffect.EffectType.None, AbilityEffect.EffectTargetType.Self);
+		param.SetupTargetEffect(this.magicEffectPrefab, AbilityEffect.VisualEffectTarget.Root, null);
+		this.EffectOnTarget(param);
+		SoundUtility.PlaySE(base.User.gameObject, "COMBAT_ESNA_LV1");
+	}
+
+	protected override void ProcessEffectOnTarget()
+	{
+		AbilityEffect.EffectParam param = new AbilityEffect.EffectParam(AbilityEffect.EffectType.None, AbilityEffect.SubEffectType.BuffDetach, AbilityEffect.EffectTargetType.Self, BattleMultiDebuffType.DebuffAll);
+		this.EffectOnTarget(param);
+	}
+}

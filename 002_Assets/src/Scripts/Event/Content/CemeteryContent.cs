@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Reflection;
+
+class CemeteryContent : EvlatroContent
+{
+	// リソースパス
+	[Obfuscation( Exclude = true )]	internal static readonly string	PREFAB_NAME			= "Event/Content/CemeteryContent/CemeteryContent";
+	// ReplacementListを使わない
+	[Obfuscation( Exclude = true )]	internal static readonly bool	INTERNAL_RESOURCE	= false;
+	
+	public override IEnumerator Open( ContentCompletedCallback onCompleted )
+	{
+		// コルーチン内に戻り値が返るイベントがあるので
+		yield return StartCoroutine( OpenFullInit( onCompleted ) );
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+class RaidContentSubFriend : MissionSelectContentSubFriend
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 例)ヒットエフェクトあり用アビリティエフェクトクラス.
+/// </summary>
+internal class AbilityEffect_5101453 : AbilityEffect_5100121 {
+
+	//! コンストラクタ.
+	public AbilityEffect_5101453() {
+	}
+}

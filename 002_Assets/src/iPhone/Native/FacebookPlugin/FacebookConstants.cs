@@ -1,0 +1,10 @@
+public enum FacebookSessionDefaultAudience
+{
+    None,OnlyMe,Friends,Everyone
+}
+public enum FacebookSessionLoginBehavior
+{
+	SSO_ONLY,
+	SSO_WITH_FALLBACK,
+	SUPPRESS_SSO
+}
