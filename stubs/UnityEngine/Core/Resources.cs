@@ -1,0 +1,489 @@
+// Stand-ins for UnityEngine.Resources, TextAsset, WWW and WWWForm (Unity engine, not rebuilt).
+// Resources.Load reads text assets from the project's Resources/ data folders on disk (001_Assets/Resources,
+// 002_Assets/Resources). Art and prefabs are missing: a prefab path with no file gives a blank placeholder
+// object carrying the component named like the path's last part, its null serialized references filled with
+// blank child placeholders of the field's type. WWW is real HTTP (HttpClient) and file://.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		private readonly byte[] data;
+
+		public TextAsset() : this(new byte[0])
+		{
+		}
+
+		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? string.Empty))
+		{
+		}
+
+		internal TextAsset(byte[] data)
+		{
+			this.data = data;
+		}
+
+		public string text
+		{
+			get
+			{
+				int skip = this.data.Length >= 3 && this.data[0] == 0xEF && this.data[1] == 0xBB && this.data[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(this.data, skip, this.data.Length - skip);
+			}
+		}
+
+		public byte[] bytes
+		{
+			get { return this.data; }
+		}
+
+		public override string ToString()
+		{
+			return this.text;
+		}
+	}
+
+	public sealed class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		private static string projectRoot;
+		private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+		/// <summary>The project's root (the folder holding Game.csproj), found upwards from the program; setting UNITY_PROJECT_ROOT.</summary>
+		public static string ProjectRoot
+		{
+			get
+			{
+				if (projectRoot == null)
+				{
+					projectRoot = Environment.GetEnvironmentVariable("UNITY_PROJECT_ROOT");
+					if (string.IsNullOrEmpty(projectRoot))
+					{
+						var dir = new DirectoryInfo(AppContext.BaseDirectory);
+						while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+						{
+							dir = dir.Parent;
+						}
+						projectRoot = dir == null ? Directory.GetCurrentDirectory() : dir.FullName;
+					}
+				}
+				return projectRoot;
+			}
+		}
+
+		private static IEnumerable<string> Folders()
+		{
+			foreach (string part in new[] { "002_Assets", "001_Assets" })
+			{
+				string folder = Path.Combine(ProjectRoot, part, "Resources");
+				if (Directory.Exists(folder))
+				{
+					yield return folder;
+				}
+			}
+		}
+
+		/// <summary>The file on disk for a resource path (any extension), or null.</summary>
+		internal static string FindFile(string path)
+		{
+			foreach (string folder in Folders())
+			{
+				string full = Path.Combine(folder, path);
+				string dir = Path.GetDirectoryName(full);
+				if (!Directory.Exists(dir))
+				{
+					continue;
+				}
+				string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
+				if (file != null)
+				{
+					return file;
+				}
+			}
+			return null;
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (string.IsNullOrEmpty(path))
+			{
+				return null;
+			}
+			string file = FindFile(path);
+			if (file != null && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset)))
+			{
+				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+			}
+			if (systemTypeInstance == typeof(TextAsset))
+			{
+				return null;
+			}
+			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
+			{
+				return Prefab(path);
+			}
+			if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+			{
+				return Prefab(path).GetComponent(systemTypeInstance);
+			}
+			// art (textures, sounds, materials…) is missing: a blank object of the type
+			ConstructorInfo ctor = systemTypeInstance.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (ctor == null || systemTypeInstance.IsAbstract)
+			{
+				return null;
+			}
+			var blank = (Object)ctor.Invoke(null);
+			blank.name = Path.GetFileName(path);
+			return blank;
+		}
+
+		public static Object[] LoadAll(string path)
+		{
+			return LoadAll(path, typeof(Object));
+		}
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			var found = new List<Object>();
+			foreach (string folder in Folders())
+			{
+				string dir = Path.Combine(folder, path);
+				if (Directory.Exists(dir))
+				{
+					foreach (string file in Directory.GetFiles(dir).OrderBy(f => f))
+					{
+						found.Add(new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) });
+					}
+				}
+			}
+			return found.Where(systemTypeInstance.IsInstanceOfType).ToArray();
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			return LoadAll(path, typeof(T)).Cast<T>().ToArray();
+		}
+
+		public static ResourceRequest LoadAsync(string path)
+		{
+			return LoadAsync(path, typeof(Object));
+		}
+
+		public static ResourceRequest LoadAsync(string path, Type type)
+		{
+			return new ResourceRequest { asset = Load(path, type) };
+		}
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object
+		{
+			return LoadAsync(path, typeof(T));
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+
+		/// <summary>The blank placeholder prefab for a path (the same object each time, as an asset is).</summary>
+		private static GameObject Prefab(string path)
+		{
+			if (prefabs.TryGetValue(path, out GameObject prefab) && prefab != null)
+			{
+				return prefab;
+			}
+			string last = Path.GetFileName(path);
+			prefab = new GameObject(last, true);
+			Type script = GameObject.TypeByName(last);
+			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
+			{
+				Component c = prefab.AttachComponent(script, false);
+				FillPlaceholders(c, 2);
+			}
+			prefabs[path] = prefab;
+			return prefab;
+		}
+
+		/// <summary>Fills the null serialized references of a component with blank child placeholders of the field's type.</summary>
+		internal static void FillPlaceholders(Component component, int depth)
+		{
+			if (depth <= 0)
+			{
+				return;
+			}
+			for (Type t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !Object.IsSerialized(f))
+					{
+						continue;
+					}
+					Type ft = f.FieldType;
+					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
+					{
+						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+						continue;
+					}
+					if (f.GetValue(component) is Object existing && existing != null)
+					{
+						continue;
+					}
+					if (ft == typeof(GameObject))
+					{
+						var child = new GameObject(f.Name, true);
+						child.transform.AttachTo(component.transform);
+						f.SetValue(component, child);
+					}
+					else if (ft == typeof(Transform))
+					{
+						var child = new GameObject(f.Name, true);
+						child.transform.AttachTo(component.transform);
+						f.SetValue(component, child.transform);
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
+					{
+						var child = new GameObject(f.Name, true);
+						child.transform.AttachTo(component.transform);
+						Component c = child.AttachComponent(ft, false);
+						FillPlaceholders(c, depth - 1);
+						f.SetValue(component, c);
+					}
+					else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						var blank = (Object)Activator.CreateInstance(ft);
+						blank.name = f.Name;
+						f.SetValue(component, blank);
+					}
+				}
+			}
+		}
+	}
+
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
+		internal readonly Dictionary<string, string> formHeaders = new Dictionary<string, string>();
+
+		public void AddField(string fieldName, string value)
+		{
+			this.fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? string.Empty)));
+		}
+
+		public void AddField(string fieldName, int i)
+		{
+			this.AddField(fieldName, i.ToString());
+		}
+
+		public void AddBinaryData(string fieldName, byte[] contents)
+		{
+			this.fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents));
+		}
+
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType = null)
+		{
+			this.AddBinaryData(fieldName, contents);
+		}
+
+		public Dictionary<string, string> headers
+		{
+			get
+			{
+				var h = new Dictionary<string, string>(this.formHeaders);
+				h["Content-Type"] = "application/x-www-form-urlencoded";
+				return h;
+			}
+		}
+
+		public byte[] data
+		{
+			get
+			{
+				return Encoding.UTF8.GetBytes(string.Join("&", this.fields.Select(f =>
+					Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value)))));
+			}
+		}
+	}
+
+	public class WWW : IDisposable
+	{
+		private static readonly HttpClient client = new HttpClient();
+		private static int pending;
+		private readonly Task task;
+		private byte[] result = new byte[0];
+		private string errorText;
+
+		/// <summary>How many requests are still out (the frame loop waits real time for them).</summary>
+		public static int Pending
+		{
+			get { return pending; }
+		}
+
+		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null)
+		{
+		}
+
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
+		{
+		}
+
+		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null)
+		{
+		}
+
+		public WWW(string url, byte[] postData, Hashtable headers)
+			: this(url, postData, headers == null ? null : headers.Keys.Cast<object>().ToDictionary(k => k.ToString(), k => headers[k]?.ToString()))
+		{
+		}
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			System.Threading.Interlocked.Increment(ref pending);
+			this.task = Task.Run(() => this.Fetch(url, postData, headers));
+		}
+
+		private async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				if (address.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+				{
+					string path = Uri.UnescapeDataString(address.Substring("file://".Length));
+					if (File.Exists(path))
+					{
+						this.result = File.ReadAllBytes(path);
+					}
+					else
+					{
+						this.errorText = "Couldn't open file " + path;
+					}
+					return;
+				}
+				var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, address);
+				if (postData != null)
+				{
+					request.Content = new ByteArrayContent(postData);
+				}
+				if (headers != null)
+				{
+					foreach (var h in headers)
+					{
+						if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
+						{
+							request.Content.Headers.Remove(h.Key);
+							request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+						}
+					}
+				}
+				using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
+				{
+					this.result = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					var received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+					received["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
+					foreach (var h in response.Headers.Concat(response.Content.Headers))
+					{
+						received[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+					}
+					this.responseHeaders = received;
+					if (!response.IsSuccessStatusCode)
+					{
+						this.errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				this.errorText = e.InnerException?.Message ?? e.Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref pending);
+			}
+		}
+
+		public string url { get; private set; }
+
+		public bool isDone
+		{
+			get { return this.task.IsCompleted; }
+		}
+
+		public float progress
+		{
+			get { return this.isDone ? 1f : 0f; }
+		}
+
+		public float uploadProgress
+		{
+			get { return this.isDone ? 1f : 0f; }
+		}
+
+		public string error
+		{
+			get { return this.isDone ? this.errorText : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return this.isDone ? this.result : new byte[0]; }
+		}
+
+		public int bytesDownloaded
+		{
+			get { return this.bytes.Length; }
+		}
+
+		public string text
+		{
+			get { return this.isDone ? Encoding.UTF8.GetString(this.result) : string.Empty; }
+		}
+
+		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+
+		public Texture2D texture
+		{
+			get { return new Texture2D(2, 2); }
+		}
+
+		public static string EscapeURL(string s)
+		{
+			return Uri.EscapeDataString(s ?? string.Empty);
+		}
+
+		public static string UnEscapeURL(string s)
+		{
+			return Uri.UnescapeDataString(s ?? string.Empty);
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}
