@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// What the Unity player does with the game's first scene: the scene holds one object, "Initializer",
+/// whose inspector sets initialContent = "TitleContent"; loading the scene activates it.
+/// Scenes are not written, so this builds that object; the engine stand-in's frame loop then runs the game.
+/// </summary>
+internal static class PlayerScene
+{
+	/// <summary>Points the game's server host at the given host (the stand-in on this machine by default).</summary>
+	internal static void SetServerHost(string host)
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", host);
+	}
+
+	/// <summary>Loads the first scene: the Initializer object with its inspector values, then activates it.</summary>
+	internal static GameObject Load(string initialContent = "TitleContent")
+	{
+		var go = new GameObject("Initializer");
+		go.SetActive(false);
+		Initializer initializer = go.AddComponent<Initializer>();
+		typeof(Initializer).GetField("initialContent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(initializer, initialContent);
+		go.SetActive(true);
+		return go;
+	}
+
+	/// <summary>
+	/// A tap on a button: NGUI's button message sends the handler to the object that listens, with the button
+	/// as argument. The message goes up from the button to the first object with a handler of that name,
+	/// else to the open content.
+	/// </summary>
+	internal static bool Tap(string objectName, string handler)
+	{
+		GameObject button = FindActive(objectName);
+		if (button == null)
+		{
+			return false;
+		}
+		for (Transform t = button.transform; t != null; t = t.parent)
+		{
+			if (HasHandler(t.gameObject, handler))
+			{
+				t.gameObject.SendMessage(handler, button, SendMessageOptions.DontRequireReceiver);
+				return true;
+			}
+		}
+		if (ContentManager.NowContent is Component content && HasHandler(content.gameObject, handler))
+		{
+			content.gameObject.SendMessage(handler, button, SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+		return false;
+	}
+
+	private static bool HasHandler(GameObject go, string handler)
+	{
+		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+	}
+
+	/// <summary>An active object by name or path.</summary>
+	internal static GameObject FindActive(string name)
+	{
+		GameObject found = GameObject.Find(name);
+		if (found != null)
+		{
+			return found;
+		}
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+	}
+
+	/// <summary>The screen as text: the open content, then each active object with its label text or sprite name.</summary>
+	internal static string Show()
+	{
+		var text = new StringBuilder();
+		text.AppendLine("content: " + (ContentManager.IsExistInstance ? ContentManager.NowContentId : null));
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+		{
+			Append(text, root, 0);
+		}
+		return text.ToString();
+	}
+
+	private static void Append(StringBuilder text, Transform t, int depth)
+	{
+		if (!t.gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		text.Append(new string(' ', depth * 2)).Append(t.name);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null)
+		{
+			text.Append(" label=\"").Append(label.text).Append('"');
+		}
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null)
+		{
+			text.Append(" sprite=").Append(sprite.spriteName);
+		}
+		text.AppendLine();
+		foreach (Transform child in t)
+		{
+			Append(text, child, depth + 1);
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
+/// tap &lt;object&gt; &lt;handler&gt; | wait &lt;seconds&gt; | show | quit.
+/// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
+/// </summary>
+internal static class Program
+{
+	private static int Main(string[] args)
+	{
+		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--server-host")
+			{
+				host = args[i + 1];
+			}
+		}
+		PlayerScene.SetServerHost(host);
+
+		PlayerScene.Load();
+		EngineLoop.Run(3f);
+
+		string line;
+		while (!Application.isQuitting && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				continue;
+			}
+			switch (words[0])
+			{
+				case "tap" when words.Length == 3:
+					if (!PlayerScene.Tap(words[1], words[2]))
+					{
+						Console.WriteLine("no such object or handler: " + words[1] + " " + words[2]);
+					}
+					EngineLoop.Run(0.5f);
+					break;
+				case "wait" when words.Length == 2:
+					EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+					break;
+				case "show":
+					Console.Write(PlayerScene.Show());
+					break;
+				case "quit":
+					return 0;
+				default:
+					Console.WriteLine("commands: tap <object> <handler> | wait <seconds> | show | quit");
+					break;
+			}
+		}
+		return 0;
+	}
+}
