@@ -130,28 +130,31 @@ namespace UnityEngine
 		private static Vector3 ToEuler(Quaternion q)
 		{
 			q = Normalize(q);
+			double x = q.x, y = q.y, z = q.z, w = q.w;
 			// rotation matrix entries used by the z-x-y decomposition
-			float m02 = 2f * (q.x * q.z + q.w * q.y);
-			float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-			float m10 = 2f * (q.x * q.y + q.w * q.z);
-			float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-			float m12 = 2f * (q.y * q.z - q.w * q.x);
-			float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-			float m20 = 2f * (q.x * q.z - q.w * q.y);
-			float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f));
-			float ey;
-			float ez;
-			if (Math.Abs(m12) < 0.9999f)
+			double m02 = 2.0 * (x * z + w * y);
+			double m22 = 1.0 - 2.0 * (x * x + y * y);
+			double m10 = 2.0 * (x * y + w * z);
+			double m11 = 1.0 - 2.0 * (x * x + z * z);
+			double m12 = 2.0 * (y * z - w * x);
+			double m00 = 1.0 - 2.0 * (y * y + z * z);
+			double m20 = 2.0 * (x * z - w * y);
+			// cos(x) squared; near zero x is +-90 degrees and only y is kept (z = 0)
+			double cx2 = m02 * m02 + m22 * m22;
+			double ex = Math.Atan2(-m12, Math.Sqrt(cx2));
+			double ey;
+			double ez;
+			if (cx2 > 1E-07)
 			{
-				ey = (float)Math.Atan2(m02, m22);
-				ez = (float)Math.Atan2(m10, m11);
+				ey = Math.Atan2(m02, m22);
+				ez = Math.Atan2(m10, m11);
 			}
 			else
 			{
-				ey = (float)Math.Atan2(-m20, m00);
-				ez = 0f;
+				ey = Math.Atan2(-m20, m00);
+				ez = 0.0;
 			}
-			return new Vector3(MakePositive(ex * Mathf.Rad2Deg), MakePositive(ey * Mathf.Rad2Deg), MakePositive(ez * Mathf.Rad2Deg));
+			return new Vector3(MakePositive((float)(ex * 180.0 / Math.PI)), MakePositive((float)(ey * 180.0 / Math.PI)), MakePositive((float)(ez * 180.0 / Math.PI)));
 		}
 
 		private static float MakePositive(float angle)
