@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
 		internal bool dontDestroyOnLoad;
+		/// <summary>A blank stand-in for a missing prefab (or its copy): asked for a component or child it lacks, it grows a blank one.</summary>
+		internal bool isPlaceholder;
 		private bool activeSelfValue = true;
 
 		public GameObject() : this("New Game Object")
@@ -229,7 +231,17 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			return this.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+			Component found = this.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+			{
+				found = this.AttachComponent(type, false);
+				Resources.FillPlaceholders(found, 2);
+				if (found is Behaviour b && this.activeInHierarchy)
+				{
+					b.OnBecameActive();
+				}
+			}
+			return found;
 		}
 
 		public T GetComponent<T>()

@@ -268,6 +268,7 @@ namespace UnityEngine
 			clone.layer = source.layer;
 			clone.activeSelf = source.activeSelf;
 			clone.isAsset = false;
+			clone.isPlaceholder = source.isPlaceholder;
 			clone.transform.SetLocal(source.transform.localPosition, source.transform.localRotation, source.transform.localScale);
 			if (parent != null)
 			{

@@ -220,6 +220,7 @@ namespace UnityEngine
 			}
 			string last = Path.GetFileName(path);
 			prefab = new GameObject(last, true);
+			prefab.isPlaceholder = true;
 			Type script = GameObject.TypeByName(last);
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
@@ -257,19 +258,19 @@ namespace UnityEngine
 					}
 					if (ft == typeof(GameObject))
 					{
-						var child = new GameObject(f.Name, true);
+						var child = new GameObject(f.Name, true) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child);
 					}
 					else if (ft == typeof(Transform))
 					{
-						var child = new GameObject(f.Name, true);
+						var child = new GameObject(f.Name, true) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
-						var child = new GameObject(f.Name, true);
+						var child = new GameObject(f.Name, true) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						Component c = child.AttachComponent(ft, false);
 						FillPlaceholders(c, depth - 1);

@@ -116,11 +116,18 @@ namespace UnityEngine
 			Transform t = this;
 			foreach (string part in name.Split('/'))
 			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null)
+				Transform next = t.children.FirstOrDefault(c => c.name == part);
+				if (next == null && t.gameObject.isPlaceholder)
+				{
+					var child = new GameObject(part, t.gameObject.isAsset) { isPlaceholder = true };
+					child.transform.AttachTo(t);
+					next = child.transform;
+				}
+				if (next == null)
 				{
 					return null;
 				}
+				t = next;
 			}
 			return t;
 		}
@@ -187,7 +194,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return this.localRotationValue; }
-			set { this.localRotationValue = value; this.hasChanged = true; }
+			set { this.localRotationValue = Quaternion.Normalize(value); this.hasChanged = true; }
 		}
 
 		public Vector3 localScale
