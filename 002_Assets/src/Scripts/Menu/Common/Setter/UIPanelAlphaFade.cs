@@ -1,0 +1,80 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// パネルのアルファのフェード.
+/// <para>Written from its callers (Evlatro menus and icons, BattleTimerNum, BattleWaveNum, EvlatroSideMenu):
+/// alpha is the alpha of the UIPanel it sits on; FadeIn/FadeOut move it to 1/0 over fadeTime seconds, then call
+/// completeDelegate and the callbacks added; Reset stops a fade.</para>
+/// </summary>
+internal class UIPanelAlphaFade : MonoBehaviour
+{
+	[SerializeField] private float fadeTime = 0.3f;
+
+	/// <summary>フェードが終わった時に呼ぶ.</summary>
+	internal Action completeDelegate;
+
+	private Action callbacks;
+	private float target = -1f;
+
+	internal float alpha
+	{
+		get { return Panel.alpha; }
+		set { Panel.alpha = value; }
+	}
+
+	internal void FadeIn()
+	{
+		target = 1f;
+	}
+
+	internal void FadeOut()
+	{
+		target = 0f;
+	}
+
+	internal void AddCallbackDelegate(Action callback)
+	{
+		callbacks += callback;
+	}
+
+	internal void Reset()
+	{
+		target = -1f;
+	}
+
+	void Update()
+	{
+		if (target < 0f)
+		{
+			return;
+		}
+		float step = fadeTime > 0f ? Time.deltaTime / fadeTime : 1f;
+		alpha = Mathf.MoveTowards(alpha, target, step);
+		if (Mathf.Approximately(alpha, target))
+		{
+			target = -1f;
+			if (completeDelegate != null)
+			{
+				completeDelegate();
+			}
+			if (callbacks != null)
+			{
+				callbacks();
+			}
+		}
+	}
+
+	private UIPanel Panel
+	{
+		get
+		{
+			UIPanel panel = GetComponent<UIPanel>();
+			if (panel == null)
+			{
+				panel = gameObject.AddComponent<UIPanel>();
+			}
+			return panel;
+		}
+	}
+}
