@@ -2,6 +2,7 @@
 // RuntimeAnimatorController and the animator enums (Unity engine, not rebuilt): they keep what is played and
 // the parameters set, and move no bone. Clips are art that is missing: a clip named by the game is a blank
 // clip of 0 seconds; an animator state lasts 1 second. Times are measured on Time.time.
+// Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -52,6 +53,7 @@ namespace UnityEngine
 	{
 		private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
+		[field: SerializeField]
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
@@ -194,12 +196,16 @@ namespace UnityEngine
 		private string currentState;
 		private float stateStart;
 
+		[field: SerializeField]
 		public float speed { get; set; } = 1f;
 
+		[field: SerializeField]
 		public bool applyRootMotion { get; set; }
 
+		[field: SerializeField]
 		public AnimatorCullingMode cullingMode { get; set; }
 
+		[field: SerializeField]
 		public AnimatorUpdateMode updateMode { get; set; }
 
 		// No bone moves, so no root motion either.

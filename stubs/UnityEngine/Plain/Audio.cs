@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AudioClip, AudioSource, AudioListener and the audio filters (Unity engine, not rebuilt):
 // they keep their settings and play no sound; a playing source stays playing for its clip's length (real time).
+// Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 namespace UnityEngine
 {
 	public enum AudioRolloffMode
@@ -36,24 +37,34 @@ namespace UnityEngine
 		private float playStart;
 		private float pausedTime;
 
+		[field: SerializeField]
 		public AudioClip clip { get; set; }
 
+		[field: SerializeField]
 		public bool loop { get; set; }
 
+		[field: SerializeField]
 		public float volume { get; set; } = 1f;
 
+		[field: SerializeField]
 		public float pitch { get; set; } = 1f;
 
+		[field: SerializeField]
 		public float pan { get; set; }
 
+		[field: SerializeField]
 		public float panLevel { get; set; } = 1f;
 
+		[field: SerializeField]
 		public float dopplerLevel { get; set; } = 1f;
 
+		[field: SerializeField]
 		public float minDistance { get; set; } = 1f;
 
+		[field: SerializeField]
 		public float maxDistance { get; set; } = 500f;
 
+		[field: SerializeField]
 		public AudioRolloffMode rolloffMode { get; set; }
 
 		// The playing position in seconds: real time since Play, times the pitch, wrapped when looping.
@@ -140,11 +151,13 @@ namespace UnityEngine
 
 	public sealed class AudioReverbFilter : Behaviour
 	{
+		[field: SerializeField]
 		public AudioReverbPreset reverbPreset { get; set; } = AudioReverbPreset.Off;
 	}
 
 	public sealed class AudioDistortionFilter : Behaviour
 	{
+		[field: SerializeField]
 		public float distortionLevel { get; set; } = 0.5f;
 	}
 

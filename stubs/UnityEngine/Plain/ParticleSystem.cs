@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem (Unity engine, not rebuilt): keeps whether it plays and its settings,
 // emits no particle. With children, the call goes to the particle systems below it too, as in Unity.
+// Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -7,8 +8,10 @@ namespace UnityEngine
 		private bool playing;
 		private float playStart;
 
+		[field: SerializeField]
 		public Color startColor { get; set; } = Color.white;
 
+		[field: SerializeField]
 		public float startSize { get; set; } = 1f;
 
 		// Seconds since Play.

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine physics (Unity engine, not rebuilt): Physics, Collider and its kinds, Rigidbody,
+// Stand-in for UnityEngine physics (Unity engine, not rebuilt): Physics, Collider and its kinds, Rigidbody(2D),
 // CharacterController, RaycastHit, ControllerColliderHit, CollisionFlags. No physics is simulated: rays hit
 // nothing and no contact is reported. Colliders keep their shape and give their real world bounds; a
 // CharacterController moves its transform, standing on a flat ground at the height it was placed.
+// Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 namespace UnityEngine
 {
 	public static class Physics
@@ -51,8 +52,10 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
+		[field: SerializeField]
 		public bool enabled { get; set; } = true;
 
+		[field: SerializeField]
 		public bool isTrigger { get; set; }
 
 		// The world axis-aligned box around the collider's shape.
@@ -93,8 +96,10 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
+		[field: SerializeField]
 		public Vector3 center { get; set; }
 
+		[field: SerializeField]
 		public Vector3 size { get; set; } = Vector3.one;
 
 		internal override void LocalBox(out Vector3 center, out Vector3 size)
@@ -106,8 +111,10 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
+		[field: SerializeField]
 		public Vector3 center { get; set; }
 
+		[field: SerializeField]
 		public float radius { get; set; } = 0.5f;
 
 		internal override void LocalBox(out Vector3 center, out Vector3 size)
@@ -119,13 +126,17 @@ namespace UnityEngine
 
 	public class CapsuleCollider : Collider
 	{
+		[field: SerializeField]
 		public Vector3 center { get; set; }
 
+		[field: SerializeField]
 		public float radius { get; set; } = 0.5f;
 
+		[field: SerializeField]
 		public float height { get; set; } = 2f;
 
 		// The axis of the capsule: 0 = X, 1 = Y, 2 = Z.
+		[field: SerializeField]
 		public int direction { get; set; } = 1;
 
 		internal override void LocalBox(out Vector3 center, out Vector3 size)
@@ -138,6 +149,7 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
+		[field: SerializeField]
 		public Mesh sharedMesh { get; set; }
 	}
 
@@ -149,10 +161,20 @@ namespace UnityEngine
 	{
 	}
 
+	public class Rigidbody2D : Component
+	{
+		// No force moves anything: there is no simulation.
+		public void AddForce(Vector2 force)
+		{
+		}
+	}
+
 	public class Rigidbody : Component
 	{
+		[field: SerializeField]
 		public bool isKinematic { get; set; }
 
+		[field: SerializeField]
 		public bool useGravity { get; set; } = true;
 	}
 
@@ -177,12 +199,16 @@ namespace UnityEngine
 		private Vector3 lastPosition;
 		private Vector3 lastVelocity;
 
+		[field: SerializeField]
 		public float radius { get; set; } = 0.5f;
 
+		[field: SerializeField]
 		public float height { get; set; } = 2f;
 
+		[field: SerializeField]
 		public Vector3 center { get; set; }
 
+		[field: SerializeField]
 		public bool detectCollisions { get; set; } = true;
 
 		public bool isGrounded

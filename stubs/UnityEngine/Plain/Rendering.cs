@@ -1,21 +1,20 @@
 // Stand-in for UnityEngine rendering classes (Unity engine, not rebuilt): Renderer, MeshRenderer,
 // SkinnedMeshRenderer, Material, Shader, Texture, Texture2D, RenderTexture, Mesh, CombineInstance, Light.
 // They keep their state and render nothing.
+// Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		private bool enabledValue = true;
+		[SerializeField]
 		private Material[] materialList = new Material[0];
 
-		public bool enabled
-		{
-			get { return enabledValue; }
-			set { enabledValue = value; }
-		}
+		[field: SerializeField]
+		public bool enabled { get; set; } = true;
 
+		[field: SerializeField]
 		public bool useLightProbes { get; set; }
 
 		// A renderer has at least one material (blank if the prefab's is missing).
@@ -33,11 +32,9 @@ namespace UnityEngine
 			}
 			set
 			{
-				if (materialList.Length == 0)
-				{
-					materialList = new Material[1];
-				}
-				materialList[0] = value;
+				Material[] list = (materialList.Length == 0) ? new Material[1] : (Material[])materialList.Clone();
+				list[0] = value;
+				materialList = list;
 			}
 		}
 
@@ -62,8 +59,10 @@ namespace UnityEngine
 	{
 		public Transform[] bones = new Transform[0];
 
+		[field: SerializeField]
 		public Transform rootBone { get; set; }
 
+		[field: SerializeField]
 		public Mesh sharedMesh { get; set; }
 	}
 
@@ -166,6 +165,12 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 
 		public virtual int height { get; set; }
+
+		// There is no graphics device: no native texture.
+		public int GetNativeTextureID()
+		{
+			return 0;
+		}
 	}
 
 	public class Texture2D : Texture
@@ -242,6 +247,7 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
+		[field: SerializeField]
 		public LightShadows shadows { get; set; }
 	}
 }
