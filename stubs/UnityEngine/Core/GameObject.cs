@@ -72,6 +72,37 @@ namespace UnityEngine
 
 		public string tag { get; set; }
 
+		// Unity 4's shortcut properties
+		public Animation animation
+		{
+			get { return this.GetComponent<Animation>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return this.GetComponent<Renderer>(); }
+		}
+
+		public Collider collider
+		{
+			get { return this.GetComponent<Collider>(); }
+		}
+
+		public Camera camera
+		{
+			get { return this.GetComponent<Camera>(); }
+		}
+
+		public Light light
+		{
+			get { return this.GetComponent<Light>(); }
+		}
+
+		public Rigidbody2D rigidbody2D
+		{
+			get { return this.GetComponent<Rigidbody2D>(); }
+		}
+
 		public int layer { get; set; }
 
 		public bool isStatic { get; set; }
