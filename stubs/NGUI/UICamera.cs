@@ -22,6 +22,12 @@ public class UICamera : MonoBehaviour
 	public bool allowMultiTouch = true;
 	public LayerMask eventReceiverMask = -1;
 
+	// The camera this UICamera sits on.
+	public Camera camera
+	{
+		get { return GetComponent<Camera>(); }
+	}
+
 	// No colliders are hit on a screen that is not drawn.
 	public static bool Raycast(Vector3 inPos, out RaycastHit hit)
 	{

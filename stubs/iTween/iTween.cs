@@ -302,7 +302,9 @@ public class iTween : MonoBehaviour
 		float percentage = (time > 0f) ? runningTime / time : 1f;
 		if (percentage < 1f)
 		{
-			Apply(Ease(easeType, reverse ? 1f - percentage : percentage));
+			float p = reverse ? 1f - percentage : percentage;
+			// a shake dies away evenly, whatever its ease
+			Apply(kind.StartsWith("shake") ? p : Ease(easeType, p));
 			CallBack("onupdate");
 			return;
 		}
