@@ -8,16 +8,11 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 delta;
-		public Vector2 totalDelta;
-		public GameObject current;
-		public GameObject pressed;
 	}
 
-	public static MouseOrTouch currentTouch;
+	// The touch being handled; the player program's tap is the only touch there is.
+	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static bool inputHasFocus;
-	public static GameObject hoveredObject;
-	public static RaycastHit lastHit;
 
 	public bool allowMultiTouch = true;
 	public LayerMask eventReceiverMask = -1;
@@ -38,8 +33,6 @@ public class UICamera : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-	public Color disabledColor = Color.gray;
-
 	[SerializeField]
 	bool mEnabled = true;
 
@@ -73,14 +66,6 @@ public class UIImageButton : MonoBehaviour
 			}
 		}
 	}
-
-	void OnPress(bool pressed)
-	{
-		if (mEnabled && target != null)
-		{
-			target.spriteName = pressed ? pressedSprite : normalSprite;
-		}
-	}
 }
 
 public class UIButtonMessage : MonoBehaviour
@@ -98,27 +83,10 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren;
 
 	void OnClick()
 	{
 		if (enabled && trigger == Trigger.OnClick)
-		{
-			Send();
-		}
-	}
-
-	void OnDoubleClick()
-	{
-		if (enabled && trigger == Trigger.OnDoubleClick)
-		{
-			Send();
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
 		{
 			Send();
 		}
@@ -192,15 +160,11 @@ public class UIButtonScaleDragCancel : UIButtonScale
 
 public class UIButtonSound : MonoBehaviour
 {
-	public AudioClip audioClip;
 	public float volume = 1f;
-	public float pitch = 1f;
 }
 
 public class UISoundPlayer : MonoBehaviour
 {
-	public AudioClip audioClip;
-	public float volume = 1f;
 }
 
 public class UIInput : MonoBehaviour

@@ -44,7 +44,6 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-	public int manualHeight = 720;
 }
 
 public class UIAnchor : MonoBehaviour
@@ -163,8 +162,6 @@ public class UISlider : MonoBehaviour
 	[SerializeField]
 	float mValue = 1f;
 
-	public static UISlider current;
-
 	public float value
 	{
 		get { return mValue; }
@@ -174,10 +171,7 @@ public class UISlider : MonoBehaviour
 			if (mValue != v)
 			{
 				mValue = v;
-				UISlider before = current;
-				current = this;
 				EventDelegate.Execute(onChange);
-				current = before;
 			}
 		}
 	}
@@ -267,11 +261,8 @@ public class UIDraggablePanel : MonoBehaviour
 
 public class SpringPanel : MonoBehaviour
 {
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 }
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public GameObject centeredObject;
 }

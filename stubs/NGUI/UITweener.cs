@@ -69,7 +69,8 @@ public class EventDelegate
 	}
 }
 
-public abstract class UITweener : MonoBehaviour
+// Not abstract (NGUI's is) so that a prefab placeholder can carry one where the game keeps a UITweener field.
+public class UITweener : MonoBehaviour
 {
 	public enum Method
 	{
@@ -87,8 +88,6 @@ public abstract class UITweener : MonoBehaviour
 		Loop,
 		PingPong,
 	}
-
-	public static UITweener current;
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
@@ -111,11 +110,6 @@ public abstract class UITweener : MonoBehaviour
 			float amount = (duration > 0f) ? 1f / duration : 1000f;
 			return (mAmountPerDelta < 0f) ? -amount : amount;
 		}
-	}
-
-	public float tweenFactor
-	{
-		get { return mFactor; }
 	}
 
 	protected virtual void Update()
@@ -174,15 +168,12 @@ public abstract class UITweener : MonoBehaviour
 
 	void Finish()
 	{
-		UITweener before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 		{
 			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}
 		OnCycleEnd();
-		current = before;
 	}
 
 	// Called when a loop or ping-pong cycle (or a one-shot run) ends; TweenSpriteColor reports it.
@@ -259,20 +250,9 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void Toggle()
+	protected virtual void OnUpdate(float factor, bool isFinished)
 	{
-		if (mFactor > 0f)
-		{
-			mAmountPerDelta = -amountPerDelta;
-		}
-		else
-		{
-			mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		}
-		enabled = true;
 	}
-
-	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{

@@ -288,8 +288,6 @@ public class UITexture : UIWidget
 public class UISpriteData
 {
 	public string name = "Sprite";
-	public int x;
-	public int y;
 	public int width;
 	public int height;
 	public int borderLeft;
