@@ -1,6 +1,6 @@
 using UnityEngine;
 
-static class FatalError
+static partial class FatalError
 {
 	private static bool isDisplayed = false;
 
