@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
 		internal bool dontDestroyOnLoad;
+		/// <summary>A blank stand-in for a missing prefab (or its copy): asked for a component or child it lacks, it grows a blank one.</summary>
+		internal bool isPlaceholder;
 		private bool activeSelfValue = true;
 
 		public GameObject() : this("New Game Object")
@@ -69,6 +71,37 @@ namespace UnityEngine
 		}
 
 		public string tag { get; set; }
+
+		// Unity 4's shortcut properties
+		public Animation animation
+		{
+			get { return this.GetComponent<Animation>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return this.GetComponent<Renderer>(); }
+		}
+
+		public Collider collider
+		{
+			get { return this.GetComponent<Collider>(); }
+		}
+
+		public Camera camera
+		{
+			get { return this.GetComponent<Camera>(); }
+		}
+
+		public Light light
+		{
+			get { return this.GetComponent<Light>(); }
+		}
+
+		public Rigidbody2D rigidbody2D
+		{
+			get { return this.GetComponent<Rigidbody2D>(); }
+		}
 
 		public int layer { get; set; }
 
@@ -229,7 +262,17 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			return this.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+			Component found = this.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+			{
+				found = this.AttachComponent(type, false);
+				Resources.FillPlaceholders(found, 2);
+				if (found is Behaviour b && this.activeInHierarchy)
+				{
+					b.OnBecameActive();
+				}
+			}
+			return found;
 		}
 
 		public T GetComponent<T>()
