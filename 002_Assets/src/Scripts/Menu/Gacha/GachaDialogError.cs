@@ -107,7 +107,7 @@ internal class GachaDialogError : MonoBehaviour {
 	 * @param callback 
 	 * @param isPlay 
 	 */
-	internal void InitConsumeItemError( int gacha_id, int consumeItemId, int price, int ownNum, OnClickCancel callback, bool isPlay )
+	internal void InitConsumeItemError( int gacha_id, int consumeItemId, int price, int ownNum, OnClickCancel callback = null, bool isPlay = true )
 	{
 		errorType = ErrorType.ConsumeItem;
 		callbackOnCancel = callback;

@@ -1236,7 +1236,7 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 	{
 		this.ReqScroll(this.scrollMax, time, 0.0f, iTween.EaseType.linear);
 	}
-	internal void ReqScroll(float scrollPos, float time)
+	internal void ReqScroll(float scrollPos, float time = 0.0f)
 	{
 		this.ReqScroll(scrollPos, time, 0.0f, iTween.EaseType.linear);
 	}

@@ -303,6 +303,10 @@ internal enum GachaPriceCategory {
     Event = 3,
     [NameText("C_MENU_TICKETGACHA")]
     Ticket = 4,
+    [NameText("C_MENU_FIRSTGACHA")]
+    FirstFree = FirstGacha,
+    [NameText("C_MENU_FIRSTGACHA")]
+    None = FirstGacha,
 }
 internal enum GachaRequirementCategory {
     [NameText("C_PARAMETER_GACHA_REQUIREMENT_CATEGORY_FRIENDPOINT_GACHA")]
