@@ -71,6 +71,11 @@ namespace RAIN.Core
             sensors = agent.Avatar.GetComponentsInChildren<Sensor>(true);
         }
 
+        public Sensor GetSensor(string name)
+        {
+            return FindSensor(name);
+        }
+
         /// <summary>
         /// Find the first sensor matching the name requested.
         /// </summary>

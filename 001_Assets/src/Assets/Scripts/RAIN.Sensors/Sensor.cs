@@ -231,6 +231,16 @@ namespace RAIN.Sensors
             }
         }
 
+        public List<Belief.Belief> GetBeliefs(string aspectName)
+        {
+            return FetchAllOccupantsWithAspect(aspectName);
+        }
+
+        public List<Belief.Belief> GetBeliefsWithSymbol(string aspectName)
+        {
+            return FetchOccupantsWithAspect(aspectName);
+        }
+
         internal List<Belief.Belief> FetchOccupants()
         {
             var occupants = new List<Belief.Belief>();

@@ -7,6 +7,7 @@ using RAIN.Motion.Instantaneous;
 using RAIN.Path.Dynamic;
 using RAIN.Sensors;
 using Object = UnityEngine.Object;
+using TargetType = RAIN.Core.MoveLookTargetType;
 
 namespace RAIN.Path
 {
