@@ -1,4 +1,4 @@
-// Stand-in for NGUI's helpers NGUITools and NGUIDebug, and the UIDebug.Debug log alias the game uses,
+// Stand-in for NGUI's helpers NGUITools and NGUIDebug,
 // written from the game's callers (NGUI is not rebuilt).
 using UnityEngine;
 
@@ -80,21 +80,5 @@ public static class NGUIDebug
 	public static void LogError(string text)
 	{
 		Debug.LogError(text);
-	}
-}
-
-public static class UIDebug
-{
-	public static class Debug
-	{
-		public static void Log(object message)
-		{
-			UnityEngine.Debug.Log(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			UnityEngine.Debug.LogWarning(message);
-		}
 	}
 }

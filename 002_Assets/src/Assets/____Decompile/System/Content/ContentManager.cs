@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-using Debug = UIDebug.Debug;    ///< デバッグクラス
 
 /// コンテンツ管理クラス
 internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentManager>

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using Debug = Real.Debug;
 
 
 internal sealed class MenuStatusUserDataGauge : MonoBehaviour
