@@ -45,6 +45,12 @@ namespace UnityEngine
 
 		public float speed { get; set; } = 1f;
 
+		public float normalizedSpeed
+		{
+			get { return length > 0f ? speed / length : speed; }
+			set { speed = length > 0f ? value * length : value; }
+		}
+
 		internal bool playing;
 		internal float startTime;
 	}
