@@ -65,6 +65,11 @@ namespace UnityEngine
 		/// <summary>The project's root (the folder holding Game.csproj), found upwards from the program; setting UNITY_PROJECT_ROOT.</summary>
 		public static string ProjectRoot
 		{
+			set
+			{
+				projectRoot = value;
+				prefabs.Clear();
+			}
 			get
 			{
 				if (projectRoot == null)
