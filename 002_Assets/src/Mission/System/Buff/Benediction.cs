@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// リミットブレイク・ベネディクション：Intensity
+/// </summary>
+internal class Benediction : Buff
+{
+}

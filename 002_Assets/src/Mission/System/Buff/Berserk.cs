@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// バーサク：攻撃力を Intensity% 上げる
+/// </summary>
+internal class Berserk : Buff
+{
+}

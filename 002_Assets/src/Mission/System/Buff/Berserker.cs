@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// バーサーカー（レイドジョブ）：Intensity
+/// </summary>
+internal class Berserker : Buff
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// かばう（レイドジョブ）：Intensity
+/// </summary>
+internal class Cover : Buff
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// レイドボス・レラジェの物理反射
+/// </summary>
+internal class LerajeReturnPhysical : Buff
+{
+}

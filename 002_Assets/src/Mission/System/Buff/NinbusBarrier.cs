@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// レイドボス・ニンバスのバリア
+/// </summary>
+internal class NinbusBarrier : Buff
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// プロテス：物理防御を Intensity% 上げる
+/// </summary>
+internal class Protect : Buff
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ソウルイーター：攻撃力を Intensity% 上げる
+/// </summary>
+internal class SoulEater : Buff
+{
+}
