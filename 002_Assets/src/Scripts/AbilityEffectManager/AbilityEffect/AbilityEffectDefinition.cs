@@ -90,4 +90,26 @@ internal class AbilityEffectDefinition : MonoBehaviour
 	{
 		return LoadEffectPrefab(effectName) as GameObject;
 	}
+
+	// 別の版の名前で呼ぶ呼び出し側のために（MissionController、AbilityEffect_3000412/3001490、RaidMissionAbility、ResultRaidMissionContent）
+	internal static AbilityEffectPrefabManager swg
+	{
+		get { return PrefabManager; }
+		set { PrefabManager = value; }
+	}
+
+	internal static GameObject swi(string effectName)
+	{
+		return GetEffectPrefab(effectName);
+	}
+
+	internal static GameObject GetPrefab(string effectName)
+	{
+		return GetEffectPrefab(effectName);
+	}
+
+	internal static GameObject LoadEffect(string effectName)
+	{
+		return GetEffectPrefab(effectName);
+	}
 }

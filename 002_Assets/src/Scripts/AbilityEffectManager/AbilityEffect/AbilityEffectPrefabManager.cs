@@ -49,6 +49,7 @@ internal class AbilityEffectPrefabManager : MonoBehaviour
 
     internal IEnumerator LoadPlayerAbilityPrefab(int ability, int level, bool isFriend, System.Action onComleted)
     {
+        if (ability + 50000 < 60000)	// Ability.GetOffsetAbilityID と同じ：ID 60000 以上のアビリティはずらさない
         ability += 50000;
 
         yield return StartCoroutine(LoadAbilityPrefab(Database<AbilityDatabase, AbilityData>.Get(ability), isFriend ? LOAD_LEVEL.FRIEND : LOAD_LEVEL.PLAYER, onComleted));
