@@ -15,6 +15,12 @@ internal class AbilityEffect_ProcessPlayerWeaponContGunAttack : AbilityEffect_Pr
 	
 	// 攻撃回数以外での弾の追加枚数
 	protected List<int> additionalShopNumForEachAttack = new List<int>();
+
+	// 今の攻撃のアニメーション（AnimationIdList の攻撃回数番目、最後の攻撃の後は最後のもの）
+	protected PlayerCharacterOnMission.Animation AnimationId
+	{
+		get { return AnimationIdList[Mathf.Clamp(currentAttackCount, 0, AnimationIdList.Count - 1)]; }
+	}
 	
 	internal override void OnDestroy()
 	{

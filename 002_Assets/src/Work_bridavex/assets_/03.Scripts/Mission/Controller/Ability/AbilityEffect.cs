@@ -131,7 +131,7 @@ internal class AbilityEffect : MonoBehaviour {
 			this.multiDebuffType = multiDebuffType;
 		}
 
-		internal void SetupTargetEffect(GameObject targetEffectPrefab, VisualEffectTarget targetEffectTarget, string targetEffectSE) {
+		internal void SetupTargetEffect(GameObject targetEffectPrefab, VisualEffectTarget targetEffectTarget, string targetEffectSE = null) {
 			this.targetEffectPrefab = targetEffectPrefab;
 			this.targetEffectTarget = targetEffectTarget;
 			this.targetEffectSE = targetEffectSE;

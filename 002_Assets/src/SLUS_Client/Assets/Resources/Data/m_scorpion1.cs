@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// 敵：スコーピオン。アビリティ（1203110_scorpion、1203130_scorpion）が足の当たり位置とミサイルの発射口を使う
+/// </summary>
+internal class m_scorpion1 : EnemyCommonData
+{
+	/// <summary> 右前足の当たり位置 </summary>
+	[SerializeField]
+	internal Transform transformRightFrontFootHit;
+
+	/// <summary> ミサイルの発射口（右・左・尻尾） </summary>
+	[SerializeField]
+	internal Transform transformRightMissileMuzzle;
+	[SerializeField]
+	internal Transform transformLeftMissileMuzzle;
+	[SerializeField]
+	internal Transform transformTailMissileMuzzle;
+}
