@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-internal static class DatabaseDefinition
+internal static partial class DatabaseDefinition
 {
 	internal static readonly bool DatabaseFlag1 = false;
 	internal static readonly bool DatabaseFlag2 = false;

@@ -14,7 +14,7 @@ using UnityEngine;
 /// </summary>
 /// <typeparam name="TManager"></typeparam>
 /// <typeparam name="TData"></typeparam>
-internal abstract class Database<TManager, TData> : SingletonMonoBehaviour<TManager>, IDataAfterSetup , IDatabase
+internal abstract partial class Database<TManager, TData> : SingletonMonoBehaviour<TManager>, IDataAfterSetup , IDatabase
     where TData:DatabaseData
     where TManager: Database<TManager, TData>
 {

@@ -6,7 +6,7 @@ using System.IO;
 /// シリアライズ基底クラス
 /// </summary>
 [Serializable]
-abstract class SerializeDataBase : DataBasis
+abstract partial class SerializeDataBase : DataBasis
 {
 	internal SerializeDataBase()
 	{
@@ -64,7 +64,7 @@ abstract class SerializeDataBase : DataBasis
 	}
 
 #region tryParse
-	protected void tryParse( List<string> columns, ref string param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref string param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -74,7 +74,7 @@ abstract class SerializeDataBase : DataBasis
 		}
 	}
 
-	protected void tryParse( List<string> columns, ref int param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref int param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -88,7 +88,7 @@ abstract class SerializeDataBase : DataBasis
 		}
 	}
 
-	protected void tryParse( List<string> columns, ref uint param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref uint param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -102,7 +102,7 @@ abstract class SerializeDataBase : DataBasis
 		}
 	}
 
-	protected void tryParse( List<string> columns, ref float param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref float param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -116,7 +116,7 @@ abstract class SerializeDataBase : DataBasis
 		}
 	}
 
-	protected void tryParse( List<string> columns, ref long param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref long param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -130,7 +130,7 @@ abstract class SerializeDataBase : DataBasis
 		}
 	}
 
-	protected void tryParse( List<string> columns, ref bool param, string paramName, int idx, int[] localizedRegionIndexArray = null )
+	protected void tryParse( List<string> columns, ref bool param, string paramName, int idx, params int[] localizedRegionIndexArray )
 	{
 		string colData = string.Empty;
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
@@ -147,7 +147,7 @@ abstract class SerializeDataBase : DataBasis
 	private bool tryParseCommon( List<string> columns, string paramName, int idx, int[] localizedRegionIndexArray, out string colData )
 	{
 		// DB地域振り分けがある場合は、DB地域IDから取得したリージョンを取得する
-		if( localizedRegionIndexArray != null ) {
+		if( localizedRegionIndexArray != null && localizedRegionIndexArray.Length > 0 ) {
 			idx = getLocalizedIndexByDatabaseRegion( paramName, localizedRegionIndexArray );
 		}
 

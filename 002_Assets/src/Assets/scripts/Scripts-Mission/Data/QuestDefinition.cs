@@ -4,4 +4,5 @@ static class QuestDefinition
 	internal static readonly string DEFAULT_CONDUCT_CONTENT_NAME = typeof(OpenSpaceContent).Name;
     internal static readonly int MAIN_STORY_REPLAY_CUEMOVIE_REPRODUCTION_VALUE = 3;
     internal static readonly int EVENT_CONDUCT_ID = GlobalDefinition.UNDEFINED_ID;
+    internal static readonly int REQUIREMENT_COUNT = 3;
 }

@@ -61,7 +61,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		}
 	}
 
-	protected override void ࡶ()
+	protected virtual void ࡶ()
 	{
 		ResidentRoot.Add(SingletonMonoBehaviour<DatabaseManager>.Instance);
 		IsLoading = false;

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// tryParse の型引数付き版（呼び出し側に tryParse&lt;int&gt;(...) の形があるため）
+/// </summary>
+abstract partial class SerializeDataBase
+{
+	protected void tryParse<T>( List<string> columns, ref T param, string paramName, int idx, params int[] localizedRegionIndexArray )
+	{
+		if( localizedRegionIndexArray != null && localizedRegionIndexArray.Length > 0 ) {
+			idx = getLocalizedIndexByDatabaseRegion( paramName, localizedRegionIndexArray );
+		}
+		string colData = ( ( columns.Count > idx ) && ( idx >= 0 ) ) ? columns[ idx ] : null;
+		if( string.IsNullOrEmpty( colData ) ) {
+			return;
+		}
+		try {
+			Type type = typeof( T );
+			if( type.IsEnum ) {
+				param = ( T )Enum.Parse( type, colData );
+			} else {
+				param = ( T )Convert.ChangeType( colData, type, System.Globalization.CultureInfo.InvariantCulture );
+			}
+		} catch( Exception ) {
+			throwTryParseCsvDataErrorException( paramName, typeof( T ) );
+		}
+	}
+}
