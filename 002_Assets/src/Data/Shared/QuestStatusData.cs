@@ -80,7 +80,6 @@ internal sealed class QuestStatusData : QuestStatusDataForServer
 	internal static readonly int LimitAcceptCount = 10;
 
 	/// <summary>クライアントで判定した受注状態（条件を満たしたら Met）</summary>
-	[NonSerialized]
 	internal QuestAcceptStatus client_accept_status = QuestAcceptStatus.NotAccept;
 
 	[NonSerialized]
@@ -94,6 +93,7 @@ internal sealed class QuestStatusData : QuestStatusDataForServer
 	{
 		quest_id = questId;
 		accept_status = QuestAcceptStatus.NotAccept;
+		client_accept_status = accept_status;
 		AfterSetup();
 	}
 
@@ -106,6 +106,7 @@ internal sealed class QuestStatusData : QuestStatusDataForServer
 		requirement_count_1 = src.requirement_count_1;
 		requirement_count_2 = src.requirement_count_2;
 		requirement_count_3 = src.requirement_count_3;
+		client_accept_status = accept_status;
 		AfterSetup();
 	}
 
@@ -117,8 +118,41 @@ internal sealed class QuestStatusData : QuestStatusDataForServer
 
 	public override void AfterSetup()
 	{
-		client_accept_status = accept_status;
 		questData = Database<QuestDatabase, QuestData>.Get(quest_id);
+	}
+
+	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
+	{
+		if (baseClassType != null && typeof(QuestStatusData) == baseClassType)
+		{
+			baseClassType = null;
+		}
+		if (!isDeclaredOnly)
+		{
+			base.Serialize(writer, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		writer.Write((int)client_accept_status);
+	}
+
+	internal override void Deserialize(BinaryReader reader, bool isDeclaredOnly = false, Type baseClassType = null)
+	{
+		if (baseClassType != null && typeof(QuestStatusData) == baseClassType)
+		{
+			baseClassType = null;
+		}
+		if (!isDeclaredOnly)
+		{
+			base.Deserialize(reader, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		client_accept_status = (QuestAcceptStatus)reader.ReadInt32();
 	}
 
 	/// <summary>

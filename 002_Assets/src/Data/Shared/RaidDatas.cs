@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+
+// Raid data the server sends (the user's raid status, team members and their job abilities).
+// They are filled from the message JSON by field name and copied field by field (DataBasis).
+
+/// <summary>
+/// ユーザーのレイドの状態
+/// </summary>
+[Serializable]
+internal sealed class RaidUserStatusData : DataBasis
+{
+	internal int user_id;
+	internal Job job_id;
+	internal int raid_level;
+	internal int raid_level_middle;
+	internal int raid_level_high;
+	internal int raid_level_overtop;
+	internal int raid_exp;
+	internal int raid_exp_middle;
+	internal int raid_exp_high;
+	internal int job_ability_count;
+}
+
+/// <summary>
+/// GameManager.RaidStatusData が持つレイドの状態
+/// </summary>
+[Serializable]
+internal sealed class RaidStatusData : DataBasis
+{
+	internal RaidUserStatusData user_raid = new RaidUserStatusData();
+}
+
+/// <summary>
+/// レイドのチームのメンバー
+/// </summary>
+[Serializable]
+internal sealed class RaidTeamMemberData : DataBasis
+{
+	internal int user_id;
+	internal string char_name;
+	internal Sex sex;
+	internal int level;
+	internal SchoolClass class_id;
+	internal Job job_id;
+	internal int job_level;
+	internal string comment;
+	internal UnixTimeForServer battled_at;
+}
+
+/// <summary>
+/// レイドのチームのメンバーが持つジョブアビリティ
+/// </summary>
+[Serializable]
+internal sealed class RaidJobAbilityStatusData : DataBasis
+{
+	internal int user_id;
+	internal int ability_id;
+	internal string name;
+}
