@@ -56,5 +56,4 @@ internal sealed class RaidJobAbilityStatusData : DataBasis
 {
 	internal int user_id;
 	internal int ability_id;
-	internal string name;
 }
