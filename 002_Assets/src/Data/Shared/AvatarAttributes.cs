@@ -1,0 +1,122 @@
+using System;
+using System.Reflection;
+
+// The attributes that the avatar enum tables (EnumTable_*) carry, and the extension methods
+// that read them (AvatarInformation builds resource paths from them).
+
+/// <summary>マテリアル名の頭</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarIdntAttribute : Attribute
+{
+	internal readonly string Value;
+
+	internal AvatarIdntAttribute(string value)
+	{
+		Value = value;
+	}
+}
+
+/// <summary>部位のメッシュ</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarMeshAttribute : Attribute
+{
+	internal readonly AvatarMeshPart Value;
+
+	internal AvatarMeshAttribute(AvatarMeshPart value)
+	{
+		Value = value;
+	}
+}
+
+/// <summary>テクスチャ名の書式</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarTextureNameAttribute : Attribute
+{
+	internal readonly string Value;
+
+	internal AvatarTextureNameAttribute(string value)
+	{
+		Value = value;
+	}
+}
+
+/// <summary>リソースのパスの書式</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarResourceNameAttribute : Attribute
+{
+	internal readonly string Value;
+
+	internal AvatarResourceNameAttribute(string value)
+	{
+		Value = value;
+	}
+}
+
+/// <summary>メッシュのパスの書式</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarMeshNameAttribute : Attribute
+{
+	internal readonly string Value;
+
+	internal AvatarMeshNameAttribute(string value)
+	{
+		Value = value;
+	}
+}
+
+/// <summary>骨に付けるか</summary>
+[AttributeUsage(AttributeTargets.Field)]
+internal sealed class AvatarAttachAttribute : Attribute
+{
+	internal readonly bool Value;
+
+	internal AvatarAttachAttribute(bool value)
+	{
+		Value = value;
+	}
+}
+
+internal static class AvatarAttributeExtensions
+{
+	private static T GetAttribute<T>(Enum value) where T : Attribute
+	{
+		FieldInfo field = value.GetType().GetField(value.ToString());
+		return field == null ? null : (T)Attribute.GetCustomAttribute(field, typeof(T));
+	}
+
+	internal static string GetAvatarIdnt(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarIdntAttribute>(value);
+		return attribute == null ? string.Empty : attribute.Value;
+	}
+
+	internal static AvatarMeshPart GetAvatarMesh(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarMeshAttribute>(value);
+		return attribute == null ? AvatarMeshPart.LimitValue : attribute.Value;
+	}
+
+	internal static string GetAvatarTextureName(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarTextureNameAttribute>(value);
+		return attribute == null ? string.Empty : attribute.Value;
+	}
+
+	internal static string GetAvatarResourceName(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarResourceNameAttribute>(value);
+		return attribute == null ? string.Empty : attribute.Value;
+	}
+
+	internal static string GetAvatarMeshName(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarMeshNameAttribute>(value);
+		return attribute == null ? string.Empty : attribute.Value;
+	}
+
+	internal static bool GetAvatarAttach(this Enum value)
+	{
+		var attribute = GetAttribute<AvatarAttachAttribute>(value);
+		return attribute != null && attribute.Value;
+	}
+}
