@@ -256,7 +256,7 @@ sealed class ItemData : DatabaseData
         }                            
     }
 
-    internal void CheckInvalidADayLimit(string logField, long logId, string logName)
+    internal void CheckInvalidADayLimit(string logField, long logId, string logName = "")
     {
         if (this.category_id == ItemCategory.Consumable && this.consumableItemData.daily.GetSystemBool())
         {
