@@ -1,0 +1,248 @@
+// Stand-in for the game server (not rebuilt): an HTTP server on the loopback address that answers the game's
+// POST /<platform>/<feature>/<action> with HTTP 200 and a JSON object holding "time" (now, Unix seconds),
+// "result_code" and every field the message's MessageRecieveData reads (Replies.cs), keeps what each user
+// posted (Users.cs), serves master data from the project's data files encrypted the way the client's
+// EncryptUtility decrypts (Masters.cs), and refuses every store receipt (the player stays unpaid).
+//
+// Options (or environment variables):
+//   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1, port 80, by default); loopback only
+//   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Master)
+//   --maintenance        GAME_SERVER_MAINTENANCE=1  answer every message "maintenance" (result code MAINTENANCE_ALL)
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+internal static class Program
+{
+	// MessageResultCode values the stand-in answers with (002_Assets/src/Assembly-CSharp/MessageResultCode.cs)
+	internal const int RESULT_SUCCESS = 0;
+	internal const int RESULT_MAINTENANCE_ALL = 90;
+	internal const int RESULT_LOGIN_FAILED = 102;
+	internal const int RESULT_INVALID_APP_STORE_RECEIPT = 601;
+	internal const int RESULT_INVALID_GOOGLE_PLAY_PAYLOAD = 602;
+
+	private static int Main(string[] args)
+	{
+		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		string masterDir = Environment.GetEnvironmentVariable("GAME_SERVER_MASTER_DIR");
+		bool maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--host" && i + 1 < args.Length)
+			{
+				host = args[++i];
+			}
+			else if (args[i] == "--masters" && i + 1 < args.Length)
+			{
+				masterDir = args[++i];
+			}
+			else if (args[i] == "--maintenance")
+			{
+				maintenance = true;
+			}
+		}
+		if (string.IsNullOrEmpty(host))
+		{
+			host = "127.0.0.1";
+		}
+		if (string.IsNullOrEmpty(masterDir))
+		{
+			masterDir = Path.Combine(FindProjectRoot(), "002_Assets", "Resources", "Master");
+		}
+
+		var server = new Server(host, masterDir, maintenance);
+		if (!server.Start())
+		{
+			return 1;
+		}
+		Console.WriteLine("GameServer listening on http://" + host + "/ (masters: " + masterDir + (maintenance ? ", maintenance" : "") + ")");
+		Console.Out.Flush();
+		Thread.Sleep(Timeout.Infinite);
+		return 0;
+	}
+
+	private static string FindProjectRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (dir != null)
+		{
+			if (File.Exists(Path.Combine(dir, "Game.csproj")))
+			{
+				return dir;
+			}
+			dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+		}
+		return Directory.GetCurrentDirectory();
+	}
+}
+
+/// <summary>The listener and the routing of one request.</summary>
+internal sealed class Server
+{
+	private readonly string host;
+	private readonly bool maintenance;
+	private readonly Replies replies;
+	private readonly Users users = new Users();
+	private readonly Masters masters;
+	private readonly object gate = new object();
+	private HttpListener listener;
+
+	internal Server(string host, string masterDir, bool maintenance)
+	{
+		this.host = host;
+		this.maintenance = maintenance;
+		this.replies = new Replies();
+		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+	}
+
+	internal bool Start()
+	{
+		string name = this.host.Split(':')[0];
+		IPAddress address;
+		bool loopback = name == "localhost" || (IPAddress.TryParse(name, out address) && IPAddress.IsLoopback(address));
+		if (!loopback)
+		{
+			Console.Error.WriteLine("GameServer: refusing to listen on a host that is not the loopback address: " + this.host);
+			return false;
+		}
+		this.listener = new HttpListener();
+		this.listener.Prefixes.Add("http://" + this.host + "/");
+		this.listener.Start();
+		new Thread(Loop) { IsBackground = true }.Start();
+		return true;
+	}
+
+	private void Loop()
+	{
+		while (this.listener.IsListening)
+		{
+			HttpListenerContext context;
+			try
+			{
+				context = this.listener.GetContext();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			ThreadPool.QueueUserWorkItem(_ => Handle(context));
+		}
+	}
+
+	private void Handle(HttpListenerContext context)
+	{
+		string body;
+		using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+		{
+			body = reader.ReadToEnd();
+		}
+		JsonObject reply;
+		lock (this.gate)
+		{
+			reply = Answer(context.Request, body);
+		}
+		byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
+		Console.WriteLine(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " -> result_code " + reply["result_code"]);
+		context.Response.StatusCode = 200;
+		context.Response.ContentType = "application/json";
+		context.Response.ContentLength64 = bytes.Length;
+		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		context.Response.OutputStream.Close();
+	}
+
+	/// <summary>POST /&lt;platform&gt;/&lt;feature&gt;/&lt;action&gt;</summary>
+	private JsonObject Answer(HttpListenerRequest request, string body)
+	{
+		var reply = new JsonObject();
+		reply["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		reply["result_code"] = Program.RESULT_SUCCESS;
+
+		string[] parts = request.Url.AbsolutePath.Trim('/').Split('/');
+		if (parts.Length < 3)
+		{
+			return reply;
+		}
+		string route = parts[1] + "/" + parts[2];
+
+		if (this.maintenance)
+		{
+			reply["result_code"] = Program.RESULT_MAINTENANCE_ALL;
+			return reply;
+		}
+		if (route.StartsWith("premium_shop/purchase_at_", StringComparison.Ordinal))
+		{
+			// 課金レシートは常に不正 (プレイヤーは無課金のまま)
+			reply["result_code"] = route.EndsWith("google_play", StringComparison.Ordinal)
+				? Program.RESULT_INVALID_GOOGLE_PLAY_PAYLOAD
+				: Program.RESULT_INVALID_APP_STORE_RECEIPT;
+			return reply;
+		}
+
+		JsonObject posted = null;
+		try
+		{
+			posted = string.IsNullOrWhiteSpace(body) ? null : JsonNode.Parse(body) as JsonObject;
+		}
+		catch (Exception)
+		{
+			posted = null;
+		}
+
+		// 呼び出し元のユーザー
+		Dictionary<string, JsonNode> record;
+		if (route == "user/sign_up")
+		{
+			record = this.users.SignUp();
+		}
+		else if (route == "user/login")
+		{
+			record = this.users.LogIn(Text(posted, "username"), Text(posted, "password"));
+			if (record == null)
+			{
+				reply["result_code"] = Program.RESULT_LOGIN_FAILED;
+				return reply;
+			}
+		}
+		else
+		{
+			record = this.users.Find(request.Headers["X-FL-SessionId"], request.QueryString["uid"]);
+		}
+		if (record != null && posted != null)
+		{
+			this.users.Keep(record, posted);
+		}
+
+		// この要求だけの値 (接続先ホスト名, 最新バージョン = クライアントのバージョン)
+		var now = new Dictionary<string, JsonNode>();
+		now["hostname"] = request.Headers["Host"] ?? this.host;
+		now["external_resources_hostname"] = request.Headers["Host"] ?? this.host;
+		string clientVersion = request.QueryString["client_version"];
+		if (clientVersion != null)
+		{
+			now["newest_client_version"] = clientVersion;
+		}
+
+		if (route == "master/get_master_versions" || route == "master/get_masters")
+		{
+			this.masters.Answer(route, request.QueryString["masters"], reply);
+			return reply;
+		}
+
+		this.replies.Fill(route, reply, now, record);
+		return reply;
+	}
+
+	private static string Text(JsonObject json, string key)
+	{
+		JsonNode node;
+		if (json != null && json.TryGetPropertyValue(key, out node) && node is JsonValue value && value.TryGetValue(out string text))
+		{
+			return text;
+		}
+		return null;
+	}
+}

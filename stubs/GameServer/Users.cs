@@ -1,0 +1,92 @@
+// Part of the game server stand-in: the users it knows, each a flat record of field name -> JSON value.
+// What a user posts is kept in the record, so a value sent by one call comes back in the next
+// (a name posted by a change-name call shows in the next reply's "user").
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+internal sealed class Users
+{
+	private readonly Dictionary<int, Dictionary<string, JsonNode>> byId = new Dictionary<int, Dictionary<string, JsonNode>>();
+	private readonly Dictionary<string, int> bySession = new Dictionary<string, int>();
+	private int lastId = 100000;
+
+	/// <summary>新規登録: ID、ユーザー名、パスワード、セッションを作る</summary>
+	internal Dictionary<string, JsonNode> SignUp()
+	{
+		int id = ++this.lastId;
+		var record = new Dictionary<string, JsonNode>();
+		record["id"] = id;
+		record["user_id"] = id;
+		record["username"] = "user" + id;
+		record["password"] = Guid.NewGuid().ToString("N").Substring(0, 12);
+		// 新規ユーザーの初期値
+		record["level"] = 1;
+		record["job_level"] = 1;
+		record["action_point"] = 50;
+		record["max_action_point"] = 50;
+		record["item_box_num"] = 100;
+		record["ability_box_num"] = 100;
+		record["house_box_num"] = 100;
+		record["deck_num"] = 1;
+		record["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		this.byId[id] = record;
+		NewSession(record);
+		return record;
+	}
+
+	/// <summary>ログイン: ユーザー名とパスワードが合えば新しいセッション</summary>
+	internal Dictionary<string, JsonNode> LogIn(string username, string password)
+	{
+		foreach (var record in this.byId.Values)
+		{
+			if ((string)record["username"] == username && (string)record["password"] == password)
+			{
+				record["logged_in_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				NewSession(record);
+				return record;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>セッション ID (なければ uid) のユーザー</summary>
+	internal Dictionary<string, JsonNode> Find(string sessionId, string uid)
+	{
+		int id;
+		if (sessionId != null && this.bySession.TryGetValue(sessionId, out id))
+		{
+			return this.byId[id];
+		}
+		Dictionary<string, JsonNode> record;
+		if (uid != null && int.TryParse(uid, out id) && this.byId.TryGetValue(id, out record))
+		{
+			return record;
+		}
+		return null;
+	}
+
+	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も)</summary>
+	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted)
+	{
+		foreach (var pair in posted)
+		{
+			if (pair.Key == "id" || pair.Key == "user_id" || pair.Key == "username" || pair.Key == "password" || pair.Key == "session_id")
+			{
+				continue;
+			}
+			if (pair.Value is JsonObject inner)
+			{
+				Keep(record, inner);
+			}
+			record[pair.Key] = pair.Value == null ? null : pair.Value.DeepClone();
+		}
+	}
+
+	private void NewSession(Dictionary<string, JsonNode> record)
+	{
+		string session = Guid.NewGuid().ToString("N");
+		record["session_id"] = session;
+		this.bySession[session] = (int)record["id"];
+	}
+}
