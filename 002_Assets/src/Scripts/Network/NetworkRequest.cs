@@ -9,7 +9,7 @@ using System.Diagnostics;
 /// <summary>
 /// 通信管理クラス.
 /// </summary>
-internal sealed class NetworkManager : SingletonMonoBehaviour<NetworkManager>
+internal sealed partial class NetworkManager : SingletonMonoBehaviour<NetworkManager>
 {
 	//============================================================
 	// public:
@@ -296,7 +296,7 @@ internal sealed class NetworkManager : SingletonMonoBehaviour<NetworkManager>
 				yield break;
 			}
 
-			message = MessageResultCodeUtility.MakeEtcErrorMessage(MessageResultCode.NetworkManagerError, message: null, name: reqWork.idnt);
+			message = MessageResultCodeUtility.MakeEtcErrorMessage(MessageResultCode.NetworkManagerError, message: null, info: reqWork.idnt);
 		}
 		else {
 			message = TextDatabase.Change("C_NETWORK_MESSAGE_ERROR_CONNECT");

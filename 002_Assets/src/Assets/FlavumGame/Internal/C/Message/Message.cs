@@ -8,7 +8,7 @@ using Ionic.Zlib;
 using ICSharpCode.SharpZipLib.GZip;
 
 [Serializable]
-internal abstract class Message : DataBasis
+internal abstract partial class Message : DataBasis
 {
     internal delegate bool FinishedCallback(Message message);
     internal delegate bool ErrorDialogCallback(Message message, MessageErrorType error, MessageResultCode result);
@@ -653,7 +653,7 @@ internal abstract class Message : DataBasis
         }
         string url = (string)field.GetValue(null);
         url = string.Format(url, serverName, NetworkDefinition.Client_OSPlatformName);
-        if (url.IndexOf(":") < 0) {
+        if (url.StartsWith("//")) {
             url = NetworkDefinition.MASTER_SERVER + url;
         }
         return url;

@@ -1,0 +1,18 @@
+// NetworkManager's other half (missing from the first commit, written from its caller Message): Message asks
+// for Post and exceptionText; the present NetworkManager has them as StartSend and debugErrorMessage.
+using System.Collections.Generic;
+
+internal sealed partial class NetworkManager
+{
+	/// <summary>POST 送信 (StartSend と同じ)</summary>
+	internal static void Post(object idnt, FinishCallback onFinish, string url, Dictionary<string, string> headers, byte[] postData, string contentType)
+	{
+		StartSend(idnt, onFinish, url, headers, postData, contentType);
+	}
+
+	/// <summary>直近の通信エラーの内容 (なければ null)</summary>
+	internal static string exceptionText
+	{
+		get { return debugErrorMessage; }
+	}
+}
