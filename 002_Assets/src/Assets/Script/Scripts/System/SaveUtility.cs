@@ -27,7 +27,7 @@ internal class SaveLoadStreamData
         }
     }
 };
-internal static class SaveUtility
+internal static partial class SaveUtility
 {
     // 非公開関数
     private static string GetSaveBasePath()

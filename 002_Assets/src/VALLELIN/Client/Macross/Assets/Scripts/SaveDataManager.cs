@@ -3,7 +3,7 @@ using System.IO;
 using Zenvitia.Util;
 using System.Runtime.Serialization;
 
-internal sealed class SaveDataManager : SingletonMonoBehaviour<SaveDataManager> {
+internal sealed partial class SaveDataManager : SingletonMonoBehaviour<SaveDataManager> {
 
 	private static readonly string SAVE_FILE_PATH = "game.sav";
 

@@ -1,0 +1,60 @@
+// SaveDataManager's other half (missing from the first commit, written from its callers): the names the game
+// uses for the save data (a copy, as saveData gives) and for saving, clearing and deleting it.
+internal sealed partial class SaveDataManager
+{
+	internal static SaveData SaveData { get { return saveData; } set { saveData = value; } }
+	internal static SaveData Data { get { return saveData; } set { saveData = value; } }
+	internal static SaveData Current { get { return saveData; } set { saveData = value; } }
+	internal static SaveData CurrentData { get { return saveData; } set { saveData = value; } }
+	internal static SaveData LoadedData { get { return saveData; } set { saveData = value; } }
+	internal static SaveData SuccessionSaveData { get { return saveData; } }
+	internal static SaveData Property_MyUserData { get { return saveData; } }
+	internal static SaveData aaje { get { return saveData; } set { saveData = value; } }
+	internal static SaveData ࡓ { get { return saveData; } set { saveData = value; } }
+	internal static SaveData am_sd { get { return saveData; } }
+	internal static SaveData assembly { get { return saveData; } }
+	internal static SaveData config { get { return saveData; } }
+	internal static SaveData instance { get { return saveData; } }
+
+	internal static void SaveSaveData()
+	{
+		Save();
+	}
+
+	internal static void SaveSetting()
+	{
+		Save();
+	}
+
+	internal static void SaveToFile()
+	{
+		Save();
+	}
+
+	internal static void SetSaveData()
+	{
+		Save();
+	}
+
+	internal static void Serialize()
+	{
+		Save();
+	}
+
+	internal static void ࢩ()
+	{
+		Save();
+	}
+
+	/// <summary>保持しているデータを新規にする</summary>
+	internal static void ClearSaveData()
+	{
+		Clear();
+	}
+
+	/// <summary>セーブファイルを消す</summary>
+	internal static void Delete()
+	{
+		DeleteFile();
+	}
+}
