@@ -5,5 +5,8 @@ internal enum MissionAreaCategory
 	Tutorial,
 	Event,
 	Episode,
-	LimitValue
+	LimitValue,
+	Replay,
+	Default = Normal,
+	Main = Normal,
 }

@@ -39,4 +39,6 @@ internal enum AbilitySlotType
 	[Name("TheEnd")]
 	TheEnd,
 	Max,
+	None = Null,
+	Undefined = Null,
 } // AbilitySlotType
