@@ -89,7 +89,12 @@ internal class MissionControllerAIModelFsm_EndComplete_RainTrace : AIModelFsm
         EndEvent,
         BattleEnd,
         End,
-        Max
+        Max,
+        Wait1 = Tutorial,
+        Animation = FadeOut,
+        Wait2 = FadeOutAfterWaitTime,
+        MissionEnd = EndEvent,
+        BattleEnd_Endroll = BattleEnd,
     }
 
     internal enum Transition

@@ -96,7 +96,12 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Nine,
 		Jack,
 		Queen,
-		King
+		King,
+		Rain,
+		HumanWeapon,
+		Mea,
+		Normal = Avatar,
+		Chara = Avatar,
 	}	
 
 	internal enum CombatStance
@@ -1013,7 +1018,7 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 	internal void KillTheEnemy() {
 	}
 
-	public void	ChangeTarget(EnemyCommonData newTarget, bool tapped)
+	public void	ChangeTarget(EnemyCommonData newTarget, bool tapped = false)
 	{
 		MissionController missionController = MissionController.Instance;
 		if (missionController.thePlayer == this) {

@@ -1898,6 +1898,12 @@ internal class Damage : MonoBehaviour
 		return isCritical;
 	}
 
+	// 旧版の呼び方 (…, rate: x): 3番目の引数 (ダメージ表示までの待ち) の旧名.
+	public static Damage.AttackResult MeleeAttackDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f, float rate = 0f)
+	{
+		return MeleeAttackDamage(attacker, target, wait + rate);
+	}
+
 	/// <summary>
 	/// 近接攻撃によるダメージを与えます。
 	/// </summary>

@@ -40,7 +40,8 @@ internal class MissionPlayerAIModelFsm_Battle_RainTrace : AIModelFsm
 		DamageEnd,
 		DieEnd,
 		DodgeEnd,
-		ParalyzeEnd
+		ParalyzeEnd,
+		TargetSet = GetTargetEnd,
 	};
 
 	protected PlayerCharacterOnMission character;

@@ -35,6 +35,7 @@ internal class MissionPlayerAIModelFsm_Ready_RainTrace : AIModelFsm
 		MoveToEntranceEnd,
 		StartCameraWaitEnd,
 		BattleStartWaitTimeEnd,
+		MoveToEntranceAfterWaitTimeEnd = MoveToEntranceWaitEnd,
 	};
 
 	protected PlayerCharacterOnMission character;

@@ -11,7 +11,8 @@ internal class MissionPlayerAIModelFsm_BattleAttack_RainTrace : AIModelFsm
 		AutoAttack,
 		CheckTarget,
 		End,
-		Max
+		Max,
+		Num = Max,
 	}
 
 	internal enum Transition

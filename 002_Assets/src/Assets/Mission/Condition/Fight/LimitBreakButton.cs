@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// リミットブレイクのボタン. ゲージが溜まると押せる.
+/// Written from its callers (MissionController: Setup(player)); NGUI の OnClick で押される.
+/// </summary>
+internal class LimitBreakButton : MonoBehaviour
+{
+	internal PlayerCharacterOnMission owner;
+	private UISprite[] sprites;
+
+	internal void Setup(PlayerCharacterOnMission player)
+	{
+		owner = player;
+		sprites = GetComponentsInChildren<UISprite>();
+		gameObject.SetActive(true);
+	}
+
+	private LimitBreak GetLimitBreak()
+	{
+		if (owner == null || owner.attribute == null)
+		{
+			return null;
+		}
+		return owner.attribute.limitBreak;
+	}
+
+	private void Update()
+	{
+		LimitBreak limitBreak = GetLimitBreak();
+		bool ready = limitBreak != null && limitBreak.canBreakLimit();
+		if (sprites != null)
+		{
+			foreach (UISprite sprite in sprites)
+			{
+				if (sprite != null)
+				{
+					sprite.color = ready ? Color.white : Color.gray;
+				}
+			}
+		}
+	}
+
+	private void OnClick()
+	{
+		LimitBreak limitBreak = GetLimitBreak();
+		if (limitBreak != null && limitBreak.canBreakLimit() && owner.isUseSpecialAttack(false, true))
+		{
+			limitBreak.BreakLimit();
+		}
+	}
+}
