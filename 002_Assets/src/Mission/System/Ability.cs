@@ -603,4 +603,14 @@ internal class Ability : MonoBehaviour
 	{
 		return AbilityColor[(int)abilityType];
 	}
+
+	// 旧版の名前: アビリティの状態 (発動していない = nowDead) とカテゴリ
+	internal static class Status
+	{
+		internal const AbilityController.AbilityStatus nowDead = AbilityController.AbilityStatus.Idle;
+	}
+	internal enum Category
+	{
+		Buff = (int)AbilityCategory.Buff,
+	}
 }

@@ -33,7 +33,9 @@ internal class BreakingSight : MonoBehaviour
 		AdHoc,
 		AttackCancel,
 		MissileBreak,
-		PartsBreak
+		PartsBreak,
+		Normal = Break,
+		None = Break,
 	}
 	
 	private bool isEnablePress()

@@ -177,7 +177,8 @@ public class MissionCamera : MonoBehaviour {
 		MoveToEnemy,
 		LookEnemy,
 		MoveToPlayer,
-		End
+		End,
+		BattleStartEnemyToPC = MoveToPlayer,
 	};
 
 	internal enum EndCameraType
