@@ -100,6 +100,7 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Rain,
 		HumanWeapon,
 		Mea,
+		Enemy,
 		Normal = Avatar,
 		Chara = Avatar,
 	}	
