@@ -30,6 +30,17 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Die,							// 死亡
 
 		DisappearRun,					// 消える時の走りモーション
+		// 旧版の名前
+		Idling = Idle,
+		Neutral = Idle,
+		Concentration = Idle,
+		SpecialAttacking = AutoAttacking,
+	}
+
+	// アビリティのアニメーションイベントのフラグ番号 (GetAbilityFlag / ResetAbilityFlag)
+	internal static class AbilityFlag
+	{
+		internal const int SIGHT_ATTACK = 0;
 	}
 	
 	internal enum VoiceID

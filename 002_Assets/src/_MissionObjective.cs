@@ -5,6 +5,12 @@ using RAIN.Path;    // Navimesh Integration
 
 public class MissionObjective : MonoBehaviour
 {
+	// 旧版の名前: 目標の種類 (レイドは戦闘1つ = 進行 0)
+	internal enum TYPE
+	{
+		Battle = 0,
+	}
+
 	public int mapId;						// マップID
 
 	public int enemyLeaderId;				// ボスid

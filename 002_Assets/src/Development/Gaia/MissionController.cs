@@ -178,6 +178,7 @@ public partial class MissionController : MonoBehaviour {
 	,	dead
 	,	finalAbility
 	,	nimbusAbility
+	,	nowPlay = normal
 	}
 	
 	internal			playState						nowState;

@@ -3,5 +3,7 @@ internal enum RaidRankingAwardCategory
 	PersonAll = 1,
 	PersonPlatoon,
 	Platoon,
-	LimitValue
+	LimitValue,
+	MIN = PersonAll - 1,
+	MAX = LimitValue,
 }

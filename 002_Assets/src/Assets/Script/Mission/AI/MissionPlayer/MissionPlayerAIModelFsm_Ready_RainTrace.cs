@@ -36,6 +36,7 @@ internal class MissionPlayerAIModelFsm_Ready_RainTrace : AIModelFsm
 		StartCameraWaitEnd,
 		BattleStartWaitTimeEnd,
 		MoveToEntranceAfterWaitTimeEnd = MoveToEntranceWaitEnd,
+		GoSignEnd = GoSignWaitEnd,
 	};
 
 	protected PlayerCharacterOnMission character;

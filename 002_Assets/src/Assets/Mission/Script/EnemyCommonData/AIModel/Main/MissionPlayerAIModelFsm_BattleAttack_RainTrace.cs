@@ -22,7 +22,8 @@ internal class MissionPlayerAIModelFsm_BattleAttack_RainTrace : AIModelFsm
 		AbilityAttackEnd,
 		SightAttackEnd,
 		AutoAttackEnd,
-		CheckTargetEnd
+		CheckTargetEnd,
+		AttackEnd = AutoAttackEnd,
 	}
 
 	protected PlayerCharacterOnMission character;

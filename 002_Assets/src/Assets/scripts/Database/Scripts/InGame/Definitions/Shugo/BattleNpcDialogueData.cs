@@ -28,6 +28,16 @@ sealed class BattleNpcDialogueData : DatabaseData
 	[LocalizationField]
 	internal string text_4;
 
+	// 会話の番号 (text_1..text_4, npc_1_id..npc_4_id)
+	internal enum Index
+	{
+		Text1,
+		Text2,
+		Text3,
+		Text4,
+		Max
+	}
+
 	internal BattleNpcDialogueData()
 	{
 	}

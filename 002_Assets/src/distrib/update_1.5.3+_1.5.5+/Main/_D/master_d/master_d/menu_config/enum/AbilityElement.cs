@@ -36,5 +36,6 @@ internal enum AbilityElement
 	[NameText("C_PARAMETER_ABILITY_ELEMENT_SHOCK")]
 	Shock,
 
-	LimitValue
+	LimitValue,
+	None = Non,
 } // AbilityElement
