@@ -1562,6 +1562,17 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		yield return true;
 	}
 
+	// 旧版の呼び方 (…, gray:, motBlur:): ダメージ演出の間、カメラをグレースケール・モーションブラーにする
+	internal IEnumerator ApplyDamageEffect(float wait, float moveBackRate, bool gray, bool motBlur, bool hitEffect = true)
+	{
+		MissionCamera cam = MissionCamera.Instance;
+		if (cam != null && gray) { cam.GrayscaleEffectOnOff(true); }
+		if (cam != null && motBlur) { cam.MotionBlurOnOff(true); }
+		yield return StartCoroutine(ApplyDamageEffect(wait, moveBackRate, hitEffect, true));
+		if (cam != null && gray) { cam.GrayscaleEffectOnOff(false); }
+		if (cam != null && motBlur) { cam.MotionBlurOnOff(false); }
+	}
+
 	// 溜め
 	internal IEnumerator PrepareAbility()
 	{

@@ -1647,4 +1647,33 @@ internal class CombatCharacterData : MonoBehaviour
 	
 	/// <summary> 画面に映っているかどうかのフラグ </summary>
 	internal bool		isScreenVisible = true;
+
+	// ブレイク攻撃・死亡の演出の待ち時間と区切り (キャラクターごとに上書きする)
+	internal virtual float GetBreakingAttackWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual float GetBreakingAttackActionWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual float GetBreakingAttackAnimationStartWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual void OnBreakingAttackAnimationStart()
+	{
+	}
+
+	internal virtual float GetDieAnimationEndWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual void OnDieAnimationEnd()
+	{
+	}
 }
