@@ -62,6 +62,13 @@ internal sealed class CommonUIAdditionalContent : AdditionalContentAdapterForNGU
 		}, false, true));
 	}
 
+	// コルーチンを回す常駐の MonoBehaviour
+	private static MonoBehaviour GetStaticMonoBehaviour()
+	{
+		ResidentRoot rr = SingletonMonoBehaviour<ResidentRoot>.Instance;
+		return rr.GetComponent<MonoBehaviour>();
+	}
+
 	internal override void OnInitialize()
 	{
 		base.OnInitialize();
