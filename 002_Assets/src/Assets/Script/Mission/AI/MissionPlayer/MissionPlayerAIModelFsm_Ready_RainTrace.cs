@@ -35,6 +35,8 @@ internal class MissionPlayerAIModelFsm_Ready_RainTrace : AIModelFsm
 		MoveToEntranceEnd,
 		StartCameraWaitEnd,
 		BattleStartWaitTimeEnd,
+		MoveToEntranceAfterWaitTimeEnd = MoveToEntranceWaitEnd,
+		GoSignEnd = GoSignWaitEnd,
 	};
 
 	protected PlayerCharacterOnMission character;
