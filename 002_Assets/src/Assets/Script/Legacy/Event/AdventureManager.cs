@@ -331,7 +331,7 @@ internal sealed class AdventureManager : MonoBehaviour
 		if(lastFadeOutDelegater != null)
 		{
 			//スキップ時最後のフェードアウト開始
-			mCommandList[AdventureCommandSkip.COMMAND].OnEndEvent = Utility.CreateDelegate(lastFadeOutDelegater);
+			((AdventureCommandSkip)mCommandList[AdventureCommandSkip.COMMAND]).onEndEvent = Utility.CreateDelegate(lastFadeOutDelegater);
 		}
 
 		// イベント再生後挙動
@@ -432,9 +432,9 @@ internal sealed class AdventureManager : MonoBehaviour
 
 		SoundUtility.PushAudioListener();
 
-		mCommandList[AdventureCommandMessage.COMMAND].OnCompleteSchedule = new CommandScheduler();
-		mCommandList[AdventureCommandMessage.COMMAND].OnCompleteSchedule.Set(OnCompleteMessage);
-		mCommandList[AdventureCommandMessage.COMMAND].OnCompleteSchedule.Call();
+		((AdventureCommandMessage)mCommandList[AdventureCommandMessage.COMMAND]).OnCompleteSchedule = new CommandScheduler();
+		((AdventureCommandMessage)mCommandList[AdventureCommandMessage.COMMAND]).OnCompleteSchedule.Set(OnCompleteMessage);
+		((AdventureCommandMessage)mCommandList[AdventureCommandMessage.COMMAND]).OnCompleteSchedule.Call();
 	}
 	#endregion
 

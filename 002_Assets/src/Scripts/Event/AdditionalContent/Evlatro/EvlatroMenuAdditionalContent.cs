@@ -71,6 +71,14 @@ internal class EvlatroMenuAdditionalContent : AdditionalContentAdapterForNGUI
 	}
 
 	/// <summary>
+	/// アドベンチャー後にメニューを再開する (version drift: AdventureManager calls it)
+	/// </summary>
+	internal void PlayResident( CommonDirFunctionParameter param )
+	{
+		this.LocalVisible	= true;
+	}
+
+	/// <summary>
 	/// 戻るボタン
 	/// </summary>
 	internal void OnReturn()

@@ -142,7 +142,7 @@ public sealed class AdventurePanelCharacterSprite : MonoBehaviour {
     }
 
     /// <summary>通常状態アニメーション再生時の強度</summary>
-    [SerializeField, Slider(0f, 1f, typeof(Impl))]
+    [SerializeField, Slider(0f, 1f, typeof(ImplAttribute))]
     private float mUnconsciousAnimWeight = 0.1f;
 
     public float unconsciousAnimWeight {

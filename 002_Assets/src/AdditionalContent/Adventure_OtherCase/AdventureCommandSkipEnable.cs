@@ -1,0 +1,19 @@
+// Written from its callers (AdventureManager): "skipenable on|off" shows or hides the skip button.
+sealed class AdventureCommandSkipEnable : AdventureCommandBase
+{
+	internal static readonly string COMMAND = "skipenable";
+	public override string command { get { return COMMAND; } }
+
+	public override bool RunCommand(AdventurePanel adventurePanel, AdventureManager.Script script)
+	{
+		if (script.GetFirstArgment() == "off")
+		{
+			adventurePanel.DispOutSkipButton();
+		}
+		else
+		{
+			adventurePanel.DispInSkipButton();
+		}
+		return false;
+	}
+}

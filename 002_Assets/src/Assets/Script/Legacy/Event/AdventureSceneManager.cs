@@ -1,0 +1,5 @@
+// Written from its caller (AdventureManager): the scenes an adventure plays in.
+internal enum AdventureSceneManager
+{
+	Empty,
+}

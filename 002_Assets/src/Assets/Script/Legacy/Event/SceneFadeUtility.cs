@@ -1,0 +1,7 @@
+// Written from its caller (AdventureManager): the scene fade's prefab name and time.
+internal sealed class SceneFadeUtility
+{
+	internal const string FADE_CONTENT_NAME = "System/SceneFade/SceneFadeContent";
+
+	internal float FADE_TIME = 0.5f;
+}

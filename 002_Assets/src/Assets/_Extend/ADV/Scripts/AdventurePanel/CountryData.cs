@@ -1,0 +1,4 @@
+// AdventurePanelBG names the namespace CountryData in a using but calls nothing from it.
+namespace CountryData
+{
+}
