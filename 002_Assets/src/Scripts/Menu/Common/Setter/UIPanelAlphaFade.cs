@@ -7,7 +7,7 @@ using UnityEngine;
 /// alpha is the alpha of the UIPanel it sits on; FadeIn/FadeOut move it to 1/0 over fadeTime seconds, then call
 /// completeDelegate and the callbacks added; Reset stops a fade.</para>
 /// </summary>
-internal class UIPanelAlphaFade : MonoBehaviour
+public class UIPanelAlphaFade : MonoBehaviour
 {
 	[SerializeField] private float fadeTime = 0.3f;
 
