@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// クラス報酬 (サーバから).
+/// <para>Written from its callers: MessageUserReceiveBonus.class_awards (kept in GameManager); the class result pop-up
+/// (ClassResult) and the all-result screen list their delivered items (user_delivery_items).</para>
+/// </summary>
+[Serializable]
+internal sealed class ReceiveClassAwardData : DataBasis
+{
+	internal List<DeliveryItemData> user_delivery_items = new List<DeliveryItemData>();
+}
+
+/// <summary>
+/// レイド報酬 (サーバから).
+/// <para>Written from its callers: MessageUserReceiveBonus.raid_awards; RaidResultMenu shows the raid (raid_id) and
+/// the delivered items.</para>
+/// </summary>
+[Serializable]
+internal sealed class ReceiveRaidAwardData : DataBasis
+{
+	internal int raid_id;
+	internal List<DeliveryItemData> user_delivery_items = new List<DeliveryItemData>();
+}
+
+/// <summary>
+/// 期間ランキング報酬 (サーバから).
+/// <para>Written from its callers: MessageUserReceiveBonus.term_ranking_awards; TermRankingResult shows the ranking
+/// (term_ranking_id), the class points, the player's, team's and in-team ranks and which of them got an award.</para>
+/// </summary>
+[Serializable]
+internal sealed class ReceiveTermRankingAwardData : DataBasis
+{
+	internal int term_ranking_id;
+	internal int class_point;
+	internal int rank;
+	internal int team_rank;
+	internal int rank_in_team;
+	internal bool rank_award_flag;
+	internal bool team_rank_award_flag;
+	internal bool rank_in_team_award_flag;
+}
+
+/// <summary>
+/// コース (クール) リセットの報酬 (サーバから).
+/// <para>Written from its callers: MessageUserReceiveBonus.cour_reset_awards; LvResetResult shows the class before the
+/// reset (class_id), the last class points or level, and the awards with their steps (cp_reset_awards /
+/// cp_reset_cps, lv_reset_awards / lv_reset_levels).</para>
+/// </summary>
+[Serializable]
+internal sealed class ReceiveLvResetAwardData : DataBasis
+{
+	internal int class_id;
+	internal int class_point;
+	internal int level;
+	internal List<DeliveryItemData> cp_reset_awards = new List<DeliveryItemData>();
+	internal List<int> cp_reset_cps = new List<int>();
+	internal List<DeliveryItemData> lv_reset_awards = new List<DeliveryItemData>();
+	internal List<int> lv_reset_levels = new List<int>();
+}
+
+/// <summary>
+/// 総合成績 (サーバから).
+/// <para>Written from its callers: MessageUserReceiveBonus.all_result_data; AllResultAdditionalContent shows the job
+/// and its level and the final counts (class ranking, friends, missions, quests, gachas, events).</para>
+/// </summary>
+[Serializable]
+internal class ReceiveAllResultData : DataBasis
+{
+	internal Job job_id;
+	internal int job_level;
+	internal int final_class_ranking;
+	internal int final_friend_count;
+	internal int final_mission_count;
+	internal int final_quest_count;
+	internal int final_friend_gacha_count;
+	internal int final_crystal_gacha_count;
+	internal int final_event_count;
+	internal List<DeliveryItemData> user_delivery_items = new List<DeliveryItemData>();
+}
+
+/// <summary>
+/// 過去の総合成績 (サーバから).
+/// <para>Written from its callers: MessageUserGetAllResults; AllResultContent / AllResultAdditionalContent show it as a
+/// total result (it is one) with the level and the NPC bond reached.</para>
+/// </summary>
+[Serializable]
+internal sealed class ReceiveAllResultHistoryData : ReceiveAllResultData
+{
+	internal int level;
+	internal int npc_bond;
+}
