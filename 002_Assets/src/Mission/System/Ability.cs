@@ -159,6 +159,12 @@ internal class Ability : MonoBehaviour
 		Light = 11,
 		Dark = 12,
 		Max = 13,	
+		// 旧版の名前 (カテゴリ番号 categoryID と比べる): 魔法 = MagicAttack, 武器 = PhysicalAttack; 今のカテゴリにないものは当たらない番号
+		Magic = (int)AbilityCategory.MagicAttack,
+		Weapon = (int)AbilityCategory.PhysicalAttack,
+		Burst = 1001,
+		Skill = 1002,
+		LimitBreak = 1003,
 	}
 
 	void Start()
