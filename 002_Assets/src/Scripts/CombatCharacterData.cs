@@ -29,6 +29,12 @@ internal class CombatCharacterData : MonoBehaviour
 
 		EventFlagMax
 	};
+	// 旧版の名前 (AnimationEventReceiver)
+	internal enum AddOnFrag
+	{
+		LOOK_AT_TARGET = (int)AnimationEventFlag.lookAtTarget,
+		BREAKING_SIGHT = (int)AnimationEventFlag.breakingSight,
+	};
 	#endregion
 	
 	#region	Script internal Parameters
