@@ -709,7 +709,7 @@ internal sealed class GachaContent : MenuContentBase
 		{
 			RecordItemCountSetup();
 		});
-		ContentManager.ReqPushContentFromClass(typeof(ShopContent), deliveryShop);
+		ContentManager.ReqPushContentFromClass(typeof(ShopContent), deliveryShop, null);
 	}
 
 	/// <summary>
