@@ -1,7 +1,11 @@
 // Namespaces that the game's files import with `using` but call nothing in: declared empty here, in one file.
 namespace BattleTable { }
+namespace Carnage { }
 namespace EnemyTable { }
 namespace ELLATEC.Common { }
+namespace gu3 { }
 namespace Extensions { }
 namespace MagicSupport { }
+namespace PLNetwork { }
+namespace SerialId { }
 namespace UniLinq { }

@@ -39,17 +39,10 @@ public sealed class SliderAttribute : Attribute
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 public sealed class VectorAttribute : Attribute
 {
-	public VectorAttribute(string option = null)
+	public VectorAttribute(object option = null)
 	{
 		this.option = option;
 	}
 
-	public readonly string option;
-}
-
-/// <summary>
-/// 属性の引数で型として指定される実装側の印 (typeof(Impl))
-/// </summary>
-internal static class Impl
-{
+	public readonly object option;
 }

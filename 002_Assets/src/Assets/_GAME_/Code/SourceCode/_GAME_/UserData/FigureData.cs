@@ -27,34 +27,12 @@ internal sealed class FigureData : DataBasis
 		}
 	}
 
-	internal void Set(FigureItemCategory category, int ownedItemId)
+	/// <summary>
+	/// 見た目アイテムを装着しているか
+	/// </summary>
+	internal bool IsEquipped(OwnedFigureItemData ownedData)
 	{
-		switch (category)
-		{
-		case FigureItemCategory.SkinColor:
-			this.skin_color_item_id = ownedItemId;
-			break;
-		case FigureItemCategory.HairColor:
-			this.hair_color_item_id = ownedItemId;
-			break;
-		case FigureItemCategory.FaceItem:
-			this.face_item_id = ownedItemId;
-			break;
-		case FigureItemCategory.HairItem:
-			this.hair_item_id = ownedItemId;
-			break;
-		}
-	}
-
-	internal bool IsEquipped(OwnedData ownedData)
-	{
-		if (ownedData == null || ownedData.id == 0)
-		{
-			return false;
-		}
-		return this.skin_color_item_id == ownedData.id
-			|| this.hair_color_item_id == ownedData.id
-			|| this.face_item_id == ownedData.id
-			|| this.hair_item_id == ownedData.id;
+		int itemId = ownedData.item_id;
+		return itemId == this.skin_color_item_id || itemId == this.hair_color_item_id || itemId == this.face_item_id || itemId == this.hair_item_id;
 	}
 }
