@@ -224,9 +224,9 @@ internal sealed class PreloadManager : SingletonMonoBehaviour<PreloadManager>
 		BattleDeckData deck = GameManager.BattleDeckData;
 		foreach(BattleDeckSlotData slot in deck.commandSlots)
 		{
-			foreach(BattleAbilityData ability in slot.abilities)
+			foreach(BattleAbilityData deckAbility in slot.abilities)
 			{
-				abilityList.Add(ability.abilityId);
+				abilityList.Add(deckAbility.abilityId);
 			}
 		}
 

@@ -640,6 +640,11 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 		SoundManager.SetAudioListener(SoundUtility.listenerStacList.Last.Value);
 	}
 
+	internal static void PushAudioListener()
+	{
+		SoundUtility.PushAudioListener2D();
+	}
+
 	internal static void PushAudioListener3D(GameObject targetObj)
 	{
 		SoundUtility.listenerStacList.AddLast(targetObj);
@@ -2023,5 +2028,25 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 			this.previousKey = index;
 			return this.seKeyList[index];
 		}
+	}
+
+	/// <summary>アドベンチャーのBGMラベルに含まれる文字列</summary>
+	internal const string BGM_ADVENTURE_LABEL = "ADVENTURE";
+
+	/// <summary>SEのキー (SeDatabase の key_name)</summary>
+	internal static class KeySE
+	{
+		internal const string COMBAT_BOMB_ATTACK = "COMBAT_BOMB_ATTACK";
+		internal const string COMBAT_BOMB_ATTACK_HIT = "COMBAT_BOMB_ATTACK_HIT";
+		internal const string COMBAT_BOMB_BIG = "COMBAT_BOMB_BIG";
+		internal const string COMBAT_BOMB_B_MOVE = "COMBAT_BOMB_B_MOVE";
+		internal const string COMBAT_BOMB_SHOT = "COMBAT_BOMB_SHOT";
+		internal const string COMBAT_BOMB_SHOT_HIT = "COMBAT_BOMB_SHOT_HIT";
+		internal const string COMBAT_BOMB_SUICIDE_ATTACK = "COMBAT_BOMB_SUICIDE_ATTACK";
+		internal const string COMBAT_BOMB_SUICIDE_ATTACK_HIT = "COMBAT_BOMB_SUICIDE_ATTACK_HIT";
+		internal const string COMBAT_E_PUDDING_ATTACK = "COMBAT_E_PUDDING_ATTACK";
+		internal const string COMBAT_E_PUDDING_ATTACK_HIT = "COMBAT_E_PUDDING_ATTACK_HIT";
+		internal const string COMBAT_E_PUDDING_I_ATTACK_HIT = "COMBAT_E_PUDDING_I_ATTACK_HIT";
+		internal const string COMBAT_M_SOUHEIMALOW_02_ATTACK_HIT_02 = "COMBAT_M_SOUHEIMALOW_02_ATTACK_HIT_02";
 	}
 }

@@ -255,6 +255,7 @@ internal enum FinisStatus {
 [System.Reflection.Obfuscation(Exclude = true)]
 internal enum FontId {
     Non = 0,  
+    NONE = Non,
     [RegionName(Region.ja,"TBMinPro-Heavy")]
     [RegionName(Region.en,"CarmineNormal")]
     Default,

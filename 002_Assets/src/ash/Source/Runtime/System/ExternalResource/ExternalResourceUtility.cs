@@ -258,4 +258,7 @@ public static class ExternalResourceUtility
     public static string Hash2String(byte[] hash) { return BytesToHex(hash); }
     public static string CalcSizeHeadTailHash(byte[] hash) { return CalcHeadTail(hash); }
     public static string CalcSizeSum16Hash(byte[] fileByse) { return CalcSum16(fileByse); }
+    public static string MakeMD5StringFromBytes(byte[] hash) { return BytesToHex(hash); }
+    public static string MakeSizeHeadTailStringFromBytes(byte[] fileBytes) { return CalcHeadTail(fileBytes); }
+    public static string MakeSizeSum16StringFromBytes(byte[] fileBytes) { return CalcSum16(fileBytes); }
 }

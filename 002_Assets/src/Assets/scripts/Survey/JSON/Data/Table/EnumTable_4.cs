@@ -2,6 +2,7 @@
 internal enum AtlasId
 {
 	Non = 0,
+	None = Non,
 	[NameAttribute("AbilityAtlas")]
 	AbilityAtlas = 1,
 	[NameAttribute("MissionSelectMap1AtlasL")]

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// ボイスのラベルから AudioClip を得る.
+/// <para>Written from its callers (SoundManager's stacked voices, EnemyCommonData.Speak): a label is a voice key of
+/// PcVoiceDatabase or NpcVoiceDatabase, or else a resource path of its own.</para>
+/// </summary>
+internal static class VoiceDefinition
+{
+	/// <summary>ラベルのボイスを読み込む (無ければ null).</summary>
+	internal static AudioClip LoadVoiceClip(string label)
+	{
+		if (string.IsNullOrEmpty(label))
+		{
+			return null;
+		}
+		return Resources.Load(GetResourcePath(label)) as AudioClip;
+	}
+
+	/// <summary>ラベルのボイスを得る.</summary>
+	internal static AudioClip GetClip(string label)
+	{
+		return LoadVoiceClip(label);
+	}
+
+	private static string GetResourcePath(string label)
+	{
+		if (PcVoiceDatabase.IsExistKey(label))
+		{
+			return PcVoiceDatabase.GetFromKey(label).GetPcVoiceResourcePath(GameManager.UserData.Value.sex, GameManager.UserData.Value.voice);
+		}
+		if (NpcVoiceDatabase.IsExistKey(label))
+		{
+			return NpcVoiceDatabase.GetFromKey(label).GetNpcVoiceResourcePath();
+		}
+		return label;
+	}
+}
