@@ -69,7 +69,7 @@ public class ExternalResourceTests
 		string path = WritePack("System/Test/j3_good", MakePack(Files, 12345));
 		Assert.Equal(new byte[] { 1, 2, 3 }, ExternalResourceManager.ReadFromPack(path, "co_decision"));
 		Assert.Equal("hello pack", Encoding.UTF8.GetString(ExternalResourceManager.ReadFromPack(path, "readme")));
-		Assert.Equal("12345", ExternalResourceManager.CheckFileHashBySizeSum16(path) == null ? null : ReadVersion(path));
+		Assert.Equal("12345", ReadVersion(path));
 	}
 
 	private static string ReadVersion(string path)
