@@ -44,6 +44,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
+	public int manualHeight = 640;
 }
 
 public class UIAnchor : MonoBehaviour

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 
 [Serializable]
-internal sealed class MenuNumberSprite : MonoBehaviour
+internal sealed class MenuNumberSprite : NumberSprite
 {
 	[SerializeField]private UIAtlas atlas;
 	[SerializeField][Popup(typeof(AtlasId))]private string atlasName = AtlasId.Non.ToString();
@@ -37,7 +37,7 @@ internal sealed class MenuNumberSprite : MonoBehaviour
 	bool blStart;
 
 	//------------------------------------------------------------
-	internal int Value { get { return value; } set { ChangeValue(value); } }
+	internal override int Value { get { return value; } set { ChangeValue(value); } }
 	internal List<UISprite> ListSprite { get { return listSprite; } }
 	internal float DigitIntervalW { get { return digitIntervalW; } }
 	internal int NowDispDigitNum { get { return nowDispDigitNum; } }

@@ -425,7 +425,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPopContent(object delivery, ContentFinishedCallback onFinished)
+    internal static void ReqPopContent(object delivery = null, ContentFinishedCallback onFinished = null)
     {
         ContentManager.GetInstance();
         if(IsStacked == false){
@@ -929,7 +929,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  onFinished              コールバック
      *  @param[in]  success                 処理の成功失敗
      */
-    internal static void CallFinished(ContentFinishedCallback onFinished, bool success)
+    internal static void CallFinished(ContentFinishedCallback onFinished, bool success = true)
     {
         try{
             if(onFinished != null){

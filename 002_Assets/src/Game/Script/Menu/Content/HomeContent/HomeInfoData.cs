@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// ホームの情報 (サーバから; GameManager.HomeInfoData に置かれる).
 /// <para>Written from its callers: MessageHomeGetHomeInfo's reply derives from it; the home screens, the status gauge
 /// and the raid screen read the raid in progress (raid_id, raid_state, IsConditionRaidStateValid), the vote results
-/// (decision_results, decision_flg) and the notices (maintenance_info: the ones in their period, by kind, and the
+/// (decision_results, decision_flg), the home menu's badges (delivery_cnt, friend_request_cnt, new_point_history_count,
+/// mail_cnt, team_board_message_cnt) and the notices (maintenance_info: the ones in their period, by kind, and the
 /// first one to show in a place); the mission start replaces the maintenance and announcement notices.</para>
 /// </summary>
 [Serializable]
@@ -18,6 +19,12 @@ internal class HomeInfoData : DataBasis
 	internal Dictionary<int, int> decision_results;
 	internal Bool decision_flg = Bool.False;
 	internal List<MaintenanceInfoData> maintenance_info;
+	/// <summary>バッジの数 (プレゼント・フレンド申請・新しい履歴・メール・作戦会議の書き込み).</summary>
+	internal int delivery_cnt;
+	internal int friend_request_cnt;
+	internal int new_point_history_count;
+	internal int mail_cnt;
+	internal int team_board_message_cnt;
 
 	/// <summary>レイドの状態が条件に合うか.</summary>
 	internal bool IsConditionRaidStateValid(RequirementRaidState conditionRaidState)

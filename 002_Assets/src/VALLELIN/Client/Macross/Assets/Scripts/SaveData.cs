@@ -49,6 +49,8 @@ internal sealed class SaveData : DataBasis
 	internal CameraControll battleCameraControll = CameraControll.Normal;
 	internal CameraControll evlatroCameraControll = CameraControll.Normal;
 	internal CameraControll homeCameraControll = CameraControll.Normal;
+	/// <summary>(callers reading the options as save.option.xxx: the options are the save data's own fields)</summary>
+	internal SaveData option { get { return this; } }
 	
 	// サウンド
 	internal float bgmVolume = 1.0f;

@@ -13,7 +13,7 @@ internal sealed partial class SaveDataManager : SingletonMonoBehaviour<SaveDataM
 	private static SaveData currentSaveData;
 
 	protected override void OnInitialize() {
-		ResidentRoot.Add(SaveDataManager.Instance);
+		ResidentRoot.Add(this);
 		// 起動時にも一度ロードを行う
 		Load();
 	}

@@ -26,7 +26,7 @@ internal sealed class MessageMailReceiveSent : MessageMail
 
 	internal MessageMailReceiveSent(int offset,
 									int count,
-									Message.FinishedCallback onFinished)
+									Message.FinishedCallback onFinished = null)
 	: base(onFinished)
 	{
 		this.offset = offset;
