@@ -9,3 +9,8 @@ namespace MagicSupport { }
 namespace PLNetwork { }
 namespace SerialId { }
 namespace UniLinq { }
+namespace Network { }
+namespace GameDataEnum { }
+namespace SkillEditor { }
+namespace Ghost.Extension { }
+namespace temp { }
