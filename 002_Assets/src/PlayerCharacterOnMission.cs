@@ -857,8 +857,8 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		}
 	}
 
-	internal bool IsCurrentAnimation(Animation anim) {
-		return IsCurrentAnimation((int)anim, true);
+	internal bool IsCurrentAnimation(Animation anim, bool requestCheck = true) {
+		return IsCurrentAnimation((int)anim, requestCheck);
 	}
 
 	internal virtual void AnimationController() { }

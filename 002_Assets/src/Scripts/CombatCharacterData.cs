@@ -1682,4 +1682,10 @@ internal class CombatCharacterData : MonoBehaviour
 	internal virtual void OnDieAnimationEnd()
 	{
 	}
+
+	// 旧版の呼び方 (PlayerCharacterOnMission.OnDieAnimationEnd): GameObject の表示切り替え
+	internal void SetActive(bool value)
+	{
+		gameObject.SetActive(value);
+	}
 }

@@ -1104,4 +1104,16 @@ internal sealed class RaidEnemyParamerterData : DatabaseData
 		base.tryParse(columns, ref this.ability4_name_disp, "ability4_name_disp", 209, null);
 		base.tryParse(columns, ref this.ability5_name_disp, "ability5_name_disp", 210, null);
 	}
+
+	// Version drift: this table calls the string helpers through its type name (static), the base class has them per instance.
+	private new static void writeStringWithNull(global::System.IO.BinaryWriter writer, string str)
+	{
+		writer.Write((str == null) ? SerializeUtility.NULL_STRING : str);
+	}
+
+	private new static string readStringWithNull(global::System.IO.BinaryReader reader)
+	{
+		string str = reader.ReadString();
+		return (str == SerializeUtility.NULL_STRING) ? null : str;
+	}
 }

@@ -26,4 +26,30 @@ abstract partial class SerializeDataBase
 			throwTryParseCsvDataErrorException( paramName, typeof( T ) );
 		}
 	}
+	// 名前付き引数版（生成された RaidData / RaidBuffData が field_name: / index: で呼ぶため）
+	protected void tryParse( List<string> columns, ref string param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref int param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref float param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref long param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	// indices: 地域ごとの列番号 (先頭は既定の列、-1 なら地域の列を使う)
+	protected void tryParse( List<string> columns, ref string param, string field_name, int[] indices )
+	{
+		tryParse( columns, ref param, field_name, -1, indices );
+	}
 }
