@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)]
+	// Unity declares it with no AttributeUsage (any target); the game puts it on a property too (CombatAttributes.HP).
 	public sealed class SerializeField : Attribute
 	{
 	}

@@ -9,6 +9,27 @@ using System.Runtime.Serialization;
 [Serializable]
 internal sealed class EnemyData : CommonEnemyData
 {
+	/// <summary>レア敵なら True (出現でレア敵出現のセリフ)</summary>
+	internal Bool rarity;
+
+	/// <summary>ability_1_id..ability_6_id のアビリティ (空き・未登録の枠は null)</summary>
+	internal EnemyAbilityData[] abilityData
+	{
+		get
+		{
+			int[] ids = { ability_1_id, ability_2_id, ability_3_id, ability_4_id, ability_5_id, ability_6_id };
+			EnemyAbilityData[] result = new EnemyAbilityData[ids.Length];
+			for (int i = 0; i < ids.Length; i++)
+			{
+				if (ids[i] > 0 && Database<EnemyAbilityDatabase, EnemyAbilityData>.ContainsId(ids[i]))
+				{
+					result[i] = Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(ids[i]);
+				}
+			}
+			return result;
+		}
+	}
+
 	internal EnemyData()
 	{
 	}

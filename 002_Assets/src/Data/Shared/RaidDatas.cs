@@ -54,6 +54,7 @@ internal sealed class RaidTeamMemberData : DataBasis
 [Serializable]
 internal sealed class RaidJobAbilityStatusData : DataBasis
 {
+	internal string id;
 	internal int user_id;
 	internal int ability_id;
 }

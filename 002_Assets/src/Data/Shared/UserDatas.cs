@@ -18,6 +18,9 @@ internal class UserListData : DataBasis
 	internal SchoolClass class_id;
 	internal string introduction_text;
 	internal UnixTimeForServer logged_in_at;
+	// ジョブ (MissionController がフレンドを連れて行くとき; 送られてこなければ null)
+	internal Job? job_id;
+	internal int? job_level;
 }
 
 /// <summary>

@@ -5,6 +5,14 @@ using UnityEngine;
 /// </summary>
 class EvlatroNpcLookAtPlayerInRange : EvlatroOptionNpcBace {
 
+	// 旧版の置き場所: FSM の遷移値 (AIFsmState_EvlatroLookAtNpc_* が参照; 値は EvlatroLookAtNpcAIModelFsm_RainTrace.Transition)
+	internal enum Transition {
+		ReadyEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.ReadyEnd,
+		SetStartPosEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.SetStartPosEnd,
+		LookAtPlayerWaitEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.LookAtPlayerWaitEnd,
+		LoohAtPlayerEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.LookAtPlayerEnd,
+	}
+
 	[SerializeField]
 	private float playerInRange = 5f;
 

@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// ジョブアビリティ（レイド）のボタン. 残り回数を表示する.
-/// Written from its callers (MissionController: Setup(player), Dispoff(); RaidMissionAbility: JobAbilityCountSet(count)).
+/// Written from its callers (MissionController: Setup(player), Dispoff(); RaidMissionAbility: JobAbilityCountSet(counts per job ability)).
 /// </summary>
 internal class JobAbilityButton : MonoBehaviour
 {
 	internal PlayerCharacterOnMission owner;
-	internal int jobAbilityCount;
+	internal int[] jobAbilityCount;
 
 	internal void Setup(PlayerCharacterOnMission player)
 	{
@@ -21,13 +21,14 @@ internal class JobAbilityButton : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	internal void JobAbilityCountSet(int count)
+	// ジョブアビリティごとの使える回数 (ラベルは子の順に対応)
+	internal void JobAbilityCountSet(int[] counts)
 	{
-		jobAbilityCount = count;
-		UILabel label = GetComponentInChildren<UILabel>();
-		if (label != null)
+		jobAbilityCount = counts;
+		UILabel[] labels = GetComponentsInChildren<UILabel>(true);
+		for (int i = 0; i < labels.Length && i < counts.Length; i++)
 		{
-			label.text = count.ToString();
+			labels[i].text = counts[i].ToString();
 		}
 	}
 }

@@ -572,6 +572,7 @@ internal enum ItemCategory {
     LimitValue = 10,
 }
 internal enum Job {
+    NoEffect = 0,	// ジョブなし (BattleParameterCharacter)
     [NameText("C_PARAMETER_JOB_KNIGHT")]
     Knight = 1,
     [NameText("C_PARAMETER_JOB_WHITE_MAGE")]
