@@ -24,16 +24,6 @@ internal class UserListData : DataBasis
 }
 
 /// <summary>
-	/// 見た目アイテムを装着しているか
-	/// </summary>
-	internal bool IsEquipped(OwnedFigureItemData ownedData)
-	{
-		int itemId = ownedData.item_id;
-		return itemId == skin_color_item_id || itemId == hair_color_item_id || itemId == face_item_id || itemId == hair_item_id;
-	}
-}
-
-/// <summary>
 /// プロフィール（他のユーザーを見るとき、フレンドを連れて行くとき）
 /// </summary>
 [Serializable]

@@ -21,6 +21,7 @@ internal sealed class ReceiveClassAwardData : DataBasis
 internal sealed class ReceiveRaidAwardData : DataBasis
 {
 	internal int raid_id;
+	internal bool is_win;	// 討伐成功の報酬か (RaidResultLogo, HomeContent)
 	internal List<DeliveryItemData> user_delivery_items = new List<DeliveryItemData>();
 }
 
