@@ -332,6 +332,7 @@ internal enum GameConstantValueType {
 internal enum GraphicsQuality {
     Low = 0,
     Normal = 1,
+    Medium = Normal,	// 旧版の名前 (MissionController: 中画質)
     High = 2,
     LimitValue,
 }
