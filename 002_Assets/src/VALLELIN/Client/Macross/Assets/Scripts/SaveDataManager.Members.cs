@@ -57,4 +57,17 @@ internal sealed partial class SaveDataManager
 	{
 		DeleteFile();
 	}
+
+	// 旧版の使い方: SaveDataManager.Instance をそのままセーブデータとして読む
+	// (EnemyCommonData, MissionCamera: `SaveData d = SaveDataManager.Instance;`, 戦闘の処理: `SaveDataManager.Instance.battleSpeed`)
+	public static implicit operator SaveData(SaveDataManager manager)
+	{
+		return saveData;
+	}
+
+	internal BattleSpeed battleSpeed
+	{
+		get { return saveData.battleSpeed; }
+		set { saveData.battleSpeed = value; }
+	}
 }
