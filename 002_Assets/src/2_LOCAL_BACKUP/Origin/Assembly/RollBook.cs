@@ -805,6 +805,7 @@ internal class RollBook : MonoBehaviour, IMenuDisp
 	internal enum MENU
 	{
 		LOGIN_BONUS,
-		CAMPAIGN_BONUS
+		CAMPAIGN_BONUS,
+		卯月 = LOGIN_BONUS	// (the detail panel's name for the login bonus)
 	}
 }

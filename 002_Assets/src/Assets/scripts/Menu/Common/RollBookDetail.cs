@@ -71,7 +71,8 @@ internal sealed class RollBookDetail : MonoBehaviour, IMenuDisp
 	{
 		OLD,
 		FUTURE,
-		TODAY
+		TODAY,
+		NOT_RECEIVED = FUTURE	// (the roll book's name for a day not received yet)
 	}
 	internal sealed class ItemData
 	{

@@ -4,5 +4,6 @@ internal enum Sex
 	Man = 1,
 	[NameText("C_PARAMETER_SEX_WOMAN")]
     Woman, 
-	LimitValue
+	LimitValue,
+	None = 0	// (not chosen yet)
 }

@@ -3,5 +3,7 @@ internal enum ShopSaleStatus
 	Non,
 	Sale,
 	DiscountSale,
-	LimitValue
+	LimitValue,
+	Normal = Sale,	// (the callers' names: on sale as usual / held back from sale)
+	OffSale = Non
 }

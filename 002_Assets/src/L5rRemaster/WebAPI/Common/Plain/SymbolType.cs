@@ -9,5 +9,6 @@ internal enum SymbolType
 	Platinum,
 	[NameText("C_PARAMETER_PAYMENT_METHOD_TYPE_AGITO_SYMBOL")]
 	Agito,
-	LimitValue
+	LimitValue,
+	None = Non	// (the callers' name for no symbol)
 }

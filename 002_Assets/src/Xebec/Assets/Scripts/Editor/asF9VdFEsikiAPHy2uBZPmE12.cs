@@ -422,7 +422,9 @@ internal enum HouseItemCategory {
     Room = 1,
     [NameText("C_PARAMETER_HOUSE_ITEM_CATEGORY_FURNISHING")]
     Furnishing = 2,
-    LimitValue
+    LimitValue,
+    NULL = 0,	// (where the player is in the house is not known)
+    NOP = NULL,
 }
 public interface IAdditionalContent : IContent {
 	void OnAttach();
@@ -552,6 +554,8 @@ internal enum InviteType {
     Receive = 0,
     [NameText("")]
     Conduct = 1,
+    BeInvited = Receive,	// (the invited side's reward)
+    FriendB = 2,	// (the planned friend invite: its reward is not shown as a panel)
 }
 internal enum ItemCategory {
     [NameText("C_PARAMETER_ITEM_CATEGORY_SYSTEM")]
@@ -586,11 +590,14 @@ internal enum Job {
     [NameText("C_PARAMETER_JOB_MAGIC_KNIGHT")]
     MagicKnight,
     LimitValue,
+    Alchemist,	// (the equipment comparison's job: a character with no job of the list)
 }
 internal enum MPInitType {
     MPOffSettingOff = -1,
     MPOffSettingOn = 0,
     MPOnSettingOn = 1,
+    MPOnSettingOff = 2,	// (motion portraits can be shown, the setting starts off)
+    MPOn = MPOnSettingOff,
 }
 internal enum MailMessageType {
     [NameText("C_PARAMETER_MAIL_MESSAGE_TYPE_NORMAL")]
