@@ -2826,7 +2826,7 @@ internal static class MenuUtility {
 	}
 	
 	// 表示用のパーセント値
-	internal static int GetBoostPercentNum(float factor, bool isUp) {
+	internal static int GetBoostPercentNum(float factor, bool isUp = true) {
 		int value = 0;
 		
 		if (isUp == true) {

@@ -767,7 +767,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 		}
 		yield break;
 	}
-	internal void SetAvatarVisibleWeapon(int index, bool visible)
+	internal void SetAvatarVisibleWeapon(int index, bool visible = true)
 	{
 		if (index == 0)
 		{

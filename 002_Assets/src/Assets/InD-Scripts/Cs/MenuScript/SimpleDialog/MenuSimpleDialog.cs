@@ -587,7 +587,7 @@ internal sealed class MenuSimpleDialog : MonoBehaviour, IMenuDisp
 	/// <param name="text"> テキスト </param>
 	/// <param name="posX"> X座標 </param>
 	/// <param name="posY"> Y座標 </param>
-	internal UILabel AddLabel(string text, float posX, float posY, int sizeW, int sizeH)
+	internal UILabel AddLabel(string text, float posX, float posY, int sizeW = 52, int sizeH = 52)
 	{
 		return this.AddLabel(text, posX, posY, sizeW, sizeH, UIWidget.Pivot.Center);
 	}

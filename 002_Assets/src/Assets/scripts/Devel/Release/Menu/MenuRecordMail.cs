@@ -105,7 +105,7 @@ internal sealed class MenuRecordMail : MenuRecordBase
 		get { return userName; }
 	}
 
-	internal static MenuRecordMail Create(GameObject parent)
+	internal static MenuRecordMail Create(GameObject parent = null)
 	{
 		return MenuUtility.CreateFromPrefab<MenuRecordMail>(parent, PREFAB_NAME);
 	}
