@@ -2024,4 +2024,21 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 			return this.seKeyList[index];
 		}
 	}
+
+	// SE keys named by constant (version drift: the enemy AbilityEffect_5100xxx / 4200220 play these; the key is the name, as PlaySE("COMBAT_...") elsewhere).
+	internal static class KeySE
+	{
+		internal const string COMBAT_BOMB_ATTACK = "COMBAT_BOMB_ATTACK";
+		internal const string COMBAT_BOMB_ATTACK_HIT = "COMBAT_BOMB_ATTACK_HIT";
+		internal const string COMBAT_BOMB_BIG = "COMBAT_BOMB_BIG";
+		internal const string COMBAT_BOMB_B_MOVE = "COMBAT_BOMB_B_MOVE";
+		internal const string COMBAT_BOMB_SHOT = "COMBAT_BOMB_SHOT";
+		internal const string COMBAT_BOMB_SHOT_HIT = "COMBAT_BOMB_SHOT_HIT";
+		internal const string COMBAT_BOMB_SUICIDE_ATTACK = "COMBAT_BOMB_SUICIDE_ATTACK";
+		internal const string COMBAT_BOMB_SUICIDE_ATTACK_HIT = "COMBAT_BOMB_SUICIDE_ATTACK_HIT";
+		internal const string COMBAT_E_PUDDING_ATTACK = "COMBAT_E_PUDDING_ATTACK";
+		internal const string COMBAT_E_PUDDING_ATTACK_HIT = "COMBAT_E_PUDDING_ATTACK_HIT";
+		internal const string COMBAT_E_PUDDING_I_ATTACK_HIT = "COMBAT_E_PUDDING_I_ATTACK_HIT";
+		internal const string COMBAT_M_SOUHEIMALOW_02_ATTACK_HIT_02 = "COMBAT_M_SOUHEIMALOW_02_ATTACK_HIT_02";
+	}
 }
