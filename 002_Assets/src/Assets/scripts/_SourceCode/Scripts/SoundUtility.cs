@@ -640,6 +640,11 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 		SoundManager.SetAudioListener(SoundUtility.listenerStacList.Last.Value);
 	}
 
+	internal static void PushAudioListener()
+	{
+		SoundUtility.PushAudioListener2D();
+	}
+
 	internal static void PushAudioListener3D(GameObject targetObj)
 	{
 		SoundUtility.listenerStacList.AddLast(targetObj);
@@ -2025,7 +2030,10 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 		}
 	}
 
-	// SE keys named by constant (version drift: the enemy AbilityEffect_5100xxx / 4200220 play these; the key is the name, as PlaySE("COMBAT_...") elsewhere).
+	/// <summary>アドベンチャーのBGMラベルに含まれる文字列</summary>
+	internal const string BGM_ADVENTURE_LABEL = "ADVENTURE";
+
+	/// <summary>SEのキー (SeDatabase の key_name)</summary>
 	internal static class KeySE
 	{
 		internal const string COMBAT_BOMB_ATTACK = "COMBAT_BOMB_ATTACK";
