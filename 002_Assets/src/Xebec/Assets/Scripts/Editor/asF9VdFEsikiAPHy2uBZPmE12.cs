@@ -332,6 +332,7 @@ internal enum GameConstantValueType {
 internal enum GraphicsQuality {
     Low = 0,
     Normal = 1,
+    Medium = Normal,	// 旧版の名前 (MissionController: 中画質)
     High = 2,
     LimitValue,
 }
@@ -573,6 +574,7 @@ internal enum ItemCategory {
     LimitValue = 10,
 }
 internal enum Job {
+    NoEffect = 0,	// ジョブなし (BattleParameterCharacter)
     [NameText("C_PARAMETER_JOB_KNIGHT")]
     Knight = 1,
     [NameText("C_PARAMETER_JOB_WHITE_MAGE")]
