@@ -2817,7 +2817,7 @@ internal class Damage : MonoBehaviour
 	/// <remarks>
 	/// プレイヤーの近接ブレイクサイト攻撃の継続ダメージを対象に与える関数です。
 	/// </remarks>
-	public static void MeleeBreakSightDamage(Ability ability, CombatAttributes attacker, CombatAttributes target, float wait)
+	public static void MeleeBreakSightDamage(Ability ability, CombatAttributes attacker, CombatAttributes target, float wait = 0f)
 	{
 		ClearDebugLog();
 		DebugLog("---Melee BreakSight Damage---\n");
@@ -2966,7 +2966,7 @@ internal class Damage : MonoBehaviour
 	/// <remarks>
 	/// プレイヤーの近接キルサイト攻撃のダメージを対象に与える関数です。対象のHPを削りきります。
 	/// </remarks>
-	public static void MeleeKillDamage(CombatAttributes attacker, CombatAttributes target, float wait)
+	public static void MeleeKillDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f)
 	{
 		MeleeKillDamage(AttackType.Physical, attacker, target, wait);
 	}
