@@ -122,6 +122,11 @@ internal static class MenuUtility {
 	//-------------------------------------------------- 
 
 	// 文字の折り返し（デフォルトは常に解析実行）
+	// (callers' form without a width: the label's own width)
+	internal static string WrapText(string text, UILabel label) {
+		return WrapText(text, label, label.width);
+	}
+
 	internal static string WrapText(string text, UILabel label, int width) {
 		return WrapText(text, label, width, true);
 	}
@@ -152,6 +157,12 @@ internal static class MenuUtility {
 			result = false;
 		}
 		return result;
+	}
+
+	// (callers' form with an out text and no replacement)
+	internal static bool SendTextReplaceDisabledChara(string inText, out string outText) {
+		outText = inText;
+		return SendTextReplaceDisabledChara(inText, ref outText, string.Empty);
 	}
 
 	internal static bool SendTextReplaceDisabledChara(string inText, ref string outText, string strReplace) {

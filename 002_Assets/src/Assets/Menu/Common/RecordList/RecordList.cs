@@ -1228,7 +1228,7 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
     //--------------スクロール関係------------------
 	
 	// スクロール
-	internal void ReqScrollMin(float time)
+	internal void ReqScrollMin(float time = 0.0f)
 	{
 		this.ReqScroll(this.scrollMin + 0.5f, time, 0.0f, iTween.EaseType.linear);
 	}

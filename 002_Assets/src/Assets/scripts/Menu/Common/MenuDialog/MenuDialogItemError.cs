@@ -186,7 +186,7 @@ internal sealed class MenuDialogItemError : MonoBehaviour, IMenuDisp
 		MenuRecordItemBase			record,
 		int							buyNum,
 		DelegateResult				delegateResult,
-		GameObject					eventTarget)
+		GameObject					eventTarget = null)
 	{
 		Status result	= Status.NonError;
 		bool isError	= GetShortageMoney(record, buyNum) < 0;

@@ -38,6 +38,7 @@ internal sealed class ShopContent : MenuContentBase
         ShopSymbolAgito,
         Recommend,
         Max,
+        StarPointCategoryConsume,   // (star point shops: not in this version; the delivery opens the crystal shop for them)
     }
 
     // 定数

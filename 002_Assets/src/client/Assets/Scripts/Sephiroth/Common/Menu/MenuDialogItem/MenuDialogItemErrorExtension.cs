@@ -114,7 +114,7 @@ sealed class MenuDialogItemErrorExtension : MonoBehaviour, IMenuDisp
 		MenuDialogItemError dialogItemError,
 		MenuDialogItemErrorExtension.Type type,
 		GameObject eventTarget,
-		MenuDialogItemErrorExtension.DelegateResult delegateResult)
+		MenuDialogItemErrorExtension.DelegateResult delegateResult = null)
 	{
 		_Log.W("MenuDialogItemErrorExtension.Run() S");
 
