@@ -307,7 +307,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>
 	/// ログイン.
 	/// </summary>
-	internal static IEnumerator Login(bool isTest, System.Action onSuccessed)
+	internal static IEnumerator Login(bool isTest, System.Action onSuccessed = null)
 	{
 		SingletonMonoBehaviour<GameManager>.GetInstance();
 		yield return Instance.StartCoroutine(LoginProcess(isTest: isTest, isAfterFirst: false, isAnotherLogin: false, onSuccessed: onSuccessed));
@@ -316,7 +316,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>
 	/// 名前登録後ログイン.
 	/// </summary>
-	internal static IEnumerator LoginAfterFirst(System.Action onSuccessed)
+	internal static IEnumerator LoginAfterFirst(System.Action onSuccessed = null)
 	{
 		SingletonMonoBehaviour<GameManager>.GetInstance();
 		yield return Instance.StartCoroutine(LoginProcess(isTest: false, isAfterFirst: true, isAnotherLogin: false, onSuccessed: onSuccessed));
@@ -325,7 +325,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>
 	/// 名前登録後or引継ぎ成功後ログイン.
 	/// </summary>
-	internal static IEnumerator LoginAnotherId(bool isAfterFirst ,System.Action onSuccessed)
+	internal static IEnumerator LoginAnotherId(bool isAfterFirst ,System.Action onSuccessed = null)
 	{
 		SingletonMonoBehaviour<GameManager>.GetInstance();
 		yield return Instance.StartCoroutine(LoginProcess(isTest: false, isAfterFirst: isAfterFirst, isAnotherLogin: true, onSuccessed: onSuccessed));

@@ -1,0 +1,200 @@
+// GameManager's log-in half (missing from the first commit, written from its callers Login/LoginAfterFirst/
+// LoginAnotherId/CallStartGameAfterMakeCharacter and from the Progress steps the first half lists):
+// application status and time, sign up or log in, master data, external resources, a pending store receipt,
+// the user's data; then the tutorial step or Home opens.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+internal sealed partial class GameManager
+{
+	/// <summary>
+	/// ログイン処理.
+	/// </summary>
+	private static IEnumerator LoginProcess(bool isTest, bool isAfterFirst, bool isAnotherLogin, System.Action onSuccessed)
+	{
+		Debug.Log("GameManager#LoginProcess isTest=" + isTest + " isAfterFirst=" + isAfterFirst + " isAnotherLogin=" + isAnotherLogin);
+
+		// アプリケーション状態 (接続先ホストとバージョン)
+		MessageApplicationGetApplicationStatus statusMessage = new MessageApplicationGetApplicationStatus(null);
+		yield return Instance.StartCoroutine(statusMessage.Send());
+		if (!statusMessage.IsSuccess)
+		{
+			yield break;
+		}
+		MessageApplicationGetApplicationStatus.MessageRecieveData status = statusMessage.recieveData as MessageApplicationGetApplicationStatus.MessageRecieveData;
+		if (statusMessage.ResultCategory != MessageApplicationGetApplicationStatus.MessageResultCategory.Success)
+		{
+			Debug.LogError("- application status " + statusMessage.ResultCategory + " hostname=[" + status.hostname + "] version=[" + status.newest_client_version + "]");
+			yield return Instance.StartCoroutine(ShowLoginError(MessageResultCode.WRONG_HOST, statusMessage));
+			yield break;
+		}
+		ResistExternalResourceServerName = status.external_resources_hostname;
+
+		// サーバー時刻
+		bool isTimeChecked = false;
+		Message timeMessage = Message.CreateTimeCheck(() => { isTimeChecked = true; }, null, false);
+		yield return Instance.StartCoroutine(timeMessage.Send());
+		if (!isTimeChecked)
+		{
+			yield break;
+		}
+
+		// 新規登録 (ログイン情報がなければ)
+		SaveData saveData = SaveDataManager.Data;
+		if (string.IsNullOrEmpty(saveData.loginUsername) || string.IsNullOrEmpty(saveData.loginPassword))
+		{
+			MessageUserSignUp signUpMessage = new MessageUserSignUp(null);
+			yield return Instance.StartCoroutine(signUpMessage.Send());
+			if (!signUpMessage.IsSuccess)
+			{
+				yield break;
+			}
+			MessageUserSignUp.MessageRecieveData signUp = signUpMessage.recieveData as MessageUserSignUp.MessageRecieveData;
+			saveData = SaveDataManager.Data;
+			saveData.loginUsername = signUp.username;
+			saveData.loginPassword = signUp.password;
+			saveData.userId = null;
+			SaveDataManager.Data = saveData;
+			SaveDataManager.Save();
+		}
+
+		// ログイン
+		MessageUserLogin.MessageSendData loginData = new MessageUserLogin.MessageSendData();
+		loginData.username = saveData.loginUsername;
+		loginData.password = saveData.loginPassword;
+		MessageUserLogin loginMessage = new MessageUserLogin(loginData, null);
+		yield return Instance.StartCoroutine(loginMessage.Send());
+		if (!loginMessage.IsSuccess)
+		{
+			yield break;
+		}
+		if (loginMessage.IsBanned || loginMessage.IsInLimit || loginMessage.IsFailLogin)
+		{
+			yield return Instance.StartCoroutine(ShowLoginError(loginMessage.Result, loginMessage));
+			yield break;
+		}
+		MessageUserLogin.MessageRecieveData login = loginMessage.recieveData as MessageUserLogin.MessageRecieveData;
+		PreStartGame(login.session_id, login.logged_in_at.ToDateTime(), login.last_logged_in_at.ToDateTime());
+
+		// マスターデータ
+		MessageMasterGetMasterVersions versionsMessage = new MessageMasterGetMasterVersions(null);
+		yield return Instance.StartCoroutine(versionsMessage.Send());
+		if (!versionsMessage.IsSuccess)
+		{
+			yield break;
+		}
+		Dictionary<string, int> versions = (versionsMessage.recieveData as MessageMasterGetMasterVersions.MessageRecieveData).versions;
+		List<string> needs = DatabaseManager.CheckUpdateAll(versions);
+		if (needs != null && needs.Count > 0)
+		{
+			MessageMasterGetMasters mastersMessage = new MessageMasterGetMasters(needs, null);
+			yield return Instance.StartCoroutine(mastersMessage.Send());
+			if (!mastersMessage.IsSuccess)
+			{
+				yield break;
+			}
+			MessageMasterGetMasters.MessageRecieveData masters = mastersMessage.recieveData as MessageMasterGetMasters.MessageRecieveData;
+			DatabaseManager.SetupAll(needs, masters.versions, masters.masters);
+			DatabaseManager.SaveAll();
+		}
+
+		// 外部リソース
+		yield return Instance.StartCoroutine(ExternalResourceManager.InitializeLoadCheck());
+
+		// 未処理の課金レシートを再送
+		saveData = SaveDataManager.Data;
+		if (!string.IsNullOrEmpty(saveData.purchaseReceipt))
+		{
+			MessagePremiumShopPurchaseAtGooglePlay.MessageSendData receipt = new MessagePremiumShopPurchaseAtGooglePlay.MessageSendData();
+			receipt.product_id = saveData.purchaseItemName;
+			receipt.purchase_token = saveData.purchaseTransactionCode;
+			receipt.purchase_data = saveData.purchaseReceipt;
+			receipt.signature = saveData.purchaseSignature;
+			receipt.path_id = saveData.purchasePathId;
+			MessagePremiumShopPurchaseAtGooglePlay receiptMessage = new MessagePremiumShopPurchaseAtGooglePlay(true, receipt, null);
+			yield return Instance.StartCoroutine(receiptMessage.Send());
+			if (receiptMessage.IsSuccess || receiptMessage.IsInvalidReceipt || receiptMessage.IsAlreadyCommited)
+			{
+				saveData = SaveDataManager.Data;
+				saveData.ClearPurchaseReceipt();
+				SaveDataManager.Data = saveData;
+				SaveDataManager.Save();
+			}
+		}
+
+		// ユーザーデータ
+		Message userMessage = new MessageUserGetUser(null);
+		yield return Instance.StartCoroutine(userMessage.Send());
+		if (!userMessage.IsSuccess)
+		{
+			yield break;
+		}
+		userMessage.ReflectedGame();
+		saveData = SaveDataManager.Data;
+		saveData.userId = UserData.ReferenceValue.id;
+		SaveDataManager.Data = saveData;
+		SaveDataManager.Save();
+
+		Message tutorialMessage = new MessageUserGetTutorialStates(null);
+		yield return Instance.StartCoroutine(tutorialMessage.Send());
+		if (!tutorialMessage.IsSuccess)
+		{
+			yield break;
+		}
+		tutorialMessage.ReflectedGame();
+
+		Message fullMessage = new MessageUserGetUserFull(null);
+		yield return Instance.StartCoroutine(fullMessage.Send());
+		if (!fullMessage.IsSuccess)
+		{
+			yield break;
+		}
+		fullMessage.ReflectedGame();
+
+		CorrectDecks(false);
+		CorrectMissionStatuses(false);
+		CorrectEventStatuses(false);
+		CorrectQuestStatuses(false);
+		CorrectNpcStatuses(false);
+		CorrectItemPurchases(false);
+
+		ExecuteGame = true;
+		Debug.Log("GameManager#LoginProcess success userId=" + UserData.ReferenceValue.id);
+
+		if (onSuccessed != null)
+		{
+			onSuccessed();
+			yield break;
+		}
+		if (!GotoTutorial())
+		{
+			ContentManager.ReqChangeContentFromClass(typeof(HomeContent), null, null);
+		}
+	}
+
+	/// <summary>
+	/// キャラクター作成後のゲーム開始.
+	/// </summary>
+	private static IEnumerator StartGameAfterMakeCharacter(bool isTest, bool isAnotherLogin)
+	{
+		bool success = false;
+		yield return Instance.StartCoroutine(MakeCharacter((result) => { success = result; }));
+		if (!success)
+		{
+			yield break;
+		}
+		yield return Instance.StartCoroutine(LoginProcess(isTest: isTest, isAfterFirst: true, isAnotherLogin: isAnotherLogin, onSuccessed: null));
+	}
+
+	/// <summary>
+	/// ログインできなかった理由を出して、ログイン画面に戻す.
+	/// </summary>
+	private static IEnumerator ShowLoginError(MessageResultCode resultCode, Message message)
+	{
+		SystemDialog dialog = ApplicationDialog<SystemDialog>.Create();
+		dialog.Setup(SystemDialog.AppearanceType.Error, SystemDialog.ButtonType.Ok, MessageResultCodeUtility.MakeEtcErrorMessage(resultCode, message, null));
+		yield return Instance.StartCoroutine(dialog.Show());
+		GotoLogin();
+	}
+}
