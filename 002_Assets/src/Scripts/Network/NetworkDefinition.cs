@@ -4,7 +4,7 @@
 // are asked of the same host.
 using System;
 
-internal static class NetworkDefinition
+internal static partial class NetworkDefinition
 {
 	//============================================================
 	// 接続先
@@ -107,22 +107,6 @@ internal static class NetworkDefinition
 
 	/// <summary>通信停止中 (メンテナンス等でホームの通信を止める)</summary>
 	internal static bool IsStop { get; set; }
-
-	/// <summary>直近の通信が接続エラーだったか</summary>
-	internal static bool isConnectError
-	{
-		get { return NetworkManager.debugErrorMessage != null; }
-	}
-
-	internal static bool isRetConnectError
-	{
-		get { return isConnectError; }
-	}
-
-	internal static bool isConnectionClosure
-	{
-		get { return isConnectError; }
-	}
 
 	//============================================================
 	// Web ページ
