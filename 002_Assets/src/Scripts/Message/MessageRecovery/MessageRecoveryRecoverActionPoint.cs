@@ -6,7 +6,7 @@ using System;
 [Serializable]
 internal sealed class MessageRecoveryRecoverActionPoint : MenuMessageBase
 {
-	internal MessageRecoveryRecoverActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverActionPoint.IsErrorSupport ), onFinished )
+	internal MessageRecoveryRecoverActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished = null ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverActionPoint.IsErrorSupport ), onFinished )
 	{
 		MessageRecoveryRecoverActionPoint.MessageSendData sendData = new MessageRecoveryRecoverActionPoint.MessageSendData();
 		sendData.method_id = methodId;

@@ -6,7 +6,7 @@ using System;
 [Serializable]
 internal sealed class MessageRecoveryRecoverMission : Message
 {
-	internal MessageRecoveryRecoverMission( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished ) : base( onFinished )
+	internal MessageRecoveryRecoverMission( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished = null ) : base( onFinished )
 	{
 		MessageRecoveryRecoverMission.MessageSendData sendData = new MessageRecoveryRecoverMission.MessageSendData();
 		sendData.method_id = methodId;

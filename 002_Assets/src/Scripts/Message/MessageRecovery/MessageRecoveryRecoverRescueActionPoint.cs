@@ -6,7 +6,7 @@ using System;
 [Serializable]
 internal sealed class MessageRecoveryRecoverRescueActionPoint : MenuMessageBase
 {
-	internal MessageRecoveryRecoverRescueActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverRescueActionPoint.IsErrorSupport ), onFinished )
+	internal MessageRecoveryRecoverRescueActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished = null ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverRescueActionPoint.IsErrorSupport ), onFinished )
 	{
 		MessageRecoveryRecoverRescueActionPoint.MessageSendData sendData = new MessageRecoveryRecoverRescueActionPoint.MessageSendData();
 		sendData.method_id = methodId;

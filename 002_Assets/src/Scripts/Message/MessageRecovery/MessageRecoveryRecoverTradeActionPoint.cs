@@ -6,7 +6,7 @@ using System;
 [Serializable]
 internal sealed class MessageRecoveryRecoverTradeActionPoint : MenuMessageBase
 {
-	internal MessageRecoveryRecoverTradeActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverTradeActionPoint.IsErrorSupport ), onFinished )
+	internal MessageRecoveryRecoverTradeActionPoint( RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished = null ) : base( new MenuMessageBase.DelegateIsErrorSupport( MessageRecoveryRecoverTradeActionPoint.IsErrorSupport ), onFinished )
 	{
 		MessageRecoveryRecoverTradeActionPoint.MessageSendData sendData = new MessageRecoveryRecoverTradeActionPoint.MessageSendData();
 		sendData.method_id = methodId;

@@ -72,7 +72,7 @@ internal sealed class MessageDeckExtendDeck : MenuMessageBase
         SendData = sendData;
     }
 
-    internal MessageDeckExtendDeck(RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished) :
+    internal MessageDeckExtendDeck(RequestMethodType methodId, int itemId, Message.FinishedCallback onFinished = null) :
         base(IsErrorSupport, onFinished)
     {
         MessageSendData sendData = new MessageSendData();

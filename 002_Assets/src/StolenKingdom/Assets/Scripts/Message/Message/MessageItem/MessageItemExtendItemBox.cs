@@ -27,7 +27,7 @@ sealed class MessageItemExtendItemBox : MenuMessageBase
 
 
 	internal MessageItemExtendItemBox(RequestMethodType methodId, int itemId
-									, FinishedCallback onFinished)
+									, FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
 		MessageSendData _MessageSendData = new MessageSendData ();
