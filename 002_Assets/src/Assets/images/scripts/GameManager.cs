@@ -1462,14 +1462,14 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 
 		if (updateIdList.Count > 0)
 		{
-			ownedList.UpdateListItems(updateIdList, check: false);
+			ownedList.UpdateListItems(updateIdList, skipCheckSame: true);
 		}
 	}
 
 	/// <summary>
 	/// 成功したリストの削除処理.
 	/// </summary>
-	internal static void EraseOwnedDatas(IVariableListDataHolder holder, List<int> specifiedIds, List<int> failedIds)
+	internal static void EraseOwnedDatas(IVariableListDataHolder holder, List<int> specifiedIds, List<int> failedIds = null)
 	{
 		List<int> succeededIds;
 
