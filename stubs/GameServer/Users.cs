@@ -78,6 +78,16 @@ internal sealed class Users
 			if (pair.Value is JsonObject inner)
 			{
 				Keep(record, inner);
+				JsonNode kept;
+				if (record.TryGetValue(pair.Key, out kept) && kept is JsonObject keptObject)
+				{
+					// 辞書 (tutorial_states など) は送られた項目だけ書き換える
+					foreach (var item in inner)
+					{
+						keptObject[item.Key] = item.Value == null ? null : item.Value.DeepClone();
+					}
+					continue;
+				}
 			}
 			record[pair.Key] = pair.Value == null ? null : pair.Value.DeepClone();
 		}
