@@ -30,6 +30,17 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Die,							// 死亡
 
 		DisappearRun,					// 消える時の走りモーション
+		// 旧版の名前
+		Idling = Idle,
+		Neutral = Idle,
+		Concentration = Idle,
+		SpecialAttacking = AutoAttacking,
+	}
+
+	// アビリティのアニメーションイベントのフラグ番号 (GetAbilityFlag / ResetAbilityFlag)
+	internal static class AbilityFlag
+	{
+		internal const int SIGHT_ATTACK = 0;
 	}
 	
 	internal enum VoiceID
@@ -96,7 +107,13 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Nine,
 		Jack,
 		Queen,
-		King
+		King,
+		Rain,
+		HumanWeapon,
+		Mea,
+		Enemy,
+		Normal = Avatar,
+		Chara = Avatar,
 	}	
 
 	internal enum CombatStance
@@ -840,8 +857,8 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		}
 	}
 
-	internal bool IsCurrentAnimation(Animation anim) {
-		return IsCurrentAnimation((int)anim, true);
+	internal bool IsCurrentAnimation(Animation anim, bool requestCheck = true) {
+		return IsCurrentAnimation((int)anim, requestCheck);
 	}
 
 	internal virtual void AnimationController() { }
@@ -1013,7 +1030,7 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 	internal void KillTheEnemy() {
 	}
 
-	public void	ChangeTarget(EnemyCommonData newTarget, bool tapped)
+	public void	ChangeTarget(EnemyCommonData newTarget, bool tapped = false)
 	{
 		MissionController missionController = MissionController.Instance;
 		if (missionController.thePlayer == this) {
@@ -1543,6 +1560,17 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		}
 		
 		yield return true;
+	}
+
+	// 旧版の呼び方 (…, gray:, motBlur:): ダメージ演出の間、カメラをグレースケール・モーションブラーにする
+	internal IEnumerator ApplyDamageEffect(float wait, float moveBackRate, bool gray, bool motBlur, bool hitEffect = true)
+	{
+		MissionCamera cam = MissionCamera.Instance;
+		if (cam != null && gray) { cam.GrayscaleEffectOnOff(true); }
+		if (cam != null && motBlur) { cam.MotionBlurOnOff(true); }
+		yield return StartCoroutine(ApplyDamageEffect(wait, moveBackRate, hitEffect, true));
+		if (cam != null && gray) { cam.GrayscaleEffectOnOff(false); }
+		if (cam != null && motBlur) { cam.MotionBlurOnOff(false); }
 	}
 
 	// 溜め

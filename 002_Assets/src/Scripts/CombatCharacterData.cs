@@ -29,6 +29,12 @@ internal class CombatCharacterData : MonoBehaviour
 
 		EventFlagMax
 	};
+	// 旧版の名前 (AnimationEventReceiver)
+	internal enum AddOnFrag
+	{
+		LOOK_AT_TARGET = (int)AnimationEventFlag.lookAtTarget,
+		BREAKING_SIGHT = (int)AnimationEventFlag.breakingSight,
+	};
 	#endregion
 	
 	#region	Script internal Parameters
@@ -1647,4 +1653,39 @@ internal class CombatCharacterData : MonoBehaviour
 	
 	/// <summary> 画面に映っているかどうかのフラグ </summary>
 	internal bool		isScreenVisible = true;
+
+	// ブレイク攻撃・死亡の演出の待ち時間と区切り (キャラクターごとに上書きする)
+	internal virtual float GetBreakingAttackWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual float GetBreakingAttackActionWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual float GetBreakingAttackAnimationStartWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual void OnBreakingAttackAnimationStart()
+	{
+	}
+
+	internal virtual float GetDieAnimationEndWaitTime()
+	{
+		return 0f;
+	}
+
+	internal virtual void OnDieAnimationEnd()
+	{
+	}
+
+	// 旧版の呼び方 (PlayerCharacterOnMission.OnDieAnimationEnd): GameObject の表示切り替え
+	internal void SetActive(bool value)
+	{
+		gameObject.SetActive(value);
+	}
 }

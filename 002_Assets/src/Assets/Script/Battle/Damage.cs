@@ -1898,6 +1898,12 @@ internal class Damage : MonoBehaviour
 		return isCritical;
 	}
 
+	// 旧版の呼び方 (…, rate: x): 3番目の引数 (ダメージ表示までの待ち) の旧名.
+	public static Damage.AttackResult MeleeAttackDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f, float rate = 0f)
+	{
+		return MeleeAttackDamage(attacker, target, wait + rate);
+	}
+
 	/// <summary>
 	/// 近接攻撃によるダメージを与えます。
 	/// </summary>
@@ -2811,7 +2817,7 @@ internal class Damage : MonoBehaviour
 	/// <remarks>
 	/// プレイヤーの近接ブレイクサイト攻撃の継続ダメージを対象に与える関数です。
 	/// </remarks>
-	public static void MeleeBreakSightDamage(Ability ability, CombatAttributes attacker, CombatAttributes target, float wait)
+	public static void MeleeBreakSightDamage(Ability ability, CombatAttributes attacker, CombatAttributes target, float wait = 0f)
 	{
 		ClearDebugLog();
 		DebugLog("---Melee BreakSight Damage---\n");
@@ -2960,7 +2966,7 @@ internal class Damage : MonoBehaviour
 	/// <remarks>
 	/// プレイヤーの近接キルサイト攻撃のダメージを対象に与える関数です。対象のHPを削りきります。
 	/// </remarks>
-	public static void MeleeKillDamage(CombatAttributes attacker, CombatAttributes target, float wait)
+	public static void MeleeKillDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f)
 	{
 		MeleeKillDamage(AttackType.Physical, attacker, target, wait);
 	}

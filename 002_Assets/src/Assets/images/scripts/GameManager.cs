@@ -334,7 +334,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>
 	/// 非推奨端末の警告.
 	/// </summary>
-	internal static IEnumerator NastyModelWarning(System.Action onCompleted)
+	internal static IEnumerator NastyModelWarning(System.Action onCompleted = null)
 	{
 		InitDeviceSettingData settingData = InitDeviceSettingDatabase.GetDataIncludingUnknown();
 		if (settingData != null)

@@ -255,6 +255,7 @@ internal enum FinisStatus {
 [System.Reflection.Obfuscation(Exclude = true)]
 internal enum FontId {
     Non = 0,  
+    NONE = Non,
     [RegionName(Region.ja,"TBMinPro-Heavy")]
     [RegionName(Region.en,"CarmineNormal")]
     Default,
@@ -303,6 +304,10 @@ internal enum GachaPriceCategory {
     Event = 3,
     [NameText("C_MENU_TICKETGACHA")]
     Ticket = 4,
+    [NameText("C_MENU_FIRSTGACHA")]
+    FirstFree = FirstGacha,
+    [NameText("C_MENU_FIRSTGACHA")]
+    None = FirstGacha,
 }
 internal enum GachaRequirementCategory {
     [NameText("C_PARAMETER_GACHA_REQUIREMENT_CATEGORY_FRIENDPOINT_GACHA")]
@@ -327,6 +332,7 @@ internal enum GameConstantValueType {
 internal enum GraphicsQuality {
     Low = 0,
     Normal = 1,
+    Medium = Normal,	// 旧版の名前 (MissionController: 中画質)
     High = 2,
     LimitValue,
 }
@@ -568,6 +574,7 @@ internal enum ItemCategory {
     LimitValue = 10,
 }
 internal enum Job {
+    NoEffect = 0,	// ジョブなし (BattleParameterCharacter)
     [NameText("C_PARAMETER_JOB_KNIGHT")]
     Knight = 1,
     [NameText("C_PARAMETER_JOB_WHITE_MAGE")]

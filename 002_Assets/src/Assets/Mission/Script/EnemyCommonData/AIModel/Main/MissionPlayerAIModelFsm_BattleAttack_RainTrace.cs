@@ -11,7 +11,8 @@ internal class MissionPlayerAIModelFsm_BattleAttack_RainTrace : AIModelFsm
 		AutoAttack,
 		CheckTarget,
 		End,
-		Max
+		Max,
+		Num = Max,
 	}
 
 	internal enum Transition
@@ -21,7 +22,8 @@ internal class MissionPlayerAIModelFsm_BattleAttack_RainTrace : AIModelFsm
 		AbilityAttackEnd,
 		SightAttackEnd,
 		AutoAttackEnd,
-		CheckTargetEnd
+		CheckTargetEnd,
+		AttackEnd = AutoAttackEnd,
 	}
 
 	protected PlayerCharacterOnMission character;
