@@ -9,3 +9,4 @@ namespace MagicSupport { }
 namespace PLNetwork { }
 namespace SerialId { }
 namespace UniLinq { }
+namespace Zenvitia.Util { }

@@ -4,11 +4,6 @@
 using System;
 using System.Collections;
 
-// The user messages name a namespace Extensions in a using; nothing they call is in it.
-namespace Extensions
-{
-}
-
 internal abstract partial class Message
 {
 	static Message()

@@ -1,10 +1,5 @@
 // SaveDataManager's other half (missing from the first commit, written from its callers): the names the game
 // uses for the save data (a copy, as saveData gives) and for saving, clearing and deleting it.
-// The namespace Zenvitia.Util that the first half names in a using has nothing the game calls.
-namespace Zenvitia.Util
-{
-}
-
 internal sealed partial class SaveDataManager
 {
 	internal static SaveData SaveData { get { return saveData; } set { saveData = value; } }
