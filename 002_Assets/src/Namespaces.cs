@@ -14,3 +14,4 @@ namespace GameDataEnum { }
 namespace SkillEditor { }
 namespace Ghost.Extension { }
 namespace temp { }
+namespace Zenvitia.Util { }
