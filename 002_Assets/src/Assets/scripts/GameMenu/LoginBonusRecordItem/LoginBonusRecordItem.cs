@@ -31,7 +31,7 @@ class LoginBonusRecordItem : MenuRecordItemBase
         Init((DataBasis)itemData, GameManager.GetItemCount( itemData.id ), 0, clickEventTarget, null, 0);
     }
 
-    internal void Init (DataBasis itemData, int itemNum, int itemAmount, GameObject clickEventTarget, string exDescription, int depth) 
+    internal void Init (DataBasis itemData, int itemNum, int itemAmount, GameObject clickEventTarget = null, string exDescription = null, int depth = 0) 
     {
         Init(itemData, itemNum, itemAmount, clickEventTarget, exDescription, depth, RollBookDetail.DISTRIBUTION.TODAY);
     }
