@@ -6,6 +6,12 @@ using UnityEngine;
 [Serializable]
 public sealed class AdventurePanel : MonoBehaviour
 {
+	// 画面全体エフェクトのパス (version drift: AdventureCommandShowEffect uses them)
+	internal static readonly string PATH_SEPIA = "System/Effect/screen_sepia";
+	internal static readonly string PATH_DISQUIET = "System/Effect/screen_disquiet";
+	internal static readonly string PATH_END00 = "System/Effect/screen_end00";
+	internal static readonly string PATH_END01 = "System/Effect/screen_end01";
+
 	#region SERIALIZE
 
     [SerializeField]

@@ -5,6 +5,7 @@ using RAIN.Motion;
 
 namespace RAIN.Core
 {
+    using AvatarController = RAIN.Motion.AvatarController; // the game's global AvatarController would hide RAIN's
     [AddComponentMenu("RAIN/Core/RAINAgent")]
     public class RAINAgent : RAINComponent
     {

@@ -856,6 +856,13 @@ internal sealed class AdventureManager : MonoBehaviour
 	}
 	
 	#region internalクラス
+	///<summary>mainEvent の値 (version drift: TutorialHomeContent uses them).</summary>
+	internal static class MainEvent
+	{
+		internal const int NULL = 0;
+		internal const int OPENING_HOME = 2;
+	}
+
 	internal enum CommandState
 	{
 		True,

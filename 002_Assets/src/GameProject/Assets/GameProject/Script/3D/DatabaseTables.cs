@@ -1,0 +1,4 @@
+// EvlatroContent names the namespace DatabaseTables in a using but calls nothing from it.
+namespace DatabaseTables
+{
+}

@@ -1,0 +1,15 @@
+// Written from its callers (AdventurePanelTapIcon, AdventurePanelPushIcon, CharacterMakeContent): turns its object
+// about the z axis by angle degrees a frame while enabled (the tap icon's gear, the character-make crystal).
+using UnityEngine;
+
+internal sealed class Rotation : MonoBehaviour
+{
+	/// <summary>1フレームの回転角度.</summary>
+	[SerializeField]
+	internal float angle = -0.2f;
+
+	void Update()
+	{
+		transform.Rotate(0f, 0f, angle);
+	}
+}

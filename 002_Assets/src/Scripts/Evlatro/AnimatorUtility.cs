@@ -1,0 +1,24 @@
+// Written from its callers (EvlatroNPCAnimator, TestAnimator): plays a motion of an IAnimator when the motion it
+// is in is one of those the new one may follow (or the new one may follow any: ForcedPlay).
+using System;
+
+internal static class AnimatorUtility
+{
+	const string FORCED_PLAY = "ForcedPlay";
+
+	internal static bool Play<T>(IAnimator self, T id, string name, T[] before) where T : struct, IConvertible
+	{
+		if (self.animator == null)
+		{
+			return false;
+		}
+		bool allowed = before == null || before.Length == 0 || Array.Exists(before, value =>
+			value.ToString() == FORCED_PLAY || value.ToInt32(null) == self.animationID);
+		if (!allowed)
+		{
+			return false;
+		}
+		self.animator.Play(name);
+		return true;
+	}
+}
