@@ -229,7 +229,7 @@ abstract class CharacterMakeContentStepBase : MonoBehaviour
 	/// <summary>
 	/// 選択バーの制御
 	/// </summary>
-	internal virtual void hideSelectGauge(bool on)
+	internal virtual void hideSelectGauge(bool visible)
 	{
 	}
 
