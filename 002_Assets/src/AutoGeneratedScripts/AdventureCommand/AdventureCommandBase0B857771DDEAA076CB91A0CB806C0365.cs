@@ -51,6 +51,14 @@ internal abstract class AdventureCommandBase : IAdventureCommand
 	/// <returns>処理中か</returns>
 	public abstract bool RunCommand(AdventurePanel adventurePanel, AdventureManager.Script script);
 	
+	/// <summary>
+	/// 複製 (version drift: AdventureCommandWipe calls it as on a MonoBehaviour)
+	/// </summary>
+	protected static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+	{
+		return Object.Instantiate(original, position, rotation);
+	}
+
 	internal static void DebugLogNotSupportedCommand(AdventureManager.Script script)
 	{
 		string stb = script.GetCommand() + "：未対応コマンドです\n";
