@@ -56,7 +56,7 @@ public sealed class EvlatroEventIconPoint : MonoBehaviour {
 		}
 	}
 
-	internal EvlatroEventIcon3D CreateIcon(NpcPopupIcon iconId, int npcId ) {
+	internal EvlatroEventIcon3D CreateIcon(NpcPopupIcon iconId, int npcId = GlobalDefinition.INVALID_ID ) {
 
 		EvlatroContent.Log("EvlatroEventIconPoint.CreateIcon S:" + iconId + ":" + npcId);
 		
