@@ -138,6 +138,17 @@ internal sealed class AvatarController : MonoBehaviour
 		return controllers.TryGetValue(part, out controller) ? controller : null;
 	}
 
+	/// <summary>身体のアニメーターコントローラ (設定すると身体と武器に).</summary>
+	internal RuntimeAnimatorController controller
+	{
+		get { return GetController(AvatarObjectPart.Body); }
+		set
+		{
+			controllers[AvatarObjectPart.Body] = value;
+			controllers[AvatarObjectPart.Weapon] = value;
+		}
+	}
+
 	internal IEnumerator SetController(AvatarControllerType type, Action<RuntimeAnimatorController> callback)
 	{
 		return SetController(type, string.Empty, callback);
@@ -267,6 +278,12 @@ internal sealed class AvatarController : MonoBehaviour
 	{
 		Animator animator = GetDefaultAnimator();
 		return animator == null ? new AnimatorStateInfo() : animator.GetCurrentAnimatorStateInfo(layerIndex);
+	}
+
+	/// <summary>状態を再生する (全部位).</summary>
+	internal void Play(string stateName)
+	{
+		ForEachAnimator(animator => animator.Play(stateName));
 	}
 
 	internal void SetInteger(string name, int value)
