@@ -1,16 +1,9 @@
-// Written from its callers (AvatarInformation, ResidentTopView): GameObject forms of Utility's hierarchy helpers,
-// and GetSetComponent (the component, added when missing).
+// Written from its caller (AvatarInformation): GameObject forms of Utility's hierarchy helpers
+// (GetSetComponent is start's GameObjectGetSetComponent).
 using UnityEngine;
 
 internal static class GameObjectExtensions
 {
-	/// <summary>コンポーネントを取得し, 無ければ追加する.</summary>
-	internal static T GetSetComponent<T>(this GameObject obj) where T : Component
-	{
-		T component = obj.GetComponent<T>();
-		return component != null ? component : obj.AddComponent<T>();
-	}
-
 	/// <summary>child をこのオブジェクトの子にする.</summary>
 	internal static void SetParent(this GameObject parent, GameObject child)
 	{
