@@ -36,6 +36,9 @@ internal sealed class AdventurePanelKizunaGauge : MonoBehaviour
 	/// <summary>通常の上限を超えたか.</summary>
 	internal bool isLimitBreak { get { return bond_limit_1 > 0 && mKizunaValue >= bond_limit_1; } }
 
+	/// <summary>絆が上限 (リミットブレイクの上限) に達したか.</summary>
+	internal bool isBondMax { get { return bond_limit_2 > 0 ? mKizunaValue >= bond_limit_2 : isEnd; } }
+
 	/// <summary>上限まで溜まったか.</summary>
 	internal bool isEnd { get { return mKizunaValue >= (bond_limit_2 > 0 ? bond_limit_2 : Mathf.Max(bond_limit_1, 1)); } }
 

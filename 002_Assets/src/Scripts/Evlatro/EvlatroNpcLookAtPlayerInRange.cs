@@ -5,6 +5,16 @@ using UnityEngine;
 /// </summary>
 class EvlatroNpcLookAtPlayerInRange : EvlatroOptionNpcBace {
 
+	/// <summary>
+	/// ステートの遷移値 (version drift: the AI state parts name it here; the values are the AI model's)
+	/// </summary>
+	internal enum Transition {
+		ReadyEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.ReadyEnd,
+		SetStartPosEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.SetStartPosEnd,
+		LookAtPlayerWaitEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.LookAtPlayerWaitEnd,
+		LoohAtPlayerEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.LookAtPlayerEnd,
+	}
+
 	[SerializeField]
 	private float playerInRange = 5f;
 

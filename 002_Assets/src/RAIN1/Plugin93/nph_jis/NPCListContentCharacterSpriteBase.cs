@@ -1,5 +1,6 @@
 // Written from its subclasses (NPCListContentCharacterSprite, GachaContentCharacterMpSprite): the moving portrait
-// of an NPC in a menu; Change shows the given NPC at the given height (its face made by MotionPortraitAccessor).
+// of an NPC in a menu (also the gacha's): Change shows the given NPC at the given height (its face made by
+// MotionPortraitAccessor), SetVisible / PlayAnimation / OnReturn show it, animate it and put it away.
 using System.Collections;
 using UnityEngine;
 
@@ -42,5 +43,31 @@ internal class NPCListContentCharacterSpriteBase : MonoBehaviour
 			mTexture.width = Mathf.RoundToInt(size);
 			mTexture.alpha = (data == null) ? 0f : 1f;
 		}
+	}
+
+	internal void SetVisible(bool visible)
+	{
+		if (mTexture != null)
+		{
+			mTexture.alpha = visible ? 1f : 0f;
+		}
+	}
+
+	/// <summary>顔のアニメーションを再生する.</summary>
+	internal bool PlayAnimation(int animID, bool isLoop)
+	{
+		MotionPortraitAccessor.ActivateFace(faceKey);
+		return MotionPortraitAccessor.PlayAnimeFile(animID, 0, isLoop);
+	}
+
+	/// <summary>片付ける (顔を捨てる).</summary>
+	internal void OnReturn()
+	{
+		if (!string.IsNullOrEmpty(faceKey))
+		{
+			MotionPortraitAccessor.ActivateFace(faceKey);
+			MotionPortraitAccessor.ReleaseFace();
+		}
+		Init();
 	}
 }
