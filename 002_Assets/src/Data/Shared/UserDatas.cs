@@ -18,16 +18,9 @@ internal class UserListData : DataBasis
 	internal SchoolClass class_id;
 	internal string introduction_text;
 	internal UnixTimeForServer logged_in_at;
-}
-
-/// <summary>
-	/// 見た目アイテムを装着しているか
-	/// </summary>
-	internal bool IsEquipped(OwnedFigureItemData ownedData)
-	{
-		int itemId = ownedData.item_id;
-		return itemId == skin_color_item_id || itemId == hair_color_item_id || itemId == face_item_id || itemId == hair_item_id;
-	}
+	// ジョブ (MissionController がフレンドを連れて行くとき; 送られてこなければ null)
+	internal Job? job_id;
+	internal int? job_level;
 }
 
 /// <summary>

@@ -5,9 +5,7 @@ using UnityEngine;
 /// </summary>
 class EvlatroNpcLookAtPlayerInRange : EvlatroOptionNpcBace {
 
-	/// <summary>
-	/// ステートの遷移値 (version drift: the AI state parts name it here; the values are the AI model's)
-	/// </summary>
+	// 旧版の置き場所: FSM の遷移値 (AIFsmState_EvlatroLookAtNpc_* が参照; 値は EvlatroLookAtNpcAIModelFsm_RainTrace.Transition)
 	internal enum Transition {
 		ReadyEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.ReadyEnd,
 		SetStartPosEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.SetStartPosEnd,
