@@ -52,7 +52,8 @@ internal sealed class MenuInputDialog : MonoBehaviour , IMenuDisp
 		Button1,
 		Button2,
 
-		Max
+		Max,
+		INIT = None,	// (not answered yet)
 	}
 	
 	//------------------------------------------------------------------------------
