@@ -24,6 +24,15 @@ internal sealed partial class ContentManager
         ReqChangeContentFromClass(false, contentType, delivery, null);
     }
 
+    /** @brief                              スタックしてクラス指定の変更 (コールバックなし)
+     *  @param[in]  contentType             クラスの種類
+     *  @param[in]  delivery                送る値
+     */
+    internal static void ReqPushContentFromClass(Type contentType, object delivery = null)
+    {
+        ReqChangeContentFromClass(true, contentType, delivery, null);
+    }
+
     //-------------------------------------------------------------------------
     /** @brief                              コンテンツの切り替え処理
      *  @param[in]  function                変更方式

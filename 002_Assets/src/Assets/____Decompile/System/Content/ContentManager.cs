@@ -929,11 +929,11 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  onFinished              コールバック
      *  @param[in]  success                 処理の成功失敗
      */
-    internal static void CallFinished(ContentFinishedCallback onFinished, bool success)
+    internal static void CallFinished(ContentFinishedCallback onFinished, bool isSuccess = true)
     {
         try{
             if(onFinished != null){
-                onFinished(success);
+                onFinished(isSuccess);
             }
         }catch(Exception err){
             FatalError.Printf(ErrorCode.ContentManager_CompletedCallback, null, null, err);
