@@ -43,7 +43,7 @@ internal sealed class MessageShopPurchase : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageShopPurchase(MessageShopPurchase.MessageSendData sendData, FinishedCallback onFinished)
+	internal MessageShopPurchase(MessageShopPurchase.MessageSendData sendData, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(MessageShopPurchase.IsErrorSupport), onFinished)
 	{
 		base.sendData = sendData;

@@ -41,21 +41,21 @@ internal sealed class MessageTeamBoardGetMessages : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageTeamBoardGetMessages(FinishedCallback onFinished)
+	internal MessageTeamBoardGetMessages(FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		phase_id = 0;
 		offset = 0;
 		count = GetCountMax;
 	}
-	internal MessageTeamBoardGetMessages(int phase_id, FinishedCallback onFinished)
+	internal MessageTeamBoardGetMessages(int phase_id, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.phase_id = phase_id;
 		offset = 0;
 		count = GetCountMax;
 	}
-	internal MessageTeamBoardGetMessages(int phase_id, int offset, int count, FinishedCallback onFinished)
+	internal MessageTeamBoardGetMessages(int phase_id, int offset, int count, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.phase_id = phase_id;

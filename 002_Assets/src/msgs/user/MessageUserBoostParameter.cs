@@ -40,7 +40,7 @@ internal sealed class MessageUserBoostParameter : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageUserBoostParameter(int item_id, FinishedCallback onFinished)
+	internal MessageUserBoostParameter(int item_id, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		var sendData = new MessageUserBoostParameter.MessageSendData();

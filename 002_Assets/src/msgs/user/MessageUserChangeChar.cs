@@ -55,7 +55,7 @@ internal sealed class MessageUserChangeChar : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageUserChangeChar(CharChangeData sendData, FinishedCallback onFinished)
+	internal MessageUserChangeChar(CharChangeData sendData, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		base.sendData = sendData;

@@ -44,7 +44,7 @@ internal sealed class MessageUserChangeCharName : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageUserChangeCharName(string charName, FinishedCallback onFinished)
+	internal MessageUserChangeCharName(string charName, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		var sendData = new MessageUserChangeCharName.MessageSendData();

@@ -6,7 +6,7 @@ sealed class MessageGuildChangeUserTitle : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/change_user_title";
 
-	internal MessageGuildChangeUserTitle(int userId, string title, FinishedCallback onFinished)
+	internal MessageGuildChangeUserTitle(int userId, string title, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

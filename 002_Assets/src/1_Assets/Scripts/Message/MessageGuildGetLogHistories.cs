@@ -12,14 +12,14 @@ sealed class MessageGuildGetLogHistories : MessageGuild
 	private int offset = 0;
 	private int count = GetCountMax;
 
-	internal MessageGuildGetLogHistories(FinishedCallback onFinished)
+	internal MessageGuildGetLogHistories(FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset = 0;
 		this.count = GetCountMax;
 	}
 
-	internal MessageGuildGetLogHistories(int offset, int count, FinishedCallback onFinished)
+	internal MessageGuildGetLogHistories(int offset, int count, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset = offset;

@@ -37,7 +37,7 @@ internal sealed class MessageUserChangeJob : MenuMessageBase {
     /// <summary>
     /// コンストラクタ
     /// </summary>
-    internal MessageUserChangeJob(int item_id, FinishedCallback onFinished)
+    internal MessageUserChangeJob(int item_id, FinishedCallback onFinished = null)
         : base(new DelegateIsErrorSupport(IsErrorSupport), onFinished) {
         var data = new MessageSendData();
         {

@@ -19,7 +19,7 @@ internal sealed class MessageUserGetUser : Message {
     /// コンストラクタ
     /// </summary>
     internal MessageUserGetUser(
-        FinishedCallback onFinished
+        FinishedCallback onFinished = null
     )
         : base(onFinished) {
     }

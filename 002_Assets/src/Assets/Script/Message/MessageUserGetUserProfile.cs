@@ -18,7 +18,7 @@ internal sealed class MessageUserGetUserProfile : MenuMessageBase {
     /// </summary>
     internal MessageUserGetUserProfile(
 		int userId,
-        FinishedCallback onFinished
+        FinishedCallback onFinished = null
     )
         : base(new DelegateIsErrorSupport(IsErrorSupport), onFinished) {
 		this.userId=userId;

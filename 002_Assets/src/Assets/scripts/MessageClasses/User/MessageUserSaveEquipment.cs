@@ -7,7 +7,7 @@ using System.Reflection;
 [System.Serializable]
 internal sealed class MessageUserSaveEquipment : MenuMessageBase
 {
-    internal MessageUserSaveEquipment(EquipmentData equipment, FinishedCallback onFinished) : base(
+    internal MessageUserSaveEquipment(EquipmentData equipment, FinishedCallback onFinished = null) : base(
         new DelegateIsErrorSupport(IsErrorSupport), onFinished)
     {
         var sendData = new MessageSendData();

@@ -7,7 +7,7 @@ using System.Reflection;
 [System.Serializable]
 internal sealed class MessageUserSaveHouse : MenuMessageBase
 {
-    internal MessageUserSaveHouse(HouseData house, FinishedCallback onFinished) : base(
+    internal MessageUserSaveHouse(HouseData house, FinishedCallback onFinished = null) : base(
         new DelegateIsErrorSupport(IsErrorSupport), onFinished)
     {
         var sendData = new MessageSendData();

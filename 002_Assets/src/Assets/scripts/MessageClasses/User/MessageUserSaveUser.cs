@@ -9,7 +9,7 @@ using System.Reflection;
 [System.Serializable]
 internal sealed class MessageUserSaveUser : MenuMessageBase
 {
-    internal MessageUserSaveUser(UserData sendData, FinishedCallback onFinished) : base(
+    internal MessageUserSaveUser(UserData sendData, FinishedCallback onFinished = null) : base(
         new DelegateIsErrorSupport(IsErrorSupport), onFinished)
     {
         Request = sendData;

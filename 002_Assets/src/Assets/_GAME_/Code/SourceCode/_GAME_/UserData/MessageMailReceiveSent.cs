@@ -17,7 +17,7 @@ internal sealed class MessageMailReceiveSent : MessageMail
 		internal List<MailRecipientData> mails;
 	}
 
-	internal MessageMailReceiveSent(Message.FinishedCallback onFinished)
+	internal MessageMailReceiveSent(Message.FinishedCallback onFinished = null)
 	: base(onFinished)
 	{
 		this.offset = 0;
@@ -26,7 +26,7 @@ internal sealed class MessageMailReceiveSent : MessageMail
 
 	internal MessageMailReceiveSent(int offset,
 									int count,
-									Message.FinishedCallback onFinished)
+									Message.FinishedCallback onFinished = null)
 	: base(onFinished)
 	{
 		this.offset = offset;

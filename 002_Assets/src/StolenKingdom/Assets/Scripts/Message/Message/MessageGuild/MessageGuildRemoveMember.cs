@@ -17,7 +17,7 @@ sealed class MessageGuildRemoveMember : MessageGuild
 	/// </summary>
 	/// <param name="userId">除名ユーザ</param>
 	/// <param name="onFinished">Callback method when finished</param>
-	internal MessageGuildRemoveMember(int userId, FinishedCallback onFinished)
+	internal MessageGuildRemoveMember(int userId, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		messageSendData			= new MessageSendData()

@@ -18,7 +18,7 @@ class MessageInvitationCheckInvitation : MenuMessageBase
     /// <param name="sendData">送信データ</param>
     /// <param name="onFinished">コールバック関数</param>
     internal MessageInvitationCheckInvitation(MessageSendData sendData,
-                                              FinishedCallback onFinished)
+                                              FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
         this.messageSendData = sendData;

@@ -16,7 +16,7 @@ class MessageInvitationGetInvitationStatus : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">コールバック関数</param>
-	internal MessageInvitationGetInvitationStatus(FinishedCallback onFinished)
+	internal MessageInvitationGetInvitationStatus(FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
 	}

@@ -17,7 +17,7 @@ class MessageInvitationSpread : MenuMessageBase
     /// <param name="sendData">送信データ</param>
     /// <param name="onFinished">コールバック関数</param>
     internal MessageInvitationSpread(MessageSendData sendData,
-                                     FinishedCallback onFinished)
+                                     FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
         this.messageSendData = sendData;

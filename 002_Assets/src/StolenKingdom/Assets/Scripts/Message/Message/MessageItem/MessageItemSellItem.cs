@@ -17,7 +17,7 @@ sealed class MessageItemSellItem : MenuMessageBase
 	/// </summary>
 	/// <param name="onFinished">Callback method when finished</param>
 	internal MessageItemSellItem(MessageSendData sendData,
-									  FinishedCallback onFinished)
+									  FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
 		this.messageSendData = sendData;

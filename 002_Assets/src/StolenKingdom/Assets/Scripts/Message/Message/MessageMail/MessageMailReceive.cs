@@ -23,7 +23,7 @@ sealed class MessageMailReceive : MessageMail
 	/// 受信メール取得コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">Callback method when finished</param>
-	internal MessageMailReceive(FinishedCallback onFinished)
+	internal MessageMailReceive(FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset			= 0;
@@ -38,7 +38,7 @@ sealed class MessageMailReceive : MessageMail
 	/// <param name="count">取得数</param>
 	/// <param name="onFinished">Callback method when finished</param>
 	internal MessageMailReceive(int offset, int count,
-										FinishedCallback onFinished)
+										FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset			= offset;
