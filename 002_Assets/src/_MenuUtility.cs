@@ -659,7 +659,7 @@ internal static class MenuUtility {
 	
 	// ローカル座標系 -------------------------
 
-	internal static void SetLocalPositionX(GameObject obj, float x) {
+	internal static void SetLocalPositionX(this GameObject obj, float x) {
 		obj.transform.localPosition = new Vector3(x, obj.transform.localPosition.y, obj.transform.localPosition.z);
 	}
 	
@@ -676,11 +676,11 @@ internal static class MenuUtility {
 		return new Vector2(obj.transform.localPosition.x, obj.transform.localPosition.y);
 	}
 
-	internal static void SetLocalPositionXY(GameObject obj, float x, float y) {
+	internal static void SetLocalPositionXY(this GameObject obj, float x, float y) {
 		obj.transform.localPosition = new Vector3(x, y, obj.transform.localPosition.z);
 	}
 	
-	internal static void SetLocalPositionXYZ(GameObject obj, float x, float y, float z) {
+	internal static void SetLocalPositionXYZ(this GameObject obj, float x, float y, float z) {
 		obj.transform.localPosition = new Vector3(x, y, z);
 	}
 
@@ -712,7 +712,7 @@ internal static class MenuUtility {
 		obj.transform.localRotation = Quaternion.Euler(x, y, z);
 	}
 
-	internal static void SetLocalScaleX(GameObject obj, float x) {
+	internal static void SetLocalScaleX(this GameObject obj, float x) {
 		obj.transform.localScale = new Vector3(x, obj.transform.localScale.y, obj.transform.localScale.z);
 	}
 
@@ -725,11 +725,11 @@ internal static class MenuUtility {
 		obj.transform.localScale = new Vector3(obj.transform.localScale.x, obj.transform.localScale.y, z);
 	}
 	
-	internal static void SetLocalScaleXY(GameObject obj, float x, float y) {
+	internal static void SetLocalScaleXY(this GameObject obj, float x, float y) {
 		obj.transform.localScale = new Vector3(x, y, obj.transform.localScale.z);
 	}
 	
-	internal static void SetLocalScaleXYZ(GameObject obj, float x, float y, float z) {
+	internal static void SetLocalScaleXYZ(this GameObject obj, float x, float y, float z) {
 		obj.transform.localScale = new Vector3(x, y, z);
 	}
 

@@ -44,6 +44,8 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
+	/// <summary>The height the UI is laid out on.</summary>
+	public int manualHeight = 640;
 }
 
 public class UIAnchor : MonoBehaviour

@@ -152,7 +152,7 @@ internal static class Utility
 	/// <summary>
 	/// レイヤーを子孫全てに設定する
 	/// </summary>
-	internal static void SetLayerRecursively(GameObject obj, int layer)
+	internal static void SetLayerRecursively(this GameObject obj, int layer)
 	{
 		if (obj == null)
 		{
