@@ -416,7 +416,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished = null)
+    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished)
     {
         ReqChangeContentFromClass(true, contentType, delivery, onFinished);
     }
@@ -425,7 +425,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPopContent(object delivery = null, ContentFinishedCallback onFinished = null)
+    internal static void ReqPopContent(object delivery, ContentFinishedCallback onFinished)
     {
         ContentManager.GetInstance();
         if(IsStacked == false){
@@ -929,11 +929,11 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  onFinished              コールバック
      *  @param[in]  success                 処理の成功失敗
      */
-    internal static void CallFinished(ContentFinishedCallback onFinished, bool success = true)
+    internal static void CallFinished(ContentFinishedCallback onFinished, bool isSuccess = true)
     {
         try{
             if(onFinished != null){
-                onFinished(success);
+                onFinished(isSuccess);
             }
         }catch(Exception err){
             FatalError.Printf(ErrorCode.ContentManager_CompletedCallback, null, null, err);
