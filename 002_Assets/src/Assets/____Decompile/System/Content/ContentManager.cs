@@ -425,7 +425,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPopContent(object delivery, ContentFinishedCallback onFinished)
+    internal static void ReqPopContent(object delivery = null, ContentFinishedCallback onFinished = null)
     {
         ContentManager.GetInstance();
         if(IsStacked == false){
