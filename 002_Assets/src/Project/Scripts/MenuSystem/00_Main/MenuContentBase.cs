@@ -799,7 +799,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 		}
 		tween.DispPos = new Vector3(x, y, z);
 	}
-	internal bool IsAvatarDisp(int index)
+	internal bool IsAvatarDisp(int index = 0)
 	{
 		bool result = false;
 		if (index == 0)
