@@ -6,6 +6,7 @@ namespace ELLATEC.Common { }
 namespace gu3 { }
 namespace Extensions { }
 namespace MagicSupport { }
+namespace Network { }
 namespace PLNetwork { }
 namespace SerialId { }
 namespace UniLinq { }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Dialog;
+using static Dialog;
 
 
 public class HomeContentStatusWindow : MonoBehaviour
