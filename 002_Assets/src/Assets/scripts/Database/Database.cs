@@ -370,7 +370,7 @@ internal abstract partial class Database<TManager, TData> : SingletonMonoBehavio
                     }
                     else
                     {
-                        BindingFlags flag = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty;
+                        BindingFlags flag = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty | BindingFlags.GetField;
                         idnt = TDataType.InvokeMember(autoIdnt, flag, null, data, null).ToString();
                     }
                 }
