@@ -91,4 +91,23 @@ internal sealed partial class ShopContentSubShopCrystal
 			yield return StartCoroutine(restoreiOSTransaction(transaction_code, receipt));
 		}
 	}
+
+	/// <summary>
+	/// (This screen keeps the receipt being bought in the save data through SaveDataManager.Save, the save data as a
+	/// property, and SaveDataManager.Serialize. The game's SaveDataManager names its save method Save, so within this
+	/// class the name SaveDataManager leads here, to the same save data and the same save.)
+	/// </summary>
+	private static class SaveDataManager
+	{
+		internal static SaveData Save
+		{
+			get { return global::SaveDataManager.saveData; }
+			set { global::SaveDataManager.saveData = value; }
+		}
+
+		internal static void Serialize()
+		{
+			global::SaveDataManager.Save();
+		}
+	}
 }
