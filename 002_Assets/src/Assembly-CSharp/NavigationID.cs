@@ -12,5 +12,7 @@ internal enum NavigationID
 	OpeningBattle_Ace,
 	MissionResult_Moogle,
 	MissionResult_Npc_L,
-	Menu_Npc_L
+	Menu_Npc_L,
+	Manual,
+	ResultComplete
 }

@@ -55,7 +55,7 @@ internal sealed class MessageTeamBoardGetMessages : MenuMessageBase
 		offset = 0;
 		count = GetCountMax;
 	}
-	internal MessageTeamBoardGetMessages(int phase_id, int offset, int count, FinishedCallback onFinished)
+	internal MessageTeamBoardGetMessages(int phase_id, int offset, int count, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.phase_id = phase_id;

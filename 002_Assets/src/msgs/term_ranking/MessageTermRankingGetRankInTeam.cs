@@ -48,7 +48,7 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 		this.term_ranking_id=term_ranking_id;
 	}
 
-	internal MessageTermRankingGetRankInTeam(int term_ranking_id, FinishedCallback onFinished)
+	internal MessageTermRankingGetRankInTeam(int term_ranking_id, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.team_number=-1;
@@ -72,6 +72,8 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 	}
 
 	
+	internal List<TermRankingInTeamRankData> rankingDataList { get { var data = (this.responseData as MessageRecieveData); return data != null ? data.members : null; } }
+
 	internal TermRankingInTeamRankData[] getTermRankingRankInTeamData()
 	{
 		var data = (this.responseData as MessageRecieveData);

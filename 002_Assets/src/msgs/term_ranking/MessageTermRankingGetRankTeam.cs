@@ -39,7 +39,7 @@ internal sealed class MessageTermRankingGetRankTeam : MenuMessageBase
 	/// コンストラクタ
 	/// </summary>
 	/// <param name="onFinished">メッセージ終了通知用デリゲート</param>
-	internal MessageTermRankingGetRankTeam(int count, int offset, int term_ranking_id, FinishedCallback onFinished)
+	internal MessageTermRankingGetRankTeam(int count, int offset, int term_ranking_id, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.count=count;

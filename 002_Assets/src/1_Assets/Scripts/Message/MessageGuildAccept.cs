@@ -6,7 +6,7 @@ sealed class MessageGuildAccept : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/accept";
 
-	internal MessageGuildAccept(int userId, FinishedCallback onFinished)
+	internal MessageGuildAccept(int userId, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

@@ -6,7 +6,7 @@ sealed class MessageGuildCancel : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/cancel";
 
-	internal MessageGuildCancel(FinishedCallback onFinished)
+	internal MessageGuildCancel(FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

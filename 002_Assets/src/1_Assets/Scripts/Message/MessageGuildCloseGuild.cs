@@ -6,7 +6,7 @@ sealed class MessageGuildCloseGuild : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/close_guild";
 
-	internal MessageGuildCloseGuild(FinishedCallback onFinished)
+	internal MessageGuildCloseGuild(FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

@@ -6,7 +6,7 @@ sealed class MessageGuildCreateGuild : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/create_guild";
 
-	internal MessageGuildCreateGuild(string name, int category_id, int policy_id, string introduction_comment, string principal_comment, FinishedCallback onFinished)
+	internal MessageGuildCreateGuild(string name, int category_id, int policy_id, string introduction_comment, string principal_comment, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

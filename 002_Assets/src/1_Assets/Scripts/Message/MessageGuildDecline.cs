@@ -6,7 +6,7 @@ sealed class MessageGuildDecline : MessageGuild
 	[Obfuscation(Exclude = true)]
 	internal static readonly string URL = "//{0}/{1}/guild/decline";
 
-	internal MessageGuildDecline(int userId, FinishedCallback onFinished)
+	internal MessageGuildDecline(int userId, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		MessageSendData sendData = new MessageSendData();

@@ -19,7 +19,7 @@ sealed class MessageGuildGetLogHistories : MessageGuild
 		this.count = GetCountMax;
 	}
 
-	internal MessageGuildGetLogHistories(int offset, int count, FinishedCallback onFinished)
+	internal MessageGuildGetLogHistories(int offset, int count, FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset = offset;

@@ -211,7 +211,7 @@ internal class StandardContentAdapter : MonoBehaviour, IContent, IStandardConten
     /// <summary>
     /// 状態遷移「開く」
     /// </summary>
-    public virtual IEnumerator Open(ContentCompletedCallback onCompleted)
+    public virtual IEnumerator Open(ContentCompletedCallback onCompleted = null)
     {
         Debug.Log("Content[" + Identifier + "] Open");
 
@@ -223,7 +223,7 @@ internal class StandardContentAdapter : MonoBehaviour, IContent, IStandardConten
     /// <summary>
     /// 状態遷移「閉じる要求」
     /// </summary>
-    public virtual IEnumerator ReqClose(ContentFinishedCallback onFinished)
+    public virtual IEnumerator ReqClose(ContentFinishedCallback onFinished = null)
     {
         Debug.Log("Content[" + Identifier + "] ReqClose");
 

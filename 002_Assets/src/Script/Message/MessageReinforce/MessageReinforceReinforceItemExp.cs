@@ -7,7 +7,7 @@ using System.Collections.Generic;
 [Serializable]
 internal sealed class MessageReinforceReinforceItemExp : MessageReinforce
 {
-	internal MessageReinforceReinforceItemExp( MessageReinforceReinforceItemExp.MessageSendData sendData, Message.FinishedCallback onFinished ) : base( onFinished )
+	internal MessageReinforceReinforceItemExp( MessageReinforceReinforceItemExp.MessageSendData sendData, Message.FinishedCallback onFinished = null ) : base( onFinished )
 	{
 		this.SendData = sendData;
 	}

@@ -6,7 +6,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageRaidSaveTransactionGetRank : MenuMessageBase
 {
-	internal MessageRaidSaveTransactionGetRank( MessageRaidSaveTransactionGetRank.MessageSendData sendData, Message.FinishedCallback onFinished )
+	internal MessageRaidSaveTransactionGetRank( MessageRaidSaveTransactionGetRank.MessageSendData sendData, Message.FinishedCallback onFinished = null )
 		: base( new MenuMessageBase.DelegateIsErrorSupport( MessageRaidSaveTransactionGetRank.IsErrorSupport ), onFinished )
 	{
 		this.SendData = sendData;

@@ -929,7 +929,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  onFinished              コールバック
      *  @param[in]  success                 処理の成功失敗
      */
-    internal static void CallFinished(ContentFinishedCallback onFinished, bool success)
+    internal static void CallFinished(ContentFinishedCallback onFinished, bool success = true)
     {
         try{
             if(onFinished != null){

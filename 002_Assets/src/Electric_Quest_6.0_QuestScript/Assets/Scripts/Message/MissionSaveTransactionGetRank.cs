@@ -18,7 +18,7 @@ internal sealed class MessageMissionSaveTransactionGetRank : MenuMessageBase {
       return ret;
    }
 
-   internal MessageMissionSaveTransactionGetRank( MessageSendData sendData, Message.FinishedCallback onFinished ) : base( IsErrorSupport, onFinished ) {
+   internal MessageMissionSaveTransactionGetRank( MessageSendData sendData, Message.FinishedCallback onFinished = null ) : base( IsErrorSupport, onFinished ) {
       this.sendData = sendData;
    }
 

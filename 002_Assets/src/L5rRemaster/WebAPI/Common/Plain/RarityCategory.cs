@@ -5,5 +5,7 @@ internal enum RarityCategory
 	Rare,
 	SuperRare,
 	SuperSuperRare,
-	LimitValue
+	LimitValue,
+	NONE = 0,
+	MAX = LimitValue
 }

@@ -27,5 +27,7 @@ internal enum SchoolClass
 	[NameText("C_PARAMETER_SCHOOL_CLASS_12")]
 	Class12,
 	Kind,
-	SystemNon = -1
+	SystemNon = -1,
+	[NameText("C_PARAMETER_SCHOOL_CLASS_0")]
+	Normal = Class0
 }

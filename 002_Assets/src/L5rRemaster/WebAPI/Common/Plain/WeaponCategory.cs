@@ -11,5 +11,9 @@ internal enum WeaponCategory
 	[NameText("C_PARAMETER_WEAPON_CATEGORY_MAGICAL_GUN")]
 	[Label("gun")]
 	MagicalGun,
-	LimitValue
+	LimitValue,
+	[Label("empty")]
+	None = Empty,
+	[Label("empty")]
+	Non = Empty
 }

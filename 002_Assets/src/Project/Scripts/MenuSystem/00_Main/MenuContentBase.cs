@@ -240,7 +240,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 			this.rightMenu.Change(groupId);
 		}
 	}
-	internal void RightMenuSetSelectEffect(string name, int groupId, bool sw)
+	internal void RightMenuSetSelectEffect(string name, int groupId, bool sw = true)
 	{
 		if (this.rightMenu != null)
 		{

@@ -570,6 +570,7 @@ internal enum ItemCategory {
     [NameText("C_PARAMETER_ITEM_CATEGORY_HOUSE")]
     House = 9,
     LimitValue = 10,
+    NONE = 0,
 }
 internal enum Job {
     [NameText("C_PARAMETER_JOB_KNIGHT")]

@@ -45,7 +45,7 @@ internal abstract partial class Message
 	internal bool IsSuccess { get { return Property_Success; } }
 	internal bool isSuccess { get { return Property_Success; } }
 	internal bool IsSucceed { get { return Property_Success; } }
-	internal bool IsOK { get { return Property_Success; } }
+	internal bool IsOK() { return Property_Success; }
 	internal bool IsDone { get { return Property_Finished; } }
 	internal MessageErrorType errorType { get { return Property_Error; } }
 	internal MessageResultCode Result { get { return Property_Result; } }

@@ -582,7 +582,7 @@ internal sealed class RightMenu : MonoBehaviour
 	}
 
 	//
-	internal ButtonData FindButton(string name, int groupId)
+	internal ButtonData FindButton(string name, int groupId = 0)
 	{
 		ButtonData findButton = null;
 		foreach(ButtonData button in buttonData)
@@ -832,7 +832,7 @@ internal sealed class RightMenu : MonoBehaviour
 	}
 	
 	//	
-	internal void ButtonDisable(string name, int groupId)
+	internal void ButtonDisable(string name, int groupId = 0)
 	{
 		if(buttonData == null)
 		{
@@ -970,12 +970,16 @@ internal sealed class RightMenu : MonoBehaviour
 	//================================================================================
 	//
 	//================================================================================
+	internal static class PosIndex { internal const int Left = 0; }
+	internal static class GroupId { internal const int InvalidValue = -1; }
+
 	internal enum BackType
 	{
 		Home,
 		Home_NoDialog,
 		Prev,
 		Max,
+		Default = Home,
 	}
 
 	//================================================================================

@@ -86,7 +86,7 @@ internal sealed class MessageDecisionGetStatus : MenuMessageBase
     /// 解析が必要なデータはリフレクトおよびModel参照で行うことを推奨しています。
     /// 受信データによってはここで取得処理を実施、解析、リフレクト処理ディレクターを呼び出していますが、推奨ではありません。
     /// </remarks>
-    internal MessageDecisionGetStatus(Message.FinishedCallback onFinished) :
+    internal MessageDecisionGetStatus(Message.FinishedCallback onFinished = null) :
         base(IsErrorSupport, onFinished)
     {
 

@@ -48,6 +48,9 @@ internal sealed class MessageDeckSaveUserDeck : MenuMessageBase
         SendData = sendData;
     }
 
+    /// <summary>保存できたか (デッキが書き換わったか)</summary>
+    internal bool isEdited { get { return IsSuccess; } }
+
     #region リフレクト
     /// <summary>
     /// ゲーム内情報反映

@@ -15,7 +15,7 @@ internal sealed class UserData : DataBasis
 	internal UnixTimeForServer char_name_changed_at;
 	internal Sex sex;
 	internal int voice;
-	internal int class_id;
+	internal SchoolClass class_id;
 	internal int class_confirmed_phase_id;
 	internal int class_point;
 	internal int class_point_phase;

@@ -29,7 +29,7 @@ internal sealed class MessageRaidGetMembers : MenuMessageBase
 	//=========================================================================
 	//	外部メソッド
 	//=========================================================================
-	internal MessageRaidGetMembers(Message.FinishedCallback onFinished)
+	internal MessageRaidGetMembers(Message.FinishedCallback onFinished = null)
 		: base(IsErrorSupport, onFinished)
 	{
 		this.team_number = 0;

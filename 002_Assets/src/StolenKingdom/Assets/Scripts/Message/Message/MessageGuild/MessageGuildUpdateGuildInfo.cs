@@ -25,7 +25,7 @@ sealed class MessageGuildUpdateGuildInfo : MessageGuild
 	internal MessageGuildUpdateGuildInfo(   string name, int category_id, int policy_id,
 											string introduction_comment, string principal_comment,
 											string title,
-											FinishedCallback onFinished)
+											FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		messageSendData			= new MessageSendData()

@@ -1,0 +1,38 @@
+// Names that menu-b's files import with `using` (namespaces, or alias targets) but never call anything in:
+// declared empty here so the imports resolve. Nothing reads them.
+namespace Network { }
+namespace _TermRanking.DataStore { }
+namespace _TermRanking.MenuMessage { }
+namespace _TermRanking.DataStructure { }
+namespace _Path { }
+namespace m2d { }
+namespace SMS { }
+namespace SmartLocalization { }
+namespace SMRpgGameConstants { }
+
+namespace DataMaster.Treasure
+{
+	internal enum TreasureCategory { }
+}
+
+namespace DataMaster.Quest
+{
+	internal enum QuestPointType { }
+	internal enum BonusType { }
+	internal enum QuestMissionRequire { }
+}
+
+namespace DataMaster.Ability
+{
+	internal enum AbilityCategory { }
+}
+
+internal static class MenuContentTips
+{
+	internal enum DisplayType { }
+}
+
+internal static class SoundBankMasterUtility
+{
+	internal enum Vorbis { }
+}
