@@ -814,6 +814,11 @@ internal static class MenuUtility {
 		ButtonSpriteEnable(sprite, sw, true);
 	}
 
+	// 引数名 enable: で呼ぶ呼び出し元用 (ItemSynthContentDialogResultReinforce)
+	internal static void ButtonSpriteEnable(UISprite sprite, bool enable, params object[] unused) {
+		ButtonSpriteEnable(sprite, enable, true);
+	}
+
 	internal static void ButtonSpriteEnable(UISprite sprite, bool sw, bool colorSw) {
 		float colorRGB = 1f;
 		if ( ButtonEnable( sprite.gameObject, sw ) ) {

@@ -85,6 +85,17 @@ class ItemIconSetter : AsyncTextureSetterBase
 		ReqSet(Database<ItemDatabase, ItemData>.Get(itemId));
 	}
 
+	// アビリティのマスターから (アイテムIDはアビリティIDと同じ)
+	internal void ReqSet(AbilityData abilityData, ItemIcon.IconSuffixType suffixType)
+	{
+		ItemData data;
+		if (abilityData != null && Database<ItemDatabase, ItemData>.TryGet(abilityData.id, out data))
+		{
+			ReqSet(data);
+			RenewDispFrame(suffixType == ItemIcon.IconSuffixType.onMenuWithRarity);
+		}
+	}
+
 	internal void ReqSet(ItemData itemData, int depth)
 	{
 		Depth = depth;

@@ -223,6 +223,11 @@ internal sealed class GuildContent : MenuContentBase
 					}
 				}
 				ListMemberJoin.Sort((a, b) => b.memberData.total_guild_point.CompareTo(a.memberData.total_guild_point));
+				if (GuildMemberMy != null)
+				{
+					GuildUserData my = ListMemberJoin.Find(d => d.memberData.user_id == GuildMemberMy.user_id);
+					GuildMemberMy.contributeRank = my != null ? my.memberData.contributeRank : 0;
+				}
 			}
 		}
 	}

@@ -50,6 +50,10 @@ internal sealed class GuildMemberData : DataBasis
 	internal Bool sub_leader;
 	internal UnixTimeForServer proposed_at;
 
+	/// <summary>寄与度の順位 (メンバー一覧を取ったときに GuildContent が付ける)</summary>
+	[NonSerialized]
+	internal int contributeRank;
+
 	/// <summary>肩書き (マスター、無ければ null)</summary>
 	internal GuildTitleData guildTitleData
 	{

@@ -53,11 +53,11 @@ internal sealed class RaidContentRecordChatComment : MenuRecordBase
 		Init(data, false);
 	}
 
-	internal void Init(TeamBoardMessageData data, bool asDummy)
+	internal void Init(TeamBoardMessageData data, bool blIsDummy)
 	{
 		base.Init(null);
 		this.data = data;
-		Renew(asDummy);
+		Renew(blIsDummy);
 	}
 
 	internal void Renew(bool asDummy)

@@ -406,7 +406,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPushContentFromClass(string contentName, object delivery, ContentFinishedCallback onFinished)
+    internal static void ReqPushContentFromClass(string contentName, object delivery, ContentFinishedCallback onFinished = null)
     {
         ReqChangeContentFromClass(true, contentName, delivery, onFinished);
     }
@@ -416,7 +416,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished)
+    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished = null)
     {
         ReqChangeContentFromClass(true, contentType, delivery, onFinished);
     }

@@ -1046,7 +1046,7 @@ internal sealed partial class ExternalResourceManager : SingletonMonoBehaviour<E
 		string fileName,
 		string assetName,
 		System.Action<T> onFinished,
-		bool isInternal) where T : class
+		bool isInternal = false) where T : class
 	{
 		yield return Instance.StartCoroutine(FunctionalLoad<T>(resourcePath, editorPath, identifier, fileName, assetName, onFinished, isInternal, ExternalResourceDefinition.IsLoadFromStreamingAssets));
 	}

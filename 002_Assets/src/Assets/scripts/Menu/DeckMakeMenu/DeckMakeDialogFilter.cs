@@ -36,6 +36,7 @@ internal class DeckMakeDialogFilter : MonoBehaviour, IMenuDisp
 		EditAuto,							// 編集(自動) (フィルターがかかる)
 		List,								// リスト(フィルターがかかる)
 		Max,								// ※使用しない
+		Ability,							// 絆(自動)アビリティ枠の選択
 	};
 	// ソートタイプ
 	private enum SortType

@@ -1041,7 +1041,7 @@ internal sealed class MissionResultContent : MenuContentBase
 		}
 	}
 
-	internal void StartNaviText(string textKey, NavigationMenu.Voice voice)
+	internal void StartNaviText(string textKey, NavigationMenu.Voice voice = NavigationMenu.Voice.None)
 	{
 		var naviId = NavigationID.ResultComplete;
 		Dictionary<string, object> option = new Dictionary<string, object>();

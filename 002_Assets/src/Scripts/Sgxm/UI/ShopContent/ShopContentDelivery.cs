@@ -19,7 +19,7 @@ internal class ShopContentDelivery
     {
     }
 
-    internal ShopContentDelivery(ShopContent.SubScene reqMode, PurchasePathType purchasePathType, bool isDispRightMenu, RightMenu.BackType rightMenuBackType, IStandardContent popContent, ContentFinishedCallback onPopFinished)
+    internal ShopContentDelivery(ShopContent.SubScene reqMode, PurchasePathType purchasePathType, bool isDispRightMenu, RightMenu.BackType rightMenuBackType, IStandardContent popContent, ContentFinishedCallback onPopFinished = null)
     {
         if (reqMode >= ShopContent.SubScene.StarPointCategoryConsume)
         {

@@ -48,7 +48,7 @@ internal abstract partial class Message
 	internal bool IsOK() { return Property_Success; }
 	internal bool IsDone { get { return Property_Finished; } }
 	internal MessageErrorType errorType { get { return Property_Error; } }
-	internal MessageResultCode Result { get { return Property_Result; } }
+	internal DataBasis Result { get { return Property_Receive; } }
 
 	/// <summary>失敗時のエラーダイアログを Message が出すか (このクライアントでは常に出す)</summary>
 	internal bool IsAutoErrorDialog { get; set; } = true;

@@ -52,6 +52,8 @@ internal abstract partial class Message
 
 	/// <summary>返事を受けて成功として処理したか</summary>
 	internal bool responseHandled { get { return Property_Success; } }
+	/// <summary>通信エラーの種類</summary>
+	internal MessageErrorType err { get { return Property_Error; } }
 	internal bool isSendResult { get { return Property_Success; } }
 	internal bool result { get { return Property_Success; } }
 

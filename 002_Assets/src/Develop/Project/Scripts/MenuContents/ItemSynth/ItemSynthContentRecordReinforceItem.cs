@@ -37,6 +37,8 @@ internal sealed class ItemSynthContentRecordReinforceItem : MenuRecordItemBase
 	[SerializeField] private UILabel		labelLevelUpBefore;
 	[SerializeField] private UILabel		labelLevelUpArrow;
 	[SerializeField] private UILabel		labelLevelUpAfter;
+	/// <summary>強化後の予想レベル</summary>
+	internal UILabel LabelForecastLevel { get { return labelLevelUpAfter; } }
 
 	[SerializeField] private GameObject		groupSumExp;
 	[SerializeField] private UILabel		labelSumExp;

@@ -591,7 +591,7 @@ internal sealed class MenuTween : MonoBehaviour, IMenuDisp
     /// <param name="callTarget">コールするオブジェクト</param>
     /// <param name="inFinishCall">入り終わった時のコール関数名</param>
     /// <param name="outFinishCall">出終わった時のコール関数名</param>
-    internal void SetCallTarget(GameObject callTarget, string inFinishCall, string outFinishCall)
+    internal void SetCallTarget(GameObject callTarget, string inFinishCall, string outFinishCall = "OnMenuTweenEndOut")
     {
         this.callTarget   = callTarget;
         this.inFinishCall = inFinishCall;

@@ -57,7 +57,7 @@ internal sealed class MenuRecordPlatoonMember :
 	
 	internal RaidTeamMemberData data = null;	// メンバーデータ
 	
-	internal static MenuRecordPlatoonMember Create(GameObject parent)
+	internal static MenuRecordPlatoonMember Create(GameObject parent = null)
 	{
 		return MenuUtility.CreateFromPrefab<MenuRecordPlatoonMember>(parent, PREFAB_NAME);
 	}
