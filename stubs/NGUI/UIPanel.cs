@@ -44,6 +44,8 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
+	// NGUI: the height the UI is laid out on (the game's base is 960x640)
+	public int manualHeight = 640;
 }
 
 public class UIAnchor : MonoBehaviour

@@ -36,3 +36,6 @@ internal static class SoundBankMasterUtility
 {
 	internal enum Vorbis { }
 }
+
+// HomeContentNpc / TutorialHomeContentDelivery: `using UserProfileResponse = UserProfileGetProfileResponse;`
+internal static class UserProfileGetProfileResponse { }

@@ -1,0 +1,128 @@
+// SampleRaidMissionContent and OpeningRaidMissionContent (missing from the first commit, written from their callers:
+// MenuContentMemberSelectBase opens SampleRaidMissionContent with a RaidMissionContentDelivery after the raid's
+// party select, HistoryContentSubEvlatroHistory replays the opening Behemoth raid in OpeningRaidMissionContent,
+// SoundUtility and AvatarInformation ask whether the raid mission is the content shown). The raid battle runs
+// like SampleMissionContent's mission: the same UI contents and MissionController, plus the raid's master data
+// handed to RaidMissionController.
+using System.Collections;
+using UnityEngine;
+using System.Reflection;
+
+/// <summary>
+/// レイドのバトルコンテント
+/// </summary>
+internal class SampleRaidMissionContent : StandardContentAdapterForNGUI
+{
+	[Obfuscation(Exclude = true)]
+	internal static readonly string PREFAB_NAME = "Mission/Content/SampleRaidMissionContent/SampleRaidMissionContent";
+
+	private CommonUIAdditionalContent commonUIContent = null;
+	private MissionUIAdditionalContent missionUIContent = null;
+	private RaidMissionContentDelivery contentDelivery = null;
+
+	public override void OnInitialize(object delivery)
+	{
+		base.OnInitialize(delivery);
+
+		this.contentDelivery = delivery as RaidMissionContentDelivery;
+
+		MissionController controller = MissionController.Instance;
+		controller.isEventPlaying = true;
+
+		base.StartCoroutine(CommonUIAdditionalContent.Create(this.gameObject, delegate(CommonUIAdditionalContent obj) {
+			this.commonUIContent = obj;
+			ContentManager.AddContent(commonUIContent.gameObject);
+			controller.SetupUIAdditionalContent(this.commonUIContent);
+		}));
+
+		base.StartCoroutine(MissionUIAdditionalContent.Create(this.gameObject, delegate(MissionUIAdditionalContent obj) {
+			this.missionUIContent = obj;
+			ContentManager.AddContent(missionUIContent.gameObject);
+		}));
+
+		if (this.contentDelivery != null && this.contentDelivery.missionData != null)
+		{
+			controller.missionStartRecieveData = this.contentDelivery.missionData;
+			MissionController.RaidExtraData raid = this.contentDelivery.missionData.raidExtraData;
+			RaidMissionController raidController = RaidMissionController.Instance;
+			if (raid != null && raidController != null)
+			{
+				raidController.raid_id = raid.raid_id;
+				raidController.raid_data = Database<RaidDatabase, RaidData>.Get(raid.raid_id);
+				raidController.raid_lv = raid.raid_level;
+				raidController.act_type = raid.act_type;
+			}
+		}
+		else
+		{
+			controller.standAloneMode = true;
+		}
+		controller.isTutorial = false;
+
+		SoundUtility.PushAudioListener3D(controller.mainCamera.gameObject);
+	}
+
+	public override void OnFinalize()
+	{
+		MissionController.Instance.StoreFriendAvatar();
+
+		if (this.missionUIContent != null)
+		{
+			ContentManager.RemoveContent(missionUIContent.gameObject);
+			Destroy(this.missionUIContent.gameObject);
+		}
+		if (this.commonUIContent != null)
+		{
+			ContentManager.RemoveContent(commonUIContent.gameObject);
+			Destroy(this.commonUIContent.gameObject);
+		}
+
+		SoundUtility.PopAudioListener();
+
+		base.OnFinalize();
+	}
+
+	public override IEnumerator Open(ContentCompletedCallback onCompleted)
+	{
+		while (commonUIContent == null || !commonUIContent.isStart) yield return null;
+		while (missionUIContent == null || !missionUIContent.isStart) yield return null;
+
+		yield return StartCoroutine(PreloadManager.ClearPreload());
+
+		yield return StartCoroutine(base.Open(null));
+		LocalVisible = false;
+
+		yield return null;
+
+		ContentManager.CallCompleted(onCompleted);
+
+		while (!ManagementControl) yield return null;
+		LocalVisible = true;
+
+		MissionController controller = MissionController.Instance;
+		controller.isEventPlaying = false;
+		this.commonUIContent.LocalVisible = true;
+		this.missionUIContent.LocalVisible = true;
+		controller.PostLoadFriends();
+	}
+
+	public override IEnumerator ReqClose(ContentFinishedCallback onFinished)
+	{
+		yield return StartCoroutine(base.ReqClose(null));
+		ContentManager.CallFinished(onFinished, true);
+	}
+
+	private void OnDestroy()
+	{
+		Time.timeScale = 1.0f;
+	}
+}
+
+/// <summary>
+/// オープニングのレイド (ストーリー履歴から見直すベヒーモス戦)
+/// </summary>
+internal sealed class OpeningRaidMissionContent : SampleRaidMissionContent
+{
+	[Obfuscation(Exclude = true)]
+	internal static new readonly string PREFAB_NAME = "Mission/Content/OpeningRaidMissionContent/OpeningRaidMissionContent";
+}
