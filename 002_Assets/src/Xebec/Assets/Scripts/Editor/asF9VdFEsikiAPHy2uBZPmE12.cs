@@ -255,6 +255,7 @@ internal enum FinisStatus {
 [System.Reflection.Obfuscation(Exclude = true)]
 internal enum FontId {
     Non = 0,  
+    NONE = Non,
     [RegionName(Region.ja,"TBMinPro-Heavy")]
     [RegionName(Region.en,"CarmineNormal")]
     Default,
@@ -331,6 +332,7 @@ internal enum GameConstantValueType {
 internal enum GraphicsQuality {
     Low = 0,
     Normal = 1,
+    Medium = Normal,	// 旧版の名前 (MissionController: 中画質)
     High = 2,
     LimitValue,
 }
@@ -573,6 +575,7 @@ internal enum ItemCategory {
     NONE = 0,
 }
 internal enum Job {
+    NoEffect = 0,	// ジョブなし (BattleParameterCharacter)
     [NameText("C_PARAMETER_JOB_KNIGHT")]
     Knight = 1,
     [NameText("C_PARAMETER_JOB_WHITE_MAGE")]
