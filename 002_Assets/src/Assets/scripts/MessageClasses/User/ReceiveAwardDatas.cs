@@ -41,6 +41,17 @@ internal sealed class ReceiveTermRankingAwardData : DataBasis
 	internal bool rank_award_flag;
 	internal bool team_rank_award_flag;
 	internal bool rank_in_team_award_flag;
+	internal int team_number;	// 所属チーム (AdventureManager の <team>)
+
+	/// <summary>期間ランキング (マスター、AdventureManager の <rankingname>)</summary>
+	internal TermRankingData termRankingData
+	{
+		get
+		{
+			TermRankingData data;
+			return Database<TermRankingDatabase, TermRankingData>.TryGet(term_ranking_id, out data) ? data : null;
+		}
+	}
 }
 
 /// <summary>
@@ -91,4 +102,9 @@ internal sealed class ReceiveAllResultHistoryData : ReceiveAllResultData
 {
 	internal int level;
 	internal int npc_bond;
+	// その時点のユーザーの値 (AllResultAdditionalContent.RecordResultInit)
+	internal int exp;
+	internal int class_point;
+	internal int friend_point;
+	internal int gill;
 }
