@@ -715,7 +715,7 @@ class ItemSynthContentDelivery
 	{
 
 	}
-	internal ItemSynthContentDelivery(ItemSynthContent.SubScene reqSubScene, ItemSynthContent.SynthMode reqMode, ItemSynthContent.SynthCategory reqCategory, ItemSynthContent.DispRightMenu reqDispRightMenu, int reinforceBaseOwnedItemId, IStandardContent popContent, ContentFinishedCallback onPopFinished, System.Type returnContent, System.Object returnDelivery)
+	internal ItemSynthContentDelivery(ItemSynthContent.SubScene reqSubScene, ItemSynthContent.SynthMode reqMode, ItemSynthContent.SynthCategory reqCategory, ItemSynthContent.DispRightMenu reqDispRightMenu, int reinforceBaseOwnedItemId, IStandardContent popContent, ContentFinishedCallback onPopFinished, System.Type returnContent = null, System.Object returnDelivery = null)
 	{
 		this.reqSubScene = reqSubScene;
 		this.reqMode = reqMode;
