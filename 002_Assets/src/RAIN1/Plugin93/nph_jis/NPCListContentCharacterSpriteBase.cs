@@ -1,5 +1,5 @@
 // NPCListContentCharacterSpriteBase and NPCListContentSubProfile (missing from the first commit, written from their
-// callers NPCListContentCharacterSprite and GachaContentCharacterMpSprite): the NPC's standing picture, loaded by
+// callers NPCListContentCharacterSprite, GachaContentCharacterMpSprite and GachaContentGetBondsAbilityItem): the NPC's standing picture, loaded by
 // the NPC's key name and sized to the height the page gives it, and the NPC profile page that places it.
 using System.Collections;
 using UnityEngine;
@@ -47,6 +47,35 @@ internal class NPCListContentCharacterSpriteBase : MonoBehaviour
 			texture.width = (int)(size * tex.width / tex.height);
 		}
 		yield break;
+	}
+
+	/// <summary>表示の切り替え</summary>
+	internal void SetVisible(bool visible)
+	{
+		if (texture != null)
+		{
+			texture.gameObject.SetActive(visible);
+		}
+	}
+
+	/// <summary>いま流しているアニメーション (立ち絵は一枚絵なので番号を覚えるだけ)</summary>
+	internal int AnimationId { get; private set; }
+	internal bool IsAnimationLoop { get; private set; }
+
+	internal void PlayAnimation(int animationId, bool isLoop)
+	{
+		AnimationId = animationId;
+		IsAnimationLoop = isLoop;
+	}
+
+	/// <summary>画像を手放す</summary>
+	internal void OnReturn()
+	{
+		if (texture != null)
+		{
+			texture.mainTexture = null;
+		}
+		NpcData = null;
 	}
 }
 

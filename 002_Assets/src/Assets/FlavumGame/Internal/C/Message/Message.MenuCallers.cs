@@ -1,5 +1,5 @@
 // Message, more of its other half (missing from the first commit, written from its callers in the guild, ranking,
-// deck, item synth, raid and result screens): older names of the request options and of the received data.
+// deck, item synth, raid, party select and result screens): older names of the request options and of the received data.
 // The options are kept on the message; this client sends every request the same way, so only `ignoreError`
 // changes what happens (no error popup).
 using System;
@@ -29,6 +29,7 @@ internal abstract partial class Message
 	internal bool isMenuNoWait { get; set; }
 	internal bool isUpdateClearQuest { get; set; }
 	internal bool isReReinforceItem { get; set; }
+	internal bool isBackground { get; set; }
 
 	/// <summary>失敗してもエラーのポップアップを出さない</summary>
 	internal bool ignoreError

@@ -1,4 +1,4 @@
-// Names that menu-b's files import with `using` (namespaces, or alias targets) but never call anything in:
+// Names that menu-b's files (and the party select they open) import with `using` (namespaces, or alias targets) but never call anything in:
 // declared empty here so the imports resolve. Nothing reads them.
 namespace Network { }
 namespace _TermRanking.DataStore { }
@@ -9,6 +9,7 @@ namespace m2d { }
 namespace SMS { }
 namespace SmartLocalization { }
 namespace SMRpgGameConstants { }
+namespace GameDataEnum { }
 
 namespace DataMaster.Treasure
 {
