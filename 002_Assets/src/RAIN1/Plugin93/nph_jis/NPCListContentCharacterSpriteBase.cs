@@ -1,112 +1,73 @@
-// NPCListContentCharacterSpriteBase and NPCListContentSubProfile (missing from the first commit, written from their
-// callers NPCListContentCharacterSprite, GachaContentCharacterMpSprite and GachaContentGetBondsAbilityItem): the NPC's standing picture, loaded by
-// the NPC's key name and sized to the height the page gives it, and the NPC profile page that places it.
+// Written from its subclasses (NPCListContentCharacterSprite, GachaContentCharacterMpSprite): the moving portrait
+// of an NPC in a menu (also the gacha's): Change shows the given NPC at the given height (its face made by
+// MotionPortraitAccessor), SetVisible / PlayAnimation / OnReturn show it, animate it and put it away.
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// NPC の立ち絵
-/// </summary>
 internal class NPCListContentCharacterSpriteBase : MonoBehaviour
 {
-	/// <summary>立ち絵の置き場所 (Resources)</summary>
-	internal static readonly string TexturePathRoot = "Menu/Common/NpcMp/";
+	[SerializeField]
+	UIRootEx mUIRoot = null;
 
 	[SerializeField]
-	protected UITexture texture;
+	UITexture mTexture = null;
 
-	/// <summary>画面の UIRoot (解像度の補正に使う)</summary>
-	internal UIRootEx uiRoot;
+	protected UIRootEx uiRoot { get { return mUIRoot; } }
 
-	internal NpcData NpcData { get; private set; }
+	/// <summary>表示中の NPC.</summary>
+	internal NpcData npcData { get; private set; }
+
+	/// <summary>表示中の顔のキー (無ければ空).</summary>
+	internal string faceKey { get; private set; }
 
 	internal void Init()
 	{
-		MenuContentBase content = MenuUtility.GetNowMenuContent();
-		if (content != null)
+		npcData = null;
+		faceKey = string.Empty;
+		if (mTexture != null)
 		{
-			uiRoot = content.uiRootEx;
+			mTexture.alpha = 0f;
 		}
 	}
 
-	/// <summary>
-	/// 立ち絵を差し替える (size: 表示する高さ)
-	/// </summary>
+	/// <summary>NPC を表示する (高さ size).</summary>
 	internal IEnumerator Change(NpcData data, float size)
 	{
-		NpcData = data;
-		if (texture == null || data == null)
+		npcData = data;
+		faceKey = (data == null) ? string.Empty : MotionPortraitAccessor.CreateFace(data.key_name);
+		yield return null;
+		MotionPortraitAccessor.ActivateFace(faceKey);
+		if (mTexture != null)
 		{
-			yield break;
+			mTexture.height = Mathf.RoundToInt(size);
+			mTexture.width = Mathf.RoundToInt(size);
+			mTexture.alpha = (data == null) ? 0f : 1f;
 		}
-		Texture tex = Resources.Load(TexturePathRoot + data.key_name) as Texture;
-		texture.mainTexture = tex;
-		texture.height = (int)size;
-		if (tex != null && tex.height > 0)
-		{
-			texture.width = (int)(size * tex.width / tex.height);
-		}
-		yield break;
 	}
 
-	/// <summary>表示の切り替え</summary>
 	internal void SetVisible(bool visible)
 	{
-		if (texture != null)
+		if (mTexture != null)
 		{
-			texture.gameObject.SetActive(visible);
+			mTexture.alpha = visible ? 1f : 0f;
 		}
 	}
 
-	/// <summary>いま流しているアニメーション (立ち絵は一枚絵なので番号を覚えるだけ)</summary>
-	internal int AnimationId { get; private set; }
-	internal bool IsAnimationLoop { get; private set; }
-
-	internal void PlayAnimation(int animationId, bool isLoop)
+	/// <summary>顔のアニメーションを再生する.</summary>
+	internal bool PlayAnimation(int animID, bool isLoop)
 	{
-		AnimationId = animationId;
-		IsAnimationLoop = isLoop;
+		MotionPortraitAccessor.ActivateFace(faceKey);
+		return MotionPortraitAccessor.PlayAnimeFile(animID, 0, isLoop);
 	}
 
-	/// <summary>画像を手放す</summary>
+	/// <summary>片付ける (顔を捨てる).</summary>
 	internal void OnReturn()
 	{
-		if (texture != null)
+		if (!string.IsNullOrEmpty(faceKey))
 		{
-			texture.mainTexture = null;
+			MotionPortraitAccessor.ActivateFace(faceKey);
+			MotionPortraitAccessor.ReleaseFace();
 		}
-		NpcData = null;
-	}
-}
-
-/// <summary>
-/// NPC 詳細のプロフィールページ
-/// </summary>
-internal class NPCListContentSubProfile : MenuContentSubBase
-{
-	[SerializeField]
-	private NPCListContentCharacterSprite characterSprite;
-	[SerializeField]
-	private float mpCharacterBottomOffset = 0f;
-
-	internal NpcData npcData { get; private set; }
-
-	/// <summary>立ち絵の下端の位置 (画面下から)</summary>
-	internal float MpCharacterBottomOffset
-	{
-		get { return mpCharacterBottomOffset; }
-	}
-
-	/// <summary>
-	/// 表示する NPC を決めて立ち絵を出す
-	/// </summary>
-	internal IEnumerator RunSetNpc(NpcData data)
-	{
-		npcData = data;
-		if (characterSprite != null)
-		{
-			characterSprite.Init(this);
-			yield return StartCoroutine(characterSprite.Change());
-		}
+		Init();
 	}
 }
