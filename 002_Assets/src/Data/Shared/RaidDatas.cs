@@ -46,6 +46,14 @@ internal sealed class RaidTeamMemberData : DataBasis
 	internal int job_level;
 	internal string comment;
 	internal UnixTimeForServer battled_at;
+
+	/// <summary>
+	/// 一覧の並びのキー (RaidContentSubPlatoonMemberList が大きい順に出す)：最後に戦った時刻 (UNIX 秒)、同じならユーザーID。
+	/// </summary>
+	internal long sortKey
+	{
+		get { return ((battled_at != null) ? battled_at.ToInt64() : 0L) * 1000000000L + user_id; }
+	}
 }
 
 /// <summary>

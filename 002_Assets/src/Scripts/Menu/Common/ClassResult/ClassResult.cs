@@ -1,8 +1,8 @@
-using Dialog;
+using static Dialog;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Message;
+using static Message;
 
 [System.Serializable]
 class ClassResult : MonoBehaviour, IMenuDisp
