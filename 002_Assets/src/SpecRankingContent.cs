@@ -373,6 +373,20 @@ internal sealed class SpecRankingContent : MenuContentBase
 		}
 
 		/// <summary>
+		/// 報酬レコードの詳細ボタン (SpecRewardList2)：報酬のアイテムと対象の順位を出す.
+		/// </summary>
+		internal void OnClickDetail(ItemData itemData, RaidRankingAwardCategory category, TermRankingAwardData rankingAwardDB)
+		{
+			string text = (itemData != null) ? itemData.name : string.Empty;
+			if (rankingAwardDB != null)
+			{
+				text += "\n" + rankingAwardDB.rank_from + " - " + rankingAwardDB.rank_to;
+			}
+			MenuSimpleDialog dialog = MenuSimpleDialog.Create(gameObject, text);
+			dialog.ReqDispIn();
+		}
+
+		/// <summary>
 		/// [2015/2/13 Developer]	右メニュー：戻るボタン.
 		/// </summary>	
 		internal IEnumerator OnRightMenuButtonBack()
