@@ -33,12 +33,9 @@ internal sealed class GuildContentRecordInviteBoard : MenuRecordBase
 		GuildPolicyData policy = data.policyData;
 		labelCategory.text = category != null ? category.name : string.Empty;
 		labelName.text = data.name;
-		labelMemberNumTitle.text = MenuUtility.GetText("C_MENU_GUILD_INVITE_BOARD_MEMBER_NUM");
 		labelMemberNumValue.text = data.member_max > 0 ? data.member_count + "/" + data.member_max : data.member_count.ToString();
 		numberLv.Value = data.guild_level;
-		labelPolicyTitle.text = MenuUtility.GetText("C_MENU_GUILD_INVITE_BOARD_POLICY");
 		labelPolicyValue.text = policy != null ? policy.name : string.Empty;
-		labelLeaderTitle.text = MenuUtility.GetText("C_MENU_GUILD_INVITE_BOARD_LEADER");
 		labelLeaderValue.text = data.leader_name;
 		labelMessage.text = data.message;
 	}
@@ -128,7 +125,8 @@ internal sealed class GuildContentDialogSelectCategoryPolicy : MonoBehaviour, IM
 	}
 
 	[SerializeField] private MenuTween tween;
-	[SerializeField] private UILabel labelTitle;
+	[SerializeField] private GameObject groupTitleCategory;
+	[SerializeField] private GameObject groupTitlePolicy;
 
 	private DispType dispType;
 	private readonly List<DatabaseData> listData = new List<DatabaseData>();
@@ -155,9 +153,13 @@ internal sealed class GuildContentDialogSelectCategoryPolicy : MonoBehaviour, IM
 		{
 			listData.AddRange(Database<GuildPolicyDatabase, GuildPolicyData>.AllDataToArray);
 		}
-		if (labelTitle != null)
+		if (groupTitleCategory != null)
 		{
-			labelTitle.text = MenuUtility.GetText(dispType == DispType.SelectCategory ? "C_MENU_GUILD_SELECT_CATEGORY" : "C_MENU_GUILD_SELECT_POLICY");
+			groupTitleCategory.SetActive(dispType == DispType.SelectCategory);
+		}
+		if (groupTitlePolicy != null)
+		{
+			groupTitlePolicy.SetActive(dispType == DispType.SelectPolicy);
 		}
 	}
 
