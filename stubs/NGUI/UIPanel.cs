@@ -44,7 +44,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-	// NGUI: the height the UI is laid out on (the game's base is 960x640)
+	/// <summary>The height the UI is laid out on.</summary>
 	public int manualHeight = 640;
 }
 

@@ -12,7 +12,7 @@ sealed class MessageGuildGetLogHistories : MessageGuild
 	private int offset = 0;
 	private int count = GetCountMax;
 
-	internal MessageGuildGetLogHistories(FinishedCallback onFinished)
+	internal MessageGuildGetLogHistories(FinishedCallback onFinished = null)
 		: base(onFinished)
 	{
 		this.offset = 0;

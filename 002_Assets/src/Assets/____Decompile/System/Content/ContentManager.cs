@@ -406,7 +406,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPushContentFromClass(string contentName, object delivery, ContentFinishedCallback onFinished = null)
+    internal static void ReqPushContentFromClass(string contentName, object delivery, ContentFinishedCallback onFinished)
     {
         ReqChangeContentFromClass(true, contentName, delivery, onFinished);
     }
@@ -416,7 +416,7 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  delivery                送る値
      *  @param[in]  onFinished              完成したときのコールバック
      */
-    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished = null)
+    internal static void ReqPushContentFromClass(Type contentType, object delivery, ContentFinishedCallback onFinished)
     {
         ReqChangeContentFromClass(true, contentType, delivery, onFinished);
     }
@@ -929,11 +929,11 @@ internal sealed partial class ContentManager : SingletonMonoBehaviour<ContentMan
      *  @param[in]  onFinished              コールバック
      *  @param[in]  success                 処理の成功失敗
      */
-    internal static void CallFinished(ContentFinishedCallback onFinished, bool success = true)
+    internal static void CallFinished(ContentFinishedCallback onFinished, bool isSuccess = true)
     {
         try{
             if(onFinished != null){
-                onFinished(success);
+                onFinished(isSuccess);
             }
         }catch(Exception err){
             FatalError.Printf(ErrorCode.ContentManager_CompletedCallback, null, null, err);
