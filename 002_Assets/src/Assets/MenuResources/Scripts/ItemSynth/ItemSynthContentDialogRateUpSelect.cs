@@ -50,7 +50,7 @@ internal sealed class ItemSynthContentDialogRateUpSelect : MonoBehaviour, IMenuD
 		this.recordList.InitInside(this.gameObject, content.atlas, 104f, new UnityEngine.Rect(112, -128, 720, 256), new UnityEngine.Rect(346, 118, 11, 230), 22);
 		MenuUtility.SetLocalPositionY(this.recordList.gameObject, 84f);
 
-		List<int> listCategory = ConsumableItemDatabase.MakeCategoryList(ConsumableItemCategory.CompoundProbability);
+		List<int> listCategory = new List<int>(ConsumableItemDatabase.MakeCategoryList(ConsumableItemCategory.CompoundProbability));
 		foreach (int consumableItemId in listCategory) {
 			if (GameManager.GetItemCount(consumableItemId) <= 0) {
 				continue;

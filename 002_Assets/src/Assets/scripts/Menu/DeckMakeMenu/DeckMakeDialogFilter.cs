@@ -167,7 +167,7 @@ internal class DeckMakeDialogFilter : MonoBehaviour, IMenuDisp
 			Ability tmpAbility = _abilityIcon.ability;
 
 			// 絆(自動)
-			var isBondAbilitySlot = (tmpAbility.categoryID == AbilityCategory.Auto);
+			var isBondAbilitySlot = (tmpAbility.categoryID == (int)AbilityCategory.Auto);
 
 			// 自動アビリティスロットで絆(自動) は通過
 			if (isAutoAbilitySlot && !isBondAbilitySlot)
