@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-internal static class MenuUtility {
+internal static partial class MenuUtility {
 	internal delegate void DelegateBool(bool _bool);
 	internal delegate void DelegateIsError(bool _isError);
 

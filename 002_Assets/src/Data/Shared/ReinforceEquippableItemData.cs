@@ -55,6 +55,8 @@ internal sealed class ReinforceEquippableItemData : DatabaseData
 	internal float wind_resistance_factor;
 	internal float light_resistance_factor;
 	internal float dark_resistance_factor;
+	/// <summary>強化コストの倍率</summary>
+	internal float cost_factor;
 
 	internal ReinforceEquippableItemData()
 	{
@@ -123,6 +125,7 @@ internal sealed class ReinforceEquippableItemData : DatabaseData
 		writer.Write(wind_resistance_factor);
 		writer.Write(light_resistance_factor);
 		writer.Write(dark_resistance_factor);
+		writer.Write(cost_factor);
 	}
 
 	private static void checkBaseClassType(ref Type baseClassType)
@@ -190,6 +193,7 @@ internal sealed class ReinforceEquippableItemData : DatabaseData
 		wind_resistance_factor = reader.ReadSingle();
 		light_resistance_factor = reader.ReadSingle();
 		dark_resistance_factor = reader.ReadSingle();
+		cost_factor = reader.ReadSingle();
 	}
 
 	internal override void Deserialize(List<string> columns)
@@ -241,5 +245,6 @@ internal sealed class ReinforceEquippableItemData : DatabaseData
 		tryParse(columns, ref wind_resistance_factor, "wind_resistance_factor", 44);
 		tryParse(columns, ref light_resistance_factor, "light_resistance_factor", 45);
 		tryParse(columns, ref dark_resistance_factor, "dark_resistance_factor", 46);
+		tryParse(columns, ref cost_factor, "cost_factor", 47);
 	}
 }

@@ -17,7 +17,7 @@ internal abstract class RequirementCommonData : DatabaseData
 	internal int order_npc_id;
 	internal Bool repeat_flag;
 	internal RequirementInTutorial condition_in_tutorial;
-	internal int condition_content_id;
+	internal string condition_content_id;
 	internal long condition_period_start;
 	internal long condition_period_end;
 	internal int condition_scenario_id;
@@ -76,6 +76,42 @@ internal abstract class RequirementCommonData : DatabaseData
 	/// <summary>開始条件の種類</summary>
 	[NonSerialized]
 	internal readonly RequirementCategory category;
+
+	/// <summary>時刻の条件の始まり (condition_time_start は時分 HHMM; 未設定なら null)</summary>
+	internal TimeSpan? conditionTimeStart
+	{
+		get
+		{
+			if (IsSet(condition_time_start) == false)
+			{
+				return null;
+			}
+			return new TimeSpan(condition_time_start / 100, condition_time_start % 100, 0);
+		}
+	}
+
+	/// <summary>起こすイベントのデータ (イベントのデータベースに無ければ null)</summary>
+	internal EventData eventData
+	{
+		get
+		{
+			if (IsSet(event_id) && SingletonMonoBehaviour<EventDatabase>.IsExistInstance && Database<EventDatabase, EventData>.ContainsId(event_id))
+			{
+				return Database<EventDatabase, EventData>.Get(event_id);
+			}
+			return null;
+		}
+	}
+
+	/// <summary>起こすイベントがサブイベント (EventType.Sub0～Sub3) か</summary>
+	internal bool IsSubEvent
+	{
+		get
+		{
+			EventData data = eventData;
+			return data != null && EventType.Sub0 <= data.eventType && data.eventType <= EventType.Sub3;
+		}
+	}
 
 	protected RequirementCommonData(RequirementCategory category)
 	{
@@ -172,7 +208,7 @@ internal abstract class RequirementCommonData : DatabaseData
 		writer.Write(order_npc_id);
 		writer.Write((int)repeat_flag);
 		writer.Write((int)condition_in_tutorial);
-		writer.Write(condition_content_id);
+		writeStringWithNull(writer, condition_content_id);
 		writer.Write(condition_period_start);
 		writer.Write(condition_period_end);
 		writer.Write(condition_scenario_id);
@@ -255,7 +291,7 @@ internal abstract class RequirementCommonData : DatabaseData
 		order_npc_id = reader.ReadInt32();
 		repeat_flag = (Bool)reader.ReadInt32();
 		condition_in_tutorial = (RequirementInTutorial)reader.ReadInt32();
-		condition_content_id = reader.ReadInt32();
+		condition_content_id = readStringWithNull(reader);
 		condition_period_start = reader.ReadInt64();
 		condition_period_end = reader.ReadInt64();
 		condition_scenario_id = reader.ReadInt32();
@@ -442,6 +478,17 @@ internal abstract class RequirementCommonData : DatabaseData
 		if (IsSet(contentId) && contentId < 0)
 		{
 			throw new Exception(fieldName + "が不正. " + fieldName + "=" + contentId + " id=" + id + " name=[" + name + "]");
+		}
+	}
+
+	/// <summary>
+	/// コンテンツ ID (コンテンツのクラス名) のチェック
+	/// </summary>
+	internal static void CheckContentId(bool isRequired, string contentId, string fieldName, long id, string name)
+	{
+		if (isRequired && string.IsNullOrEmpty(contentId))
+		{
+			throw new Exception(fieldName + "は必須. id=" + id + " name=[" + name + "]");
 		}
 	}
 

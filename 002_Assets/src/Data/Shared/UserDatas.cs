@@ -21,43 +21,6 @@ internal class UserListData : DataBasis
 }
 
 /// <summary>
-/// 見た目アイテムの装着 (分類ごとの見た目アイテム id)
-/// </summary>
-[Serializable]
-internal sealed class FigureData : DataBasis
-{
-	internal int skin_color_item_id;
-	internal int hair_color_item_id;
-	internal int face_item_id;
-	internal int hair_item_id;
-
-	internal int Get(FigureItemCategory category)
-	{
-		switch (category)
-		{
-		case FigureItemCategory.SkinColor:
-			return skin_color_item_id;
-		case FigureItemCategory.HairColor:
-			return hair_color_item_id;
-		case FigureItemCategory.FaceItem:
-			return face_item_id;
-		case FigureItemCategory.HairItem:
-			return hair_item_id;
-		}
-		throw new Exception("wrong figure item category=" + category);
-	}
-
-	/// <summary>
-	/// 見た目アイテムを装着しているか
-	/// </summary>
-	internal bool IsEquipped(OwnedFigureItemData ownedData)
-	{
-		int itemId = ownedData.item_id;
-		return itemId == skin_color_item_id || itemId == hair_color_item_id || itemId == face_item_id || itemId == hair_item_id;
-	}
-}
-
-/// <summary>
 /// プロフィール（他のユーザーを見るとき、フレンドを連れて行くとき）
 /// </summary>
 [Serializable]

@@ -3,5 +3,6 @@ internal enum Region
 	Non,
 	ja,
 	en,
-	LimitValue
+	LimitValue,
+	Invalid = Non
 }

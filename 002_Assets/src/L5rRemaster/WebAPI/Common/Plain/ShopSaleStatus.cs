@@ -3,5 +3,6 @@ internal enum ShopSaleStatus
 	Non,
 	Sale,
 	DiscountSale,
-	LimitValue
+	LimitValue,
+	Normal = Non
 }

@@ -232,6 +232,7 @@ enum EventType {
     Other = 99,
 }
 internal enum FieldMapCategory {
+    Default = 0,
     Evlatro = 1,
     Mission,
     LimitValue,
@@ -550,6 +551,7 @@ internal enum InviteType {
     Receive = 0,
     [NameText("")]
     Conduct = 1,
+    BeInvited = Receive,
 }
 internal enum ItemCategory {
     [NameText("C_PARAMETER_ITEM_CATEGORY_SYSTEM")]
