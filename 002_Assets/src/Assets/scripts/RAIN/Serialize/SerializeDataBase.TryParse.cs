@@ -26,4 +26,35 @@ abstract partial class SerializeDataBase
 			throwTryParseCsvDataErrorException( paramName, typeof( T ) );
 		}
 	}
+
+	// 引数名付きで呼ぶ版 (tryParse(columns, ref x, field_name: "x", index: 1) の形の呼び出し側のため)
+	protected void tryParse( List<string> columns, ref string param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref int param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref float param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref long param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse( List<string> columns, ref bool param, string field_name, int index )
+	{
+		tryParse( columns, ref param, field_name, index, null );
+	}
+
+	protected void tryParse<T>( List<string> columns, ref T param, string field_name, int index )
+	{
+		tryParse<T>( columns, ref param, field_name, index, null );
+	}
 }
