@@ -8,6 +8,8 @@ using System.Runtime.Serialization;
 /// </summary>
 [Serializable]
 internal sealed class CreditData : DatabaseData {
+	/// <summary>カテゴリ番号の種類 (1～5)</summary>
+	internal static class Type { internal const int TitleAndPostAndName = 1, Title = 2, PostAndName = 3, Name = 4, LineFeed = 5; }
 	/*-------------------------------------------------------------------
 	 * パラメータ
 	 *-----------------------------------------------------------------*/
@@ -51,7 +53,7 @@ internal sealed class CreditData : DatabaseData {
 	/// <param name="writer"></param>
 	/// <param name="isDeclaredOnly">定義元のデータのみ対象とする。継承元のデータを出力するかどうか</param>
 	/// <param name="baseClassType">継承元のclass</param>
-	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
+	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, System.Type baseClassType = null)
 	{
 		checkBaseClassType(ref baseClassType);
 
@@ -71,7 +73,7 @@ internal sealed class CreditData : DatabaseData {
 
 	/// <summary>baseClassTypeのチェック・修正処理</summary>
 	/// <param name="baseClassType"></param>
-	private static void checkBaseClassType(ref Type baseClassType)
+	private static void checkBaseClassType(ref System.Type baseClassType)
 	{
 		if(baseClassType != null && typeof(CreditData) == baseClassType)
 		{ // 自身と同じクラスが渡された場合は（直に）継承子が実装されていないということなのでnullにして通常処理。
@@ -85,7 +87,7 @@ internal sealed class CreditData : DatabaseData {
 	/// <param name="reader"></param>
 	/// <param name="isDeclaredOnly">定義元のデータのみ対象とする。継承元のデータを出力するかどうか</param>
 	/// <param name="baseClassType">継承元のclass</param>
-	internal override void Deserialize(BinaryReader reader, bool isDeclaredOnly = false, Type baseClassType = null) {
+	internal override void Deserialize(BinaryReader reader, bool isDeclaredOnly = false, System.Type baseClassType = null) {
 
 		checkBaseClassType(ref baseClassType);
 

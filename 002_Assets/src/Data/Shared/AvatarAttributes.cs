@@ -80,8 +80,19 @@ internal static class AvatarAttributeExtensions
 {
 	private static T GetAttribute<T>(Enum value) where T : Attribute
 	{
-		FieldInfo field = value.GetType().GetField(value.ToString());
-		return field == null ? null : (T)Attribute.GetCustomAttribute(field, typeof(T));
+		// 別名 (同じ値の別の名前) があるので、同じ値のフィールドのうち属性の付いたものを探す
+		foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			if (Equals(field.GetValue(null), value))
+			{
+				var attribute = (T)Attribute.GetCustomAttribute(field, typeof(T));
+				if (attribute != null)
+				{
+					return attribute;
+				}
+			}
+		}
+		return null;
 	}
 
 	internal static string GetAvatarIdnt(this Enum value)

@@ -9,6 +9,9 @@ using System.Runtime.Serialization;
 [Serializable]
 internal sealed class EnemyData : CommonEnemyData
 {
+	/// <summary>レアな敵か (出るとバトル NPC がそのせりふを言う)</summary>
+	internal Bool rarity;
+
 	internal EnemyData()
 	{
 	}
@@ -16,6 +19,70 @@ internal sealed class EnemyData : CommonEnemyData
 	private EnemyData(SerializationInfo info, StreamingContext context)
 	{
 		SerializeUtility.Constructor(this, info, context);
+	}
+
+	/// <summary>
+	/// 敵のアビリティ (ability_1_id～ability_6_id; 無いものは null)
+	/// </summary>
+	internal EnemyAbilityData[] abilityData
+	{
+		get
+		{
+			int[] ids = new int[] { ability_1_id, ability_2_id, ability_3_id, ability_4_id, ability_5_id, ability_6_id };
+			EnemyAbilityData[] result = new EnemyAbilityData[ids.Length];
+			for (int i = 0; i < ids.Length; i++)
+			{
+				if (ids[i] > 0 && Database<EnemyAbilityDatabase, EnemyAbilityData>.ContainsId(ids[i]))
+				{
+					result[i] = Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(ids[i]);
+				}
+			}
+			return result;
+		}
+	}
+
+	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
+	{
+		checkBaseClassType(ref baseClassType);
+		if (!isDeclaredOnly)
+		{
+			base.Serialize(writer, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		writer.Write((int)rarity);
+	}
+
+	private static void checkBaseClassType(ref Type baseClassType)
+	{
+		if (baseClassType != null && typeof(EnemyData) == baseClassType)
+		{
+			baseClassType = null;
+		}
+	}
+
+	internal override void Deserialize(BinaryReader reader, bool isDeclaredOnly = false, Type baseClassType = null)
+	{
+		checkBaseClassType(ref baseClassType);
+		if (!isDeclaredOnly)
+		{
+			base.Deserialize(reader, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		rarity = (Bool)reader.ReadInt32();
+	}
+
+	internal override void Deserialize(List<string> columns)
+	{
+		base.Deserialize(columns);
+		int tempInt32 = 0;
+		tryParse(columns, ref tempInt32, "rarity", 110);
+		rarity = (Bool)tempInt32;
 	}
 }
 

@@ -46,6 +46,12 @@ internal sealed class RaidTeamMemberData : DataBasis
 	internal int job_level;
 	internal string comment;
 	internal UnixTimeForServer battled_at;
+
+	/// <summary>並べるキー (最後に戦った日時、同じならユーザー id の順; 重ならない)</summary>
+	internal string sortKey
+	{
+		get { return string.Format("{0:D20}_{1:D10}", battled_at != null ? battled_at.ToDateTime().Ticks : 0L, user_id); }
+	}
 }
 
 /// <summary>

@@ -90,6 +90,19 @@ internal abstract class RequirementCommonData : DatabaseData
 		}
 	}
 
+	/// <summary>
+	/// 起こすイベントを再生する (イベントが無ければ何もせず false)
+	/// </summary>
+	internal bool CallEvent(Action onCompleted)
+	{
+		if (IsSet(event_id) == false)
+		{
+			return false;
+		}
+		QuestManager.StartEvent(event_id, onCompleted);
+		return true;
+	}
+
 	/// <summary>起こすイベントのデータ (イベントのデータベースに無ければ null)</summary>
 	internal EventData eventData
 	{

@@ -56,6 +56,14 @@ internal sealed class ShopItemData : DatabaseData
 	}
 
 	/// <summary>
+	/// 今のユーザーが買えるか (レベル制限)
+	/// </summary>
+	internal bool CanPurchase
+	{
+		get { return limit_level <= 0 || GameManager.UserData == null || GameManager.UserData.level >= limit_level; }
+	}
+
+	/// <summary>
 	/// 支払い方法 (値段が付いている最初のもの)
 	/// </summary>
 	internal PaymentMethodType GetPaymentMethodType()

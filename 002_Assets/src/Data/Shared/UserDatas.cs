@@ -18,6 +18,13 @@ internal class UserListData : DataBasis
 	internal SchoolClass class_id;
 	internal string introduction_text;
 	internal UnixTimeForServer logged_in_at;
+	internal Job? job_id;
+	internal int? job_level;
+	/// <summary>連れて行くときのデッキ</summary>
+	internal string deck_name;
+	internal int deck_strength;
+	internal List<AbilitySlotType> deck_slot_kinds;
+	internal int weapon_id;
 }
 
 /// <summary>

@@ -223,4 +223,6 @@ internal class SEDefinition : MonoBehaviour
 	{
 		return SEDefinition.TakeSoundFile(key);
 	}
+
+	internal static AudioClip GetClip(string key) { return SEDefinition.TakeSoundFile(key); }
 }

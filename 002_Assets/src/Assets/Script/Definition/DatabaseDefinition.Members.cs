@@ -43,6 +43,12 @@ internal static partial class DatabaseDefinition
 	/// <summary>セーブの圧縮</summary>
 	internal static readonly EncryptUtility.CompressType SaveOption = DatabaseCompressType;
 
+	// ---- 外部リソースのキャッシュ一覧 (ExternalResourceManager) の暗号の種類 ----------------------------
+
+	internal static readonly EncryptUtility.EncryptType EMBEDDED_KEY768_PADSALT = EncryptUtility.CRYPT_PASSWORD_COMMON;
+	internal static readonly EncryptUtility.CheckType EMBEDDED_KEY768_SALT = EncryptUtility.CHECK_RIJNDAEL_PASSWORD_COMMON;
+	internal static readonly EncryptUtility.CompressType ENCRYPTED_KEY768_PADSALT = EncryptUtility.COMPRESS_COMMON;
+
 	internal static string GetSaveFolderPath()
 	{
 		return GetCacheDirectoryPath();

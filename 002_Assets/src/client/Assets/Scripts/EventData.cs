@@ -62,6 +62,8 @@ internal sealed class EventData : DatabaseData
     internal int item_4_count;
     internal int item_5_id;
     internal int item_5_count;
+    internal string start_name; // シナリオの開始ラベル
+    internal string skippointname; // スキップしたときの再開ラベル
 
     [NonSerialized]
     internal DateTime? dispDay;
@@ -445,6 +447,8 @@ internal sealed class EventData : DatabaseData
         writer.Write(item_4_count);
         writer.Write(item_5_id);
         writer.Write(item_5_count);
+        writeStringWithNull(writer, start_name);
+        writeStringWithNull(writer, skippointname);
     }
 
     private static void checkBaseClassType(ref Type baseClassType)
@@ -524,6 +528,8 @@ internal sealed class EventData : DatabaseData
         item_4_count = reader.ReadInt32();
         item_5_id = reader.ReadInt32();
         item_5_count = reader.ReadInt32();
+        start_name = readStringWithNull(reader);
+        skippointname = readStringWithNull(reader);
     }
 
     /// <summary>
@@ -583,6 +589,8 @@ internal sealed class EventData : DatabaseData
         tryParse(columns, ref item_4_count, "item_4_count", 42);
         tryParse(columns, ref item_5_id, "item_5_id", 43);
         tryParse(columns, ref item_5_count, "item_5_count", 44);
+        tryParse(columns, ref start_name, "start_name", 45);
+        tryParse(columns, ref skippointname, "skippointname", 46);
     }
 
     #endregion StaticTable Class addition

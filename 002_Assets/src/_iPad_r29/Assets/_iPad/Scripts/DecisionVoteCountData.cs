@@ -7,6 +7,8 @@ internal sealed class DecisionVoteCountData : DataBasis
 
 	internal int vote;
 
+	internal DecisionOptionData optionData { get { return Database<DecisionOptionDatabase, DecisionOptionData>.Get(id); } }
+
 	public DecisionVoteCountData(int id, int vote)
 	{
 		this.id = id;

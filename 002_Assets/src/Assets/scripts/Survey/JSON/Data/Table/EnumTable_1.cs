@@ -30,5 +30,7 @@ internal enum AccessoryAttachPoint
 	[AvatarMeshAttribute(AvatarMeshPart.Hair)]	Head_TopLeft = 26,
 	[LabelAttribute("HeadAcce_TopRight")]
 	[AvatarMeshAttribute(AvatarMeshPart.Hair)]	Head_TopRight = 27,
-	LimitValue = 28
+	LimitValue = 28,
+	// 呼び出し側が使う別名 (版の違い)
+	NONE = Non,
 }

@@ -10,5 +10,13 @@ internal enum BattleNpcDialogueHappenTimingType
 	RaidBossInsert2 = 7,
 	RaidBossInsert3 = 8,
 	RaidBossTimeOut = 9,
-	LimitValue = 10
+	LimitValue = 10,
+	// 呼び出し側が使う別名 (版の違い)
+	START = BattleStart,
+	END = BattleEnd,
+	RARE = RareEnemyPop,
+	REINFORCEMENT = Reinforcement,
+	TIMEOUT = RaidBossTimeOut,
+	BattleOpening = BattleStart,
+	MAX = LimitValue,
 }

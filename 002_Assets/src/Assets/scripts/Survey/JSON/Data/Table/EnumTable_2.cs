@@ -27,5 +27,7 @@ internal enum AccessoryDisplayOffParts
 	OtherGlasses = 12,
 	[IntValueAttribute(56)]
 	OtherMask = 13,
-	LimitValue = 14
+	LimitValue = 14,
+	// 呼び出し側が使う別名 (版の違い)
+	None = Non,
 }

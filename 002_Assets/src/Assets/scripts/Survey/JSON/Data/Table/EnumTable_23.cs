@@ -42,5 +42,7 @@ internal enum ConsumableItemCategory
 	BoostExp = 22,
 	BoostGill = 23,
 	BoostClassPoint = 24,
-	LimitValue = 25
+	LimitValue = 25,
+	// 呼び出し側が使う別名 (版の違い)
+	UseBossToken = ReserveA,
 }

@@ -18,5 +18,7 @@ internal enum EquippableItemCategory
 	WeaponMaterial = 100,
 	[NameTextAttribute("C_PARAMETER_EQUIPPABLE_ITEM_CATEGORY_CLOTHES_MATERIAL")]
 	ClothesMaterial = 101,
-	LimitValue = 102
+	LimitValue = 102,
+	// 呼び出し側が使う別名 (版の違い)
+	Max = Pendant + 1,
 }

@@ -32,5 +32,8 @@ internal enum AvatarTexturePart
 	[AvatarMeshAttribute(AvatarMeshPart.Mask)]
 	[AvatarTextureNameAttribute("Character/character_{0:d2}/Models/mask/mask_{1:d3}_{2:d2}{4}")]
 	Mask = 8,
-	LimitValue = 9
+	LimitValue = 9,
+	// 呼び出し側が使う別名 (版の違い)
+	HEAD = Face,
+	SKIN = Skin,
 }

@@ -110,6 +110,32 @@ internal partial class DatabaseManager
 		get { return _backingField == Region.Invalid ? DatabaseDefinition.eaj : _backingField; }
 	}
 
+	/// <summary>接続先・表示言語を選ぶ地域 (マスターデータの地域と同じ)</summary>
+	internal static Region DbgDetailMode
+	{
+		get { return tableLocalizeDataRegia; }
+	}
+
+	internal static Region ActiveServer
+	{
+		get { return tableLocalizeDataRegia; }
+	}
+
+	internal static Region serverRegion
+	{
+		get { return tableLocalizeDataRegia; }
+	}
+
+	internal static Region DatabaseLanguage
+	{
+		get { return tableLocalizeDataRegia; }
+	}
+
+	internal static Region CurrentLanguage
+	{
+		get { return tableLocalizeDataRegia; }
+	}
+
 	/// <summary>マスターデータの地域</summary>
 	internal static Region CurrentDataType
 	{
