@@ -131,11 +131,6 @@ internal partial class DatabaseManager
 		get { return tableLocalizeDataRegia; }
 	}
 
-	internal static Region CurrentLanguage
-	{
-		get { return tableLocalizeDataRegia; }
-	}
-
 	/// <summary>マスターデータの地域</summary>
 	internal static Region CurrentDataType
 	{
