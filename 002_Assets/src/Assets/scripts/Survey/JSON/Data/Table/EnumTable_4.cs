@@ -20,7 +20,5 @@ internal enum AtlasId
 	[NameAttribute("MissionUiAtlas")]
 	MissionUiAtlas = 8,
 	[NameAttribute("MissionTutorialUiAtlas")]
-	MissionTutorialUiAtlas = 9,
-	// 呼び出し側が使う別名 (版の違い)
-	None = Non,
+	MissionTutorialUiAtlas = 9
 }
