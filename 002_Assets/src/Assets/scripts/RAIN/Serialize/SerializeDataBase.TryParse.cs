@@ -26,8 +26,7 @@ abstract partial class SerializeDataBase
 			throwTryParseCsvDataErrorException( paramName, typeof( T ) );
 		}
 	}
-
-	// 引数名付きで呼ぶ版 (tryParse(columns, ref x, field_name: "x", index: 1) の形の呼び出し側のため)
+	// 名前付き引数版（生成された RaidData / RaidBuffData が field_name: / index: で呼ぶため）
 	protected void tryParse( List<string> columns, ref string param, string field_name, int index )
 	{
 		tryParse( columns, ref param, field_name, index, null );
@@ -48,13 +47,9 @@ abstract partial class SerializeDataBase
 		tryParse( columns, ref param, field_name, index, null );
 	}
 
-	protected void tryParse( List<string> columns, ref bool param, string field_name, int index )
+	// indices: 地域ごとの列番号 (先頭は既定の列、-1 なら地域の列を使う)
+	protected void tryParse( List<string> columns, ref string param, string field_name, int[] indices )
 	{
-		tryParse( columns, ref param, field_name, index, null );
-	}
-
-	protected void tryParse<T>( List<string> columns, ref T param, string field_name, int index )
-	{
-		tryParse<T>( columns, ref param, field_name, index, null );
+		tryParse( columns, ref param, field_name, -1, indices );
 	}
 }

@@ -11,12 +11,6 @@ internal enum BattleNpcDialogueHappenTimingType
 	RaidBossInsert3 = 8,
 	RaidBossTimeOut = 9,
 	LimitValue = 10,
-	// 呼び出し側が使う別名 (版の違い)
-	START = BattleStart,
-	END = BattleEnd,
-	RARE = RareEnemyPop,
-	REINFORCEMENT = Reinforcement,
-	TIMEOUT = RaidBossTimeOut,
-	BattleOpening = BattleStart,
-	MAX = LimitValue,
+	// Older names still used by the mission and raid code (same values).
+	BattleOpening = BattleStart, START = BattleStart, END = BattleEnd, RARE = RareEnemyPop, REINFORCEMENT = Reinforcement, TIMEOUT = RaidBossTimeOut, MAX = LimitValue
 }
