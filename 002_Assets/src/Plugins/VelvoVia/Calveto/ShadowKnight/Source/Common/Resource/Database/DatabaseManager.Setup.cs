@@ -29,7 +29,8 @@ internal partial class DatabaseManager
 	}
 
 	/// <summary>
-	/// 更新が要るデータベースをサーバーのマスターデータ (CSV, 復号済み) でセットアップし、キャッシュに書く
+	/// 更新が要るデータベースをサーバーのマスターデータ (CSV, 復号済み) でセットアップし、キャッシュに書く.
+	/// 呼び出し側 (ログイン) は SetupAll のすぐ後に SaveAll を呼ぶので、フレームをまたがずに最後まで進める
 	/// </summary>
 	private IEnumerator ࡆ(List<string> needs, Dictionary<string, int> versions, Dictionary<string, string> datas)
 	{
@@ -56,7 +57,6 @@ internal partial class DatabaseManager
 					failedName = databaseName;
 					break;
 				}
-				yield return 0;
 			}
 			if (failedName == null)
 			{
@@ -64,7 +64,7 @@ internal partial class DatabaseManager
 				_isAllLoadSucccessIfUpdate = IsAllDatabasesCreated;
 				if (_isAllLoadSucccessIfUpdate)
 				{
-					yield return StartCoroutine(saveCacheDB(ManageType.__MT_ALL, false));
+					RunToEnd(saveCacheDB(ManageType.__MT_ALL, false));
 				}
 			}
 		}
@@ -77,6 +77,15 @@ internal partial class DatabaseManager
 			DeleteCacheDirectory();
 			int index = GetDatabaseIndex(FindDatabase(failedName).GetType());
 			FatalError.ࠌ(ErrorCode.Database_SetupAll, string.Empty + index, "Database SetupAll fail database=" + failedName);
+		}
+		yield break;
+	}
+
+	/// <summary>コルーチンを今のフレームで最後まで進める (中で始めたコルーチンは始めたときに一歩進む)</summary>
+	private static void RunToEnd(IEnumerator routine)
+	{
+		while (routine.MoveNext())
+		{
 		}
 	}
 
