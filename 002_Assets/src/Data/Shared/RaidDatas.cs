@@ -29,6 +29,18 @@ internal sealed class RaidUserStatusData : DataBasis
 internal sealed class RaidStatusData : DataBasis
 {
 	internal RaidUserStatusData user_raid = new RaidUserStatusData();
+
+	public RaidStatusData()
+	{
+	}
+
+	/// <summary>
+	/// 受信データ (raid/get_status などの MessageRecieveData) の同じ名前のフィールドから作る
+	/// </summary>
+	internal RaidStatusData(object src)
+	{
+		CopyFrom(src);
+	}
 }
 
 /// <summary>
