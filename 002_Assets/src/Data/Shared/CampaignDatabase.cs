@@ -14,6 +14,8 @@ internal sealed class CampaignData : DatabaseData
 	internal long start_at;
 	internal long end_at;
 	internal int hide;
+	/// <summary>バナーの画像 (無ければ空か "-1")</summary>
+	internal string icon;
 
 	[NonSerialized]
 	internal DateTime startAt;
@@ -52,6 +54,7 @@ internal sealed class CampaignData : DatabaseData
 		writer.Write(start_at);
 		writer.Write(end_at);
 		writer.Write(hide);
+		writeStringWithNull(writer, icon);
 	}
 
 	private static void checkBaseClassType(ref Type baseClassType)
@@ -78,6 +81,7 @@ internal sealed class CampaignData : DatabaseData
 		start_at = reader.ReadInt64();
 		end_at = reader.ReadInt64();
 		hide = reader.ReadInt32();
+		icon = readStringWithNull(reader);
 	}
 
 	internal override void Deserialize(List<string> columns)
@@ -88,6 +92,7 @@ internal sealed class CampaignData : DatabaseData
 		tryParse(columns, ref start_at, "start_at", 3);
 		tryParse(columns, ref end_at, "end_at", 4);
 		tryParse(columns, ref hide, "hide", 5);
+		tryParse(columns, ref icon, "icon", 6);
 	}
 }
 

@@ -53,6 +53,34 @@ internal sealed class PcRandomVoiceData : DatabaseData
 		return candidateKeyNum;
 	}
 
+	/// <summary>
+	/// 候補のキーから 1 つ選ぶ (最近鳴らしたファイル listIgnoreFile のキーは除く; 全部除かれたら全候補から)
+	/// </summary>
+	internal string GetPcRandomVoiceKey(List<string> listIgnoreFile, Sex sex, int voiceType)
+	{
+		string[] keys = { voice_keyname_1, voice_keyname_2, voice_keyname_3, voice_keyname_4 };
+		var all = new List<string>();
+		var list = new List<string>();
+		for (int i = 0; i < candidateKeyNum && i < keys.Length; i++)
+		{
+			all.Add(keys[i]);
+			PcVoiceData voiceData = PcVoiceDatabase.GetFromKey(keys[i]);
+			if (listIgnoreFile == null || voiceData == null || !listIgnoreFile.Contains(voiceData.GetPcVoiceResourcePath(sex, voiceType)))
+			{
+				list.Add(keys[i]);
+			}
+		}
+		if (list.Count == 0)
+		{
+			list = all;
+		}
+		if (list.Count == 0)
+		{
+			return null;
+		}
+		return list[UnityEngine.Random.Range(0, list.Count)];
+	}
+
 
 	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
 	{

@@ -21,6 +21,12 @@ internal class QuestStatusDataForServer : DynamicMessageBase
 	{
 	}
 
+	/// <summary>クエストのマスターデータ</summary>
+	internal QuestData questData
+	{
+		get { return Database<QuestDatabase, QuestData>.Get(quest_id); }
+	}
+
 	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
 	{
 		checkBaseClassType(ref baseClassType);

@@ -20,7 +20,7 @@ sealed class EventResultData : DataBasis
 
 
 	EventResultData() {}
-	internal EventResultData(long eventId, System.Action onCompleted)
+	internal EventResultData(long eventId, System.Action onCompleted = null)
 	{
 		this.eventId = eventId;
 		this.onCompleted = onCompleted;
