@@ -43,17 +43,43 @@ public class DatabaseTests : IDisposable
 		return Path.Combine(dir, "002_Assets", "Resources", "Game", "MasterDatas");
 	}
 
-	/// <summary>What master/get_masters hands the log-in: every master's CSV text and version.</summary>
-	private static void Serve(out Dictionary<string, int> versions, out Dictionary<string, string> masters)
+	/// <summary>The master versions the server has (master/get_master_versions): one a CSV file.</summary>
+	private static Dictionary<string, int> ServerVersions()
+	{
+		var versions = new Dictionary<string, int>();
+		foreach (string path in Directory.GetFiles(MasterFolder(), "*.csv"))
+		{
+			versions[Path.GetFileNameWithoutExtension(path)] = 1;
+		}
+		return versions;
+	}
+
+	/// <summary>
+	/// What master/get_masters hands the log-in for the needed masters: each one's CSV text (empty when the
+	/// server has no file for it) and version.
+	/// </summary>
+	private static void GetMasters(List<string> needs, out Dictionary<string, int> versions, out Dictionary<string, string> masters)
 	{
 		versions = new Dictionary<string, int>();
 		masters = new Dictionary<string, string>();
-		foreach (string path in Directory.GetFiles(MasterFolder(), "*.csv"))
+		foreach (string name in needs)
 		{
-			string name = Path.GetFileNameWithoutExtension(path);
+			string path = Path.Combine(MasterFolder(), name + ".csv");
 			versions[name] = 1;
-			masters[name] = File.ReadAllText(path);
+			masters[name] = File.Exists(path) ? File.ReadAllText(path) : string.Empty;
 		}
+	}
+
+	/// <summary>The log-in's master data step: versions, the needed masters, SetupAll.</summary>
+	private static Dictionary<string, int> LogInMasters()
+	{
+		List<string> needs = DatabaseManager.CheckUpdateAll(ServerVersions());
+		Assert.Contains("texts", needs);
+		Dictionary<string, int> versions;
+		Dictionary<string, string> masters;
+		GetMasters(needs, out versions, out masters);
+		DatabaseManager.SetupAll(needs, versions, masters);
+		return versions;
 	}
 
 	private static void AssertLookUps()
@@ -68,13 +94,7 @@ public class DatabaseTests : IDisposable
 	public void SetsUpFromTheServedCsvCachesItAndAnswersLookUps()
 	{
 		SingletonMonoBehaviour<DatabaseManager>.Initialize();
-		Dictionary<string, int> versions;
-		Dictionary<string, string> masters;
-		Serve(out versions, out masters);
-
-		List<string> needs = DatabaseManager.CheckUpdateAll(versions);
-		Assert.Contains("texts", needs);
-		DatabaseManager.SetupAll(needs, versions, masters);
+		Dictionary<string, int> versions = LogInMasters();
 		Assert.False(DatabaseManager.IsBusy);
 		Assert.True(DatabaseManager.DatabaseAllLoaded);
 		AssertLookUps();
@@ -97,10 +117,7 @@ public class DatabaseTests : IDisposable
 	public void ASavedDatabaseWithAWrongMagicIsRefused()
 	{
 		SingletonMonoBehaviour<DatabaseManager>.Initialize();
-		Dictionary<string, int> versions;
-		Dictionary<string, string> masters;
-		Serve(out versions, out masters);
-		DatabaseManager.SetupAll(DatabaseManager.CheckUpdateAll(versions), versions, masters);
+		LogInMasters();
 
 		QuestDatabase quests = SingletonMonoBehaviour<QuestDatabase>.Instance;
 		Assert.True(quests.Save());
