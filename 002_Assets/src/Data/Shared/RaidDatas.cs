@@ -59,10 +59,12 @@ internal sealed class RaidTeamMemberData : DataBasis
 	internal string comment;
 	internal UnixTimeForServer battled_at;
 
-	/// <summary>並べるキー (最後に戦った日時、同じならユーザー id の順; 重ならない)</summary>
-	internal string sortKey
+	/// <summary>
+	/// 一覧の並びのキー (RaidContentSubPlatoonMemberList が大きい順に出す)：最後に戦った時刻 (UNIX 秒)、同じならユーザーID。
+	/// </summary>
+	internal long sortKey
 	{
-		get { return string.Format("{0:D20}_{1:D10}", battled_at != null ? battled_at.ToDateTime().Ticks : 0L, user_id); }
+		get { return ((battled_at != null) ? battled_at.ToInt64() : 0L) * 1000000000L + user_id; }
 	}
 }
 
