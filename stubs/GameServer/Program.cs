@@ -6,7 +6,7 @@
 //
 // Options (or environment variables):
 //   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1, port 80, by default); loopback only
-//   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Master)
+//   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Game/MasterDatas)
 //   --maintenance        GAME_SERVER_MAINTENANCE=1  answer every message "maintenance" (result code MAINTENANCE_ALL)
 using System;
 using System.Collections.Generic;
@@ -51,7 +51,7 @@ internal static class Program
 		}
 		if (string.IsNullOrEmpty(masterDir))
 		{
-			masterDir = Path.Combine(FindProjectRoot(), "002_Assets", "Resources", "Master");
+			masterDir = Path.Combine(FindProjectRoot(), "002_Assets", "Resources", "Game", "MasterDatas");
 		}
 
 		var server = new Server(host, masterDir, maintenance);

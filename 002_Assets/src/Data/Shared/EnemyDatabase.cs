@@ -9,15 +9,26 @@ using System.Runtime.Serialization;
 [Serializable]
 internal sealed class EnemyData : CommonEnemyData
 {
-	/// <summary>レア敵なら True (出現でレア敵出現のセリフ)</summary>
+	/// <summary>レアな敵か (出るとバトル NPC がそのせりふを言う)</summary>
 	internal Bool rarity;
 
-	/// <summary>ability_1_id..ability_6_id のアビリティ (空き・未登録の枠は null)</summary>
+	internal EnemyData()
+	{
+	}
+
+	private EnemyData(SerializationInfo info, StreamingContext context)
+	{
+		SerializeUtility.Constructor(this, info, context);
+	}
+
+	/// <summary>
+	/// 敵のアビリティ (ability_1_id～ability_6_id; 無いものは null)
+	/// </summary>
 	internal EnemyAbilityData[] abilityData
 	{
 		get
 		{
-			int[] ids = { ability_1_id, ability_2_id, ability_3_id, ability_4_id, ability_5_id, ability_6_id };
+			int[] ids = new int[] { ability_1_id, ability_2_id, ability_3_id, ability_4_id, ability_5_id, ability_6_id };
 			EnemyAbilityData[] result = new EnemyAbilityData[ids.Length];
 			for (int i = 0; i < ids.Length; i++)
 			{
@@ -30,13 +41,48 @@ internal sealed class EnemyData : CommonEnemyData
 		}
 	}
 
-	internal EnemyData()
+	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
 	{
+		checkBaseClassType(ref baseClassType);
+		if (!isDeclaredOnly)
+		{
+			base.Serialize(writer, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		writer.Write((int)rarity);
 	}
 
-	private EnemyData(SerializationInfo info, StreamingContext context)
+	private static void checkBaseClassType(ref Type baseClassType)
 	{
-		SerializeUtility.Constructor(this, info, context);
+		if (baseClassType != null && typeof(EnemyData) == baseClassType)
+		{
+			baseClassType = null;
+		}
+	}
+
+	internal override void Deserialize(BinaryReader reader, bool isDeclaredOnly = false, Type baseClassType = null)
+	{
+		checkBaseClassType(ref baseClassType);
+		if (!isDeclaredOnly)
+		{
+			base.Deserialize(reader, isDeclaredOnly, baseClassType);
+		}
+		if (baseClassType != null)
+		{
+			return;
+		}
+		rarity = (Bool)reader.ReadInt32();
+	}
+
+	internal override void Deserialize(List<string> columns)
+	{
+		base.Deserialize(columns);
+		int tempInt32 = 0;
+		tryParse(columns, ref tempInt32, "rarity", 110);
+		rarity = (Bool)tempInt32;
 	}
 }
 
