@@ -4,6 +4,6 @@ internal enum ShopSaleStatus
 	Sale,
 	DiscountSale,
 	LimitValue,
-	Normal = Sale,	// (the callers' names: on sale as usual / held back from sale)
-	OffSale = Non
+	Normal = Non,
+	OffSale = LimitValue + 1	// (held back from sale: not a status of this version's data)
 }

@@ -232,6 +232,7 @@ enum EventType {
     Other = 99,
 }
 internal enum FieldMapCategory {
+    Default = 0,
     Evlatro = 1,
     Mission,
     LimitValue,
