@@ -1,0 +1,17 @@
+// MenuUtility, the form of Clone without a component type (written from its callers: the raid meeting room clones
+// its comment record from the source object and takes the component itself).
+using UnityEngine;
+
+internal static partial class MenuUtility
+{
+	// オブジェクトを複製してアクティブにする (GameObject のまま)
+	internal static GameObject Clone(GameObject parent, GameObject source)
+	{
+		GameObject newObj = Utility.Instantiate(parent, source);
+		if (newObj != null)
+		{
+			newObj.SetActive(true);
+		}
+		return newObj;
+	}
+}
