@@ -1,5 +1,6 @@
 internal enum PurchasePathType
 {
+	Nothing = 0,
 	Shop = 1,
 	MissionGameOver,
 	RaidMissionGameOver,

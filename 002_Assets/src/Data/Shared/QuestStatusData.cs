@@ -21,6 +21,12 @@ internal class QuestStatusDataForServer : DynamicMessageBase
 	{
 	}
 
+	/// <summary>マスターのクエスト (MessageQuestSaveStatus が受け取った受注状態から引く)</summary>
+	internal QuestData questData
+	{
+		get { return Database<QuestDatabase, QuestData>.Get(quest_id); }
+	}
+
 	internal override void Serialize(BinaryWriter writer, bool isDeclaredOnly = false, Type baseClassType = null)
 	{
 		checkBaseClassType(ref baseClassType);
@@ -83,7 +89,7 @@ internal sealed class QuestStatusData : QuestStatusDataForServer
 	internal QuestAcceptStatus client_accept_status = QuestAcceptStatus.NotAccept;
 
 	[NonSerialized]
-	internal QuestData questData;
+	internal new QuestData questData;
 
 	internal QuestStatusData()
 	{

@@ -29,6 +29,16 @@ internal sealed class RaidUserStatusData : DataBasis
 internal sealed class RaidStatusData : DataBasis
 {
 	internal RaidUserStatusData user_raid = new RaidUserStatusData();
+
+	public RaidStatusData()
+	{
+	}
+
+	/// <summary>レイドの状態を送る返信 (user/get_user_full, raid/get_status…) から</summary>
+	internal RaidStatusData(DataBasis reply)
+	{
+		ReplyFieldCopy.FieldsByName(this, reply);
+	}
 }
 
 /// <summary>

@@ -1,5 +1,6 @@
 internal enum TutorialType
 {
+	none = 0,
 	Basic = 1,
 	StyleEdit_MissonSelectContent = 11001,
 	StyleEdit_StyleEditContent = 11002,

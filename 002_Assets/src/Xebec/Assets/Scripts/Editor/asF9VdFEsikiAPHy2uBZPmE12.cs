@@ -519,6 +519,7 @@ public interface IStandardContent : IContent {
 	void OnResume( object delivery );
 	System.Collections.IEnumerator Resume( ContentCompletedCallback onCompleted );
 	System.Collections.IEnumerator ReqSuspend( ContentFinishedCallback OnFinished );
+	UnityEngine.GameObject gameObject { get; }
 
 }
 public interface IVariableListDataHolder {

@@ -37,6 +37,7 @@ internal abstract partial class Message
 	internal DataBasis responseData { get { return Property_Receive; } set { Property_Receive = value; } }
 	internal DataBasis _receiveData { get { return Property_Receive; } set { Property_Receive = value; } }
 	internal DataBasis messageRecieveData { get { return Property_Receive; } set { Property_Receive = value; } }
+	internal DataBasis payload { get { return Property_Receive; } set { Property_Receive = value; } }
 
 	//============================================================
 	// 状態
@@ -52,6 +53,9 @@ internal abstract partial class Message
 
 	/// <summary>失敗時のエラーダイアログを Message が出すか (このクライアントでは常に出す)</summary>
 	internal bool IsAutoErrorDialog { get; set; } = true;
+
+	/// <summary>同じ要求の前回の受信を使ってよいか (このクライアントは毎回送る: 指定を覚えるだけ)</summary>
+	internal bool UseCache { get; set; }
 
 	/// <summary>エラーのポップアップを出さない指定</summary>
 	internal bool IsNotErroPopup { get; set; }

@@ -19,6 +19,16 @@ internal class HomeInfoData : DataBasis
 	internal Bool decision_flg = Bool.False;
 	internal List<MaintenanceInfoData> maintenance_info;
 
+	public HomeInfoData()
+	{
+	}
+
+	/// <summary>ホームの情報も送る返信 (user/get_user_full) から</summary>
+	internal HomeInfoData(DataBasis reply)
+	{
+		ReplyFieldCopy.FieldsByName(this, reply);
+	}
+
 	/// <summary>レイドの状態が条件に合うか.</summary>
 	internal bool IsConditionRaidStateValid(RequirementRaidState conditionRaidState)
 	{

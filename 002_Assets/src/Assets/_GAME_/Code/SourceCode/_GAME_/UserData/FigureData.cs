@@ -35,4 +35,13 @@ internal sealed class FigureData : DataBasis
 		int itemId = ownedData.item_id;
 		return itemId == this.skin_color_item_id || itemId == this.hair_color_item_id || itemId == this.face_item_id || itemId == this.hair_item_id;
 	}
+
+	/// <summary>
+	/// 所持アイテムが装着中の見た目アイテムか (GameManager.CheckItemInUse: どの種類の所持データでも聞く)
+	/// </summary>
+	internal bool IsEquipped(OwnedData ownedData)
+	{
+		OwnedFigureItemData figureItem = ownedData as OwnedFigureItemData;
+		return figureItem != null && IsEquipped(figureItem);
+	}
 }
