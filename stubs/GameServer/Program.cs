@@ -5,13 +5,18 @@
 // EncryptUtility decrypts (Masters.cs), and refuses every store receipt (the player stays unpaid).
 //
 // Options (or environment variables):
-//   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1, port 80, by default); loopback only
-//   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Master)
+//   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1 by default); loopback only
+//   --port PORT          GAME_SERVER_PORT           the port (wins over a port in --host); 0 = a free one;
+//                                                   18080 when neither names one
+//   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Game/MasterDatas)
 //   --maintenance        GAME_SERVER_MAINTENANCE=1  answer every message "maintenance" (result code MAINTENANCE_ALL)
+// Once listening it prints one line "GameServer listening on http://HOST:PORT/ ..."; the client reaches it with
+// GAME_SERVER_HOST=HOST:PORT.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -25,9 +30,13 @@ internal static class Program
 	internal const int RESULT_INVALID_APP_STORE_RECEIPT = 601;
 	internal const int RESULT_INVALID_GOOGLE_PLAY_PAYLOAD = 602;
 
+	// 既定のポート (root でなくても開ける高い番号)
+	internal const int DEFAULT_PORT = 18080;
+
 	private static int Main(string[] args)
 	{
 		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		string masterDir = Environment.GetEnvironmentVariable("GAME_SERVER_MASTER_DIR");
 		bool maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
 		for (int i = 0; i < args.Length; i++)
@@ -35,6 +44,10 @@ internal static class Program
 			if (args[i] == "--host" && i + 1 < args.Length)
 			{
 				host = args[++i];
+			}
+			else if (args[i] == "--port" && i + 1 < args.Length)
+			{
+				port = args[++i];
 			}
 			else if (args[i] == "--masters" && i + 1 < args.Length)
 			{
@@ -49,20 +62,74 @@ internal static class Program
 		{
 			host = "127.0.0.1";
 		}
+		string name = host;
+		int portNumber = DEFAULT_PORT;
+		int colon = host.LastIndexOf(':');
+		if (colon > 0 && host.IndexOf(':') == colon)
+		{
+			name = host.Substring(0, colon);
+			if (!int.TryParse(host.Substring(colon + 1), out portNumber))
+			{
+				Console.Error.WriteLine("GameServer: bad port in host: " + host);
+				return 2;
+			}
+		}
+		if (!string.IsNullOrEmpty(port) && !int.TryParse(port, out portNumber))
+		{
+			Console.Error.WriteLine("GameServer: bad port: " + port);
+			return 2;
+		}
+		if (portNumber < 0 || portNumber > 65535)
+		{
+			Console.Error.WriteLine("GameServer: bad port: " + portNumber);
+			return 2;
+		}
 		if (string.IsNullOrEmpty(masterDir))
 		{
-			masterDir = Path.Combine(FindProjectRoot(), "002_Assets", "Resources", "Master");
+			masterDir = Path.Combine(FindProjectRoot(), "002_Assets", "Resources", "Game", "MasterDatas");
 		}
 
-		var server = new Server(host, masterDir, maintenance);
-		if (!server.Start())
+		Server server = null;
+		// ポート 0: 空いているポートを OS に選ばせて、そこで開く (間に取られたら選び直す)
+		for (int attempt = 0; server == null && attempt < 10; attempt++)
 		{
+			int listenPort = portNumber == 0 ? FreeLoopbackPort() : portNumber;
+			var candidate = new Server(name + ":" + listenPort, masterDir, maintenance);
+			try
+			{
+				if (!candidate.Start())
+				{
+					return 1;
+				}
+				server = candidate;
+			}
+			catch (HttpListenerException e)
+			{
+				if (portNumber != 0)
+				{
+					Console.Error.WriteLine("GameServer: cannot listen on " + name + ":" + listenPort + ": " + e.Message);
+					return 1;
+				}
+			}
+		}
+		if (server == null)
+		{
+			Console.Error.WriteLine("GameServer: found no free port");
 			return 1;
 		}
-		Console.WriteLine("GameServer listening on http://" + host + "/ (masters: " + masterDir + (maintenance ? ", maintenance" : "") + ")");
+		Console.WriteLine("GameServer listening on " + server.Url + " (masters: " + masterDir + (maintenance ? ", maintenance" : "") + ")");
 		Console.Out.Flush();
 		Thread.Sleep(Timeout.Infinite);
 		return 0;
+	}
+
+	private static int FreeLoopbackPort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	private static string FindProjectRoot()
@@ -97,6 +164,11 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+	}
+
+	internal string Url
+	{
+		get { return "http://" + this.host + "/"; }
 	}
 
 	internal bool Start()
