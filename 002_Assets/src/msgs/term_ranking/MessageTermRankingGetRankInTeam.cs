@@ -48,7 +48,7 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 		this.term_ranking_id=term_ranking_id;
 	}
 
-	internal MessageTermRankingGetRankInTeam(int term_ranking_id, FinishedCallback onFinished)
+	internal MessageTermRankingGetRankInTeam(int term_ranking_id, FinishedCallback onFinished = null)
 		: base(new DelegateIsErrorSupport(IsErrorSupport), onFinished)
 	{
 		this.team_number=-1;
@@ -92,5 +92,15 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 	internal override void ReflectedGame()
 	{
 		// データ反映はしないでとっておく。
+	}
+
+	/// <summary>受信したチーム内の順位 (受信前は null)</summary>
+	internal List<TermRankingInTeamRankData> rankingDataList
+	{
+		get
+		{
+			var data = this.responseData as MessageRecieveData;
+			return data == null ? null : data.members;
+		}
 	}
 }

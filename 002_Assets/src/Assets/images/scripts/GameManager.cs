@@ -15,7 +15,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 
 	private static DateTime prevTime = DateTime.MinValue;
 
-	internal static event System.Action OnStartGame;
+	internal static System.Action OnStartGame;
 
 	internal static event System.Action OnExitGame;
 
@@ -2035,13 +2035,13 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 	/// <summary>
 	/// チュートリアルステートの保存.
 	/// </summary>
-	internal static void SaveTutorialState(TutorialType tutorialType, int tutorialState, System.Action onCompleted)
+	internal static void SaveTutorialState(TutorialType tutorialType, int tutorialState, System.Action onCompleted = null)
 	{
 		GameManager gameManager = SingletonMonoBehaviour<GameManager>.Instance;
 		gameManager.StartCoroutine(SaveTutorialStateProcess(tutorialType, tutorialState, onCompleted));
 	}
 
-	internal static IEnumerator SaveTutorialStateProcess(TutorialType tutorialType, int tutorialState, System.Action onCompleted)
+	internal static IEnumerator SaveTutorialStateProcess(TutorialType tutorialType, int tutorialState, System.Action onCompleted = null)
 	{
 		// DebugTutorialBasicStep 解除.
 		if (GlobalDefinition.IsDebug && (tutorialType == TutorialType.Basic) && DebugTutorialBasicStep != TutorialBasicStep.Non)

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-internal class SaveLoadStreamData
+internal partial class SaveLoadStreamData
 {
     internal MemoryStream headerStream = null;
     internal MemoryStream bodyStream = null;

@@ -50,4 +50,17 @@ internal sealed class MessageUserSaveEquipment : MenuMessageBase
         /// <summary>ユーザーデータ</summary>
         internal UserData user;
     }
+
+    /// <summary>送る前の装備 (changedEquip の比較用)</summary>
+    private readonly EquipmentData equipmentBefore = GameManager.UserData == null || GameManager.UserData.ReferenceValue == null ? null : GameManager.UserData.Value.equipment;
+
+    /// <summary>送る装備が送る前の装備から変わっているか</summary>
+    internal bool changedEquip
+    {
+        get
+        {
+            var sendData = Request as MessageSendData;
+            return sendData != null && sendData.equipment != null && !sendData.equipment.Equals(equipmentBefore);
+        }
+    }
 }

@@ -155,4 +155,10 @@ internal sealed class MessageCampaignActivateSerial : MenuMessageBase
 	{
 		return NetResultCode;
 	}
+
+	/// <summary>GetResultCode() と比べる結果コード</summary>
+	internal static class ResultCode
+	{
+		internal static readonly MessageResultCode SUCCESS = MessageResultCode.SUCCESS;
+	}
 }

@@ -132,4 +132,10 @@ internal sealed class MessageClassPointRankingGetTotal : MenuMessageBase
 			count++;
 		}
 	}
+
+	/// <summary>取得できたか</summary>
+	internal new bool result
+	{
+		get { return IsSuccess; }
+	}
 }

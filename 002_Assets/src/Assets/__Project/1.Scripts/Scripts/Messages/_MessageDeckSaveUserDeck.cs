@@ -66,4 +66,22 @@ internal sealed class MessageDeckSaveUserDeck : MenuMessageBase
 		GameManager.Decks.ReplaceListItem(sendData);
 	}
     #endregion
+
+	/// <summary>送る前に持っていたデッキ (isEdited の比較用)</summary>
+	private readonly System.Collections.Generic.List<DeckData> decksBefore = GameManager.Decks == null ? null : GameManager.Decks.Value;
+
+	/// <summary>保存するデッキが送る前のデッキから変わっているか</summary>
+	internal bool isEdited
+	{
+		get
+		{
+			DeckData sendData = SendData as DeckData;
+			if (sendData == null)
+			{
+				return false;
+			}
+			DeckData before = decksBefore == null ? null : decksBefore.Find(deck => deck != null && deck.deck_id == sendData.deck_id);
+			return !sendData.Equals(before);
+		}
+	}
 }

@@ -70,4 +70,22 @@ internal sealed partial class SaveDataManager
 		get { return saveData.battleSpeed; }
 		set { saveData.battleSpeed = value; }
 	}
+
+	// (HomeCameraController: `SaveDataManager.Instance.option.homeCameraControll`, EventCameraController, MenuStatusUserDataGauge)
+	internal SaveData option
+	{
+		get { return saveData; }
+	}
+
+	internal CameraControll evlatroCameraControll
+	{
+		get { return saveData.evlatroCameraControll; }
+		set { saveData.evlatroCameraControll = value; }
+	}
+
+	internal int[] infomationViewFlag
+	{
+		get { return saveData.infomationViewFlag; }
+		set { saveData.infomationViewFlag = value; }
+	}
 }

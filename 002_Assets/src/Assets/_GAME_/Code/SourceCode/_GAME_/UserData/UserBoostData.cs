@@ -1,5 +1,5 @@
 // UserBoostData (missing from the first commit, written from its callers): a boost (exp, gill, class point)
-// the player has running, as the server sends it in "user.boosts".
+// the player has running, as the server sends it in "user.boosts": its rate (factor) and when it ends.
 using System;
 
 [Serializable]
@@ -7,11 +7,12 @@ internal sealed class UserBoostData : DataBasis
 {
 	internal UserBoostCategory category;
 	internal int item_id;
-	internal UnixTimeForServer ends_at;
+	internal float factor;
+	internal UnixTimeForServer effect_end_at;
 
 	/// <summary>いま効いているか</summary>
 	internal bool IsEnable
 	{
-		get { return this.ends_at != null && GameManager.ServerTime < this.ends_at.ToDateTime(); }
+		get { return this.effect_end_at != null && GameManager.ServerTime < this.effect_end_at.ToDateTime(); }
 	}
 }

@@ -126,6 +126,17 @@ internal sealed class UserData : DataBasis
 		}
 	}
 
+	public UserData()
+	{
+	}
+
+	/// <summary>性別だけ変えた写し (テストのアドベンチャー画面)</summary>
+	internal UserData(UserData src, Sex sex)
+	{
+		CopyFrom(src);
+		this.sex = sex;
+	}
+
 	/// <summary>テスト用の仮ユーザー</summary>
 	internal static UserData CreateForTest(Sex sex)
 	{
