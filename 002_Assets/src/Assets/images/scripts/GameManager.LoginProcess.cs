@@ -71,7 +71,7 @@ internal sealed partial class GameManager
 		}
 		if (loginMessage.IsBanned || loginMessage.IsInLimit || loginMessage.IsFailLogin)
 		{
-			yield return Instance.StartCoroutine(ShowLoginError(loginMessage.Result, loginMessage));
+			yield return Instance.StartCoroutine(ShowLoginError(loginMessage.LastResultCode, loginMessage));
 			yield break;
 		}
 		MessageUserLogin.MessageRecieveData login = loginMessage.recieveData as MessageUserLogin.MessageRecieveData;

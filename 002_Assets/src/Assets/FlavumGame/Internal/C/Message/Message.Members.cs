@@ -37,6 +37,7 @@ internal abstract partial class Message
 	internal DataBasis responseData { get { return Property_Receive; } set { Property_Receive = value; } }
 	internal DataBasis _receiveData { get { return Property_Receive; } set { Property_Receive = value; } }
 	internal DataBasis messageRecieveData { get { return Property_Receive; } set { Property_Receive = value; } }
+	internal DataBasis Result { get { return Property_Receive; } }
 	internal DataBasis payload { get { return Property_Receive; } set { Property_Receive = value; } }
 
 	//============================================================
@@ -49,7 +50,7 @@ internal abstract partial class Message
 	internal bool IsOK { get { return Property_Success; } }
 	internal bool IsDone { get { return Property_Finished; } }
 	internal MessageErrorType errorType { get { return Property_Error; } }
-	internal MessageResultCode Result { get { return Property_Result; } }
+	internal MessageResultCode LastResultCode { get { return Property_Result; } }
 
 	/// <summary>失敗時のエラーダイアログを Message が出すか (このクライアントでは常に出す)</summary>
 	internal bool IsAutoErrorDialog { get; set; } = true;

@@ -56,6 +56,7 @@ internal abstract partial class Message
 	internal DataBasis result { get { return Property_Receive; } }
 	internal DataBasis aajm { get { return Property_Receive; } }
 	internal DataBasis MessageRecieveDataIns { get { return Property_Receive; } }
+	internal DataBasis messageResult { get { return Property_Receive; } }
 
 	internal T GetRecieveData<T>() where T : DataBasis
 	{
@@ -93,6 +94,7 @@ internal abstract partial class Message
 	internal bool isRetry { get; set; }
 	internal bool networkErrorRetry { get; set; }
 	internal bool isForce { get; set; }
+	internal bool isForceSend { get; set; }
 	internal bool sendSetDummyData { get; set; }
 	internal bool Revision { get; set; }
 	internal bool RestrictionOfRevision { get; set; }
