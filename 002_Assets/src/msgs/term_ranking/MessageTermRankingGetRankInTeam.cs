@@ -72,6 +72,8 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 	}
 
 	
+	internal List<TermRankingInTeamRankData> rankingDataList { get { var data = (this.responseData as MessageRecieveData); return data != null ? data.members : null; } }
+
 	internal TermRankingInTeamRankData[] getTermRankingRankInTeamData()
 	{
 		var data = (this.responseData as MessageRecieveData);
@@ -92,15 +94,5 @@ internal sealed class MessageTermRankingGetRankInTeam : MenuMessageBase
 	internal override void ReflectedGame()
 	{
 		// データ反映はしないでとっておく。
-	}
-
-	/// <summary>受信したチーム内の順位 (受信前は null)</summary>
-	internal List<TermRankingInTeamRankData> rankingDataList
-	{
-		get
-		{
-			var data = this.responseData as MessageRecieveData;
-			return data == null ? null : data.members;
-		}
 	}
 }

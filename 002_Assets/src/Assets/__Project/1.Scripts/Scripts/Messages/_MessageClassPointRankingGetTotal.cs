@@ -132,10 +132,4 @@ internal sealed class MessageClassPointRankingGetTotal : MenuMessageBase
 			count++;
 		}
 	}
-
-	/// <summary>取得できたか</summary>
-	internal new bool result
-	{
-		get { return IsSuccess; }
-	}
 }

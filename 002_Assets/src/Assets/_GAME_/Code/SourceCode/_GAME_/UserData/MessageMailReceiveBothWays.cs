@@ -125,4 +125,10 @@ internal sealed class MessageMailReceiveBothWays : MessageMail
 
 		GameManager.ClearLastUpdateHomeInfoTime();
 	}
+
+	/// <summary>受信データ (ProfileAdditionalContentSubMailbox はこの名前で読む)</summary>
+	internal new DataBasis result
+	{
+		get { return RecieveData; }
+	}
 }

@@ -1,13 +1,12 @@
-// TermRankingRankData, TermRankingInTeamRankData, TermRankingTeamRankData (missing from the first commit, written
-// from their callers): one line of a term ranking as term_ranking/get_rank(_in_group / _in_team / _team) send it
-// ("members" / "teams"); SpecRankingContentSubRanking shows them.
+// Term ranking rows the server sends (missing from the first commit, written from their callers: the
+// MessageTermRankingGetRank* replies and SpecRankingContentSubRanking / SubReward). Fields named like the JSON keys.
 using System;
 
 /// <summary>
 /// 期間ランキング：個人の順位
 /// </summary>
 [Serializable]
-internal class TermRankingRankData : DataBasis
+internal sealed class TermRankingRankData : DataBasis
 {
 	internal int rank;
 	internal int class_point;
@@ -18,7 +17,7 @@ internal class TermRankingRankData : DataBasis
 /// 期間ランキング：チーム内の順位
 /// </summary>
 [Serializable]
-internal class TermRankingInTeamRankData : DataBasis
+internal sealed class TermRankingInTeamRankData : DataBasis
 {
 	internal int rank_in_team;
 	internal int class_point;
@@ -29,7 +28,7 @@ internal class TermRankingInTeamRankData : DataBasis
 /// 期間ランキング：チームの順位
 /// </summary>
 [Serializable]
-internal class TermRankingTeamRankData : DataBasis
+internal sealed class TermRankingTeamRankData : DataBasis
 {
 	internal int rank;
 	internal int team_number;
