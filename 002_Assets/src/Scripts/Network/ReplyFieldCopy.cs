@@ -1,6 +1,6 @@
 // ReplyFieldCopy (net's helper, not in the first commit): fills a data object from a message's reply of another
-// type, field by field where the names match and the value fits (RaidStatusData and HomeInfoData are built so
-// from the replies of user/get_user_full, raid/get_status...).
+// type, field by field where the names match and the value fits; a null keeps the default (RaidStatusData and
+// HomeInfoData are built so from the replies of user/get_user_full, raid/get_status...).
 using System;
 using System.Reflection;
 
@@ -28,7 +28,8 @@ internal static class ReplyFieldCopy
 					continue;
 				}
 				object value = from.GetValue(src);
-				if (value == null ? !field.FieldType.IsValueType || Nullable.GetUnderlyingType(field.FieldType) != null : field.FieldType.IsInstanceOfType(value))
+				// 返信に無い値 (null) は既定値のまま
+				if (value != null && field.FieldType.IsInstanceOfType(value))
 				{
 					field.SetValue(dst, value);
 				}
