@@ -30,9 +30,6 @@ internal sealed class MessageMailReceiveBothWays : MessageMail
 
 	internal List<MailData> mails = new List<MailData>();
 
-	/// <summary>(the profile mailbox's name for the reply: the received data, not the success flag)</summary>
-	internal new DataBasis result { get { return Property_Receive; } }
-
 	internal MessageMailReceiveBothWays(int targetUserId, Message.FinishedCallback onFinished)
 	: base(onFinished)
 	{
