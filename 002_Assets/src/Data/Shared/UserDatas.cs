@@ -120,36 +120,6 @@ internal sealed class FriendStatusData : DataBasis
 }
 
 /// <summary>
-/// ギルドでの状態 (サーバーの user_guild)
-/// </summary>
-[Serializable]
-internal sealed class GuildMemberData : DataBasis
-{
-	internal int user_id;
-	internal string title_id;
-	internal GuildState state;
-	internal long total_guild_point;
-	/// <summary>部長か</summary>
-	internal Bool leader;
-	/// <summary>副部長か</summary>
-	internal Bool sub_leader;
-	/// <summary>マスターの肩書き (GuildTitleDatabase の id; 0 なら無し)</summary>
-	internal int guild_title_id;
-	/// <summary>入部を申請した日時</summary>
-	internal UnixTimeForServer proposed_at;
-
-	/// <summary>マスターの肩書き (無ければ null)</summary>
-	internal GuildTitleData guildTitleData
-	{
-		get { return guild_title_id > 0 && Database<GuildTitleDatabase, GuildTitleData>.ContainsId(guild_title_id) ? Database<GuildTitleDatabase, GuildTitleData>.Get(guild_title_id) : null; }
-	}
-
-	/// <summary>寄与度の順位 (MessageGuildGetMembers が付ける)</summary>
-	[NonSerialized]
-	internal int contributeRank;
-}
-
-/// <summary>
 /// ギルドのメンバー（ユーザーとギルドでの状態）
 /// </summary>
 [Serializable]
@@ -157,46 +127,6 @@ internal sealed class GuildUserData : DataBasis
 {
 	internal UserListData userListData;
 	internal GuildMemberData memberData;
-}
-
-/// <summary>
-/// ギルド
-/// </summary>
-[Serializable]
-internal sealed class GuildData : DataBasis
-{
-	internal int id;
-	internal string name;
-	internal int category_id;
-	internal int policy_id;
-	internal int guild_level;
-	internal long guild_point;
-	internal long guild_money;
-	/// <summary>部長のひとこと</summary>
-	internal string principal_comment;
-	/// <summary>紹介文</summary>
-	internal string introduction_comment;
-
-	/// <summary>カテゴリ (無ければ null)</summary>
-	internal GuildCategoryData categoryData
-	{
-		get { return Database<GuildCategoryDatabase, GuildCategoryData>.ContainsId(category_id) ? Database<GuildCategoryDatabase, GuildCategoryData>.Get(category_id) : null; }
-	}
-
-	/// <summary>方針 (無ければ null)</summary>
-	internal GuildPolicyData policyData
-	{
-		get { return Database<GuildPolicyDatabase, GuildPolicyData>.ContainsId(policy_id) ? Database<GuildPolicyDatabase, GuildPolicyData>.Get(policy_id) : null; }
-	}
-}
-
-/// <summary>
-/// ギルドの勧誘掲示板のメッセージ
-/// </summary>
-[Serializable]
-internal sealed class GuildRecruitingMessageData : DataBasis
-{
-	internal long id;
 }
 
 internal static class GuildStateExtensions
