@@ -57,48 +57,4 @@ internal static partial class SaveUtility
 		return EasyDeleteFile(path, filename);
 	}
 
-	/// <summary>
-	/// 鍵と IV を指定して保存 (データベースのキャッシュ): パスワードはアプリコード (OverrideAppCodeCallback) と鍵と IV
-	/// </summary>
-	internal static bool Save(string path, string filename, bool isEncrypt, string key, string iv, EncryptUtility.CompressType compressType, CallbackSaveLoad cb)
-	{
-		CreateRijndaelKeyAndIv = PasswordOf(key, iv);
-		EncryptUtility.EncryptType cryptType = isEncrypt ? EncryptUtility.CRYPT_PASSWORD_COMMON : EncryptUtility.EncryptType.Non;
-		EncryptUtility.CheckType checkType = isEncrypt ? EncryptUtility.CHECK_RIJNDAEL_PASSWORD_COMMON : EncryptUtility.CheckType.Non;
-		return EasySave(path, filename, isEncrypt, cryptType, checkType, compressType, cb);
-	}
-
-	/// <summary>鍵と IV を指定して読み込み (Save の逆)</summary>
-	internal static bool Load(string path, string filename, bool isEncrypt, string key, string iv, CallbackSaveLoad cb)
-	{
-		CreateRijndaelKeyAndIv = PasswordOf(key, iv);
-		EncryptUtility.EncryptType cryptType = isEncrypt ? EncryptUtility.CRYPT_PASSWORD_COMMON : EncryptUtility.EncryptType.Non;
-		EncryptUtility.CheckType checkType = isEncrypt ? EncryptUtility.CHECK_RIJNDAEL_PASSWORD_COMMON : EncryptUtility.CheckType.Non;
-		return EasyLoad(path, filename, isEncrypt, cryptType, checkType, cb);
-	}
-
-	private static Func<string> PasswordOf(string key, string iv)
-	{
-		Func<string> appCode = OverrideAppCodeCallback;
-		return () => (appCode == null ? string.Empty : appCode()) + key + iv;
-	}
-
-	/// <summary>
-	/// 暗号化しないで保存したファイル (SaveLoadStreamData.StartSaveFile) の中身をメモリーに読む (読めなければ null)
-	/// </summary>
-	internal static System.IO.MemoryStream cwo(System.IO.FileStream fileStream)
-	{
-		try
-		{
-			var memoryStream = new System.IO.MemoryStream();
-			fileStream.CopyTo(memoryStream);
-			memoryStream.Position = 0L;
-			return memoryStream;
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("SaveUtility#cwo fail e=" + e);
-			return null;
-		}
-	}
 }
