@@ -60,7 +60,7 @@ internal sealed class ShopItemData : DatabaseData
 	/// </summary>
 	internal bool CanPurchase
 	{
-		get { return limit_level <= 0 || GameManager.UserData == null || GameManager.UserData.level >= limit_level; }
+		get { return limit_level <= 0 || GameManager.UserData == null || GameManager.UserData.ReferenceValue == null || GameManager.UserData.ReferenceValue.level >= limit_level; }
 	}
 
 	/// <summary>
