@@ -991,7 +991,7 @@ internal sealed class HomeIconDatabase : Database<HomeIconDatabase, HomeIconData
 		return (inTimeLimited == null) ? null : inTimeLimited.condition_content_id;
 	}
 
-	public static HomeIconData GetInTimeLimited(HomeIconCategory category, bool isExistCheck)
+	public static HomeIconData GetInTimeLimited(HomeIconCategory category, bool isExistCheck = false)
 	{
 		HomeIconData[] allDataToArray = Database<HomeIconDatabase, HomeIconData>.AllDataToArray;
 		HomeIconData result = null;

@@ -88,6 +88,7 @@ namespace UnityEngine
 	{
 		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		private int renderQueueValue = -1;
 
 		public Material(Shader shader)
@@ -108,6 +109,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, Texture> pair in source.textures)
 			{
 				textures[pair.Key] = pair.Value;
+			}
+			foreach (KeyValuePair<string, float> pair in source.floats)
+			{
+				floats[pair.Key] = pair.Value;
 			}
 		}
 
@@ -157,6 +162,11 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			textures[propertyName] = texture;
+		}
+
+		public void SetFloat(string propertyName, float value)
+		{
+			floats[propertyName] = value;
 		}
 	}
 

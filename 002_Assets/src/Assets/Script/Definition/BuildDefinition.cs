@@ -22,4 +22,7 @@ internal static class BuildDefinition
     internal static readonly bool BuildFlag6 = false;
 
     internal static readonly bool BuildFlag7 = false;
+
+    /// <summary>デバッグビルドか (EvlatroContent's debug bond value; release: false)</summary>
+    internal static readonly bool isDebugBuild = GlobalDefinition.isDebugBuild;
 }

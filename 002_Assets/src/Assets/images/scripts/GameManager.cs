@@ -15,7 +15,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 
 	private static DateTime prevTime = DateTime.MinValue;
 
-	internal static event System.Action OnStartGame;
+	internal static System.Action OnStartGame;
 
 	internal static event System.Action OnExitGame;
 

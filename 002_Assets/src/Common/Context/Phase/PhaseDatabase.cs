@@ -70,6 +70,19 @@ internal sealed class PhaseDatabase : Database<PhaseDatabase, PhaseData> {
 	}
 
 	/// <summary>
+	/// 指定したクールの最初のフェーズのデータを取得する. 見つからない場合はnull.
+	/// </summary>
+	internal static PhaseData GetData(int cour) {
+		PhaseData ans_data = null;
+		foreach (var data in AllData) {
+			if (data.cour_id == cour && (ans_data == null || data.phase < ans_data.phase)) {
+				ans_data = data;
+			}
+		}
+		return ans_data;
+	}
+
+	/// <summary>
 	/// サーバー時刻から データを取得する
 	/// </summary>
 	/// <returns></returns>

@@ -495,6 +495,26 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 	internal static bool PlayingBgmOnSong {
 		get { return SoundManager.Instance.playingBGMOnSong; }
 	}
+	// Version drift (AdventureManager's calls): the playing BGM's label, the skip flag, the volume and the label-only play.
+	internal static bool IsSkipBgmID;
+	internal static float BgmVolume { get { return BGMTemporaryVolume; } set { BGMTemporaryVolume = value; } }
+	internal static string GetNowBGMLabel() { return PlayingBgmLabel; }
+	internal static bool PlayBGM(string label) { return SoundUtility.PlayBGM(label); }
+	internal static void FadeOutBGMVolume(float dulation, float toVolume, Action<float> onUpdate) {
+		SoundManager.Instance.StartCoroutine(SoundManager.Instance.FadeBGMVolumeTo(dulation, toVolume, onUpdate));
+	}
+	private IEnumerator FadeBGMVolumeTo(float duration, float toVolume, Action<float> onUpdate) {
+		float from = fadeBgmVolume;
+		for (float t = 0.0f; t < duration; t += Time.deltaTime) {
+			fadeBgmVolume = Mathf.Lerp(from, toVolume, t / duration);
+			UpdatePlayingBGMVolume();
+			if (onUpdate != null) onUpdate(fadeBgmVolume);
+			yield return null;
+		}
+		fadeBgmVolume = toVolume;
+		UpdatePlayingBGMVolume();
+		if (onUpdate != null) onUpdate(fadeBgmVolume);
+	}
 	// 倍速時フェードアウトの有効化.
 	internal static bool DoubleSpeedFixEnable {
 		set { SoundManager.Instance.enableDoubleSpeedFix = value; }

@@ -15,6 +15,9 @@ internal sealed class MessageUserMakeChar : MenuMessageBase
         Request = sendData;
     }
 
+    /// <summary>アピール(作成したキャラクターを公開する)か (version drift: CharacterMakeContent sets it)</summary>
+    internal bool appeal;
+
     [
 #if USE_INSPECT
         Inspect(InspectFlags.ShowReadOnly),

@@ -8,5 +8,6 @@ internal enum TipCondition
 	AfterMission,
 	BeforeRaid,
 	AfterRaid,
-	LimitValue
+	LimitValue,
+	NONE = Non
 }

@@ -15,6 +15,14 @@ public class UIPanelAlphaFade : MonoBehaviour
 	internal Action completeDelegate;
 
 	private Action callbacks;
+
+	/// <summary>フェードインの設定 (CameraPointSetting waits its time).</summary>
+	internal FadeSetting fadeInSetting { get { return new FadeSetting { time = fadeTime }; } }
+
+	internal struct FadeSetting
+	{
+		internal float time;
+	}
 	private float target = -1f;
 
 	internal float alpha

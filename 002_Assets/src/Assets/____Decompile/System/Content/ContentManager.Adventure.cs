@@ -1,0 +1,49 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// ContentManager's members that AdventureManager and the Evlatro side menu call.
+internal sealed partial class ContentManager
+{
+	/// 今のコンテンツへ切り替えを頼んだクラス(アドベンチャー後に戻す先の判定).
+	internal static Type NowContentTriggerClass { get; set; }
+
+	/// 頼んだクラスごとのパラメータ(CommonDirFunctionParameter などを持つ GameObject).
+	internal static readonly Dictionary<Type, GameObject> FromClassParameterList = new Dictionary<Type, GameObject>();
+
+	/// コンテンツIDで切り替え(IDはクラス名).
+	internal static void ChangeContent(string contentId)
+	{
+		ReqChangeContentFromClass(contentId);
+	}
+
+	/// コンテンツのプレハブを読む(本体リソースから).
+	internal static IEnumerator ReferContentPrefab(string prefabPath, Action<GameObject> onLoaded, bool fromAssetBundle)
+	{
+		if (fromAssetBundle)
+		{
+			Debug.Log("ReferContentPrefab: AssetBundleは使えないので本体リソースから読む prefab=[" + prefabPath + "]");
+		}
+		GameObject prefab = Resources.Load(prefabPath, typeof(GameObject)) as GameObject;
+		onLoaded(prefab);
+		yield break;
+	}
+
+	/// useStackCheck = false: スタックに積まれたコンテンツは探さない.
+	internal static IContent SearchFromClass(Type contentType, bool isSame = false, bool useStackCheck = true)
+	{
+		IContent target = SearchFromClass(contentType, isSame);
+		if (!useStackCheck && target is IStandardContent && target != NowContent)
+		{
+			return null;
+		}
+		return target;
+	}
+
+	/// 完了 (isSuccess: の名前付きで呼ぶ版).
+	internal static void CallFinished(ContentFinishedCallback onFinished, bool? isSuccess)
+	{
+		CallFinished(onFinished, isSuccess == true);
+	}
+}
