@@ -572,6 +572,7 @@ internal enum ItemCategory {
     [NameText("C_PARAMETER_ITEM_CATEGORY_HOUSE")]
     House = 9,
     LimitValue = 10,
+    NONE = 0,
 }
 internal enum Job {
     NoEffect = 0,	// ジョブなし (BattleParameterCharacter)
