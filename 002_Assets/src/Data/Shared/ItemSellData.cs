@@ -10,7 +10,7 @@ internal sealed class ItemSellData : DataBasis
 	internal long id;
 	internal int item_count;
 
-	private ItemSellData()
+	internal ItemSellData()
 	{
 	}
 

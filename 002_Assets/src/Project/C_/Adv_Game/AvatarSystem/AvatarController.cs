@@ -27,7 +27,7 @@ internal sealed class AvatarController : MonoBehaviour
 	}
 
 	/// <summary>アバターを作り, 出来たら callback を呼ぶ.</summary>
-	internal static void Create(AvatarInformation info, Action<AvatarController> callback)
+	internal static void Create(AvatarInformation info, Action<AvatarController> callback, bool callImmediate = true)
 	{
 		GameObject obj = new GameObject(AvatarDefinition.AVATAR_ROOT_NAME);
 		AvatarController controller = obj.AddComponent<AvatarController>();
@@ -149,9 +149,16 @@ internal sealed class AvatarController : MonoBehaviour
 		}
 	}
 
-	internal IEnumerator SetController(AvatarControllerType type, Action<RuntimeAnimatorController> callback)
+	internal IEnumerator SetController(AvatarControllerType type, Action<RuntimeAnimatorController> callback, bool immediateUnload = true)
 	{
 		return SetController(type, string.Empty, callback);
+	}
+
+	/// <summary>読み込み済みのコントローラを身体と武器に設定する.</summary>
+	internal void SetController(RuntimeAnimatorController controller)
+	{
+		controllers[AvatarObjectPart.Body] = controller;
+		controllers[AvatarObjectPart.Weapon] = controller;
 	}
 
 	/// <summary>コントローラを読み込んで身体と武器に設定する.</summary>
