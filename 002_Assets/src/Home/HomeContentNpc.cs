@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UserProfileResponse = UserProfileGetProfileResponse;
-using AvatarInformation = UserProfileData.AvatarInformationData;
 using AvatarEquipItem = UserProfileData.EquipItemData;
 
 /// <summary>

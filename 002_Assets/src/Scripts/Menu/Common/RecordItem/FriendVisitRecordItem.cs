@@ -21,7 +21,7 @@ sealed class FriendVisitRecordItem : MenuRecordBase
 
 	internal void Init(UserProfileData user,int bond)
 	{
-		this.iconSex.spriteName = (user.sex == Common.Sex.Man) ? "IconBoy" : "IconGirl";
+		this.iconSex.spriteName = (user.sex == Sex.Man) ? "IconBoy" : "IconGirl";
 		this.iconJob.spriteName = "JobIcon" + user.job_id.ToString();
 		this.iconClass.spriteName = "ClassIcon" + ((int)user.class_id).ToString();
 		this.characterName.text = user.char_name;

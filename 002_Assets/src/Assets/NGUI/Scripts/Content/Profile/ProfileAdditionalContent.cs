@@ -651,7 +651,7 @@ internal sealed class ProfileAdditionalContent : AdditionalContentAdapterForNGUI
             }
 
 			//　ポップアップ開始
-			this.rightMenu.ReqDisp(moveKey: true);
+			this.rightMenu.ReqDisp(blIn: true);
 		}
 
 		if (this.subScene != SubScene.Max) 

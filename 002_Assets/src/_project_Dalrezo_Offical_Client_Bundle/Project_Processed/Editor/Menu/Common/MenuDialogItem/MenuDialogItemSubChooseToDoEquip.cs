@@ -594,7 +594,7 @@ internal sealed class MenuDialogItemSubChooseToDoEquip : MenuDialogItemSubBase
 	{
 		_Log.W("MenuDialogItemSubChooseToDoEquip.OnClickButtonEquip() S");
 		EquipmentData equipmentAfter = MenuUtility.EquipDress(GameManager.UserData.ReferenceValue.equipment, dialogItem.SelectRecord.ownedData);
-		yield return StartCoroutine(dialogItem.RunChangeEquip(equipmentAfter, isUndress: false));
+		yield return StartCoroutine(dialogItem.RunChangeEquip(equipmentAfter, isEquipUndress: false));
 		_Log.W("MenuDialogItemSubChooseToDoEquip.OnClickButtonEquip() E");
 	}
 
@@ -602,7 +602,7 @@ internal sealed class MenuDialogItemSubChooseToDoEquip : MenuDialogItemSubBase
 	{
 		_Log.W("MenuDialogItemSubChooseToDoEquip.OnClickButtonUndress() S");
 		EquipmentData equipmentAfter = MenuUtility.EquipUndress(GameManager.UserData.ReferenceValue.equipment, dialogItem.SelectRecord.itemData.equippableItemData.category_id);
-		yield return StartCoroutine(dialogItem.RunChangeEquip(equipmentAfter, isUndress: true));
+		yield return StartCoroutine(dialogItem.RunChangeEquip(equipmentAfter, isEquipUndress: true));
 		_Log.W("MenuDialogItemSubChooseToDoEquip.OnClickButtonUndress() E");
 	}
 
