@@ -937,6 +937,11 @@ internal static partial class MenuUtility {
 		return newObj;
 	}
 
+	// 複製 (blNullInit: 旧版の指定。この版の複製には初期化するものがなく、結果は同じ)
+	internal static T Clone<T>(GameObject parent, GameObject source, bool blNullInit, bool isSetLayer = true) where T : UnityEngine.Component {
+		return Clone<T>(parent, source, isSetLayer);
+	}
+
 	// パスからオブジェクトを生成する
 	internal static GameObject CreateFromPrefab(GameObject parent, string prefabPath) {
 		return CreateFromPrefab(parent, prefabPath, true);

@@ -1007,7 +1007,7 @@ internal sealed partial class ExternalResourceManager : SingletonMonoBehaviour<E
 	/// <param name="fileName"> 自分で指定したファイル名をロードする場合に使用する (指定を推奨しない)</param>
 	/// <param name="onFinished"> ロード成功後にコールバックされる。 引数にはロードしたデータが渡される</param>
 	/// <returns></returns>
-	internal static IEnumerator FunctionalLoadForComponent<T>(string resourcePath, System.Action<T> onFinished, bool isInternal) where T : class
+	internal static IEnumerator FunctionalLoadForComponent<T>(string resourcePath, System.Action<T> onFinished, bool isInternal = false) where T : class
 	{
 		yield return Instance.StartCoroutine(FunctionalLoadForComponent<T>(resourcePath, onFinished, isInternal, ExternalResourceDefinition.IsLoadFromStreamingAssets));
 	}

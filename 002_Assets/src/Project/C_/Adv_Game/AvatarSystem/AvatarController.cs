@@ -149,6 +149,13 @@ internal sealed class AvatarController : MonoBehaviour
 		}
 	}
 
+	/// <summary>読み込み済みのコントローラを身体と武器に設定する.</summary>
+	internal void SetController(RuntimeAnimatorController rac)
+	{
+		controller = rac;
+		integers.Clear();
+	}
+
 	internal IEnumerator SetController(AvatarControllerType type, Action<RuntimeAnimatorController> callback)
 	{
 		return SetController(type, string.Empty, callback);
