@@ -10,4 +10,9 @@ namespace Network { }
 namespace PLNetwork { }
 namespace SerialId { }
 namespace UniLinq { }
+namespace Network { }
+namespace GameDataEnum { }
+namespace SkillEditor { }
+namespace Ghost.Extension { }
+namespace temp { }
 namespace Zenvitia.Util { }

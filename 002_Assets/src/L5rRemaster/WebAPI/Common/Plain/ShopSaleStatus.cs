@@ -4,5 +4,6 @@ internal enum ShopSaleStatus
 	Sale,
 	DiscountSale,
 	LimitValue,
-	Normal = Non
+	Normal = Non,
+	OffSale = LimitValue + 1	// (held back from sale: not a status of this version's data)
 }

@@ -240,7 +240,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 			this.rightMenu.Change(groupId);
 		}
 	}
-	internal void RightMenuSetSelectEffect(string name, int groupId, bool sw = true)
+	internal void RightMenuSetSelectEffect(string name, int groupId = 0, bool sw = true)
 	{
 		if (this.rightMenu != null)
 		{
@@ -767,7 +767,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 		}
 		yield break;
 	}
-	internal void SetAvatarVisibleWeapon(int index, bool visible)
+	internal void SetAvatarVisibleWeapon(int index, bool visible = true)
 	{
 		if (index == 0)
 		{
@@ -799,7 +799,7 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 		}
 		tween.DispPos = new Vector3(x, y, z);
 	}
-	internal bool IsAvatarDisp(int index)
+	internal bool IsAvatarDisp(int index = 0)
 	{
 		bool result = false;
 		if (index == 0)
