@@ -1127,11 +1127,6 @@ internal sealed class MenuDialogItem : MonoBehaviour, IMenuDisp {
 		_Log.W ("MenuDialogItem.RunUseItem() E");
 	}
 
-	// 旧版の引数名 (isUndress) で呼ばれる装備変更
-	internal IEnumerator RunChangeEquip(EquipmentData equipmentData, bool? isUndress) {
-		return RunChangeEquip(equipmentData, isUndress == true);
-	}
-
 	internal IEnumerator RunChangeEquip(EquipmentData equipmentData, bool isEquipUndress) {
 		// 装備変更リクエスト送信
 		MessageUserSaveEquipment msg = new MessageUserSaveEquipment(equipmentData);
