@@ -91,12 +91,12 @@ internal static class PlayerScene
 			return;
 		}
 		text.Append(new string(' ', depth * 2)).Append(t.name);
-		UILabel label = t.GetComponent<UILabel>();
+		UILabel label = t.GetComponents<UILabel>().FirstOrDefault();
 		if (label != null)
 		{
 			text.Append(" label=\"").Append(label.text).Append('"');
 		}
-		UISprite sprite = t.GetComponent<UISprite>();
+		UISprite sprite = t.GetComponents<UISprite>().FirstOrDefault();
 		if (sprite != null)
 		{
 			text.Append(" sprite=").Append(sprite.spriteName);

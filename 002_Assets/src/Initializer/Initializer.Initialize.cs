@@ -33,14 +33,9 @@ internal sealed partial class Initializer
 		// 先行して常駐させるプレハブ
 		AddResident(this.aheadResidentPrefab);
 
-		// 常駐マネージャー
+		// 画面の管理
 		ContentManager.Initialize();
 		ResidentTopView.Initialize();
-		SoundUtility.Initialize();
-		PreloadManager.Initialize();
-		ExternalResourceManager.Initialize();
-		MovieManager.Initialize();
-		FpsMeasurement.Initialize();
 
 		// 常駐させるプレハブ
 		AddResident(this.residentPrefab);
@@ -51,8 +46,20 @@ internal sealed partial class Initializer
 
 		yield return 0;
 
+		// ここからデータベースを使えます.
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
+
+		// セーブデータと常駐マネージャー
+		SaveDataManager.Initialize();
+		DatabaseManager.Initialize();
+		GameManager.Initialize();
+		SoundManager.Initialize();
+		SoundUtility.Initialize();
+		PreloadManager.Initialize();
+		ExternalResourceManager.Initialize();
+		MovieManager.Initialize();
+		FpsMeasurement.Initialize();
 	}
 
 	/// <summary>

@@ -25,10 +25,10 @@ internal static partial class NetworkDefinition
 	/// <summary>スキームのない URL ("//host/...") に付けるスキーム</summary>
 	internal static readonly string MASTER_SERVER = "http:";
 
-	internal static readonly Server serverType = Server.Development;
-	internal static readonly Server RegistHost = Server.Development;
-	internal static readonly Server HostKind = Server.Development;
-	internal static readonly Server SIMULATOR_HOST = Server.Development;
+	internal static readonly Server serverType = Server.Production;
+	internal static readonly Server RegistHost = Server.Production;
+	internal static readonly Server HostKind = Server.Production;
+	internal static readonly Server SIMULATOR_HOST = Server.Production;
 
 	internal static string baseUrl
 	{
