@@ -27,6 +27,9 @@ internal class SampleRaidMissionContent : StandardContentAdapterForNGUI
 		this.contentDelivery = delivery as RaidMissionContentDelivery;
 
 		MissionController controller = MissionController.Instance;
+		// the raid flag of the raid content's MissionController (serialized in its prefab): Start() then runs
+		// RaidMissionControllerAIController and LoadRaidObjective()
+		controller.raidMission = true;
 		controller.isEventPlaying = true;
 
 		base.StartCoroutine(CommonUIAdditionalContent.Create(this.gameObject, delegate(CommonUIAdditionalContent obj) {
@@ -51,6 +54,12 @@ internal class SampleRaidMissionContent : StandardContentAdapterForNGUI
 				raidController.raid_data = Database<RaidDatabase, RaidData>.Get(raid.raid_id);
 				raidController.raid_lv = raid.raid_level;
 				raidController.act_type = raid.act_type;
+				// what LoadRaidObjective() and RaidMissionController read at start, as ResultRaidMissionContent sets them
+				int raid_enemy_id = raidController.raid_data.raid_enemy_id;
+				raidController.tmp_raid_enemy_id = raidController.raid_data.origin_id;
+				raidController.raid_enemy_data = RaidEnemyDatabase.GetFromIdLv(raid_enemy_id, raid.raid_level);
+				raidController.raid_enemy_name = raidController.raid_data.raid_enemy_name;
+				raidController.raid_enemy_paramerter_data = Database<RaidEnemyParamerterDatabase, RaidEnemyParamerterData>.Get(raid_enemy_id);
 			}
 		}
 		else
