@@ -50,11 +50,10 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー
-		SaveDataManager.Initialize();
+		// データベースとセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
+		SaveDataManager.Initialize();
 		GameManager.Initialize();
-		SoundManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();
 		ExternalResourceManager.Initialize();

@@ -330,6 +330,14 @@ namespace UnityEngine
 		{
 			var found = new List<Component>();
 			this.CollectInChildren(type, includeInactive, found);
+			if (found.Count == 0 && this.isPlaceholder)
+			{
+				Component grown = this.GetComponent(type);
+				if (grown != null)
+				{
+					found.Add(grown);
+				}
+			}
 			return found.ToArray();
 		}
 
