@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J1, J2: the game starts from its first scene as the player starts it.</summary>
+/// <summary>J1, J2: the game starts from its first scene as the player starts it, and switches contents.</summary>
 public class StartTests
 {
 	[Fact]
@@ -11,6 +11,26 @@ public class StartTests
 	{
 		Game.Start();
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
+		Assert.True(Initializer.IsInitialized);
 		Assert.Contains("content: TitleContent", PlayerScene.Show());
+	}
+
+	[Fact]
+	public void PushedContentOpensOverTheStackAndPopsBack()
+	{
+		Game.Start();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
+		EngineLoop.Run(1f);
+
+		IStandardContent title = ContentManager.NowContent;
+		ContentManager.ReqPushContentFromClass(typeof(TitleContent));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent != title && ContentManager.NowContent != null, 10f));
+		Assert.True(ContentManager.CheckLastContentId("TitleContent"));
+		Assert.False(((Component)title).gameObject.activeSelf);
+
+		ContentManager.ReqPopContent(null, null);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent == title, 10f));
+		Assert.False(ContentManager.IsStacked);
+		Assert.True(((Component)title).gameObject.activeSelf);
 	}
 }

@@ -155,9 +155,16 @@ namespace UnityEngine
 		/// <summary>Forgets every object and resets the clock (a new run of the player).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in GameObject.SceneObjects().ToArray())
+			foreach (GameObject go in GameObject.SceneObjects().Where(g => g.transform.parent == null).ToArray())
 			{
-				go.destroyed = true;
+				try
+				{
+					go.DestroyNow();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 			GameObject.ForgetAll();
 			behaviours.Clear();

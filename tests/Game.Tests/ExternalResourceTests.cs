@@ -1,7 +1,5 @@
 // J3 (external resources): a resource pack is checked (magic, system version, size, list MD5, data MD5) and
 // unpacked by ExternalResourceManager with ExternalResourceUtility.LoadList; a bad pack is refused.
-// Parked here (outside tests/Game.Tests) until ExternalResourceManager and what it uses are in the build;
-// move it into tests/Game.Tests then.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
