@@ -133,4 +133,36 @@ public class BattleAbilityTests
 		EngineLoop.Run(0.2f);
 		Assert.False(player.IsEnableBuff(BattleBuffType.Protect));
 	}
+
+	[Fact]
+	public void EnemyAbilityBySevenDigitIdBuffsTheEnemies()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		if (MissionEnemyManager.Instance == null)
+		{
+			new GameObject("MissionEnemyManager").AddComponent<MissionEnemyManager>();
+		}
+		GameObject go = new GameObject("Enemy");
+		go.AddComponent<CharacterController>();
+		GameObject model = new GameObject("Avatar");
+		model.AddComponent<Animator>();
+		model.transform.parent = go.transform;
+		EnemyCommonData enemy = go.AddComponent<EnemyCommonData>();
+		enemy.attribute = go.AddComponent<CombatAttributes>();
+		enemy.attribute.HP_MAX = 500;
+		enemy.attribute.HP = 500;
+		enemy.abilityController = go.AddComponent<EnemyAbilityController>();
+		enemy.abilityController.thisEnemy = enemy;
+		enemy.abilityController.abilityTarget = player.attribute;
+		EngineLoop.Run(0.2f);
+		Ability ability = new GameObject("Ability 3001241").AddComponent<Ability>();
+		ability.abilityID = 3001241;
+		ability.INTENSITY = 40;
+		ability.DURATION = 2f;
+		enemy.abilityController.MakeEffect(ability);
+		Assert.Equal("AbilityEffect_3001241", enemy.abilityController.CurrentAbilityEffect.GetType().Name);
+		Assert.True(EngineLoop.RunUntil(() => enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 3f));
+		Assert.True(EngineLoop.RunUntil(() => !enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 5f));
+		UnityEngine.Object.Destroy(go);
+	}
 }

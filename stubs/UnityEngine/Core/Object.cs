@@ -158,7 +158,10 @@ namespace UnityEngine
 					}
 				}
 			}
-			return found.ToArray();
+			// As Unity does, the array's element type is the asked type, so callers may cast it ("as EnemyCommonData[]").
+			Object[] result = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
