@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -46,7 +44,7 @@ public class BattleAbilityTests
 		}
 		List<string> needs = new List<string>();
 		Dictionary<string, string> datas = new Dictionary<string, string>();
-		foreach (string name in new string[] { "game_constants", "texts", "abilities", "ses" })
+		foreach (string name in new string[] { "game_constants", "texts", "ses" })
 		{
 			needs.Add(name);
 			datas[name] = File.ReadAllText(Path.Combine(root, "002_Assets/Resources/Game/MasterDatas", name + ".csv"));
