@@ -50,11 +50,10 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// データベース (セーブデータの読み込みが InitDeviceSettingDatabase を引くので先に), セーブデータと常駐マネージャー
+		// データベースとセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
 		SaveDataManager.Initialize();
 		GameManager.Initialize();
-		SoundManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();
 		ExternalResourceManager.Initialize();
