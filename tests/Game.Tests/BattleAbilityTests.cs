@@ -7,13 +7,17 @@ using Xunit;
 /// <summary>J35–J39: abilities, buffs, enemy abilities, summons and auto-abilities on characters made as the mission makes them.</summary>
 public class BattleAbilityTests
 {
-	// The game up to its title, the master data as the log-in sets it up, a mission controller (made once: the game starts once per run)
+	// The game up to its title, the master data as the log-in sets it up, a mission controller (made once: the game starts once per run,
+	// so a game another test left at its title is used)
 	// and a fresh player character as the mission's prefab holds it.
 	private static PlayerCharacterOnMission StartBattle()
 	{
 		if (MissionController.Instance == null)
 		{
-			Game.Start();
+			if (!(ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent"))
+			{
+				Game.Start();
+			}
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
 			SetupMasterData();
 			GameObject missionObject = new GameObject("MissionController");
