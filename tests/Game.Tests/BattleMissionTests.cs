@@ -17,20 +17,7 @@ public class BattleMissionTests
 				Game.Start();
 			}
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
-			string root = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Game.csproj")))
-			{
-				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-			}
-			List<string> needs = new List<string>();
-			Dictionary<string, string> datas = new Dictionary<string, string>();
-			foreach (string name in new string[] { "game_constants", "texts", "ses" })
-			{
-				needs.Add(name);
-				datas[name] = File.ReadAllText(Path.Combine(root, "002_Assets/Resources/Game/MasterDatas", name + ".csv"));
-			}
-			DatabaseManager.SetupAll(needs, new Dictionary<string, int>(), datas);
-			Assert.True(EngineLoop.RunUntil(() => !DatabaseManager.IsSettingUp, 5f));
+			SetupMasterData("game_constants", "texts", "ses");
 			GameObject missionObject = new GameObject("MissionController");
 			missionObject.SetActive(false);
 			MissionController created = missionObject.AddComponent<MissionController>();
@@ -65,6 +52,25 @@ public class BattleMissionTests
 		return player;
 	}
 
+	// Master data tables as the log-in sets them up from the server's CSV (the same files the server stand-in sends).
+	private static void SetupMasterData(params string[] names)
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.csproj")))
+		{
+			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+		}
+		List<string> needs = new List<string>();
+		Dictionary<string, string> datas = new Dictionary<string, string>();
+		foreach (string name in names)
+		{
+			needs.Add(name);
+			datas[name] = File.ReadAllText(Path.Combine(root, "002_Assets/Resources/Game/MasterDatas", name + ".csv"));
+		}
+		DatabaseManager.SetupAll(needs, new Dictionary<string, int>(), datas);
+		Assert.True(EngineLoop.RunUntil(() => !DatabaseManager.IsSettingUp, 5f));
+	}
+
 	// An enemy as its prefab holds it (model with an animator under it).
 	private static EnemyCommonData MakeEnemy(int hp)
 	{
@@ -78,6 +84,7 @@ public class BattleMissionTests
 		go.AddComponent<RAIN.Motion.AICharacterController>();
 		GameObject model = new GameObject("Avatar");
 		model.AddComponent<Animator>();
+		model.AddComponent<BoxCollider>();
 		model.transform.parent = go.transform;
 		EnemyCommonData enemy = go.AddComponent<EnemyCommonData>();
 		enemy.attribute = go.AddComponent<CombatAttributes>();
@@ -90,6 +97,7 @@ public class BattleMissionTests
 		enemy.attribute.ATTACK_ACCURACY = 100;
 		enemy.abilityController = go.AddComponent<EnemyAbilityController>();
 		enemy.abilityController.thisEnemy = enemy;
+		enemy.hpBar = new GameObject("Enemy HP (its prefab is a placeholder)");
 		go.transform.position = new Vector3(0f, 0f, 3f);
 		return enemy;
 	}
@@ -108,5 +116,40 @@ public class BattleMissionTests
 		}
 		Assert.True(enemy.attribute.HP < 500, "enemy HP " + enemy.attribute.HP);
 		UnityEngine.Object.Destroy(enemy.gameObject);
+	}
+
+	[Fact]
+	public void EnemyAIPicksThePlayerAndAttacks()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		if (PlayerAndFriends.Instance == null)
+		{
+			new GameObject("PlayerAndFriends").AddComponent<PlayerAndFriends>();
+		}
+		EngineLoop.Run(0.1f);
+		PlayerAndFriends.Instance.InitializeIt();
+		// The battle field as the mission's map holds it: one objective walled at ±20, the start camera skipped.
+		MissionController mission = MissionController.Instance;
+		MissionObjective objective = new GameObject("Objective").AddComponent<MissionObjective>();
+		objective.northEnd = new GameObject("North", typeof(BoxCollider)).transform;
+		objective.northEnd.position = new Vector3(0f, 0f, 20f);
+		objective.southEnd = new GameObject("South", typeof(BoxCollider)).transform;
+		objective.southEnd.position = new Vector3(0f, 0f, -20f);
+		objective.eastEnd = new GameObject("East", typeof(BoxCollider)).transform;
+		objective.eastEnd.position = new Vector3(20f, 0f, 0f);
+		objective.westEnd = new GameObject("West", typeof(BoxCollider)).transform;
+		objective.westEnd.position = new Vector3(-20f, 0f, 0f);
+		mission.objectives = new MissionObjective[] { objective };
+		mission.missionProgress = 1;
+		mission.guiCamera = new GameObject("GUI Camera").AddComponent<Camera>();
+		mission.openingBattle = true;
+		EnemyCommonData enemy = MakeEnemy(5000);
+		// A slime as the wave makes it: its data row (HP, attack, the tackle ability 1000001) from the master data.
+		SetupMasterData("game_constants", "enemies", "enemy_abilities");
+		enemy.InitializeData(Database<EnemyDatabase, EnemyData>.Get(1));
+		Assert.True(EngineLoop.RunUntil(() => enemy.targetPC == player, 5f), "enemy target " + enemy.targetPC + " ai " + (enemy.aiController == null ? "none" : enemy.aiController.DebugLogText()));
+		Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < 100, 10f), "player HP " + player.attribute.HP + " ai " + enemy.aiController.DebugLogText());
+		UnityEngine.Object.Destroy(enemy.gameObject);
+		mission.openingBattle = false;
 	}
 }
