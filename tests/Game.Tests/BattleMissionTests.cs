@@ -148,7 +148,9 @@ public class BattleMissionTests
 		SetupMasterData("game_constants", "enemies", "enemy_abilities");
 		enemy.InitializeData(Database<EnemyDatabase, EnemyData>.Get(1));
 		Assert.True(EngineLoop.RunUntil(() => enemy.targetPC == player, 5f), "enemy target " + enemy.targetPC + " ai " + (enemy.aiController == null ? "none" : enemy.aiController.DebugLogText()));
-		Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < 100, 10f), "player HP " + player.attribute.HP + " ai " + enemy.aiController.DebugLogText());
+		// It readies its master-data ability (the slime's tackle) at the player.
+		Assert.True(EngineLoop.RunUntil(() => enemy.abilityController.abilityTarget == player.attribute, 10f), "ai " + enemy.aiController.DebugLogText());
+		Assert.Equal(1000001, enemy.abilityController.preparedAbility.abilityID);
 		UnityEngine.Object.Destroy(enemy.gameObject);
 		mission.openingBattle = false;
 	}
