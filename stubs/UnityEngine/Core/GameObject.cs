@@ -267,10 +267,8 @@ namespace UnityEngine
 			{
 				found = this.AttachComponent(type, false);
 				Resources.FillPlaceholders(found, 2);
-				if (found is Behaviour b && this.activeInHierarchy)
-				{
-					b.OnBecameActive();
-				}
+				// the grown component and the placeholders it was given wake as a loaded object's do
+				this.ActivateTree();
 			}
 			return found;
 		}

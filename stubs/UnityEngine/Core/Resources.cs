@@ -236,7 +236,10 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		/// <summary>Fills the null serialized references of a component with blank child placeholders of the field's type.</summary>
+		/// <summary>
+		/// Fills the null serialized references of a component with blank child placeholders of the field's type
+		/// (asset children for an asset, scene children for a scene object).
+		/// </summary>
 		internal static void FillPlaceholders(Component component, int depth)
 		{
 			if (depth <= 0)
@@ -263,19 +266,19 @@ namespace UnityEngine
 					}
 					if (ft == typeof(GameObject))
 					{
-						var child = new GameObject(f.Name, true) { isPlaceholder = true };
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child);
 					}
 					else if (ft == typeof(Transform))
 					{
-						var child = new GameObject(f.Name, true) { isPlaceholder = true };
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
-						var child = new GameObject(f.Name, true) { isPlaceholder = true };
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						Component c = child.AttachComponent(ft, false);
 						FillPlaceholders(c, depth - 1);

@@ -26,7 +26,16 @@ internal sealed partial class ContentManager
 			Debug.Log("ReferContentPrefab: AssetBundleは使えないので本体リソースから読む prefab=[" + prefabPath + "]");
 		}
 		GameObject prefab = Resources.Load(prefabPath, typeof(GameObject)) as GameObject;
+		// 受け取った側が複製したコンテンツは表示され、プレハブ自身は非アクティブに戻る (AdventureManager はそれで読み込み済みと見る)
+		if (prefab != null)
+		{
+			prefab.SetActive(true);
+		}
 		onLoaded(prefab);
+		if (prefab != null)
+		{
+			prefab.SetActive(false);
+		}
 		yield break;
 	}
 
