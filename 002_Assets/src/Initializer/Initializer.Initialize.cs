@@ -50,11 +50,11 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー
+		// セーブデータと常駐マネージャー (セーブデータの読み込みが音量を SoundManager に渡すので, 音が先)
+		SoundManager.Initialize();
 		SaveDataManager.Initialize();
 		DatabaseManager.Initialize();
 		GameManager.Initialize();
-		SoundManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();
 		ExternalResourceManager.Initialize();

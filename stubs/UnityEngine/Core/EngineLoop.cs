@@ -155,6 +155,18 @@ namespace UnityEngine
 		/// <summary>Forgets every object and resets the clock (a new run of the player).</summary>
 		public static void Reset()
 		{
+			// 終了する player のように: 残る物をすべて壊し (OnDisable/OnDestroy: シングルトンが自分を忘れる)
+			foreach (GameObject go in GameObject.SceneObjects().Where(g => g.transform.parent == null).ToArray())
+			{
+				try
+				{
+					go.DestroyNow();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 			foreach (GameObject go in GameObject.SceneObjects().ToArray())
 			{
 				go.destroyed = true;

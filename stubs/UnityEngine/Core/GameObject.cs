@@ -330,6 +330,15 @@ namespace UnityEngine
 		{
 			var found = new List<Component>();
 			this.CollectInChildren(type, includeInactive, found);
+			if (found.Count == 0 && this.isPlaceholder && (includeInactive || this.activeInHierarchy || this.isAsset))
+			{
+				// 置き物 (プレハブが無い) には尋ねられた部品がある: GetComponent と同じく付ける
+				Component made = this.GetComponent(type);
+				if (made != null)
+				{
+					found.Add(made);
+				}
+			}
 			return found.ToArray();
 		}
 

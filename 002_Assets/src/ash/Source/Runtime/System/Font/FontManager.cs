@@ -38,6 +38,8 @@ internal sealed class FontManager
             if (fontCache.TryGetValue(casheName, out font) == false)
             {
                 Debug.Log("FontManager load not found cache id=" + fontId + " name=[" + casheName + "]");
+                font = Resources.Load<UIFont>(ROOT_PATH + "/" + casheName);
+                fontCache[casheName] = font;
             }
         }
         catch (Exception e)
