@@ -50,10 +50,9 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー (セーブデータの読み込みが音量を SoundManager に渡すので, 音が先)
-		SoundManager.Initialize();
-		SaveDataManager.Initialize();
+		// データベースとセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
+		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();

@@ -330,13 +330,12 @@ namespace UnityEngine
 		{
 			var found = new List<Component>();
 			this.CollectInChildren(type, includeInactive, found);
-			if (found.Count == 0 && this.isPlaceholder && (includeInactive || this.activeInHierarchy || this.isAsset))
+			if (found.Count == 0 && this.isPlaceholder)
 			{
-				// 置き物 (プレハブが無い) には尋ねられた部品がある: GetComponent と同じく付ける
-				Component made = this.GetComponent(type);
-				if (made != null)
+				Component grown = this.GetComponent(type);
+				if (grown != null)
 				{
-					found.Add(made);
+					found.Add(grown);
 				}
 			}
 			return found.ToArray();
