@@ -155,7 +155,6 @@ namespace UnityEngine
 		/// <summary>Forgets every object and resets the clock (a new run of the player).</summary>
 		public static void Reset()
 		{
-			// 終了する player のように: 残る物をすべて壊し (OnDisable/OnDestroy: シングルトンが自分を忘れる)
 			foreach (GameObject go in GameObject.SceneObjects().Where(g => g.transform.parent == null).ToArray())
 			{
 				try
@@ -166,10 +165,6 @@ namespace UnityEngine
 				{
 					Debug.LogException(e);
 				}
-			}
-			foreach (GameObject go in GameObject.SceneObjects().ToArray())
-			{
-				go.destroyed = true;
 			}
 			GameObject.ForgetAll();
 			behaviours.Clear();
