@@ -50,9 +50,8 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// データベースとサウンド (セーブデータの読み込みが端末設定のデータベースと音量設定に触れる)、セーブデータと常駐マネージャー
+		// データベースとセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
-		SoundManager.Initialize();
 		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundUtility.Initialize();
