@@ -50,11 +50,11 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー
-		SaveDataManager.Initialize();
+		// データベースとサウンド (セーブデータの読み込みが InitDeviceSettingDatabase と音量設定を引くので先に), セーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
-		GameManager.Initialize();
 		SoundManager.Initialize();
+		SaveDataManager.Initialize();
+		GameManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();
 		ExternalResourceManager.Initialize();

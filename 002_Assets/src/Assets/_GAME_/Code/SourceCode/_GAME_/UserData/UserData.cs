@@ -66,6 +66,7 @@ internal sealed class UserData : DataBasis
 	internal EquipmentData equipment = new EquipmentData();
 	internal FigureData figure = new FigureData();
 	internal HouseData house = new HouseData();
+	[NonSerialized]
 	internal AvatarInformation avatarInformation = new AvatarInformation();
 	internal List<UserBoostData> boosts = new List<UserBoostData>();
 
