@@ -50,9 +50,8 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// データベースとサウンド (セーブデータの読み込みが InitDeviceSettingDatabase と音量設定を引くので先に), セーブデータと常駐マネージャー
+		// データベースとセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
-		SoundManager.Initialize();
 		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundUtility.Initialize();
