@@ -50,11 +50,12 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー
-		SaveDataManager.Initialize();
+		// 起動前に要るデータベース (テキスト、端末設定…)、セーブデータが音量を渡すサウンド、常駐マネージャー
 		DatabaseManager.Initialize();
-		GameManager.Initialize();
+		yield return this.StartCoroutine(DatabaseManager.Instance.InitialPreparation());
 		SoundManager.Initialize();
+		SaveDataManager.Initialize();
+		GameManager.Initialize();
 		SoundUtility.Initialize();
 		PreloadManager.Initialize();
 		ExternalResourceManager.Initialize();

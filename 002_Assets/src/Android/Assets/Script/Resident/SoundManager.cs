@@ -149,6 +149,9 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 
 			return true;
 		}
+		catch (DllNotFoundException) {
+			return false;	// サウンドドライバのない環境 (Create が負を返したときと同じ)
+		}
 		catch (Exception e) {
 			Debug.Log("SoundManager.InitializePlugin fail e="+e);
 			throw;
