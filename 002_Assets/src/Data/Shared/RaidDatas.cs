@@ -39,7 +39,15 @@ internal sealed class RaidStatusData : DataBasis
 	/// </summary>
 	internal RaidStatusData(object src)
 	{
-		CopyFrom(src);
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		foreach (System.Reflection.FieldInfo field in GetType().GetFields(flags))
+		{
+			System.Reflection.FieldInfo from = src.GetType().GetField(field.Name, flags);
+			if (from != null && field.FieldType.IsAssignableFrom(from.FieldType))
+			{
+				field.SetValue(this, from.GetValue(src));
+			}
+		}
 	}
 }
 
