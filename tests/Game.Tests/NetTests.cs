@@ -1,0 +1,30 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J4, J6, J7: log-in from the title through the game server stand-in (its messages, the save file).</summary>
+public class NetTests
+{
+	private static void StartWith(GameServerProcess server)
+	{
+		Game.Start();
+		PlayerScene.SetServerHost(server.Host);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 20f));
+		EngineLoop.Run(5f);
+		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+	}
+
+	[Fact]
+	public void StartSignsUpLogsInAndOpensTheNextContent()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartWith(server);
+			Assert.True(EngineLoop.RunUntil(() => !string.IsNullOrEmpty(ContentManager.NowContentId) && ContentManager.NowContentId != "TitleContent", 60f));
+			Assert.True(GameManager.IsSession);
+			// サインアップで受け取ったログイン情報がセーブデータに書かれている
+			Assert.False(string.IsNullOrEmpty(SaveDataManager.Data.loginUsername));
+			Assert.False(string.IsNullOrEmpty(SaveDataManager.Data.loginPassword));
+		}
+	}
+}
