@@ -27,4 +27,20 @@ public class NetTests
 			Assert.False(string.IsNullOrEmpty(SaveDataManager.Data.loginPassword));
 		}
 	}
+
+	[Fact]
+	public void MaintenanceShowsTheErrorDialog()
+	{
+		using (var server = new GameServerProcess("--maintenance"))
+		{
+			StartWith(server);
+			EngineLoop.Run(15f);
+			Assert.Equal("TitleContent", ContentManager.NowContentId);
+			Assert.False(GameManager.IsSession);
+			// 保守中の知らせ (システムダイアログ) が開いている
+			string screen = PlayerScene.Show();
+			Assert.Contains("SystemDialog(Clone)", screen);
+			Assert.Contains(MenuUtility.GetText("C_NETWORK_MESSAGE_ERROR_MAINTENANCE"), screen);
+		}
+	}
 }
