@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +43,27 @@ public class NetTests
 			string screen = PlayerScene.Show();
 			Assert.Contains("SystemDialog(Clone)", screen);
 			Assert.Contains(MenuUtility.GetText("C_NETWORK_MESSAGE_ERROR_MAINTENANCE"), screen);
+		}
+	}
+
+	[Fact]
+	public void SaveFileIsWrittenEncryptedAndReadOnTheNextStart()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartWith(server);
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession, 60f));
+			string username = SaveDataManager.Data.loginUsername;
+			string folder = Application.persistentDataPath;
+			string file = Directory.GetFiles(folder, "game.sav", SearchOption.AllDirectories).Single();
+			Assert.DoesNotContain(username, Encoding.UTF8.GetString(File.ReadAllBytes(file)));
+
+			// 次の起動: 同じデータフォルダで最初の場面から
+			EngineLoop.Reset();
+			Application.persistentDataPath = folder;
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 20f));
+			Assert.Equal(username, SaveDataManager.Data.loginUsername);
 		}
 	}
 }
