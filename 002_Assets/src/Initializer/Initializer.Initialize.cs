@@ -50,8 +50,10 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// データベースとセーブデータと常駐マネージャー
+		// 起動前に要るデータベース (テキスト、端末設定…)、セーブデータが音量を渡すサウンド、常駐マネージャー
 		DatabaseManager.Initialize();
+		yield return this.StartCoroutine(DatabaseManager.Instance.InitialPreparation());
+		SoundManager.Initialize();
 		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundUtility.Initialize();
