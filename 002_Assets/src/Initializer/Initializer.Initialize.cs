@@ -50,9 +50,9 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// セーブデータと常駐マネージャー
-		SaveDataManager.Initialize();
+		// データベース (セーブデータの読み込みが InitDeviceSettingDatabase を引くので先に), セーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
+		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundManager.Initialize();
 		SoundUtility.Initialize();

@@ -330,6 +330,15 @@ namespace UnityEngine
 		{
 			var found = new List<Component>();
 			this.CollectInChildren(type, includeInactive, found);
+			if (found.Count == 0 && this.isPlaceholder)
+			{
+				// a missing prefab grows what is asked of it (as GetComponent does)
+				Component grown = this.GetComponent(type);
+				if (grown != null)
+				{
+					found.Add(grown);
+				}
+			}
 			return found.ToArray();
 		}
 

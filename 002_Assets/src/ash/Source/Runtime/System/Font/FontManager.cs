@@ -38,6 +38,9 @@ internal sealed class FontManager
             if (fontCache.TryGetValue(casheName, out font) == false)
             {
                 Debug.Log("FontManager load not found cache id=" + fontId + " name=[" + casheName + "]");
+                // 読み込みの半分が無いので、ここでリソースから読んでキャッシュする
+                font = Resources.Load(ROOT_PATH + "/" + casheName, typeof(UIFont)) as UIFont;
+                fontCache[casheName] = font;
             }
         }
         catch (Exception e)
