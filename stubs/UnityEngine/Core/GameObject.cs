@@ -332,7 +332,6 @@ namespace UnityEngine
 			this.CollectInChildren(type, includeInactive, found);
 			if (found.Count == 0 && this.isPlaceholder)
 			{
-				// a missing prefab grows what is asked of it (as GetComponent does)
 				Component grown = this.GetComponent(type);
 				if (grown != null)
 				{
