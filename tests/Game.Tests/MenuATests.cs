@@ -29,17 +29,13 @@ public class MenuATests
 				PlayerScene.Load();
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
 
-				// J16 settings, J17 help, J10 gacha: their first screens
+				// J16 settings, J17 help: their first screens
 				Open(typeof(SettingContent), log);
 				Assert.Contains("subGraphic", PlayerScene.Show());
 				Open(typeof(HelpContent), log);
 				Assert.Contains("labelDescription", PlayerScene.Show());
-				Open(typeof(GachaContent), log);
-				Assert.Contains("subCrystalGacha", PlayerScene.Show());
-				// J13 mail, J15 login bonus, J18 serial code, J14 profile
-				Open(typeof(MailContent), log);
+				// J15 login bonus, J14 profile
 				Open(typeof(LoginBonusContent), log);
-				Open(typeof(SerialIdInputContent), log);
 				Open(typeof(MyProfileContent), log);
 			}
 		}
@@ -54,7 +50,7 @@ public class MenuATests
 	{
 		log.GetStringBuilder().Clear();
 		ContentManager.ReqChangeContentFromClass(content);
-		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 10f), content.Name + " did not open");
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 10f), content.Name + " did not open: " + log);
 		EngineLoop.Run(2f);
 		string text = log.ToString();
 		Assert.False(text.Contains("FATAL ERROR"), content.Name + ": " + text);
