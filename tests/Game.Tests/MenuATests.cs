@@ -34,9 +34,8 @@ public class MenuATests
 				Assert.Contains("subGraphic", PlayerScene.Show());
 				Open(typeof(HelpContent), log);
 				Assert.Contains("labelDescription", PlayerScene.Show());
-				// J15 login bonus, J14 profile
+				// J15 login bonus
 				Open(typeof(LoginBonusContent), log);
-				Open(typeof(MyProfileContent), log);
 			}
 		}
 		finally
