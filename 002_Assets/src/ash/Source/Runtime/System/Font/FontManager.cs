@@ -38,8 +38,7 @@ internal sealed class FontManager
             if (fontCache.TryGetValue(casheName, out font) == false)
             {
                 Debug.Log("FontManager load not found cache id=" + fontId + " name=[" + casheName + "]");
-                // 読み込みの半分が無いので、ここでリソースから読んでキャッシュする
-                font = Resources.Load(ROOT_PATH + "/" + casheName, typeof(UIFont)) as UIFont;
+                font = Resources.Load<UIFont>(ROOT_PATH + "/" + casheName);
                 fontCache[casheName] = font;
             }
         }
