@@ -157,6 +157,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in GameObject.SceneObjects().ToArray())
 			{
+				// OnDestroy as at the end of play (singletons let go of their instance), then nothing of it is left
+				try { go.DestroyNow(); } catch (Exception) { }
 				go.destroyed = true;
 			}
 			GameObject.ForgetAll();
