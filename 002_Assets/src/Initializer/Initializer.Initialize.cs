@@ -50,10 +50,9 @@ internal sealed partial class Initializer
 		this.initializeFinished = true;
 		IsInitializeFinished = true;
 
-		// 起動前に要るデータベース (テキスト、端末設定…)、セーブデータが音量を渡すサウンド、常駐マネージャー
+		// データベース (起動前に要るもの: テキスト、端末設定…はアプリ内の CSV から) とセーブデータと常駐マネージャー
 		DatabaseManager.Initialize();
 		yield return this.StartCoroutine(DatabaseManager.Instance.InitialPreparation());
-		SoundManager.Initialize();
 		SaveDataManager.Initialize();
 		GameManager.Initialize();
 		SoundUtility.Initialize();
