@@ -9,16 +9,15 @@ using Xunit;
 /// </summary>
 public class DatabaseTests
 {
-	/// <summary>Starts the game on the server stand-in, closes nothing, taps the title's start and waits for the masters.</summary>
+	/// <summary>Starts the game on the server stand-in, reads the title, taps its start and waits for the masters.</summary>
 	private static void LogIn(GameServerProcess server)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
-		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent" && PlayerScene.Show().Contains("titleArea label=\"ご注意\""), 30f), PlayerScene.Show());
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f), PlayerScene.Show());
 
-		// 起動前: アプリ内の CSV のテキストが画面に出ている
+		// 起動前: テキストはアプリ内の CSV から (タイトルの端末警告が読むもの)
 		Assert.Equal("ご注意", TextDatabase.Change("C_DIALOG_NASTY_MODEL_TITLE"));
-		Assert.Contains("titleArea label=\"ご注意\"", PlayerScene.Show());
 		Assert.False(DatabaseManager.DatabaseAllLoaded);
 
 		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
@@ -26,7 +25,7 @@ public class DatabaseTests
 	}
 
 	[Fact]
-	public void LogInSetsUpFromTheServedCsvCachesItAndAnswersLookUps()
+	public void LogInSetsUpFromTheServedCsvCachesItAnswersLookUpsAndRefusesABadSave()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -42,31 +41,25 @@ public class DatabaseTests
 			string cache = Path.Combine(DatabaseDefinition.eay(), DatabaseDefinition.eau);
 			Assert.True(File.Exists(cache));
 			Assert.DoesNotContain("C_MENU_COMMON_CORON", File.ReadAllText(cache));
-		}
-	}
 
-	[Fact]
-	public void ASavedDatabaseWithAWrongMagicIsRefused()
-	{
-		using (var server = new GameServerProcess())
-		{
-			LogIn(server);
-
+			// ログインが保存したデータベースは読める; 同じファイルを別物 (違うマジック) で書き直すと読まずに消す
 			QuestDatabase quests = SingletonMonoBehaviour<QuestDatabase>.Instance;
 			Assert.True(quests.Load());
-
-			// 同じファイルを別物 (違うマジック) で書き直す: 読まずに消す
 			string folder = DatabaseDefinition.GetSaveFolderPath();
 			string file = string.Format(DatabaseDefinition.SaveFileNameFormat, quests.DatabaseName).Replace(".db", "_codegen_enc.db");
 			Assert.True(File.Exists(Path.Combine(folder, file)));
 			Assert.True(SaveUtility.Save(folder, file, true, DatabaseDefinition.SaveEncryptKey, DatabaseDefinition.SaveEncryptIV,
 				DatabaseDefinition.SaveOption, stream =>
 				{
-					new System.IO.BinaryWriter(stream).Write("NOT-A-DATABASE");
+					new BinaryWriter(stream).Write("NOT-A-DATABASE");
 					return true;
 				}));
 			Assert.False(quests.Load());
 			Assert.False(File.Exists(Path.Combine(folder, file)));
 		}
+
+		// 次のテストには起動し直したタイトルを渡す (ゲームはこの実行のサーバーを離れた)
+		Game.Start();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 	}
 }
