@@ -1,0 +1,65 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J8 (master data), through the game as the player starts it: before log-in the texts come from the app's own
+/// CSV (DatabaseManager.InitialPreparation); the log-in sets every database up from the CSV the server stand-in
+/// serves, writes the encrypted cache, and the look-ups answer; a saved database with a wrong magic is refused.
+/// </summary>
+public class DatabaseTests
+{
+	/// <summary>Starts the game on the server stand-in, reads the title, taps its start and waits for the masters.</summary>
+	private static void LogIn(GameServerProcess server)
+	{
+		Game.Start();
+		PlayerScene.SetServerHost(server.Host);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f), PlayerScene.Show());
+
+		// 起動前: テキストはアプリ内の CSV から (タイトルの端末警告が読むもの)
+		Assert.Equal("ご注意", TextDatabase.Change("C_DIALOG_NASTY_MODEL_TITLE"));
+		Assert.False(DatabaseManager.DatabaseAllLoaded);
+
+		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+		Assert.True(EngineLoop.RunUntil(() => DatabaseManager.DatabaseAllLoaded && !DatabaseManager.IsBusy, 60f));
+	}
+
+	[Fact]
+	public void LogInSetsUpFromTheServedCsvCachesItAnswersLookUpsAndRefusesABadSave()
+	{
+		using (var server = new GameServerProcess())
+		{
+			LogIn(server);
+
+			Assert.Equal("：", TextDatabase.Change("C_MENU_COMMON_CORON"));
+			Assert.Equal("ブロードソード", Database<ItemDatabase, ItemData>.Get(101).name);
+			Assert.Equal("スライム退治", Database<QuestDatabase, QuestData>.Get(1).name);
+			Assert.Equal("m_slime", Database<EnemyDatabase, EnemyData>.Get(1).prefab_id);
+			Assert.NotEqual(DatabaseDefinition.LocalVersion, SingletonMonoBehaviour<TextDatabase>.Instance.DatabaseVersion);
+
+			// 暗号化されたキャッシュ: 平文のキーは読めない
+			string cache = Path.Combine(DatabaseDefinition.eay(), DatabaseDefinition.eau);
+			Assert.True(File.Exists(cache));
+			Assert.DoesNotContain("C_MENU_COMMON_CORON", File.ReadAllText(cache));
+
+			// ログインが保存したデータベースは読める; 同じファイルを別物 (違うマジック) で書き直すと読まずに消す
+			QuestDatabase quests = SingletonMonoBehaviour<QuestDatabase>.Instance;
+			Assert.True(quests.Load());
+			string folder = DatabaseDefinition.GetSaveFolderPath();
+			string file = string.Format(DatabaseDefinition.SaveFileNameFormat, quests.DatabaseName).Replace(".db", "_codegen_enc.db");
+			Assert.True(File.Exists(Path.Combine(folder, file)));
+			Assert.True(SaveUtility.Save(folder, file, true, DatabaseDefinition.SaveEncryptKey, DatabaseDefinition.SaveEncryptIV,
+				DatabaseDefinition.SaveOption, stream =>
+				{
+					new BinaryWriter(stream).Write("NOT-A-DATABASE");
+					return true;
+				}));
+			Assert.False(quests.Load());
+			Assert.False(File.Exists(Path.Combine(folder, file)));
+		}
+
+		// 次のテストには起動し直したタイトルを渡す (ゲームはこの実行のサーバーを離れた)
+		Game.Start();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+	}
+}
