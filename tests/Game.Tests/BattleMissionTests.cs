@@ -154,4 +154,33 @@ public class BattleMissionTests
 		UnityEngine.Object.Destroy(enemy.gameObject);
 		mission.openingBattle = false;
 	}
+
+	[Fact]
+	public void RaidTimeUpCheckEndsTheBattleWhenTheTimeRunsOut()
+	{
+		StartBattle();
+		MissionController mission = MissionController.Instance;
+		// The raid's controller with its raid row (battle time 3 s) and the time label, as the raid scene holds them.
+		GameObject raidObject = new GameObject("RaidMissionController");
+		RaidMissionController raid = raidObject.AddComponent<RaidMissionController>();
+		raid.raid_data = (RaidData)Activator.CreateInstance(typeof(RaidData), true);
+		raid.raid_data.battle_time = 3;
+		LeftTimeNumber label = new GameObject("LeftTimeNumber").AddComponent<LeftTimeNumber>();
+		label.NumberLabel = label.gameObject.AddComponent<UILabel>();
+		RaidMissionTimeoutMonitor monitor = mission.gameObject.AddComponent<RaidMissionTimeoutMonitor>();
+		monitor.CountStart();
+		RaidMissionControllerBattleProcess_TimeUpCheck check = new RaidMissionControllerBattleProcess_TimeUpCheck();
+		check.Init();
+		check.Start();
+		EngineLoop.Run(1f);
+		check.Update(0.1f);
+		Assert.Contains("Step = Check", check.DebugLogText());
+		Assert.True(EngineLoop.RunUntil(() => monitor.TimeLeft < 0f, 10f), "time left " + monitor.TimeLeft);
+		Assert.Equal("0:00", label.NumberLabel.text);
+		check.Update(0.1f);
+		Assert.Contains("Step = GameOverStart", check.DebugLogText());
+		UnityEngine.Object.Destroy(monitor);
+		UnityEngine.Object.Destroy(raidObject);
+		UnityEngine.Object.Destroy(label.gameObject);
+	}
 }
