@@ -69,6 +69,13 @@ internal static class PlayerScene
 		{
 			return found;
 		}
+		// an active one first, also one made at run time (a record cloned into a list) under the scene's roots
+		GameObject active = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<Transform>(false)).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+		if (active != null)
+		{
+			return active;
+		}
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 	}
 

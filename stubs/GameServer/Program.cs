@@ -155,6 +155,7 @@ internal sealed class Server
 	private readonly Replies replies;
 	private readonly Users users = new Users();
 	private readonly Masters masters;
+	private readonly Features features;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -164,6 +165,7 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+		this.features = new Features(masterDir, this.users, this.replies);
 	}
 
 	internal string Url
@@ -304,6 +306,12 @@ internal sealed class Server
 			return reply;
 		}
 
+		int code = this.features.Answer(route, posted, record, reply);
+		if (code != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = code;
+			return reply;
+		}
 		this.replies.Fill(route, reply, now, record);
 		return reply;
 	}

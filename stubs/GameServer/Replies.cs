@@ -65,8 +65,18 @@ internal sealed class Replies
 		}
 		foreach (FieldInfo field in SerializedFields(receive))
 		{
+			if (reply.ContainsKey(field.Name))
+			{
+				continue;
+			}
 			reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
 		}
+	}
+
+	/// <summary>ゲームの型 typeName の既定値のオブジェクト (すべてのフィールド入り)</summary>
+	internal JsonObject Blank(string typeName)
+	{
+		return (JsonObject)Value(this.GameAssembly.GetType(typeName), null, null, null, 0);
 	}
 
 	internal static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -169,7 +179,7 @@ internal sealed class Replies
 		}
 		if (type.IsPrimitive || type.IsEnum || IsJsonConvertible(type))
 		{
-			return plain.TryGetValue(out double _);
+			return plain.TryGetValue(out double _) || plain.TryGetValue(out long _) || plain.TryGetValue(out int _);
 		}
 		return false;
 	}

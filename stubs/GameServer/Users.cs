@@ -22,6 +22,7 @@ internal sealed class Users
 		record["password"] = Guid.NewGuid().ToString("N").Substring(0, 12);
 		// 新規ユーザーの初期値
 		record["level"] = 1;
+		record["free_crystal"] = 50;
 		record["job_level"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;

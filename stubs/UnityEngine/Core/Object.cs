@@ -191,6 +191,17 @@ namespace UnityEngine
 				return copy;
 			}
 			GameObject source = go ?? comp.gameObject;
+			if (source.isPlaceholder)
+			{
+				// a blank prefab made deep in another gets its own references when it is first put to use
+				foreach (Component part in source.GetComponentsInChildren<Component>(true))
+				{
+					if (!(part is Transform) && part.gameObject.isPlaceholder)
+					{
+						Resources.FillPlaceholders(part, 2);
+					}
+				}
+			}
 			GameObject clone = CloneTree(source, null);
 			clone.name = source.name + "(Clone)";
 			clone.ActivateTree();

@@ -236,6 +236,25 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		/// <summary>How many blank widgets a placeholder's row of NGUI widgets holds.</summary>
+		private const int WIDGET_ROW = 10;
+
+		/// <summary>The nearest component of a type on the placeholder's parents.</summary>
+		private static Component OwnerOfType(Transform t, Type type)
+		{
+			for (Transform p = t.parent; p != null; p = p.parent)
+			{
+				foreach (Component c in p.gameObject.GetComponents<Component>())
+				{
+					if (type.IsInstanceOfType(c))
+					{
+						return c;
+					}
+				}
+			}
+			return null;
+		}
+
 		/// <summary>
 		/// Fills the null serialized references of a component with blank child placeholders of the field's type
 		/// (asset children for an asset, scene children for a scene object).
@@ -255,6 +274,22 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
+					if (ft.IsArray && typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract
+						&& !(f.GetValue(component) is Array row && row.Length > 0))
+					{
+						// a row of NGUI widgets (the digits of a number, a row of stars): blank ones
+						Array widgets = Array.CreateInstance(ft.GetElementType(), WIDGET_ROW);
+						for (int i = 0; i < WIDGET_ROW; i++)
+						{
+							var child = new GameObject(f.Name + i, component.gameObject.isAsset) { isPlaceholder = true };
+							child.transform.AttachTo(component.transform);
+							Component c = child.AttachComponent(ft.GetElementType(), false);
+							FillPlaceholders(c, depth - 1);
+							widgets.SetValue(c, i);
+						}
+						f.SetValue(component, widgets);
+						continue;
+					}
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
 					{
 						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
@@ -276,6 +311,11 @@ namespace UnityEngine
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && OwnerOfType(component.transform, ft) is Component owner)
+					{
+						// a script of the prefab pointing at the script the prefab is made of (a sub screen's content)
+						f.SetValue(component, owner);
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
@@ -289,6 +329,22 @@ namespace UnityEngine
 						var blank = (Object)Activator.CreateInstance(ft);
 						blank.name = f.Name;
 						f.SetValue(component, blank);
+					}
+				}
+			}
+			// an NGUI part of a prefab has its widgets, scroll bars and atlas (a sprite's atlas, a panel's scroll bar): blank ones
+			for (Type t = component.GetType(); t != null && t.Namespace == null && t.Assembly == typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
+					{
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
+						child.transform.AttachTo(component.transform);
+						Component c = child.AttachComponent(ft, false);
+						FillPlaceholders(c, depth - 1);
+						f.SetValue(component, c);
 					}
 				}
 			}

@@ -325,7 +325,14 @@ internal static class Utility
 	/// </summary>
 	internal static GameObject SearchGameObjectInChildren(GameObject parent, string name)
 	{
-		return SearchGameObjectInChildren(parent, name, -1);
+		GameObject found = SearchGameObjectInChildren(parent, name, -1);
+		if (found == null && parent != null)
+		{
+			// 中身の無い (代わりの) プレハブは、探された子をその場で持つ
+			Transform grown = parent.transform.Find(name);
+			found = grown != null ? grown.gameObject : null;
+		}
+		return found;
 	}
 
 	/// <summary>

@@ -1,0 +1,218 @@
+// Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
+// (not only kept values): the gacha draw. Each sets the reply fields it owns; Replies.Fill fills the rest.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+
+internal sealed class Features
+{
+	private readonly string masterDir;
+	private readonly Users users;
+	private readonly Assembly game;
+	private readonly Random random = new Random();
+
+	private readonly Replies replies;
+
+	internal Features(string masterDir, Users users, Replies replies)
+	{
+		this.replies = replies;
+		Assembly game = replies.GameAssembly;
+		this.game = game;
+		this.masterDir = masterDir;
+		this.users = users;
+	}
+
+	/// <summary>この要求の処理. 結果コードを返す (0 = 成功)</summary>
+	internal int Answer(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		if (record == null)
+		{
+			return Program.RESULT_SUCCESS;
+		}
+		switch (route)
+		{
+		case "gacha/get_gacha_info":
+			reply["active_gachas"] = new JsonArray(Rows("gachas").Where(g => g["display_flag"] != "0")
+				.Select(g => { JsonObject active = this.replies.Blank("ActiveGacha"); active["id"] = int.Parse(g["id"]); return (JsonNode)active; }).ToArray());
+			reply["gacha_infos"] = List(record, "gacha_infos").DeepClone();
+			break;
+		case "gacha/play_gachas":
+			return PlayGacha(posted, record, reply);
+		case "gacha/get_gacha_item_histories":
+			reply["gacha_histories"] = List(record, "gacha_histories").DeepClone();
+			break;
+		}
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ガチャ: 値段を払い、アイテムセットを重みで選び、中身をユーザーに渡す</summary>
+	private int PlayGacha(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		int gachaId = Int(posted, "gacha_id");
+		int playNum = Math.Max(1, Int(posted, "play_num"));
+		Dictionary<string, string> gacha = Rows("gachas").FirstOrDefault(g => g["id"] == gachaId.ToString());
+		if (gacha == null)
+		{
+			return Code("GACHA_NOT_ACCEPTED");
+		}
+		// 値段: これまでの回数 + 1 回目以下で一番近い回の値段
+		JsonObject info = List(record, "gacha_infos").OfType<JsonObject>().FirstOrDefault(i => (int)i["gacha_id"] == gachaId);
+		int played = info == null ? 0 : (int)info["count"];
+		var prices = Rows("gacha_prices").Where(p => p["gacha_id"] == gachaId.ToString()).OrderBy(p => int.Parse(p["time"])).ToList();
+		int price = 0;
+		for (int n = 0; n < playNum; n++)
+		{
+			var row = prices.LastOrDefault(p => int.Parse(p["time"]) <= played + n + 1) ?? prices.FirstOrDefault();
+			price += row == null ? 0 : int.Parse(row["price"]);
+		}
+		// 支払い (クリスタルは無償分から)
+		string category = gacha["price_category"];
+		if (category == "2")
+		{
+			int free = Int(record, "free_crystal");
+			int paid = Int(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			int fromFree = Math.Min(free, price);
+			record["free_crystal"] = free - fromFree;
+			record["paid_crystal"] = paid - (price - fromFree);
+		}
+		else if (category == "1")
+		{
+			int point = Int(record, "friend_point");
+			if (point < price)
+			{
+				return Code("SHORTAGE_FRIEND_POINT");
+			}
+			record["friend_point"] = point - price;
+		}
+		// 抽選
+		var sets = Rows("gacha_item_sets").Where(s => s["gacha_id"] == gachaId.ToString()).ToList();
+		int total = sets.Sum(s => int.Parse(s["weight"]));
+		var drawn = new JsonArray();
+		JsonArray histories = List(record, "gacha_histories");
+		JsonArray equippables = List(record, "user_equippable_items");
+		for (int n = 0; n < playNum && total > 0; n++)
+		{
+			int pick = this.random.Next(total);
+			Dictionary<string, string> set = sets.First(s => (pick -= int.Parse(s["weight"])) < 0);
+			drawn.Add(int.Parse(set["id"]));
+			for (int i = 1; i <= 10; i++)
+			{
+				int itemId = int.Parse(set["item_id_" + i]);
+				if (itemId == 0)
+				{
+					continue;
+				}
+				for (int c = 0; c < int.Parse(set["item_count_" + i]); c++)
+				{
+					JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
+					owned["id"] = equippables.Count + 1;
+					owned["item_id"] = itemId;
+					owned["level"] = int.Parse(set["item_level_" + i]);
+					owned["ownedCategory"] = Code("OwnedCategory", "Item");
+					owned["itemCategory"] = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+					owned["removed_at"] = null;
+					equippables.Add(owned);
+				}
+			}
+			JsonObject history = this.replies.Blank("GachaItemHistoryData");
+			history["gacha_id"] = gachaId;
+			history["item_set_id"] = int.Parse(set["id"]);
+			history["consumed_item_id"] = Int(posted, "item_id");
+			history["price"] = price;
+			history["multi_play_num"] = playNum > 1 ? playNum : 0;
+			histories.Insert(0, history);
+		}
+		if (info == null)
+		{
+			info = this.replies.Blank("GachaInfo");
+			info["gacha_id"] = gachaId;
+			List(record, "gacha_infos").Add(info);
+		}
+		info["count"] = played + playNum;
+		reply["gacha_item_set_ids"] = drawn;
+		reply[category == "1" ? "friend_counts" : "crystal_counts"] = List(record, "gacha_infos").DeepClone();
+		reply["consumed_item_id"] = Int(posted, "item_id");
+		reply["consumed_num"] = price;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>The game's MessageResultCode value of a name.</summary>
+	private int Code(string name)
+	{
+		return Code("MessageResultCode", name);
+	}
+
+	/// <summary>The value of a name of one of the game's enums.</summary>
+	private int Code(string enumName, string name)
+	{
+		return Convert.ToInt32(Enum.Parse(this.game.GetType(enumName), name));
+	}
+
+	private static JsonArray List(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(key, out node) || !(node is JsonArray))
+		{
+			node = new JsonArray();
+			record[key] = node;
+		}
+		return (JsonArray)node;
+	}
+
+	private static int Int(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		return record.TryGetValue(key, out node) && node is JsonValue v && v.TryGetValue(out int n) ? n : 0;
+	}
+
+	private static int Int(JsonObject json, string key)
+	{
+		JsonNode node;
+		if (json == null || !json.TryGetPropertyValue(key, out node) || !(node is JsonValue v))
+		{
+			return 0;
+		}
+		if (v.TryGetValue(out int n))
+		{
+			return n;
+		}
+		return v.TryGetValue(out string s) && int.TryParse(s, out n) ? n : 0;
+	}
+
+	/// <summary>マスターデータ &lt;name&gt;.csv の行 (見出しの名前 → 値)</summary>
+	private List<Dictionary<string, string>> Rows(string name)
+	{
+		var rows = new List<Dictionary<string, string>>();
+		string path = Path.Combine(this.masterDir, name + ".csv");
+		if (!File.Exists(path))
+		{
+			return rows;
+		}
+		string[] header = null;
+		foreach (string line in File.ReadAllLines(path))
+		{
+			string[] cells = line.Split(',');
+			if (cells[0] == "#")
+			{
+				header = cells;
+			}
+			else if (cells[0] == "@" && header != null)
+			{
+				var row = new Dictionary<string, string>();
+				for (int i = 1; i < header.Length && i < cells.Length; i++)
+				{
+					row[header[i]] = cells[i];
+				}
+				rows.Add(row);
+			}
+		}
+		return rows;
+	}
+}
