@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// (not only kept values): the gacha draw, the shop purchase. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +41,8 @@ internal sealed class Features
 			break;
 		case "gacha/play_gachas":
 			return PlayGacha(posted, record, reply);
+		case "shop/purchase":
+			return Purchase(posted, record, reply);
 		case "gacha/get_gacha_item_histories":
 			reply["gacha_histories"] = List(record, "gacha_histories").DeepClone();
 			break;
@@ -140,6 +142,72 @@ internal sealed class Features
 		reply[category == "1" ? "friend_counts" : "crystal_counts"] = List(record, "gacha_infos").DeepClone();
 		reply["consumed_item_id"] = Int(posted, "item_id");
 		reply["consumed_num"] = price;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ショップ: 品の値段を選ばれた支払い方法で払い、品をユーザーに渡す</summary>
+	private int Purchase(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		Dictionary<string, string> item = Rows("shop_items").FirstOrDefault(r => r["id"] == Int(posted, "shop_item_id").ToString());
+		if (item == null)
+		{
+			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
+		}
+		int count = Math.Max(1, Int(posted, "count"));
+		// 支払い方法 (PaymentMethodType) の名前 → 値段の列とユーザーの値
+		string method = Enum.GetName(this.game.GetType("PaymentMethodType"), Int(posted, "payment_method"));
+		var columns = new Dictionary<string, string>
+		{
+			{ "Crystal", "crystal" }, { "Gill", "gill" }, { "FriendPoint", "friend_point" }, { "Exp", "exp" },
+			{ "SilverSymbol", "silver_symbol" }, { "GoldSymbol", "gold_symbol" }, { "PlatinumSymbol", "platinum_symbol" }, { "AgitoSymbol", "agito_symbol" },
+		};
+		string column;
+		if (method == null || !columns.TryGetValue(method, out column) || int.Parse(item[column]) <= 0)
+		{
+			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
+		}
+		int price = int.Parse(item[column]) * count;
+		if (method == "Crystal")
+		{
+			int free = Int(record, "free_crystal");
+			int paid = Int(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			int fromFree = Math.Min(free, price);
+			record["free_crystal"] = free - fromFree;
+			record["paid_crystal"] = paid - (price - fromFree);
+		}
+		else
+		{
+			if (Int(record, column) < price)
+			{
+				return Code(method == "Gill" ? "SHORTAGE_GILL" : "ERROR_COMMON_SHOP_PURCHASE_MIN");
+			}
+			record[column] = Int(record, column) - price;
+		}
+		// 品: 消費アイテムは所持数に足す
+		int itemId = int.Parse(item["item_id"]);
+		int num = Math.Max(1, int.Parse(item["quantity"])) * count;
+		JsonArray stacks = List(record, "user_consumable_item_stacks");
+		JsonObject stack = stacks.OfType<JsonObject>().FirstOrDefault(o => (int)o["item_id"] == itemId);
+		if (stack == null)
+		{
+			stack = this.replies.Blank("OwnedConsumableItemData");
+			stack["id"] = stacks.Count + 1;
+			stack["item_id"] = itemId;
+			stack["item_count"] = 0;
+			stack["ownedCategory"] = Code("OwnedCategory", "Item");
+			stack["itemCategory"] = Code("ItemCategory", "Consumable");
+			stack["use_limit_at"] = null;
+			stacks.Add(stack);
+		}
+		stack["item_count"] = (int)stack["item_count"] + num;
+		reply["user_consumable_item_stacks"] = new JsonArray(stack.DeepClone());
+		// 個数制限の無い品: 制限の記録は無い
+		reply["shop_limit_item_count"] = null;
+		reply["shop_day_limit_item_count"] = null;
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -23,6 +23,7 @@ internal sealed class Users
 		// 新規ユーザーの初期値
 		record["level"] = 1;
 		record["free_crystal"] = 50;
+		record["gill"] = 1000;
 		record["job_level"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -29,7 +30,7 @@ public class MenuATests
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
 	/// the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log)
+	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
 	{
 		// the first start signs the user up and opens the opening tutorial; the tutorial's end is saved as the
 		// tutorial saves it, and the next start logs the same user in to the home
@@ -45,7 +46,23 @@ public class MenuATests
 		PlayerScene.Load();
 		LogIn();
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
-		Open(content, log);
+		// the resident map and story managers of the game's scene, which nothing in the code creates
+		if (MapManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("MapManager", typeof(MapManager)));
+		}
+		if (AdventureManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
+		}
+		if (mapKey != null)
+		{
+			// the content prefab's inspector value (its background map), which went with the prefab
+			string path = (string)content.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+			Component prefab = Resources.Load<GameObject>(path).GetComponent(content);
+			content.GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(prefab, mapKey);
+		}
+		Open(content, log, delivery);
 	}
 
 	private static void LogIn()
@@ -84,6 +101,42 @@ public class MenuATests
 		}
 	}
 
+	/// <summary>
+	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
+	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack.
+	/// </summary>
+	[Fact]
+	public void ShopSellsAnItemForMoney()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			var delivery = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
+			StartAndOpen(server, typeof(ShopContent), log.Writer, "sho01_01", delivery);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
+			int gill = GameManager.UserData.ReferenceValue.gill;
+			Assert.Equal(0, GameManager.GetItemCount(301));
+			EngineLoop.Run(3f);
+
+			// the record, buy, the amount (1), the confirmation
+			foreach (string[] tap in new[]
+			{
+				new[] { "MenuRecordItem (Cache A)", "OnClick" },
+				new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell" },
+				new[] { "MenuDialogItemSubInputAmount", "OnClickButton1" },
+				new[] { "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" },
+			})
+			{
+				Assert.True(PlayerScene.Tap(tap[0], tap[1]), tap[0]);
+				EngineLoop.Run(2f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
+			Assert.Equal(1, GameManager.GetItemCount(301));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+		}
+	}
+
 	/// <summary>The game's console output, kept for the asserts, until disposed.</summary>
 	private static LogCapture Capture()
 	{
@@ -113,10 +166,10 @@ public class MenuATests
 	}
 
 	/// <summary>Opens a content as the home menu buttons do; it must open with no fatal error.</summary>
-	internal static void Open(Type content, StringWriter log)
+	internal static void Open(Type content, StringWriter log, object delivery = null)
 	{
 		log.GetStringBuilder().Clear();
-		ContentManager.ReqChangeContentFromClass(content);
+		ContentManager.ReqChangeContentFromClass(content, delivery);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 10f), content.Name + " did not open: " + log);
 		EngineLoop.Run(2f);
 		string text = log.ToString();

@@ -226,7 +226,7 @@ namespace UnityEngine
 			string last = Path.GetFileName(path);
 			prefab = new GameObject(last, true);
 			prefab.isPlaceholder = true;
-			Type script = GameObject.TypeByName(last);
+			Type script = last.Length == 0 ? null : GameObject.TypeByName(last);
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
@@ -288,6 +288,12 @@ namespace UnityEngine
 							widgets.SetValue(c, i);
 						}
 						f.SetValue(component, widgets);
+						continue;
+					}
+					if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
+					{
+						// a serialized array of plain values is never null in Unity: empty
+						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
 						continue;
 					}
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)

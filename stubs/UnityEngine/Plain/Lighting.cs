@@ -53,7 +53,13 @@ namespace UnityEngine
 
 	public static class LightmapSettings
 	{
-		public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
+		// never null, as Unity's
+		private static LightmapData[] lightmapDatas = new LightmapData[0];
+		public static LightmapData[] lightmaps
+		{
+			get { return lightmapDatas; }
+			set { lightmapDatas = value ?? new LightmapData[0]; }
+		}
 
 		public static LightmapsMode lightmapsMode { get; set; }
 

@@ -2563,6 +2563,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 
 			case ItemCategory.System:
 			case ItemCategory.MissingNumber6:
+            case ItemCategory.NONE:
             case ItemCategory.LimitValue:
 				break;
 
