@@ -10,6 +10,8 @@
 //                                                   18080 when neither names one
 //   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Game/MasterDatas)
 //   --maintenance        GAME_SERVER_MAINTENANCE=1  answer every message "maintenance" (result code MAINTENANCE_ALL)
+//   --resources DIR      GAME_SERVER_RESOURCE_DIR   external resource files the game GETs (its external resource host is
+//                                                   this server): GET /Android/<path> serves DIR/Android/<path>, from a Range offset if asked
 // Once listening it prints one line "GameServer listening on http://HOST:PORT/ ..."; the client reaches it with
 // GAME_SERVER_HOST=HOST:PORT.
 using System;
@@ -39,6 +41,7 @@ internal static class Program
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		string masterDir = Environment.GetEnvironmentVariable("GAME_SERVER_MASTER_DIR");
 		bool maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
+		string resourceDir = Environment.GetEnvironmentVariable("GAME_SERVER_RESOURCE_DIR");
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--host" && i + 1 < args.Length)
@@ -52,6 +55,10 @@ internal static class Program
 			else if (args[i] == "--masters" && i + 1 < args.Length)
 			{
 				masterDir = args[++i];
+			}
+			else if (args[i] == "--resources" && i + 1 < args.Length)
+			{
+				resourceDir = args[++i];
 			}
 			else if (args[i] == "--maintenance")
 			{
@@ -95,6 +102,7 @@ internal static class Program
 		{
 			int listenPort = portNumber == 0 ? FreeLoopbackPort() : portNumber;
 			var candidate = new Server(name + ":" + listenPort, masterDir, maintenance);
+			candidate.ResourceDir = resourceDir;
 			try
 			{
 				if (!candidate.Start())
@@ -158,6 +166,9 @@ internal sealed class Server
 	private readonly object gate = new object();
 	private HttpListener listener;
 
+	/// <summary>外部リソースのファイルを置いたフォルダ (無ければ GET は 404)</summary>
+	internal string ResourceDir { get; set; }
+
 	internal Server(string host, string masterDir, bool maintenance)
 	{
 		this.host = host;
@@ -207,6 +218,11 @@ internal sealed class Server
 
 	private void Handle(HttpListenerContext context)
 	{
+		if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath.StartsWith(ResourceFiles.ROOT, StringComparison.Ordinal))
+		{
+			ResourceFiles.Serve(this.ResourceDir, context);
+			return;
+		}
 		string body;
 		using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 		{

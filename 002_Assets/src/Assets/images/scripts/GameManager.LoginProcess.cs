@@ -1,6 +1,6 @@
 // GameManager's log-in half (missing from the first commit, written from its callers Login/LoginAfterFirst/
 // LoginAnotherId/CallStartGameAfterMakeCharacter and from the Progress steps the first half lists):
-// application status and time, sign up or log in, master data, external resources, a pending store receipt,
+// application status and time, sign up or log in, master data, external resources (check, then download), a pending store receipt,
 // the user's data; then the tutorial step or Home opens.
 using System;
 using System.Collections;
@@ -101,6 +101,11 @@ internal sealed partial class GameManager
 
 		// 外部リソース
 		yield return Instance.StartCoroutine(ExternalResourceManager.InitializeLoadCheck());
+		if (ExternalResourceManager.load_first || ExternalResourceManager.InitializeLoadCheck_NeedCount > 0)
+		{
+			// 初回ダウンロード (アーカイブ) か、欠けた常駐ファイルのダウンロード (Progress: DataChecking の後、AfterDownload の前)
+			yield return Instance.StartCoroutine(ExternalResourceManager.InitializeLoad());
+		}
 
 		// 未処理の課金レシートを再送
 		saveData = SaveDataManager.Data;

@@ -83,6 +83,8 @@ internal sealed partial class ExternalResourceManager
 
 				isFinishedFirstDonwload = true;
 				load_first = false;
+				// 常駐ファイルのキャッシュは次のロードチェックで作る (このロードでは調べていない)
+				isNeedUpdateCache = false;
 			}
 		}
 		else if (g_cacheData != null)
