@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the Unity player does with the game's first scene: the scene holds one object, "Initializer",
-/// whose inspector sets initialContent = "TitleContent"; loading the scene activates it.
+/// whose inspector sets initialContent = "TitleContent" and the resident prefabs; loading the scene activates it.
 /// Scenes are not written, so this builds that object; the engine stand-in's frame loop then runs the game.
 /// </summary>
 internal static class PlayerScene
@@ -24,6 +24,13 @@ internal static class PlayerScene
 		go.SetActive(false);
 		Initializer initializer = go.AddComponent<Initializer>();
 		typeof(Initializer).GetField("initialContent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(initializer, initialContent);
+		// 常駐させるプレハブ: the resident managers with no Initialize of their own (their Awake keeps the first one;
+		// test contents started as the initial content wait for their instance), instantiated under ResidentRoot
+		typeof(Initializer).GetField("residentPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(initializer, new GameObject[]
+		{
+			(GameObject)Resources.Load("MapManager", typeof(GameObject)),
+			(GameObject)Resources.Load("AdventureManager", typeof(GameObject)),
+		});
 		go.SetActive(true);
 		return go;
 	}

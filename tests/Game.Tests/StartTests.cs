@@ -13,6 +13,9 @@ public class StartTests
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
 		Assert.True(Initializer.IsInitialized);
 		Assert.Contains("content: TitleContent", PlayerScene.Show());
+		// the resident prefabs of the scene: one map manager and one adventure manager under ResidentRoot
+		Assert.Same(ResidentRoot.Instance.transform, MapManager.instance.transform.parent);
+		Assert.Same(ResidentRoot.Instance.transform, AdventureManager.instance.transform.parent);
 	}
 
 	[Fact]
