@@ -76,6 +76,8 @@ internal sealed partial class ExternalResourceManager
 
 			if (success && !isCancelled)
 			{
+				// 外部リソースフォルダ (アーカイブが無くても: 次回のロードチェックはこれで初回ダウンロード済みとみる)
+				Directory.CreateDirectory(ExternalResourceDefinition.GetCacheExternalResourceFolderPath());
 				var saveData = SaveDataManager.saveData;
 				saveData.isExternalResourceFirstDownloadOver = true;
 				SaveDataManager.saveData = saveData;
