@@ -27,6 +27,7 @@ internal static class Program
 	internal const int RESULT_SUCCESS = 0;
 	internal const int RESULT_MAINTENANCE_ALL = 90;
 	internal const int RESULT_LOGIN_FAILED = 102;
+	internal const int RESULT_FAILED_CHECK_PASSWORD = 143;
 	internal const int RESULT_INVALID_APP_STORE_RECEIPT = 601;
 	internal const int RESULT_INVALID_GOOGLE_PLAY_PAYLOAD = 602;
 
@@ -279,9 +280,29 @@ internal sealed class Server
 				return reply;
 			}
 		}
+		else if (route == "user/check_password")
+		{
+			// 引継ぎ: 引継ぎ ID とパスワードが合うユーザー (返答はそのユーザー名)
+			record = this.users.CheckPassword(Text(posted, "succession_key"), Text(posted, "password"));
+			if (record == null)
+			{
+				reply["result_code"] = Program.RESULT_FAILED_CHECK_PASSWORD;
+				return reply;
+			}
+		}
 		else
 		{
 			record = this.users.Find(request.Headers["X-FL-SessionId"], request.QueryString["uid"]);
+		}
+		if (record != null && route == "user/get_succession_key")
+		{
+			this.users.MakeSuccessionKey(record);
+		}
+		else if (record != null && route == "user/change_password")
+		{
+			// 引継ぎ用パスワード = 次からのログインパスワード
+			record["password"] = Text(posted, "password");
+			record["login_password_changed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		}
 		if (record != null && posted != null)
 		{

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 internal sealed class Replies
@@ -158,18 +159,19 @@ internal sealed class Replies
 		{
 			return typeof(IList).IsAssignableFrom(type);
 		}
-		var plain = (JsonValue)value;
+		JsonValueKind kind = value.GetValueKind();
 		if (type == typeof(string))
 		{
-			return plain.TryGetValue(out string _);
+			return kind == JsonValueKind.String;
 		}
 		if (type == typeof(bool))
 		{
-			return plain.TryGetValue(out bool _);
+			return kind == JsonValueKind.True || kind == JsonValueKind.False;
 		}
 		if (type.IsPrimitive || type.IsEnum || IsJsonConvertible(type))
 		{
-			return plain.TryGetValue(out double _);
+			// 数 (覚えた int/long も; JsonValue の TryGetValue<double> は int の値を double と認めない)
+			return kind == JsonValueKind.Number;
 		}
 		return false;
 	}

@@ -50,6 +50,29 @@ internal sealed class Users
 		return null;
 	}
 
+	/// <summary>引継ぎ ID (16 文字の英数字) をまだ持たないユーザーに作る</summary>
+	internal void MakeSuccessionKey(Dictionary<string, JsonNode> record)
+	{
+		if (!record.ContainsKey("succession_key"))
+		{
+			record["succession_key"] = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
+		}
+	}
+
+	/// <summary>引継ぎ: 引継ぎ ID とパスワードが合うユーザー</summary>
+	internal Dictionary<string, JsonNode> CheckPassword(string successionKey, string password)
+	{
+		foreach (var record in this.byId.Values)
+		{
+			JsonNode key;
+			if (successionKey != null && record.TryGetValue("succession_key", out key) && (string)key == successionKey && (string)record["password"] == password)
+			{
+				return record;
+			}
+		}
+		return null;
+	}
+
 	/// <summary>セッション ID (なければ uid) のユーザー</summary>
 	internal Dictionary<string, JsonNode> Find(string sessionId, string uid)
 	{

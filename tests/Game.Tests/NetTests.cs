@@ -66,4 +66,37 @@ public class NetTests
 			Assert.Equal(username, SaveDataManager.Data.loginUsername);
 		}
 	}
+
+	[Fact]
+	public void LogInRefusedByTheServerShowsTheResultCodeAndReturnsToTheTitle()
+	{
+		string folder;
+		using (var server = new GameServerProcess())
+		{
+			StartWith(server);
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession, 60f));
+			folder = Application.persistentDataPath;
+		}
+
+		// 次の起動は別のサーバーへ: 保存したログイン情報をそのサーバーは知らない (LOGIN_FAILED)
+		using (var server = new GameServerProcess())
+		{
+			EngineLoop.Reset();
+			Application.persistentDataPath = folder;
+			PlayerScene.SetServerHost(server.Host);
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 20f));
+			EngineLoop.Run(5f);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			EngineLoop.Run(15f);
+
+			Assert.False(GameManager.IsSession);
+			Assert.Equal("TitleContent", ContentManager.NowContentId);
+			// 結果コードの知らせ (MessageResultCodeUtility の文) にコード 102 が出る
+			string text = TextDatabase.Change("C_NETWORK_MESSAGE_ERROR_ETC");
+			string expected = string.Format(text.Substring(0, text.IndexOf("{1}")), (int)MessageResultCode.LOGIN_FAILED);
+			Assert.Contains("SystemDialog(Clone)", PlayerScene.Show());
+			Assert.Contains(expected, PlayerScene.Show());
+		}
+	}
 }

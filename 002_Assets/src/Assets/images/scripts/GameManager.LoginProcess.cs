@@ -1,6 +1,6 @@
 // GameManager's log-in half (missing from the first commit, written from its callers Login/LoginAfterFirst/
 // LoginAnotherId/CallStartGameAfterMakeCharacter and from the Progress steps the first half lists):
-// application status and time, sign up or log in, master data, external resources, a pending store receipt,
+// application status and time, take-over (another login), sign up or log in, master data, external resources, a pending store receipt,
 // the user's data; then the tutorial step or Home opens.
 using System;
 using System.Collections;
@@ -40,8 +40,44 @@ internal sealed partial class GameManager
 			yield break;
 		}
 
-		// 新規登録 (ログイン情報がなければ)
+		// 引継ぎ (別アカウントでログイン): 引継ぎ ID とパスワードを入れ、そのユーザーのログイン情報にする
 		SaveData saveData = SaveDataManager.Data;
+		if (isAnotherLogin)
+		{
+			TakeOverInputDialog inputDialog = ApplicationDialog<TakeOverInputDialog>.Create();
+			inputDialog.Setup(TakeOverInputDialog.AppearanceType.Login);
+			inputDialog.AutoDestroy = false;
+			yield return Instance.StartCoroutine(inputDialog.Show());
+
+			bool isCancel = inputDialog.Result == DialogButtonId.No;
+			string successionKey = inputDialog.text1;
+			string password = inputDialog.text2;
+			inputDialog.Destroy();
+			if (isCancel)
+			{
+				yield break;
+			}
+
+			MessageUserCheckPassword checkMessage = new MessageUserCheckPassword(successionKey, password, null);
+			yield return Instance.StartCoroutine(checkMessage.Send());
+			if (!checkMessage.IsSuccess)
+			{
+				yield break;
+			}
+			if (checkMessage.IsFailLogin || checkMessage.IsInLimit || checkMessage.IsInExpired)
+			{
+				yield return Instance.StartCoroutine(ShowLoginError(checkMessage.LastResultCode, checkMessage));
+				yield break;
+			}
+			saveData = SaveDataManager.Data;
+			saveData.loginUsername = checkMessage.getLoginUsername();
+			saveData.loginPassword = password;
+			saveData.userId = null;
+			SaveDataManager.Data = saveData;
+			SaveDataManager.Save();
+		}
+
+		// 新規登録 (ログイン情報がなければ)
 		if (string.IsNullOrEmpty(saveData.loginUsername) || string.IsNullOrEmpty(saveData.loginPassword))
 		{
 			MessageUserSignUp signUpMessage = new MessageUserSignUp(null);
