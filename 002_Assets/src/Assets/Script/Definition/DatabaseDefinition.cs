@@ -195,6 +195,8 @@ internal static partial class DatabaseDefinition
 		typeof(InitCharacterMakeDatabase),
 		typeof(ExternalResourceVersionDatabase),
 		typeof(HomeBannerDatabase),
+		typeof(DecisionDatabase),
+		typeof(DecisionOptionDatabase),
     };
 
 	/// <summary>
