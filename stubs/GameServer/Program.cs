@@ -235,11 +235,12 @@ internal sealed class Server
 		reply["result_code"] = Program.RESULT_SUCCESS;
 
 		string[] parts = request.Url.AbsolutePath.Trim('/').Split('/');
-		if (parts.Length < 3)
+		if (parts.Length < 2)
 		{
 			return reply;
 		}
-		string route = parts[1] + "/" + parts[2];
+		// <feature>/<action> (get_class_change_rule has no feature)
+		string route = string.Join("/", parts, 1, parts.Length - 1);
 
 		if (this.maintenance)
 		{
