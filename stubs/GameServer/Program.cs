@@ -164,6 +164,7 @@ internal sealed class Server
 	private readonly Replies replies;
 	private readonly Users users = new Users();
 	private readonly Masters masters;
+	private readonly Features features;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -176,6 +177,7 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+		this.features = new Features(masterDir, this.users, this.replies);
 	}
 
 	internal string Url
@@ -342,6 +344,12 @@ internal sealed class Server
 			return reply;
 		}
 
+		int code = this.features.Answer(route, posted, record, reply);
+		if (code != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = code;
+			return reply;
+		}
 		this.replies.Fill(route, reply, now, record);
 		return reply;
 	}
