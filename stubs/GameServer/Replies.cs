@@ -169,7 +169,8 @@ internal sealed class Replies
 		}
 		if (type.IsPrimitive || type.IsEnum || IsJsonConvertible(type))
 		{
-			return plain.TryGetValue(out double _);
+			// 数 (サーバーが入れた int も, 送られた JSON の数も)
+			return plain.GetValueKind() == System.Text.Json.JsonValueKind.Number;
 		}
 		return false;
 	}

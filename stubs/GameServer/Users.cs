@@ -29,6 +29,9 @@ internal sealed class Users
 		record["ability_box_num"] = 100;
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
+		// ゲーム進行: 第1クール第1フェーズ (phases.csv)
+		record["cour"] = 1;
+		record["phase"] = 1;
 		record["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.byId[id] = record;
 		NewSession(record);

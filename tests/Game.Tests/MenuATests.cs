@@ -28,6 +28,7 @@ public class MenuATests
 				Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 				PlayerScene.Load();
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
+				MenuBTests.LoadMasters();
 
 				// J16 settings, J17 help: their first screens
 				Open(typeof(SettingContent), log);

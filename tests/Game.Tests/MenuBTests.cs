@@ -11,17 +11,28 @@ using Xunit;
 public class MenuBTests
 {
 	/// <summary>
-	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
-	/// the masters in; then the content opened as the home menu opens it.
+	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up and
+	/// logs in), the user's tutorial saved as finished; the game started again (the save file keeps the user) to the
+	/// home; the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	private static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null)
+	private static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 		EngineLoop.Run(2f);
 		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-		Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue != null, 30f));
+		Assert.True(EngineLoop.RunUntil(() => GameManager.ExecuteGame, 30f));
+		bool saved = false;
+		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
+		Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+		// the player again: the title logs the saved user in and opens the home
+		EngineLoop.Reset();
+		PlayerScene.Load();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+		EngineLoop.Run(2f);
+		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent" && !DatabaseManager.IsBusy, 30f));
 		LoadMasters();
 		// the resident map manager (the home screen's map) of the game's scene
 		if (MapManager.instance == null)
@@ -32,7 +43,7 @@ public class MenuBTests
 		{
 			beforeOpen();
 		}
-		ContentManager.ReqChangeContentFromClass(content);
+		ContentManager.ReqChangeContentFromClass(content, delivery, null);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 20f));
 	}
 

@@ -242,11 +242,18 @@ namespace UnityEngine
 		/// </summary>
 		internal static void FillPlaceholders(Component component, int depth)
 		{
+			// a placed NGUI sprite always has its atlas (an asset of its own, not a child), a scroll bar its two sprites
+			if (component is UISprite sprite && sprite.atlas == null)
+			{
+				var atlas = new GameObject("atlas", component.gameObject.isAsset) { isPlaceholder = true };
+				atlas.transform.AttachTo(component.transform);
+				sprite.atlas = (UIAtlas)atlas.AttachComponent(typeof(UIAtlas), false);
+			}
 			if (depth <= 0)
 			{
 				return;
 			}
-			for (Type t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			for (Type t = component.GetType(); t != null && (t.Assembly != typeof(Object).Assembly || t == typeof(UIScrollBar)); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{

@@ -115,6 +115,7 @@ internal sealed class ItemSynthContent : MenuContentBase
 	{
 		_Log.W("ItemSynthContent.OnInitialize() S");
 		base.OnInitialize(delivery);
+		MenuBgCreate();
 		RightMenuCreate(buttonData);
 		TitleAmountCreate();
 		contentDelivery = delivery as ItemSynthContentDelivery;
