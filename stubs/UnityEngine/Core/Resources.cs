@@ -236,7 +236,7 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		/// <summary>How many blank widgets a placeholder's row of NGUI widgets holds.</summary>
+		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
 		private const int WIDGET_ROW = 10;
 
 		/// <summary>The nearest component of a type on the placeholder's parents.</summary>
@@ -281,10 +281,10 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
-					if (ft.IsArray && typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract
-						&& !(f.GetValue(component) is Array row && row.Length > 0))
+					if (ft.IsArray && (typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) || typeof(MonoBehaviour).IsAssignableFrom(ft.GetElementType()) && ft.GetElementType().Assembly != typeof(Object).Assembly)
+						&& !ft.GetElementType().IsAbstract && !(f.GetValue(component) is Array row && row.Length > 0))
 					{
-						// a row of NGUI widgets (the digits of a number, a row of stars): blank ones
+						// a row of NGUI widgets or of the game's parts (the digits of a number, a row of stars, a dialog's buttons): blank ones
 						Array widgets = Array.CreateInstance(ft.GetElementType(), WIDGET_ROW);
 						for (int i = 0; i < WIDGET_ROW; i++)
 						{
