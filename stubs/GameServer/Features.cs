@@ -1,7 +1,9 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw, the shop purchase. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), the
+// name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,7 +28,7 @@ internal sealed class Features
 	}
 
 	/// <summary>この要求の処理. 結果コードを返す (0 = 成功)</summary>
-	internal int Answer(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	internal int Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		if (record == null)
 		{
@@ -41,6 +43,63 @@ internal sealed class Features
 			break;
 		case "gacha/play_gachas":
 			return PlayGacha(posted, record, reply);
+		case "user/get_user_profile":
+		{
+			Dictionary<string, JsonNode> target = this.users.Get(QueryInt(query, "user_id"));
+			if (target == null)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			reply["user"] = Profile("UserProfileData", target, record);
+			break;
+		}
+		case "friend/get_friendships":
+			foreach (string list in new[] { "friends", "inviting", "invited", "ban" })
+			{
+				reply[list] = new JsonArray(Ids(record, list).Select(id => (JsonNode)FriendStatus(this.users.Get(id), record)).ToArray());
+			}
+			break;
+		case "friend/search":
+			reply["candidates"] = new JsonArray(Search(query, record).Select(other => (JsonNode)Profile("UserListData", other, record)).ToArray());
+			break;
+		case "friend/propose":
+		{
+			// 申請: 自分の「申請中」と相手の「申請を受けた」に入れる
+			Dictionary<string, JsonNode> target = this.users.Get(Int(posted, "target_user_id"));
+			if (target == null || target == record)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			AddId(record, "inviting", Int(target, "id"));
+			AddId(target, "invited", Int(record, "id"));
+			break;
+		}
+		case "friend/accept":
+		{
+			// 承認: 申請を受けていた相手ごとに、双方の申請を消してフレンドにする
+			var results = new JsonObject();
+			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
+			{
+				int id = (int)node;
+				Dictionary<string, JsonNode> other = this.users.Get(id);
+				if (other == null || !Ids(record, "invited").Contains(id))
+				{
+					results[id.ToString()] = Code("USER_NOT_FOUND");
+					continue;
+				}
+				RemoveId(record, "invited", id);
+				RemoveId(other, "inviting", Int(record, "id"));
+				AddId(record, "friends", id);
+				AddId(other, "friends", Int(record, "id"));
+				results[id.ToString()] = Program.RESULT_SUCCESS;
+			}
+			reply["results"] = results;
+			break;
+		}
+		case "user/change_char_name":
+			// 名前 (送られた値は覚えてある) を変えた時刻: 次に変えられるまでの日数はここから
+			record["char_name_changed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			break;
 		case "shop/purchase":
 			return Purchase(posted, record, reply);
 		case "gacha/get_gacha_item_histories":
@@ -209,6 +268,93 @@ internal sealed class Features
 		reply["shop_limit_item_count"] = null;
 		reply["shop_day_limit_item_count"] = null;
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>フレンド検索 (FriendSearchType: 1 レベル, 2 クラス, 3 名前, 4 ID). 自分は出さない</summary>
+	private IEnumerable<Dictionary<string, JsonNode>> Search(NameValueCollection query, Dictionary<string, JsonNode> record)
+	{
+		string type = Enum.GetName(this.game.GetType("FriendSearchType"), QueryInt(query, "type"));
+		string value = query["value"] ?? string.Empty;
+		foreach (Dictionary<string, JsonNode> other in this.users.All)
+		{
+			if (other == record)
+			{
+				continue;
+			}
+			bool hit = false;
+			switch (type)
+			{
+			case "Id":		hit = Int(other, "id").ToString() == value; break;
+			case "Name":	hit = value.Length > 0 && Text(other, "char_name").Contains(value); break;
+			case "Level":	hit = Int(other, "level").ToString() == value; break;
+			case "Class":	hit = Int(other, "class_id").ToString() == value; break;
+			}
+			if (hit)
+			{
+				yield return other;
+			}
+		}
+	}
+
+	/// <summary>ユーザー other を見る人 viewer に見せるデータ (型 typeName: UserProfileData, UserListData): 同じ名前の値を写す</summary>
+	private JsonObject Profile(string typeName, Dictionary<string, JsonNode> other, Dictionary<string, JsonNode> viewer)
+	{
+		JsonObject profile = this.replies.Blank(typeName);
+		foreach (string key in profile.Select(pair => pair.Key).ToList())
+		{
+			JsonNode kept;
+			if (other.TryGetValue(key, out kept) && kept is JsonValue && profile[key] is JsonValue)
+			{
+				profile[key] = kept.DeepClone();
+			}
+		}
+		if (profile.ContainsKey("status"))
+		{
+			string status = other == viewer ? "Self" : Ids(viewer, "friends").Contains(Int(other, "id")) ? "Friend" : "Guest";
+			profile["status"] = Code("UserStatus", status);
+		}
+		return profile;
+	}
+
+	private JsonObject FriendStatus(Dictionary<string, JsonNode> other, Dictionary<string, JsonNode> viewer)
+	{
+		JsonObject status = this.replies.Blank("FriendStatusData");
+		status["user"] = Profile("UserProfileData", other, viewer);
+		return status;
+	}
+
+	private static List<int> Ids(Dictionary<string, JsonNode> record, string key)
+	{
+		return List(record, key + "_ids").Select(n => (int)n).ToList();
+	}
+
+	private static void AddId(Dictionary<string, JsonNode> record, string key, int id)
+	{
+		if (!Ids(record, key).Contains(id))
+		{
+			List(record, key + "_ids").Add(id);
+		}
+	}
+
+	private static void RemoveId(Dictionary<string, JsonNode> record, string key, int id)
+	{
+		JsonArray ids = List(record, key + "_ids");
+		foreach (JsonNode node in ids.Where(n => (int)n == id).ToList())
+		{
+			ids.Remove(node);
+		}
+	}
+
+	private static string Text(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		return record.TryGetValue(key, out node) && node is JsonValue v && v.TryGetValue(out string s) ? s : string.Empty;
+	}
+
+	private static int QueryInt(NameValueCollection query, string key)
+	{
+		int n;
+		return int.TryParse(query[key], out n) ? n : 0;
 	}
 
 	/// <summary>The game's MessageResultCode value of a name.</summary>

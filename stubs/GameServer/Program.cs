@@ -344,7 +344,7 @@ internal sealed class Server
 			return reply;
 		}
 
-		int code = this.features.Answer(route, posted, record, reply);
+		int code = this.features.Answer(route, posted, request.QueryString, record, reply);
 		if (code != Program.RESULT_SUCCESS)
 		{
 			reply["result_code"] = code;

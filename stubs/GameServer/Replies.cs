@@ -142,8 +142,8 @@ internal sealed class Replies
 		{
 			return null;
 		}
-		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData) には覚えた値を入れる.
-		Dictionary<string, JsonNode> inner = type.Name == "UserData" ? record : null;
+		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData, 自分のレイドの状態) には覚えた値を入れる.
+		Dictionary<string, JsonNode> inner = type.Name == "UserData" || type.Name == "RaidUserStatusData" ? record : null;
 		var json = new JsonObject();
 		foreach (FieldInfo field in SerializedFields(type))
 		{

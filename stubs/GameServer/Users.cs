@@ -24,13 +24,16 @@ internal sealed class Users
 		record["level"] = 1;
 		record["free_crystal"] = 50;
 		record["gill"] = 1000;
+		record["char_name_changed_at"] = 0;
 		record["job_level"] = 1;
+		record["job_id"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;
 		record["item_box_num"] = 100;
 		record["ability_box_num"] = 100;
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
+		record["deck_id"] = 1;
 		// ゲーム進行: 第1クール第1フェーズ (phases.csv)
 		record["cour"] = 1;
 		record["phase"] = 1;
@@ -92,6 +95,19 @@ internal sealed class Users
 			return record;
 		}
 		return null;
+	}
+
+	/// <summary>ID のユーザー (いなければ null)</summary>
+	internal Dictionary<string, JsonNode> Get(int id)
+	{
+		Dictionary<string, JsonNode> record;
+		return this.byId.TryGetValue(id, out record) ? record : null;
+	}
+
+	/// <summary>すべてのユーザー</summary>
+	internal IEnumerable<Dictionary<string, JsonNode>> All
+	{
+		get { return this.byId.Values; }
 	}
 
 	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も)</summary>

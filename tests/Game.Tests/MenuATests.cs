@@ -19,7 +19,7 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			StartAndOpen(server, typeof(SettingContent), log.Writer);
-			Assert.Contains("subGraphic", PlayerScene.Show());
+			Assert.Contains("subBattle", PlayerScene.Show());
 			Open(typeof(HelpContent), log.Writer);
 			Assert.Contains("labelDescription", PlayerScene.Show());
 			Open(typeof(LoginBonusContent), log.Writer);
@@ -58,11 +58,65 @@ public class MenuATests
 		if (mapKey != null)
 		{
 			// the content prefab's inspector value (its background map), which went with the prefab
-			string path = (string)content.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
-			Component prefab = Resources.Load<GameObject>(path).GetComponent(content);
-			content.GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(prefab, mapKey);
+			Inspector(content, null, "mapKey", mapKey);
+		}
+		if (BeforeOpen != null)
+		{
+			BeforeOpen();
+			BeforeOpen = null;
 		}
 		Open(content, log, delivery);
+	}
+
+	internal static Action BeforeOpen;
+
+	/// <summary>
+	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
+	/// a value that went with the missing prefab.
+	/// </summary>
+	internal static void Inspector(Type script, string child, string field, object value)
+	{
+		string path = (string)script.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+		Transform prefab = Resources.Load<GameObject>(path).transform;
+		Transform holder = child == null ? prefab : prefab.Find(child);
+		foreach (Component c in holder.GetComponents<Component>())
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (f != null)
+			{
+				f.SetValue(c, value);
+			}
+		}
+	}
+
+	/// <summary>The profile prefab's inspector values: its profile part shows the summary first.</summary>
+	internal static void ProfileShowsTheSummary()
+	{
+		string path = ProfileAdditionalContent.PREFAB_NAME;
+		Component sub = Resources.Load<GameObject>(path).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
+		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrent", summary.GetValue(sub));
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrentType", ProfileAdditionalContentSubProfile.Type.Summary);
+	}
+
+	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
+	internal static void ProfileInputWindowWiring()
+	{
+		foreach (ProfileAdditionalContentInputWindow window in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<ProfileAdditionalContentInputWindow>(true)))
+		{
+			var tween = (MenuTween)typeof(ProfileAdditionalContentInputWindow).GetField("menuTweenInputDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+			tween.SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+	}
+
+	/// <summary>What the device keyboard does: the text goes into the input field it was opened for, and it closes.</summary>
+	internal static void Type(string text)
+	{
+		UIInput input = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<UIInput>(false)).Single(i => i.selected);
+		input.value = text;
+		input.selected = false;
 	}
 
 	private static void LogIn()
@@ -120,20 +174,65 @@ public class MenuATests
 			EngineLoop.Run(3f);
 
 			// the record, buy, the amount (1), the confirmation
-			foreach (string[] tap in new[]
-			{
-				new[] { "MenuRecordItem (Cache A)", "OnClick" },
-				new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell" },
-				new[] { "MenuDialogItemSubInputAmount", "OnClickButton1" },
-				new[] { "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" },
-			})
-			{
-				Assert.True(PlayerScene.Tap(tap[0], tap[1]), tap[0]);
-				EngineLoop.Run(2f);
-			}
+			Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+		}
+	}
+
+	/// <summary>
+	/// J14: the player's own profile; the name and the comment changed through their input windows (the keyboard
+	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both.
+	/// </summary>
+	[Fact]
+	public void ProfileNameAndCommentChange()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			BeforeOpen = ProfileShowsTheSummary;
+			StartAndOpen(server, typeof(MyProfileContent), log.Writer, "sho01_01");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
+			ProfileInputWindowWiring();
+			Steps(
+				"Button (NameEdit)", "OnRightMenuButtonNameEdit",
+				"nameEditWindow", "OnClickButton1",
+				"inputWindow", "OnClickBox",
+				"type", "Taro",
+				"inputWindow", "OnClickButton1",
+				"MenuSimpleDialog", "OnClickButton1",
+				"profileSummary", "OnClickButtonCommentEdit",
+				"commentEditWindow", "OnClickBox",
+				"type", "Hello",
+				"commentEditWindow", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello\""), 10f));
+			Assert.Equal("Taro", GameManager.UserData.ReferenceValue.char_name);
+			Assert.Equal("Hello", GameManager.UserData.ReferenceValue.introduction_text);
+			string summary = PlayerScene.Show();
+			summary = summary.Substring(summary.IndexOf("profileSummary", StringComparison.Ordinal));
+			Assert.Contains("labelName label=\"Taro\"", summary);
+		}
+	}
+
+	/// <summary>Taps (object, handler) one after another as a user does, a moment apart; ("type", text) types.</summary>
+	private static void Steps(params string[] steps)
+	{
+		for (int i = 0; i < steps.Length; i += 2)
+		{
+			if (steps[i] == "type")
+			{
+				Type(steps[i + 1]);
+			}
+			else
+			{
+				Assert.True(PlayerScene.Tap(steps[i], steps[i + 1]), steps[i] + " " + steps[i + 1]);
+			}
+			EngineLoop.Run(1.5f);
 		}
 	}
 

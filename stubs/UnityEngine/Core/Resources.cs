@@ -345,13 +345,13 @@ namespace UnityEngine
 					}
 				}
 			}
-			// an NGUI part of a prefab has its widgets, scroll bars and atlas (a sprite's atlas, a panel's scroll bar): blank ones
+			// an NGUI part of a prefab has its widgets, scroll bars, atlas and font (a sprite's atlas, a label's font, a panel's scroll bar): blank ones
 			for (Type t = component.GetType(); t != null && t.Namespace == null && t.Assembly == typeof(Object).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
+					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIFont) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
 					{
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
