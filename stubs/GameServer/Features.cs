@@ -270,7 +270,7 @@ internal sealed class Features
 		return Program.RESULT_SUCCESS;
 	}
 
-	/// <summary>フレンド検索 (FriendSearchType: 1 レベル, 2 クラス, 3 名前, 4 ID). 自分は出さない</summary>
+	/// <summary>フレンド検索 (FriendSearchType: レベル, クラス, 名前, ID, 学籍番号). 自分は出さない</summary>
 	private IEnumerable<Dictionary<string, JsonNode>> Search(NameValueCollection query, Dictionary<string, JsonNode> record)
 	{
 		string type = Enum.GetName(this.game.GetType("FriendSearchType"), QueryInt(query, "type"));
@@ -285,6 +285,7 @@ internal sealed class Features
 			switch (type)
 			{
 			case "Id":		hit = Int(other, "id").ToString() == value; break;
+			case "IdentificationKey":	hit = Text(other, "identification_key") == value; break;
 			case "Name":	hit = value.Length > 0 && Text(other, "char_name").Contains(value); break;
 			case "Level":	hit = Int(other, "level").ToString() == value; break;
 			case "Class":	hit = Int(other, "class_id").ToString() == value; break;

@@ -19,6 +19,8 @@ internal sealed class Users
 		record["id"] = id;
 		record["user_id"] = id;
 		record["username"] = "user" + id;
+		// 人に見せる ID (学籍番号)
+		record["identification_key"] = id.ToString("D9");
 		record["password"] = Guid.NewGuid().ToString("N").Substring(0, 12);
 		// 新規ユーザーの初期値
 		record["level"] = 1;

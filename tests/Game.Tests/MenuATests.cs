@@ -32,15 +32,38 @@ public class MenuATests
 	/// </summary>
 	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
 	{
-		// the first start signs the user up and opens the opening tutorial; the tutorial's end is saved as the
-		// tutorial saves it, and the next start logs the same user in to the home
+		LogInAgain(SignUp(server));
+		if (mapKey != null)
+		{
+			// the content prefab's inspector value (its background map), which went with the prefab
+			Inspector(content, null, "mapKey", mapKey);
+		}
+		if (BeforeOpen != null)
+		{
+			BeforeOpen();
+			BeforeOpen = null;
+		}
+		Open(content, log, delivery);
+	}
+
+	/// <summary>
+	/// A first start: the start button signs a new user up and opens the opening tutorial; the tutorial's end is
+	/// saved as the tutorial saves it. Answers the data folder (the user's save data).
+	/// </summary>
+	internal static string SignUp(GameServerProcess server)
+	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
 		LogIn();
 		bool saved = false;
 		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
 		Assert.True(EngineLoop.RunUntil(() => saved, 20f));
-		string folder = Application.persistentDataPath;
+		return Application.persistentDataPath;
+	}
+
+	/// <summary>The next start from the data folder of a user who finished the tutorial: logs in to the home.</summary>
+	internal static void LogInAgain(string folder)
+	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = folder;
 		PlayerScene.Load();
@@ -55,17 +78,6 @@ public class MenuATests
 		{
 			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
 		}
-		if (mapKey != null)
-		{
-			// the content prefab's inspector value (its background map), which went with the prefab
-			Inspector(content, null, "mapKey", mapKey);
-		}
-		if (BeforeOpen != null)
-		{
-			BeforeOpen();
-			BeforeOpen = null;
-		}
-		Open(content, log, delivery);
 	}
 
 	internal static Action BeforeOpen;
@@ -216,6 +228,61 @@ public class MenuATests
 			string summary = PlayerScene.Show();
 			summary = summary.Substring(summary.IndexOf("profileSummary", StringComparison.Ordinal));
 			Assert.Contains("labelName label=\"Taro\"", summary);
+		}
+	}
+
+	/// <summary>
+	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later,
+	/// accepts A's request; the server makes them friends and B's friend list shows A.
+	/// </summary>
+	[Fact]
+	public void FriendsFoundProposedAndAccepted()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			string folderB = SignUp(server);
+			string keyB = GameManager.UserData.ReferenceValue.identification_key;
+			string folderA = SignUp(server);
+			int idA = GameManager.UserData.ReferenceValue.id;
+
+			// A: search by student id, propose
+			LogInAgain(folderA);
+			Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
+			Open(typeof(FriendListContent), log.Writer);
+			Steps(
+				"ContentManager", "OnRightMenuButtonFriendSearchId",
+				"MenuSearchDialog", "OnClickBox",
+				"type", keyB,
+				"MenuSearchDialog", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f));
+			Steps(
+				"MenuRecordFriend 01", "OnClickButtonRequest",
+				"MenuSimpleDialog", "OnClickButton1");
+			EngineLoop.Run(2f);
+			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+			{
+				Steps("MenuSimpleDialog", "OnClickButton1");
+			}
+
+			// B: the request A sent, accepted
+			LogInAgain(folderB);
+			Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
+			var content = (FriendListContent)ContentManager.NowContent;
+			Assert.Equal(new[] { idA }, content.listInvitedUserId);
+			Steps(
+				"MenuRecordFriend 01", "OnClickButtonConfirm",
+				"MenuSimpleDialog", "OnClickButton1");
+			EngineLoop.Run(2f);
+			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+			{
+				Steps("MenuSimpleDialog", "OnClickButton1");
+			}
+			// the friend list, read again from the server, holds A
+			content.StartCoroutine(content.RunFriendDataRenew());
+			Assert.True(EngineLoop.RunUntil(() => content.listFriendUserId.Contains(idA), 10f), log.Text);
+			Assert.Empty(content.listInvitedUserId);
 		}
 	}
 

@@ -297,6 +297,41 @@ namespace UnityEngine
 						f.SetValue(component, widgets);
 						continue;
 					}
+					Type et = ft.IsArray ? ft.GetElementType() : null;
+					if (depth >= 2 && et != null && et.IsClass && et != typeof(string) && !typeof(Object).IsAssignableFrom(et) && et.IsSerializable
+						&& et.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+						&& !(f.GetValue(component) is Array entries && entries.Length > 0))
+					{
+						// a prefab script's row of the game's plain records holding parts (a dialog's layouts): blank ones, their parts blank
+						Array records = Array.CreateInstance(et, WIDGET_ROW);
+						for (int i = 0; i < WIDGET_ROW; i++)
+						{
+							object entry = Activator.CreateInstance(et, true);
+							foreach (FieldInfo ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+							{
+								if (ef.IsInitOnly || !Object.IsSerialized(ef) || ef.GetValue(entry) != null)
+								{
+									continue;
+								}
+								var child = new GameObject(f.Name + i + "." + ef.Name, component.gameObject.isAsset) { isPlaceholder = true };
+								if (ef.FieldType == typeof(GameObject))
+								{
+									child.transform.AttachTo(component.transform);
+									ef.SetValue(entry, child);
+								}
+								else if (typeof(Component).IsAssignableFrom(ef.FieldType) && !ef.FieldType.IsAbstract && ef.FieldType != typeof(Transform))
+								{
+									child.transform.AttachTo(component.transform);
+									Component c = child.AttachComponent(ef.FieldType, false);
+									FillPlaceholders(c, depth - 1);
+									ef.SetValue(entry, c);
+								}
+							}
+							records.SetValue(entry, i);
+						}
+						f.SetValue(component, records);
+						continue;
+					}
 					if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
 					{
 						// a serialized array of plain values is never null in Unity: empty

@@ -32,7 +32,7 @@ internal class FriendListContentSubBase : MenuContentSubBase
 		Debug.Log( "FriendListContentSubBase.RunInit() S" );
 
 		// 親の初期化
-		yield return(StartCoroutine( RunInit() ));
+		yield return(StartCoroutine( base.RunInit() ));
 
 		yield return(StartCoroutine( RunRecordListInit( gameObject ) ));
 
