@@ -19,7 +19,7 @@ public class BattleAbilityTests
 				Game.Start();
 			}
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
-			SetupMasterData();
+			SetupMasterData("game_constants", "texts", "ses");
 			GameObject missionObject = new GameObject("MissionController");
 			missionObject.SetActive(false);
 			MissionController created = missionObject.AddComponent<MissionController>();
@@ -39,7 +39,7 @@ public class BattleAbilityTests
 	}
 
 	// The master data as the log-in sets it up from the server's CSV (the same files the server stand-in sends).
-	private static void SetupMasterData()
+	private static void SetupMasterData(params string[] names)
 	{
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.csproj")))
@@ -48,7 +48,7 @@ public class BattleAbilityTests
 		}
 		List<string> needs = new List<string>();
 		Dictionary<string, string> datas = new Dictionary<string, string>();
-		foreach (string name in new string[] { "game_constants", "texts", "ses" })
+		foreach (string name in names)
 		{
 			needs.Add(name);
 			datas[name] = File.ReadAllText(Path.Combine(root, "002_Assets/Resources/Game/MasterDatas", name + ".csv"));
@@ -90,6 +90,36 @@ public class BattleAbilityTests
 		Assert.False(player.IsEnableBuff(BattleBuffType.Haste));
 		Assert.False(player.IsEnableDebuff(BattleDebuffType.Poison));
 		Assert.True(player.attribute.HP < hp, "poison took " + hp + " to " + player.attribute.HP);
+	}
+
+	// The rules the buffs rest on: a re-attach keeps the stronger and starts the time again, a paused mission stops the clock,
+	// a buff with no duration stays until a forced end, which takes it off at the next frame even while paused.
+	[Fact]
+	public void BuffReattachPauseAndForcedEnd()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		MissionController mission = MissionController.Instance;
+		EngineLoop.Run(0.2f);
+		player.AttachBuff(BattleBuffType.Haste, 30, 2f);
+		EngineLoop.Run(1.5f);
+		player.AttachBuff(BattleBuffType.Haste, 10, 2f);
+		Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
+		EngineLoop.Run(1f);
+		Assert.True(player.IsEnableBuff(BattleBuffType.Haste), "the re-attach did not start the time again");
+		mission.isPause = true;
+		EngineLoop.Run(2f);
+		Assert.True(player.IsEnableBuff(BattleBuffType.Haste), "the time ran while paused");
+		Buff guard = player.AttachBuff(BattleBuffType.Protect, 20, 0f);
+		EngineLoop.Run(0.1f);
+		guard.ForceEndRequest();
+		EngineLoop.Run(0.1f);
+		Assert.False(player.IsEnableBuff(BattleBuffType.Protect));
+		mission.isPause = false;
+		EngineLoop.Run(1.2f);
+		Assert.False(player.IsEnableBuff(BattleBuffType.Haste));
+		Buff lasting = player.AttachBuff(BattleBuffType.Protect, 20, 0f);
+		EngineLoop.Run(3f);
+		Assert.True(lasting.IsEnable && player.IsEnableBuff(BattleBuffType.Protect));
 	}
 
 	// An ability as the controller holds it (the button's Ability component, data set by id).
@@ -166,5 +196,102 @@ public class BattleAbilityTests
 		Assert.True(EngineLoop.RunUntil(() => enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 3f));
 		Assert.True(EngineLoop.RunUntil(() => !enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 5f));
 		UnityEngine.Object.Destroy(go);
+	}
+
+	[Fact]
+	public void SummonAbilityBringsTheNpcWhoseAIAttacksTheEnemy()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		SetupMasterData("npcs", "summoned_npc_dialogues", "abilities", "reinforce_abilities", "npc_ability_chains", "summoned_npcs", "ability_effect_prefabs", "items", "pc_random_voices");
+		// The battle field as the mission's map holds it (one objective walled at ±20), its camera, and an enemy ahead of the player.
+		MissionController mission = MissionController.Instance;
+		MissionObjective objective = new GameObject("Objective").AddComponent<MissionObjective>();
+		objective.northEnd = new GameObject("North", typeof(BoxCollider)).transform;
+		objective.northEnd.position = new Vector3(0f, 0f, 20f);
+		objective.southEnd = new GameObject("South", typeof(BoxCollider)).transform;
+		objective.southEnd.position = new Vector3(0f, 0f, -20f);
+		objective.eastEnd = new GameObject("East", typeof(BoxCollider)).transform;
+		objective.eastEnd.position = new Vector3(20f, 0f, 0f);
+		objective.westEnd = new GameObject("West", typeof(BoxCollider)).transform;
+		objective.westEnd.position = new Vector3(-20f, 0f, 0f);
+		mission.objectives = new MissionObjective[] { objective };
+		mission.missionProgress = 1;
+		if (mission.transform.parent == null)
+		{
+			mission.transform.parent = new GameObject("Mission").transform;
+		}
+		if (MissionCamera.Instance == null)
+		{
+			GameObject cameraObject = new GameObject("MissionCamera");
+			cameraObject.AddComponent<MissionCamera>();
+			cameraObject.transform.position = new Vector3(0f, 3f, -6f);
+		}
+		if (MissionEnemyManager.Instance == null)
+		{
+			new GameObject("MissionEnemyManager").AddComponent<MissionEnemyManager>();
+		}
+		if (AbilityManager.Instance == null)
+		{
+			// the battle UI's ability panel (its prefab a placeholder), where invoked abilities show their names
+			UnityEngine.Object.Instantiate(Resources.Load("AbilityManager"));
+		}
+		GameObject enemyObject = new GameObject("Enemy");
+		enemyObject.AddComponent<CharacterController>();
+		GameObject enemyModel = new GameObject("Avatar");
+		enemyModel.AddComponent<Animator>();
+		enemyModel.transform.parent = enemyObject.transform;
+		EnemyCommonData enemy = enemyObject.AddComponent<EnemyCommonData>();
+		enemy.attribute = enemyObject.AddComponent<CombatAttributes>();
+		enemy.attribute.HP_MAX = 5000;
+		enemy.attribute.HP = 5000;
+		enemy.attribute.enemyFlag = true;
+		enemy.abilityController = enemyObject.AddComponent<EnemyAbilityController>();
+		enemy.abilityController.thisEnemy = enemy;
+		enemyObject.transform.position = new Vector3(0f, 0f, 6f);
+		player.targetEnemy = enemy;
+		// The NPC's model prefab (art missing) with the parts the summon reads from it: character, attributes, NPC ability controller, RAIN agent and mind.
+		NpcData npcData = Database<NpcDatabase, NpcData>.Get(1);
+		GameObject prefab = Resources.Load(npcData.GetModelPrefabPath(StandardContentType.Mission)) as GameObject;
+		if (prefab.GetComponents<PlayerCharacterOnMission>().Length == 0)
+		{
+			GameObject npcModel = new GameObject("Avatar");
+			npcModel.AddComponent<Animator>();
+			npcModel.transform.parent = prefab.transform;
+			prefab.AddComponent<CharacterController>();
+			prefab.AddComponent<RAIN.Core.RAINAgent>();
+			prefab.AddComponent<RAIN.Motion.AICharacterController>();
+			prefab.AddComponent<RAIN.Minds.BehaviorTreeMind>();
+			PlayerCharacterOnMission npcPrefab = prefab.AddComponent<PlayerCharacterOnMission>();
+			npcPrefab.attribute = prefab.AddComponent<CombatAttributes>();
+			NPCAbilityController npcAbility = prefab.AddComponent<NPCAbilityController>();
+			npcAbility.thisPlayer = npcPrefab;
+			npcPrefab.ability = npcAbility;
+		}
+		// The summon ability as the deck's slot holds it: its master row at level 1 (NPC 1, level 1).
+		Ability summon = new GameObject("Ability 8001").AddComponent<Ability>();
+		summon.SetAbilityData(Database<AbilityDatabase, AbilityData>.Get(58001), 1);
+		summon.abilityOwner = player;
+		player.ability.abilityTarget = enemy.attribute;
+		player.ability.MakeEffect(summon);
+		Assert.Equal("AbilityEffect_8001", player.ability.CurrentAbilityEffect.GetType().Name);
+		Assert.True(EngineLoop.RunUntil(() => mission.summonedNpcList.Count > 0, 5f), "no NPC summoned");
+		PlayerCharacterOnMission npc = mission.summonedNpcList[0];
+		Assert.True(npc.IsSummonedNpc());
+		// It runs in to its summoner by the root motion of its run animation (art missing, the stand-in's animator moves nothing): put it where that run ends.
+		Assert.True(EngineLoop.RunUntil(() => npc.aiController != null, 2f), "the NPC's AI did not start");
+		Vector3 runEnd = player.Position + player.transform.forward * 1f;
+		runEnd.y = 0f;
+		npc.Position = runEnd;
+		// Then its AI readies its chain's first ability (Ultima) at the enemy, 5 m off, out of the reach of its arrival bomb, and invokes it. The prepare animation's start-to-loop step is the
+		// animator controller's transition (art missing): do it when the start plays.
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			if (npc.IsCurrentAnimation(PlayerCharacterOnMission.Animation.PrepareAbility_Start))
+			{
+				npc.PlayAnimationForce(PlayerCharacterOnMission.Animation.PrepareAbility_Loop);
+			}
+			return enemy.attribute.HP < 5000;
+		}, 10f), "enemy HP " + enemy.attribute.HP + " ai " + (npc.aiController == null ? "none" : npc.aiController.DebugLogText()));
+		UnityEngine.Object.Destroy(enemyObject);
 	}
 }

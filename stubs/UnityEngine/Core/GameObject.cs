@@ -228,6 +228,11 @@ namespace UnityEngine
 				Debug.LogWarning("AddComponent: not a component type " + componentType);
 				return null;
 			}
+			if (this.isAsset)
+			{
+				// a prefab given its parts by hand is a made prefab, no longer a blank placeholder that grows what is asked of it
+				this.isPlaceholder = false;
+			}
 			return this.AttachComponent(componentType, true);
 		}
 

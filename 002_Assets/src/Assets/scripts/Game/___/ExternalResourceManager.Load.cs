@@ -326,11 +326,11 @@ internal sealed partial class ExternalResourceManager
 
 		T asset = null;
 		string path = GetPackPath(identifier);
+		string name = !string.IsNullOrEmpty(assetName) ? assetName
+					: !string.IsNullOrEmpty(fileName) ? fileName
+					: Path.GetFileName(identifier);
 		if (File.Exists(path))
 		{
-			string name = !string.IsNullOrEmpty(assetName) ? assetName
-						: !string.IsNullOrEmpty(fileName) ? fileName
-						: Path.GetFileName(identifier);
 			byte[] bytes = ReadFromPack(path, name);
 			if (bytes != null)
 			{
@@ -340,8 +340,10 @@ internal sealed partial class ExternalResourceManager
 		else
 		{
 			// パックが無い (絵や音はこのプロジェクトに無い): 端末内リソースを使う
-			Debug.Log("ExternalResourceManager no pack [" + path + "], Resources.Load(" + identifier + ")");
-			asset = Resources.Load(identifier, typeof(T)) as T;
+			// パックの中のファイル名が識別子 (フォルダ) と別なら、そのフォルダの中のもの
+			string resourcePath = Path.GetFileName(identifier) == name ? identifier : identifier + "/" + name;
+			Debug.Log("ExternalResourceManager no pack [" + path + "], Resources.Load(" + resourcePath + ")");
+			asset = Resources.Load(resourcePath, typeof(T)) as T;
 		}
 
 		if (isModal && isProcessing)
