@@ -122,6 +122,32 @@ public class BattleAbilityTests
 		Assert.True(lasting.IsEnable && player.IsEnableBuff(BattleBuffType.Protect));
 	}
 
+	// The debuff rules the AI and attack code read: slow keeps the stronger and never slows below a tenth; a paralysis draws its
+	// Intensity% at each action, and after it has struck the character acts for its duration before it can strike again.
+	[Fact]
+	public void SlowFloorAndParalyzeDraw()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		EngineLoop.Run(0.2f);
+		player.AttachDebuff(BattleDebuffType.Slow, 50, 10f);
+		Assert.Equal(0.5f, player.attribute.GetSlowSpeed(), 3);
+		player.AttachDebuff(BattleDebuffType.Slow, 95, 10f);
+		player.AttachDebuff(BattleDebuffType.Slow, 20, 10f);
+		Assert.Equal(0.1f, player.attribute.GetSlowSpeed(), 3);
+		Paralyze sure = (Paralyze)player.AttachDebuff(BattleDebuffType.Paralyze, 100, 10f);
+		Assert.True(sure.IsTemporarilyParalyze(true));
+		sure.TemporarilyParalyze();
+		Assert.False(sure.IsTemporarilyParalyze(true), "struck again while paralysed");
+		EngineLoop.Run(1.2f);
+		Assert.True(sure.IsTemporarilyParalyze(true));
+		player.DetachDebuff(BattleDebuffType.Paralyze);
+		Paralyze never = (Paralyze)player.AttachDebuff(BattleDebuffType.Paralyze, 0, 10f);
+		for (int i = 0; i < 20; i++)
+		{
+			Assert.False(never.IsTemporarilyParalyze(true));
+		}
+	}
+
 	// An ability as the controller holds it (the button's Ability component, data set by id).
 	private static Ability MakeAbility(PlayerCharacterOnMission owner, int abilityId, int categoryId, int intensity, float duration)
 	{
