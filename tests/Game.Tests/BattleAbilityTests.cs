@@ -318,6 +318,8 @@ public class BattleAbilityTests
 			}
 			return enemy.attribute.HP < 5000;
 		}, 10f), "enemy HP " + enemy.attribute.HP + " ai " + (npc.aiController == null ? "none" : npc.aiController.DebugLogText()));
+		// (its run out is root motion too: it is taken off here)
+		UnityEngine.Object.Destroy(npc.gameObject);
 		UnityEngine.Object.Destroy(enemyObject);
 	}
 }
