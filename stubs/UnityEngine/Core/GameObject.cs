@@ -50,6 +50,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A prefab's copy, built as an asset, joins the scene.</summary>
+		internal void EnterScene()
+		{
+			this.isAsset = false;
+			sceneObjects.Add(this);
+		}
+
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
 			return sceneObjects.ToArray().Where(g => !g.destroyed);

@@ -281,7 +281,7 @@ namespace UnityEngine
 			clone.tag = source.tag;
 			clone.layer = source.layer;
 			clone.activeSelf = source.activeSelf;
-			clone.isAsset = false;
+			clone.EnterScene();
 			clone.isPlaceholder = source.isPlaceholder;
 			clone.transform.SetLocal(source.transform.localPosition, source.transform.localRotation, source.transform.localScale);
 			if (parent != null)
