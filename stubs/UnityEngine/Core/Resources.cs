@@ -268,6 +268,13 @@ namespace UnityEngine
 				atlas.transform.AttachTo(component.transform);
 				sprite.atlas = (UIAtlas)atlas.AttachComponent(typeof(UIAtlas), false);
 			}
+			// a placed NGUI label always has its font (the game wraps its texts with it)
+			if (component is UILabel label && label.font == null)
+			{
+				var font = new GameObject("font", component.gameObject.isAsset) { isPlaceholder = true };
+				font.transform.AttachTo(component.transform);
+				label.font = (UIFont)font.AttachComponent(typeof(UIFont), false);
+			}
 			if (depth <= 0)
 			{
 				return;
