@@ -165,6 +165,7 @@ internal sealed class Server
 	private readonly Users users = new Users();
 	private readonly Masters masters;
 	private readonly Features features;
+	private readonly HomeFeatures homeFeatures;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -178,6 +179,7 @@ internal sealed class Server
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
+		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
 	}
 
 	internal string Url
@@ -341,6 +343,12 @@ internal sealed class Server
 		if (route == "master/get_master_versions" || route == "master/get_masters")
 		{
 			this.masters.Answer(route, request.QueryString["masters"], reply);
+			return reply;
+		}
+		int homeCode = this.homeFeatures.Answer(route, posted, record, reply);
+		if (homeCode != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = homeCode;
 			return reply;
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -55,5 +56,68 @@ public class MenuAHomeTests
 			Assert.True(PlayerScene.Tap("Button (Sound)", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelBgmVolume label=\"30\""), 10f), PlayerScene.Show());
 		}
+	}
+
+	/// <summary>
+	/// J18: a campaign's serial code typed in its dialog: the server stand-in checks it and puts the campaign's item in
+	/// the present box; the success dialog shows.
+	/// </summary>
+	[Fact]
+	public void SerialCodeGrantsTheCampaignItem()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f), PlayerScene.Show());
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
+		}
+	}
+
+	/// <summary>
+	/// J18: an unknown code, and a code used once already, are refused by the server stand-in; the result code's reason
+	/// shows in a dialog and nothing is granted.
+	/// </summary>
+	[Fact]
+	public void WrongSerialShowsTheError()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
+			SendSerial("99999999");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDが正しくありません\""), 10f), PlayerScene.Show());
+			Assert.Empty(GameManager.DeliveryItems.Value);
+			CloseDialog();
+
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f));
+			CloseDialog();
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
+			Assert.Single(GameManager.DeliveryItems.Value);
+		}
+	}
+
+	private static void CloseDialog()
+	{
+		Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") == null, 10f));
+		EngineLoop.Run(1f);
+	}
+
+	/// <summary>The campaign tapped, the code typed in its dialog as the keyboard types it, OK tapped.</summary>
+	private static void SendSerial(string code)
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)") != null, 10f));
+		var sub = PlayerScene.FindActive("subSelect").GetComponent<SerialIdInputContentSubSelect>();
+		// the prefab's wiring: the dialog's tween reports its end to the page
+		var tween = (MenuTween)typeof(SerialIdInputContentSubSelect).GetField("tweenDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
+		tween.SetCallTarget(sub.gameObject, "OnMenuTweenEndIn");
+		Assert.True(PlayerScene.Tap("CampaignRecordPrefab(Clone)", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("titleLabel label=\"はじめてキャンペーン\""), 10f));
+		EngineLoop.Run(1f);
+		var input = (InputTextBox)typeof(SerialIdInputContentSubSelect).GetField("inputSereal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
+		input.SetText(code);
+		Assert.True(PlayerScene.Tap("spriteButton1", "OnTapDecide"));
 	}
 }

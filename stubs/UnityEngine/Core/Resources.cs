@@ -268,13 +268,6 @@ namespace UnityEngine
 				atlas.transform.AttachTo(component.transform);
 				sprite.atlas = (UIAtlas)atlas.AttachComponent(typeof(UIAtlas), false);
 			}
-			// a placed NGUI label always has its font (the game wraps its texts with it)
-			if (component is UILabel label && label.font == null)
-			{
-				var font = new GameObject("font", component.gameObject.isAsset) { isPlaceholder = true };
-				font.transform.AttachTo(component.transform);
-				label.font = (UIFont)font.AttachComponent(typeof(UIFont), false);
-			}
 			if (depth <= 0)
 			{
 				return;
@@ -346,13 +339,13 @@ namespace UnityEngine
 					}
 				}
 			}
-			// an NGUI part of a prefab has its widgets, scroll bars and atlas (a sprite's atlas, a panel's scroll bar): blank ones
+			// an NGUI part of a prefab has its widgets, scroll bars, atlas and font (a sprite's atlas, a label's font, a panel's scroll bar): blank ones
 			for (Type t = component.GetType(); t != null && t.Namespace == null && t.Assembly == typeof(Object).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
+					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIFont) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
 					{
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);

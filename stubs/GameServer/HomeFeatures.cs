@@ -1,0 +1,154 @@
+// Part of the game server stand-in: the home menu's routes whose reply is worked out from the request, the
+// user's record and the master data: the serial code. Each sets the reply fields it owns; Replies.Fill fills the rest.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+
+internal sealed class HomeFeatures
+{
+	// シリアルコード: サーバーが発行したコード → キャンペーン ID (サーバー側だけの表; クライアントは持たない)
+	private static readonly Dictionary<string, int> SerialCodes = new Dictionary<string, int>
+	{
+		{ "20260001", 1 },
+	};
+
+	private readonly string masterDir;
+	private readonly Assembly game;
+	private readonly Replies replies;
+
+	internal HomeFeatures(string masterDir, Replies replies)
+	{
+		this.masterDir = masterDir;
+		this.replies = replies;
+		this.game = replies.GameAssembly;
+	}
+
+	/// <summary>この要求の処理. 結果コードを返す (0 = 成功)</summary>
+	internal int Answer(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		if (record == null)
+		{
+			return Program.RESULT_SUCCESS;
+		}
+		switch (route)
+		{
+		case "campaign/activate_serial":
+			return ActivateSerial(posted, record, reply);
+		}
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>シリアルコード: キャンペーンのコードなら、そのキャンペーンのアイテムをプレゼントボックスへ (1 ユーザー 1 回)</summary>
+	private int ActivateSerial(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		int campaignId = Int(posted, "campaign_id");
+		string serial = posted != null && posted["serial_id"] is JsonValue v && v.TryGetValue(out string s) ? s : null;
+		Dictionary<string, string> campaign = Rows("campaigns").FirstOrDefault(c => c["id"] == campaignId.ToString());
+		if (campaign == null)
+		{
+			return Code("MessageResultCode", "CAMPAIGN_NOT_FOUND");
+		}
+		int owner;
+		if (serial == null || !SerialCodes.TryGetValue(serial, out owner) || owner != campaignId)
+		{
+			return Code("MessageResultCode", "SERIAL_NOT_FOUND");
+		}
+		JsonArray used = List(record, "activated_serials");
+		if (used.Any(u => (string)u == serial))
+		{
+			return Code("MessageResultCode", "ALREADY_SERIAL");
+		}
+		used.Add(serial);
+
+		JsonArray box = List(record, "user_delivery_items");
+		var delivered = new JsonArray();
+		foreach (Dictionary<string, string> row in Rows("campaign_items").Where(r => r["campaign_id"] == campaignId.ToString()))
+		{
+			int itemId = int.Parse(row["item_id"]);
+			int category = int.Parse(Rows("items").First(r => r["id"] == row["item_id"])["category_id"]);
+			JsonObject item = this.replies.Blank("DeliveryItemData");
+			item["id"] = box.Count + 1;
+			item["category_id"] = category;
+			item["source_id"] = Code("DeliveryItemSource", "Compensation");
+			item["description"] = campaign["name"];
+			item["removed_at"] = null;
+			// 中身: その分類の所持データ (装備品)
+			JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
+			owned["id"] = box.Count + 1;
+			owned["item_id"] = itemId;
+			owned["level"] = 1;
+			owned["ownedCategory"] = Code("OwnedCategory", "Item");
+			owned["itemCategory"] = category;
+			owned["removed_at"] = null;
+			item["user_equippable_item"] = owned;
+			box.Add(item);
+			delivered.Add(item.DeepClone());
+		}
+		reply["user_delivery_items"] = delivered;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>The value of a name of one of the game's enums.</summary>
+	private int Code(string enumName, string name)
+	{
+		return Convert.ToInt32(Enum.Parse(this.game.GetType(enumName), name));
+	}
+
+	private static JsonArray List(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(key, out node) || !(node is JsonArray))
+		{
+			node = new JsonArray();
+			record[key] = node;
+		}
+		return (JsonArray)node;
+	}
+
+	private static int Int(JsonObject json, string key)
+	{
+		JsonNode node;
+		if (json == null || !json.TryGetPropertyValue(key, out node) || !(node is JsonValue v))
+		{
+			return 0;
+		}
+		if (v.TryGetValue(out int n))
+		{
+			return n;
+		}
+		return v.TryGetValue(out string s) && int.TryParse(s, out n) ? n : 0;
+	}
+
+	/// <summary>マスターデータ &lt;name&gt;.csv の行 (見出しの名前 → 値)</summary>
+	private List<Dictionary<string, string>> Rows(string name)
+	{
+		var rows = new List<Dictionary<string, string>>();
+		string path = Path.Combine(this.masterDir, name + ".csv");
+		if (!File.Exists(path))
+		{
+			return rows;
+		}
+		string[] header = null;
+		foreach (string line in File.ReadAllLines(path))
+		{
+			string[] cells = line.Split(',');
+			if (cells[0] == "#")
+			{
+				header = cells;
+			}
+			else if (cells[0] == "@" && header != null)
+			{
+				var row = new Dictionary<string, string>();
+				for (int i = 1; i < header.Length && i < cells.Length; i++)
+				{
+					row[header[i]] = cells[i];
+				}
+				rows.Add(row);
+			}
+		}
+		return rows;
+	}
+}
