@@ -155,6 +155,7 @@ internal sealed class Server
 	private readonly Replies replies;
 	private readonly Users users = new Users();
 	private readonly Masters masters;
+	private readonly Routes routes;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -164,6 +165,7 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+		this.routes = new Routes(this.users, this.replies);
 	}
 
 	internal string Url
@@ -304,6 +306,7 @@ internal sealed class Server
 			return reply;
 		}
 
+		this.routes.Answer(route, posted, request.QueryString, record, reply);
 		this.replies.Fill(route, reply, now, record);
 		return reply;
 	}

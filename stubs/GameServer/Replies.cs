@@ -65,8 +65,30 @@ internal sealed class Replies
 		}
 		foreach (FieldInfo field in SerializedFields(receive))
 		{
-			reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
+			// 要求から作った値 (Routes) はそのまま
+			if (!reply.ContainsKey(field.Name))
+			{
+				reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
+			}
 		}
+	}
+
+	/// <summary>返答の受信データの型 (なければ null)</summary>
+	internal Type ReceiveType(string route)
+	{
+		Type receive;
+		return this.receiveTypes.TryGetValue(route, out receive) ? receive : null;
+	}
+
+	/// <summary>型のオブジェクト: 各フィールドは値の表 (フィールド名 -> 値) から, なければ型の素の値</summary>
+	internal JsonObject Build(Type type, Dictionary<string, JsonNode> values)
+	{
+		var json = new JsonObject();
+		foreach (FieldInfo field in SerializedFields(type))
+		{
+			json[field.Name] = Value(field.FieldType, field.Name, null, values, 1);
+		}
+		return json;
 	}
 
 	internal static IEnumerable<FieldInfo> SerializedFields(Type type)

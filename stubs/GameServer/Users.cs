@@ -11,6 +11,19 @@ internal sealed class Users
 	private readonly Dictionary<string, int> bySession = new Dictionary<string, int>();
 	private int lastId = 100000;
 
+	/// <summary>知っているユーザーすべて (登録順)</summary>
+	internal IEnumerable<Dictionary<string, JsonNode>> All
+	{
+		get { return this.byId.Values; }
+	}
+
+	/// <summary>ID のユーザー (いなければ null)</summary>
+	internal Dictionary<string, JsonNode> ById(int id)
+	{
+		Dictionary<string, JsonNode> record;
+		return this.byId.TryGetValue(id, out record) ? record : null;
+	}
+
 	/// <summary>新規登録: ID、ユーザー名、パスワード、セッションを作る</summary>
 	internal Dictionary<string, JsonNode> SignUp()
 	{

@@ -1,6 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +20,7 @@ public class MenuBTests
 	/// logs in), the user's tutorial saved as finished; the game started again (the save file keeps the user) to the
 	/// home; the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	private static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
@@ -94,6 +99,114 @@ public class MenuBTests
 			EngineLoop.Run(2f);
 			Assert.Equal("AllResultContent", ContentManager.NowContentId);
 			Assert.True(((Component)ContentManager.NowContent).gameObject.activeInHierarchy);
+		}
+	}
+
+	/// <summary>
+	/// J20: a user with no guild creates one (name typed in the input dialog, category and policy picked, the
+	/// confirmation answered); the server keeps it, the guild screen then shows the user's guild, and the member
+	/// list shows the user as its leader.
+	/// </summary>
+	[Fact]
+	public void GuildCreateThenMemberList()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(GuildContent));
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(guild.IsDispTypeFree);
+
+			// the create screen (its button is in the missing prefab: the content's own sub-scene change)
+			bool shown = false;
+			guild.StartCoroutine(Then(guild.RunChangeSubScene(GuildContent.SubScene.CreateGuild), () => shown = true));
+			Assert.True(EngineLoop.RunUntil(() => shown, 10f));
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
+			EngineLoop.Run(1f);
+			MenuInputDialog input = UnityEngine.Object.FindObjectOfType<MenuInputDialog>();
+			input.SetText("Knights");
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectCategory"));
+			EngineLoop.Run(1f);
+			guild.dialogSelectCategoryPolicy.Select(0);
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectPolicy"));
+			EngineLoop.Run(1f);
+			guild.dialogSelectCategoryPolicy.Select(0);
+			EngineLoop.Run(1f);
+			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonCreate"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => guild.GuildData != null && guild.GuildData.name == "Knights", 10f));
+			Assert.False(guild.IsDispTypeFree);
+			Assert.True(guild.IsDispTypeJoinPresident);
+
+			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("MenuRecordGuildMember"), 10f));
+			Assert.Contains("labelGuildTitle label=\"団長\"", PlayerScene.Show());
+			Assert.Single(guild.ListMemberJoin);
+			Assert.Equal(GameManager.UserId, guild.ListMemberJoin[0].memberData.user_id);
+		}
+	}
+
+	/// <summary>
+	/// J20: another player's guild shows on the invite board; the user asks to join it and the server keeps the
+	/// request (the user's guild state: that guild, not joined yet).
+	/// </summary>
+	[Fact]
+	public void GuildJoinRequestFromInviteBoard()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// another player makes a guild
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
+			int lions = (int)made["guild"]["id"];
+
+			StartAndOpen(server, typeof(GuildContent));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
+			Func<GuildContentRecordInviteBoard> listed = () => UnityEngine.Object.FindObjectsOfType<GuildContentRecordInviteBoard>().FirstOrDefault(r => r.data != null);
+			Assert.True(EngineLoop.RunUntil(() => listed() != null, 10f));
+			GuildContentRecordInviteBoard record = listed();
+			Assert.Equal("Lions", record.data.name);
+			Assert.Equal("welcome", record.data.message);
+			Assert.True(PlayerScene.Tap("draggablePanel/" + record.name, "OnClickRecord"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("dialogInviteBoardDetail", "OnClickButtonPropose"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+
+			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
+			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
+			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
+		}
+	}
+
+	private static IEnumerator Then(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>A message straight to the server stand-in, as another client (or this one) sends it.</summary>
+	private static JsonObject Post(GameServerProcess server, string route, string session, string body)
+	{
+		using (var http = new HttpClient())
+		{
+			var request = new HttpRequestMessage(HttpMethod.Post, server.Url + "android/" + route) { Content = new StringContent(body, Encoding.UTF8, "application/json") };
+			if (session != null)
+			{
+				request.Headers.Add("X-FL-SessionId", session);
+			}
+			return (JsonObject)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
 		}
 	}
 

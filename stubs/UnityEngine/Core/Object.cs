@@ -264,7 +264,8 @@ namespace UnityEngine
 
 		private static GameObject CloneNode(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			var clone = new GameObject(source.name, true);
+			// an instantiated object is a scene object (Find and FindObjectsOfType see it)
+			var clone = new GameObject(source.name, false);
 			map[source] = clone;
 			map[source.transform] = clone.transform;
 			clone.tag = source.tag;

@@ -230,10 +230,24 @@ namespace UnityEngine
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
-				FillPlaceholders(c, 2);
+				FillPlaceholders(c, 3);
 			}
 			prefabs[path] = prefab;
 			return prefab;
+		}
+
+		/// <summary>The first component of the type on an object above the component's own (null if none).</summary>
+		private static Component Above(Component component, Type type)
+		{
+			for (Transform t = component.transform.parent; t != null; t = t.parent)
+			{
+				Component found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -282,6 +296,11 @@ namespace UnityEngine
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && Above(component, ft) != null)
+					{
+						// a reference to a kind of object the prefab holds above (a sub-scene's content) points to it
+						f.SetValue(component, Above(component, ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{

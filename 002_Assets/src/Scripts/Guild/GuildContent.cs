@@ -85,6 +85,12 @@ internal sealed class GuildContent : MenuContentBase
 	internal GuildContentDialogSelectCategoryPolicy dialogSelectCategoryPolicy;
 
 	/// <summary>
+	/// 招待掲示板の詳細（入部申請）ダイアログ（GuildContentRecordInviteBoard が子から探す）
+	/// </summary>
+	[SerializeField]
+	private GuildContentDialogInviteBoardDetail dialogInviteBoardDetail;
+
+	/// <summary>
 	/// 現在のサブシーン
 	/// </summary>
 	internal SubScene subScene = SubScene.Max;
@@ -416,7 +422,9 @@ internal sealed class GuildContent : MenuContentBase
 	/// </summary>
 	internal IEnumerator OnRightMenuButtonGuildInviteBoard()
 	{
+		// 最初の分を取得してから開く（招待掲示板は持っている取得結果からレコードを作る）
 		InviteBoardNextOffset = 0;
+		yield return StartCoroutine(RunMessageGetInviteBoard(MessageGuildGetRecruitingMessages.GetCountMax));
 		yield return StartCoroutine(RunChangeSubScene(SubScene.InviteBoard));
 	}
 

@@ -1,0 +1,227 @@
+// Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
+// keeps (the users' class points, the guilds and their members), not only from the caller's own record.
+// Each fills the reply fields it knows; Replies fills the rest as for every message.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+
+internal sealed class Routes
+{
+	// GuildState (002_Assets): FreeRequest = 0, JoinIn = 4
+	private const int GUILD_STATE_FREE_REQUEST = 0;
+	private const int GUILD_STATE_JOIN_IN = 4;
+	// 団長の肩書き (GuildContent.LeaderTitleId)
+	private const int LEADER_TITLE_ID = 1;
+	private const int GUILD_MEMBER_MAX = 30;
+
+	private readonly Users users;
+	private readonly Replies replies;
+
+	// ギルド: id -> フィールド
+	private readonly Dictionary<int, Dictionary<string, JsonNode>> guilds = new Dictionary<int, Dictionary<string, JsonNode>>();
+	// ユーザー id -> ギルドでの状態 (GuildMemberData のフィールド)
+	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
+	private int lastGuildId;
+
+	internal Routes(Users users, Replies replies)
+	{
+		this.users = users;
+		this.replies = replies;
+	}
+
+	internal void Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		if (record == null)
+		{
+			return;
+		}
+		int userId = (int)record["id"];
+		switch (route)
+		{
+			case "class_point_ranking/get_total":
+				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
+				break;
+			case "class_point_ranking/get_rank":
+				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
+				break;
+			case "guild/create_guild":
+				CreateGuild(userId, posted, reply);
+				break;
+			case "guild/get_state":
+				GetState(route, userId, reply);
+				break;
+			case "guild/get_members":
+				GetMembers(route, userId, reply);
+				break;
+			case "guild/get_recruiting_messages":
+				reply["guilds"] = Page(this.guilds.Values.Select(g => RecruitingMessage(route, g)), query);
+				break;
+			case "guild/propose":
+				Propose(userId, posted);
+				break;
+		}
+	}
+
+	// ---- ranking ----
+
+	private IEnumerable<Dictionary<string, JsonNode>> RankedByClassPoint()
+	{
+		return this.users.All.OrderByDescending(u => Number(u, "class_point")).ThenBy(u => Number(u, "id"));
+	}
+
+	private JsonObject RankingEntry(string route, Dictionary<string, JsonNode> user, int rank)
+	{
+		Type entry = ElementType(route, "members");
+		var values = new Dictionary<string, JsonNode>();
+		values["rank"] = rank;
+		values["class_point"] = Number(user, "class_point");
+		JsonObject json = this.replies.Build(entry, values);
+		json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
+		return json;
+	}
+
+	// ---- guild ----
+
+	private void CreateGuild(int userId, JsonObject posted, JsonObject reply)
+	{
+		int id = ++this.lastGuildId;
+		var guild = new Dictionary<string, JsonNode>();
+		guild["id"] = id;
+		guild["name"] = Text(posted, "name");
+		guild["category_id"] = Number(posted, "category_id");
+		guild["policy_id"] = Number(posted, "policy_id");
+		guild["guild_level"] = 1;
+		guild["member_count"] = 1;
+		guild["introduction_comment"] = Text(posted, "introduction_comment");
+		guild["principal_comment"] = Text(posted, "principal_comment");
+		this.guilds[id] = guild;
+
+		var member = new Dictionary<string, JsonNode>();
+		member["user_id"] = userId;
+		member["guild_id"] = id;
+		member["title_id"] = LEADER_TITLE_ID.ToString();
+		member["guild_title_id"] = LEADER_TITLE_ID;
+		member["state"] = GUILD_STATE_JOIN_IN;
+		member["leader"] = 1;
+		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		this.members[userId] = member;
+		reply["guild"] = this.replies.Build(FieldType("guild/create_guild", "guild"), guild);
+	}
+
+	private void GetState(string route, int userId, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> member;
+		if (!this.members.TryGetValue(userId, out member))
+		{
+			return;
+		}
+		reply["user_guild"] = this.replies.Build(FieldType(route, "user_guild"), member);
+		Dictionary<string, JsonNode> guild;
+		if (this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild))
+		{
+			reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
+		}
+	}
+
+	private void GetMembers(string route, int userId, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> mine;
+		var list = new JsonArray();
+		if (this.members.TryGetValue(userId, out mine) && Number(mine, "state") == GUILD_STATE_JOIN_IN)
+		{
+			Type entry = ElementType(route, "members");
+			foreach (var pair in this.members.Where(m => Number(m.Value, "guild_id") == Number(mine, "guild_id")))
+			{
+				var json = new JsonObject();
+				json["userListData"] = this.replies.Build(entry.GetField("userListData", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, this.users.ById(pair.Key));
+				json["memberData"] = this.replies.Build(entry.GetField("memberData", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, pair.Value);
+				list.Add(json);
+			}
+		}
+		reply["members"] = list;
+	}
+
+	private JsonObject RecruitingMessage(string route, Dictionary<string, JsonNode> guild)
+	{
+		var values = new Dictionary<string, JsonNode>(guild);
+		int id = (int)Number(guild, "id");
+		values["member_count"] = this.members.Values.Count(m => Number(m, "guild_id") == id && Number(m, "state") == GUILD_STATE_JOIN_IN);
+		values["member_max"] = GUILD_MEMBER_MAX;
+		var leader = this.members.FirstOrDefault(m => Number(m.Value, "guild_id") == id && Number(m.Value, "leader") == 1);
+		Dictionary<string, JsonNode> leaderUser = leader.Value == null ? null : this.users.ById(leader.Key);
+		values["leader_name"] = leaderUser != null && leaderUser.ContainsKey("char_name") ? leaderUser["char_name"].DeepClone() : string.Empty;
+		values["message"] = guild["introduction_comment"] == null ? null : guild["introduction_comment"].DeepClone();
+		return this.replies.Build(ElementType(route, "guilds"), values);
+	}
+
+	private void Propose(int userId, JsonObject posted)
+	{
+		var member = new Dictionary<string, JsonNode>();
+		member["user_id"] = userId;
+		member["guild_id"] = Number(posted, "guild_id");
+		member["state"] = GUILD_STATE_FREE_REQUEST;
+		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		this.members[userId] = member;
+	}
+
+	// ---- helpers ----
+
+	/// <summary>offset/count (クエリ) の分だけ</summary>
+	private static JsonArray Page(IEnumerable<JsonObject> items, NameValueCollection query)
+	{
+		int offset;
+		int count;
+		if (!int.TryParse(query["offset"], out offset))
+		{
+			offset = 0;
+		}
+		if (!int.TryParse(query["count"], out count))
+		{
+			count = int.MaxValue;
+		}
+		var array = new JsonArray();
+		foreach (JsonObject item in items.Skip(offset).Take(count))
+		{
+			array.Add(item);
+		}
+		return array;
+	}
+
+	private Type FieldType(string route, string field)
+	{
+		return this.replies.ReceiveType(route).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType;
+	}
+
+	private Type ElementType(string route, string listField)
+	{
+		return FieldType(route, listField).GetGenericArguments()[0];
+	}
+
+	private static long Number(IDictionary<string, JsonNode> values, string key)
+	{
+		JsonNode node;
+		if (values != null && values.TryGetValue(key, out node) && node is JsonValue value && value.GetValueKind() == System.Text.Json.JsonValueKind.Number)
+		{
+			return (long)double.Parse(value.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
+		}
+		return 0;
+	}
+
+	private static long Number(JsonObject json, string key)
+	{
+		return json == null ? 0 : Number((IDictionary<string, JsonNode>)json, key);
+	}
+
+	private static string Text(JsonObject json, string key)
+	{
+		JsonNode node;
+		if (json != null && json.TryGetPropertyValue(key, out node) && node is JsonValue value && value.TryGetValue(out string text))
+		{
+			return text;
+		}
+		return string.Empty;
+	}
+}
