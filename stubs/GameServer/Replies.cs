@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 internal sealed class Replies
@@ -65,12 +66,18 @@ internal sealed class Replies
 		}
 		foreach (FieldInfo field in SerializedFields(receive))
 		{
-			// 要求から作った値 (Routes) はそのまま
-			if (!reply.ContainsKey(field.Name))
+			if (reply.ContainsKey(field.Name))
 			{
-				reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
+				continue;
 			}
+			reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
 		}
+	}
+
+	/// <summary>ゲームの型 typeName の既定値のオブジェクト (すべてのフィールド入り)</summary>
+	internal JsonObject Blank(string typeName)
+	{
+		return (JsonObject)Value(this.GameAssembly.GetType(typeName), null, null, null, 0);
 	}
 
 	/// <summary>返答の受信データの型 (なければ null)</summary>
@@ -180,19 +187,19 @@ internal sealed class Replies
 		{
 			return typeof(IList).IsAssignableFrom(type);
 		}
-		var plain = (JsonValue)value;
+		JsonValueKind kind = value.GetValueKind();
 		if (type == typeof(string))
 		{
-			return plain.TryGetValue(out string _);
+			return kind == JsonValueKind.String;
 		}
 		if (type == typeof(bool))
 		{
-			return plain.TryGetValue(out bool _);
+			return kind == JsonValueKind.True || kind == JsonValueKind.False;
 		}
 		if (type.IsPrimitive || type.IsEnum || IsJsonConvertible(type))
 		{
-			// 数 (サーバーが入れた int も, 送られた JSON の数も)
-			return plain.GetValueKind() == System.Text.Json.JsonValueKind.Number;
+			// 数 (覚えた int/long も; JsonValue の TryGetValue<double> は int の値を double と認めない)
+			return kind == JsonValueKind.Number;
 		}
 		return false;
 	}

@@ -35,6 +35,7 @@ internal sealed class Users
 		record["password"] = Guid.NewGuid().ToString("N").Substring(0, 12);
 		// 新規ユーザーの初期値
 		record["level"] = 1;
+		record["free_crystal"] = 50;
 		record["job_level"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;
@@ -60,6 +61,29 @@ internal sealed class Users
 			{
 				record["logged_in_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				NewSession(record);
+				return record;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>引継ぎ ID (16 文字の英数字) をまだ持たないユーザーに作る</summary>
+	internal void MakeSuccessionKey(Dictionary<string, JsonNode> record)
+	{
+		if (!record.ContainsKey("succession_key"))
+		{
+			record["succession_key"] = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
+		}
+	}
+
+	/// <summary>引継ぎ: 引継ぎ ID とパスワードが合うユーザー</summary>
+	internal Dictionary<string, JsonNode> CheckPassword(string successionKey, string password)
+	{
+		foreach (var record in this.byId.Values)
+		{
+			JsonNode key;
+			if (successionKey != null && record.TryGetValue("succession_key", out key) && (string)key == successionKey && (string)record["password"] == password)
+			{
 				return record;
 			}
 		}

@@ -76,6 +76,8 @@ internal sealed partial class ExternalResourceManager
 
 			if (success && !isCancelled)
 			{
+				// 外部リソースフォルダ (アーカイブが無くても: 次回のロードチェックはこれで初回ダウンロード済みとみる)
+				Directory.CreateDirectory(ExternalResourceDefinition.GetCacheExternalResourceFolderPath());
 				var saveData = SaveDataManager.saveData;
 				saveData.isExternalResourceFirstDownloadOver = true;
 				SaveDataManager.saveData = saveData;
@@ -83,6 +85,8 @@ internal sealed partial class ExternalResourceManager
 
 				isFinishedFirstDonwload = true;
 				load_first = false;
+				// 常駐ファイルのキャッシュは次のロードチェックで作る (このロードでは調べていない)
+				isNeedUpdateCache = false;
 			}
 		}
 		else if (g_cacheData != null)
