@@ -190,6 +190,37 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J22: the class point ranking lists the players by class point as the server ranks them: another player
+	/// with 500 points first (the gold panel), the user (no points yet) second, with the user's level.
+	/// </summary>
+	[Fact]
+	public void RankingListsPlayersByClassPoint()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// another player who has 500 class points
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			Post(server, "user/get_user", other, "{\"class_point\":500}");
+
+			StartAndOpen(server, typeof(RankingContent));
+			Func<RankingList[]> records = () => UnityEngine.Object.FindObjectsOfType<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
+			Assert.True(EngineLoop.RunUntil(() => records().Length == 2, 10f));
+			string first = Describe(records()[0]);
+			string second = Describe(records()[1]);
+			Assert.Contains("spriteBg=uiPanelBase1", first);
+			Assert.Contains("uiCp5", first);
+			Assert.Contains("spriteBg=uiPanelBase2", second);
+			Assert.Contains("spriteLevel0=uiLv1", second);
+		}
+	}
+
+	/// <summary>The sprites of a record as "name=sprite" pairs.</summary>
+	private static string Describe(Component record)
+	{
+		return string.Join(" ", record.GetComponentsInChildren<UISprite>(true).Select(s => s.name + "=" + s.spriteName));
+	}
+
 	private static IEnumerator Then(IEnumerator routine, Action done)
 	{
 		yield return routine;
