@@ -187,7 +187,7 @@ internal sealed class Features
 	}
 
 	/// <summary>マスターデータ &lt;name&gt;.csv の行 (見出しの名前 → 値)</summary>
-	private List<Dictionary<string, string>> Rows(string name)
+	internal List<Dictionary<string, string>> Rows(string name)
 	{
 		var rows = new List<Dictionary<string, string>>();
 		string path = Path.Combine(this.masterDir, name + ".csv");

@@ -179,7 +179,7 @@ internal sealed class Server
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
-		this.routes = new Routes(this.users, this.replies);
+		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 	}
 
 	internal string Url

@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members), not only from the caller's own record.
+// keeps (the users' class points, the guilds and their members, the decision's period), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -17,8 +17,14 @@ internal sealed class Routes
 	private const int LEADER_TITLE_ID = 1;
 	private const int GUILD_MEMBER_MAX = 30;
 
+	// DecisionState (002_Assets): OutsidePeriod = 1, Accept = 3
+	private const int DECISION_STATE_OUTSIDE_PERIOD = 1;
+	private const int DECISION_STATE_ACCEPT = 3;
+
 	private readonly Users users;
 	private readonly Replies replies;
+	// マスターデータの行 (名前 -> 列名 -> 値)
+	private readonly Func<string, List<Dictionary<string, string>>> rows;
 
 	// ギルド: id -> フィールド
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> guilds = new Dictionary<int, Dictionary<string, JsonNode>>();
@@ -26,10 +32,11 @@ internal sealed class Routes
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
 	private int lastGuildId;
 
-	internal Routes(Users users, Replies replies)
+	internal Routes(Users users, Replies replies, Func<string, List<Dictionary<string, string>>> rows)
 	{
 		this.users = users;
 		this.replies = replies;
+		this.rows = rows;
 	}
 
 	internal void Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
@@ -61,6 +68,11 @@ internal sealed class Routes
 				break;
 			case "guild/propose":
 				Propose(userId, posted);
+				break;
+			case "decision/get_status":
+				// 受付中: 期間内の決断 (decisions) があるとき. 投票はまだ誰もしていない (投票を送る画面が無い)
+				reply["decision_state"] = this.rows("decisions").Any(IsOpen) ? DECISION_STATE_ACCEPT : DECISION_STATE_OUTSIDE_PERIOD;
+				reply["vote_counts"] = new JsonObject();
 				break;
 		}
 	}
@@ -165,6 +177,18 @@ internal sealed class Routes
 		member["state"] = GUILD_STATE_FREE_REQUEST;
 		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.members[userId] = member;
+	}
+
+	// ---- decision ----
+
+	private static bool IsOpen(Dictionary<string, string> decision)
+	{
+		const string format = "yyyy/MM/dd HH:mm:ss";
+		var styles = System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal;
+		DateTime now = DateTime.UtcNow;
+		DateTime start = DateTime.ParseExact(decision["start_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
+		DateTime end = DateTime.ParseExact(decision["end_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
+		return start <= now && now < end;
 	}
 
 	// ---- helpers ----

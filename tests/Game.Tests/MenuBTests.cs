@@ -215,6 +215,22 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J26: the decision notice shows the open decision's two choices (the decision master and its options), after
+	/// the server answers the decision's status.
+	/// </summary>
+	[Fact]
+	public void DecisionNoticeShowsTheChoices()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(DecisionContent));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("subNotice"), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelChoice label=\"[A0A0A0]東へ\""), 10f));
+			Assert.Contains("labelChoice label=\"[A0A0A0]西へ\"", PlayerScene.Show());
+		}
+	}
+
 	/// <summary>The sprites of a record as "name=sprite" pairs.</summary>
 	private static string Describe(Component record)
 	{
