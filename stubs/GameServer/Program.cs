@@ -166,6 +166,7 @@ internal sealed class Server
 	private readonly Masters masters;
 	private readonly Features features;
 	private readonly HomeFeatures homeFeatures;
+	private readonly Routes routes;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -180,6 +181,7 @@ internal sealed class Server
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
 		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
+		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 	}
 
 	internal string Url
@@ -358,6 +360,7 @@ internal sealed class Server
 			reply["result_code"] = code;
 			return reply;
 		}
+		this.routes.Answer(route, posted, request.QueryString, record, reply);
 		this.replies.Fill(route, reply, now, record);
 		return reply;
 	}

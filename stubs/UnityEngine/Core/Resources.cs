@@ -230,7 +230,7 @@ namespace UnityEngine
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
-				FillPlaceholders(c, 2);
+				FillPlaceholders(c, 3);
 			}
 			prefabs[path] = prefab;
 			return prefab;
