@@ -24,8 +24,25 @@ internal static class PlayerScene
 		go.SetActive(false);
 		Initializer initializer = go.AddComponent<Initializer>();
 		typeof(Initializer).GetField("initialContent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(initializer, initialContent);
+		MissionPrefab();
 		go.SetActive(true);
 		return go;
+	}
+
+	/// <summary>
+	/// The battle contents' prefabs hold the mission's controller object (MissionController, with the RAIN agent it
+	/// turns off, its missionContent the content), which the content's code reaches by MissionController.Instance.
+	/// The prefabs are missing: their placeholders get that object (the rest of it is grown as placeholders are).
+	/// </summary>
+	private static void MissionPrefab()
+	{
+		foreach (string path in new[] { SampleMissionContent.PREFAB_NAME, SampleRaidMissionContent.PREFAB_NAME, OpeningRaidMissionContent.PREFAB_NAME })
+		{
+			GameObject prefab = Resources.Load<GameObject>(path);
+			Transform controller = prefab.transform.Find("MissionController");
+			controller.GetComponent<RAIN.Core.RAINAgent>();
+			controller.GetComponent<MissionController>().missionContent = prefab;
+		}
 	}
 
 	/// <summary>

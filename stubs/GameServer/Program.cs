@@ -2,7 +2,8 @@
 // POST /<platform>/<feature>/<action> with HTTP 200 and a JSON object holding "time" (now, Unix seconds),
 // "result_code" and every field the message's MessageRecieveData reads (Replies.cs), keeps what each user
 // posted (Users.cs), serves master data from the project's data files encrypted the way the client's
-// EncryptUtility decrypts (Masters.cs), and refuses every store receipt (the player stays unpaid).
+// EncryptUtility decrypts (Masters.cs), starts and ends missions from the master rows (Missions.cs), and refuses
+// every store receipt (the player stays unpaid).
 //
 // Options (or environment variables):
 //   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1 by default); loopback only
@@ -155,6 +156,7 @@ internal sealed class Server
 	private readonly Replies replies;
 	private readonly Users users = new Users();
 	private readonly Masters masters;
+	private readonly Missions missions;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -164,6 +166,7 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+		this.missions = new Missions(masterDir, this.replies.GameAssembly);
 	}
 
 	internal string Url
@@ -305,6 +308,7 @@ internal sealed class Server
 		}
 
 		this.replies.Fill(route, reply, now, record);
+		this.missions.Answer(route, posted, record, reply, this.users, this.replies);
 		return reply;
 	}
 

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 internal sealed class Replies
@@ -67,6 +68,12 @@ internal sealed class Replies
 		{
 			reply[field.Name] = Value(field.FieldType, field.Name, now, record, 0);
 		}
+	}
+
+	/// <summary>ゲームの型 (名前) の値を、あるユーザーの記録から作る</summary>
+	internal JsonNode Make(string typeName, Dictionary<string, JsonNode> record)
+	{
+		return Value(this.GameAssembly.GetType(typeName), null, null, record, 0);
 	}
 
 	internal static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -131,8 +138,8 @@ internal sealed class Replies
 		{
 			return null;
 		}
-		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData) には覚えた値を入れる.
-		Dictionary<string, JsonNode> inner = type.Name == "UserData" ? record : null;
+		// クラス: そのフィールドすべて. ユーザーの記録 (UserData, UserProfileData) には覚えた値を入れる.
+		Dictionary<string, JsonNode> inner = type.Name == "UserData" || type.Name == "UserProfileData" ? record : null;
 		var json = new JsonObject();
 		foreach (FieldInfo field in SerializedFields(type))
 		{
@@ -158,18 +165,19 @@ internal sealed class Replies
 		{
 			return typeof(IList).IsAssignableFrom(type);
 		}
-		var plain = (JsonValue)value;
+		JsonValueKind kind = value.GetValueKind();
 		if (type == typeof(string))
 		{
-			return plain.TryGetValue(out string _);
+			return kind == JsonValueKind.String;
 		}
 		if (type == typeof(bool))
 		{
-			return plain.TryGetValue(out bool _);
+			return kind == JsonValueKind.True || kind == JsonValueKind.False;
 		}
 		if (type.IsPrimitive || type.IsEnum || IsJsonConvertible(type))
 		{
-			return plain.TryGetValue(out double _);
+			// 数 (覚えた int/long も; JsonValue の TryGetValue<double> は int の値を double と認めない)
+			return kind == JsonValueKind.Number;
 		}
 		return false;
 	}

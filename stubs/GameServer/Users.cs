@@ -66,6 +66,13 @@ internal sealed class Users
 		return null;
 	}
 
+	/// <summary>ID のユーザー (いなければ null)</summary>
+	internal Dictionary<string, JsonNode> ById(int id)
+	{
+		Dictionary<string, JsonNode> record;
+		return this.byId.TryGetValue(id, out record) ? record : null;
+	}
+
 	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も)</summary>
 	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted)
 	{

@@ -184,3 +184,69 @@ public class BattleMissionTests
 		UnityEngine.Object.Destroy(label.gameObject);
 	}
 }
+
+/// <summary>J30: a whole mission with the server stand-in (a class of its own: the running mission is the game's one MissionController).</summary>
+public class BattleMissionFlowTests
+{
+	// A message sent as the menus send it (MenuMessage.Run on a running coroutine), until it is answered.
+	private static void Send(MenuMessageBase message)
+	{
+		bool done = false;
+		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
+		Assert.True(EngineLoop.RunUntil(() => done, 10f));
+		Assert.True(message.IsSuccess);
+	}
+
+	private static System.Collections.IEnumerator Answered(System.Collections.IEnumerator run, Action done)
+	{
+		yield return GameManager.Instance.StartCoroutine(run);
+		done();
+	}
+
+	/// <summary>
+	/// J30: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
+	/// SampleMissionContent with its answer): the server's waves are the mission's master rows, the mission's
+	/// controller makes one objective a wave with its leader; the mission's end pays the waves' gill.
+	/// </summary>
+	[Fact]
+	public void MissionRunsOnTheServersWavesAndItsEndPaysTheUser()
+	{
+		using (var server = new GameServerProcess())
+		{
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && ContentManager.NowContentId != "TitleContent" && !DatabaseManager.IsBusy, 60f));
+			EngineLoop.Run(2f);
+
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			// mission_waves 1 → 2 with their popups: two slimes, then the goblin leading a slime
+			Assert.Equal(new[] { 1, 2 }, receive.mission_waves.ConvertAll(w => w.wave_id));
+			Assert.Equal(new[] { "スライム", "スライム" }, receive.mission_waves[0].enemies.ConvertAll(e => e.enemyData.name));
+			Assert.Equal(new[] { "ゴブリン", "スライム" }, receive.mission_waves[1].enemies.ConvertAll(e => e.enemyData.name));
+
+			var missionData = new MissionController.MissionStartRecieveData();
+			missionData.missionId = 1;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+			ContentManager.ReqChangeContentFromClass(typeof(SampleMissionContent), new MissionContentDelivery(missionData), null);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.objectives != null, 20f));
+			MissionController mission = MissionController.Instance;
+			Assert.Same(missionData, mission.missionStartRecieveData);
+			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(mission.objectives, o => o.enemyLeaderData.id));
+
+			int gill = GameManager.UserData.Value.gill;
+			var end = new MessageMissionSaveTransaction.MessageSendData();
+			end.transaction_id = receive.transaction_id;
+			end.mission_id = 1;
+			Send(new MessageMissionSaveTransaction(end, null));
+			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
+			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1).succeeded_count);
+		}
+	}
+}

@@ -195,6 +195,7 @@ internal static class JsonUtility
                     }
                     field.SetValue(instance, fieldValue);
                 }
+                if (instance is DataBasis) { ((DataBasis)instance).AfterSetup(); }
 
                 // 値の返却
                 result = instance;

@@ -1,0 +1,212 @@
+// Part of the game server stand-in: a mission's start and end, worked out from the master data files.
+// mission/get_companies_profile_begin_transaction opens a transaction and answers the mission's waves (the
+// mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
+// mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
+// closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json.Nodes;
+
+internal sealed class Missions
+{
+	private sealed class Transaction
+	{
+		internal int userId;
+		internal int missionId;
+		internal int exp;
+		internal int gill;
+	}
+
+	private readonly string folder;
+	private readonly Type messageResultCode;
+	private readonly Dictionary<string, Transaction> transactions = new Dictionary<string, Transaction>();
+	private readonly Random random = new Random();
+
+	internal Missions(string folder, Assembly game)
+	{
+		this.folder = folder;
+		this.messageResultCode = game.GetType("MessageResultCode");
+	}
+
+	/// <summary>ミッションの API なら返答を仕上げる</summary>
+	internal void Answer(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply, Users users, Replies replies)
+	{
+		if (route == "mission/get_companies_profile_begin_transaction")
+		{
+			int missionId = Number(posted, "mission_id");
+			var transaction = new Transaction { userId = Number(record, "id"), missionId = missionId };
+			var waves = new JsonArray();
+			foreach (Dictionary<string, string> wave in Waves(missionId))
+			{
+				waves.Add(Wave(wave, transaction));
+			}
+			string id = Guid.NewGuid().ToString("N");
+			this.transactions[id] = transaction;
+			reply["transaction_id"] = id;
+			reply["mission_waves"] = waves;
+			reply["user1"] = Companion(Number(posted, "user_id1"), users, replies);
+			reply["user2"] = Companion(Number(posted, "user_id2"), users, replies);
+		}
+		else if (route == "mission/save_transaction" || route == "mission/save_transaction_failed")
+		{
+			string id = posted == null ? null : (string)posted["transaction_id"];
+			Transaction transaction;
+			if (id == null || !this.transactions.TryGetValue(id, out transaction) || transaction.userId != Number(record, "id"))
+			{
+				reply["result_code"] = (int)Enum.Parse(this.messageResultCode, "TRANSACTION_NOT_FOUND");
+				return;
+			}
+			this.transactions.Remove(id);
+			if (route == "mission/save_transaction")
+			{
+				record["exp"] = Number(record, "exp") + transaction.exp;
+				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;
+				record["gill"] = Number(record, "gill") + transaction.gill;
+				reply["user"] = replies.Make("UserData", record);
+			}
+		}
+	}
+
+	/// <summary>ミッションのウェーブ: 最初のウェーブ (どのウェーブの次でもないもの) から next_wave_id をたどる</summary>
+	private List<Dictionary<string, string>> Waves(int missionId)
+	{
+		List<Dictionary<string, string>> rows = Rows("mission_waves").Where(r => Field(r, "mission_id") == missionId).ToList();
+		var waves = new List<Dictionary<string, string>>();
+		Dictionary<string, string> wave = rows.FirstOrDefault(r => !rows.Any(o => Field(o, "next_wave_id") == Field(r, "id")));
+		while (wave != null && !waves.Contains(wave))
+		{
+			waves.Add(wave);
+			wave = rows.FirstOrDefault(r => Field(r, "id") == Field(wave, "next_wave_id"));
+		}
+		return waves;
+	}
+
+	private JsonObject Wave(Dictionary<string, string> wave, Transaction transaction)
+	{
+		Dictionary<string, string> popup = Popup(wave);
+		var json = new JsonObject();
+		json["wave_id"] = Field(wave, "id");
+		json["g_model"] = Field(wave, "g_model");
+		json["g_effect"] = Field(wave, "g_effect");
+		json["bgm"] = Text(wave, "bgm");
+		json["drop_items"] = new JsonArray();
+		json["exp"] = Field(popup, "exp");
+		json["gill"] = Field(popup, "gill");
+		json["repop_num"] = Field(popup, "repop_num");
+		json["reinforcement_num"] = Field(popup, "reinforcement_num");
+		json["remain_num"] = Field(popup, "remain_num");
+		var enemies = new JsonArray();
+		for (int i = 1; popup != null && popup.ContainsKey("enemy_id_" + i); i++)
+		{
+			int enemyId = Field(popup, "enemy_id_" + i);
+			if (enemyId > 0)
+			{
+				var enemy = new JsonObject();
+				enemy["id"] = enemyId;
+				enemy["pop_point"] = Field(popup, "enemy_id_" + i + "_pop_point");
+				enemy["repop_flag"] = Field(popup, "enemy_id_" + i + "_repop_flag");
+				enemies.Add(enemy);
+			}
+		}
+		json["enemies"] = enemies;
+		transaction.exp += Field(popup, "exp");
+		transaction.gill += Field(popup, "gill");
+		return json;
+	}
+
+	/// <summary>ウェーブの出現パターン: mission_enemy_popup_id_N をその重み _N_p で引く</summary>
+	private Dictionary<string, string> Popup(Dictionary<string, string> wave)
+	{
+		var choices = new List<KeyValuePair<int, int>>();
+		for (int i = 1; wave.ContainsKey("mission_enemy_popup_id_" + i); i++)
+		{
+			int id = Field(wave, "mission_enemy_popup_id_" + i);
+			int weight = Field(wave, "mission_enemy_popup_id_" + i + "_p");
+			if (id > 0 && weight > 0)
+			{
+				choices.Add(new KeyValuePair<int, int>(id, weight));
+			}
+		}
+		int popupId = 0;
+		int draw = this.random.Next(Math.Max(1, choices.Sum(c => c.Value)));
+		foreach (var choice in choices)
+		{
+			if (draw < choice.Value)
+			{
+				popupId = choice.Key;
+				break;
+			}
+			draw -= choice.Value;
+		}
+		return Rows("mission_enemy_popups").FirstOrDefault(r => Field(r, "id") == popupId);
+	}
+
+	/// <summary>同行者のプロフィール (知らないユーザーなら null)</summary>
+	private static JsonNode Companion(int userId, Users users, Replies replies)
+	{
+		Dictionary<string, JsonNode> companion = users.ById(userId);
+		return companion == null ? null : replies.Make("MessageMissionGetCompaniesProfileBeginTransaction+MessageRecieveUserProfileData", companion);
+	}
+
+	/// <summary>マスターの行 (見出し "#" の列名 → 値)</summary>
+	private List<Dictionary<string, string>> Rows(string master)
+	{
+		var rows = new List<Dictionary<string, string>>();
+		string path = Path.Combine(this.folder, master + ".csv");
+		if (!File.Exists(path))
+		{
+			return rows;
+		}
+		string[] header = null;
+		foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
+		{
+			string[] cells = line.Split(',');
+			if (cells[0] == "#")
+			{
+				header = cells;
+			}
+			else if (cells[0] == "@" && header != null)
+			{
+				var row = new Dictionary<string, string>();
+				for (int i = 1; i < header.Length && i < cells.Length; i++)
+				{
+					if (header[i].Length > 0)
+					{
+						row[header[i]] = cells[i];
+					}
+				}
+				rows.Add(row);
+			}
+		}
+		return rows;
+	}
+
+	private static int Field(Dictionary<string, string> row, string name)
+	{
+		string text;
+		int value;
+		return row != null && row.TryGetValue(name, out text) && int.TryParse(text, out value) ? value : 0;
+	}
+
+	private static string Text(Dictionary<string, string> row, string name)
+	{
+		string text;
+		return row != null && row.TryGetValue(name, out text) ? text : string.Empty;
+	}
+
+	private static int Number(JsonObject json, string name)
+	{
+		JsonNode node;
+		return json != null && json.TryGetPropertyValue(name, out node) && node is JsonValue value && value.TryGetValue(out int number) ? number : 0;
+	}
+
+	private static int Number(Dictionary<string, JsonNode> record, string name)
+	{
+		JsonNode node;
+		return record != null && record.TryGetValue(name, out node) && node is JsonValue value && value.TryGetValue(out int number) ? number : 0;
+	}
+}
