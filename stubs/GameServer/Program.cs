@@ -11,6 +11,8 @@
 //                                                   18080 when neither names one
 //   --masters DIR        GAME_SERVER_MASTER_DIR     master data files <name>.csv (002_Assets/Resources/Game/MasterDatas)
 //   --maintenance        GAME_SERVER_MAINTENANCE=1  answer every message "maintenance" (result code MAINTENANCE_ALL)
+//   --resources DIR      GAME_SERVER_RESOURCE_DIR   external resource files the game GETs (its external resource host is
+//                                                   this server): GET /Android/<path> serves DIR/Android/<path>, from a Range offset if asked
 // Once listening it prints one line "GameServer listening on http://HOST:PORT/ ..."; the client reaches it with
 // GAME_SERVER_HOST=HOST:PORT.
 using System;
@@ -28,6 +30,7 @@ internal static class Program
 	internal const int RESULT_SUCCESS = 0;
 	internal const int RESULT_MAINTENANCE_ALL = 90;
 	internal const int RESULT_LOGIN_FAILED = 102;
+	internal const int RESULT_FAILED_CHECK_PASSWORD = 143;
 	internal const int RESULT_INVALID_APP_STORE_RECEIPT = 601;
 	internal const int RESULT_INVALID_GOOGLE_PLAY_PAYLOAD = 602;
 
@@ -40,6 +43,7 @@ internal static class Program
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		string masterDir = Environment.GetEnvironmentVariable("GAME_SERVER_MASTER_DIR");
 		bool maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") == "1";
+		string resourceDir = Environment.GetEnvironmentVariable("GAME_SERVER_RESOURCE_DIR");
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--host" && i + 1 < args.Length)
@@ -53,6 +57,10 @@ internal static class Program
 			else if (args[i] == "--masters" && i + 1 < args.Length)
 			{
 				masterDir = args[++i];
+			}
+			else if (args[i] == "--resources" && i + 1 < args.Length)
+			{
+				resourceDir = args[++i];
 			}
 			else if (args[i] == "--maintenance")
 			{
@@ -96,6 +104,7 @@ internal static class Program
 		{
 			int listenPort = portNumber == 0 ? FreeLoopbackPort() : portNumber;
 			var candidate = new Server(name + ":" + listenPort, masterDir, maintenance);
+			candidate.ResourceDir = resourceDir;
 			try
 			{
 				if (!candidate.Start())
@@ -160,6 +169,9 @@ internal sealed class Server
 	private readonly object gate = new object();
 	private HttpListener listener;
 
+	/// <summary>外部リソースのファイルを置いたフォルダ (無ければ GET は 404)</summary>
+	internal string ResourceDir { get; set; }
+
 	internal Server(string host, string masterDir, bool maintenance)
 	{
 		this.host = host;
@@ -210,6 +222,11 @@ internal sealed class Server
 
 	private void Handle(HttpListenerContext context)
 	{
+		if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath.StartsWith(ResourceFiles.ROOT, StringComparison.Ordinal))
+		{
+			ResourceFiles.Serve(this.ResourceDir, context);
+			return;
+		}
 		string body;
 		using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 		{
@@ -237,11 +254,12 @@ internal sealed class Server
 		reply["result_code"] = Program.RESULT_SUCCESS;
 
 		string[] parts = request.Url.AbsolutePath.Trim('/').Split('/');
-		if (parts.Length < 3)
+		if (parts.Length < 2)
 		{
 			return reply;
 		}
-		string route = parts[1] + "/" + parts[2];
+		// <feature>/<action> (get_class_change_rule has no feature)
+		string route = string.Join("/", parts, 1, parts.Length - 1);
 
 		if (this.maintenance)
 		{
@@ -282,9 +300,29 @@ internal sealed class Server
 				return reply;
 			}
 		}
+		else if (route == "user/check_password")
+		{
+			// 引継ぎ: 引継ぎ ID とパスワードが合うユーザー (返答はそのユーザー名)
+			record = this.users.CheckPassword(Text(posted, "succession_key"), Text(posted, "password"));
+			if (record == null)
+			{
+				reply["result_code"] = Program.RESULT_FAILED_CHECK_PASSWORD;
+				return reply;
+			}
+		}
 		else
 		{
 			record = this.users.Find(request.Headers["X-FL-SessionId"], request.QueryString["uid"]);
+		}
+		if (record != null && route == "user/get_succession_key")
+		{
+			this.users.MakeSuccessionKey(record);
+		}
+		else if (record != null && route == "user/change_password")
+		{
+			// 引継ぎ用パスワード = 次からのログインパスワード
+			record["password"] = Text(posted, "password");
+			record["login_password_changed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		}
 		if (record != null && posted != null)
 		{
