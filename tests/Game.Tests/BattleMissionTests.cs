@@ -206,7 +206,8 @@ public class BattleMissionFlowTests
 	/// <summary>
 	/// J30: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
 	/// SampleMissionContent with its answer): the server's waves are the mission's master rows, the mission's
-	/// controller makes one objective a wave with its leader; the mission's end pays the waves' gill.
+	/// controller makes one objective a wave with its leader and spawns the first wave; the mission's end pays the
+	/// waves' gill.
 	/// </summary>
 	[Fact]
 	public void MissionRunsOnTheServersWavesAndItsEndPaysTheUser()
@@ -239,6 +240,10 @@ public class BattleMissionFlowTests
 			MissionController mission = MissionController.Instance;
 			Assert.Same(missionData, mission.missionStartRecieveData);
 			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(mission.objectives, o => o.enemyLeaderData.id));
+			// the first wave's two slimes spawned from their prefabs with their rows' HP
+			MissionObjective first = mission.objectives[0];
+			Assert.True(EngineLoop.RunUntil(() => first.enemyInstancesNumber == 2, 10f), "enemies " + first.enemyInstancesNumber);
+			Assert.All(new[] { first.enemyInstances[0], first.enemyInstances[1] }, e => Assert.Equal(120, e.GetComponent<EnemyCommonData>().attribute.HP_MAX));
 
 			int gill = GameManager.UserData.Value.gill;
 			var end = new MessageMissionSaveTransaction.MessageSendData();

@@ -20,6 +20,7 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		/// <summary>A blank stand-in for a missing prefab (or its copy): asked for a component or child it lacks, it grows a blank one.</summary>
 		internal bool isPlaceholder;
+		private const int MAX_PLACEHOLDER_LEVEL = 4;
 		private bool activeSelfValue = true;
 
 		public GameObject() : this("New Game Object")
@@ -266,7 +267,14 @@ namespace UnityEngine
 			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
 			{
 				found = this.AttachComponent(type, false);
-				Resources.FillPlaceholders(found, 2);
+				// filled 2 levels deep, down to the 4th placeholder level (a grown component whose Awake asks its
+				// placeholder children for components would otherwise grow placeholders without end)
+				int level = 0;
+				for (Transform t = this.transform.parent; t != null && t.gameObject.isPlaceholder; t = t.parent)
+				{
+					level++;
+				}
+				Resources.FillPlaceholders(found, Math.Min(2, MAX_PLACEHOLDER_LEVEL - level));
 				// the grown component and the placeholders it was given wake as a loaded object's do
 				this.ActivateTree();
 			}

@@ -236,6 +236,20 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		/// <summary>A component of the type on the object or one above it, or null.</summary>
+		private static Component Owner(Transform transform, Type type)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				Component found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
 		/// <summary>
 		/// Fills the null serialized references of a component with blank child placeholders of the field's type
 		/// (asset children for an asset, scene children for a scene object).
@@ -255,6 +269,12 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
+					if (ft == typeof(string) && f.GetValue(component) == null)
+					{
+						// Unity serializes a string as "", never null
+						f.SetValue(component, string.Empty);
+						continue;
+					}
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
 					{
 						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
@@ -275,6 +295,11 @@ namespace UnityEngine
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && Owner(component.transform, ft) is Component owner)
+					{
+						// a part's reference to the character it belongs to (its object or one above carries it)
+						f.SetValue(component, owner);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
