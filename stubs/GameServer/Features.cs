@@ -45,7 +45,7 @@ internal sealed class Features
 			return PlayGacha(posted, record, reply);
 		case "user/get_user_profile":
 		{
-			Dictionary<string, JsonNode> target = this.users.Get(QueryInt(query, "user_id"));
+			Dictionary<string, JsonNode> target = this.users.ById(QueryInt(query, "user_id"));
 			if (target == null)
 			{
 				return Code("USER_NOT_FOUND");
@@ -56,7 +56,7 @@ internal sealed class Features
 		case "friend/get_friendships":
 			foreach (string list in new[] { "friends", "inviting", "invited", "ban" })
 			{
-				reply[list] = new JsonArray(Ids(record, list).Select(id => (JsonNode)FriendStatus(this.users.Get(id), record)).ToArray());
+				reply[list] = new JsonArray(Ids(record, list).Select(id => (JsonNode)FriendStatus(this.users.ById(id), record)).ToArray());
 			}
 			break;
 		case "friend/search":
@@ -65,7 +65,7 @@ internal sealed class Features
 		case "friend/propose":
 		{
 			// 申請: 自分の「申請中」と相手の「申請を受けた」に入れる
-			Dictionary<string, JsonNode> target = this.users.Get(Int(posted, "target_user_id"));
+			Dictionary<string, JsonNode> target = this.users.ById(Int(posted, "target_user_id"));
 			if (target == null || target == record)
 			{
 				return Code("USER_NOT_FOUND");
@@ -81,7 +81,7 @@ internal sealed class Features
 			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
 			{
 				int id = (int)node;
-				Dictionary<string, JsonNode> other = this.users.Get(id);
+				Dictionary<string, JsonNode> other = this.users.ById(id);
 				if (other == null || !Ids(record, "invited").Contains(id))
 				{
 					results[id.ToString()] = Code("USER_NOT_FOUND");

@@ -2,7 +2,8 @@
 // POST /<platform>/<feature>/<action> with HTTP 200 and a JSON object holding "time" (now, Unix seconds),
 // "result_code" and every field the message's MessageRecieveData reads (Replies.cs), keeps what each user
 // posted (Users.cs), serves master data from the project's data files encrypted the way the client's
-// EncryptUtility decrypts (Masters.cs), and refuses every store receipt (the player stays unpaid).
+// EncryptUtility decrypts (Masters.cs), starts and ends missions from the master rows (Missions.cs), and refuses
+// every store receipt (the player stays unpaid).
 //
 // Options (or environment variables):
 //   --host HOST[:PORT]   GAME_SERVER_HOST           where to listen (127.0.0.1 by default); loopback only
@@ -167,6 +168,7 @@ internal sealed class Server
 	private readonly Features features;
 	private readonly HomeFeatures homeFeatures;
 	private readonly Routes routes;
+	private readonly Missions missions;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -182,6 +184,7 @@ internal sealed class Server
 		this.features = new Features(masterDir, this.users, this.replies);
 		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
 		this.routes = new Routes(this.users, this.replies, this.features.Rows);
+		this.missions = new Missions(masterDir, this.replies.GameAssembly);
 	}
 
 	internal string Url
@@ -362,6 +365,7 @@ internal sealed class Server
 		}
 		this.routes.Answer(route, posted, request.QueryString, record, reply);
 		this.replies.Fill(route, reply, now, record);
+		this.missions.Answer(route, posted, record, reply, this.users, this.replies);
 		return reply;
 	}
 

@@ -98,6 +98,12 @@ internal sealed class Replies
 		return json;
 	}
 
+	/// <summary>ゲームの型 (名前) の値を、あるユーザーの記録から作る</summary>
+	internal JsonNode Make(string typeName, Dictionary<string, JsonNode> record)
+	{
+		return Value(this.GameAssembly.GetType(typeName), null, null, record, 0);
+	}
+
 	internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{
 		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -160,8 +166,8 @@ internal sealed class Replies
 		{
 			return null;
 		}
-		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData, 自分のレイドの状態) には覚えた値を入れる.
-		Dictionary<string, JsonNode> inner = type.Name == "UserData" || type.Name == "RaidUserStatusData" ? record : null;
+		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData, 自分のレイドの状態, プロフィール) には覚えた値を入れる.
+		Dictionary<string, JsonNode> inner = type.Name == "UserData" || type.Name == "RaidUserStatusData" || type.Name == "UserProfileData" ? record : null;
 		var json = new JsonObject();
 		foreach (FieldInfo field in SerializedFields(type))
 		{

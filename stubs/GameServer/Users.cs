@@ -110,19 +110,6 @@ internal sealed class Users
 		return null;
 	}
 
-	/// <summary>ID のユーザー (いなければ null)</summary>
-	internal Dictionary<string, JsonNode> Get(int id)
-	{
-		Dictionary<string, JsonNode> record;
-		return this.byId.TryGetValue(id, out record) ? record : null;
-	}
-
-	/// <summary>すべてのユーザー</summary>
-	internal IEnumerable<Dictionary<string, JsonNode>> All
-	{
-		get { return this.byId.Values; }
-	}
-
 	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も)</summary>
 	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted)
 	{
