@@ -272,6 +272,11 @@ namespace UnityEngine
 			if (!this.awoken)
 			{
 				this.awoken = true;
+				// a placeholder's blank references are filled one level more as it wakes (each level fills as it wakes in turn)
+				if (this.gameObject.isPlaceholder)
+				{
+					Resources.FillPlaceholders(this, 1);
+				}
 				EngineLoop.Register(this);
 				EngineLoop.CallMessage(this, "Awake");
 			}

@@ -282,6 +282,7 @@ internal sealed class AdventureManager : MonoBehaviour
 							if(_obj == null)
 								Debug.LogError("AdventureManager#StartEvent() Failed.");
 							content = Utility.Instantiate<AdventureAdditionalContent>(null, resource);
+							ContentManager.AddContent(content.gameObject);	// (mend: EndEventCoroutine removes it from the ContentManager)
 						}),
 						false));
 
