@@ -77,4 +77,33 @@ public class FieldTests
 			Assert.False(AdventureManager.IsPlaying);
 		}
 	}
+
+	/// <summary>
+	/// J42: a made character — the new user's make data with the default looks of the chosen sex and a name (as
+	/// CharacterMakeContentAvatar builds it), sent by the make step's message (CharacterMakeContent.GotoNextScene:
+	/// user/make_char): the server stores it and answers with the user carrying the name, sex and looks.
+	/// </summary>
+	[Fact]
+	public void MadeCharacterIsStored()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndLogIn(server);
+			CharMakeData make = CharMakeData.Create(GameManager.UserData.Value, null, null);
+			make.SetupDefault(Sex.Woman);
+			make.char_name = "Rena";
+			make.voice = 3;
+
+			MessageResultCodeUtility.AfterExpectAction? after = null;
+			var message = new MessageUserMakeChar(make, null);
+			message.appeal = true;
+			var menu = new GameObject("menu");
+			Utility.GetStaticMonoBehaviour().StartCoroutine(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont, menu, null, null, "error", action => after = action));
+			Assert.True(EngineLoop.RunUntil(() => after != null, 20f));
+			Assert.Equal(MessageResultCodeUtility.AfterExpectAction.Success, after);
+			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
+			Assert.Equal(Sex.Woman, GameManager.UserData.Value.sex);
+			Assert.Equal(3, GameManager.UserData.Value.voice);
+		}
+	}
 }
