@@ -50,6 +50,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A prefab's copy, built as an asset, joins the scene.</summary>
+		internal void EnterScene()
+		{
+			this.isAsset = false;
+			sceneObjects.Add(this);
+		}
+
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
 			return sceneObjects.ToArray().Where(g => !g.destroyed);
@@ -227,6 +234,11 @@ namespace UnityEngine
 			{
 				Debug.LogWarning("AddComponent: not a component type " + componentType);
 				return null;
+			}
+			if (this.isAsset)
+			{
+				// a prefab given its parts by hand is a made prefab, no longer a blank placeholder that grows what is asked of it
+				this.isPlaceholder = false;
 			}
 			return this.AttachComponent(componentType, true);
 		}
