@@ -275,7 +275,7 @@ namespace UnityEngine
 
 		private static GameObject CloneNode(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			var clone = new GameObject(source.name, false);
+			var clone = new GameObject(source.name, true);
 			map[source] = clone;
 			map[source.transform] = clone.transform;
 			clone.tag = source.tag;

@@ -344,8 +344,8 @@ internal sealed partial class ExternalResourceManager
 		else
 		{
 			// パックが無い (絵や音はこのプロジェクトに無い): 端末内リソースを使う
-			// パックの中のファイル名が識別子 (フォルダ) と別なら、そのフォルダの中のもの
-			string resourcePath = Path.GetFileName(identifier) == name ? identifier : identifier + "/" + name;
+			// パックの中のファイル名が識別子 (フォルダ) と別なら、そのフォルダの中のもの (拡張子付きの識別子はそのファイル: アドベンチャーの脚本)
+			string resourcePath = Path.GetFileName(identifier) == name || Path.GetFileNameWithoutExtension(identifier) == name ? identifier : identifier + "/" + name;
 			Debug.Log("ExternalResourceManager no pack [" + path + "], Resources.Load(" + resourcePath + ")");
 			asset = Resources.Load(resourcePath, typeof(T)) as T;
 		}
