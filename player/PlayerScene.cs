@@ -30,6 +30,7 @@ internal static class PlayerScene
 		{
 			(GameObject)Resources.Load("MapManager", typeof(GameObject)),
 			(GameObject)Resources.Load("AdventureManager", typeof(GameObject)),
+			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		go.SetActive(true);
 		return go;
