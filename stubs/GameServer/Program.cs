@@ -165,6 +165,8 @@ internal sealed class Server
 	private readonly Users users = new Users();
 	private readonly Masters masters;
 	private readonly Features features;
+	private readonly HomeFeatures homeFeatures;
+	private readonly Routes routes;
 	private readonly object gate = new object();
 	private HttpListener listener;
 
@@ -178,6 +180,8 @@ internal sealed class Server
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
+		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
+		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 	}
 
 	internal string Url
@@ -343,13 +347,20 @@ internal sealed class Server
 			this.masters.Answer(route, request.QueryString["masters"], reply);
 			return reply;
 		}
+		int homeCode = this.homeFeatures.Answer(route, posted, record, reply);
+		if (homeCode != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = homeCode;
+			return reply;
+		}
 
-		int code = this.features.Answer(route, posted, record, reply);
+		int code = this.features.Answer(route, posted, request.QueryString, record, reply);
 		if (code != Program.RESULT_SUCCESS)
 		{
 			reply["result_code"] = code;
 			return reply;
 		}
+		this.routes.Answer(route, posted, request.QueryString, record, reply);
 		this.replies.Fill(route, reply, now, record);
 		return reply;
 	}

@@ -226,11 +226,11 @@ namespace UnityEngine
 			string last = Path.GetFileName(path);
 			prefab = new GameObject(last, true);
 			prefab.isPlaceholder = true;
-			Type script = GameObject.TypeByName(last);
+			Type script = last.Length == 0 ? null : GameObject.TypeByName(last);
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
-				FillPlaceholders(c, 2);
+				FillPlaceholders(c, 3);
 			}
 			prefabs[path] = prefab;
 			return prefab;
@@ -297,6 +297,12 @@ namespace UnityEngine
 						f.SetValue(component, widgets);
 						continue;
 					}
+					if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
+					{
+						// a serialized array of plain values is never null in Unity: empty
+						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+						continue;
+					}
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
 					{
 						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
@@ -339,13 +345,13 @@ namespace UnityEngine
 					}
 				}
 			}
-			// an NGUI part of a prefab has its widgets, scroll bars and atlas (a sprite's atlas, a panel's scroll bar): blank ones
+			// an NGUI part of a prefab has its widgets, scroll bars, atlas and font (a sprite's atlas, a label's font, a panel's scroll bar): blank ones
 			for (Type t = component.GetType(); t != null && t.Namespace == null && t.Assembly == typeof(Object).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
+					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIFont) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
 					{
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
 						child.transform.AttachTo(component.transform);
