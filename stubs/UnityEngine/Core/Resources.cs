@@ -230,7 +230,7 @@ namespace UnityEngine
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
-				FillPlaceholders(c, 2);
+				FillPlaceholders(c, 3);
 			}
 			prefabs[path] = prefab;
 			return prefab;
@@ -239,14 +239,14 @@ namespace UnityEngine
 		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
 		private const int WIDGET_ROW = 10;
 
-		/// <summary>The nearest component of a type on the placeholder's parents.</summary>
-		private static Component OwnerOfType(Transform t, Type type)
+		/// <summary>The nearest other component of a type on the placeholder's object or its parents.</summary>
+		private static Component OwnerOfType(Component component, Type type)
 		{
-			for (Transform p = t.parent; p != null; p = p.parent)
+			for (Transform p = component.transform; p != null; p = p.parent)
 			{
 				foreach (Component c in p.gameObject.GetComponents<Component>())
 				{
-					if (type.IsInstanceOfType(c))
+					if (c != component && type.IsInstanceOfType(c))
 					{
 						return c;
 					}
@@ -281,6 +281,12 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = f.FieldType;
+					if (ft == typeof(string) && f.GetValue(component) == null)
+					{
+						// Unity serializes a string as "", never null
+						f.SetValue(component, string.Empty);
+						continue;
+					}
 					if (ft.IsArray && (typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) || typeof(MonoBehaviour).IsAssignableFrom(ft.GetElementType()) && ft.GetElementType().Assembly != typeof(Object).Assembly)
 						&& !ft.GetElementType().IsAbstract && !(f.GetValue(component) is Array row && row.Length > 0))
 					{
@@ -359,9 +365,9 @@ namespace UnityEngine
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
 					}
-					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && OwnerOfType(component.transform, ft) is Component owner)
+					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && OwnerOfType(component, ft) is Component owner)
 					{
-						// a script of the prefab pointing at the script the prefab is made of (a sub screen's content)
+						// a script of the prefab pointing at the script the prefab is made of (a sub screen's content, a part's character)
 						f.SetValue(component, owner);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
