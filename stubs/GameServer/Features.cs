@@ -1,6 +1,6 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), the
-// name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), mail
+// (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -15,6 +15,7 @@ internal sealed class Features
 	private readonly Users users;
 	private readonly Assembly game;
 	private readonly Random random = new Random();
+	private int lastMailId;
 
 	private readonly Replies replies;
 
@@ -94,6 +95,56 @@ internal sealed class Features
 				results[id.ToString()] = Program.RESULT_SUCCESS;
 			}
 			reply["results"] = results;
+			break;
+		}
+		case "mail/send":
+		{
+			// メール: 相手の受信箱と自分の送信済みに同じ ID で入れる
+			Dictionary<string, JsonNode> to = this.users.ById(Int(posted, "user_id"));
+			if (to == null)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			int mailId = ++this.lastMailId;
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			JsonObject received = this.replies.Blank("MailSendData");
+			received["id"] = mailId;
+			received["type"] = Int(posted, "type");
+			received["message"] = Text(posted, "message");
+			received["created_at"] = now;
+			received["from_user_id"] = Int(record, "id");
+			received["from_user_name"] = Text(record, "char_name");
+			List(to, "received_mails").Insert(0, received);
+			JsonObject sent = this.replies.Blank("MailRecipientData");
+			sent["id"] = mailId;
+			sent["type"] = Int(posted, "type");
+			sent["message"] = Text(posted, "message");
+			sent["created_at"] = now;
+			sent["to_user_id"] = Int(to, "id");
+			sent["to_user_name"] = Text(to, "char_name");
+			List(record, "sent_mails").Insert(0, sent);
+			break;
+		}
+		case "mail/receive":
+			reply["mails"] = Page(List(record, "received_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
+			break;
+		case "mail/receive_sent":
+			reply["mails"] = Page(List(record, "sent_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
+			break;
+		case "mail/receive_both_ways":
+		{
+			int target = QueryInt(query, "target_user_id");
+			reply["sent_mails"] = new JsonArray(List(record, "sent_mails").OfType<JsonObject>().Where(m => (int)m["to_user_id"] == target).Select(m => (JsonNode)m.DeepClone()).ToArray());
+			reply["receive_mails"] = new JsonArray(List(record, "received_mails").OfType<JsonObject>().Where(m => (int)m["from_user_id"] == target).Select(m => (JsonNode)m.DeepClone()).ToArray());
+			break;
+		}
+		case "mail/delete_sent":
+		{
+			JsonArray sentMails = List(record, "sent_mails");
+			foreach (JsonNode mail in sentMails.OfType<JsonObject>().Where(m => (int)m["id"] == Int(posted, "mail_id")).ToList())
+			{
+				sentMails.Remove(mail);
+			}
 			break;
 		}
 		case "user/change_char_name":
@@ -344,6 +395,22 @@ internal sealed class Features
 		{
 			ids.Remove(node);
 		}
+	}
+
+	private static JsonArray Page(JsonArray list, int offset, int count)
+	{
+		IEnumerable<JsonNode> page = list.Skip(Math.Max(0, offset));
+		if (count > 0)
+		{
+			page = page.Take(count);
+		}
+		return new JsonArray(page.Select(m => m.DeepClone()).ToArray());
+	}
+
+	private static string Text(JsonObject json, string key)
+	{
+		JsonNode node;
+		return json != null && json.TryGetPropertyValue(key, out node) && node is JsonValue v && v.TryGetValue(out string s) ? s : string.Empty;
 	}
 
 	private static string Text(Dictionary<string, JsonNode> record, string key)

@@ -241,48 +241,122 @@ public class MenuATests
 		using (var server = new GameServerProcess())
 		using (var log = Capture())
 		{
-			string folderB = SignUp(server);
-			string keyB = GameManager.UserData.ReferenceValue.identification_key;
-			string folderA = SignUp(server);
-			int idA = GameManager.UserData.ReferenceValue.id;
+			BecomeFriends(server, log);
+		}
+	}
 
-			// A: search by student id, propose
-			LogInAgain(folderA);
-			Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
-			Open(typeof(FriendListContent), log.Writer);
-			Steps(
-				"ContentManager", "OnRightMenuButtonFriendSearchId",
-				"MenuSearchDialog", "OnClickBox",
-				"type", keyB,
-				"MenuSearchDialog", "OnClickButton1");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f));
-			Steps(
-				"MenuRecordFriend 01", "OnClickButtonRequest",
-				"MenuSimpleDialog", "OnClickButton1");
-			EngineLoop.Run(2f);
-			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
-			{
-				Steps("MenuSimpleDialog", "OnClickButton1");
-			}
+	/// <summary>
+	/// Two users on the server stand-in: A finds B by B's student id and proposes; B, logged in later, accepts A's
+	/// request; B's friend list, read again from the server, holds A. B stays logged in (friend list open).
+	/// </summary>
+	private static Friends BecomeFriends(GameServerProcess server, LogCapture log)
+	{
+		string folderB = SignUp(server);
+		string keyB = GameManager.UserData.ReferenceValue.identification_key;
+		string folderA = SignUp(server);
+		int idA = GameManager.UserData.ReferenceValue.id;
 
-			// B: the request A sent, accepted
-			LogInAgain(folderB);
-			Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
+		// A: search by student id, propose
+		LogInAgain(folderA);
+		Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
+		Open(typeof(FriendListContent), log.Writer);
+		Steps(
+			"ContentManager", "OnRightMenuButtonFriendSearchId",
+			"MenuSearchDialog", "OnClickBox",
+			"type", keyB,
+			"MenuSearchDialog", "OnClickButton1");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f));
+		Steps(
+			"MenuRecordFriend 01", "OnClickButtonRequest",
+			"MenuSimpleDialog", "OnClickButton1");
+		EngineLoop.Run(2f);
+		if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+		{
+			Steps("MenuSimpleDialog", "OnClickButton1");
+		}
+
+		// B: the request A sent, accepted
+		LogInAgain(folderB);
+		Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
+		var content = (FriendListContent)ContentManager.NowContent;
+		Assert.Equal(new[] { idA }, content.listInvitedUserId);
+		Steps(
+			"MenuRecordFriend 01", "OnClickButtonConfirm",
+			"MenuSimpleDialog", "OnClickButton1");
+		EngineLoop.Run(2f);
+		if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+		{
+			Steps("MenuSimpleDialog", "OnClickButton1");
+		}
+		// the friend list, read again from the server, holds A
+		content.StartCoroutine(content.RunFriendDataRenew());
+		Assert.True(EngineLoop.RunUntil(() => content.listFriendUserId.Contains(idA), 10f), log.Text);
+		Assert.Empty(content.listInvitedUserId);
+		return new Friends { FolderA = folderA, IdA = idA, FolderB = folderB };
+	}
+
+	private sealed class Friends
+	{
+		internal string FolderA;
+		internal int IdA;
+		internal string FolderB;
+	}
+
+	/// <summary>
+	/// J13: B writes to friend A from the mail screen; A reads it in the received mails; B deletes it from the sent
+	/// mails; the server stand-in keeps and deletes it.
+	/// </summary>
+	[Fact]
+	public void MailSentReadAndDeleted()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			Friends friends = BecomeFriends(server, log);
+			Open(typeof(MailContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonMailNew");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
-			var content = (FriendListContent)ContentManager.NowContent;
-			Assert.Equal(new[] { idA }, content.listInvitedUserId);
 			Steps(
-				"MenuRecordFriend 01", "OnClickButtonConfirm",
+				"MenuRecordFriend 01", "OnClickButtonMailCreate",
+				"MailDialog (Create)", "OnClickBox",
+				"type", "Hi",
+				"MailDialog (Create)", "OnClickButtonAction");
+			EngineLoop.Run(2f);
+			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+			{
+				Steps("MenuSimpleDialog", "OnClickButton1");
+			}
+
+			// A: the received mails show it; the record opens it
+			LogInAgain(friends.FolderA);
+			Open(typeof(MailContent), log.Writer);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Hi\""), 10f), log.Text);
+			Assert.True(PlayerScene.FindActive("MenuRecordMail 01") != null, PlayerScene.Show());
+			Steps("MenuRecordMail 01", "OnClick");
+			string detail = PlayerScene.Show();
+			detail = detail.Substring(detail.IndexOf("MailDialog (Detail)", StringComparison.Ordinal));
+			Assert.Contains("label=\"Hi\"", detail.Substring(0, detail.IndexOf("MailDialog (Create)", StringComparison.Ordinal)));
+
+			// B: the sent mail deleted from the sent mails
+			LogInAgain(friends.FolderB);
+			Open(typeof(MailContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonMailLogSend");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordMail 01") != null, 10f), PlayerScene.Show());
+			Steps(
+				"MenuRecordMail 01", "OnClickButtonDelete",
 				"MenuSimpleDialog", "OnClickButton1");
 			EngineLoop.Run(2f);
 			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
 			{
 				Steps("MenuSimpleDialog", "OnClickButton1");
 			}
-			// the friend list, read again from the server, holds A
-			content.StartCoroutine(content.RunFriendDataRenew());
-			Assert.True(EngineLoop.RunUntil(() => content.listFriendUserId.Contains(idA), 10f), log.Text);
-			Assert.Empty(content.listInvitedUserId);
+			Assert.Contains("/mail/delete_sent", log.Text);
+			// the sent mails read again from the server: none
+			log.Writer.GetStringBuilder().Clear();
+			Steps("ContentManager", "OnRightMenuButtonMailLogReceive", "ContentManager", "OnRightMenuButtonMailLogSend");
+			Assert.True(EngineLoop.RunUntil(() => log.Text.Contains("MessageRecieveData{mails=()}"), 10f), log.Text);
+			Assert.Null(PlayerScene.FindActive("MenuRecordMail 01"));
 		}
 	}
 

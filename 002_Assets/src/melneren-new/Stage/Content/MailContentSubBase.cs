@@ -24,7 +24,7 @@ internal class MailContentSubBase : MenuContentSubBase
 		_Log.W( "MailContentSubBase.RunInit() S" );
 
 		// 一旦全消し(アドバイザー戻りなどを考慮).
-		yield return StartCoroutine( RunInit() );
+		yield return StartCoroutine( base.RunInit() );
 
 		content.SetControl( false );
 
