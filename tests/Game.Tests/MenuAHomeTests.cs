@@ -120,4 +120,31 @@ public class MenuAHomeTests
 		input.SetText(code);
 		Assert.True(PlayerScene.Tap("spriteButton1", "OnTapDecide"));
 	}
+
+	/// <summary>
+	/// J19: the SNS page shows the invitations the server counted; a Twitter post with nobody logged in to the SNS
+	/// stand-in shows the log-in error and tells the server nothing.
+	/// </summary>
+	[Fact]
+	public void SnsPostWithoutLogInShowsTheError()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var log = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				MenuATests.StartAndOpen(server, typeof(SocialNetworkingContent), log);
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelInviteAmount label=\"招待した人数：0人\""), 10f));
+				Assert.True(PlayerScene.Tap("subDiffusion", "OnClickTwitterDiffusionButton"));
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Twitterにログインしてください\""), 10f));
+				Assert.DoesNotContain("MessageInvitationSpread", log.ToString());
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+		}
+	}
 }
