@@ -80,6 +80,30 @@ internal sealed class Replies
 		return (JsonObject)Value(this.GameAssembly.GetType(typeName), null, null, null, 0);
 	}
 
+	/// <summary>返答の受信データの型 (なければ null)</summary>
+	internal Type ReceiveType(string route)
+	{
+		Type receive;
+		return this.receiveTypes.TryGetValue(route, out receive) ? receive : null;
+	}
+
+	/// <summary>型のオブジェクト: 各フィールドは値の表 (フィールド名 -> 値) から, なければ型の素の値</summary>
+	internal JsonObject Build(Type type, Dictionary<string, JsonNode> values)
+	{
+		var json = new JsonObject();
+		foreach (FieldInfo field in SerializedFields(type))
+		{
+			json[field.Name] = Value(field.FieldType, field.Name, null, values, 1);
+		}
+		return json;
+	}
+
+	/// <summary>ゲームの型 (名前) の値を、あるユーザーの記録から作る</summary>
+	internal JsonNode Make(string typeName, Dictionary<string, JsonNode> record)
+	{
+		return Value(this.GameAssembly.GetType(typeName), null, null, record, 0);
+	}
+
 	internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{
 		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -142,8 +166,8 @@ internal sealed class Replies
 		{
 			return null;
 		}
-		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData) には覚えた値を入れる.
-		Dictionary<string, JsonNode> inner = type.Name == "UserData" ? record : null;
+		// クラス: そのフィールドすべて. ユーザー自身の記録 (UserData, 自分のレイドの状態, プロフィール) には覚えた値を入れる.
+		Dictionary<string, JsonNode> inner = type.Name == "UserData" || type.Name == "RaidUserStatusData" || type.Name == "UserProfileData" ? record : null;
 		var json = new JsonObject();
 		foreach (FieldInfo field in SerializedFields(type))
 		{
