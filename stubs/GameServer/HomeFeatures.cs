@@ -75,7 +75,11 @@ internal sealed class HomeFeatures
 			item["source_id"] = Code("DeliveryItemSource", "Compensation");
 			item["description"] = campaign["name"];
 			item["removed_at"] = null;
-			// 中身: その分類の所持データ (装備品)
+			// 中身: その分類の所持データ (装備品) だけ; ほかの分類の欄は空
+			foreach (string key in item.Select(p => p.Key).Where(k => k.StartsWith("user_", StringComparison.Ordinal)).ToList())
+			{
+				item[key] = null;
+			}
 			JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
 			owned["id"] = box.Count + 1;
 			owned["item_id"] = itemId;
