@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period), not only from the caller's own record.
+// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,8 @@ internal sealed class Routes
 	// 団長の肩書き (GuildContent.LeaderTitleId)
 	private const int LEADER_TITLE_ID = 1;
 	private const int GUILD_MEMBER_MAX = 30;
+	// ItemCategory (002_Assets): Equippable = 3
+	private const int ITEM_CATEGORY_EQUIPPABLE = 3;
 
 	// DecisionState (002_Assets): OutsidePeriod = 1, Accept = 3
 	private const int DECISION_STATE_OUTSIDE_PERIOD = 1;
@@ -31,6 +33,7 @@ internal sealed class Routes
 	// ユーザー id -> ギルドでの状態 (GuildMemberData のフィールド)
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
 	private int lastGuildId;
+	private readonly Random random = new Random();
 
 	internal Routes(Users users, Replies replies, Func<string, List<Dictionary<string, string>>> rows)
 	{
@@ -68,6 +71,9 @@ internal sealed class Routes
 				break;
 			case "guild/propose":
 				Propose(userId, posted);
+				break;
+			case "synthesis/produce_item":
+				ProduceItem(route, posted, record, reply);
 				break;
 			case "decision/get_status":
 				// 受付中: 期間内の決断 (decisions) があるとき. 投票はまだ誰もしていない (投票を送る画面が無い)
@@ -177,6 +183,97 @@ internal sealed class Routes
 		member["state"] = GUILD_STATE_FREE_REQUEST;
 		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.members[userId] = member;
+	}
+
+	// ---- item synthesis ----
+
+	/// <summary>
+	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability %) で生成物を袋に入れる.
+	/// 持ち物の一覧は記録の user_* に置き、返答はそこから埋まる.
+	/// </summary>
+	private void ProduceItem(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		JsonObject owned = Owned(record, "user_item_synth_recipes").OfType<JsonObject>().FirstOrDefault(r => Number(r, "id") == Number(posted, "user_item_synth_recipe_id"));
+		Dictionary<string, string> recipe = owned == null ? null : this.rows("item_synth_recipes").FirstOrDefault(r => r["id"] == Number(owned, "item_id").ToString());
+		if (recipe == null)
+		{
+			return;
+		}
+		int cost = int.Parse(recipe["cost"]);
+		if (Number(record, "gill") < cost)
+		{
+			return;
+		}
+		JsonArray stacks = Owned(record, "user_material_item_stacks");
+		var needs = new List<KeyValuePair<JsonObject, int>>();
+		for (int i = 1; i <= 6; i++)
+		{
+			int itemId = int.Parse(recipe["item" + i + "_id"]);
+			int count = int.Parse(recipe["item" + i + "_count"]);
+			if (itemId == 0 || count == 0)
+			{
+				continue;
+			}
+			JsonObject stack = stacks.OfType<JsonObject>().FirstOrDefault(m => Number(m, "item_id") == itemId && Number(m, "item_count") >= count);
+			if (stack == null)
+			{
+				return;
+			}
+			needs.Add(new KeyValuePair<JsonObject, int>(stack, count));
+		}
+		foreach (var need in needs)
+		{
+			need.Key["item_count"] = Number(need.Key, "item_count") - need.Value;
+		}
+		record["gill"] = Number(record, "gill") - cost;
+
+		bool success = this.random.Next(100) < int.Parse(recipe["probability"]);
+		reply["success"] = success ? 1 : 0;
+		if (!success)
+		{
+			owned["failed_count"] = Number(owned, "failed_count") + 1;
+			return;
+		}
+		int productId = int.Parse(recipe["product_item_id"]);
+		var product = new Dictionary<string, JsonNode>();
+		product["id"] = NextOwnedId(record);
+		product["item_id"] = productId;
+		product["removed_at"] = null;
+		// 生成物の種類 (items.category_id) の持ち物一覧へ (装備品)
+		int category = int.Parse(this.rows("items").First(r => r["id"] == productId.ToString())["category_id"]);
+		string list = category == ITEM_CATEGORY_EQUIPPABLE ? "user_equippable_items" : null;
+		if (list != null)
+		{
+			Owned(record, list).Add(this.replies.Build(ElementType(route, list), product));
+		}
+		reply["product_item_category"] = category;
+		reply["product_user_item_id"] = product["id"].DeepClone();
+		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+	}
+
+	/// <summary>記録の持ち物一覧 (無ければ空で作る)</summary>
+	private static JsonArray Owned(Dictionary<string, JsonNode> record, string list)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(list, out node) || !(node is JsonArray))
+		{
+			node = new JsonArray();
+			record[list] = node;
+		}
+		return (JsonArray)node;
+	}
+
+	private static long NextOwnedId(Dictionary<string, JsonNode> record)
+	{
+		long max = 0;
+		foreach (var pair in record.Where(p => p.Key.StartsWith("user_", StringComparison.Ordinal) && p.Value is JsonArray))
+		{
+			foreach (JsonObject item in ((JsonArray)pair.Value).OfType<JsonObject>())
+			{
+				max = Math.Max(max, Number(item, "id"));
+			}
+		}
+		return max + 1;
 	}
 
 	// ---- decision ----

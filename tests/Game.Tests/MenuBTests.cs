@@ -18,9 +18,10 @@ public class MenuBTests
 	/// <summary>
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up and
 	/// logs in), the user's tutorial saved as finished; the game started again (the save file keeps the user) to the
-	/// home; the masters in; then the content opened as the home menu opens it.
+	/// home (with the values the server keeps for the user, if given); the masters in; then the content opened as the
+	/// home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
@@ -31,6 +32,11 @@ public class MenuBTests
 		bool saved = false;
 		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
 		Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+		if (kept != null)
+		{
+			// what the user came to own meanwhile (the server keeps it for the user)
+			Post(server, "user/get_user", GameManager.SessionId, kept);
+		}
 		// the player again: the title logs the saved user in and opens the home
 		EngineLoop.Reset();
 		PlayerScene.Load();
@@ -228,6 +234,35 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("subNotice"), 10f));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelChoice label=\"[A0A0A0]東へ\""), 10f));
 			Assert.Contains("labelChoice label=\"[A0A0A0]西へ\"", PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J23: the user who owns the broadsword recipe and 3 iron ores (and 1,000 gill) crafts a broadsword: the recipe
+	/// is listed with its materials, the user picks it and confirms; the server takes 2 ores and 100 gill and puts
+	/// a broadsword in the bag, and the game holds what the server answered.
+	/// </summary>
+	[Fact]
+	public void ItemSynthCraftsFromARecipe()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
+			Assert.Contains("labelsMaterial10 label=\"鉄鉱石\"", PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 101), 10f));
+			Assert.Equal(1, GameManager.MaterialItems.ReferenceValue.Single(m => m.item_id == 70001).Count);
+			Assert.Equal(900, GameManager.UserData.ReferenceValue.gill);
 		}
 	}
 

@@ -2561,6 +2561,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 			default:
 				throw new Exception("wrong itemCategory=" + itemCategory);
 
+			case ItemCategory.NONE:
 			case ItemCategory.System:
 			case ItemCategory.MissingNumber6:
             case ItemCategory.LimitValue:
