@@ -111,7 +111,7 @@ public class MenuBTests
 	/// <summary>
 	/// J20: a user with no guild creates one (name typed in the input dialog, category and policy picked, the
 	/// confirmation answered); the server keeps it, the guild screen then shows the user's guild, and the member
-	/// list shows the user as its leader.
+	/// list shows the user as its leader, the user's guild screen the guild.
 	/// </summary>
 	[Fact]
 	public void GuildCreateThenMemberList()
@@ -157,6 +157,12 @@ public class MenuBTests
 			Assert.Contains("labelGuildTitle label=\"団長\"", PlayerScene.Show());
 			Assert.Single(guild.ListMemberJoin);
 			Assert.Equal(GameManager.UserId, guild.ListMemberJoin[0].memberData.user_id);
+
+			// the user's own guild screen
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (GuildMyGuild)", "OnRightMenuButtonGuildMyGuild"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
+			Assert.Contains("labelJoinPolicyValue label=\"のんびり\"", PlayerScene.Show());
 		}
 	}
 
