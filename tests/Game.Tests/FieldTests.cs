@@ -80,11 +80,12 @@ public class FieldTests
 
 	/// <summary>
 	/// J42: a made character — the new user's make data with the default looks of the chosen sex and a name (as
-	/// CharacterMakeContentAvatar builds it), sent by the make step's message (CharacterMakeContent.GotoNextScene:
-	/// user/make_char): the server stores it and answers with the user carrying the name, sex and looks.
+	/// CharacterMakeContentAvatar builds it) gives its avatar (AvatarController.Create from its AvatarInformation:
+	/// the body model), and the make step's message (CharacterMakeContent.GotoNextScene: user/make_char) has the
+	/// server store it: the user it answers with carries the name, sex and voice.
 	/// </summary>
 	[Fact]
-	public void MadeCharacterIsStored()
+	public void MadeCharacterGetsItsAvatarAndIsStored()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -93,6 +94,11 @@ public class FieldTests
 			make.SetupDefault(Sex.Woman);
 			make.char_name = "Rena";
 			make.voice = 3;
+
+			AvatarController avatar = null;
+			AvatarController.Create(make.avatarInformation, created => avatar = created);
+			Assert.True(EngineLoop.RunUntil(() => avatar != null && !avatar.Loading, 10f));
+			Assert.NotNull(avatar.transform.Find("Body"));
 
 			MessageResultCodeUtility.AfterExpectAction? after = null;
 			var message = new MessageUserMakeChar(make, null);

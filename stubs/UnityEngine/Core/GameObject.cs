@@ -342,7 +342,14 @@ namespace UnityEngine
 			this.CollectInChildren(type, includeInactive, found);
 			if (found.Count == 0 && this.isPlaceholder)
 			{
-				Component grown = this.GetComponent(type);
+				// a blank model's skinned mesh sits on a child of it (the mesh object), as an imported model's does
+				GameObject holder = this;
+				if (type == typeof(SkinnedMeshRenderer))
+				{
+					holder = new GameObject("mesh", this.isAsset) { isPlaceholder = true };
+					holder.transform.AttachTo(this.transform);
+				}
+				Component grown = holder.GetComponent(type);
 				if (grown != null)
 				{
 					found.Add(grown);

@@ -268,6 +268,14 @@ namespace UnityEngine
 				atlas.transform.AttachTo(component.transform);
 				sprite.atlas = (UIAtlas)atlas.AttachComponent(typeof(UIAtlas), false);
 			}
+			// a placed skinned mesh always has its mesh and root bone
+			if (component is SkinnedMeshRenderer skinned && skinned.rootBone == null)
+			{
+				var bone = new GameObject("rootBone", component.gameObject.isAsset) { isPlaceholder = true };
+				bone.transform.AttachTo(component.transform);
+				skinned.rootBone = bone.transform;
+				skinned.sharedMesh = skinned.sharedMesh ?? new Mesh();
+			}
 			if (depth <= 0)
 			{
 				return;

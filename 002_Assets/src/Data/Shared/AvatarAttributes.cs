@@ -104,7 +104,8 @@ internal static class AvatarAttributeExtensions
 	internal static AvatarMeshPart GetAvatarMesh(this Enum value)
 	{
 		var attribute = GetAttribute<AvatarMeshAttribute>(value);
-		return attribute == null ? AvatarMeshPart.LimitValue : attribute.Value;
+		// no mesh named: 0, the unused first slot of the id arrays AvatarInformation walks from index 0
+		return attribute == null ? (AvatarMeshPart)0 : attribute.Value;
 	}
 
 	internal static string GetAvatarTextureName(this Enum value)
