@@ -11,6 +11,19 @@ internal sealed class Users
 	private readonly Dictionary<string, int> bySession = new Dictionary<string, int>();
 	private int lastId = 100000;
 
+	/// <summary>知っているユーザーすべて (登録順)</summary>
+	internal IEnumerable<Dictionary<string, JsonNode>> All
+	{
+		get { return this.byId.Values; }
+	}
+
+	/// <summary>ID のユーザー (いなければ null)</summary>
+	internal Dictionary<string, JsonNode> ById(int id)
+	{
+		Dictionary<string, JsonNode> record;
+		return this.byId.TryGetValue(id, out record) ? record : null;
+	}
+
 	/// <summary>新規登録: ID、ユーザー名、パスワード、セッションを作る</summary>
 	internal Dictionary<string, JsonNode> SignUp()
 	{
@@ -23,13 +36,17 @@ internal sealed class Users
 		// 新規ユーザーの初期値
 		record["level"] = 1;
 		record["free_crystal"] = 50;
+		record["gill"] = 1000;
+		record["char_name_changed_at"] = 0;
 		record["job_level"] = 1;
+		record["job_id"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;
 		record["item_box_num"] = 100;
 		record["ability_box_num"] = 100;
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
+		record["deck_id"] = 1;
 		// ゲーム進行: 第1クール第1フェーズ (phases.csv)
 		record["cour"] = 1;
 		record["phase"] = 1;

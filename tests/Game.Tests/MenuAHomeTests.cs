@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J9, J15–J19 (menu-a, second half): the home and its pop-ups, login bonus, settings, help, serial code and SNS,
+/// run from the game's start with the server stand-in, tapped as a user taps.
+/// </summary>
+public class MenuAHomeTests
+{
+	/// <summary>J17: help lists the master's categories; a category opens its helps, a help shows its text.</summary>
+	[Fact]
+	public void HelpCategoryOpensItsPages()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(HelpContent), new StringWriter());
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCategory label=\"遊び方\""), 10f));
+			Assert.True(PlayerScene.Tap("prefabCategory(Clone)", "OnClickPanel"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTitle label=\"ミッション\""), 10f));
+			Assert.True(PlayerScene.Tap("prefabHelp(Clone)", "OnClickPanel"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelDescription label=\"ミッションで敵を倒します\""), 10f));
+			Assert.Contains("labelDescriptionTitle label=\"ミッション\"", PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J16: the BGM volume moved on the settings' sound page is kept in the save data: on the next start the
+	/// title's settings show it.
+	/// </summary>
+	[Fact]
+	public void SettingIsKeptForTheNextStart()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(SettingContent), new StringWriter());
+			Assert.True(PlayerScene.Tap("Button (Sound)", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelBgmVolume label=\"100\""), 10f));
+			// the slider dragged to 30 %: NGUI's slider sends its value to the page
+			PlayerScene.FindActive("subSound").SendMessage("OnSliderChangeBgmVolume", 0.3f);
+			Assert.Contains("labelBgmVolume label=\"30\"", PlayerScene.Show());
+
+			// the next start: the title's settings button, the sound page
+			string folder = Application.persistentDataPath;
+			EngineLoop.Reset();
+			Application.persistentDataPath = folder;
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnSettingButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("subGraphic"), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Sound)", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelBgmVolume label=\"30\""), 10f), PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J18: a campaign's serial code typed in its dialog: the server stand-in checks it and puts the campaign's item in
+	/// the present box; the success dialog shows.
+	/// </summary>
+	[Fact]
+	public void SerialCodeGrantsTheCampaignItem()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f), PlayerScene.Show());
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
+		}
+	}
+
+	/// <summary>
+	/// J18: an unknown code, and a code used once already, are refused by the server stand-in; the result code's reason
+	/// shows in a dialog and nothing is granted.
+	/// </summary>
+	[Fact]
+	public void WrongSerialShowsTheError()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
+			SendSerial("99999999");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDが正しくありません\""), 10f), PlayerScene.Show());
+			Assert.Empty(GameManager.DeliveryItems.Value);
+			CloseDialog();
+
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f));
+			CloseDialog();
+			SendSerial("20260001");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
+			Assert.Single(GameManager.DeliveryItems.Value);
+		}
+	}
+
+	private static void CloseDialog()
+	{
+		Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") == null, 10f));
+		EngineLoop.Run(1f);
+	}
+
+	/// <summary>The campaign tapped, the code typed in its dialog as the keyboard types it, OK tapped.</summary>
+	private static void SendSerial(string code)
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)") != null, 10f));
+		var sub = PlayerScene.FindActive("subSelect").GetComponent<SerialIdInputContentSubSelect>();
+		// the prefab's wiring: the dialog's tween reports its end to the page
+		var tween = (MenuTween)typeof(SerialIdInputContentSubSelect).GetField("tweenDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
+		tween.SetCallTarget(sub.gameObject, "OnMenuTweenEndIn");
+		Assert.True(PlayerScene.Tap("CampaignRecordPrefab(Clone)", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("titleLabel label=\"はじめてキャンペーン\""), 10f));
+		EngineLoop.Run(1f);
+		var input = (InputTextBox)typeof(SerialIdInputContentSubSelect).GetField("inputSereal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
+		input.SetText(code);
+		Assert.True(PlayerScene.Tap("spriteButton1", "OnTapDecide"));
+	}
+}
