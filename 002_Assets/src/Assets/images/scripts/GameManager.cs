@@ -2564,7 +2564,6 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 			case ItemCategory.NONE:
 			case ItemCategory.System:
 			case ItemCategory.MissingNumber6:
-            case ItemCategory.NONE:
             case ItemCategory.LimitValue:
 				break;
 
