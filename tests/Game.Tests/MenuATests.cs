@@ -169,10 +169,11 @@ public class MenuATests
 
 	/// <summary>
 	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
-	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack.
+	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack. The crystal
+	/// tab refuses: crystal buying is off in the master (ENABLE_BUY_CRYSTAL 0), the crystals stay as they were.
 	/// </summary>
 	[Fact]
-	public void ShopSellsAnItemForMoney()
+	public void ShopSellsAnItemForMoneyAndNoCrystals()
 	{
 		using (var server = new GameServerProcess())
 		using (var log = Capture())
@@ -194,6 +195,14 @@ public class MenuATests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+
+			// crystals: the master's ENABLE_BUY_CRYSTAL (0) keeps the store shut; the crystal tab says so, nothing is bought
+			int crystal = GameManager.UserData.ReferenceValue.TotalCrystal;
+			Steps("ContentManager", "OnRightMenuButtonCrystal");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f));
+			Assert.Contains(MenuUtility.GetText("C_MENU_SHOP_DISABLE_BUY_CRYSTAL", MenuUtility.TextColorYellow + TextDataAttributeExtensions.GetNameText(PaymentMethodType.Crystal) + MenuUtility.TextColorWhite), PlayerScene.Show());
+			Steps("MenuSimpleDialog", "OnClickButton1");
+			Assert.Equal(crystal, GameManager.UserData.ReferenceValue.TotalCrystal);
 		}
 	}
 
