@@ -36,13 +36,17 @@ internal sealed class Users
 		// 新規ユーザーの初期値
 		record["level"] = 1;
 		record["free_crystal"] = 50;
+		record["gill"] = 1000;
+		record["char_name_changed_at"] = 0;
 		record["job_level"] = 1;
+		record["job_id"] = 1;
 		record["action_point"] = 50;
 		record["max_action_point"] = 50;
 		record["item_box_num"] = 100;
 		record["ability_box_num"] = 100;
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
+		record["deck_id"] = 1;
 		// ゲーム進行: 第1クール第1フェーズ (phases.csv)
 		record["cour"] = 1;
 		record["phase"] = 1;

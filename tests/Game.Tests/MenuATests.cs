@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +19,7 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			StartAndOpen(server, typeof(SettingContent), log.Writer);
-			Assert.Contains("subGraphic", PlayerScene.Show());
+			Assert.Contains("subBattle", PlayerScene.Show());
 			Open(typeof(HelpContent), log.Writer);
 			Assert.Contains("labelDescription", PlayerScene.Show());
 			Open(typeof(LoginBonusContent), log.Writer);
@@ -29,7 +30,7 @@ public class MenuATests
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
 	/// the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log)
+	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
 	{
 		// the first start signs the user up and opens the opening tutorial; the tutorial's end is saved as the
 		// tutorial saves it, and the next start logs the same user in to the home
@@ -45,7 +46,77 @@ public class MenuATests
 		PlayerScene.Load();
 		LogIn();
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
-		Open(content, log);
+		// the resident map and story managers of the game's scene, which nothing in the code creates
+		if (MapManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("MapManager", typeof(MapManager)));
+		}
+		if (AdventureManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
+		}
+		if (mapKey != null)
+		{
+			// the content prefab's inspector value (its background map), which went with the prefab
+			Inspector(content, null, "mapKey", mapKey);
+		}
+		if (BeforeOpen != null)
+		{
+			BeforeOpen();
+			BeforeOpen = null;
+		}
+		Open(content, log, delivery);
+	}
+
+	internal static Action BeforeOpen;
+
+	/// <summary>
+	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
+	/// a value that went with the missing prefab.
+	/// </summary>
+	internal static void Inspector(Type script, string child, string field, object value)
+	{
+		string path = (string)script.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+		Transform prefab = Resources.Load<GameObject>(path).transform;
+		Transform holder = child == null ? prefab : prefab.Find(child);
+		foreach (Component c in holder.GetComponents<Component>())
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (f != null)
+			{
+				f.SetValue(c, value);
+			}
+		}
+	}
+
+	/// <summary>The profile prefab's inspector values: its profile part shows the summary first.</summary>
+	internal static void ProfileShowsTheSummary()
+	{
+		string path = ProfileAdditionalContent.PREFAB_NAME;
+		Component sub = Resources.Load<GameObject>(path).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
+		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrent", summary.GetValue(sub));
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrentType", ProfileAdditionalContentSubProfile.Type.Summary);
+	}
+
+	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
+	internal static void ProfileInputWindowWiring()
+	{
+		foreach (ProfileAdditionalContentInputWindow window in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<ProfileAdditionalContentInputWindow>(true)))
+		{
+			var tween = (MenuTween)typeof(ProfileAdditionalContentInputWindow).GetField("menuTweenInputDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+			tween.SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+	}
+
+	/// <summary>What the device keyboard does: the text goes into the input field it was opened for, and it closes.</summary>
+	internal static void Type(string text)
+	{
+		UIInput input = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<UIInput>(false)).Single(i => i.selected);
+		input.value = text;
+		input.selected = false;
 	}
 
 	private static void LogIn()
@@ -84,6 +155,87 @@ public class MenuATests
 		}
 	}
 
+	/// <summary>
+	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
+	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack.
+	/// </summary>
+	[Fact]
+	public void ShopSellsAnItemForMoney()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			var delivery = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
+			StartAndOpen(server, typeof(ShopContent), log.Writer, "sho01_01", delivery);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
+			int gill = GameManager.UserData.ReferenceValue.gill;
+			Assert.Equal(0, GameManager.GetItemCount(301));
+			EngineLoop.Run(3f);
+
+			// the record, buy, the amount (1), the confirmation
+			Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
+			Assert.Equal(1, GameManager.GetItemCount(301));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+		}
+	}
+
+	/// <summary>
+	/// J14: the player's own profile; the name and the comment changed through their input windows (the keyboard
+	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both.
+	/// </summary>
+	[Fact]
+	public void ProfileNameAndCommentChange()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			BeforeOpen = ProfileShowsTheSummary;
+			StartAndOpen(server, typeof(MyProfileContent), log.Writer, "sho01_01");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
+			ProfileInputWindowWiring();
+			Steps(
+				"Button (NameEdit)", "OnRightMenuButtonNameEdit",
+				"nameEditWindow", "OnClickButton1",
+				"inputWindow", "OnClickBox",
+				"type", "Taro",
+				"inputWindow", "OnClickButton1",
+				"MenuSimpleDialog", "OnClickButton1",
+				"profileSummary", "OnClickButtonCommentEdit",
+				"commentEditWindow", "OnClickBox",
+				"type", "Hello",
+				"commentEditWindow", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello\""), 10f));
+			Assert.Equal("Taro", GameManager.UserData.ReferenceValue.char_name);
+			Assert.Equal("Hello", GameManager.UserData.ReferenceValue.introduction_text);
+			string summary = PlayerScene.Show();
+			summary = summary.Substring(summary.IndexOf("profileSummary", StringComparison.Ordinal));
+			Assert.Contains("labelName label=\"Taro\"", summary);
+		}
+	}
+
+	/// <summary>Taps (object, handler) one after another as a user does, a moment apart; ("type", text) types.</summary>
+	private static void Steps(params string[] steps)
+	{
+		for (int i = 0; i < steps.Length; i += 2)
+		{
+			if (steps[i] == "type")
+			{
+				Type(steps[i + 1]);
+			}
+			else
+			{
+				Assert.True(PlayerScene.Tap(steps[i], steps[i + 1]), steps[i] + " " + steps[i + 1]);
+			}
+			EngineLoop.Run(1.5f);
+		}
+	}
+
 	/// <summary>The game's console output, kept for the asserts, until disposed.</summary>
 	private static LogCapture Capture()
 	{
@@ -113,10 +265,10 @@ public class MenuATests
 	}
 
 	/// <summary>Opens a content as the home menu buttons do; it must open with no fatal error.</summary>
-	internal static void Open(Type content, StringWriter log)
+	internal static void Open(Type content, StringWriter log, object delivery = null)
 	{
 		log.GetStringBuilder().Clear();
-		ContentManager.ReqChangeContentFromClass(content);
+		ContentManager.ReqChangeContentFromClass(content, delivery);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 10f), content.Name + " did not open: " + log);
 		EngineLoop.Run(2f);
 		string text = log.ToString();

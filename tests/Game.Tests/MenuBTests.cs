@@ -216,7 +216,7 @@ public class MenuBTests
 			Post(server, "user/get_user", other, "{\"class_point\":500}");
 
 			StartAndOpen(server, typeof(RankingContent));
-			Func<RankingList[]> records = () => UnityEngine.Object.FindObjectsOfType<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
+			Func<RankingList[]> records = () => ((Component)ContentManager.NowContent).GetComponentsInChildren<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
 			Assert.True(EngineLoop.RunUntil(() => records().Length == 2, 10f));
 			string first = Describe(records()[0]);
 			string second = Describe(records()[1]);
