@@ -170,7 +170,8 @@ public class MenuATests
 	/// <summary>
 	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
 	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack. The crystal
-	/// tab refuses: crystal buying is off in the master (ENABLE_BUY_CRYSTAL 0), the crystals stay as they were.
+	/// tab lists the premium item master's crystals; buying goes through the game's store code to the store stand-in,
+	/// which answers unpaid: the failure shows, no receipt is sent, no crystals are granted.
 	/// </summary>
 	[Fact]
 	public void ShopSellsAnItemForMoneyAndNoCrystals()
@@ -196,13 +197,36 @@ public class MenuATests
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
 
-			// crystals: the master's ENABLE_BUY_CRYSTAL (0) keeps the store shut; the crystal tab says so, nothing is bought
+			// crystals: the crystal tab lists the premium item; buying asks the store stand-in, which answers unpaid:
+			// the game shows the store's failure, sends no receipt, and the crystals stay as they were
 			int crystal = GameManager.UserData.ReferenceValue.TotalCrystal;
 			Steps("ContentManager", "OnRightMenuButtonCrystal");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"クリスタル120個\""), 10f), PlayerScene.Show());
+			log.Writer.GetStringBuilder().Clear();
+			Steps("MenuRecordItem (Cache A)", "OnClick");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f));
-			Assert.Contains(MenuUtility.GetText("C_MENU_SHOP_DISABLE_BUY_CRYSTAL", MenuUtility.TextColorYellow + TextDataAttributeExtensions.GetNameText(PaymentMethodType.Crystal) + MenuUtility.TextColorWhite), PlayerScene.Show());
+			Assert.Contains("unpaid", PlayerScene.Show());
 			Steps("MenuSimpleDialog", "OnClickButton1");
+			Assert.DoesNotContain("premium_shop", log.Text);
 			Assert.Equal(crystal, GameManager.UserData.ReferenceValue.TotalCrystal);
+			Assert.Empty(StoreBinding.PendingTransactions);
+
+			// a test's made-up paid answer: its receipt goes to the server stand-in, which refuses it; no crystals
+			StoreBinding.SetPaidForTest(true);
+			try
+			{
+				Steps("MenuRecordItem (Cache A)", "OnClick");
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("SystemDialog(Clone)") != null, 10f), log.Text);
+				Assert.Contains("/premium_shop/purchase_at_app_store", log.Text);
+				Assert.Contains("resultCode=INVALID_APP_STORE_RECEIPT", log.Text);
+				Assert.Contains("コード：" + (int)MessageResultCode.INVALID_APP_STORE_RECEIPT, PlayerScene.Show());
+				Assert.Equal(crystal, GameManager.UserData.ReferenceValue.TotalCrystal);
+			}
+			finally
+			{
+				StoreBinding.SetPaidForTest(false);
+			}
+			Assert.DoesNotContain("Exception", log.Text);
 		}
 	}
 
