@@ -37,6 +37,12 @@ internal sealed class HomeFeatures
 		{
 		case "campaign/activate_serial":
 			return ActivateSerial(posted, record, reply);
+		case "user/receive_bonus":
+			return ReceiveBonus(record, reply);
+		case "home/get_home_info":
+			// no NPC visit pending (zero_visit_event_id 0): no NPC's status goes with it
+			reply["zero_visit_user_npc_status"] = null;
+			return Program.RESULT_SUCCESS;
 		}
 		return Program.RESULT_SUCCESS;
 	}
@@ -63,36 +69,72 @@ internal sealed class HomeFeatures
 		}
 		used.Add(serial);
 
-		JsonArray box = List(record, "user_delivery_items");
 		var delivered = new JsonArray();
 		foreach (Dictionary<string, string> row in Rows("campaign_items").Where(r => r["campaign_id"] == campaignId.ToString()))
 		{
-			int itemId = int.Parse(row["item_id"]);
-			int category = int.Parse(Rows("items").First(r => r["id"] == row["item_id"])["category_id"]);
-			JsonObject item = this.replies.Blank("DeliveryItemData");
-			item["id"] = box.Count + 1;
-			item["category_id"] = category;
-			item["source_id"] = Code("DeliveryItemSource", "Compensation");
-			item["description"] = campaign["name"];
-			item["removed_at"] = null;
-			// 中身: その分類の所持データ (装備品) だけ; ほかの分類の欄は空
-			foreach (string key in item.Select(p => p.Key).Where(k => k.StartsWith("user_", StringComparison.Ordinal)).ToList())
-			{
-				item[key] = null;
-			}
-			JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
-			owned["id"] = box.Count + 1;
-			owned["item_id"] = itemId;
-			owned["level"] = 1;
-			owned["ownedCategory"] = Code("OwnedCategory", "Item");
-			owned["itemCategory"] = category;
-			owned["removed_at"] = null;
-			item["user_equippable_item"] = owned;
-			box.Add(item);
-			delivered.Add(item.DeepClone());
+			delivered.Add(Deliver(record, int.Parse(row["item_id"]), "Compensation", campaign["name"]));
 		}
 		reply["user_delivery_items"] = delivered;
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// ボーナス受け取り: その日 (UTC) 初めてなら出席日数を 1 進め、ユーザーの周期のその日数のログインボーナス
+	/// (login_bonuses.csv) のアイテム (login_bonus_items.csv) をプレゼントボックスへ. ほかの報酬 (クラス、レイド、
+	/// ランキング、リセット) はない.
+	/// </summary>
+	private int ReceiveBonus(Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		var bonuses = new JsonArray();
+		string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+		JsonNode last;
+		if (!record.TryGetValue("login_bonus_received_on", out last) || (string)last != today)
+		{
+			record["login_bonus_received_on"] = today;
+			int days = Int(record, "attendances_count") + 1;
+			record["attendances_count"] = days;
+			string cycle = Int(record, "login_bonus_cycle").ToString();
+			foreach (Dictionary<string, string> bonus in Rows("login_bonuses").Where(r => r["cycle"] == cycle && r["running_days"] == days.ToString()))
+			{
+				var items = new JsonArray();
+				foreach (Dictionary<string, string> row in Rows("login_bonus_items").Where(r => r["login_bonus_id"] == bonus["id"]))
+				{
+					items.Add(Deliver(record, int.Parse(row["item_id"]), "LoginBonus", bonus["name"]));
+				}
+				bonuses.Add(new JsonObject { ["login_bonus_id"] = int.Parse(bonus["id"]), ["user_delivery_items"] = items });
+			}
+		}
+		reply["login_bonuses"] = bonuses;
+		reply["cour_reset_awards"] = null;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>装備品 1 つをユーザーのプレゼントボックスへ入れ、その配布データを返す</summary>
+	private JsonObject Deliver(Dictionary<string, JsonNode> record, int itemId, string source, string description)
+	{
+		JsonArray box = List(record, "user_delivery_items");
+		int category = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+		JsonObject item = this.replies.Blank("DeliveryItemData");
+		item["id"] = box.Count + 1;
+		item["category_id"] = category;
+		item["source_id"] = Code("DeliveryItemSource", source);
+		item["description"] = description;
+		item["removed_at"] = null;
+		// 中身: その分類の所持データ (装備品) だけ; ほかの分類の欄は空
+		foreach (string key in item.Select(p => p.Key).Where(k => k.StartsWith("user_", StringComparison.Ordinal)).ToList())
+		{
+			item[key] = null;
+		}
+		JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
+		owned["id"] = box.Count + 1;
+		owned["item_id"] = itemId;
+		owned["level"] = 1;
+		owned["ownedCategory"] = Code("OwnedCategory", "Item");
+		owned["itemCategory"] = category;
+		owned["removed_at"] = null;
+		item["user_equippable_item"] = owned;
+		box.Add(item);
+		return (JsonObject)item.DeepClone();
 	}
 
 	/// <summary>The value of a name of one of the game's enums.</summary>
@@ -114,8 +156,19 @@ internal sealed class HomeFeatures
 
 	private static int Int(JsonObject json, string key)
 	{
+		JsonNode node = null;
+		return json == null || !json.TryGetPropertyValue(key, out node) ? 0 : Int(node);
+	}
+
+	private static int Int(Dictionary<string, JsonNode> record, string key)
+	{
 		JsonNode node;
-		if (json == null || !json.TryGetPropertyValue(key, out node) || !(node is JsonValue v))
+		return record.TryGetValue(key, out node) ? Int(node) : 0;
+	}
+
+	private static int Int(JsonNode node)
+	{
+		if (!(node is JsonValue v))
 		{
 			return 0;
 		}

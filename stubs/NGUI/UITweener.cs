@@ -478,6 +478,8 @@ public class UIPlayTween : MonoBehaviour
 	public int tweenGroup;
 	public bool includeChildren;
 	public bool resetOnPlay;
+	public GameObject eventReceiver;
+	public string callWhenFinished;
 
 	public void Play(bool forward)
 	{
@@ -494,6 +496,11 @@ public class UIPlayTween : MonoBehaviour
 			{
 				tween.Reset();
 			}
+		}
+		// the stand-in's tweens end at once: the receiver hears of the end
+		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+		{
+			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

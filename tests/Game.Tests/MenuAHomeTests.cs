@@ -11,6 +11,69 @@ using Xunit;
 /// </summary>
 public class MenuAHomeTests
 {
+	/// <summary>
+	/// J9: the home opens as a log-in leaves it: its menu moves in, the opening poll asks the server for the home info
+	/// and the bonuses, the day's pop-up shows; closed, the home menu's gacha button opens the gacha.
+	/// </summary>
+	[Fact]
+	public void HomeMenuOpensTheFeatures()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
+			EngineLoop.Run(2f);
+			Assert.Equal(RaidState.OutsidePeriod, GameManager.HomeInfoData.ReferenceValue.raid_state);
+			CloseLoginBonus();
+
+			FadeWiring();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGacha"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 10f), ContentManager.NowContentId);
+		}
+	}
+
+	/// <summary>
+	/// J15: the day's first log-in: the server grants the day-1 login bonus of the user's cycle (the master's item, in
+	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more.
+	/// </summary>
+	[Fact]
+	public void LoginBonusIsGrantedOncePerDay()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
+			EngineLoop.Run(2f);
+			Assert.Equal(1, GameManager.UserData.ReferenceValue.attendances_count);
+			Assert.Single(GameManager.DeliveryItems.Value, d => d.source_id == DeliveryItemSource.LoginBonus && d.user_equippable_item.item_id == 101);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareItemButton", 1);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"ブロードソード\""), 10f), PlayerScene.Show());
+			CloseLoginBonus();
+
+			bool done = false;
+			var msg = new MessageUserReceiveBonus((m) => { done = true; return true; });
+			SingletonMonoBehaviour<GameManager>.Instance.StartCoroutine(msg.RequestConnection());
+			Assert.True(EngineLoop.RunUntil(() => done, 10f));
+			Assert.Empty(((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).login_bonuses);
+			Assert.Equal(1, ((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).user.attendances_count);
+		}
+	}
+
+	/// <summary>The home menu prefab's wiring: its fade player reports the fade's end to the menu.</summary>
+	private static void FadeWiring()
+	{
+		var menu = PlayerScene.FindActive("HomeAdditionalContent").GetComponent<HomeAdditionalContent>();
+		menu.mFadePlayer.eventReceiver = menu.gameObject;
+		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+	}
+
+	private static void CloseLoginBonus()
+	{
+		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f), PlayerScene.Show());
+		EngineLoop.Run(2f);
+	}
+
 	/// <summary>J17: help lists the master's categories; a category opens its helps, a help shows its text.</summary>
 	[Fact]
 	public void HelpCategoryOpensItsPages()

@@ -256,6 +256,48 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// A blank game part that keeps an in/out pair of tween settings (a record with tweenIn and tweenOut, found on
+		/// its own object at its start) carries that pair on its object, as its prefab does: keyed "MoveIn"/"MoveOut",
+		/// each reporting its end to the nearest owner above that counts the moves' ends (an EndMove handler).
+		/// </summary>
+		private static void AttachTweenPairs(Component part)
+		{
+			if (part.GetType().Assembly == typeof(Object).Assembly)
+			{
+				return;
+			}
+			foreach (FieldInfo f in part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				FieldInfo tweenIn = f.FieldType.IsGenericType ? f.FieldType.GetField("tweenIn") : null;
+				Type setting = tweenIn != null ? tweenIn.FieldType : null;
+				if (setting == null || !typeof(Component).IsAssignableFrom(setting) || setting.IsAbstract)
+				{
+					continue;
+				}
+				string kind = setting.Name.Replace("iTweenSetting", string.Empty);
+				foreach (string way in new[] { "In", "Out" })
+				{
+					Component c = part.gameObject.AttachComponent(setting, false);
+					FieldInfo key = setting.GetField("key");
+					if (key != null)
+					{
+						key.SetValue(c, kind + way);
+					}
+					MethodInfo addCallback = setting.GetMethod("AddCallback");
+					for (Transform p = part.transform.parent; p != null && addCallback != null; p = p.parent)
+					{
+						if (p.gameObject.GetComponents<Component>().Any(o => o.GetType().GetMethod("EndMove", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(object) }, null) != null))
+						{
+							addCallback.Invoke(c, new object[] { Enum.ToObject(addCallback.GetParameters()[0].ParameterType, 2), p.gameObject, "EndMove" });
+							setting.GetField("completeTargetParam")?.SetValue(c, part.gameObject);
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// Fills the null serialized references of a component with blank child placeholders of the field's type
 		/// (asset children for an asset, scene children for a scene object).
 		/// </summary>
@@ -293,6 +335,16 @@ namespace UnityEngine
 					{
 						// Unity serializes a string as "", never null
 						f.SetValue(component, string.Empty);
+						continue;
+					}
+					if (ft == typeof(GameObject[]) && f.GetValue(component) is GameObject[] slots && slots.Length > 0 && slots.All(g => g == null))
+					{
+						// a row of objects the script sized itself (one per button, per banner): the prefab fills each slot
+						for (int i = 0; i < slots.Length; i++)
+						{
+							slots[i] = new GameObject(f.Name + i, component.gameObject.isAsset) { isPlaceholder = true };
+							slots[i].transform.AttachTo(component.transform);
+						}
 						continue;
 					}
 					if (ft.IsArray && (typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) || typeof(MonoBehaviour).IsAssignableFrom(ft.GetElementType()) && ft.GetElementType().Assembly != typeof(Object).Assembly)
@@ -384,6 +436,7 @@ namespace UnityEngine
 						child.transform.AttachTo(component.transform);
 						Component c = child.AttachComponent(ft, false);
 						FillPlaceholders(c, depth - 1);
+						AttachTweenPairs(c);
 						f.SetValue(component, c);
 					}
 					else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)

@@ -8,7 +8,7 @@ using System.Collections;
 /// <summary>
 /// ホームコンテンツ
 /// </summary>
-internal sealed class HomeContent : StandardContentAdapterForNGUI
+internal sealed partial class HomeContent : StandardContentAdapterForNGUI
 {
 	/// <summary>プレハブ名</summary>
 	[System.Reflection.Obfuscation(Exclude = true)]
