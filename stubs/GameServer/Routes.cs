@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials), not only from the caller's own record.
+// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -74,6 +74,12 @@ internal sealed class Routes
 				break;
 			case "synthesis/produce_item":
 				ProduceItem(route, posted, record, reply);
+				break;
+			case "recovery/recover_action_point":
+				RecoverActionPoint(route, posted, record, reply);
+				break;
+			case "item/sell_item":
+				SellItems(posted, record);
 				break;
 			case "decision/get_status":
 				// 受付中: 期間内の決断 (decisions) があるとき. 投票はまだ誰もしていない (投票を送る画面が無い)
@@ -249,6 +255,58 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+	}
+
+	// ---- item box ----
+
+	/// <summary>行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を effect_value だけ (最大まで) 戻す</summary>
+	private void RecoverActionPoint(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		long itemId = Number(posted, "item_id");
+		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
+		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
+		if (stack == null || item == null)
+		{
+			return;
+		}
+		stack["item_count"] = Number(stack, "item_count") - 1;
+		record["action_point"] = Math.Min(Number(record, "max_action_point"), Number(record, "action_point") + int.Parse(item["effect_value"]));
+		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+	}
+
+	/// <summary>売る: 持ち物の数を減らし (数の無い物は除き), マスターの sell_price × 数のギルを足す</summary>
+	private void SellItems(JsonObject posted, Dictionary<string, JsonNode> record)
+	{
+		foreach (JsonObject sell in ((posted["sell_items"] as JsonArray) ?? new JsonArray()).OfType<JsonObject>())
+		{
+			string list;
+			string master;
+			switch (Number(sell, "category_id"))
+			{
+				case 2: list = "user_consumable_item_stacks"; master = "consumable_items"; break;
+				case 3: list = "user_equippable_items"; master = "equippable_items"; break;
+				case 7: list = "user_material_item_stacks"; master = "material_items"; break;
+				case 8: list = "user_item_synth_recipes"; master = "item_synth_recipes"; break;
+				default: continue;
+			}
+			JsonArray owned = Owned(record, list);
+			JsonObject item = owned.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == Number(sell, "id"));
+			long count = Math.Max(1, Number(sell, "item_count"));
+			if (item == null || (item.ContainsKey("item_count") && Number(item, "item_count") < count))
+			{
+				continue;
+			}
+			Dictionary<string, string> row = this.rows(master).First(r => r["id"] == Number(item, "item_id").ToString());
+			if (item.ContainsKey("item_count"))
+			{
+				item["item_count"] = Number(item, "item_count") - count;
+			}
+			else
+			{
+				owned.Remove(item);
+			}
+			record["gill"] = Number(record, "gill") + int.Parse(row["sell_price"]) * count;
+		}
 	}
 
 	/// <summary>記録の持ち物一覧 (無ければ空で作る)</summary>

@@ -272,6 +272,41 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>J24: the item box lists the user's potions; one used, one sold.</summary>
+	[Fact]
+	public void ItemBoxUsesAndSells()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
+			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
+				"{\"gill\":0,\"action_point\":30,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null}]}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			Assert.Contains("labelAmountNum label=\"3\"", PlayerScene.Show());
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(301) == 2, 10f));
+			// the server applied it: 30 + the potion's 10
+			Assert.Equal(40, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["action_point"]);
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk"));
+			EngineLoop.Run(3f);
+
+			// sell one: the record, sell, the amount (1), the confirmation
+			foreach (string[] tap in new[] { new[] { "MenuRecordItem (Cache A)", "OnClick" }, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell" },
+				new[] { "MenuDialogItemSubInputAmount", "OnClickButton1" }, new[] { "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" } })
+			{
+				Assert.True(PlayerScene.Tap(tap[0], tap[1]), tap[0]);
+				EngineLoop.Run(2f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 5, 10f));
+			Assert.Equal(1, GameManager.GetItemCount(301));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+		}
+	}
+
 	/// <summary>The sprites of a record as "name=sprite" pairs.</summary>
 	private static string Describe(Component record)
 	{

@@ -25,7 +25,7 @@ class ItemBoxContentSubBase : MenuContentSubBase
 	internal IEnumerator RunInit(MenuFilterSortBundleSell.DispType filterDispType)
 	{
 		_Log.W("ItemBoxContentSubBase.RunInit() S");
-		yield return StartCoroutine(RunInit());
+		yield return StartCoroutine(base.RunInit());
 
 		listAllRecord.Clear();
 		if (groupRecordWaitingRoom == null)
