@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -37,9 +38,11 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The battle contents' prefabs hold the mission's controller object (MissionController, with the RAIN agent it
-	/// turns off, its missionContent the content), which the content's code reaches by MissionController.Instance.
-	/// The prefabs are missing: their placeholders get that object (the rest of it is grown as placeholders are).
+	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
+	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
+	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
+	/// and RaidMissionAbility) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
+	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
 	{
@@ -48,7 +51,19 @@ internal static class PlayerScene
 			GameObject prefab = Resources.Load<GameObject>(path);
 			Transform controller = prefab.transform.Find("MissionController");
 			controller.GetComponent<RAIN.Core.RAINAgent>();
-			controller.GetComponent<MissionController>().missionContent = prefab;
+			MissionController mission = controller.GetComponent<MissionController>();
+			mission.missionContent = prefab;
+			mission.mainCamera.GetComponent<MissionCamera>();
+			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager) };
+			if (path != SampleMissionContent.PREFAB_NAME)
+			{
+				managers.Add(typeof(RaidMissionController));
+				managers.Add(typeof(RaidMissionAbility));
+			}
+			foreach (Type manager in managers)
+			{
+				prefab.transform.Find(manager.Name).GetComponent(manager);
+			}
 		}
 	}
 

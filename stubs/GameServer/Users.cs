@@ -29,6 +29,7 @@ internal sealed class Users
 		record["ability_box_num"] = 100;
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
+		record["deck_id"] = 1;
 		record["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.byId[id] = record;
 		NewSession(record);

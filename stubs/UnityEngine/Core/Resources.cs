@@ -260,7 +260,8 @@ namespace UnityEngine
 			{
 				return;
 			}
-			for (Type t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			// the game's scripts; of the engine's own components a skinned mesh (its asset holds its root bone)
+			for (Type t = component.GetType(); t != null && (t.Assembly != typeof(Object).Assembly || t == typeof(SkinnedMeshRenderer)); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
