@@ -155,6 +155,44 @@ public class BattleMissionTests
 		mission.openingBattle = false;
 	}
 
+	/// <summary>
+	/// J34: the battle UI's buttons as NGUI sends to them: a tap on the limit-break button spends a full gauge (a
+	/// gauge not full stays); a press on the dodge button with its gauge full readies the dodge, not outside the battle.
+	/// </summary>
+	[Fact]
+	public void BattleButtonsActWhenPressed()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		MissionController mission = MissionController.Instance;
+		LimitBreakButton limitButton = new GameObject("limitButton").AddComponent<LimitBreakButton>();
+		limitButton.Setup(player);
+		LimitBreak limitBreak = player.attribute.limitBreak;
+		limitBreak.ChargeByHit();
+		Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
+		Assert.Equal(limitBreak.chargeByHit, limitBreak.gauge);
+		while (!limitBreak.canBreakLimit())
+		{
+			limitBreak.ChargeByMeleeDamage();
+		}
+		Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
+		Assert.Equal(0f, limitBreak.gauge);
+
+		BattleDodgeButton dodgeButton = new GameObject("dodgeButton").AddComponent<BattleDodgeButton>();
+		dodgeButton.Setup(player);
+		// the dodge gauge full (its interval, which the dodge buff sets, gone by)
+		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		typeof(AbilityController).GetField("dodgeIntervalTime", flags).SetValue(player.ability, 1f);
+		typeof(AbilityController).GetField("dodgeIntervalElapsedTime", flags).SetValue(player.ability, 1f);
+		mission.inBattle = false;
+		dodgeButton.gameObject.SendMessage("OnPress", true);
+		Assert.NotEqual(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
+		mission.inBattle = true;
+		dodgeButton.gameObject.SendMessage("OnPress", true);
+		Assert.Equal(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
+		UnityEngine.Object.Destroy(limitButton.gameObject);
+		UnityEngine.Object.Destroy(dodgeButton.gameObject);
+	}
+
 	[Fact]
 	public void RaidTimeUpCheckEndsTheBattleWhenTheTimeRunsOut()
 	{
