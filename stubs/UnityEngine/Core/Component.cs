@@ -272,8 +272,9 @@ namespace UnityEngine
 			if (!this.awoken)
 			{
 				this.awoken = true;
-				// a placeholder's blank references are filled one level more as it wakes (each level fills as it wakes in turn)
-				if (this.gameObject.isPlaceholder)
+				// a placeholder's blank references are filled one level more as it wakes (each level fills as it wakes in turn,
+				// down to the deepest placeholder level)
+				if (this.gameObject.FillsPlaceholders)
 				{
 					Resources.FillPlaceholders(this, 1);
 				}

@@ -281,16 +281,28 @@ namespace UnityEngine
 				found = this.AttachComponent(type, false);
 				// filled 2 levels deep, down to the 4th placeholder level (a grown component whose Awake asks its
 				// placeholder children for components would otherwise grow placeholders without end)
-				int level = 0;
-				for (Transform t = this.transform.parent; t != null && t.gameObject.isPlaceholder; t = t.parent)
-				{
-					level++;
-				}
-				Resources.FillPlaceholders(found, Math.Min(2, MAX_PLACEHOLDER_LEVEL - level));
+				Resources.FillPlaceholders(found, Math.Min(2, MAX_PLACEHOLDER_LEVEL - this.PlaceholderLevel()));
 				// the grown component and the placeholders it was given wake as a loaded object's do
 				this.ActivateTree();
 			}
 			return found;
+		}
+
+		/// <summary>How many placeholders stand above this one.</summary>
+		internal int PlaceholderLevel()
+		{
+			int level = 0;
+			for (Transform t = this.transform.parent; t != null && t.gameObject.isPlaceholder; t = t.parent)
+			{
+				level++;
+			}
+			return level;
+		}
+
+		/// <summary>Whether a placeholder this deep still fills its blank references (so that they never grow without end).</summary>
+		internal bool FillsPlaceholders
+		{
+			get { return this.isPlaceholder && this.PlaceholderLevel() < MAX_PLACEHOLDER_LEVEL; }
 		}
 
 		public T GetComponent<T>()
