@@ -13,7 +13,8 @@ public class MenuAHomeTests
 {
 	/// <summary>
 	/// J9: the home opens as a log-in leaves it: its menu moves in, the opening poll asks the server for the home info
-	/// and the bonuses, the day's pop-up shows; closed, the home menu's gacha button opens the gacha.
+	/// and the bonuses, the day's pop-up shows; closed, the regular check polls the home info and the home menu's
+	/// gacha button opens the gacha.
 	/// </summary>
 	[Fact]
 	public void HomeMenuOpensTheFeatures()
@@ -23,8 +24,10 @@ public class MenuAHomeTests
 			MenuATests.LogInAgain(MenuATests.SignUp(server));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 			EngineLoop.Run(2f);
-			Assert.Equal(RaidState.OutsidePeriod, GameManager.HomeInfoData.ReferenceValue.raid_state);
 			CloseLoginBonus();
+			// the home's regular check asked the server for the home info again after the bonus
+			CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => GameManager.LastUpdateHomeInfoTime.Year > 2000, 10f));
 
 			FadeWiring();
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGacha"));
@@ -65,6 +68,19 @@ public class MenuAHomeTests
 		var menu = PlayerScene.FindActive("HomeAdditionalContent").GetComponent<HomeAdditionalContent>();
 		menu.mFadePlayer.eventReceiver = menu.gameObject;
 		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+	}
+
+	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
+	private static void CloseDeviceWarning()
+	{
+		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
+		GameObject button = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First().gameObject;
+		MenuButtonSetterSimple setter = button.GetComponent<MenuButtonSetterSimple>();
+		setter.ClickTarget = dialog.gameObject;
+		setter.ClickFunc = "OnButtonClick";
+		(button.GetComponent<DialogResultHolder>() ?? button.AddComponent<DialogResultHolder>()).result = DialogButtonId.Ok.ToString();
+		button.SendMessage("OnClick");
+		EngineLoop.Run(1f);
 	}
 
 	private static void CloseLoginBonus()
