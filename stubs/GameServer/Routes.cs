@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold), not only from the caller's own record.
+// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -33,6 +33,8 @@ internal sealed class Routes
 	// ユーザー id -> ギルドでの状態 (GuildMemberData のフィールド)
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
 	private int lastGuildId;
+	// レイドの小隊番号 -> 掲示板の書き込み (古い順)
+	private readonly Dictionary<long, List<Dictionary<string, JsonNode>>> teamBoards = new Dictionary<long, List<Dictionary<string, JsonNode>>>();
 	private readonly Random random = new Random();
 
 	internal Routes(Users users, Replies replies, Func<string, List<Dictionary<string, string>>> rows)
@@ -80,6 +82,21 @@ internal sealed class Routes
 				break;
 			case "item/sell_item":
 				SellItems(posted, record);
+				break;
+			case "raid/get_status":
+			case "raid/get_status_get_candidates":
+			case "raid/get_members":
+				reply["team_members"] = new JsonArray(TeamMembers(record).Select(u => (JsonNode)this.replies.Build(ElementType(route, "team_members"), new Dictionary<string, JsonNode>(u) { ["user_id"] = u["id"].DeepClone() })).ToArray());
+				if (route != "raid/get_members")
+				{
+					reply["messages"] = TeamBoard(route, record, posted, query);
+				}
+				break;
+			case "team_board/get_messages":
+				reply["messages"] = TeamBoard(route, record, posted, query);
+				break;
+			case "team_board/post_message":
+				PostTeamBoard(record, posted);
 				break;
 			case "decision/get_status":
 				// 受付中: 期間内の決断 (decisions) があるとき. 投票はまだ誰もしていない (投票を送る画面が無い)
@@ -255,6 +272,53 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+	}
+
+	// ---- raid ----
+
+	/// <summary>レイドの小隊員: 記録の team_number が同じユーザー (小隊が無ければ自分だけ)</summary>
+	private IEnumerable<Dictionary<string, JsonNode>> TeamMembers(Dictionary<string, JsonNode> record)
+	{
+		long team = Number(record, "team_number");
+		return team == 0 ? new[] { record } : this.users.All.Where(u => Number(u, "team_number") == team);
+	}
+
+	/// <summary>小隊の掲示板: 新しい順に offset から count 件 (送信データかクエリ)</summary>
+	private JsonArray TeamBoard(string route, Dictionary<string, JsonNode> record, JsonObject posted, NameValueCollection query)
+	{
+		List<Dictionary<string, JsonNode>> board;
+		if (!this.teamBoards.TryGetValue(Number(record, "team_number"), out board))
+		{
+			board = new List<Dictionary<string, JsonNode>>();
+		}
+		var paging = new NameValueCollection(query);
+		foreach (string key in new[] { "offset", "count" })
+		{
+			if (Number(posted, key) > 0)
+			{
+				paging[key] = Number(posted, key).ToString();
+			}
+		}
+		Type type = ElementType(route, "messages");
+		return Page(Enumerable.Reverse(board).Select(m => this.replies.Build(type, m)), paging);
+	}
+
+	private void PostTeamBoard(Dictionary<string, JsonNode> record, JsonObject posted)
+	{
+		long team = Number(record, "team_number");
+		List<Dictionary<string, JsonNode>> board;
+		if (!this.teamBoards.TryGetValue(team, out board))
+		{
+			board = this.teamBoards[team] = new List<Dictionary<string, JsonNode>>();
+		}
+		var message = new Dictionary<string, JsonNode>();
+		message["id"] = this.teamBoards.Values.Sum(b => b.Count) + 1;
+		message["user_id"] = record["id"].DeepClone();
+		JsonNode name;
+		message["char_name"] = record.TryGetValue("char_name", out name) && name != null ? name.DeepClone() : string.Empty;
+		message["message"] = Text(posted, "message");
+		message["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		board.Add(message);
 	}
 
 	// ---- item box ----

@@ -307,6 +307,45 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J21: the raid's operations room shows the user's team as the server answers it from the user's record (the
+	/// team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
+	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.
+	/// </summary>
+	[Fact]
+	public void RaidRoomsShowTheTeam()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// another player of the user's team (number 7) wrote on the team board
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			Post(server, "user/get_user", other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
+			Post(server, "team_board/post_message", other, "{\"message\":\"Hello team\"}");
+			StartAndOpen(server, typeof(RaidContent), () => MenuATests.Inspector(typeof(RaidContent), null, "mapKey", "rai01_01"),
+				kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelOwnAbilityName label=\"アルテマ×2\""), 10f));
+			Assert.Contains("labelPlatoonClassPointValue label=\"120\"", PlayerScene.Show());
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello team\""), 10f));
+			EngineLoop.Run(2f);
+
+			// the meeting comment
+			Assert.True(PlayerScene.Tap("RaidContent(Clone)", "OnTitleButtonComment"));
+			EngineLoop.Run(2f);
+			UnityEngine.Object.FindObjectOfType<RaidContentDialogMeetingComment>().SetText("Ready");
+			Assert.True(PlayerScene.Tap("dialogMeetingComment", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Ready\""), 10f));
+
+			// the members
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Member)", "OnRightMenuButtonMember"));
+			// the user's own record and the teammate's
+			var content = (RaidContent)ContentManager.NowContent;
+			Func<string> members = () => string.Join(",", content.GetComponentsInChildren<RaidContentSubPlatoonMemberList>().SelectMany(l => l.GetComponentsInChildren<MenuRecordPlatoonMember>())
+				.Where(r => r.data != null).Select(r => r.data.user_id == GameManager.UserId ? "me" : r.data.char_name).Distinct().OrderBy(n => n));
+			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.PlatoonMemberList && members() == "me,Rolf", 10f), members());
+		}
+	}
+
 	/// <summary>The sprites of a record as "name=sprite" pairs.</summary>
 	private static string Describe(Component record)
 	{
