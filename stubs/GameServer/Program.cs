@@ -165,6 +165,9 @@ internal sealed class Server
 	private readonly Replies replies;
 	private readonly Users users = new Users();
 	private readonly Masters masters;
+	private readonly Features features;
+	private readonly HomeFeatures homeFeatures;
+	private readonly Routes routes;
 	private readonly Missions missions;
 	private readonly object gate = new object();
 	private HttpListener listener;
@@ -178,6 +181,9 @@ internal sealed class Server
 		this.maintenance = maintenance;
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
+		this.features = new Features(masterDir, this.users, this.replies);
+		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
+		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 		this.missions = new Missions(masterDir, this.replies.GameAssembly);
 	}
 
@@ -344,7 +350,20 @@ internal sealed class Server
 			this.masters.Answer(route, request.QueryString["masters"], reply);
 			return reply;
 		}
+		int homeCode = this.homeFeatures.Answer(route, posted, record, reply);
+		if (homeCode != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = homeCode;
+			return reply;
+		}
 
+		int code = this.features.Answer(route, posted, request.QueryString, record, reply);
+		if (code != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = code;
+			return reply;
+		}
+		this.routes.Answer(route, posted, request.QueryString, record, reply);
 		this.replies.Fill(route, reply, now, record);
 		this.missions.Answer(route, posted, record, reply, this.users, this.replies);
 		return reply;

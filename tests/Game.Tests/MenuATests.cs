@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,46 +11,405 @@ using Xunit;
 /// </summary>
 public class MenuATests
 {
-	/// <summary>
-	/// The game is started once (a second start in the same process does not reach the title yet), then each
-	/// content is opened from the one before, as the home menu opens them from any content.
-	/// </summary>
+	/// <summary>J16 settings, J17 help, J15 login bonus: their first screens open from the home.</summary>
 	[Fact]
 	public void MenuContentsOpen()
 	{
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
 		{
-			using (var server = new GameServerProcess())
-			{
-				PlayerScene.SetServerHost(server.Host);
-				EngineLoop.Reset();
-				Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-				PlayerScene.Load();
-				Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
+			StartAndOpen(server, typeof(SettingContent), log.Writer);
+			Assert.Contains("subBattle", PlayerScene.Show());
+			Open(typeof(HelpContent), log.Writer);
+			Assert.Contains("labelDescription", PlayerScene.Show());
+			Open(typeof(LoginBonusContent), log.Writer);
+		}
+	}
 
-				// J16 settings, J17 help: their first screens
-				Open(typeof(SettingContent), log);
-				Assert.Contains("subGraphic", PlayerScene.Show());
-				Open(typeof(HelpContent), log);
-				Assert.Contains("labelDescription", PlayerScene.Show());
-				// J15 login bonus
-				Open(typeof(LoginBonusContent), log);
+	/// <summary>
+	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
+	/// the masters in; then the content opened as the home menu opens it.
+	/// </summary>
+	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
+	{
+		LogInAgain(SignUp(server));
+		if (mapKey != null)
+		{
+			// the content prefab's inspector value (its background map), which went with the prefab
+			Inspector(content, null, "mapKey", mapKey);
+		}
+		if (BeforeOpen != null)
+		{
+			BeforeOpen();
+			BeforeOpen = null;
+		}
+		Open(content, log, delivery);
+	}
+
+	/// <summary>
+	/// A first start: the start button signs a new user up and opens the opening tutorial; the tutorial's end is
+	/// saved as the tutorial saves it. Answers the data folder (the user's save data).
+	/// </summary>
+	internal static string SignUp(GameServerProcess server)
+	{
+		Game.Start();
+		PlayerScene.SetServerHost(server.Host);
+		LogIn();
+		bool saved = false;
+		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
+		Assert.True(EngineLoop.RunUntil(() => saved, 20f));
+		return Application.persistentDataPath;
+	}
+
+	/// <summary>The next start from the data folder of a user who finished the tutorial: logs in to the home.</summary>
+	internal static void LogInAgain(string folder)
+	{
+		EngineLoop.Reset();
+		Application.persistentDataPath = folder;
+		PlayerScene.Load();
+		LogIn();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
+		// the resident map and story managers of the game's scene, which nothing in the code creates
+		if (MapManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("MapManager", typeof(MapManager)));
+		}
+		if (AdventureManager.instance == null)
+		{
+			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
+		}
+	}
+
+	internal static Action BeforeOpen;
+
+	/// <summary>
+	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
+	/// a value that went with the missing prefab.
+	/// </summary>
+	internal static void Inspector(Type script, string child, string field, object value)
+	{
+		string path = (string)script.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+		Transform prefab = Resources.Load<GameObject>(path).transform;
+		Transform holder = child == null ? prefab : prefab.Find(child);
+		foreach (Component c in holder.GetComponents<Component>())
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (f != null)
+			{
+				f.SetValue(c, value);
 			}
 		}
-		finally
+	}
+
+	/// <summary>The profile prefab's inspector values: its profile part shows the summary first.</summary>
+	internal static void ProfileShowsTheSummary()
+	{
+		string path = ProfileAdditionalContent.PREFAB_NAME;
+		Component sub = Resources.Load<GameObject>(path).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
+		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrent", summary.GetValue(sub));
+		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrentType", ProfileAdditionalContentSubProfile.Type.Summary);
+	}
+
+	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
+	internal static void ProfileInputWindowWiring()
+	{
+		foreach (ProfileAdditionalContentInputWindow window in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<ProfileAdditionalContentInputWindow>(true)))
+		{
+			var tween = (MenuTween)typeof(ProfileAdditionalContentInputWindow).GetField("menuTweenInputDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+			tween.SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+	}
+
+	/// <summary>What the device keyboard does: the text goes into the input field it was opened for, and it closes.</summary>
+	internal static void Type(string text)
+	{
+		UIInput input = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+			.SelectMany(t => t.GetComponentsInChildren<UIInput>(false)).Single(i => i.selected);
+		input.value = text;
+		input.selected = false;
+	}
+
+	private static void LogIn()
+	{
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+		EngineLoop.Run(2f);
+		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+		Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && ContentManager.NowContentId != "TitleContent", 60f));
+	}
+
+	/// <summary>
+	/// J10: a crystal gacha drawn from its record; the server stand-in takes the price from the master's price row,
+	/// draws an item set by the master's weights and hands its item over; the result dialog shows it.
+	/// </summary>
+	[Fact]
+	public void GachaDrawIsPaidAndHandsTheItemOver()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			StartAndOpen(server, typeof(GachaContent), log.Writer);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("prefabRecord(Clone)") != null, 10f));
+			int crystal = GameManager.UserData.ReferenceValue.TotalCrystal;
+			Assert.True(PlayerScene.Tap("prefabRecord(Clone)", "OnClickPlayGachaButton"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f));
+			Assert.Contains("label=\"クリスタルガチャを5で引きますか？\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.TotalCrystal == crystal - 5, 10f));
+			EngineLoop.Run(1f);
+			// the one item drawn is owned and named in the result dialog
+			int sword = GameManager.GetItemCount(101);
+			int uniform = GameManager.GetItemCount(201);
+			Assert.Equal(1, sword + uniform);
+			Assert.Contains("labelSingleItemName label=\"" + (sword == 1 ? "ブロードソード" : "学生服") + "\"", PlayerScene.Show());
+			Assert.DoesNotContain("Exception", log.Text);
+		}
+	}
+
+	/// <summary>
+	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
+	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack.
+	/// </summary>
+	[Fact]
+	public void ShopSellsAnItemForMoney()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			var delivery = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
+			StartAndOpen(server, typeof(ShopContent), log.Writer, "sho01_01", delivery);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
+			int gill = GameManager.UserData.ReferenceValue.gill;
+			Assert.Equal(0, GameManager.GetItemCount(301));
+			EngineLoop.Run(3f);
+
+			// the record, buy, the amount (1), the confirmation
+			Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
+			Assert.Equal(1, GameManager.GetItemCount(301));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+		}
+	}
+
+	/// <summary>
+	/// J14: the player's own profile; the name and the comment changed through their input windows (the keyboard
+	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both.
+	/// </summary>
+	[Fact]
+	public void ProfileNameAndCommentChange()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			BeforeOpen = ProfileShowsTheSummary;
+			StartAndOpen(server, typeof(MyProfileContent), log.Writer, "sho01_01");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
+			ProfileInputWindowWiring();
+			Steps(
+				"Button (NameEdit)", "OnRightMenuButtonNameEdit",
+				"nameEditWindow", "OnClickButton1",
+				"inputWindow", "OnClickBox",
+				"type", "Taro",
+				"inputWindow", "OnClickButton1",
+				"MenuSimpleDialog", "OnClickButton1",
+				"profileSummary", "OnClickButtonCommentEdit",
+				"commentEditWindow", "OnClickBox",
+				"type", "Hello",
+				"commentEditWindow", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello\""), 10f));
+			Assert.Equal("Taro", GameManager.UserData.ReferenceValue.char_name);
+			Assert.Equal("Hello", GameManager.UserData.ReferenceValue.introduction_text);
+			string summary = PlayerScene.Show();
+			summary = summary.Substring(summary.IndexOf("profileSummary", StringComparison.Ordinal));
+			Assert.Contains("labelName label=\"Taro\"", summary);
+		}
+	}
+
+	/// <summary>
+	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later,
+	/// accepts A's request; the server makes them friends and B's friend list shows A.
+	/// </summary>
+	[Fact]
+	public void FriendsFoundProposedAndAccepted()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			BecomeFriends(server, log);
+		}
+	}
+
+	/// <summary>
+	/// Two users on the server stand-in: A finds B by B's student id and proposes; B, logged in later, accepts A's
+	/// request; B's friend list, read again from the server, holds A. B stays logged in (friend list open).
+	/// </summary>
+	private static Friends BecomeFriends(GameServerProcess server, LogCapture log)
+	{
+		string folderB = SignUp(server);
+		string keyB = GameManager.UserData.ReferenceValue.identification_key;
+		string folderA = SignUp(server);
+		int idA = GameManager.UserData.ReferenceValue.id;
+
+		// A: search by student id, propose
+		LogInAgain(folderA);
+		Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
+		Open(typeof(FriendListContent), log.Writer);
+		Steps(
+			"ContentManager", "OnRightMenuButtonFriendSearchId",
+			"MenuSearchDialog", "OnClickBox",
+			"type", keyB,
+			"MenuSearchDialog", "OnClickButton1");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f));
+		Steps(
+			"MenuRecordFriend 01", "OnClickButtonRequest",
+			"MenuSimpleDialog", "OnClickButton1");
+		EngineLoop.Run(2f);
+		if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+		{
+			Steps("MenuSimpleDialog", "OnClickButton1");
+		}
+
+		// B: the request A sent, accepted
+		LogInAgain(folderB);
+		Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
+		var content = (FriendListContent)ContentManager.NowContent;
+		Assert.Equal(new[] { idA }, content.listInvitedUserId);
+		Steps(
+			"MenuRecordFriend 01", "OnClickButtonConfirm",
+			"MenuSimpleDialog", "OnClickButton1");
+		EngineLoop.Run(2f);
+		if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+		{
+			Steps("MenuSimpleDialog", "OnClickButton1");
+		}
+		// the friend list, read again from the server, holds A
+		content.StartCoroutine(content.RunFriendDataRenew());
+		Assert.True(EngineLoop.RunUntil(() => content.listFriendUserId.Contains(idA), 10f), log.Text);
+		Assert.Empty(content.listInvitedUserId);
+		return new Friends { FolderA = folderA, IdA = idA, FolderB = folderB };
+	}
+
+	private sealed class Friends
+	{
+		internal string FolderA;
+		internal int IdA;
+		internal string FolderB;
+	}
+
+	/// <summary>
+	/// J13: B writes to friend A from the mail screen; A reads it in the received mails; B deletes it from the sent
+	/// mails; the server stand-in keeps and deletes it.
+	/// </summary>
+	[Fact]
+	public void MailSentReadAndDeleted()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			Friends friends = BecomeFriends(server, log);
+			Open(typeof(MailContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonMailNew");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
+			Steps(
+				"MenuRecordFriend 01", "OnClickButtonMailCreate",
+				"MailDialog (Create)", "OnClickBox",
+				"type", "Hi",
+				"MailDialog (Create)", "OnClickButtonAction");
+			EngineLoop.Run(2f);
+			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+			{
+				Steps("MenuSimpleDialog", "OnClickButton1");
+			}
+
+			// A: the received mails show it; the record opens it
+			LogInAgain(friends.FolderA);
+			Open(typeof(MailContent), log.Writer);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Hi\""), 10f), log.Text);
+			Assert.True(PlayerScene.FindActive("MenuRecordMail 01") != null, PlayerScene.Show());
+			Steps("MenuRecordMail 01", "OnClick");
+			string detail = PlayerScene.Show();
+			detail = detail.Substring(detail.IndexOf("MailDialog (Detail)", StringComparison.Ordinal));
+			Assert.Contains("label=\"Hi\"", detail.Substring(0, detail.IndexOf("MailDialog (Create)", StringComparison.Ordinal)));
+
+			// B: the sent mail deleted from the sent mails
+			LogInAgain(friends.FolderB);
+			Open(typeof(MailContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonMailLogSend");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordMail 01") != null, 10f), PlayerScene.Show());
+			Steps(
+				"MenuRecordMail 01", "OnClickButtonDelete",
+				"MenuSimpleDialog", "OnClickButton1");
+			EngineLoop.Run(2f);
+			if (PlayerScene.FindActive("MenuSimpleDialog") != null)
+			{
+				Steps("MenuSimpleDialog", "OnClickButton1");
+			}
+			Assert.Contains("/mail/delete_sent", log.Text);
+			// the sent mails read again from the server: none
+			log.Writer.GetStringBuilder().Clear();
+			Steps("ContentManager", "OnRightMenuButtonMailLogReceive", "ContentManager", "OnRightMenuButtonMailLogSend");
+			Assert.True(EngineLoop.RunUntil(() => log.Text.Contains("MessageRecieveData{mails=()}"), 10f), log.Text);
+			Assert.Null(PlayerScene.FindActive("MenuRecordMail 01"));
+		}
+	}
+
+	/// <summary>Taps (object, handler) one after another as a user does, a moment apart; ("type", text) types.</summary>
+	private static void Steps(params string[] steps)
+	{
+		for (int i = 0; i < steps.Length; i += 2)
+		{
+			if (steps[i] == "type")
+			{
+				Type(steps[i + 1]);
+			}
+			else
+			{
+				Assert.True(PlayerScene.Tap(steps[i], steps[i + 1]), steps[i] + " " + steps[i + 1]);
+			}
+			EngineLoop.Run(1.5f);
+		}
+	}
+
+	/// <summary>The game's console output, kept for the asserts, until disposed.</summary>
+	private static LogCapture Capture()
+	{
+		return new LogCapture();
+	}
+
+	private sealed class LogCapture : IDisposable
+	{
+		private readonly TextWriter console = Console.Out;
+
+		internal readonly StringWriter Writer = new StringWriter();
+
+		internal LogCapture()
+		{
+			Console.SetOut(Writer);
+		}
+
+		internal string Text
+		{
+			get { return Writer.ToString(); }
+		}
+
+		public void Dispose()
 		{
 			Console.SetOut(console);
 		}
 	}
 
 	/// <summary>Opens a content as the home menu buttons do; it must open with no fatal error.</summary>
-	private static void Open(Type content, StringWriter log)
+	internal static void Open(Type content, StringWriter log, object delivery = null)
 	{
 		log.GetStringBuilder().Clear();
-		ContentManager.ReqChangeContentFromClass(content);
+		ContentManager.ReqChangeContentFromClass(content, delivery);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 10f), content.Name + " did not open: " + log);
 		EngineLoop.Run(2f);
 		string text = log.ToString();

@@ -51,6 +51,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A prefab's copy, built as an asset, joins the scene.</summary>
+		internal void EnterScene()
+		{
+			this.isAsset = false;
+			sceneObjects.Add(this);
+		}
+
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
 			return sceneObjects.ToArray().Where(g => !g.destroyed);
@@ -229,6 +236,11 @@ namespace UnityEngine
 				Debug.LogWarning("AddComponent: not a component type " + componentType);
 				return null;
 			}
+			if (this.isAsset)
+			{
+				// a prefab given its parts by hand is a made prefab, no longer a blank placeholder that grows what is asked of it
+				this.isPlaceholder = false;
+			}
 			return this.AttachComponent(componentType, true);
 		}
 
@@ -338,7 +350,14 @@ namespace UnityEngine
 			this.CollectInChildren(type, includeInactive, found);
 			if (found.Count == 0 && this.isPlaceholder)
 			{
-				Component grown = this.GetComponent(type);
+				// a blank model's skinned mesh sits on a child of it (the mesh object), as an imported model's does
+				GameObject holder = this;
+				if (type == typeof(SkinnedMeshRenderer))
+				{
+					holder = new GameObject("mesh", this.isAsset) { isPlaceholder = true };
+					holder.transform.AttachTo(this.transform);
+				}
+				Component grown = holder.GetComponent(type);
 				if (grown != null)
 				{
 					found.Add(grown);

@@ -226,25 +226,30 @@ namespace UnityEngine
 			string last = Path.GetFileName(path);
 			prefab = new GameObject(last, true);
 			prefab.isPlaceholder = true;
-			Type script = GameObject.TypeByName(last);
+			Type script = last.Length == 0 ? null : GameObject.TypeByName(last);
 			if (script != null && typeof(Component).IsAssignableFrom(script) && !script.IsAbstract && !typeof(Transform).IsAssignableFrom(script))
 			{
 				Component c = prefab.AttachComponent(script, false);
-				FillPlaceholders(c, 2);
+				FillPlaceholders(c, 3);
 			}
 			prefabs[path] = prefab;
 			return prefab;
 		}
 
-		/// <summary>A component of the type on the object or one above it, or null.</summary>
-		private static Component Owner(Transform transform, Type type)
+		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
+		private const int WIDGET_ROW = 10;
+
+		/// <summary>The nearest other component of a type on the placeholder's object or its parents.</summary>
+		private static Component OwnerOfType(Component component, Type type)
 		{
-			for (Transform t = transform; t != null; t = t.parent)
+			for (Transform p = component.transform; p != null; p = p.parent)
 			{
-				Component found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-				if (found != null)
+				foreach (Component c in p.gameObject.GetComponents<Component>())
 				{
-					return found;
+					if (c != component && type.IsInstanceOfType(c))
+					{
+						return c;
+					}
 				}
 			}
 			return null;
@@ -256,12 +261,27 @@ namespace UnityEngine
 		/// </summary>
 		internal static void FillPlaceholders(Component component, int depth)
 		{
+			// a placed NGUI sprite always has its atlas (an asset of its own, not a child), a scroll bar its two sprites
+			if (component is UISprite sprite && sprite.atlas == null)
+			{
+				var atlas = new GameObject("atlas", component.gameObject.isAsset) { isPlaceholder = true };
+				atlas.transform.AttachTo(component.transform);
+				sprite.atlas = (UIAtlas)atlas.AttachComponent(typeof(UIAtlas), false);
+			}
+			// a placed skinned mesh always has its mesh and root bone
+			if (component is SkinnedMeshRenderer skinned && skinned.rootBone == null)
+			{
+				var bone = new GameObject("rootBone", component.gameObject.isAsset) { isPlaceholder = true };
+				bone.transform.AttachTo(component.transform);
+				skinned.rootBone = bone.transform;
+				skinned.sharedMesh = skinned.sharedMesh ?? new Mesh();
+			}
 			if (depth <= 0)
 			{
 				return;
 			}
-			// the game's scripts; of the engine's own components a skinned mesh (its asset holds its root bone)
-			for (Type t = component.GetType(); t != null && (t.Assembly != typeof(Object).Assembly || t == typeof(SkinnedMeshRenderer)); t = t.BaseType)
+			// the game's scripts; of the outside ones a scroll bar, a skinned mesh (its asset holds its root bone)
+			for (Type t = component.GetType(); t != null && (t.Assembly != typeof(Object).Assembly || t == typeof(UIScrollBar) || t == typeof(SkinnedMeshRenderer)); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -274,6 +294,63 @@ namespace UnityEngine
 					{
 						// Unity serializes a string as "", never null
 						f.SetValue(component, string.Empty);
+						continue;
+					}
+					if (ft.IsArray && (typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) || typeof(MonoBehaviour).IsAssignableFrom(ft.GetElementType()) && ft.GetElementType().Assembly != typeof(Object).Assembly)
+						&& !ft.GetElementType().IsAbstract && !(f.GetValue(component) is Array row && row.Length > 0))
+					{
+						// a row of NGUI widgets or of the game's parts (the digits of a number, a row of stars, a dialog's buttons): blank ones
+						Array widgets = Array.CreateInstance(ft.GetElementType(), WIDGET_ROW);
+						for (int i = 0; i < WIDGET_ROW; i++)
+						{
+							var child = new GameObject(f.Name + i, component.gameObject.isAsset) { isPlaceholder = true };
+							child.transform.AttachTo(component.transform);
+							Component c = child.AttachComponent(ft.GetElementType(), false);
+							FillPlaceholders(c, depth - 1);
+							widgets.SetValue(c, i);
+						}
+						f.SetValue(component, widgets);
+						continue;
+					}
+					Type et = ft.IsArray ? ft.GetElementType() : null;
+					if (depth >= 2 && et != null && et.IsClass && et != typeof(string) && !typeof(Object).IsAssignableFrom(et) && et.IsSerializable
+						&& et.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+						&& !(f.GetValue(component) is Array entries && entries.Length > 0))
+					{
+						// a prefab script's row of the game's plain records holding parts (a dialog's layouts): blank ones, their parts blank
+						Array records = Array.CreateInstance(et, WIDGET_ROW);
+						for (int i = 0; i < WIDGET_ROW; i++)
+						{
+							object entry = Activator.CreateInstance(et, true);
+							foreach (FieldInfo ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+							{
+								if (ef.IsInitOnly || !Object.IsSerialized(ef) || ef.GetValue(entry) != null)
+								{
+									continue;
+								}
+								var child = new GameObject(f.Name + i + "." + ef.Name, component.gameObject.isAsset) { isPlaceholder = true };
+								if (ef.FieldType == typeof(GameObject))
+								{
+									child.transform.AttachTo(component.transform);
+									ef.SetValue(entry, child);
+								}
+								else if (typeof(Component).IsAssignableFrom(ef.FieldType) && !ef.FieldType.IsAbstract && ef.FieldType != typeof(Transform))
+								{
+									child.transform.AttachTo(component.transform);
+									Component c = child.AttachComponent(ef.FieldType, false);
+									FillPlaceholders(c, depth - 1);
+									ef.SetValue(entry, c);
+								}
+							}
+							records.SetValue(entry, i);
+						}
+						f.SetValue(component, records);
+						continue;
+					}
+					if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
+					{
+						// a serialized array of plain values is never null in Unity: empty
+						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
 						continue;
 					}
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
@@ -297,9 +374,9 @@ namespace UnityEngine
 						child.transform.AttachTo(component.transform);
 						f.SetValue(component, child.transform);
 					}
-					else if (typeof(Component).IsAssignableFrom(ft) && Owner(component.transform, ft) is Component owner)
+					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && OwnerOfType(component, ft) is Component owner)
 					{
-						// a part's reference to the character it belongs to (its object or one above carries it)
+						// a script of the prefab pointing at the script the prefab is made of (a sub screen's content, a part's character)
 						f.SetValue(component, owner);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
@@ -315,6 +392,22 @@ namespace UnityEngine
 						var blank = (Object)Activator.CreateInstance(ft);
 						blank.name = f.Name;
 						f.SetValue(component, blank);
+					}
+				}
+			}
+			// an NGUI part of a prefab has its widgets, scroll bars, atlas and font (a sprite's atlas, a label's font, a panel's scroll bar): blank ones
+			for (Type t = component.GetType(); t != null && t.Namespace == null && t.Assembly == typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if ((ft == typeof(global::UIAtlas) || ft == typeof(global::UIFont) || ft == typeof(global::UIScrollBar) || typeof(global::UIWidget).IsAssignableFrom(ft)) && !ft.IsAbstract && Object.IsSerialized(f) && !(f.GetValue(component) is Object existing && existing != null))
+					{
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
+						child.transform.AttachTo(component.transform);
+						Component c = child.AttachComponent(ft, false);
+						FillPlaceholders(c, depth - 1);
+						f.SetValue(component, c);
 					}
 				}
 			}

@@ -1,0 +1,500 @@
+// Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
+// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), mail
+// (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+
+internal sealed class Features
+{
+	private readonly string masterDir;
+	private readonly Users users;
+	private readonly Assembly game;
+	private readonly Random random = new Random();
+	private int lastMailId;
+
+	private readonly Replies replies;
+
+	internal Features(string masterDir, Users users, Replies replies)
+	{
+		this.replies = replies;
+		Assembly game = replies.GameAssembly;
+		this.game = game;
+		this.masterDir = masterDir;
+		this.users = users;
+	}
+
+	/// <summary>この要求の処理. 結果コードを返す (0 = 成功)</summary>
+	internal int Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		if (record == null)
+		{
+			return Program.RESULT_SUCCESS;
+		}
+		switch (route)
+		{
+		case "gacha/get_gacha_info":
+			reply["active_gachas"] = new JsonArray(Rows("gachas").Where(g => g["display_flag"] != "0")
+				.Select(g => { JsonObject active = this.replies.Blank("ActiveGacha"); active["id"] = int.Parse(g["id"]); return (JsonNode)active; }).ToArray());
+			reply["gacha_infos"] = List(record, "gacha_infos").DeepClone();
+			break;
+		case "gacha/play_gachas":
+			return PlayGacha(posted, record, reply);
+		case "user/get_user_profile":
+		{
+			Dictionary<string, JsonNode> target = this.users.ById(QueryInt(query, "user_id"));
+			if (target == null)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			reply["user"] = Profile("UserProfileData", target, record);
+			break;
+		}
+		case "friend/get_friendships":
+			foreach (string list in new[] { "friends", "inviting", "invited", "ban" })
+			{
+				reply[list] = new JsonArray(Ids(record, list).Select(id => (JsonNode)FriendStatus(this.users.ById(id), record)).ToArray());
+			}
+			break;
+		case "friend/search":
+			reply["candidates"] = new JsonArray(Search(query, record).Select(other => (JsonNode)Profile("UserListData", other, record)).ToArray());
+			break;
+		case "friend/propose":
+		{
+			// 申請: 自分の「申請中」と相手の「申請を受けた」に入れる
+			Dictionary<string, JsonNode> target = this.users.ById(Int(posted, "target_user_id"));
+			if (target == null || target == record)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			AddId(record, "inviting", Int(target, "id"));
+			AddId(target, "invited", Int(record, "id"));
+			break;
+		}
+		case "friend/accept":
+		{
+			// 承認: 申請を受けていた相手ごとに、双方の申請を消してフレンドにする
+			var results = new JsonObject();
+			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
+			{
+				int id = (int)node;
+				Dictionary<string, JsonNode> other = this.users.ById(id);
+				if (other == null || !Ids(record, "invited").Contains(id))
+				{
+					results[id.ToString()] = Code("USER_NOT_FOUND");
+					continue;
+				}
+				RemoveId(record, "invited", id);
+				RemoveId(other, "inviting", Int(record, "id"));
+				AddId(record, "friends", id);
+				AddId(other, "friends", Int(record, "id"));
+				results[id.ToString()] = Program.RESULT_SUCCESS;
+			}
+			reply["results"] = results;
+			break;
+		}
+		case "mail/send":
+		{
+			// メール: 相手の受信箱と自分の送信済みに同じ ID で入れる
+			Dictionary<string, JsonNode> to = this.users.ById(Int(posted, "user_id"));
+			if (to == null)
+			{
+				return Code("USER_NOT_FOUND");
+			}
+			int mailId = ++this.lastMailId;
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			JsonObject received = this.replies.Blank("MailSendData");
+			received["id"] = mailId;
+			received["type"] = Int(posted, "type");
+			received["message"] = Text(posted, "message");
+			received["created_at"] = now;
+			received["from_user_id"] = Int(record, "id");
+			received["from_user_name"] = Text(record, "char_name");
+			List(to, "received_mails").Insert(0, received);
+			JsonObject sent = this.replies.Blank("MailRecipientData");
+			sent["id"] = mailId;
+			sent["type"] = Int(posted, "type");
+			sent["message"] = Text(posted, "message");
+			sent["created_at"] = now;
+			sent["to_user_id"] = Int(to, "id");
+			sent["to_user_name"] = Text(to, "char_name");
+			List(record, "sent_mails").Insert(0, sent);
+			break;
+		}
+		case "mail/receive":
+			reply["mails"] = Page(List(record, "received_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
+			break;
+		case "mail/receive_sent":
+			reply["mails"] = Page(List(record, "sent_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
+			break;
+		case "mail/receive_both_ways":
+		{
+			int target = QueryInt(query, "target_user_id");
+			reply["sent_mails"] = new JsonArray(List(record, "sent_mails").OfType<JsonObject>().Where(m => (int)m["to_user_id"] == target).Select(m => (JsonNode)m.DeepClone()).ToArray());
+			reply["receive_mails"] = new JsonArray(List(record, "received_mails").OfType<JsonObject>().Where(m => (int)m["from_user_id"] == target).Select(m => (JsonNode)m.DeepClone()).ToArray());
+			break;
+		}
+		case "mail/delete_sent":
+		{
+			JsonArray sentMails = List(record, "sent_mails");
+			foreach (JsonNode mail in sentMails.OfType<JsonObject>().Where(m => (int)m["id"] == Int(posted, "mail_id")).ToList())
+			{
+				sentMails.Remove(mail);
+			}
+			break;
+		}
+		case "user/change_char_name":
+			// 名前 (送られた値は覚えてある) を変えた時刻: 次に変えられるまでの日数はここから
+			record["char_name_changed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			break;
+		case "shop/purchase":
+			return Purchase(posted, record, reply);
+		case "gacha/get_gacha_item_histories":
+			reply["gacha_histories"] = List(record, "gacha_histories").DeepClone();
+			break;
+		}
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ガチャ: 値段を払い、アイテムセットを重みで選び、中身をユーザーに渡す</summary>
+	private int PlayGacha(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		int gachaId = Int(posted, "gacha_id");
+		int playNum = Math.Max(1, Int(posted, "play_num"));
+		Dictionary<string, string> gacha = Rows("gachas").FirstOrDefault(g => g["id"] == gachaId.ToString());
+		if (gacha == null)
+		{
+			return Code("GACHA_NOT_ACCEPTED");
+		}
+		// 値段: これまでの回数 + 1 回目以下で一番近い回の値段
+		JsonObject info = List(record, "gacha_infos").OfType<JsonObject>().FirstOrDefault(i => (int)i["gacha_id"] == gachaId);
+		int played = info == null ? 0 : (int)info["count"];
+		var prices = Rows("gacha_prices").Where(p => p["gacha_id"] == gachaId.ToString()).OrderBy(p => int.Parse(p["time"])).ToList();
+		int price = 0;
+		for (int n = 0; n < playNum; n++)
+		{
+			var row = prices.LastOrDefault(p => int.Parse(p["time"]) <= played + n + 1) ?? prices.FirstOrDefault();
+			price += row == null ? 0 : int.Parse(row["price"]);
+		}
+		// 支払い (クリスタルは無償分から)
+		string category = gacha["price_category"];
+		if (category == "2")
+		{
+			int free = Int(record, "free_crystal");
+			int paid = Int(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			int fromFree = Math.Min(free, price);
+			record["free_crystal"] = free - fromFree;
+			record["paid_crystal"] = paid - (price - fromFree);
+		}
+		else if (category == "1")
+		{
+			int point = Int(record, "friend_point");
+			if (point < price)
+			{
+				return Code("SHORTAGE_FRIEND_POINT");
+			}
+			record["friend_point"] = point - price;
+		}
+		// 抽選
+		var sets = Rows("gacha_item_sets").Where(s => s["gacha_id"] == gachaId.ToString()).ToList();
+		int total = sets.Sum(s => int.Parse(s["weight"]));
+		var drawn = new JsonArray();
+		JsonArray histories = List(record, "gacha_histories");
+		JsonArray equippables = List(record, "user_equippable_items");
+		for (int n = 0; n < playNum && total > 0; n++)
+		{
+			int pick = this.random.Next(total);
+			Dictionary<string, string> set = sets.First(s => (pick -= int.Parse(s["weight"])) < 0);
+			drawn.Add(int.Parse(set["id"]));
+			for (int i = 1; i <= 10; i++)
+			{
+				int itemId = int.Parse(set["item_id_" + i]);
+				if (itemId == 0)
+				{
+					continue;
+				}
+				for (int c = 0; c < int.Parse(set["item_count_" + i]); c++)
+				{
+					JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
+					owned["id"] = equippables.Count + 1;
+					owned["item_id"] = itemId;
+					owned["level"] = int.Parse(set["item_level_" + i]);
+					owned["ownedCategory"] = Code("OwnedCategory", "Item");
+					owned["itemCategory"] = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+					owned["removed_at"] = null;
+					equippables.Add(owned);
+				}
+			}
+			JsonObject history = this.replies.Blank("GachaItemHistoryData");
+			history["gacha_id"] = gachaId;
+			history["item_set_id"] = int.Parse(set["id"]);
+			history["consumed_item_id"] = Int(posted, "item_id");
+			history["price"] = price;
+			history["multi_play_num"] = playNum > 1 ? playNum : 0;
+			histories.Insert(0, history);
+		}
+		if (info == null)
+		{
+			info = this.replies.Blank("GachaInfo");
+			info["gacha_id"] = gachaId;
+			List(record, "gacha_infos").Add(info);
+		}
+		info["count"] = played + playNum;
+		reply["gacha_item_set_ids"] = drawn;
+		reply[category == "1" ? "friend_counts" : "crystal_counts"] = List(record, "gacha_infos").DeepClone();
+		reply["consumed_item_id"] = Int(posted, "item_id");
+		reply["consumed_num"] = price;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ショップ: 品の値段を選ばれた支払い方法で払い、品をユーザーに渡す</summary>
+	private int Purchase(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		Dictionary<string, string> item = Rows("shop_items").FirstOrDefault(r => r["id"] == Int(posted, "shop_item_id").ToString());
+		if (item == null)
+		{
+			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
+		}
+		int count = Math.Max(1, Int(posted, "count"));
+		// 支払い方法 (PaymentMethodType) の名前 → 値段の列とユーザーの値
+		string method = Enum.GetName(this.game.GetType("PaymentMethodType"), Int(posted, "payment_method"));
+		var columns = new Dictionary<string, string>
+		{
+			{ "Crystal", "crystal" }, { "Gill", "gill" }, { "FriendPoint", "friend_point" }, { "Exp", "exp" },
+			{ "SilverSymbol", "silver_symbol" }, { "GoldSymbol", "gold_symbol" }, { "PlatinumSymbol", "platinum_symbol" }, { "AgitoSymbol", "agito_symbol" },
+		};
+		string column;
+		if (method == null || !columns.TryGetValue(method, out column) || int.Parse(item[column]) <= 0)
+		{
+			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
+		}
+		int price = int.Parse(item[column]) * count;
+		if (method == "Crystal")
+		{
+			int free = Int(record, "free_crystal");
+			int paid = Int(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			int fromFree = Math.Min(free, price);
+			record["free_crystal"] = free - fromFree;
+			record["paid_crystal"] = paid - (price - fromFree);
+		}
+		else
+		{
+			if (Int(record, column) < price)
+			{
+				return Code(method == "Gill" ? "SHORTAGE_GILL" : "ERROR_COMMON_SHOP_PURCHASE_MIN");
+			}
+			record[column] = Int(record, column) - price;
+		}
+		// 品: 消費アイテムは所持数に足す
+		int itemId = int.Parse(item["item_id"]);
+		int num = Math.Max(1, int.Parse(item["quantity"])) * count;
+		JsonArray stacks = List(record, "user_consumable_item_stacks");
+		JsonObject stack = stacks.OfType<JsonObject>().FirstOrDefault(o => (int)o["item_id"] == itemId);
+		if (stack == null)
+		{
+			stack = this.replies.Blank("OwnedConsumableItemData");
+			stack["id"] = stacks.Count + 1;
+			stack["item_id"] = itemId;
+			stack["item_count"] = 0;
+			stack["ownedCategory"] = Code("OwnedCategory", "Item");
+			stack["itemCategory"] = Code("ItemCategory", "Consumable");
+			stack["use_limit_at"] = null;
+			stacks.Add(stack);
+		}
+		stack["item_count"] = (int)stack["item_count"] + num;
+		reply["user_consumable_item_stacks"] = new JsonArray(stack.DeepClone());
+		// 個数制限の無い品: 制限の記録は無い
+		reply["shop_limit_item_count"] = null;
+		reply["shop_day_limit_item_count"] = null;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>フレンド検索 (FriendSearchType: レベル, クラス, 名前, ID, 学籍番号). 自分は出さない</summary>
+	private IEnumerable<Dictionary<string, JsonNode>> Search(NameValueCollection query, Dictionary<string, JsonNode> record)
+	{
+		string type = Enum.GetName(this.game.GetType("FriendSearchType"), QueryInt(query, "type"));
+		string value = query["value"] ?? string.Empty;
+		foreach (Dictionary<string, JsonNode> other in this.users.All)
+		{
+			if (other == record)
+			{
+				continue;
+			}
+			bool hit = false;
+			switch (type)
+			{
+			case "Id":		hit = Int(other, "id").ToString() == value; break;
+			case "IdentificationKey":	hit = Text(other, "identification_key") == value; break;
+			case "Name":	hit = value.Length > 0 && Text(other, "char_name").Contains(value); break;
+			case "Level":	hit = Int(other, "level").ToString() == value; break;
+			case "Class":	hit = Int(other, "class_id").ToString() == value; break;
+			}
+			if (hit)
+			{
+				yield return other;
+			}
+		}
+	}
+
+	/// <summary>ユーザー other を見る人 viewer に見せるデータ (型 typeName: UserProfileData, UserListData): 同じ名前の値を写す</summary>
+	private JsonObject Profile(string typeName, Dictionary<string, JsonNode> other, Dictionary<string, JsonNode> viewer)
+	{
+		JsonObject profile = this.replies.Blank(typeName);
+		foreach (string key in profile.Select(pair => pair.Key).ToList())
+		{
+			JsonNode kept;
+			if (other.TryGetValue(key, out kept) && kept is JsonValue && profile[key] is JsonValue)
+			{
+				profile[key] = kept.DeepClone();
+			}
+		}
+		if (profile.ContainsKey("status"))
+		{
+			string status = other == viewer ? "Self" : Ids(viewer, "friends").Contains(Int(other, "id")) ? "Friend" : "Guest";
+			profile["status"] = Code("UserStatus", status);
+		}
+		return profile;
+	}
+
+	private JsonObject FriendStatus(Dictionary<string, JsonNode> other, Dictionary<string, JsonNode> viewer)
+	{
+		JsonObject status = this.replies.Blank("FriendStatusData");
+		status["user"] = Profile("UserProfileData", other, viewer);
+		return status;
+	}
+
+	private static List<int> Ids(Dictionary<string, JsonNode> record, string key)
+	{
+		return List(record, key + "_ids").Select(n => (int)n).ToList();
+	}
+
+	private static void AddId(Dictionary<string, JsonNode> record, string key, int id)
+	{
+		if (!Ids(record, key).Contains(id))
+		{
+			List(record, key + "_ids").Add(id);
+		}
+	}
+
+	private static void RemoveId(Dictionary<string, JsonNode> record, string key, int id)
+	{
+		JsonArray ids = List(record, key + "_ids");
+		foreach (JsonNode node in ids.Where(n => (int)n == id).ToList())
+		{
+			ids.Remove(node);
+		}
+	}
+
+	private static JsonArray Page(JsonArray list, int offset, int count)
+	{
+		IEnumerable<JsonNode> page = list.Skip(Math.Max(0, offset));
+		if (count > 0)
+		{
+			page = page.Take(count);
+		}
+		return new JsonArray(page.Select(m => m.DeepClone()).ToArray());
+	}
+
+	private static string Text(JsonObject json, string key)
+	{
+		JsonNode node;
+		return json != null && json.TryGetPropertyValue(key, out node) && node is JsonValue v && v.TryGetValue(out string s) ? s : string.Empty;
+	}
+
+	private static string Text(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		return record.TryGetValue(key, out node) && node is JsonValue v && v.TryGetValue(out string s) ? s : string.Empty;
+	}
+
+	private static int QueryInt(NameValueCollection query, string key)
+	{
+		int n;
+		return int.TryParse(query[key], out n) ? n : 0;
+	}
+
+	/// <summary>The game's MessageResultCode value of a name.</summary>
+	private int Code(string name)
+	{
+		return Code("MessageResultCode", name);
+	}
+
+	/// <summary>The value of a name of one of the game's enums.</summary>
+	private int Code(string enumName, string name)
+	{
+		return Convert.ToInt32(Enum.Parse(this.game.GetType(enumName), name));
+	}
+
+	private static JsonArray List(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(key, out node) || !(node is JsonArray))
+		{
+			node = new JsonArray();
+			record[key] = node;
+		}
+		return (JsonArray)node;
+	}
+
+	private static int Int(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		return record.TryGetValue(key, out node) && node is JsonValue v && v.TryGetValue(out int n) ? n : 0;
+	}
+
+	private static int Int(JsonObject json, string key)
+	{
+		JsonNode node;
+		if (json == null || !json.TryGetPropertyValue(key, out node) || !(node is JsonValue v))
+		{
+			return 0;
+		}
+		if (v.TryGetValue(out int n))
+		{
+			return n;
+		}
+		return v.TryGetValue(out string s) && int.TryParse(s, out n) ? n : 0;
+	}
+
+	/// <summary>マスターデータ &lt;name&gt;.csv の行 (見出しの名前 → 値)</summary>
+	internal List<Dictionary<string, string>> Rows(string name)
+	{
+		var rows = new List<Dictionary<string, string>>();
+		string path = Path.Combine(this.masterDir, name + ".csv");
+		if (!File.Exists(path))
+		{
+			return rows;
+		}
+		string[] header = null;
+		foreach (string line in File.ReadAllLines(path))
+		{
+			string[] cells = line.Split(',');
+			if (cells[0] == "#")
+			{
+				header = cells;
+			}
+			else if (cells[0] == "@" && header != null)
+			{
+				var row = new Dictionary<string, string>();
+				for (int i = 1; i < header.Length && i < cells.Length; i++)
+				{
+					row[header[i]] = cells[i];
+				}
+				rows.Add(row);
+			}
+		}
+		return rows;
+	}
+}
