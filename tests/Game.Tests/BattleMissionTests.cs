@@ -243,9 +243,9 @@ public class BattleMissionFlowTests
 
 	/// <summary>
 	/// J30: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
-	/// SampleMissionContent with its answer): the server's waves are the mission's master rows, the mission's
-	/// controller makes one objective a wave with its leader and spawns the first wave; the mission's end pays the
-	/// waves' gill.
+	/// SampleMissionContent with its answer): the server's waves are the mission's master rows and the mission's
+	/// end pays the waves' gill; the mission's controller makes one objective a wave with its leader and spawns the
+	/// first wave.
 	/// </summary>
 	[Fact]
 	public void MissionRunsOnTheServersWavesAndItsEndPaysTheUser()
@@ -268,6 +268,15 @@ public class BattleMissionFlowTests
 			Assert.Equal(new[] { "スライム", "スライム" }, receive.mission_waves[0].enemies.ConvertAll(e => e.enemyData.name));
 			Assert.Equal(new[] { "ゴブリン", "スライム" }, receive.mission_waves[1].enemies.ConvertAll(e => e.enemyData.name));
 
+			// its end (the result's save) pays the waves' gill once
+			int gill = GameManager.UserData.Value.gill;
+			var end = new MessageMissionSaveTransaction.MessageSendData();
+			end.transaction_id = receive.transaction_id;
+			end.mission_id = 1;
+			Send(new MessageMissionSaveTransaction(end, null));
+			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
+			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1).succeeded_count);
+
 			var missionData = new MissionController.MissionStartRecieveData();
 			missionData.missionId = 1;
 			missionData.playerData = GameManager.UserData.Value;
@@ -282,14 +291,6 @@ public class BattleMissionFlowTests
 			MissionObjective first = mission.objectives[0];
 			Assert.True(EngineLoop.RunUntil(() => first.enemyInstancesNumber == 2, 10f), "enemies " + first.enemyInstancesNumber);
 			Assert.All(new[] { first.enemyInstances[0], first.enemyInstances[1] }, e => Assert.Equal(120, e.GetComponent<EnemyCommonData>().attribute.HP_MAX));
-
-			int gill = GameManager.UserData.Value.gill;
-			var end = new MessageMissionSaveTransaction.MessageSendData();
-			end.transaction_id = receive.transaction_id;
-			end.mission_id = 1;
-			Send(new MessageMissionSaveTransaction(end, null));
-			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
-			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1).succeeded_count);
 		}
 	}
 }
