@@ -34,6 +34,8 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		HomeMenuPrefab();
+		MenuContentMaps();
 		go.SetActive(true);
 		return go;
 	}
@@ -64,6 +66,65 @@ internal static class PlayerScene
 			foreach (Type manager in managers)
 			{
 				prefab.transform.Find(manager.Name).GetComponent(manager);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
+	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies once a listed feature, is an icon sprite with a collider,
+	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
+	/// nothing), each reporting its end to the other menu's EndMove with the button.
+	/// </summary>
+	private static void HomeMenuPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent");
+		HomeAdditionalContent menu = prefab.GetComponent<HomeAdditionalContent>();
+		menu.mFadePlayer.eventReceiver = prefab;
+		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
+		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
+
+		GameObject otherMenu = prefab.transform.Find("mOtherMenu").gameObject;
+		GameObject button = otherMenu.transform.Find("bottunBase").gameObject;
+		button.transform.Find("icon").GetComponent<UISprite>();
+		button.GetComponent<BoxCollider>();
+		button.GetComponent<UIButtonMessage>().target = otherMenu;
+		button.GetComponent<iTweenSettingScale>();
+		if (button.GetComponents<iTweenSettingScale>().Length == 1)
+		{
+			button.AddComponent<iTweenSettingScale>();
+		}
+		iTweenSettingScale[] tweens = button.GetComponents<iTweenSettingScale>();
+		foreach (iTweenSettingScale tween in tweens)
+		{
+			tween.key = tween == tweens[0] ? "ScaleIn" : "ScaleOut";
+			tween.scale = tween == tweens[0] ? Vector3.one : Vector3.zero;
+			tween.time = 0.2f;
+			tween.tweenTarget = button;
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
+			tween.completeTargetParam = button;
+		}
+	}
+
+	/// <summary>
+	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's; the friend
+	/// list and the profile show the same room.
+	/// </summary>
+	private static void MenuContentMaps()
+	{
+		foreach (Type content in new[] { typeof(ShopContent), typeof(FriendListContent), typeof(MyProfileContent) })
+		{
+			string path = (string)content.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+			Component script = Resources.Load<GameObject>(path).GetComponent(content);
+			for (Type t = content; t != null; t = t.BaseType)
+			{
+				FieldInfo mapKey = t.GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (mapKey != null && mapKey.FieldType == typeof(string))
+				{
+					mapKey.SetValue(script, "sho01_01");
+					break;
+				}
 			}
 		}
 	}

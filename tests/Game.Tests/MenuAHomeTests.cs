@@ -21,7 +21,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			MenuATests.LogInAgain(MenuATests.SignUp(server), false);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 			EngineLoop.Run(2f);
 			CloseLoginBonus();
@@ -29,7 +29,6 @@ public class MenuAHomeTests
 			CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => GameManager.LastUpdateHomeInfoTime.Year > 2000, 10f));
 
-			FadeWiring();
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGacha"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 10f), ContentManager.NowContentId);
 		}
@@ -44,7 +43,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			MenuATests.LogInAgain(MenuATests.SignUp(server), false);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 			EngineLoop.Run(2f);
 			Assert.Equal(1, GameManager.UserData.ReferenceValue.attendances_count);
@@ -60,14 +59,6 @@ public class MenuAHomeTests
 			Assert.Empty(((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).login_bonuses);
 			Assert.Equal(1, ((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).user.attendances_count);
 		}
-	}
-
-	/// <summary>The home menu prefab's wiring: its fade player reports the fade's end to the menu.</summary>
-	private static void FadeWiring()
-	{
-		var menu = PlayerScene.FindActive("HomeAdditionalContent").GetComponent<HomeAdditionalContent>();
-		menu.mFadePlayer.eventReceiver = menu.gameObject;
-		menu.mFadePlayer.callWhenFinished = "fadeEnd";
 	}
 
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
@@ -149,7 +140,7 @@ public class MenuAHomeTests
 			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f), PlayerScene.Show());
-			Assert.Contains(GameManager.DeliveryItems.Value, d => d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus && d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
 		}
 	}
 
@@ -165,7 +156,7 @@ public class MenuAHomeTests
 			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
 			SendSerial("99999999");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDが正しくありません\""), 10f), PlayerScene.Show());
-			Assert.Empty(GameManager.DeliveryItems.Value);
+			Assert.DoesNotContain(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);
 			CloseDialog();
 
 			SendSerial("20260001");
@@ -173,7 +164,7 @@ public class MenuAHomeTests
 			CloseDialog();
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
-			Assert.Single(GameManager.DeliveryItems.Value);
+			Assert.Single(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);
 		}
 	}
 

@@ -30,14 +30,9 @@ public class MenuATests
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
 	/// the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, object delivery = null)
 	{
 		LogInAgain(SignUp(server));
-		if (mapKey != null)
-		{
-			// the content prefab's inspector value (its background map), which went with the prefab
-			Inspector(content, null, "mapKey", mapKey);
-		}
 		if (BeforeOpen != null)
 		{
 			BeforeOpen();
@@ -62,21 +57,22 @@ public class MenuATests
 	}
 
 	/// <summary>The next start from the data folder of a user who finished the tutorial: logs in to the home.</summary>
-	internal static void LogInAgain(string folder)
+	internal static void LogInAgain(string folder, bool closeBonus = true)
 	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = folder;
 		PlayerScene.Load();
 		LogIn();
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
-		// the resident map and story managers of the game's scene, which nothing in the code creates
-		if (MapManager.instance == null)
+		// the home shown as a user sees it before a tap: its room, avatar and menu in, the day's login bonus closed
+		FieldInfo opened = typeof(HomeContent).GetField("_isOpend", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is HomeContent home && (bool)opened.GetValue(home), 20f));
+		if (closeBonus && EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 3f))
 		{
-			ResidentRoot.Add(new GameObject("MapManager", typeof(MapManager)));
-		}
-		if (AdventureManager.instance == null)
-		{
-			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
+			EngineLoop.Run(1f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f));
+			EngineLoop.Run(2f);
 		}
 	}
 
@@ -180,7 +176,7 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			var delivery = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
-			StartAndOpen(server, typeof(ShopContent), log.Writer, "sho01_01", delivery);
+			StartAndOpen(server, typeof(ShopContent), log.Writer, delivery);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
 			int gill = GameManager.UserData.ReferenceValue.gill;
@@ -241,7 +237,7 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			BeforeOpen = ProfileShowsTheSummary;
-			StartAndOpen(server, typeof(MyProfileContent), log.Writer, "sho01_01");
+			StartAndOpen(server, typeof(MyProfileContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
 			ProfileInputWindowWiring();
 			Steps(
@@ -291,7 +287,6 @@ public class MenuATests
 
 		// A: search by student id, propose
 		LogInAgain(folderA);
-		Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
 		Open(typeof(FriendListContent), log.Writer);
 		Steps(
 			"ContentManager", "OnRightMenuButtonFriendSearchId",
