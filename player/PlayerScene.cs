@@ -109,7 +109,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's; the friend
-	/// list and the profile show the same room.
+	/// list and the profile show the same room; the profile's part shows the summary first.
 	/// </summary>
 	private static void MenuContentMaps()
 	{
@@ -127,6 +127,11 @@ internal static class PlayerScene
 				}
 			}
 		}
+		// the profile part shows the summary first
+		Component sub = Resources.Load<GameObject>(ProfileAdditionalContent.PREFAB_NAME).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
+		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
+		sub.GetType().GetField("profileCurrent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, summary.GetValue(sub));
+		sub.GetType().GetField("profileCurrentType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, ProfileAdditionalContentSubProfile.Type.Summary);
 	}
 
 	/// <summary>
@@ -162,9 +167,16 @@ internal static class PlayerScene
 		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
 	}
 
-	/// <summary>An active object by name or path.</summary>
+	/// <summary>An active object by name or path; "name#N" is the N-th active object of that name as show lists them.</summary>
 	internal static GameObject FindActive(string name)
 	{
+		int hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth) && nth > 0)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+				.SelectMany(t => t.GetComponentsInChildren<Transform>(false)).Select(t => t.gameObject)
+				.Where(g => g.name == name.Substring(0, hash)).Skip(nth - 1).FirstOrDefault();
+		}
 		GameObject found = GameObject.Find(name);
 		if (found != null)
 		{

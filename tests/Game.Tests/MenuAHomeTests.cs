@@ -61,6 +61,45 @@ public class MenuAHomeTests
 		}
 	}
 
+	/// <summary>
+	/// J9: the home menu's menu button opens the other menu, whose buttons the master's display order lists; a tap on a
+	/// button moves the other menu out and opens its screen; back at the home, the other menu is open again.
+	/// </summary>
+	[Fact]
+	public void OtherMenuOpensEachScreen()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
+			var screens = new[]
+			{
+				("uiHomeIconGacha", "GachaContent"), ("IconFriendList", "FriendListContent"), ("IconMail", "MailContent"),
+				("IconProfile", "MyProfileContent"), ("IconLogin", "LoginBonusContent"), ("IconSetting", "SettingContent"),
+				("IconInputHelp", "HelpContent"), ("IconInputSerialNumber", "SerialIdInputContent"),
+				("IconDiffuse", "SocialNetworkingContent"), ("IconPresentBox", "ReceiptBoxContent"), ("IconHistory", "HistoryContent"),
+			};
+			foreach ((string icon, string content) in screens)
+			{
+				Assert.True(EngineLoop.RunUntil(() => OtherMenuButton(icon) != null, 10f), icon + " " + ContentManager.NowContentId);
+				EngineLoop.Run(1f);
+				OtherMenuButton(icon).SendMessage("OnClick");
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content, 10f), icon + " " + ContentManager.NowContentId);
+				EngineLoop.Run(2f);
+				ContentManager.ReqChangeContentFromClass(typeof(HomeContent));
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f));
+			}
+		}
+	}
+
+	/// <summary>The other menu's button that shows the icon, once it is in.</summary>
+	private static GameObject OtherMenuButton(string icon)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UISprite>()
+			.Where(s => s.spriteName == icon && s.transform.parent.name == "bottunBase" && s.gameObject.activeInHierarchy && s.transform.parent.localScale == Vector3.one)
+			.Select(s => s.transform.parent.gameObject).FirstOrDefault();
+	}
+
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
 	private static void CloseDeviceWarning()
 	{

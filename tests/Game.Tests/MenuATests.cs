@@ -33,11 +33,6 @@ public class MenuATests
 	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, object delivery = null)
 	{
 		LogInAgain(SignUp(server));
-		if (BeforeOpen != null)
-		{
-			BeforeOpen();
-			BeforeOpen = null;
-		}
 		Open(content, log, delivery);
 	}
 
@@ -76,8 +71,6 @@ public class MenuATests
 		}
 	}
 
-	internal static Action BeforeOpen;
-
 	/// <summary>
 	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
 	/// a value that went with the missing prefab.
@@ -95,16 +88,6 @@ public class MenuATests
 				f.SetValue(c, value);
 			}
 		}
-	}
-
-	/// <summary>The profile prefab's inspector values: its profile part shows the summary first.</summary>
-	internal static void ProfileShowsTheSummary()
-	{
-		string path = ProfileAdditionalContent.PREFAB_NAME;
-		Component sub = Resources.Load<GameObject>(path).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
-		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
-		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrent", summary.GetValue(sub));
-		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrentType", ProfileAdditionalContentSubProfile.Type.Summary);
 	}
 
 	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
@@ -236,7 +219,6 @@ public class MenuATests
 		using (var server = new GameServerProcess())
 		using (var log = Capture())
 		{
-			BeforeOpen = ProfileShowsTheSummary;
 			StartAndOpen(server, typeof(MyProfileContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
 			ProfileInputWindowWiring();
