@@ -36,6 +36,7 @@ internal static class PlayerScene
 		MissionPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
+		DrumPickerPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -72,7 +73,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
-	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies once a listed feature, is an icon sprite with a collider,
+	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
 	/// nothing), each reporting its end to the other menu's EndMove with the button.
 	/// </summary>
@@ -87,6 +88,7 @@ internal static class PlayerScene
 
 		GameObject otherMenu = prefab.transform.Find("mOtherMenu").gameObject;
 		GameObject button = otherMenu.transform.Find("bottunBase").gameObject;
+		button.SetActive(false);
 		button.transform.Find("icon").GetComponent<UISprite>();
 		button.GetComponent<BoxCollider>();
 		button.GetComponent<UIButtonMessage>().target = otherMenu;
@@ -108,12 +110,17 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's; the friend
-	/// list and the profile show the same room; the profile's part shows the summary first.
+	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's (the friend
+	/// list and the profile show the same room), the item box's, the raid rooms'; the profile's part shows the summary first.
 	/// </summary>
 	private static void MenuContentMaps()
 	{
-		foreach (Type content in new[] { typeof(ShopContent), typeof(FriendListContent), typeof(MyProfileContent) })
+		var maps = new Dictionary<Type, string>
+		{
+			{ typeof(ShopContent), "sho01_01" }, { typeof(FriendListContent), "sho01_01" }, { typeof(MyProfileContent), "sho01_01" },
+			{ typeof(ItemBoxContent), "box01_01" }, { typeof(RaidContent), "rai01_01" },
+		};
+		foreach (Type content in maps.Keys)
 		{
 			string path = (string)content.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
 			Component script = Resources.Load<GameObject>(path).GetComponent(content);
@@ -122,7 +129,7 @@ internal static class PlayerScene
 				FieldInfo mapKey = t.GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
 				if (mapKey != null && mapKey.FieldType == typeof(string))
 				{
-					mapKey.SetValue(script, "sho01_01");
+					mapKey.SetValue(script, maps[content]);
 					break;
 				}
 			}
@@ -132,6 +139,20 @@ internal static class PlayerScene
 		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
 		sub.GetType().GetField("profileCurrent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, summary.GetValue(sub));
 		sub.GetType().GetField("profileCurrentType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, ProfileAdditionalContentSubProfile.Type.Summary);
+	}
+
+	/// <summary>
+	/// The drum picker dialog prefab (amounts, class and level searches, contributions): each drum lists the digits 0-9,
+	/// the class drums the classes 1-12.
+	/// </summary>
+	private static void DrumPickerPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(DrumPickerDialog.PREFAB_NAME);
+		foreach (FieldInfo f in typeof(DrumPickerDialog).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(DrumPickerLabelNumber)))
+		{
+			var drum = (DrumPickerLabelNumber)f.GetValue(prefab.GetComponent<DrumPickerDialog>());
+			drum.values = Enumerable.Range(f.Name.Contains("Class") ? 1 : 0, f.Name.Contains("Class") ? 12 : 10).Select(n => (float)n).ToArray();
+		}
 	}
 
 	/// <summary>
