@@ -63,7 +63,8 @@ public class MenuAHomeTests
 
 	/// <summary>
 	/// J9: the home menu's menu button opens the other menu, whose buttons the master's display order lists; a tap on a
-	/// button moves the other menu out and opens its screen; back at the home, the other menu is open again.
+	/// button moves the other menu out and opens its screen, which stays (the shop's default page: the crystal shop); back
+	/// at the home, the other menu is open again.
 	/// </summary>
 	[Fact]
 	public void OtherMenuOpensEachScreen()
@@ -74,7 +75,7 @@ public class MenuAHomeTests
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
 			var screens = new[]
 			{
-				("uiHomeIconGacha", "GachaContent"), ("IconFriendList", "FriendListContent"), ("IconMail", "MailContent"),
+				("uiHomeIconGacha", "GachaContent"), ("uiHomeIconShop", "ShopContent"), ("IconFriendList", "FriendListContent"), ("IconMail", "MailContent"),
 				("IconProfile", "MyProfileContent"), ("IconLogin", "LoginBonusContent"), ("IconSetting", "SettingContent"),
 				("IconInputHelp", "HelpContent"), ("IconInputSerialNumber", "SerialIdInputContent"),
 				("IconDiffuse", "SocialNetworkingContent"), ("IconPresentBox", "ReceiptBoxContent"), ("IconHistory", "HistoryContent"),
@@ -86,6 +87,7 @@ public class MenuAHomeTests
 				OtherMenuButton(icon).SendMessage("OnClick");
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content, 10f), icon + " " + ContentManager.NowContentId);
 				EngineLoop.Run(2f);
+				Assert.Equal(content, ContentManager.NowContentId);
 				ContentManager.ReqChangeContentFromClass(typeof(HomeContent));
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f));
 			}

@@ -37,8 +37,8 @@ internal sealed class ShopContent : MenuContentBase
         ShopSymbolGold,
         ShopSymbolAgito,
         Recommend,
+        StarPointCategoryConsume,   // (star point shops: not in this version; the delivery opens the crystal shop for them, and for Max, the shop's default)
         Max,
-        StarPointCategoryConsume,   // (star point shops: not in this version; the delivery opens the crystal shop for them)
     }
 
     // 定数
