@@ -71,7 +71,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
-	private static void CloseDeviceWarning()
+	internal static void CloseDeviceWarning()
 	{
 		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
 		GameObject button = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First().gameObject;
@@ -83,7 +83,7 @@ public class MenuAHomeTests
 		EngineLoop.Run(1f);
 	}
 
-	private static void CloseLoginBonus()
+	internal static void CloseLoginBonus()
 	{
 		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f), PlayerScene.Show());

@@ -410,6 +410,15 @@ namespace UnityEngine
 						f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
 						continue;
 					}
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						// a serialized List<> is never null in Unity: empty
+						if (f.GetValue(component) == null)
+						{
+							f.SetValue(component, Activator.CreateInstance(ft));
+						}
+						continue;
+					}
 					if (f.GetValue(component) is Object existing && existing != null)
 					{
 						continue;

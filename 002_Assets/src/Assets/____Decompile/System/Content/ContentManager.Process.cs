@@ -121,12 +121,26 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnInitialize(delivery);
             nextContent.ManagementVisible = true;
-            yield return StartCoroutine(nextContent.Open(null));
+            // the content reports its open done (CallCompleted) and may go on with its own steps, which wait for control
+            bool completed = false;
+            StartCoroutine(RunThen(nextContent.Open(() => completed = true), () => completed = true));
+            while (!completed)
+            {
+                yield return null;
+            }
         }
 
         UpdateContentState();
         SubStandardProcess(tipCondition);
         CallFinished(onFinished, true);
+    }
+
+    /** @brief                              処理を走らせ、終わったら知らせる
+     */
+    private IEnumerator RunThen(IEnumerator routine, Action then)
+    {
+        yield return StartCoroutine(routine);
+        then();
     }
 }
 
