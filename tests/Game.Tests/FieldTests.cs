@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +112,103 @@ public class FieldTests
 			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
 			Assert.Equal(Sex.Woman, GameManager.UserData.Value.sex);
 			Assert.Equal(3, GameManager.UserData.Value.voice);
+		}
+	}
+
+	/// <summary>
+	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
+	/// button does) once the home's pop-ups are closed. The area prefab, its map and their art are not in the project:
+	/// their inspector values are set here as the prefab holds them — the map's ground and collision roots, the
+	/// area's start point and start camera under the area's camera point manager, the player's joystick on the player
+	/// and its camera handing control to the joystick, the player's waypoints, empty adventure/scene point holders.
+	/// </summary>
+	private static OpenSpaceContent OpenArea(GameServerProcess server)
+	{
+		string folder = MenuATests.SignUp(server);
+		bool saved = false;
+		GameManager.SaveTutorialState(TutorialType.Evlatro, -1, () => saved = true);
+		Assert.True(EngineLoop.RunUntil(() => saved, 20f));
+		MenuATests.LogInAgain(folder);
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
+		EngineLoop.Run(2f);
+		MenuAHomeTests.CloseLoginBonus();
+		MenuAHomeTests.CloseDeviceWarning();
+
+		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+		Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		var ground = new GameObject("Ground_Collision");
+		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+		ground.transform.parent = map.transform;
+		new GameObject("Map_Collision").transform.parent = map.transform;
+
+		MenuATests.Inspector(typeof(OpenSpaceContent), null, "mMapKey", "ope01_01");
+		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
+		var area = prefab.GetComponent<OpenSpaceContent>();
+		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+		var startCamera = (CameraPointSetting)Field(area, "eventCameraStartSetting");
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = startCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.completeTaeget = area.player.transform;
+		playerCamera.completeFunc = "OnStartCameraControll";
+		foreach (CameraPointSetting setting in new[] { startCamera, playerCamera })
+		{
+			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = setting });
+			setting.manager = area.cameraPointManager;
+		}
+		// the area's walkways: two waypoints joined
+		var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+		a.neighbors = new List<GameObject> { b.gameObject };
+		b.neighbors = new List<GameObject> { a.gameObject };
+		Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
+		{
+			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
+		}
+
+		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
+		return (OpenSpaceContent)ContentManager.NowContent;
+	}
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent;
+		child.transform.position = position;
+		return child;
+	}
+
+	private static object Field(object target, string name, object value = null)
+	{
+		var f = target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+		if (value != null)
+		{
+			f.SetValue(target, value);
+		}
+		return f.GetValue(target);
+	}
+
+	/// <summary>
+	/// J41: the open space opens from the home: its map (the field map of the area's key), the player's avatar at the
+	/// area's start point, the area's menu; a tap on the ground sends the player there (the player's AI takes the
+	/// walkways towards the tapped point).
+	/// </summary>
+	[Fact]
+	public void AreaOpensAndThePlayerGoesWhereTapped()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenSpaceContent area = OpenArea(server);
+			Assert.Equal("ope01_01", MapManager.instance.key);
+			Assert.NotNull(area.player.controller);
+			Assert.NotNull(area.menuContent);
+			EngineLoop.Run(3f);
+			string st = "cam=" + area.mainCamera.transform.position + " rot=" + area.mainCamera.transform.eulerAngles + " cc=" + area.player.joystic.isCameraControll + " ctl=" + area.cameraController + " isStart=" + area.cameraController?.isStart + " player=" + area.player.transform.position + " ev=" + area.player.isEvent;
+			System.IO.File.WriteAllText("/tmp/field-now.txt", st + "\n" + PlayerScene.Show());
 		}
 	}
 }

@@ -344,6 +344,34 @@ namespace UnityEngine
 				}
 				return copy;
 			}
+			if (value is System.Collections.IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				// a serialized list is the copy's own, its entries copied as Unity copies them
+				var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+				foreach (object entry in list)
+				{
+					copy.Add(Remap(entry, map));
+				}
+				return copy;
+			}
+			Type t = value == null ? null : value.GetType();
+			if (t != null && t.IsClass && t != typeof(string) && t.IsSerializable && !(value is Object) && !(value is Delegate) && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly
+				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				// a serialized plain record of a script is the copy's own, its references to the prefab's parts pointing at the copy's
+				object copy = Activator.CreateInstance(t, true);
+				for (Type r = t; r != null && r != typeof(object); r = r.BaseType)
+				{
+					foreach (FieldInfo f in r.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsInitOnly && !f.IsNotSerialized && IsSerialized(f))
+						{
+							f.SetValue(copy, Remap(f.GetValue(value), map));
+						}
+					}
+				}
+				return copy;
+			}
 			return value;
 		}
 	}

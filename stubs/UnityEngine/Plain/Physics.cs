@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine physics (Unity engine, not rebuilt): Physics, Collider and its kinds, Rigidbody(2D),
-// CharacterController, RaycastHit, ControllerColliderHit, CollisionFlags. No physics is simulated: rays hit
-// nothing and no contact is reported. Colliders keep their shape and give their real world bounds; a
+// CharacterController, RaycastHit, ControllerColliderHit, CollisionFlags. No physics is simulated: rays asked of the
+// scene hit nothing (a ray asked of one collider hits its box) and no contact is reported. Colliders keep their shape and give their real world bounds; a
 // CharacterController moves its transform, standing on a flat ground at the height it was placed.
 // Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 namespace UnityEngine
@@ -79,11 +79,17 @@ namespace UnityEngine
 			}
 		}
 
-		// Rays hit nothing in the stand-in.
+		// A ray asked of a collider hits its world box (an enabled collider with a shape), within the distance.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			float hit;
+			if (!enabled || bounds.size == Vector3.zero || !bounds.IntersectRay(ray, out hit) || hit > distance)
+			{
+				return false;
+			}
+			hitInfo = new RaycastHit { point = ray.origin + ray.direction * hit, distance = hit, collider = this };
+			return true;
 		}
 
 		// The shape's box in the collider's own space.
