@@ -146,17 +146,17 @@ public class FieldTests
 		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
 		var area = prefab.GetComponent<OpenSpaceContent>();
 		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-		var startCamera = (CameraPointSetting)Field(area, "eventCameraStartSetting");
-		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = startCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		// the area starts at its start point under the player's camera (behind and above the player, looking down),
+		// which hands control to the player's joystick when it is in place
 		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
 		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
 		playerCamera.completeTaeget = area.player.transform;
 		playerCamera.completeFunc = "OnStartCameraControll";
-		foreach (CameraPointSetting setting in new[] { startCamera, playerCamera })
-		{
-			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = setting });
-			setting.manager = area.cameraPointManager;
-		}
+		playerCamera.manager = area.cameraPointManager;
+		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
 		// the area's walkways: two waypoints joined
 		var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
 		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
@@ -194,8 +194,9 @@ public class FieldTests
 
 	/// <summary>
 	/// J41: the open space opens from the home: its map (the field map of the area's key), the player's avatar at the
-	/// area's start point, the area's menu; a tap on the ground sends the player there (the player's AI takes the
-	/// walkways towards the tapped point).
+	/// area's start point, the area's menu; a tap on the ground (the ray from the area camera through the touch hits
+	/// the map's ground) sends the player there: the player's AI takes the way to the tapped point and turns to it.
+	/// (The steps themselves come from the run animation's root motion, which the engine stand-in's animator lacks.)
 	/// </summary>
 	[Fact]
 	public void AreaOpensAndThePlayerGoesWhereTapped()
@@ -206,9 +207,22 @@ public class FieldTests
 			Assert.Equal("ope01_01", MapManager.instance.key);
 			Assert.NotNull(area.player.controller);
 			Assert.NotNull(area.menuContent);
-			EngineLoop.Run(3f);
-			string st = "cam=" + area.mainCamera.transform.position + " rot=" + area.mainCamera.transform.eulerAngles + " cc=" + area.player.joystic.isCameraControll + " ctl=" + area.cameraController + " isStart=" + area.cameraController?.isStart + " player=" + area.player.transform.position + " ev=" + area.player.isEvent;
-			System.IO.File.WriteAllText("/tmp/field-now.txt", st + "\n" + PlayerScene.Show());
+			// the player has walked to the start point and waits for taps
+			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
+			Vector3 start = area.player.transform.position;
+
+			// a tap on the ground right of the player: the player's AI takes the way to the tapped point and turns to it
+			UICamera.currentTouch.pos = new Vector2(Screen.width * 0.8f, Screen.height / 2f);
+			Assert.True(PlayerScene.Tap("mCameraController", "OnClick"));
+			Assert.True(area.player.isMove);
+			Vector3 tapped = area.player.waypoint.transform.position;
+			Assert.True(tapped.x > 1f && tapped.z > start.z, tapped.ToString());
+			EngineLoop.Run(0.3f);
+			var path = (List<Vector3>)Field(area.player.pathManager, "movePath");
+			Assert.Equal(tapped, path[path.Count - 1]);
+			Vector3 toTapped = tapped - area.player.transform.position;
+			toTapped.y = 0f;
+			Assert.True(Vector3.Angle(area.player.transform.forward, toTapped) < 5f, area.player.transform.forward + " " + toTapped);
 		}
 	}
 }
