@@ -122,7 +122,7 @@ public class FieldTests
 	/// area's start point and start camera under the area's camera point manager, the player's joystick on the player
 	/// and its camera handing control to the joystick, the player's waypoints, empty adventure/scene point holders.
 	/// </summary>
-	private static OpenSpaceContent OpenArea(GameServerProcess server)
+	private static OpenSpaceContent OpenArea(GameServerProcess server, Action<Transform> points = null)
 	{
 		string folder = MenuATests.SignUp(server);
 		bool saved = false;
@@ -167,6 +167,10 @@ public class FieldTests
 		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
 		{
 			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
+		}
+		if (points != null)
+		{
+			points(area.adventurePoints.transform);
 		}
 
 		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
@@ -223,6 +227,56 @@ public class FieldTests
 			Vector3 toTapped = tapped - area.player.transform.position;
 			toTapped.y = 0f;
 			Assert.True(Vector3.Angle(area.player.transform.forward, toTapped) < 5f, area.player.transform.forward + " " + toTapped);
+		}
+	}
+
+	/// <summary>
+	/// J41: an NPC of the area is talked to: the NPC popping up at the area's point 1 (its talk event the sample
+	/// adventure, event 1000001) stands there with its icon; a tap on the icon sends the player to the NPC's stop
+	/// point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, then the
+	/// event plays through the quest manager's AdventureManager) and the story's first line shows.
+	/// </summary>
+	[Fact]
+	public void NpcIsTalkedToAndStartsItsEvent()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenSpaceContent area = OpenArea(server, points =>
+			{
+				// the prefab's point 1: the NPC's stand point (its adventure starter with its camera moves), the
+				// icon point beside it (the NPC icon prefab, the player's stop point, the NPC as the point to look at)
+				GameObject point = Child(points, "Point_1", new Vector3(3f, 0f, 5f));
+				point.AddComponent<CapsuleCollider>();
+				var starter = point.AddComponent<EvlatroAdventureStarter>();
+				Field(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+				var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+				end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+				Field(starter, "endSetting", end);
+				var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+				Field(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+				Field(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+				Field(iconPoint, "mBasePoint", point);
+				// the NPC the quest manager pops up there (its popup table, built from the requirement masters)
+				var requirement = new RequirementNormalEventData { npc_id = 1, npc_motion_id = 1, popup_point_id = 1, popup_icon_id = NpcPopupIcon.Regular, event_id = 1000001L };
+				QuestManager.NpcPopupTable.Add(new NpcPopupData(requirement));
+			});
+			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
+			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
+			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
+
+			// a tap on the NPC: the player goes to its stop point and talks to it
+			Assert.True(PlayerScene.Tap("Point_1 Character Touch Collider", "OnClick"));
+			Assert.True(area.player.isMove);
+			Assert.Equal("stop", area.player.waypoint.name);
+			// (no root motion in the stand-in: the player's AI ends the walk when it stops getting closer, and talks)
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
+			Assert.True(area.player.isEvent);
+			Assert.True(QuestManager.IsInProgress);
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
+			AdventurePanel panel = AdventureManager.instance.adventurePanel;
+			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
 		}
 	}
 }
