@@ -134,36 +134,41 @@ public class FieldTests
 		MenuAHomeTests.CloseLoginBonus();
 		MenuAHomeTests.CloseDeviceWarning();
 
-		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
-		Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-		var ground = new GameObject("Ground_Collision");
-		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
-		ground.transform.parent = map.transform;
-		new GameObject("Map_Collision").transform.parent = map.transform;
-
 		MenuATests.Inspector(typeof(OpenSpaceContent), null, "mMapKey", "ope01_01");
 		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
 		var area = prefab.GetComponent<OpenSpaceContent>();
-		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-		// the area starts at its start point under the player's camera (behind and above the player, looking down),
-		// which hands control to the player's joystick when it is in place
-		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
-		CameraPointSetting playerCamera = area.player.joystic.setting;
-		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
-		playerCamera.completeTaeget = area.player.transform;
-		playerCamera.completeFunc = "OnStartCameraControll";
-		playerCamera.manager = area.cameraPointManager;
-		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
-		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
-		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
-		// the area's walkways: two waypoints joined
-		var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
-		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
-		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
-		a.neighbors = new List<GameObject> { b.gameObject };
-		b.neighbors = new List<GameObject> { a.gameObject };
-		Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+		// (the prefabs stay loaded from one test to the next, as assets do)
+		if (!areaPrefabMade)
+		{
+			areaPrefabMade = true;
+			GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+			var ground = new GameObject("Ground_Collision");
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+			ground.transform.parent = map.transform;
+			new GameObject("Map_Collision").transform.parent = map.transform;
+
+			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+			// the area starts at its start point under the player's camera (behind and above the player, looking down),
+			// which hands control to the player's joystick when it is in place
+			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+			CameraPointSetting playerCamera = area.player.joystic.setting;
+			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+			playerCamera.completeTaeget = area.player.transform;
+			playerCamera.completeFunc = "OnStartCameraControll";
+			playerCamera.manager = area.cameraPointManager;
+			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+			// the area's walkways: two waypoints joined
+			var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+			a.neighbors = new List<GameObject> { b.gameObject };
+			b.neighbors = new List<GameObject> { a.gameObject };
+			Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+		}
 		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
 		{
 			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
@@ -177,6 +182,8 @@ public class FieldTests
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
 		return (OpenSpaceContent)ContentManager.NowContent;
 	}
+
+	private static bool areaPrefabMade;
 
 	private static GameObject Child(Transform parent, string name, Vector3 position)
 	{
