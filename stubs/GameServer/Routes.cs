@@ -16,6 +16,9 @@ internal sealed class Routes
 	// 団長の肩書き (GuildContent.LeaderTitleId)
 	private const int LEADER_TITLE_ID = 1;
 	private const int GUILD_MEMBER_MAX = 30;
+	// MessageResultCode (002_Assets): Guild_Not_Found = 902, Guild_Not_Exist_Guild_Manage = 912
+	private const int GUILD_NOT_FOUND = 902;
+	private const int GUILD_NOT_EXIST_GUILD_MANAGE = 912;
 	// ItemCategory (002_Assets): Equippable = 3
 	private const int ITEM_CATEGORY_EQUIPPABLE = 3;
 
@@ -33,6 +36,8 @@ internal sealed class Routes
 	// ユーザー id -> ギルドでの状態 (GuildMemberData のフィールド)
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
 	private int lastGuildId;
+	// ギルド id -> 活動ログ (古い順)
+	private readonly Dictionary<int, List<Dictionary<string, JsonNode>>> guildLogs = new Dictionary<int, List<Dictionary<string, JsonNode>>>();
 	// レイドの小隊番号 -> 掲示板の書き込み (古い順)
 	private readonly Dictionary<long, List<Dictionary<string, JsonNode>>> teamBoards = new Dictionary<long, List<Dictionary<string, JsonNode>>>();
 	private readonly Random random = new Random();
@@ -73,6 +78,12 @@ internal sealed class Routes
 				break;
 			case "guild/propose":
 				Propose(userId, posted);
+				break;
+			case "guild/update_guild_info":
+				UpdateGuildInfo(route, userId, posted, reply);
+				break;
+			case "guild/get_log_histories":
+				reply["histories"] = GuildLog(route, userId, query);
 				break;
 			case "synthesis/produce_item":
 				ProduceItem(route, posted, record, reply);
@@ -150,6 +161,60 @@ internal sealed class Routes
 		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.members[userId] = member;
 		reply["guild"] = this.replies.Build(FieldType("guild/create_guild", "guild"), guild);
+		AddGuildLog(id, "「" + Text(posted, "name") + "」部ができました");
+	}
+
+	/// <summary>団長はギルドの名前・分野・方針・紹介文・心得を変え、誰でも自分の肩書きを変える</summary>
+	private void UpdateGuildInfo(string route, int userId, JsonObject posted, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> member;
+		Dictionary<string, JsonNode> guild;
+		if (!this.members.TryGetValue(userId, out member) || Number(member, "state") != GUILD_STATE_JOIN_IN
+			|| !this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild))
+		{
+			reply["update_guild_info_result_code"] = GUILD_NOT_FOUND;
+			reply["change_user_title_result_code"] = GUILD_NOT_FOUND;
+			return;
+		}
+		if (Number(member, "leader") == 1)
+		{
+			foreach (string key in new[] { "name", "introduction_comment", "principal_comment" })
+			{
+				guild[key] = Text(posted, key);
+			}
+			guild["category_id"] = Number(posted, "category_id");
+			guild["policy_id"] = Number(posted, "policy_id");
+			AddGuildLog((int)Number(guild, "id"), "部の情報が「" + Text(posted, "name") + "」に変わりました");
+		}
+		else
+		{
+			reply["update_guild_info_result_code"] = GUILD_NOT_EXIST_GUILD_MANAGE;
+		}
+		member["title_id"] = Text(posted, "title");
+		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
+	}
+
+	private void AddGuildLog(int guildId, string message)
+	{
+		List<Dictionary<string, JsonNode>> log;
+		if (!this.guildLogs.TryGetValue(guildId, out log))
+		{
+			this.guildLogs[guildId] = log = new List<Dictionary<string, JsonNode>>();
+		}
+		log.Add(new Dictionary<string, JsonNode> { ["id"] = log.Count + 1, ["message"] = message, ["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+	}
+
+	/// <summary>自分のギルドの活動ログ (新しい順)</summary>
+	private JsonArray GuildLog(string route, int userId, NameValueCollection query)
+	{
+		Dictionary<string, JsonNode> member;
+		List<Dictionary<string, JsonNode>> log;
+		if (!this.members.TryGetValue(userId, out member) || Number(member, "state") != GUILD_STATE_JOIN_IN
+			|| !this.guildLogs.TryGetValue((int)Number(member, "guild_id"), out log))
+		{
+			return new JsonArray();
+		}
+		return Page(Enumerable.Reverse(log).Select(entry => this.replies.Build(ElementType(route, "histories"), entry)), query);
 	}
 
 	private void GetState(string route, int userId, JsonObject reply)

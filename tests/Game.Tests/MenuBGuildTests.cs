@@ -1,0 +1,94 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J20 (guild settings and log), J22 (term rankings), J26 (decision vote): the screens open as the home menu opens
+/// them (MenuBTests.StartAndOpen) and show what the server stand-in keeps.
+/// </summary>
+public class MenuBGuildTests
+{
+	/// <summary>
+	/// J20: the leader of a guild renames it in the guild settings (name typed in the input dialog, the save button,
+	/// the confirmation); the server keeps the new name and the screen shows the server's answer.
+	/// </summary>
+	[Fact]
+	public void GuildSettingRenamesTheGuild()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"));
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
+			EngineLoop.Run(2f);
+
+			// the settings screen (its button is in the missing prefab: the content's own sub-scene change)
+			bool shown = false;
+			guild.StartCoroutine(Then(guild.RunChangeSubScene(GuildContent.SubScene.Setting), () => shown = true));
+			Assert.True(EngineLoop.RunUntil(() => shown, 10f));
+			Assert.Contains("labelLeaderGuildName label=\"Knights", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonEditGuildName"));
+			EngineLoop.Run(1f);
+			UnityEngine.Object.FindObjectOfType<MenuInputDialog>().SetText("Lancers");
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonSet"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MENU_GUILD_UPDATE_SUCCESS_INFO"), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => guild.GuildData.name == "Lancers", 10f));
+			Assert.Equal("Lancers", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
+		}
+	}
+
+	/// <summary>
+	/// J20: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
+	/// then renamed by its leader).
+	/// </summary>
+	[Fact]
+	public void GuildLogListsTheGuildsEvents()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
+			{
+				Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}");
+				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
+			});
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"「Knights」部ができました\""), 10f));
+			string shown = PlayerScene.Show();
+			int renamed = shown.IndexOf("labelMessage label=\"部の情報が「Lancers」に変わりました\"");
+			Assert.InRange(renamed, 0, shown.IndexOf("labelMessage label=\"「Knights」部ができました\""));
+		}
+	}
+
+	/// <summary>A message straight to the server stand-in, as another client (or this one) sends it.</summary>
+	internal static JsonObject Post(GameServerProcess server, string route, string session, string body)
+	{
+		using (var http = new HttpClient())
+		{
+			var request = new HttpRequestMessage(HttpMethod.Post, server.Url + "android/" + route) { Content = new StringContent(body, Encoding.UTF8, "application/json") };
+			if (session != null)
+			{
+				request.Headers.Add("X-FL-SessionId", session);
+			}
+			return (JsonObject)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+		}
+	}
+
+	private static IEnumerator Then(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+}
