@@ -64,6 +64,11 @@ internal sealed class Routes
 			case "class_point_ranking/get_rank":
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				break;
+			case "term_ranking/get_rank":
+				// 期間中のクラスポイント (記録の class_point) の順位
+				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
+				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
+				break;
 			case "guild/create_guild":
 				CreateGuild(userId, posted, reply);
 				break;

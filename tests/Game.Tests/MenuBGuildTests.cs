@@ -72,6 +72,27 @@ public class MenuBGuildTests
 		}
 	}
 
+	/// <summary>
+	/// J22: the term ranking (the home menu's ranking) opens on the user's own ranking: the current term's name, the
+	/// user's rank in the title bar and the players around the user as the server ranks them by class point.
+	/// </summary>
+	[Fact]
+	public void TermRankingShowsTheUsersRank()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			Post(server, "user/get_user", other, "{\"class_point\":500,\"char_name\":\"Rolf\"}");
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"class_point\":120}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"2位\""), 10f));
+			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
+			string[] records = ((Component)ContentManager.NowContent).GetComponentsInChildren<SpecRankingContentRecordRankingRankUser>()
+				.Where(r => r.name.EndsWith("(Clone)")).Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " "
+				+ r.GetComponentsInChildren<UISprite>().First(s => s.name == "spriteBg").spriteName).ToArray();
+			Assert.Equal(new[] { "Rolf uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " uiPanelBase2" }, records);
+		}
+	}
+
 	/// <summary>A message straight to the server stand-in, as another client (or this one) sends it.</summary>
 	internal static JsonObject Post(GameServerProcess server, string route, string session, string body)
 	{
