@@ -69,6 +69,9 @@ internal sealed class Routes
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
 				break;
+			case "user/receive_bonus":
+				reply["term_ranking_awards"] = TermRankingAwards(record);
+				break;
 			case "guild/create_guild":
 				CreateGuild(userId, posted, reply);
 				break;
@@ -138,6 +141,46 @@ internal sealed class Routes
 		JsonObject json = this.replies.Build(entry, values);
 		json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
 		return json;
+	}
+
+	/// <summary>
+	/// 終わった期間ランキング (term_rankings の end_at 過ぎ) の結果: クラスポイントを得た (参加した) ユーザーに 1 回だけ、
+	/// 順位 (全体、小隊内) と小隊の順位 (小隊のクラスポイント合計).
+	/// </summary>
+	private JsonArray TermRankingAwards(Dictionary<string, JsonNode> record)
+	{
+		var awards = new JsonArray();
+		if (Number(record, "class_point") <= 0)
+		{
+			return awards;
+		}
+		JsonNode node;
+		JsonArray given = record.TryGetValue("term_rankings_awarded", out node) && node is JsonArray list ? list : new JsonArray();
+		record["term_rankings_awarded"] = given;
+		long team = Number(record, "team_number");
+		List<long> teams = this.users.All.GroupBy(u => Number(u, "team_number")).OrderByDescending(g => g.Sum(u => Number(u, "class_point"))).Select(g => g.Key).ToList();
+		foreach (Dictionary<string, string> term in this.rows("term_rankings").Where(t => !IsBefore(t["end_at"])))
+		{
+			int id = int.Parse(term["id"]);
+			if (given.Any(g => (int)g == id))
+			{
+				continue;
+			}
+			given.Add(id);
+			awards.Add(new JsonObject
+			{
+				["term_ranking_id"] = id,
+				["class_point"] = Number(record, "class_point"),
+				["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1,
+				["team_number"] = team,
+				["team_rank"] = teams.IndexOf(team) + 1,
+				["rank_in_team"] = RankedByClassPoint().Where(u => Number(u, "team_number") == team).ToList().IndexOf(record) + 1,
+				["rank_award_flag"] = false,
+				["team_rank_award_flag"] = false,
+				["rank_in_team_award_flag"] = false,
+			});
+		}
+		return awards;
 	}
 
 	// ---- guild ----
@@ -472,12 +515,14 @@ internal sealed class Routes
 
 	private static bool IsOpen(Dictionary<string, string> decision)
 	{
-		const string format = "yyyy/MM/dd HH:mm:ss";
+		return !IsBefore(decision["start_at"]) && IsBefore(decision["end_at"]);
+	}
+
+	/// <summary>マスターの日時 (UTC) がまだ来ていないか</summary>
+	private static bool IsBefore(string at)
+	{
 		var styles = System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal;
-		DateTime now = DateTime.UtcNow;
-		DateTime start = DateTime.ParseExact(decision["start_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
-		DateTime end = DateTime.ParseExact(decision["end_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
-		return start <= now && now < end;
+		return DateTime.UtcNow < DateTime.ParseExact(at, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, styles);
 	}
 
 	// ---- helpers ----

@@ -74,7 +74,8 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J22: the term ranking (the home menu's ranking) opens on the user's own ranking: the current term's name, the
-	/// user's rank in the title bar and the players around the user as the server ranks them by class point.
+	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
+	/// with no points yet, on the red panel).
 	/// </summary>
 	[Fact]
 	public void TermRankingShowsTheUsersRank()
@@ -83,13 +84,44 @@ public class MenuBGuildTests
 		{
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"class_point\":500,\"char_name\":\"Rolf\"}");
-			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"class_point\":120}");
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"2位\""), 10f));
 			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
 			string[] records = ((Component)ContentManager.NowContent).GetComponentsInChildren<SpecRankingContentRecordRankingRankUser>()
 				.Where(r => r.name.EndsWith("(Clone)")).Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " "
 				+ r.GetComponentsInChildren<UISprite>().First(s => s.name == "spriteBg").spriteName).ToArray();
-			Assert.Equal(new[] { "Rolf uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " uiPanelBase2" }, records);
+			Assert.Equal(new[] { "Rolf uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, records);
+		}
+	}
+
+	/// <summary>
+	/// J22: after a term ranking ended, the home shows the user's result of it (the server's term ranking award: the
+	/// term's name, the user's rank and class points) and the user closes it.
+	/// </summary>
+	[Fact]
+	public void TermRankingResultShowsAtHome()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			Post(server, "user/get_user", other, "{\"class_point\":500}");
+			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":120,\"team_number\":7}");
+			// the home plays the result's event; the adventure prefab's inspector values (not in the project): the
+			// panel's fade calls the panel back when it ends
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null, 10f));
+			AdventurePanel panel = AdventureManager.instance.adventurePanel;
+			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
+			// the ended winter term: the user ranked 2nd with 120 class points
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTopTitle label=\"冬のランキング\""), 10f));
+			string shown = PlayerScene.Show();
+			Assert.Contains("spriteSingleRank.num0 sprite=Silver2", shown);
+			Assert.Contains("spriteClassPoints.num1 sprite=Silver2", shown);
+			Assert.Contains("spriteClassPoints.num2 sprite=Silver1", shown);
+			Assert.True(PlayerScene.Tap("panelRoot/rankingResultPrefab", "OnClosed"));
+			// the home's event ends with it
+			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<TermRankingResult>());
 		}
 	}
 

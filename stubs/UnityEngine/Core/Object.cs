@@ -329,22 +329,41 @@ namespace UnityEngine
 			return f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField");
 		}
 
-		private static object Remap(object value, Dictionary<Object, Object> map)
+		private static object Remap(object value, Dictionary<Object, Object> map, int depth = 10)
 		{
 			if (value is Object o && map.TryGetValue(o, out Object mapped))
 			{
 				return mapped;
 			}
-			if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+			if (value is Array array && (typeof(Object).IsAssignableFrom(array.GetType().GetElementType()) || IsPlainRecord(array.GetType().GetElementType())))
 			{
 				Array copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++)
 				{
-					copy.SetValue(Remap(copy.GetValue(i), map), i);
+					copy.SetValue(Remap(copy.GetValue(i), map, depth), i);
 				}
 				return copy;
 			}
+			if (value != null && depth > 0 && IsPlainRecord(value.GetType()))
+			{
+				// Unity copies a plain serialized record with the object, its references pointing into the copy
+				object record = Activator.CreateInstance(value.GetType(), true);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!f.IsInitOnly && !f.IsNotSerialized && IsSerialized(f))
+					{
+						f.SetValue(record, Remap(f.GetValue(value), map, depth - 1));
+					}
+				}
+				return record;
+			}
 			return value;
+		}
+
+		private static bool IsPlainRecord(Type t)
+		{
+			return t.IsClass && !t.IsArray && !t.IsGenericType && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsSerializable
+				&& t.Assembly != typeof(object).Assembly && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 	}
 }

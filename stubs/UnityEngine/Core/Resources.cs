@@ -301,6 +301,41 @@ namespace UnityEngine
 		/// Fills the null serialized references of a component with blank child placeholders of the field's type
 		/// (asset children for an asset, scene children for a scene object).
 		/// </summary>
+		/// <summary>The blank parts (objects, components, rows of widgets) of a plain record a prefab script holds.</summary>
+		private static object FillRecord(Component component, object entry, string prefix, int depth)
+		{
+			foreach (FieldInfo ef in entry.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (ef.IsInitOnly || !Object.IsSerialized(ef) || ef.GetValue(entry) != null)
+				{
+					continue;
+				}
+				Type ft = ef.FieldType;
+				int count = ft.IsArray && typeof(global::UIWidget).IsAssignableFrom(ft.GetElementType()) ? WIDGET_ROW : 1;
+				Type part = ft.IsArray ? ft.GetElementType() : ft;
+				if (ft.IsArray && count == 1 || part != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(part) && !part.IsAbstract && part != typeof(Transform)))
+				{
+					continue;
+				}
+				Array row = Array.CreateInstance(part, count);
+				for (int i = 0; i < count; i++)
+				{
+					var child = new GameObject(prefix + ef.Name + (ft.IsArray ? i.ToString() : string.Empty), component.gameObject.isAsset) { isPlaceholder = true };
+					child.transform.AttachTo(component.transform);
+					if (part == typeof(GameObject))
+					{
+						row.SetValue(child, i);
+						continue;
+					}
+					Component c = child.AttachComponent(part, false);
+					FillPlaceholders(c, depth - 1);
+					row.SetValue(c, i);
+				}
+				ef.SetValue(entry, ft.IsArray ? row : row.GetValue(0));
+			}
+			return entry;
+		}
+
 		internal static void FillPlaceholders(Component component, int depth)
 		{
 			// a placed NGUI sprite always has its atlas (an asset of its own, not a child), a scroll bar its two sprites
@@ -373,30 +408,16 @@ namespace UnityEngine
 						Array records = Array.CreateInstance(et, WIDGET_ROW);
 						for (int i = 0; i < WIDGET_ROW; i++)
 						{
-							object entry = Activator.CreateInstance(et, true);
-							foreach (FieldInfo ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-							{
-								if (ef.IsInitOnly || !Object.IsSerialized(ef) || ef.GetValue(entry) != null)
-								{
-									continue;
-								}
-								var child = new GameObject(f.Name + i + "." + ef.Name, component.gameObject.isAsset) { isPlaceholder = true };
-								if (ef.FieldType == typeof(GameObject))
-								{
-									child.transform.AttachTo(component.transform);
-									ef.SetValue(entry, child);
-								}
-								else if (typeof(Component).IsAssignableFrom(ef.FieldType) && !ef.FieldType.IsAbstract && ef.FieldType != typeof(Transform))
-								{
-									child.transform.AttachTo(component.transform);
-									Component c = child.AttachComponent(ef.FieldType, false);
-									FillPlaceholders(c, depth - 1);
-									ef.SetValue(entry, c);
-								}
-							}
-							records.SetValue(entry, i);
+							records.SetValue(FillRecord(component, Activator.CreateInstance(et, true), f.Name + i + ".", depth), i);
 						}
 						f.SetValue(component, records);
+						continue;
+					}
+					if (depth >= 2 && ft.IsClass && !ft.IsArray && !ft.IsGenericType && ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.IsSerializable
+						&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && f.GetValue(component) == null)
+					{
+						// a serialized plain record of the game's is never null in Unity (a result's rank digits): a blank one, its parts blank
+						f.SetValue(component, FillRecord(component, Activator.CreateInstance(ft, true), f.Name + ".", depth));
 						continue;
 					}
 					if (ft.IsArray && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(component) == null)
