@@ -69,6 +69,20 @@ internal sealed class Routes
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
 				break;
+			case "term_ranking/get_team_rank":
+				// 小隊の順位: 隊員のクラスポイントの合計
+				reply["team_number"] = Number(record, "team_number");
+				reply["rank"] = RankedTeams().IndexOf(Number(record, "team_number")) + 1;
+				reply["teams"] = Page(RankedTeams().Select((team, i) => this.replies.Build(ElementType(route, "teams"), new Dictionary<string, JsonNode>
+				{
+					["rank"] = i + 1,
+					["team_number"] = team,
+					["class_point"] = this.users.All.Where(u => Number(u, "team_number") == team).Sum(u => Number(u, "class_point")),
+				})), query);
+				break;
+			case "term_ranking/get_rank_in_team":
+				TeamRanking(route, record, query, reply);
+				break;
 			case "user/receive_bonus":
 				reply["term_ranking_awards"] = TermRankingAwards(record);
 				break;
@@ -143,6 +157,36 @@ internal sealed class Routes
 		return json;
 	}
 
+	/// <summary>小隊 (team_number 1 以上) をクラスポイントの合計の多い順に</summary>
+	private List<long> RankedTeams()
+	{
+		return this.users.All.Where(u => Number(u, "team_number") > 0).GroupBy(u => Number(u, "team_number"))
+			.OrderByDescending(g => g.Sum(u => Number(u, "class_point"))).ThenBy(g => g.Key).Select(g => g.Key).ToList();
+	}
+
+	/// <summary>小隊内の順位 (team_number の指定が無ければ自分の小隊); 小隊に入っていなければ TEAM_NOT_JOINED</summary>
+	private void TeamRanking(string route, Dictionary<string, JsonNode> record, NameValueCollection query, JsonObject reply)
+	{
+		long team;
+		if (!long.TryParse(query["team_number"], out team))
+		{
+			team = Number(record, "team_number");
+		}
+		if (team <= 0)
+		{
+			reply["result_code"] = Convert.ToInt32(Enum.Parse(this.replies.ReceiveType(route).Assembly.GetType("MessageResultCode"), "TEAM_NOT_JOINED"));
+			return;
+		}
+		Type entry = ElementType(route, "members");
+		reply["team_number"] = team;
+		reply["members"] = new JsonArray(RankedByClassPoint().Where(u => Number(u, "team_number") == team).Select((user, i) =>
+		{
+			JsonObject json = this.replies.Build(entry, new Dictionary<string, JsonNode> { ["rank_in_team"] = i + 1, ["class_point"] = Number(user, "class_point") });
+			json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
+			return (JsonNode)json;
+		}).ToArray());
+	}
+
 	/// <summary>
 	/// 終わった期間ランキング (term_rankings の end_at 過ぎ) の結果: クラスポイントを得た (参加した) ユーザーに 1 回だけ、
 	/// 順位 (全体、小隊内) と小隊の順位 (小隊のクラスポイント合計).
@@ -158,7 +202,7 @@ internal sealed class Routes
 		JsonArray given = record.TryGetValue("term_rankings_awarded", out node) && node is JsonArray list ? list : new JsonArray();
 		record["term_rankings_awarded"] = given;
 		long team = Number(record, "team_number");
-		List<long> teams = this.users.All.GroupBy(u => Number(u, "team_number")).OrderByDescending(g => g.Sum(u => Number(u, "class_point"))).Select(g => g.Key).ToList();
+		List<long> teams = RankedTeams();
 		foreach (Dictionary<string, string> term in this.rows("term_rankings").Where(t => !IsBefore(t["end_at"])))
 		{
 			int id = int.Parse(term["id"]);

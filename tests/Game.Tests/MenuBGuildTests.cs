@@ -75,23 +75,47 @@ public class MenuBGuildTests
 	/// <summary>
 	/// J22: the term ranking (the home menu's ranking) opens on the user's own ranking: the current term's name, the
 	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
-	/// with no points yet, on the red panel).
+	/// with no points yet, on the red panel); the team ranking then ranks the teams by their members' points, and the
+	/// ranking in the user's team its members.
 	/// </summary>
 	[Fact]
 	public void TermRankingShowsTheUsersRank()
 	{
 		using (var server = new GameServerProcess())
 		{
-			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			Post(server, "user/get_user", other, "{\"class_point\":500,\"char_name\":\"Rolf\"}");
-			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"2位\""), 10f));
+			// Rolf of team 3 has 500 class points, Mia of the user's team 7 has 80
+			foreach (string user in new[] { "{\"class_point\":500,\"char_name\":\"Rolf\",\"team_number\":3}", "{\"class_point\":80,\"char_name\":\"Mia\",\"team_number\":7}" })
+			{
+				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
+			}
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
 			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
-			string[] records = ((Component)ContentManager.NowContent).GetComponentsInChildren<SpecRankingContentRecordRankingRankUser>()
-				.Where(r => r.name.EndsWith("(Clone)")).Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " "
-				+ r.GetComponentsInChildren<UISprite>().First(s => s.name == "spriteBg").spriteName).ToArray();
-			Assert.Equal(new[] { "Rolf uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, records);
+			Assert.Equal(new[] { "Rolf uiPanelBase1", "Mia uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
+
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingTeam)", "OnRightMenuButtonRankingTeam"));
+			Assert.True(EngineLoop.RunUntil(() => Records<SpecRankingContentRecordRankingRankTeam>().Length == 2, 10f));
+			Assert.Equal(new[] { "第3小隊 uiPanelBase1", "第7小隊 uiPanelBase2" }, Records<SpecRankingContentRecordRankingRankTeam>());
+			Assert.Contains("labelValueMoney1 label=\"2位\"", PlayerScene.Show());
+
+			// and the ranking in the user's team: Mia, then the user
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingInTeam)", "OnRightMenuButtonRankingInTeam"));
+			Assert.True(EngineLoop.RunUntil(() => Records<SpecRankingContentRecordRankingRankUser>().Length == 2, 10f));
+			Assert.Equal(new[] { "Mia uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
 		}
+	}
+
+	/// <summary>The ranking's records: "name background".</summary>
+	private static string[] Records<T>() where T : Component
+	{
+		return ((Component)ContentManager.NowContent).GetComponentsInChildren<T>().Where(r => r.name.EndsWith("(Clone)") && r.gameObject.activeInHierarchy)
+			.Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " " + r.GetComponentsInChildren<UISprite>().First(s => s.name == "spriteBg").spriteName).ToArray();
 	}
 
 	/// <summary>
