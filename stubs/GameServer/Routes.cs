@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
