@@ -111,6 +111,28 @@ public class MenuBGuildTests
 		}
 	}
 
+	/// <summary>
+	/// J22: a user in no team asks for the ranking in the team: the server refuses (TEAM_NOT_JOINED), the screen shows
+	/// the reason and then says the list has no team.
+	/// </summary>
+	[Fact]
+	public void TermRankingInTeamWithoutATeam()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"春のランキング\""), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingInTeam)", "OnRightMenuButtonRankingInTeam"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MESSAGE_RESULT_REASON_TEAM_NOT_JOINED\""), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecordNone label=\"C_MENU_SPECRANKING_TEAM_NOT_FOUND_NO_LIST\""), 10f));
+			Assert.Empty(Records<SpecRankingContentRecordRankingRankUser>());
+		}
+	}
+
 	/// <summary>The ranking's records: "name background".</summary>
 	private static string[] Records<T>() where T : Component
 	{
