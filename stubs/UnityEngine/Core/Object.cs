@@ -329,18 +329,18 @@ namespace UnityEngine
 			return f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField");
 		}
 
-		private static object Remap(object value, Dictionary<Object, Object> map)
+		private static object Remap(object value, Dictionary<Object, Object> map, int depth = 10)
 		{
 			if (value is Object o && map.TryGetValue(o, out Object mapped))
 			{
 				return mapped;
 			}
-			if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+			if (value is Array array && (typeof(Object).IsAssignableFrom(array.GetType().GetElementType()) || IsPlainRecord(array.GetType().GetElementType())))
 			{
 				Array copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++)
 				{
-					copy.SetValue(Remap(copy.GetValue(i), map), i);
+					copy.SetValue(Remap(copy.GetValue(i), map, depth), i);
 				}
 				return copy;
 			}
@@ -350,29 +350,33 @@ namespace UnityEngine
 				var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
 				foreach (object entry in list)
 				{
-					copy.Add(Remap(entry, map));
+					copy.Add(Remap(entry, map, depth));
 				}
 				return copy;
 			}
-			Type t = value == null ? null : value.GetType();
-			if (t != null && t.IsClass && t != typeof(string) && t.IsSerializable && !(value is Object) && !(value is Delegate) && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly
-				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			if (value != null && depth > 0 && IsPlainRecord(value.GetType()))
 			{
-				// a serialized plain record of a script is the copy's own, its references to the prefab's parts pointing at the copy's
-				object copy = Activator.CreateInstance(t, true);
-				for (Type r = t; r != null && r != typeof(object); r = r.BaseType)
+				// Unity copies a plain serialized record with the object, its references pointing into the copy
+				object record = Activator.CreateInstance(value.GetType(), true);
+				for (Type r = value.GetType(); r != null && r != typeof(object); r = r.BaseType)
 				{
 					foreach (FieldInfo f in r.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						if (!f.IsInitOnly && !f.IsNotSerialized && IsSerialized(f))
 						{
-							f.SetValue(copy, Remap(f.GetValue(value), map));
+							f.SetValue(record, Remap(f.GetValue(value), map, depth - 1));
 						}
 					}
 				}
-				return copy;
+				return record;
 			}
 			return value;
+		}
+
+		private static bool IsPlainRecord(Type t)
+		{
+			return t.IsClass && !t.IsArray && !t.IsGenericType && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsSerializable
+				&& t.Assembly != typeof(object).Assembly && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 	}
 }

@@ -1,0 +1,193 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J20 (guild settings and log), J22 (term rankings), J26 (decision vote): the screens open as the home menu opens
+/// them (MenuBTests.StartAndOpen) and show what the server stand-in keeps.
+/// </summary>
+public class MenuBGuildTests
+{
+	/// <summary>
+	/// J20: the leader of a guild renames it in the guild settings (name typed in the input dialog, the save button,
+	/// the confirmation); the server keeps the new name and the screen shows the server's answer.
+	/// </summary>
+	[Fact]
+	public void GuildSettingRenamesTheGuild()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"));
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
+			EngineLoop.Run(2f);
+
+			// the settings screen (its button is in the missing prefab: the content's own sub-scene change)
+			bool shown = false;
+			guild.StartCoroutine(Then(guild.RunChangeSubScene(GuildContent.SubScene.Setting), () => shown = true));
+			Assert.True(EngineLoop.RunUntil(() => shown, 10f));
+			Assert.Contains("labelLeaderGuildName label=\"Knights", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonEditGuildName"));
+			EngineLoop.Run(1f);
+			UnityEngine.Object.FindObjectOfType<MenuInputDialog>().SetText("Lancers");
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonSet"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MENU_GUILD_UPDATE_SUCCESS_INFO"), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => guild.GuildData.name == "Lancers", 10f));
+			Assert.Equal("Lancers", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
+		}
+	}
+
+	/// <summary>
+	/// J20: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
+	/// then renamed by its leader).
+	/// </summary>
+	[Fact]
+	public void GuildLogListsTheGuildsEvents()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
+			{
+				Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}");
+				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
+			});
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"「Knights」部ができました\""), 10f));
+			string shown = PlayerScene.Show();
+			int renamed = shown.IndexOf("labelMessage label=\"部の情報が「Lancers」に変わりました\"");
+			Assert.InRange(renamed, 0, shown.IndexOf("labelMessage label=\"「Knights」部ができました\""));
+		}
+	}
+
+	/// <summary>
+	/// J22: the term ranking (the home menu's ranking) opens on the user's own ranking: the current term's name, the
+	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
+	/// with no points yet, on the red panel); the team ranking then ranks the teams by their members' points, and the
+	/// ranking in the user's team its members.
+	/// </summary>
+	[Fact]
+	public void TermRankingShowsTheUsersRank()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// Rolf of team 3 has 500 class points, Mia of the user's team 7 has 80
+			foreach (string user in new[] { "{\"class_point\":500,\"char_name\":\"Rolf\",\"team_number\":3}", "{\"class_point\":80,\"char_name\":\"Mia\",\"team_number\":7}" })
+			{
+				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
+			}
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
+			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
+			Assert.Equal(new[] { "Rolf uiPanelBase1", "Mia uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
+
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingTeam)", "OnRightMenuButtonRankingTeam"));
+			Assert.True(EngineLoop.RunUntil(() => Records<SpecRankingContentRecordRankingRankTeam>().Length == 2, 10f));
+			Assert.Equal(new[] { "第3小隊 uiPanelBase1", "第7小隊 uiPanelBase2" }, Records<SpecRankingContentRecordRankingRankTeam>());
+			Assert.Contains("labelValueMoney1 label=\"2位\"", PlayerScene.Show());
+
+			// and the ranking in the user's team: Mia, then the user
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingInTeam)", "OnRightMenuButtonRankingInTeam"));
+			Assert.True(EngineLoop.RunUntil(() => Records<SpecRankingContentRecordRankingRankUser>().Length == 2, 10f));
+			Assert.Equal(new[] { "Mia uiPanelBase1", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
+		}
+	}
+
+	/// <summary>
+	/// J22: a user in no team asks for the ranking in the team: the server refuses (TEAM_NOT_JOINED), the screen shows
+	/// the reason and then says the list has no team.
+	/// </summary>
+	[Fact]
+	public void TermRankingInTeamWithoutATeam()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"春のランキング\""), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (RankingInTeam)", "OnRightMenuButtonRankingInTeam"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MESSAGE_RESULT_REASON_TEAM_NOT_JOINED\""), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecordNone label=\"C_MENU_SPECRANKING_TEAM_NOT_FOUND_NO_LIST\""), 10f));
+			Assert.Empty(Records<SpecRankingContentRecordRankingRankUser>());
+		}
+	}
+
+	/// <summary>The ranking's records: "name background".</summary>
+	private static string[] Records<T>() where T : Component
+	{
+		return ((Component)ContentManager.NowContent).GetComponentsInChildren<T>().Where(r => r.name.EndsWith("(Clone)") && r.gameObject.activeInHierarchy)
+			.Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " " + r.GetComponentsInChildren<UISprite>().First(s => s.name == "spriteBg").spriteName).ToArray();
+	}
+
+	/// <summary>
+	/// J22: after a term ranking ended, the home shows the user's result of it (the server's term ranking award: the
+	/// term's name, the user's rank and class points) and the user closes it.
+	/// </summary>
+	[Fact]
+	public void TermRankingResultShowsAtHome()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			Post(server, "user/get_user", other, "{\"class_point\":500}");
+			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":120,\"team_number\":7}");
+			// the home plays the result's event; the adventure prefab's inspector values (not in the project): the
+			// panel's fade calls the panel back when it ends
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null, 10f));
+			AdventurePanel panel = AdventureManager.instance.adventurePanel;
+			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
+			// the ended winter term: the user ranked 2nd with 120 class points
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTopTitle label=\"冬のランキング\""), 10f));
+			string shown = PlayerScene.Show();
+			Assert.Contains("spriteSingleRank.num0 sprite=Silver2", shown);
+			Assert.Contains("spriteClassPoints.num1 sprite=Silver2", shown);
+			Assert.Contains("spriteClassPoints.num2 sprite=Silver1", shown);
+			Assert.True(PlayerScene.Tap("panelRoot/rankingResultPrefab", "OnClosed"));
+			// the home's event ends with it
+			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<TermRankingResult>());
+		}
+	}
+
+	/// <summary>A message straight to the server stand-in, as another client (or this one) sends it.</summary>
+	internal static JsonObject Post(GameServerProcess server, string route, string session, string body)
+	{
+		using (var http = new HttpClient())
+		{
+			var request = new HttpRequestMessage(HttpMethod.Post, server.Url + "android/" + route) { Content = new StringContent(body, Encoding.UTF8, "application/json") };
+			if (session != null)
+			{
+				request.Headers.Add("X-FL-SessionId", session);
+			}
+			return (JsonObject)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+		}
+	}
+
+	private static IEnumerator Then(IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+}
