@@ -21,7 +21,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server), false);
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 			EngineLoop.Run(2f);
 			CloseLoginBonus();
@@ -43,7 +43,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server), false);
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 			EngineLoop.Run(2f);
 			Assert.Equal(1, GameManager.UserData.ReferenceValue.attendances_count);
@@ -71,7 +71,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
 			var screens = new[]
 			{
@@ -103,7 +103,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
-	private static void CloseDeviceWarning()
+	internal static void CloseDeviceWarning()
 	{
 		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
 		GameObject button = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First().gameObject;
@@ -115,7 +115,7 @@ public class MenuAHomeTests
 		EngineLoop.Run(1f);
 	}
 
-	private static void CloseLoginBonus()
+	internal static void CloseLoginBonus()
 	{
 		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f), PlayerScene.Show());

@@ -32,7 +32,7 @@ public class MenuATests
 	/// </summary>
 	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, object delivery = null)
 	{
-		LogInAgain(SignUp(server));
+		LogInAgain(SignUp(server), true);
 		Open(content, log, delivery);
 	}
 
@@ -52,7 +52,7 @@ public class MenuATests
 	}
 
 	/// <summary>The next start from the data folder of a user who finished the tutorial: logs in to the home.</summary>
-	internal static void LogInAgain(string folder, bool closeBonus = true)
+	internal static void LogInAgain(string folder, bool closeBonus = false)
 	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = folder;
@@ -268,7 +268,7 @@ public class MenuATests
 		int idA = GameManager.UserData.ReferenceValue.id;
 
 		// A: search by student id, propose
-		LogInAgain(folderA);
+		LogInAgain(folderA, true);
 		Open(typeof(FriendListContent), log.Writer);
 		Steps(
 			"ContentManager", "OnRightMenuButtonFriendSearchId",
@@ -286,7 +286,7 @@ public class MenuATests
 		}
 
 		// B: the request A sent, accepted
-		LogInAgain(folderB);
+		LogInAgain(folderB, true);
 		Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
 		var content = (FriendListContent)ContentManager.NowContent;
@@ -339,7 +339,7 @@ public class MenuATests
 			}
 
 			// A: the received mails show it; the record opens it
-			LogInAgain(friends.FolderA);
+			LogInAgain(friends.FolderA, true);
 			Open(typeof(MailContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Hi\""), 10f), log.Text);
 			Assert.True(PlayerScene.FindActive("MenuRecordMail 01") != null, PlayerScene.Show());
@@ -349,7 +349,7 @@ public class MenuATests
 			Assert.Contains("label=\"Hi\"", detail.Substring(0, detail.IndexOf("MailDialog (Create)", StringComparison.Ordinal)));
 
 			// B: the sent mail deleted from the sent mails
-			LogInAgain(friends.FolderB);
+			LogInAgain(friends.FolderB, true);
 			Open(typeof(MailContent), log.Writer);
 			Steps("ContentManager", "OnRightMenuButtonMailLogSend");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordMail 01") != null, 10f), PlayerScene.Show());
