@@ -269,6 +269,10 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 101), 10f));
 			Assert.Equal(1, GameManager.MaterialItems.ReferenceValue.Single(m => m.item_id == 70001).Count);
 			Assert.Equal(900, GameManager.UserData.ReferenceValue.gill);
+			// the synthesis demo plays, then the result shows the broadsword
+			var synth = (ItemSynthContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ブロードソード\""), 10f));
 		}
 	}
 

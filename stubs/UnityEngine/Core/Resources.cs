@@ -320,6 +320,17 @@ namespace UnityEngine
 			}
 			if (depth <= 0)
 			{
+				// too deep to grow parts, yet Unity never leaves a serialized string or array null
+				for (Type t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsInitOnly && !f.IsNotSerialized && Object.IsSerialized(f) && f.GetValue(component) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray))
+						{
+							f.SetValue(component, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : (object)string.Empty);
+						}
+					}
+				}
 				return;
 			}
 			// the game's scripts; of the engine's own components a scroll bar, and a skinned mesh (its asset holds its root bone)
