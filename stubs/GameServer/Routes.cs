@@ -77,6 +77,9 @@ internal sealed class Routes
 			case "synthesis/produce_item":
 				ProduceItem(route, posted, record, reply);
 				break;
+			case "reinforce/reinforce_item_exp":
+				ReinforceItemExp(route, posted, record, reply);
+				break;
 			case "recovery/recover_action_point":
 				RecoverActionPoint(route, posted, record, reply);
 				break;
@@ -272,6 +275,62 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+	}
+
+	/// <summary>
+	/// 強化: 素材 (同じ種類の持ち物) を消し, 強化費 (reinforcement_cost × 素材数) を払い, 素材の経験値
+	/// (マスターの reinforce_exp × 素材のレベルの exp_factor; 装備品には無く 0) を足してレベルを強化表から決める.
+	/// </summary>
+	private void ReinforceItemExp(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		bool equip = Number(posted, "base_user_item_category_id") == ITEM_CATEGORY_EQUIPPABLE;
+		string list = equip ? "user_equippable_items" : "user_abilities";
+		string master = equip ? "equippable_items" : "abilities";
+		string levels = equip ? "reinforce_equippable_items" : "reinforce_abilities";
+		JsonArray owned = Owned(record, list);
+		JsonObject item = owned.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == Number(posted, "base_user_item_id"));
+		List<JsonObject> materials = ((posted["material_user_item_ids"] as JsonArray) ?? new JsonArray()).Select(id => owned.OfType<JsonObject>().FirstOrDefault(o => o != item && Number(o, "id") == (long)id)).ToList();
+		if (item == null || materials.Count == 0 || materials.Contains(null))
+		{
+			return;
+		}
+		Func<JsonObject, Dictionary<string, string>> row = o => this.rows(master).First(r => r["id"] == Number(o, "item_id").ToString());
+		Dictionary<string, string> baseRow = row(item);
+		long cost = Cell(baseRow, "reinforcement_cost") * materials.Count;
+		if (Number(record, "gill") < cost)
+		{
+			return;
+		}
+		record["gill"] = Number(record, "gill") - cost;
+		var exps = new JsonArray();
+		long exp = Number(item, "exp");
+		foreach (JsonObject material in materials)
+		{
+			Dictionary<string, string> levelRow = this.rows(levels).FirstOrDefault(r => Cell(r, "reinforcement_group_id") == Cell(row(material), "reinforcement_group_id") && Cell(r, "level") == Number(material, "level"));
+			double factor = levelRow == null ? 1 : double.Parse(levelRow["exp_factor"], System.Globalization.CultureInfo.InvariantCulture);
+			int gained = (int)Math.Ceiling(Cell(row(material), "reinforce_exp") * factor);
+			exps.Add(gained);
+			exp += gained;
+			owned.Remove(material);
+			material["removed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+		item["exp"] = exp;
+		item["level"] = Math.Min(Cell(baseRow, "max_level"), this.rows(levels).Where(r => Cell(r, "reinforcement_group_id") == Cell(baseRow, "reinforcement_group_id") && Cell(r, "require_exp") <= exp).Select(r => Cell(r, "level")).DefaultIfEmpty(Number(item, "level")).Max());
+		// 強化成功レベル Rank1 (ReinforceSuccessType), 倍率 1
+		reply["succeeded_level"] = 1;
+		reply["succeeded_factor"] = 1;
+		reply["exps"] = exps;
+		reply[list] = new JsonArray(new[] { item }.Concat(materials).Select(o => (JsonNode)this.replies.Build(ElementType(route, list), o.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()))).ToArray());
+		reply["job_lv"] = Number(record, "job_level");
+		// 絆の NPC は絆アビリティの強化だけ
+		reply["npc_bond"] = null;
+	}
+
+	private static long Cell(Dictionary<string, string> row, string column)
+	{
+		string text;
+		long value;
+		return row != null && row.TryGetValue(column, out text) && long.TryParse(text, out value) ? value : 0;
 	}
 
 	// ---- raid ----

@@ -276,6 +276,48 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J23: the user reinforces one of three long swords with another: the base picked from the reinforce list, the
+	/// material from the material list, the confirmation answered; the server takes the material and the fee
+	/// (reinforcement cost 50 per material), the synthesis demo plays, the result dialog shows and, closed, the
+	/// reinforce list is made again with the two swords left.
+	/// </summary>
+	[Fact]
+	public void ItemSynthReinforcesWithAMaterial()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), () => SeenTutorials(TutorialType.Synth_ReinforceExp_MaterialSelect1, TutorialType.Synth_ReinforceExp_MaterialSelect2, TutorialType.Synth_ReinforceExp_Confirm),
+				kept: "{\"gill\":1000,\"user_equippable_items\":["
+				+ "{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
+				+ "{\"id\":2,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
+				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthReinforce)", "OnRightMenuButtonSynthReinforce"));
+			Func<ItemSynthContentRecordReinforceItem.RecordType, ItemSynthContentRecordReinforceItem> record = type => UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
+				.FirstOrDefault(r => r.recordType == type && r.ownedData != null && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Base) != null, 10f));
+			EngineLoop.Run(2f);
+			record(ItemSynthContentRecordReinforceItem.RecordType.Base).gameObject.SendMessage("OnClick");
+			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Material) != null, 10f));
+			EngineLoop.Run(2f);
+			record(ItemSynthContentRecordReinforceItem.RecordType.Material).gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subReinforce", "OnClickButtonReinforce"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("dialogConfirm", "OnClickButtonReinforce"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 950, 10f));
+			Assert.Equal(2, GameManager.EquippableItems.ReferenceValue.Count);
+			var result = UnityEngine.Object.FindObjectOfType<ItemSynthContentSubReinforce>();
+			Assert.True(EngineLoop.RunUntil(() => result.messageRecieve != null, 10f));
+			Assert.Equal(ReinforceSuccessType.Rank1, result.messageRecieve.succeeded_level);
+			Func<string> bases = () => string.Join(",", UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
+				.Where(r => r.recordType == ItemSynthContentRecordReinforceItem.RecordType.Base && r.ownedData != null && r.gameObject.activeInHierarchy).Select(r => r.ownedData.id).Distinct().OrderBy(id => id));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("subReinforce/dialogResult", "OnClickButtonOk") && bases() == "1,3", 30f));
+			Assert.Equal(ItemSynthContent.SubScene.Reinforce, ((ItemSynthContent)ContentManager.NowContent).subScene);
+		}
+	}
+
 	/// <summary>J24: the item box lists the user's potions; one used, one sold.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
@@ -347,6 +389,20 @@ public class MenuBTests
 			Func<string> members = () => string.Join(",", content.GetComponentsInChildren<RaidContentSubPlatoonMemberList>().SelectMany(l => l.GetComponentsInChildren<MenuRecordPlatoonMember>())
 				.Where(r => r.data != null).Select(r => r.data.user_id == GameManager.UserId ? "me" : r.data.char_name).Distinct().OrderBy(n => n));
 			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.PlatoonMemberList && members() == "me,Rolf", 10f), members());
+		}
+	}
+
+	/// <summary>
+	/// The user has seen these tutorials (saved as done, -1, as the game saves them): the tutorial navigation's
+	/// window waits on its prefab's fade tweens, which the placeholder lacks.
+	/// </summary>
+	private static void SeenTutorials(params TutorialType[] types)
+	{
+		foreach (TutorialType type in types)
+		{
+			bool saved = false;
+			GameManager.SaveTutorialState(type, -1, () => saved = true);
+			Assert.True(EngineLoop.RunUntil(() => saved, 10f));
 		}
 	}
 

@@ -126,6 +126,8 @@ internal sealed class ItemSynthContent : MenuContentBase
 		synthMode = contentDelivery.ReqMode;
 		synthCategory = contentDelivery.ReqCategory;
 		ReinforceOpenBaseOwnedItemId = contentDelivery.ReinforceBaseOwnedItemId;
+		// 強化できる持ち物の一覧 (強化画面が IsReinforce で引く)
+		RenewReinforceList();
 		_Log.W("ItemSynthContent.OnInitialize() E");
 	}
 
@@ -312,11 +314,11 @@ internal sealed class ItemSynthContent : MenuContentBase
 	}
 
 	/// <summary>
-	/// [SendMessage] 強化が済んだ
+	/// [SendMessage] 強化が済んだ (結果は強化画面の結果ダイアログが出した): 強化画面を今の持ち物で作り直す
 	/// </summary>
 	private IEnumerator OnFinishedSynthReinforce(ItemSynthContentSubReinforce sub)
 	{
-		yield return StartCoroutine(RunChangeSubScene(SubScene.Result));
+		yield return StartCoroutine(RunChangeSubScene(SubScene.Reinforce, false));
 	}
 
 	/// <summary>
