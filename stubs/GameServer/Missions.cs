@@ -3,6 +3,7 @@
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
 // closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it.
+// mission/get_candidates answers the users the server holds as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +51,33 @@ internal sealed class Missions
 			reply["mission_waves"] = waves;
 			reply["user1"] = Companion(Number(posted, "user_id1"), users, replies);
 			reply["user2"] = Companion(Number(posted, "user_id2"), users, replies);
+		}
+		else if (route == "mission/get_candidates")
+		{
+			// 同行の候補: フレンド (friends_ids), 同じ小隊の仲間 (team_number), ほかのユーザー (ゲスト)
+			Type type = replies.ReceiveType(route);
+			var friends = new JsonArray();
+			var team = new JsonArray();
+			var guests = new JsonArray();
+			List<int> friendIds = record.TryGetValue("friends_ids", out JsonNode ids) && ids is JsonArray list ? list.Select(n => (int)n).ToList() : new List<int>();
+			// デッキのスロットの種類: デッキのスロット数 (DECK_SLOT_CAPACITY) だけ, アビリティの種類の決まっていないもの (Null)
+			int slots = int.Parse(Rows("game_constants").First(r => r["name"] == "DECK_SLOT_CAPACITY")["value"]);
+			foreach (Dictionary<string, JsonNode> user in users.All.Where(u => Number(u, "id") != Number(record, "id")))
+			{
+				bool isFriend = friendIds.Contains(Number(user, "id"));
+				bool isTeam = !isFriend && Number(record, "team_number") != 0 && Number(user, "team_number") == Number(record, "team_number");
+				string field = isFriend ? "friend" : isTeam ? "team" : "guest";
+				JsonObject candidate = replies.Build(type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType.GetGenericArguments()[0], user);
+				candidate["deck_slot_kinds"] = new JsonArray(Enumerable.Repeat(0, slots).Select(k => (JsonNode)k).ToArray());
+				// 装備している武器 (equipment.weapon_item_id の持ち物) のアイテム
+				int weapon = user.TryGetValue("equipment", out JsonNode equipment) ? Number(equipment as JsonObject, "weapon_item_id") : 0;
+				JsonObject owned = user.TryGetValue("user_equippable_items", out JsonNode items) && items is JsonArray array ? array.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == weapon) : null;
+				candidate["weapon_id"] = Number(owned, "item_id");
+				(isFriend ? friends : isTeam ? team : guests).Add(candidate);
+			}
+			reply["friend"] = friends;
+			reply["team"] = team;
+			reply["guest"] = guests;
 		}
 		else if (route == "mission/save_transaction" || route == "mission/save_transaction_failed")
 		{
@@ -149,7 +177,14 @@ internal sealed class Missions
 	private static JsonNode Companion(int userId, Users users, Replies replies)
 	{
 		Dictionary<string, JsonNode> companion = users.ById(userId);
-		return companion == null ? null : replies.Make("MessageMissionGetCompaniesProfileBeginTransaction+MessageRecieveUserProfileData", companion);
+		if (companion == null)
+		{
+			return null;
+		}
+		JsonObject profile = (JsonObject)replies.Make("MessageMissionGetCompaniesProfileBeginTransaction+MessageRecieveUserProfileData", companion);
+		// the companion's own profile (name, level...) from the user's record
+		profile["user"] = replies.Make("UserProfileData", companion);
+		return profile;
 	}
 
 	/// <summary>マスターの行 (見出し "#" の列名 → 値)</summary>

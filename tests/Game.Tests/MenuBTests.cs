@@ -70,6 +70,70 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J27: the party select of a picked mission lists the other players the server holds as guests; going with one
+	/// member is refused as the screen refuses it (two are needed); with both taken the server opens the mission's
+	/// transaction with them as companions and the mission starts.
+	/// </summary>
+	[Fact]
+	public void PartySelectTakesTwoGuestsIntoTheMission()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var others = new Dictionary<string, int>();
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				others[name] = (int)Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ ""
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}")["user"]["id"];
+			}
+			var delivery = new MissionSelectContentDelivery(MissionSelectContent.SubScene.AreaStage, GlobalDefinition.INVALID_ID, 1, GlobalDefinition.INVALID_ID);
+			StartAndOpen(server, typeof(MissionSelectContent), () =>
+			{
+				// the home opens to its end (a mission starts only from a settled screen): the day's login bonus and the
+				// warning of this unknown device closed as a user closes them
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+				EngineLoop.Run(2f);
+				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+				CloseDeviceWarning();
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+				// the candidate record prefab's row of deck slot icons: one per slot after the first (DECK_SLOT_CAPACITY 5)
+				MenuATests.Inspector(typeof(MenuRecordMemberCandidate), null, "spriteDeckSlotTypeArray",
+					((UISprite[])typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.GetValue(Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>())).Take(4).ToArray());
+			}, delivery);
+			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
+				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			EngineLoop.Run(3f);
+			candidate("Rolf").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			MemberSelect members = ((MissionSelectContent)ContentManager.NowContent).subFriend.memberSelect;
+			Assert.Equal(others["Rolf"], members.recordMember1.infoFriend.user.id);
+			string go = UnityEngine.Object.FindObjectOfType<RightMenu>().name;
+
+			// one member: refused
+			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("MissionSelectContent", ContentManager.NowContentId);
+
+			candidate("Mia").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.Equal(others["Mia"], members.recordMember2.infoFriend.user.id);
+			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
+			// the companions as the server's mission start answered their profiles
+			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
+			Assert.Equal(1, started.missionId);
+			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
+			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
+		}
+	}
+
 	/// <summary>J25: deck make opens its deck editor (DeckMakeAdditionalContent) after the user's decks came.</summary>
 	[Fact]
 	public void DeckMakeOpensTheDeckEditor()
@@ -390,6 +454,18 @@ public class MenuBTests
 				.Where(r => r.data != null).Select(r => r.data.user_id == GameManager.UserId ? "me" : r.data.char_name).Distinct().OrderBy(n => n));
 			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.PlatoonMemberList && members() == "me,Rolf", 10f), members());
 		}
+	}
+
+	/// <summary>The device warning (this machine is no known device), closed with its OK button as a user does.</summary>
+	private static void CloseDeviceWarning()
+	{
+		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
+		MenuButtonSetterSimple setter = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First();
+		setter.ClickTarget = dialog.gameObject;
+		setter.ClickFunc = "OnButtonClick";
+		(setter.GetComponent<DialogResultHolder>() ?? setter.gameObject.AddComponent<DialogResultHolder>()).result = DialogButtonId.Ok.ToString();
+		setter.gameObject.SendMessage("OnClick");
+		EngineLoop.Run(1f);
 	}
 
 	/// <summary>

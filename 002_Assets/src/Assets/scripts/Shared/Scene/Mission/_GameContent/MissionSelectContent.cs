@@ -85,11 +85,18 @@ internal sealed class MissionSelectContent : MenuContentMemberSelectBase
 	/// </summary>
 	internal int selectAreaId = GlobalDefinition.INVALID_ID;
 
+	// 右メニュー: デッキ (MenuContentMemberSelectBase.OnRightMenuButtonDeck); 同行者選択では GO ボタン (OnRightMenuButtonGo) も
+	private RightMenu.ButtonData[] buttonData = new RightMenu.ButtonData[]
+	{
+		new RightMenu.ButtonData("Deck", 0, 0.1f, 0.1f, -RightMenu.CellH * 0.0f),
+	};
+
 	public override void OnInitialize(object delivery)
 	{
 		_Log.W("MissionSelectContent.OnInitialize() S");
 		base.OnInitialize(delivery);
 		TitleAmountCreate();
+		RightMenuCreate(buttonData);
 		contentDelivery = delivery as MissionSelectContentDelivery;
 		if (contentDelivery == null)
 		{
@@ -176,8 +183,18 @@ internal sealed class MissionSelectContent : MenuContentMemberSelectBase
 	internal IEnumerator RunChangeSubScene(SubScene nextSubScene)
 	{
 		_Log.W("MissionSelectContent.RunChangeSubScene() S " + subScene + "->" + nextSubScene);
+		if (nextSubScene == SubScene.Max)
+		{
+			// 画面を出るとき: 次のシーン (MenuContentMemberSelectBase.RunChangeSubScene の行き先, 既定はホーム) へ. 出撃できなければ留まる
+			yield return StartCoroutine(GotoNextScene());
+			if (!isSuccessTransNextScene)
+			{
+				yield break;
+			}
+		}
 		SetControl(false);
 		TitleAmountReqDisp(false);
+		RightMenuReqDisp(false);
 		MenuContentSubBase sub = GetNowSubScene();
 		if (null != sub)
 		{
@@ -193,6 +210,7 @@ internal sealed class MissionSelectContent : MenuContentMemberSelectBase
 		if (subScene != SubScene.Max)
 		{
 			TitleAmountReqDisp(true);
+			rightMenu.ReqDisp(true, false, subScene == SubScene.Friend);
 		}
 		sub = GetNowSubScene();
 		if (null != sub)
@@ -203,10 +221,6 @@ internal sealed class MissionSelectContent : MenuContentMemberSelectBase
 			{
 				yield return 0;
 			}
-		}
-		else
-		{
-			ContentManager.ReqChangeContentFromClass(typeof(HomeContent));
 		}
 		yield return 0;
 		RetControl();

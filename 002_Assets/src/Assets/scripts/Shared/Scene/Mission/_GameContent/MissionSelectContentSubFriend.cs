@@ -1,7 +1,10 @@
 // MissionSelectContentSubFriend (missing from the first commit): written from its callers (MenuContentMemberSelectBase,
 // RaidContent, RaidContentSubFriend derives from it): the party-select sub-scene holding the member and bond pickers.
+// Its start gets the candidates (MenuContentMemberSelectBase.RunMessageMissionGetCandidates; the raid's come with its
+// status) and starts the member picker with them (MemberSelect.RunInit, SetupMissionData: nothing else calls them).
 using UnityEngine;
 using System;
+using System.Collections;
 
 [Serializable]
 internal class MissionSelectContentSubFriend : MenuContentSubBase
@@ -17,4 +20,23 @@ internal class MissionSelectContentSubFriend : MenuContentSubBase
 	/// </summary>
 	[SerializeField]
 	internal BondMemberSelect bondMemberSelect;
+
+	internal override IEnumerator RunInit()
+	{
+		yield return StartCoroutine(base.RunInit());
+		MissionSelectContent missionSelect = this.content as MissionSelectContent;
+		if (missionSelect != null)
+		{
+			yield return StartCoroutine(missionSelect.RunMessageMissionGetCandidates());
+		}
+		MenuContentMemberSelectBase memberContent = (MenuContentMemberSelectBase)this.content;
+		if (memberSelect != null)
+		{
+			yield return StartCoroutine(memberSelect.RunInit(memberContent.gameObject, memberContent.listFriend, memberContent.listTeam, memberContent.listGuest, memberContent.atlas));
+			if (missionSelect != null)
+			{
+				memberSelect.SetupMissionData(missionSelect.selectStageMissionData);
+			}
+		}
+	}
 }
