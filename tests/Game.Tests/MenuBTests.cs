@@ -70,6 +70,70 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J27: the party select of a picked mission lists the other players the server holds as guests; going with one
+	/// member is refused as the screen refuses it (two are needed); with both taken the server opens the mission's
+	/// transaction with them as companions and the mission starts.
+	/// </summary>
+	[Fact]
+	public void PartySelectTakesTwoGuestsIntoTheMission()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var others = new Dictionary<string, int>();
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				others[name] = (int)Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ ""
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}")["user"]["id"];
+			}
+			var delivery = new MissionSelectContentDelivery(MissionSelectContent.SubScene.AreaStage, GlobalDefinition.INVALID_ID, 1, GlobalDefinition.INVALID_ID);
+			StartAndOpen(server, typeof(MissionSelectContent), () =>
+			{
+				// the home opens to its end (a mission starts only from a settled screen): the day's login bonus and the
+				// warning of this unknown device closed as a user closes them
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+				EngineLoop.Run(2f);
+				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+				CloseDeviceWarning();
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+				// the candidate record prefab's row of deck slot icons: one per slot after the first (DECK_SLOT_CAPACITY 5)
+				MenuATests.Inspector(typeof(MenuRecordMemberCandidate), null, "spriteDeckSlotTypeArray",
+					((UISprite[])typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.GetValue(Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>())).Take(4).ToArray());
+			}, delivery);
+			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
+				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			EngineLoop.Run(3f);
+			candidate("Rolf").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			MemberSelect members = ((MissionSelectContent)ContentManager.NowContent).subFriend.memberSelect;
+			Assert.Equal(others["Rolf"], members.recordMember1.infoFriend.user.id);
+			string go = UnityEngine.Object.FindObjectOfType<RightMenu>().name;
+
+			// one member: refused
+			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("MissionSelectContent", ContentManager.NowContentId);
+
+			candidate("Mia").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.Equal(others["Mia"], members.recordMember2.infoFriend.user.id);
+			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
+			// the companions as the server's mission start answered their profiles
+			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
+			Assert.Equal(1, started.missionId);
+			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
+			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
+		}
+	}
+
 	/// <summary>J25: deck make opens its deck editor (DeckMakeAdditionalContent) after the user's decks came.</summary>
 	[Fact]
 	public void DeckMakeOpensTheDeckEditor()
@@ -269,6 +333,52 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 101), 10f));
 			Assert.Equal(1, GameManager.MaterialItems.ReferenceValue.Single(m => m.item_id == 70001).Count);
 			Assert.Equal(900, GameManager.UserData.ReferenceValue.gill);
+			// the synthesis demo plays, then the result shows the broadsword
+			var synth = (ItemSynthContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ブロードソード\""), 10f));
+		}
+	}
+
+	/// <summary>
+	/// J23: the user reinforces one of three long swords with another: the base picked from the reinforce list, the
+	/// material from the material list, the confirmation answered; the server takes the material and the fee
+	/// (reinforcement cost 50 per material), the synthesis demo plays, the result dialog shows and, closed, the
+	/// reinforce list is made again with the two swords left.
+	/// </summary>
+	[Fact]
+	public void ItemSynthReinforcesWithAMaterial()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), () => SeenTutorials(TutorialType.Synth_ReinforceExp_MaterialSelect1, TutorialType.Synth_ReinforceExp_MaterialSelect2, TutorialType.Synth_ReinforceExp_Confirm),
+				kept: "{\"gill\":1000,\"user_equippable_items\":["
+				+ "{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
+				+ "{\"id\":2,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
+				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthReinforce)", "OnRightMenuButtonSynthReinforce"));
+			Func<ItemSynthContentRecordReinforceItem.RecordType, ItemSynthContentRecordReinforceItem> record = type => UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
+				.FirstOrDefault(r => r.recordType == type && r.ownedData != null && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Base) != null, 10f));
+			EngineLoop.Run(2f);
+			record(ItemSynthContentRecordReinforceItem.RecordType.Base).gameObject.SendMessage("OnClick");
+			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Material) != null, 10f));
+			EngineLoop.Run(2f);
+			record(ItemSynthContentRecordReinforceItem.RecordType.Material).gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subReinforce", "OnClickButtonReinforce"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("dialogConfirm", "OnClickButtonReinforce"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 950, 10f));
+			Assert.Equal(2, GameManager.EquippableItems.ReferenceValue.Count);
+			var result = UnityEngine.Object.FindObjectOfType<ItemSynthContentSubReinforce>();
+			Assert.True(EngineLoop.RunUntil(() => result.messageRecieve != null, 10f));
+			Assert.Equal(ReinforceSuccessType.Rank1, result.messageRecieve.succeeded_level);
+			Func<string> bases = () => string.Join(",", UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
+				.Where(r => r.recordType == ItemSynthContentRecordReinforceItem.RecordType.Base && r.ownedData != null && r.gameObject.activeInHierarchy).Select(r => r.ownedData.id).Distinct().OrderBy(id => id));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("subReinforce/dialogResult", "OnClickButtonOk") && bases() == "1,3", 30f));
+			Assert.Equal(ItemSynthContent.SubScene.Reinforce, ((ItemSynthContent)ContentManager.NowContent).subScene);
 		}
 	}
 
@@ -343,6 +453,32 @@ public class MenuBTests
 			Func<string> members = () => string.Join(",", content.GetComponentsInChildren<RaidContentSubPlatoonMemberList>().SelectMany(l => l.GetComponentsInChildren<MenuRecordPlatoonMember>())
 				.Where(r => r.data != null).Select(r => r.data.user_id == GameManager.UserId ? "me" : r.data.char_name).Distinct().OrderBy(n => n));
 			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.PlatoonMemberList && members() == "me,Rolf", 10f), members());
+		}
+	}
+
+	/// <summary>The device warning (this machine is no known device), closed with its OK button as a user does.</summary>
+	private static void CloseDeviceWarning()
+	{
+		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
+		MenuButtonSetterSimple setter = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First();
+		setter.ClickTarget = dialog.gameObject;
+		setter.ClickFunc = "OnButtonClick";
+		(setter.GetComponent<DialogResultHolder>() ?? setter.gameObject.AddComponent<DialogResultHolder>()).result = DialogButtonId.Ok.ToString();
+		setter.gameObject.SendMessage("OnClick");
+		EngineLoop.Run(1f);
+	}
+
+	/// <summary>
+	/// The user has seen these tutorials (saved as done, -1, as the game saves them): the tutorial navigation's
+	/// window waits on its prefab's fade tweens, which the placeholder lacks.
+	/// </summary>
+	private static void SeenTutorials(params TutorialType[] types)
+	{
+		foreach (TutorialType type in types)
+		{
+			bool saved = false;
+			GameManager.SaveTutorialState(type, -1, () => saved = true);
+			Assert.True(EngineLoop.RunUntil(() => saved, 10f));
 		}
 	}
 
