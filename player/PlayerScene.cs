@@ -34,6 +34,7 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		DeviceWarningPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -42,7 +43,7 @@ internal static class PlayerScene
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
 	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
-	/// and RaidMissionAbility) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
+	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
@@ -60,12 +61,35 @@ internal static class PlayerScene
 			{
 				managers.Add(typeof(RaidMissionController));
 				managers.Add(typeof(RaidMissionAbility));
+				// the raid's time limit on the controller (TimeUpCheck gets it there); the opening raid's flag
+				controller.GetComponent<RaidMissionTimeoutMonitor>();
+				mission.openingRaidBattle = path == OpeningRaidMissionContent.PREFAB_NAME;
+				if (mission.openingRaidBattle)
+				{
+					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType)
+					prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
+				}
 			}
 			foreach (Type manager in managers)
 			{
 				prefab.transform.Find(manager.Name).GetComponent(manager);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The title's device warning (NastyAlertDialog; this machine is no known device) has one button in its prefab,
+	/// OK, that reports its result to the dialog. The prefab is missing: its placeholder gets that button
+	/// ("tap buttonOk OnClick" closes the warning).
+	/// </summary>
+	private static void DeviceWarningPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NastyAlertDialog.PREFAB_PATH);
+		GameObject ok = prefab.transform.Find("buttonOk").gameObject;
+		MenuButtonSetterSimple setter = ok.GetComponent<MenuButtonSetterSimple>();
+		setter.ClickTarget = prefab;
+		setter.ClickFunc = "OnButtonClick";
+		ok.GetComponent<DialogResultHolder>().result = DialogButtonId.Ok.ToString();
 	}
 
 	/// <summary>

@@ -274,9 +274,9 @@ namespace UnityEngine
 				this.awoken = true;
 				// a placeholder's blank references are filled one level more as it wakes (each level fills as it wakes in turn,
 				// down to the deepest placeholder level)
-				if (this.gameObject.FillsPlaceholders)
+				if (this.gameObject.isPlaceholder)
 				{
-					Resources.FillPlaceholders(this, 1);
+					Resources.FillPlaceholders(this, this.gameObject.FillsPlaceholders ? 1 : 0);
 				}
 				EngineLoop.Register(this);
 				EngineLoop.CallMessage(this, "Awake");

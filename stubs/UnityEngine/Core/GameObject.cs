@@ -20,6 +20,10 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		/// <summary>A blank stand-in for a missing prefab (or its copy): asked for a component or child it lacks, it grows a blank one.</summary>
 		internal bool isPlaceholder;
+		/// <summary>The root of a prefab's copy: its placeholder levels count from here (a loaded model placed under a deep placeholder is a prefab of its own).</summary>
+		internal bool isCopyRoot;
+		/// <summary>The script a blank part was made for (its field's value): in a prefab the part sits on that script's object.</summary>
+		internal Component partOf;
 		private const int MAX_PLACEHOLDER_LEVEL = 4;
 		private bool activeSelfValue = true;
 
@@ -276,6 +280,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component found = this.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+			if (found == null && this.partOf != null && !this.partOf.destroyed && type.IsInstanceOfType(this.partOf))
+			{
+				// a blank part asked for the script it was made for (a character's parameters for their character): that one
+				return this.partOf;
+			}
 			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
 			{
 				found = this.AttachComponent(type, false);
@@ -292,7 +301,7 @@ namespace UnityEngine
 		internal int PlaceholderLevel()
 		{
 			int level = 0;
-			for (Transform t = this.transform.parent; t != null && t.gameObject.isPlaceholder; t = t.parent)
+			for (Transform t = this.transform; !t.gameObject.isCopyRoot && t.parent != null && t.parent.gameObject.isPlaceholder; t = t.parent)
 			{
 				level++;
 			}

@@ -263,8 +263,13 @@ namespace UnityEngine
 		{
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = CloneNode(source, parent, map);
+			clone.isCopyRoot = true;
 			foreach (var pair in map)
 			{
+				if (pair.Key is GameObject part && part.partOf != null)
+				{
+					((GameObject)pair.Value).partOf = map.TryGetValue(part.partOf, out Object owner) ? (Component)owner : part.partOf;
+				}
 				if (pair.Key is Component c && !(c is Transform))
 				{
 					CopyFields(c, (Component)pair.Value, map);

@@ -320,6 +320,17 @@ namespace UnityEngine
 			}
 			if (depth <= 0)
 			{
+				// too deep to grow parts, yet Unity never leaves a serialized string or array null
+				for (Type t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsInitOnly && !f.IsNotSerialized && Object.IsSerialized(f) && f.GetValue(component) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray))
+						{
+							f.SetValue(component, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : (object)string.Empty);
+						}
+					}
+				}
 				return;
 			}
 			// the game's scripts; of the engine's own components a scroll bar, and a skinned mesh (its asset holds its root bone)
@@ -433,7 +444,7 @@ namespace UnityEngine
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
-						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true, partOf = component };
 						child.transform.AttachTo(component.transform);
 						Component c = child.AttachComponent(ft, false);
 						FillPlaceholders(c, depth - 1);

@@ -134,4 +134,15 @@ internal sealed class OpeningRaidMissionContent : SampleRaidMissionContent
 {
 	[Obfuscation(Exclude = true)]
 	internal static new readonly string PREFAB_NAME = "Mission/Content/OpeningRaidMissionContent/OpeningRaidMissionContent";
+
+	public override void OnInitialize(object delivery)
+	{
+		// the opening raid is level 1, as MissionController's opening paths take it (its openers hand no level)
+		RaidMissionContentDelivery raidDelivery = delivery as RaidMissionContentDelivery;
+		if (raidDelivery != null && raidDelivery.missionData != null && raidDelivery.missionData.raidExtraData != null)
+		{
+			raidDelivery.missionData.raidExtraData.raid_level = 1;
+		}
+		base.OnInitialize(delivery);
+	}
 }
