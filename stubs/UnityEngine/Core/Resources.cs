@@ -474,7 +474,7 @@ namespace UnityEngine
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
-						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true };
+						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true, partOf = component };
 						child.transform.AttachTo(component.transform);
 						Component c = child.AttachComponent(ft, false);
 						FillPlaceholders(c, depth - 1);
