@@ -196,7 +196,7 @@ public class UISprite : UIWidget
 	[SerializeField]
 	UIAtlas mAtlas;
 	[SerializeField]
-	string mSpriteName;
+	string mSpriteName = string.Empty;
 	[SerializeField]
 	float mFillAmount = 1f;
 

@@ -81,41 +81,6 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J42: a made character — the new user's make data with the default looks of the chosen sex and a name (as
-	/// CharacterMakeContentAvatar builds it) gives its avatar (AvatarController.Create from its AvatarInformation:
-	/// the body model), and the make step's message (CharacterMakeContent.GotoNextScene: user/make_char) has the
-	/// server store it: the user it answers with carries the name, sex and voice.
-	/// </summary>
-	[Fact]
-	public void MadeCharacterGetsItsAvatarAndIsStored()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndLogIn(server);
-			CharMakeData make = CharMakeData.Create(GameManager.UserData.Value, null, null);
-			make.SetupDefault(Sex.Woman);
-			make.char_name = "Rena";
-			make.voice = 3;
-
-			AvatarController avatar = null;
-			AvatarController.Create(make.avatarInformation, created => avatar = created);
-			Assert.True(EngineLoop.RunUntil(() => avatar != null && !avatar.Loading, 10f));
-			Assert.NotNull(avatar.transform.Find("Body"));
-
-			MessageResultCodeUtility.AfterExpectAction? after = null;
-			var message = new MessageUserMakeChar(make, null);
-			message.appeal = true;
-			var menu = new GameObject("menu");
-			Utility.GetStaticMonoBehaviour().StartCoroutine(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont, menu, null, null, "error", action => after = action));
-			Assert.True(EngineLoop.RunUntil(() => after != null, 20f));
-			Assert.Equal(MessageResultCodeUtility.AfterExpectAction.Success, after);
-			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
-			Assert.Equal(Sex.Woman, GameManager.UserData.Value.sex);
-			Assert.Equal(3, GameManager.UserData.Value.voice);
-		}
-	}
-
-	/// <summary>
 	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
 	/// button does) once the home's pop-ups are closed. The area prefab, its map and their art are not in the project:
 	/// their inspector values are set here as the prefab holds them — the map's ground and collision roots, the
@@ -284,6 +249,89 @@ public class FieldTests
 			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
 			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J42: character make from its screen, as a new user makes the character: the screen opens on its map (the
+	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
+	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
+	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
+	/// gacha opens. The screen prefab's inspector values are set as it holds them (map, move points, the UI camera,
+	/// the steps' window tweens reporting their ends to the steps).
+	/// </summary>
+	[Fact]
+	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndLogIn(server);
+			GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
+			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+			MenuATests.Inspector(typeof(CharacterMakeContent), null, "mapKey", "chr01_01");
+			Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
+			var make = prefab.GetComponent<CharacterMakeContent>();
+			foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
+			{
+				var holder = Child(prefab, points, Vector3.zero);
+				foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
+				{
+					Child(holder.transform, key, Vector3.zero);
+				}
+				Field(make, points, holder);
+			}
+			Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+			foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
+			{
+				var step = (Component)Field(make, stepName);
+				bool complete = step.GetType().GetMethod("OnCompleteMoveIn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
+				foreach (var f in step.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
+				{
+					((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
+				}
+			}
+
+			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
+			var c = (CharacterMakeContent)ContentManager.NowContent;
+			// the menu's buttons move in
+			EngineLoop.Run(3f);
+			Action<MakeStep> next = step =>
+			{
+				c._menu.SendMessage("OnNext");
+				Assert.True(EngineLoop.RunUntil(() => c._currentStep == step && !c.isControlMask, 10f), c._currentStep.ToString());
+			};
+			next(MakeStep.SELECT_SHAPE);
+			// the male shape (the left button), the third voice, the spear
+			var man = new GameObject("man");
+			man.transform.localPosition = new Vector3(-1f, 0f, 0f);
+			((Component)Field(c, "_selectShapeStep")).SendMessage("OnTapManWoman", man.AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater && c.currentAvatar == (CharacterMakeContentAvatar)Field(c, "_maleAvater"), 10f));
+			next(MakeStep.SELECT_VOICE);
+			((Component)Field(c, "_selectVoiceStep")).SendMessage("OnTapVoiceType", new GameObject("Type_3").AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
+			next(MakeStep.SELECT_WEAPON);
+			var spear = new GameObject("spear");
+			Field(spear.AddComponent<CharacterMakeContentWeaponType>(), "_weaponType", WeaponCategory.Spear);
+			((Component)Field(c, "_selectWeaponStep")).SendMessage("OnTapWeaponType", spear.AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
+			CharMakeData made = c.currentAvatar.charMakeData;
+			Assert.Equal(920, made.weapon_item_id);
+			Assert.Equal(924, made.hair_item_id);
+			Assert.Equal(3, made.voice);
+			Assert.NotNull(c.currentAvatar.avaterController);
+
+			next(MakeStep.INPUT_NAME);
+			((UIInput)Field(c._inputNameStep, "mInput")).value = "Rena";
+			next(MakeStep.CONFIRMING);
+			next(MakeStep.END);
+			c._menu.SendMessage("OnNext");
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 20f), ContentManager.NowContentId);
+			// the user the server stored and answered with
+			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
+			Assert.Equal(Sex.Man, GameManager.UserData.Value.sex);
+			Assert.Equal(3, GameManager.UserData.Value.voice);
 		}
 	}
 }
