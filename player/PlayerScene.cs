@@ -34,6 +34,10 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		HomeMenuPrefab();
+		MenuContentMaps();
+		DrumPickerPrefab();
+		DeviceWarningPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -42,7 +46,7 @@ internal static class PlayerScene
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
 	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
-	/// and RaidMissionAbility) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
+	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
@@ -60,12 +64,119 @@ internal static class PlayerScene
 			{
 				managers.Add(typeof(RaidMissionController));
 				managers.Add(typeof(RaidMissionAbility));
+				// the raid's time limit on the controller (TimeUpCheck gets it there); the opening raid's flag
+				controller.GetComponent<RaidMissionTimeoutMonitor>();
+				mission.openingRaidBattle = path == OpeningRaidMissionContent.PREFAB_NAME;
+				if (mission.openingRaidBattle)
+				{
+					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType)
+					prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
+				}
 			}
 			foreach (Type manager in managers)
 			{
 				prefab.transform.Find(manager.Name).GetComponent(manager);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
+	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
+	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
+	/// nothing), each reporting its end to the other menu's EndMove with the button.
+	/// </summary>
+	private static void HomeMenuPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent");
+		HomeAdditionalContent menu = prefab.GetComponent<HomeAdditionalContent>();
+		menu.mFadePlayer.eventReceiver = prefab;
+		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
+		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
+
+		GameObject otherMenu = prefab.transform.Find("mOtherMenu").gameObject;
+		GameObject button = otherMenu.transform.Find("bottunBase").gameObject;
+		button.SetActive(false);
+		button.transform.Find("icon").GetComponent<UISprite>();
+		button.GetComponent<BoxCollider>();
+		button.GetComponent<UIButtonMessage>().target = otherMenu;
+		button.GetComponent<iTweenSettingScale>();
+		if (button.GetComponents<iTweenSettingScale>().Length == 1)
+		{
+			button.AddComponent<iTweenSettingScale>();
+		}
+		iTweenSettingScale[] tweens = button.GetComponents<iTweenSettingScale>();
+		foreach (iTweenSettingScale tween in tweens)
+		{
+			tween.key = tween == tweens[0] ? "ScaleIn" : "ScaleOut";
+			tween.scale = tween == tweens[0] ? Vector3.one : Vector3.zero;
+			tween.time = 0.2f;
+			tween.tweenTarget = button;
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
+			tween.completeTargetParam = button;
+		}
+	}
+
+	/// <summary>
+	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's (the friend
+	/// list and the profile show the same room), the item box's, the raid rooms'; the profile's part shows the summary first.
+	/// </summary>
+	private static void MenuContentMaps()
+	{
+		var maps = new Dictionary<Type, string>
+		{
+			{ typeof(ShopContent), "sho01_01" }, { typeof(FriendListContent), "sho01_01" }, { typeof(MyProfileContent), "sho01_01" },
+			{ typeof(ItemBoxContent), "box01_01" }, { typeof(RaidContent), "rai01_01" },
+		};
+		foreach (Type content in maps.Keys)
+		{
+			string path = (string)content.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+			Component script = Resources.Load<GameObject>(path).GetComponent(content);
+			for (Type t = content; t != null; t = t.BaseType)
+			{
+				FieldInfo mapKey = t.GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (mapKey != null && mapKey.FieldType == typeof(string))
+				{
+					mapKey.SetValue(script, maps[content]);
+					break;
+				}
+			}
+		}
+		// the profile part shows the summary first
+		Component sub = Resources.Load<GameObject>(ProfileAdditionalContent.PREFAB_NAME).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
+		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
+		sub.GetType().GetField("profileCurrent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, summary.GetValue(sub));
+		sub.GetType().GetField("profileCurrentType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sub, ProfileAdditionalContentSubProfile.Type.Summary);
+	}
+
+	/// <summary>
+	/// The drum picker dialog prefab (amounts, class and level searches, contributions): each drum lists the digits 0-9,
+	/// the class drums the classes 1-12.
+	/// </summary>
+	private static void DrumPickerPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(DrumPickerDialog.PREFAB_NAME);
+		foreach (FieldInfo f in typeof(DrumPickerDialog).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(DrumPickerLabelNumber)))
+		{
+			var drum = (DrumPickerLabelNumber)f.GetValue(prefab.GetComponent<DrumPickerDialog>());
+			drum.values = Enumerable.Range(f.Name.Contains("Class") ? 1 : 0, f.Name.Contains("Class") ? 12 : 10).Select(n => (float)n).ToArray();
+		}
+	}
+
+	/// <summary>
+	/// The title's device warning (NastyAlertDialog; this machine is no known device) has one button in its prefab,
+	/// OK, that reports its result to the dialog. The prefab is missing: its placeholder gets that button
+	/// ("tap buttonOk OnClick" closes the warning).
+	/// </summary>
+	private static void DeviceWarningPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NastyAlertDialog.PREFAB_PATH);
+		GameObject ok = prefab.transform.Find("buttonOk").gameObject;
+		MenuButtonSetterSimple setter = ok.GetComponent<MenuButtonSetterSimple>();
+		setter.ClickTarget = prefab;
+		setter.ClickFunc = "OnButtonClick";
+		ok.GetComponent<DialogResultHolder>().result = DialogButtonId.Ok.ToString();
 	}
 
 	/// <summary>
@@ -101,9 +212,16 @@ internal static class PlayerScene
 		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
 	}
 
-	/// <summary>An active object by name or path.</summary>
+	/// <summary>An active object by name or path; "name#N" is the N-th active object of that name as show lists them.</summary>
 	internal static GameObject FindActive(string name)
 	{
+		int hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth) && nth > 0)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+				.SelectMany(t => t.GetComponentsInChildren<Transform>(false)).Select(t => t.gameObject)
+				.Where(g => g.name == name.Substring(0, hash)).Skip(nth - 1).FirstOrDefault();
+		}
 		GameObject found = GameObject.Find(name);
 		if (found != null)
 		{

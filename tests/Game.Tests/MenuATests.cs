@@ -30,19 +30,9 @@ public class MenuATests
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
 	/// the masters in; then the content opened as the home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, string mapKey = null, object delivery = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, StringWriter log, object delivery = null)
 	{
-		LogInAgain(SignUp(server));
-		if (mapKey != null)
-		{
-			// the content prefab's inspector value (its background map), which went with the prefab
-			Inspector(content, null, "mapKey", mapKey);
-		}
-		if (BeforeOpen != null)
-		{
-			BeforeOpen();
-			BeforeOpen = null;
-		}
+		LogInAgain(SignUp(server), true);
 		Open(content, log, delivery);
 	}
 
@@ -62,25 +52,24 @@ public class MenuATests
 	}
 
 	/// <summary>The next start from the data folder of a user who finished the tutorial: logs in to the home.</summary>
-	internal static void LogInAgain(string folder)
+	internal static void LogInAgain(string folder, bool closeBonus = false)
 	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = folder;
 		PlayerScene.Load();
 		LogIn();
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
-		// the resident map and story managers of the game's scene, which nothing in the code creates
-		if (MapManager.instance == null)
+		// the home shown as a user sees it before a tap: its room, avatar and menu in, the day's login bonus closed
+		FieldInfo opened = typeof(HomeContent).GetField("_isOpend", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is HomeContent home && (bool)opened.GetValue(home), 20f));
+		if (closeBonus && EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 3f))
 		{
-			ResidentRoot.Add(new GameObject("MapManager", typeof(MapManager)));
-		}
-		if (AdventureManager.instance == null)
-		{
-			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
+			EngineLoop.Run(1f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f));
+			EngineLoop.Run(2f);
 		}
 	}
-
-	internal static Action BeforeOpen;
 
 	/// <summary>
 	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
@@ -99,16 +88,6 @@ public class MenuATests
 				f.SetValue(c, value);
 			}
 		}
-	}
-
-	/// <summary>The profile prefab's inspector values: its profile part shows the summary first.</summary>
-	internal static void ProfileShowsTheSummary()
-	{
-		string path = ProfileAdditionalContent.PREFAB_NAME;
-		Component sub = Resources.Load<GameObject>(path).transform.Find("subProfile").GetComponent<ProfileAdditionalContentSubProfile>();
-		FieldInfo summary = sub.GetType().GetField("profileSummary", BindingFlags.Instance | BindingFlags.NonPublic);
-		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrent", summary.GetValue(sub));
-		Inspector(typeof(ProfileAdditionalContent), "subProfile", "profileCurrentType", ProfileAdditionalContentSubProfile.Type.Summary);
 	}
 
 	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
@@ -180,7 +159,7 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			var delivery = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
-			StartAndOpen(server, typeof(ShopContent), log.Writer, "sho01_01", delivery);
+			StartAndOpen(server, typeof(ShopContent), log.Writer, delivery);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
 			int gill = GameManager.UserData.ReferenceValue.gill;
@@ -240,8 +219,7 @@ public class MenuATests
 		using (var server = new GameServerProcess())
 		using (var log = Capture())
 		{
-			BeforeOpen = ProfileShowsTheSummary;
-			StartAndOpen(server, typeof(MyProfileContent), log.Writer, "sho01_01");
+			StartAndOpen(server, typeof(MyProfileContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
 			ProfileInputWindowWiring();
 			Steps(
@@ -290,8 +268,7 @@ public class MenuATests
 		int idA = GameManager.UserData.ReferenceValue.id;
 
 		// A: search by student id, propose
-		LogInAgain(folderA);
-		Inspector(typeof(FriendListContent), null, "mapKey", "sho01_01");
+		LogInAgain(folderA, true);
 		Open(typeof(FriendListContent), log.Writer);
 		Steps(
 			"ContentManager", "OnRightMenuButtonFriendSearchId",
@@ -309,7 +286,7 @@ public class MenuATests
 		}
 
 		// B: the request A sent, accepted
-		LogInAgain(folderB);
+		LogInAgain(folderB, true);
 		Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
 		var content = (FriendListContent)ContentManager.NowContent;
@@ -362,7 +339,7 @@ public class MenuATests
 			}
 
 			// A: the received mails show it; the record opens it
-			LogInAgain(friends.FolderA);
+			LogInAgain(friends.FolderA, true);
 			Open(typeof(MailContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Hi\""), 10f), log.Text);
 			Assert.True(PlayerScene.FindActive("MenuRecordMail 01") != null, PlayerScene.Show());
@@ -372,7 +349,7 @@ public class MenuATests
 			Assert.Contains("label=\"Hi\"", detail.Substring(0, detail.IndexOf("MailDialog (Create)", StringComparison.Ordinal)));
 
 			// B: the sent mail deleted from the sent mails
-			LogInAgain(friends.FolderB);
+			LogInAgain(friends.FolderB, true);
 			Open(typeof(MailContent), log.Writer);
 			Steps("ContentManager", "OnRightMenuButtonMailLogSend");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordMail 01") != null, 10f), PlayerScene.Show());
