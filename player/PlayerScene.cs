@@ -43,7 +43,7 @@ internal static class PlayerScene
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
 	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
-	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
+	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
@@ -56,6 +56,8 @@ internal static class PlayerScene
 			MissionController mission = controller.GetComponent<MissionController>();
 			mission.missionContent = prefab;
 			mission.mainCamera.GetComponent<MissionCamera>();
+			// the battle's fog setting (the battle's fade-in finds it)
+			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
 			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager) };
 			if (path != SampleMissionContent.PREFAB_NAME)
 			{
@@ -63,11 +65,17 @@ internal static class PlayerScene
 				managers.Add(typeof(RaidMissionAbility));
 				// the raid's time limit on the controller (TimeUpCheck gets it there); the opening raid's flag
 				controller.GetComponent<RaidMissionTimeoutMonitor>();
+				// the raid screen's time left and surrender button (found by their names)
+				prefab.transform.Find("LeftTimeNumber").GetComponent<LeftTimeNumber>();
+				mission.surrenderButton = prefab.transform.Find("Surrender Button").GetComponent<Surrender>();
 				mission.openingRaidBattle = path == OpeningRaidMissionContent.PREFAB_NAME;
 				if (mission.openingRaidBattle)
 				{
-					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType)
-					prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
+					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType): four ability
+					// slots, Ultima (the button the opening raid finds by its name) and the attacks it preloads
+					DebugMissionData data = prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
+					data.thePlayer.debugAbilitySlots = new[] { 51001, 50101, 50102, 50103 }
+						.Select(id => new AbilityController.debugAbilitySlot { slot = new[] { id }, level = new[] { 1 } }).ToArray();
 				}
 			}
 			foreach (Type manager in managers)

@@ -97,7 +97,7 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnResume(delivery);
             nextContent.ManagementVisible = true;
-            yield return StartCoroutine(nextContent.Resume(null));
+            yield return StartCoroutine(UntilCompleted(onCompleted => nextContent.Resume(onCompleted)));
         }
         else
         {
@@ -121,12 +121,31 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnInitialize(delivery);
             nextContent.ManagementVisible = true;
-            yield return StartCoroutine(nextContent.Open(null));
+            yield return StartCoroutine(UntilCompleted(onCompleted => nextContent.Open(onCompleted)));
         }
 
         UpdateContentState();
         SubStandardProcess(tipCondition);
         CallFinished(onFinished, true);
+    }
+
+    /** @brief                              コンテンツの開始を待つ: 完了通知 (CallCompleted) まで、通知しないものは処理の終わりまで
+     *                                      (a content's Open goes on after its completed call, waiting for the control the change gives it)
+     */
+    private IEnumerator UntilCompleted(Func<ContentCompletedCallback, IEnumerator> start)
+    {
+        bool completed = false;
+        StartCoroutine(RunThen(start(() => completed = true), () => completed = true));
+        while (!completed)
+        {
+            yield return null;
+        }
+    }
+
+    private IEnumerator RunThen(IEnumerator routine, Action then)
+    {
+        yield return StartCoroutine(routine);
+        then();
     }
 }
 

@@ -315,6 +315,11 @@ internal sealed partial class ExternalResourceManager
 	{
 		if (isModal)
 		{
+			// one modal load at a time (CancelAllRequest ends the one busy it holds)
+			while (isProcessing)
+			{
+				yield return null;
+			}
 			isProcessing = true;
 			ContentManager.AddBusyForNoView();
 		}

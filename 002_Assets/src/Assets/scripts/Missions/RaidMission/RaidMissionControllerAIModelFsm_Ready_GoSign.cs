@@ -58,6 +58,11 @@ internal class AIFsmState_RaidMissionController_Ready_GoSign : AIFsmState
 				instance.NotifyGoSignToFriends();
 				instance.objectives[instance.missionProgress].entrance.gameObject.SetActive(true);
 			}
+			else
+			{
+				// mend: the opening raid's dialogue that gives its go sign starts only once its players are in the battle
+				instance.goSign = true;
+			}
 			this.TransitionValue = 6;
 		}
 	}

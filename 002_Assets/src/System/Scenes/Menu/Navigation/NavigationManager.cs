@@ -63,6 +63,18 @@ internal sealed class NavigationManager
 		instance.isPauseTime = isPauseTime;
 		content.gameObject.SetActive(true);
 		content.StartEvent(onCompleted, option ?? new Dictionary<string, object>());
+		// "autoHide" 1 closes it after "hideTime" seconds (the battle's NPC lines, an ability's message)
+		object autoHide, hideTime;
+		if (option != null && option.TryGetValue("autoHide", out autoHide) && Convert.ToInt32(autoHide) == 1 && option.TryGetValue("hideTime", out hideTime))
+		{
+			content.StartCoroutine(HideAfter(content, Convert.ToSingle(hideTime)));
+		}
+	}
+
+	private static System.Collections.IEnumerator HideAfter(NavigationAdditionalContentBase content, float seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		content.Hide();
 	}
 
 	/// <summary>
