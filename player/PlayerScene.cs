@@ -128,6 +128,22 @@ internal static class PlayerScene
 		return false;
 	}
 
+	/// <summary>
+	/// Text typed into an input: the keyboard fills the input (UIInput) of the object or of one below it, as the
+	/// device keyboard does once the input's box opened it.
+	/// </summary>
+	internal static bool Type(string objectName, string text)
+	{
+		GameObject box = FindActive(objectName);
+		UIInput input = box == null ? null : box.GetComponentInChildren<UIInput>(true);
+		if (input == null)
+		{
+			return false;
+		}
+		input.value = text;
+		return true;
+	}
+
 	private static bool HasHandler(GameObject go, string handler)
 	{
 		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
-/// tap &lt;object&gt; &lt;handler&gt; | wait &lt;seconds&gt; | show | quit.
+/// tap &lt;object&gt; &lt;handler&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
 /// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
 /// </summary>
 internal static class Program
@@ -41,6 +41,13 @@ internal static class Program
 					}
 					EngineLoop.Run(0.5f);
 					break;
+				case "type" when words.Length >= 3:
+					if (!PlayerScene.Type(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1], words[0].Length) + words[1].Length).Trim()))
+					{
+						Console.WriteLine("no such object with an input: " + words[1]);
+					}
+					EngineLoop.Run(0.5f);
+					break;
 				case "wait" when words.Length == 2:
 					EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 					break;
@@ -50,7 +57,7 @@ internal static class Program
 				case "quit":
 					return 0;
 				default:
-					Console.WriteLine("commands: tap <object> <handler> | wait <seconds> | show | quit");
+					Console.WriteLine("commands: tap <object> <handler> | type <object> <text> | wait <seconds> | show | quit");
 					break;
 			}
 		}
