@@ -29,7 +29,6 @@ public class MenuAHomeTests
 			CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => GameManager.LastUpdateHomeInfoTime.Year > 2000, 10f));
 
-			FadeWiring();
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGacha"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 10f), ContentManager.NowContentId);
 		}
@@ -62,16 +61,49 @@ public class MenuAHomeTests
 		}
 	}
 
-	/// <summary>The home menu prefab's wiring: its fade player reports the fade's end to the menu.</summary>
-	private static void FadeWiring()
+	/// <summary>
+	/// J9: the home menu's menu button opens the other menu, whose buttons the master's display order lists; a tap on a
+	/// button moves the other menu out and opens its screen, which stays (the shop's default page: the crystal shop); back
+	/// at the home, the other menu is open again.
+	/// </summary>
+	[Fact]
+	public void OtherMenuOpensEachScreen()
 	{
-		var menu = PlayerScene.FindActive("HomeAdditionalContent").GetComponent<HomeAdditionalContent>();
-		menu.mFadePlayer.eventReceiver = menu.gameObject;
-		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
+			var screens = new[]
+			{
+				("uiHomeIconGacha", "GachaContent"), ("uiHomeIconShop", "ShopContent"), ("IconFriendList", "FriendListContent"), ("IconMail", "MailContent"),
+				("IconProfile", "MyProfileContent"), ("IconLogin", "LoginBonusContent"), ("IconSetting", "SettingContent"),
+				("IconInputHelp", "HelpContent"), ("IconInputSerialNumber", "SerialIdInputContent"),
+				("IconDiffuse", "SocialNetworkingContent"), ("IconPresentBox", "ReceiptBoxContent"), ("IconHistory", "HistoryContent"),
+			};
+			foreach ((string icon, string content) in screens)
+			{
+				Assert.True(EngineLoop.RunUntil(() => OtherMenuButton(icon) != null, 10f), icon + " " + ContentManager.NowContentId);
+				EngineLoop.Run(1f);
+				OtherMenuButton(icon).SendMessage("OnClick");
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content, 10f), icon + " " + ContentManager.NowContentId);
+				EngineLoop.Run(2f);
+				Assert.Equal(content, ContentManager.NowContentId);
+				ContentManager.ReqChangeContentFromClass(typeof(HomeContent));
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f));
+			}
+		}
+	}
+
+	/// <summary>The other menu's button that shows the icon, once it is in.</summary>
+	private static GameObject OtherMenuButton(string icon)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UISprite>()
+			.Where(s => s.spriteName == icon && s.transform.parent.name == "bottunBase" && s.gameObject.activeInHierarchy && s.transform.parent.localScale == Vector3.one)
+			.Select(s => s.transform.parent.gameObject).FirstOrDefault();
 	}
 
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
-	private static void CloseDeviceWarning()
+	internal static void CloseDeviceWarning()
 	{
 		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
 		GameObject button = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First().gameObject;
@@ -83,7 +115,7 @@ public class MenuAHomeTests
 		EngineLoop.Run(1f);
 	}
 
-	private static void CloseLoginBonus()
+	internal static void CloseLoginBonus()
 	{
 		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentLoginBonus(Clone)") == null, 10f), PlayerScene.Show());
@@ -149,7 +181,7 @@ public class MenuAHomeTests
 			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f), PlayerScene.Show());
-			Assert.Contains(GameManager.DeliveryItems.Value, d => d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus && d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
 		}
 	}
 
@@ -165,7 +197,7 @@ public class MenuAHomeTests
 			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
 			SendSerial("99999999");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDが正しくありません\""), 10f), PlayerScene.Show());
-			Assert.Empty(GameManager.DeliveryItems.Value);
+			Assert.DoesNotContain(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);
 			CloseDialog();
 
 			SendSerial("20260001");
@@ -173,7 +205,7 @@ public class MenuAHomeTests
 			CloseDialog();
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
-			Assert.Single(GameManager.DeliveryItems.Value);
+			Assert.Single(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);
 		}
 	}
 

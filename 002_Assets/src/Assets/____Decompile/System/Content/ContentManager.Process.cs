@@ -97,7 +97,7 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnResume(delivery);
             nextContent.ManagementVisible = true;
-            yield return StartCoroutine(UntilCompleted(onCompleted => nextContent.Resume(onCompleted)));
+            yield return StartCoroutine(nextContent.Resume(null));
         }
         else
         {
@@ -121,7 +121,13 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnInitialize(delivery);
             nextContent.ManagementVisible = true;
-            yield return StartCoroutine(UntilCompleted(onCompleted => nextContent.Open(onCompleted)));
+            // the content reports its open done (CallCompleted) and may go on with its own steps, which wait for control
+            bool completed = false;
+            StartCoroutine(RunThen(nextContent.Open(() => completed = true), () => completed = true));
+            while (!completed)
+            {
+                yield return null;
+            }
         }
 
         UpdateContentState();
@@ -129,19 +135,8 @@ internal sealed partial class ContentManager
         CallFinished(onFinished, true);
     }
 
-    /** @brief                              コンテンツの開始を待つ: 完了通知 (CallCompleted) まで、通知しないものは処理の終わりまで
-     *                                      (a content's Open goes on after its completed call, waiting for the control the change gives it)
+    /** @brief                              処理を走らせ、終わったら知らせる
      */
-    private IEnumerator UntilCompleted(Func<ContentCompletedCallback, IEnumerator> start)
-    {
-        bool completed = false;
-        StartCoroutine(RunThen(start(() => completed = true), () => completed = true));
-        while (!completed)
-        {
-            yield return null;
-        }
-    }
-
     private IEnumerator RunThen(IEnumerator routine, Action then)
     {
         yield return StartCoroutine(routine);
