@@ -315,11 +315,6 @@ internal sealed partial class ExternalResourceManager
 	{
 		if (isModal)
 		{
-			// one modal load at a time (CancelAllRequest ends the one busy it holds)
-			while (isProcessing)
-			{
-				yield return null;
-			}
 			isProcessing = true;
 			ContentManager.AddBusyForNoView();
 		}
@@ -355,8 +350,9 @@ internal sealed partial class ExternalResourceManager
 			asset = Resources.Load(resourcePath, typeof(T)) as T;
 		}
 
-		if (isModal && isProcessing)
+		if (isModal)
 		{
+			// each modal load ends its own busy (two at once: the shared flag left the second one's on)
 			isProcessing = false;
 			ContentManager.SubBusyForNoView();
 		}
