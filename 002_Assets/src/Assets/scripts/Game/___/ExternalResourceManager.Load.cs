@@ -350,8 +350,9 @@ internal sealed partial class ExternalResourceManager
 			asset = Resources.Load(resourcePath, typeof(T)) as T;
 		}
 
-		if (isModal && isProcessing)
+		if (isModal)
 		{
+			// each modal load ends its own busy (two at once: the shared flag left the second one's on)
 			isProcessing = false;
 			ContentManager.SubBusyForNoView();
 		}
