@@ -204,7 +204,8 @@ public class FieldTests
 
 	/// <summary>
 	/// J41: an NPC of the area is talked to: the NPC popping up at the area's point 1 (its talk event the sample
-	/// adventure, event 1000001) stands there with its icon; a tap on the icon sends the player to the NPC's stop
+	/// adventure, event 1000001; the quest manager's popup table puts it there from its requirement row 1940 of
+	/// requirement_normal_events when the log-in's messages recalculate) stands there with its icon; a tap on the icon sends the player to the NPC's stop
 	/// point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, then the
 	/// event plays through the quest manager's AdventureManager) and the story's first line shows.
 	/// </summary>
@@ -228,9 +229,6 @@ public class FieldTests
 				Field(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
 				Field(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
 				Field(iconPoint, "mBasePoint", point);
-				// the NPC the quest manager pops up there (its popup table, built from the requirement masters)
-				var requirement = new RequirementNormalEventData { npc_id = 1, npc_motion_id = 1, popup_point_id = 1, popup_icon_id = NpcPopupIcon.Regular, event_id = 1000001L };
-				QuestManager.NpcPopupTable.Add(new NpcPopupData(requirement));
 			});
 			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));

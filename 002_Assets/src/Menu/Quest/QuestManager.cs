@@ -41,13 +41,17 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 	private static DateTime? eventServerTime = null;
 
 	/// <summary>
-	/// NPCのポップアップ表
+	/// 今のコンテンツのNPCのポップアップ表（再計算でコンテンツごとに作る）
 	/// </summary>
 	internal static List<NpcPopupData> NpcPopupTable
 	{
-		get { return npcPopupTable; }
+		get
+		{
+			List<NpcPopupData> table;
+			return npcPopupTables.TryGetValue(ContentManager.NowContentId ?? "", out table) ? table : new List<NpcPopupData>();
+		}
 	}
-	private static List<NpcPopupData> npcPopupTable = new List<NpcPopupData>();
+	private static Dictionary<string, List<NpcPopupData>> npcPopupTables = new Dictionary<string, List<NpcPopupData>>();
 
 	/// <summary>
 	/// 登校イベント中か
@@ -211,6 +215,10 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 		{
 			RecalculationStatus(status);
 		}
+		npcPopupTables.Clear();
+		AddNpcPopups(Database<RequirementNormalEventDatabase, RequirementNormalEventData>.AllData);
+		AddNpcPopups(Database<RequirementQuestEventDatabase, RequirementQuestEventData>.AllData);
+		AddNpcPopups(Database<RequirementFunctionNpcDatabase, RequirementFunctionNpcData>.AllData);
 		GameManager.UpdateQuestAcceptCount();
 		if (onCompleted != null)
 		{
@@ -269,6 +277,30 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 		else
 		{
 			status.client_accept_status = status.accept_status;
+		}
+	}
+
+	/// <summary>
+	/// 条件を満たした（済んでいないか繰り返せる）イベントのNPCを、その場所の表に出す（同じNPC・同じポイントは先の一つ）
+	/// </summary>
+	private static void AddNpcPopups(IEnumerable<RequirementCommonNpcData> requirements)
+	{
+		foreach (RequirementCommonNpcData requirement in requirements)
+		{
+			if (requirement.npc_id == GlobalDefinition.DISABLE || !requirement.IsConditionValid()
+				|| (requirement.repeat_flag != Bool.True && GameManager.EventStatuses.GetListItemAtType(requirement.event_id).IsCleared))
+			{
+				continue;
+			}
+			string contentId = requirement.condition_content_id ?? "";
+			if (!npcPopupTables.ContainsKey(contentId))
+			{
+				npcPopupTables.Add(contentId, new List<NpcPopupData>());
+			}
+			if (NpcPopupData.CheckPopup(requirement, npcPopupTables[contentId]))
+			{
+				npcPopupTables[contentId].Add(new NpcPopupData(requirement));
+			}
 		}
 	}
 
