@@ -323,3 +323,50 @@ public class BattleAbilityTests
 		UnityEngine.Object.Destroy(enemyObject);
 	}
 }
+
+/// <summary>J30's player load in a mission started as the game starts it (a class of its own: the running mission is the game's one MissionController).</summary>
+public class BattleAbilityFlowTests
+{
+	private static void Send(MenuMessageBase message)
+	{
+		bool done = false;
+		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
+		Assert.True(EngineLoop.RunUntil(() => done, 10f));
+		Assert.True(message.IsSuccess);
+	}
+
+	private static System.Collections.IEnumerator Answered(System.Collections.IEnumerator run, Action done)
+	{
+		yield return GameManager.Instance.StartCoroutine(run);
+		done();
+	}
+
+	/// <summary>
+	/// A user logged in to the home starts mission 1 as the party select does (MenuContentMemberSelectBase.GotoNextScene:
+	/// the mission start message, then SampleMissionContent with its answer): the mission loads the player, whose
+	/// ability controller sets its deck's slots and its breaking-sight abilities from their master rows (50101, 50102, 50105
+	/// for a sword).
+	/// </summary>
+	[Fact]
+	public void MissionLoadsThePlayersAbilities()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			var missionData = new MissionController.MissionStartRecieveData();
+			missionData.missionId = 1;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+			ContentManager.ReqChangeContentFromClass(typeof(SampleMissionContent), new MissionContentDelivery(missionData), null);
+			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.thePlayer != null
+				&& MissionController.Instance.thePlayer.ability.adHocEffectAbility != null && MissionController.Instance.thePlayer.ability.adHocEffectAbility.abilityID != 0, 20f));
+			AbilityController ability = MissionController.Instance.thePlayer.ability;
+			Assert.Equal(new[] { 101, 102, 105 }, new[] { ability.breakingAbility.abilityID, ability.killingAbility.abilityID, ability.adHocEffectAbility.abilityID });
+			Assert.Equal(4, ability.abilitySlots.Length);
+		}
+	}
+}
