@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,9 @@ internal sealed class Routes
 	// 団長の肩書き (GuildContent.LeaderTitleId)
 	private const int LEADER_TITLE_ID = 1;
 	private const int GUILD_MEMBER_MAX = 30;
+	// MessageResultCode (002_Assets): Guild_Not_Found = 902, Guild_Not_Exist_Guild_Manage = 912
+	private const int GUILD_NOT_FOUND = 902;
+	private const int GUILD_NOT_EXIST_GUILD_MANAGE = 912;
 	// ItemCategory (002_Assets): Equippable = 3
 	private const int ITEM_CATEGORY_EQUIPPABLE = 3;
 
@@ -33,6 +36,8 @@ internal sealed class Routes
 	// ユーザー id -> ギルドでの状態 (GuildMemberData のフィールド)
 	private readonly Dictionary<int, Dictionary<string, JsonNode>> members = new Dictionary<int, Dictionary<string, JsonNode>>();
 	private int lastGuildId;
+	// ギルド id -> 活動ログ (古い順)
+	private readonly Dictionary<int, List<Dictionary<string, JsonNode>>> guildLogs = new Dictionary<int, List<Dictionary<string, JsonNode>>>();
 	// レイドの小隊番号 -> 掲示板の書き込み (古い順)
 	private readonly Dictionary<long, List<Dictionary<string, JsonNode>>> teamBoards = new Dictionary<long, List<Dictionary<string, JsonNode>>>();
 	private readonly Random random = new Random();
@@ -59,6 +64,28 @@ internal sealed class Routes
 			case "class_point_ranking/get_rank":
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				break;
+			case "term_ranking/get_rank":
+				// 期間中のクラスポイント (記録の class_point) の順位
+				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
+				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
+				break;
+			case "term_ranking/get_team_rank":
+				// 小隊の順位: 隊員のクラスポイントの合計
+				reply["team_number"] = Number(record, "team_number");
+				reply["rank"] = RankedTeams().IndexOf(Number(record, "team_number")) + 1;
+				reply["teams"] = Page(RankedTeams().Select((team, i) => this.replies.Build(ElementType(route, "teams"), new Dictionary<string, JsonNode>
+				{
+					["rank"] = i + 1,
+					["team_number"] = team,
+					["class_point"] = this.users.All.Where(u => Number(u, "team_number") == team).Sum(u => Number(u, "class_point")),
+				})), query);
+				break;
+			case "term_ranking/get_rank_in_team":
+				TeamRanking(route, record, query, reply);
+				break;
+			case "user/receive_bonus":
+				reply["term_ranking_awards"] = TermRankingAwards(record);
+				break;
 			case "guild/create_guild":
 				CreateGuild(userId, posted, reply);
 				break;
@@ -74,8 +101,17 @@ internal sealed class Routes
 			case "guild/propose":
 				Propose(userId, posted);
 				break;
+			case "guild/update_guild_info":
+				UpdateGuildInfo(route, userId, posted, reply);
+				break;
+			case "guild/get_log_histories":
+				reply["histories"] = GuildLog(route, userId, query);
+				break;
 			case "synthesis/produce_item":
 				ProduceItem(route, posted, record, reply);
+				break;
+			case "reinforce/reinforce_item_exp":
+				ReinforceItemExp(route, posted, record, reply);
 				break;
 			case "recovery/recover_action_point":
 				RecoverActionPoint(route, posted, record, reply);
@@ -124,6 +160,76 @@ internal sealed class Routes
 		return json;
 	}
 
+	/// <summary>小隊 (team_number 1 以上) をクラスポイントの合計の多い順に</summary>
+	private List<long> RankedTeams()
+	{
+		return this.users.All.Where(u => Number(u, "team_number") > 0).GroupBy(u => Number(u, "team_number"))
+			.OrderByDescending(g => g.Sum(u => Number(u, "class_point"))).ThenBy(g => g.Key).Select(g => g.Key).ToList();
+	}
+
+	/// <summary>小隊内の順位 (team_number の指定が無ければ自分の小隊); 小隊に入っていなければ TEAM_NOT_JOINED</summary>
+	private void TeamRanking(string route, Dictionary<string, JsonNode> record, NameValueCollection query, JsonObject reply)
+	{
+		long team;
+		if (!long.TryParse(query["team_number"], out team))
+		{
+			team = Number(record, "team_number");
+		}
+		if (team <= 0)
+		{
+			reply["result_code"] = Convert.ToInt32(Enum.Parse(this.replies.ReceiveType(route).Assembly.GetType("MessageResultCode"), "TEAM_NOT_JOINED"));
+			return;
+		}
+		Type entry = ElementType(route, "members");
+		reply["team_number"] = team;
+		reply["members"] = new JsonArray(RankedByClassPoint().Where(u => Number(u, "team_number") == team).Select((user, i) =>
+		{
+			JsonObject json = this.replies.Build(entry, new Dictionary<string, JsonNode> { ["rank_in_team"] = i + 1, ["class_point"] = Number(user, "class_point") });
+			json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
+			return (JsonNode)json;
+		}).ToArray());
+	}
+
+	/// <summary>
+	/// 終わった期間ランキング (term_rankings の end_at 過ぎ) の結果: クラスポイントを得た (参加した) ユーザーに 1 回だけ、
+	/// 順位 (全体、小隊内) と小隊の順位 (小隊のクラスポイント合計).
+	/// </summary>
+	private JsonArray TermRankingAwards(Dictionary<string, JsonNode> record)
+	{
+		var awards = new JsonArray();
+		if (Number(record, "class_point") <= 0)
+		{
+			return awards;
+		}
+		JsonNode node;
+		JsonArray given = record.TryGetValue("term_rankings_awarded", out node) && node is JsonArray list ? list : new JsonArray();
+		record["term_rankings_awarded"] = given;
+		long team = Number(record, "team_number");
+		List<long> teams = RankedTeams();
+		foreach (Dictionary<string, string> term in this.rows("term_rankings").Where(t => !IsBefore(t["end_at"])))
+		{
+			int id = int.Parse(term["id"]);
+			if (given.Any(g => (int)g == id))
+			{
+				continue;
+			}
+			given.Add(id);
+			awards.Add(new JsonObject
+			{
+				["term_ranking_id"] = id,
+				["class_point"] = Number(record, "class_point"),
+				["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1,
+				["team_number"] = team,
+				["team_rank"] = teams.IndexOf(team) + 1,
+				["rank_in_team"] = RankedByClassPoint().Where(u => Number(u, "team_number") == team).ToList().IndexOf(record) + 1,
+				["rank_award_flag"] = false,
+				["team_rank_award_flag"] = false,
+				["rank_in_team_award_flag"] = false,
+			});
+		}
+		return awards;
+	}
+
 	// ---- guild ----
 
 	private void CreateGuild(int userId, JsonObject posted, JsonObject reply)
@@ -150,6 +256,60 @@ internal sealed class Routes
 		member["proposed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		this.members[userId] = member;
 		reply["guild"] = this.replies.Build(FieldType("guild/create_guild", "guild"), guild);
+		AddGuildLog(id, "「" + Text(posted, "name") + "」部ができました");
+	}
+
+	/// <summary>団長はギルドの名前・分野・方針・紹介文・心得を変え、誰でも自分の肩書きを変える</summary>
+	private void UpdateGuildInfo(string route, int userId, JsonObject posted, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> member;
+		Dictionary<string, JsonNode> guild;
+		if (!this.members.TryGetValue(userId, out member) || Number(member, "state") != GUILD_STATE_JOIN_IN
+			|| !this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild))
+		{
+			reply["update_guild_info_result_code"] = GUILD_NOT_FOUND;
+			reply["change_user_title_result_code"] = GUILD_NOT_FOUND;
+			return;
+		}
+		if (Number(member, "leader") == 1)
+		{
+			foreach (string key in new[] { "name", "introduction_comment", "principal_comment" })
+			{
+				guild[key] = Text(posted, key);
+			}
+			guild["category_id"] = Number(posted, "category_id");
+			guild["policy_id"] = Number(posted, "policy_id");
+			AddGuildLog((int)Number(guild, "id"), "部の情報が「" + Text(posted, "name") + "」に変わりました");
+		}
+		else
+		{
+			reply["update_guild_info_result_code"] = GUILD_NOT_EXIST_GUILD_MANAGE;
+		}
+		member["title_id"] = Text(posted, "title");
+		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
+	}
+
+	private void AddGuildLog(int guildId, string message)
+	{
+		List<Dictionary<string, JsonNode>> log;
+		if (!this.guildLogs.TryGetValue(guildId, out log))
+		{
+			this.guildLogs[guildId] = log = new List<Dictionary<string, JsonNode>>();
+		}
+		log.Add(new Dictionary<string, JsonNode> { ["id"] = log.Count + 1, ["message"] = message, ["created_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+	}
+
+	/// <summary>自分のギルドの活動ログ (新しい順)</summary>
+	private JsonArray GuildLog(string route, int userId, NameValueCollection query)
+	{
+		Dictionary<string, JsonNode> member;
+		List<Dictionary<string, JsonNode>> log;
+		if (!this.members.TryGetValue(userId, out member) || Number(member, "state") != GUILD_STATE_JOIN_IN
+			|| !this.guildLogs.TryGetValue((int)Number(member, "guild_id"), out log))
+		{
+			return new JsonArray();
+		}
+		return Page(Enumerable.Reverse(log).Select(entry => this.replies.Build(ElementType(route, "histories"), entry)), query);
 	}
 
 	private void GetState(string route, int userId, JsonObject reply)
@@ -272,6 +432,62 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+	}
+
+	/// <summary>
+	/// 強化: 素材 (同じ種類の持ち物) を消し, 強化費 (reinforcement_cost × 素材数) を払い, 素材の経験値
+	/// (マスターの reinforce_exp × 素材のレベルの exp_factor; 装備品には無く 0) を足してレベルを強化表から決める.
+	/// </summary>
+	private void ReinforceItemExp(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		bool equip = Number(posted, "base_user_item_category_id") == ITEM_CATEGORY_EQUIPPABLE;
+		string list = equip ? "user_equippable_items" : "user_abilities";
+		string master = equip ? "equippable_items" : "abilities";
+		string levels = equip ? "reinforce_equippable_items" : "reinforce_abilities";
+		JsonArray owned = Owned(record, list);
+		JsonObject item = owned.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == Number(posted, "base_user_item_id"));
+		List<JsonObject> materials = ((posted["material_user_item_ids"] as JsonArray) ?? new JsonArray()).Select(id => owned.OfType<JsonObject>().FirstOrDefault(o => o != item && Number(o, "id") == (long)id)).ToList();
+		if (item == null || materials.Count == 0 || materials.Contains(null))
+		{
+			return;
+		}
+		Func<JsonObject, Dictionary<string, string>> row = o => this.rows(master).First(r => r["id"] == Number(o, "item_id").ToString());
+		Dictionary<string, string> baseRow = row(item);
+		long cost = Cell(baseRow, "reinforcement_cost") * materials.Count;
+		if (Number(record, "gill") < cost)
+		{
+			return;
+		}
+		record["gill"] = Number(record, "gill") - cost;
+		var exps = new JsonArray();
+		long exp = Number(item, "exp");
+		foreach (JsonObject material in materials)
+		{
+			Dictionary<string, string> levelRow = this.rows(levels).FirstOrDefault(r => Cell(r, "reinforcement_group_id") == Cell(row(material), "reinforcement_group_id") && Cell(r, "level") == Number(material, "level"));
+			double factor = levelRow == null ? 1 : double.Parse(levelRow["exp_factor"], System.Globalization.CultureInfo.InvariantCulture);
+			int gained = (int)Math.Ceiling(Cell(row(material), "reinforce_exp") * factor);
+			exps.Add(gained);
+			exp += gained;
+			owned.Remove(material);
+			material["removed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+		item["exp"] = exp;
+		item["level"] = Math.Min(Cell(baseRow, "max_level"), this.rows(levels).Where(r => Cell(r, "reinforcement_group_id") == Cell(baseRow, "reinforcement_group_id") && Cell(r, "require_exp") <= exp).Select(r => Cell(r, "level")).DefaultIfEmpty(Number(item, "level")).Max());
+		// 強化成功レベル Rank1 (ReinforceSuccessType), 倍率 1
+		reply["succeeded_level"] = 1;
+		reply["succeeded_factor"] = 1;
+		reply["exps"] = exps;
+		reply[list] = new JsonArray(new[] { item }.Concat(materials).Select(o => (JsonNode)this.replies.Build(ElementType(route, list), o.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()))).ToArray());
+		reply["job_lv"] = Number(record, "job_level");
+		// 絆の NPC は絆アビリティの強化だけ
+		reply["npc_bond"] = null;
+	}
+
+	private static long Cell(Dictionary<string, string> row, string column)
+	{
+		string text;
+		long value;
+		return row != null && row.TryGetValue(column, out text) && long.TryParse(text, out value) ? value : 0;
 	}
 
 	// ---- raid ----
@@ -402,12 +618,14 @@ internal sealed class Routes
 
 	private static bool IsOpen(Dictionary<string, string> decision)
 	{
-		const string format = "yyyy/MM/dd HH:mm:ss";
+		return !IsBefore(decision["start_at"]) && IsBefore(decision["end_at"]);
+	}
+
+	/// <summary>マスターの日時 (UTC) がまだ来ていないか</summary>
+	private static bool IsBefore(string at)
+	{
 		var styles = System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal;
-		DateTime now = DateTime.UtcNow;
-		DateTime start = DateTime.ParseExact(decision["start_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
-		DateTime end = DateTime.ParseExact(decision["end_at"], format, System.Globalization.CultureInfo.InvariantCulture, styles);
-		return start <= now && now < end;
+		return DateTime.UtcNow < DateTime.ParseExact(at, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, styles);
 	}
 
 	// ---- helpers ----

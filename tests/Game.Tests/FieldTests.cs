@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -79,36 +81,256 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J42: a made character — the new user's make data with the default looks of the chosen sex and a name (as
-	/// CharacterMakeContentAvatar builds it) gives its avatar (AvatarController.Create from its AvatarInformation:
-	/// the body model), and the make step's message (CharacterMakeContent.GotoNextScene: user/make_char) has the
-	/// server store it: the user it answers with carries the name, sex and voice.
+	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
+	/// button does) once the home's pop-ups are closed. The area prefab, its map and their art are not in the project:
+	/// their inspector values are set here as the prefab holds them — the map's ground and collision roots, the
+	/// area's start point and start camera under the area's camera point manager, the player's joystick on the player
+	/// and its camera handing control to the joystick, the player's waypoints, empty adventure/scene point holders.
+	/// </summary>
+	private static OpenSpaceContent OpenArea(GameServerProcess server, Action<Transform> points = null)
+	{
+		string folder = MenuATests.SignUp(server);
+		bool saved = false;
+		GameManager.SaveTutorialState(TutorialType.Evlatro, -1, () => saved = true);
+		Assert.True(EngineLoop.RunUntil(() => saved, 20f));
+		MenuATests.LogInAgain(folder);
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
+		EngineLoop.Run(2f);
+		MenuAHomeTests.CloseLoginBonus();
+		MenuAHomeTests.CloseDeviceWarning();
+
+		MenuATests.Inspector(typeof(OpenSpaceContent), null, "mMapKey", "ope01_01");
+		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
+		var area = prefab.GetComponent<OpenSpaceContent>();
+		// (the prefabs stay loaded from one test to the next, as assets do)
+		if (!areaPrefabMade)
+		{
+			areaPrefabMade = true;
+			GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+			var ground = new GameObject("Ground_Collision");
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+			ground.transform.parent = map.transform;
+			new GameObject("Map_Collision").transform.parent = map.transform;
+
+			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+			// the area starts at its start point under the player's camera (behind and above the player, looking down),
+			// which hands control to the player's joystick when it is in place
+			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+			CameraPointSetting playerCamera = area.player.joystic.setting;
+			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+			playerCamera.completeTaeget = area.player.transform;
+			playerCamera.completeFunc = "OnStartCameraControll";
+			playerCamera.manager = area.cameraPointManager;
+			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+			// the area's walkways: two waypoints joined
+			var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+			a.neighbors = new List<GameObject> { b.gameObject };
+			b.neighbors = new List<GameObject> { a.gameObject };
+			Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+		}
+		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
+		{
+			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
+		}
+		if (points != null)
+		{
+			points(area.adventurePoints.transform);
+		}
+
+		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
+		return (OpenSpaceContent)ContentManager.NowContent;
+	}
+
+	private static bool areaPrefabMade;
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent;
+		child.transform.position = position;
+		return child;
+	}
+
+	private static object Field(object target, string name, object value = null)
+	{
+		var f = target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+		if (value != null)
+		{
+			f.SetValue(target, value);
+		}
+		return f.GetValue(target);
+	}
+
+	/// <summary>
+	/// J41: the open space opens from the home: its map (the field map of the area's key), the player's avatar at the
+	/// area's start point, the area's menu; a tap on the ground (the ray from the area camera through the touch hits
+	/// the map's ground) sends the player there: the player's AI takes the way to the tapped point and turns to it.
+	/// (The steps themselves come from the run animation's root motion, which the engine stand-in's animator lacks.)
 	/// </summary>
 	[Fact]
-	public void MadeCharacterGetsItsAvatarAndIsStored()
+	public void AreaOpensAndThePlayerGoesWhereTapped()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenSpaceContent area = OpenArea(server);
+			Assert.Equal("ope01_01", MapManager.instance.key);
+			Assert.NotNull(area.player.controller);
+			Assert.NotNull(area.menuContent);
+			// the player has walked to the start point and waits for taps
+			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
+			Vector3 start = area.player.transform.position;
+
+			// a tap on the ground right of the player: the player's AI takes the way to the tapped point and turns to it
+			UICamera.currentTouch.pos = new Vector2(Screen.width * 0.8f, Screen.height / 2f);
+			Assert.True(PlayerScene.Tap("mCameraController", "OnClick"));
+			Assert.True(area.player.isMove);
+			Vector3 tapped = area.player.waypoint.transform.position;
+			Assert.True(tapped.x > 1f && tapped.z > start.z, tapped.ToString());
+			EngineLoop.Run(0.3f);
+			var path = (List<Vector3>)Field(area.player.pathManager, "movePath");
+			Assert.Equal(tapped, path[path.Count - 1]);
+			Vector3 toTapped = tapped - area.player.transform.position;
+			toTapped.y = 0f;
+			Assert.True(Vector3.Angle(area.player.transform.forward, toTapped) < 5f, area.player.transform.forward + " " + toTapped);
+		}
+	}
+
+	/// <summary>
+	/// J41: an NPC of the area is talked to: the NPC popping up at the area's point 1 (its talk event the sample
+	/// adventure, event 1000001) stands there with its icon; a tap on the icon sends the player to the NPC's stop
+	/// point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, then the
+	/// event plays through the quest manager's AdventureManager) and the story's first line shows.
+	/// </summary>
+	[Fact]
+	public void NpcIsTalkedToAndStartsItsEvent()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenSpaceContent area = OpenArea(server, points =>
+			{
+				// the prefab's point 1: the NPC's stand point (its adventure starter with its camera moves), the
+				// icon point beside it (the NPC icon prefab, the player's stop point, the NPC as the point to look at)
+				GameObject point = Child(points, "Point_1", new Vector3(3f, 0f, 5f));
+				point.AddComponent<CapsuleCollider>();
+				var starter = point.AddComponent<EvlatroAdventureStarter>();
+				Field(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+				var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+				end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+				Field(starter, "endSetting", end);
+				var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+				Field(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+				Field(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+				Field(iconPoint, "mBasePoint", point);
+				// the NPC the quest manager pops up there (its popup table, built from the requirement masters)
+				var requirement = new RequirementNormalEventData { npc_id = 1, npc_motion_id = 1, popup_point_id = 1, popup_icon_id = NpcPopupIcon.Regular, event_id = 1000001L };
+				QuestManager.NpcPopupTable.Add(new NpcPopupData(requirement));
+			});
+			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
+			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
+			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
+
+			// a tap on the NPC: the player goes to its stop point and talks to it
+			Assert.True(PlayerScene.Tap("Point_1 Character Touch Collider", "OnClick"));
+			Assert.True(area.player.isMove);
+			Assert.Equal("stop", area.player.waypoint.name);
+			// (no root motion in the stand-in: the player's AI ends the walk when it stops getting closer, and talks)
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
+			Assert.True(area.player.isEvent);
+			Assert.True(QuestManager.IsInProgress);
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
+			AdventurePanel panel = AdventureManager.instance.adventurePanel;
+			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J42: character make from its screen, as a new user makes the character: the screen opens on its map (the
+	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
+	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
+	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
+	/// gacha opens. The screen prefab's inspector values are set as it holds them (map, move points, the UI camera,
+	/// the steps' window tweens reporting their ends to the steps).
+	/// </summary>
+	[Fact]
+	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
 	{
 		using (var server = new GameServerProcess())
 		{
 			StartAndLogIn(server);
-			CharMakeData make = CharMakeData.Create(GameManager.UserData.Value, null, null);
-			make.SetupDefault(Sex.Woman);
-			make.char_name = "Rena";
-			make.voice = 3;
+			GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
+			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+			MenuATests.Inspector(typeof(CharacterMakeContent), null, "mapKey", "chr01_01");
+			Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
+			var make = prefab.GetComponent<CharacterMakeContent>();
+			foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
+			{
+				var holder = Child(prefab, points, Vector3.zero);
+				foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
+				{
+					Child(holder.transform, key, Vector3.zero);
+				}
+				Field(make, points, holder);
+			}
+			Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+			foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
+			{
+				var step = (Component)Field(make, stepName);
+				bool complete = step.GetType().GetMethod("OnCompleteMoveIn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
+				foreach (var f in step.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
+				{
+					((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
+				}
+			}
 
-			AvatarController avatar = null;
-			AvatarController.Create(make.avatarInformation, created => avatar = created);
-			Assert.True(EngineLoop.RunUntil(() => avatar != null && !avatar.Loading, 10f));
-			Assert.NotNull(avatar.transform.Find("Body"));
+			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
+			var c = (CharacterMakeContent)ContentManager.NowContent;
+			// the menu's buttons move in
+			EngineLoop.Run(3f);
+			Action<MakeStep> next = step =>
+			{
+				c._menu.SendMessage("OnNext");
+				Assert.True(EngineLoop.RunUntil(() => c._currentStep == step && !c.isControlMask, 10f), c._currentStep.ToString());
+			};
+			next(MakeStep.SELECT_SHAPE);
+			// the male shape (the left button), the third voice, the spear
+			var man = new GameObject("man");
+			man.transform.localPosition = new Vector3(-1f, 0f, 0f);
+			((Component)Field(c, "_selectShapeStep")).SendMessage("OnTapManWoman", man.AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater && c.currentAvatar == (CharacterMakeContentAvatar)Field(c, "_maleAvater"), 10f));
+			next(MakeStep.SELECT_VOICE);
+			((Component)Field(c, "_selectVoiceStep")).SendMessage("OnTapVoiceType", new GameObject("Type_3").AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
+			next(MakeStep.SELECT_WEAPON);
+			var spear = new GameObject("spear");
+			Field(spear.AddComponent<CharacterMakeContentWeaponType>(), "_weaponType", WeaponCategory.Spear);
+			((Component)Field(c, "_selectWeaponStep")).SendMessage("OnTapWeaponType", spear.AddComponent<SimpleOnClickCall>());
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
+			CharMakeData made = c.currentAvatar.charMakeData;
+			Assert.Equal(920, made.weapon_item_id);
+			Assert.Equal(924, made.hair_item_id);
+			Assert.Equal(3, made.voice);
+			Assert.NotNull(c.currentAvatar.avaterController);
 
-			MessageResultCodeUtility.AfterExpectAction? after = null;
-			var message = new MessageUserMakeChar(make, null);
-			message.appeal = true;
-			var menu = new GameObject("menu");
-			Utility.GetStaticMonoBehaviour().StartCoroutine(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont, menu, null, null, "error", action => after = action));
-			Assert.True(EngineLoop.RunUntil(() => after != null, 20f));
-			Assert.Equal(MessageResultCodeUtility.AfterExpectAction.Success, after);
+			next(MakeStep.INPUT_NAME);
+			((UIInput)Field(c._inputNameStep, "mInput")).value = "Rena";
+			next(MakeStep.CONFIRMING);
+			next(MakeStep.END);
+			c._menu.SendMessage("OnNext");
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 20f), ContentManager.NowContentId);
+			// the user the server stored and answered with
 			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
-			Assert.Equal(Sex.Woman, GameManager.UserData.Value.sex);
+			Assert.Equal(Sex.Man, GameManager.UserData.Value.sex);
 			Assert.Equal(3, GameManager.UserData.Value.voice);
 		}
 	}
