@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points, the guilds and their members, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -82,6 +82,9 @@ internal sealed class Routes
 				break;
 			case "recovery/recover_action_point":
 				RecoverActionPoint(route, posted, record, reply);
+				break;
+			case "item/extend_item_box":
+				ExtendItemBox(route, posted, record, reply);
 				break;
 			case "item/sell_item":
 				SellItems(posted, record);
@@ -394,6 +397,22 @@ internal sealed class Routes
 		}
 		stack["item_count"] = Number(stack, "item_count") - 1;
 		record["action_point"] = Math.Min(Number(record, "max_action_point"), Number(record, "action_point") + int.Parse(item["effect_value"]));
+		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+	}
+
+	/// <summary>アイテムボックス拡張アイテムを 1 つ使う: 所持数を減らし, 容量を ITEM_BOX_EXTENSION_BY_CRYSTAL だけ (MAX_ITEM_BOX_NUM まで) 増やす</summary>
+	private void ExtendItemBox(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		long itemId = Number(posted, "item_id");
+		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
+		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
+		if (stack == null || item == null)
+		{
+			return;
+		}
+		stack["item_count"] = Number(stack, "item_count") - 1;
+		Func<string, long> constant = name => Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
+		record["item_box_num"] = Math.Min(constant("MAX_ITEM_BOX_NUM"), Number(record, "item_box_num") + constant("ITEM_BOX_EXTENSION_BY_CRYSTAL"));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
 	}
 

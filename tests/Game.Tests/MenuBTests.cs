@@ -418,6 +418,39 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J24: the item box is extended with a box ticket used from the box (the server takes the ticket and adds its 10 to
+	/// the box, up to MAX_ITEM_BOX_NUM 300); at the limit the second ticket is refused as the box refuses it.
+	/// </summary>
+	[Fact]
+	public void ItemBoxIsExtendedUpToItsLimit()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
+			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
+				"{\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"倉庫拡張チケット\""), 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(911) == 1, 10f));
+			Assert.Equal(300, GameManager.UserData.ReferenceValue.item_box_num);
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk"));
+			EngineLoop.Run(3f);
+
+			// at the limit: refused, the ticket kept
+			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
+			EngineLoop.Run(3f);
+			Assert.Equal(1, GameManager.GetItemCount(911));
+			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
+		}
+	}
+
+	/// <summary>
 	/// J21: the raid's operations room shows the user's team as the server answers it from the user's record (the
 	/// team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
 	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.
