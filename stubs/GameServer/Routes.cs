@@ -374,7 +374,7 @@ internal sealed class Routes
 	// ---- item synthesis ----
 
 	/// <summary>
-	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability %) で生成物を袋に入れる.
+	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability % と確率アップのアイテムの分) で生成物を袋に入れる.
 	/// 持ち物の一覧は記録の user_* に置き、返答はそこから埋まる.
 	/// </summary>
 	private void ProduceItem(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
@@ -407,13 +407,27 @@ internal sealed class Routes
 			}
 			needs.Add(new KeyValuePair<JsonObject, int>(stack, count));
 		}
+		// 合成確率アップのアイテム (送られた持ち物のスタック): 1 つ使い, その effect_value (%) を成功率に足す
+		long rateUp = 0;
+		if (Number(posted, "user_consumable_item_stack_id") > 0)
+		{
+			JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "id") == Number(posted, "user_consumable_item_stack_id") && Number(s, "item_count") > 0);
+			if (stack == null)
+			{
+				return;
+			}
+			stack["item_count"] = Number(stack, "item_count") - 1;
+			rateUp = Cell(this.rows("consumable_items").First(r => r["id"] == Number(stack, "item_id").ToString()), "effect_value");
+		}
 		foreach (var need in needs)
 		{
 			need.Key["item_count"] = Number(need.Key, "item_count") - need.Value;
 		}
 		record["gill"] = Number(record, "gill") - cost;
 
-		bool success = this.random.Next(100) < int.Parse(recipe["probability"]);
+		// 成功率 (%): probability / (probability + probability_failure), 確率アップの分を足す (画面の成功率と同じ)
+		long sum = Cell(recipe, "probability") + Cell(recipe, "probability_failure");
+		bool success = this.random.Next(100) < (sum == 0 ? 0 : Cell(recipe, "probability") * 100 / sum) + rateUp;
 		reply["success"] = success ? 1 : 0;
 		if (!success)
 		{

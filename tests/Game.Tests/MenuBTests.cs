@@ -341,6 +341,44 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J23 rate-up: a recipe that never succeeds by itself (0%) with the rate-up item picked in the rate-up dialog (its
+	/// opener is in the missing prefab: the dialog started as the content's button would): the server takes the item,
+	/// adds its 100% and the long sword is made.
+	/// </summary>
+	[Fact]
+	public void ItemSynthRateUpItemMakesTheCraftSucceed()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}],"
+				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			var synth = (ItemSynthContent)ContentManager.NowContent;
+			synth.dialogRateupSelect.Init();
+			synth.dialogRateupSelect.ReqDispIn();
+			EngineLoop.Run(1f);
+			ItemSynthContentRecordRateUpItem rateUp = UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordRateUpItem>().First(r => r.Data != null);
+			Assert.Equal("合成の秘薬", rateUp.Data.name);
+			rateUp.gameObject.SendMessage("OnClick");
+			EngineLoop.Run(1f);
+			Assert.Equal(100f, synth.dialogRateupSelect.SuccessRateCorrect);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 910), 10f));
+			Assert.Equal(0, GameManager.GetItemCount(913));
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
+		}
+	}
+
+	/// <summary>
 	/// J23: the user reinforces one of three long swords with another: the base picked from the reinforce list, the
 	/// material from the material list, the confirmation answered; the server takes the material and the fee
 	/// (reinforcement cost 50 per material), the synthesis demo plays, the result dialog shows and, closed, the
