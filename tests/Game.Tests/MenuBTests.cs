@@ -27,8 +27,10 @@ public class MenuBTests
 		PlayerScene.SetServerHost(server.Host);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 		EngineLoop.Run(2f);
+		// (the game's statics outlive a player reset: the log-in of this test's new user is awaited by its session)
+		string session = GameManager.SessionId;
 		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-		Assert.True(EngineLoop.RunUntil(() => GameManager.ExecuteGame, 30f));
+		Assert.True(EngineLoop.RunUntil(() => GameManager.ExecuteGame && GameManager.SessionId != session, 30f));
 		bool saved = false;
 		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
 		Assert.True(EngineLoop.RunUntil(() => saved, 30f));
@@ -420,7 +422,7 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box lists the user's potions; one used, one sold.</summary>
+	/// <summary>J24: the item box lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
@@ -428,7 +430,8 @@ public class MenuBTests
 		{
 			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
 			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
-				"{\"gill\":0,\"action_point\":30,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null}]}");
+				"{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelAmountNum label=\"3\"", PlayerScene.Show());
 			EngineLoop.Run(3f);
@@ -452,38 +455,21 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 5, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
-		}
-	}
 
-	/// <summary>
-	/// J24: the item box is extended with a box ticket used from the box (the server takes the ticket and adds its 10 to
-	/// the box, up to MAX_ITEM_BOX_NUM 300); at the limit the second ticket is refused as the box refuses it.
-	/// </summary>
-	[Fact]
-	public void ItemBoxIsExtendedUpToItsLimit()
-	{
-		using (var server = new GameServerProcess())
-		{
-			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
-			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
-				"{\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"倉庫拡張チケット\""), 10f));
-			EngineLoop.Run(3f);
-			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
+			// extend the box with a box ticket (the server adds ITEM_BOX_EXTENSION_BY_CRYSTAL 10 up to MAX_ITEM_BOX_NUM
+			// 300); at the limit the second ticket is refused as the box refuses it, the ticket kept
 			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
-			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(911) == 1, 10f));
-			Assert.Equal(300, GameManager.UserData.ReferenceValue.item_box_num);
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk"));
-			EngineLoop.Run(3f);
-
-			// at the limit: refused, the ticket kept
-			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
-			EngineLoop.Run(3f);
-			Assert.Equal(1, GameManager.GetItemCount(911));
+			foreach (int use in new[] { 1, 2 })
+			{
+				UnityEngine.Object.FindObjectsOfType<MenuRecordItem>().First(r => r.itemData != null && r.itemData.id == 911 && r.gameObject.activeInHierarchy).gameObject.SendMessage("OnClick");
+				EngineLoop.Run(2f);
+				Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
+				EngineLoop.Run(3f);
+				Assert.Equal(1, GameManager.GetItemCount(911));
+				Assert.Equal(300, GameManager.UserData.ReferenceValue.item_box_num);
+				PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk");
+				EngineLoop.Run(3f);
+			}
 			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
 		}
 	}
