@@ -37,6 +37,7 @@ internal static class PlayerScene
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
+		DeviceWarningPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -45,7 +46,7 @@ internal static class PlayerScene
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
 	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
-	/// and RaidMissionAbility) and the MissionCamera on its main camera. The prefabs are missing: their placeholders
+	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
@@ -58,11 +59,27 @@ internal static class PlayerScene
 			MissionController mission = controller.GetComponent<MissionController>();
 			mission.missionContent = prefab;
 			mission.mainCamera.GetComponent<MissionCamera>();
+			// the battle's fog setting (the battle's fade-in finds it)
+			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
 			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager) };
 			if (path != SampleMissionContent.PREFAB_NAME)
 			{
 				managers.Add(typeof(RaidMissionController));
 				managers.Add(typeof(RaidMissionAbility));
+				// the raid's time limit on the controller (TimeUpCheck gets it there); the opening raid's flag
+				controller.GetComponent<RaidMissionTimeoutMonitor>();
+				// the raid screen's time left and surrender button (found by their names)
+				prefab.transform.Find("LeftTimeNumber").GetComponent<LeftTimeNumber>();
+				mission.surrenderButton = prefab.transform.Find("Surrender Button").GetComponent<Surrender>();
+				mission.openingRaidBattle = path == OpeningRaidMissionContent.PREFAB_NAME;
+				if (mission.openingRaidBattle)
+				{
+					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType): four ability
+					// slots, Ultima (the button the opening raid finds by its name) and the attacks it preloads
+					DebugMissionData data = prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
+					data.thePlayer.debugAbilitySlots = new[] { 51001, 50101, 50102, 50103 }
+						.Select(id => new AbilityController.debugAbilitySlot { slot = new[] { id }, level = new[] { 1 } }).ToArray();
+				}
 			}
 			foreach (Type manager in managers)
 			{
@@ -156,6 +173,21 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The title's device warning (NastyAlertDialog; this machine is no known device) has one button in its prefab,
+	/// OK, that reports its result to the dialog. The prefab is missing: its placeholder gets that button
+	/// ("tap buttonOk OnClick" closes the warning).
+	/// </summary>
+	private static void DeviceWarningPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NastyAlertDialog.PREFAB_PATH);
+		GameObject ok = prefab.transform.Find("buttonOk").gameObject;
+		MenuButtonSetterSimple setter = ok.GetComponent<MenuButtonSetterSimple>();
+		setter.ClickTarget = prefab;
+		setter.ClickFunc = "OnButtonClick";
+		ok.GetComponent<DialogResultHolder>().result = DialogButtonId.Ok.ToString();
+	}
+
+	/// <summary>
 	/// A tap on a button: NGUI's button message sends the handler to the object that listens, with the button
 	/// as argument. The message goes up from the button to the first object with a handler of that name,
 	/// else to the open content.
@@ -181,6 +213,22 @@ internal static class PlayerScene
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Text typed into an input: the keyboard fills the input (UIInput) of the object or of one below it, as the
+	/// device keyboard does once the input's box opened it.
+	/// </summary>
+	internal static bool Type(string objectName, string text)
+	{
+		GameObject box = FindActive(objectName);
+		UIInput input = box == null ? null : box.GetComponentInChildren<UIInput>(true);
+		if (input == null)
+		{
+			return false;
+		}
+		input.value = text;
+		return true;
 	}
 
 	private static bool HasHandler(GameObject go, string handler)
