@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -115,6 +115,9 @@ internal sealed class Routes
 				break;
 			case "recovery/recover_action_point":
 				RecoverActionPoint(route, posted, record, reply);
+				break;
+			case "item/extend_item_box":
+				ExtendItemBox(route, posted, record, reply);
 				break;
 			case "item/sell_item":
 				SellItems(posted, record);
@@ -371,7 +374,7 @@ internal sealed class Routes
 	// ---- item synthesis ----
 
 	/// <summary>
-	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability %) で生成物を袋に入れる.
+	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability % と確率アップのアイテムの分) で生成物を袋に入れる.
 	/// 持ち物の一覧は記録の user_* に置き、返答はそこから埋まる.
 	/// </summary>
 	private void ProduceItem(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
@@ -404,13 +407,27 @@ internal sealed class Routes
 			}
 			needs.Add(new KeyValuePair<JsonObject, int>(stack, count));
 		}
+		// 合成確率アップのアイテム (送られた持ち物のスタック): 1 つ使い, その effect_value (%) を成功率に足す
+		long rateUp = 0;
+		if (Number(posted, "user_consumable_item_stack_id") > 0)
+		{
+			JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "id") == Number(posted, "user_consumable_item_stack_id") && Number(s, "item_count") > 0);
+			if (stack == null)
+			{
+				return;
+			}
+			stack["item_count"] = Number(stack, "item_count") - 1;
+			rateUp = Cell(this.rows("consumable_items").First(r => r["id"] == Number(stack, "item_id").ToString()), "effect_value");
+		}
 		foreach (var need in needs)
 		{
 			need.Key["item_count"] = Number(need.Key, "item_count") - need.Value;
 		}
 		record["gill"] = Number(record, "gill") - cost;
 
-		bool success = this.random.Next(100) < int.Parse(recipe["probability"]);
+		// 成功率 (%): probability / (probability + probability_failure), 確率アップの分を足す (画面の成功率と同じ)
+		long sum = Cell(recipe, "probability") + Cell(recipe, "probability_failure");
+		bool success = this.random.Next(100) < (sum == 0 ? 0 : Cell(recipe, "probability") * 100 / sum) + rateUp;
 		reply["success"] = success ? 1 : 0;
 		if (!success)
 		{
@@ -551,6 +568,22 @@ internal sealed class Routes
 		}
 		stack["item_count"] = Number(stack, "item_count") - 1;
 		record["action_point"] = Math.Min(Number(record, "max_action_point"), Number(record, "action_point") + int.Parse(item["effect_value"]));
+		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+	}
+
+	/// <summary>アイテムボックス拡張アイテムを 1 つ使う: 所持数を減らし, 容量を ITEM_BOX_EXTENSION_BY_CRYSTAL だけ (MAX_ITEM_BOX_NUM まで) 増やす</summary>
+	private void ExtendItemBox(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		long itemId = Number(posted, "item_id");
+		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
+		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
+		if (stack == null || item == null)
+		{
+			return;
+		}
+		stack["item_count"] = Number(stack, "item_count") - 1;
+		Func<string, long> constant = name => Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
+		record["item_box_num"] = Math.Min(constant("MAX_ITEM_BOX_NUM"), Number(record, "item_box_num") + constant("ITEM_BOX_EXTENSION_BY_CRYSTAL"));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
 	}
 

@@ -27,8 +27,10 @@ public class MenuBTests
 		PlayerScene.SetServerHost(server.Host);
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 		EngineLoop.Run(2f);
+		// (the game's statics outlive a player reset: the log-in of this test's new user is awaited by its session)
+		string session = GameManager.SessionId;
 		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-		Assert.True(EngineLoop.RunUntil(() => GameManager.ExecuteGame, 30f));
+		Assert.True(EngineLoop.RunUntil(() => GameManager.ExecuteGame && GameManager.SessionId != session, 30f));
 		bool saved = false;
 		GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.End, () => saved = true);
 		Assert.True(EngineLoop.RunUntil(() => saved, 30f));
@@ -341,6 +343,44 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J23 rate-up: a recipe that never succeeds by itself (0%) with the rate-up item picked in the rate-up dialog (its
+	/// opener is in the missing prefab: the dialog started as the content's button would): the server takes the item,
+	/// adds its 100% and the long sword is made.
+	/// </summary>
+	[Fact]
+	public void ItemSynthRateUpItemMakesTheCraftSucceed()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}],"
+				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			var synth = (ItemSynthContent)ContentManager.NowContent;
+			synth.dialogRateupSelect.Init();
+			synth.dialogRateupSelect.ReqDispIn();
+			EngineLoop.Run(1f);
+			ItemSynthContentRecordRateUpItem rateUp = UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordRateUpItem>().First(r => r.Data != null);
+			Assert.Equal("合成の秘薬", rateUp.Data.name);
+			rateUp.gameObject.SendMessage("OnClick");
+			EngineLoop.Run(1f);
+			Assert.Equal(100f, synth.dialogRateupSelect.SuccessRateCorrect);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 910), 10f));
+			Assert.Equal(0, GameManager.GetItemCount(913));
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
+		}
+	}
+
+	/// <summary>
 	/// J23: the user reinforces one of three long swords with another: the base picked from the reinforce list, the
 	/// material from the material list, the confirmation answered; the server takes the material and the fee
 	/// (reinforcement cost 50 per material), the synthesis demo plays, the result dialog shows and, closed, the
@@ -382,7 +422,7 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box lists the user's potions; one used, one sold.</summary>
+	/// <summary>J24: the item box lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
@@ -390,7 +430,8 @@ public class MenuBTests
 		{
 			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
 			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
-				"{\"gill\":0,\"action_point\":30,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null}]}");
+				"{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelAmountNum label=\"3\"", PlayerScene.Show());
 			EngineLoop.Run(3f);
@@ -414,6 +455,22 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 5, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+
+			// extend the box with a box ticket (the server adds ITEM_BOX_EXTENSION_BY_CRYSTAL 10 up to MAX_ITEM_BOX_NUM
+			// 300); at the limit the second ticket is refused as the box refuses it, the ticket kept
+			EngineLoop.Run(2f);
+			foreach (int use in new[] { 1, 2 })
+			{
+				UnityEngine.Object.FindObjectsOfType<MenuRecordItem>().First(r => r.itemData != null && r.itemData.id == 911 && r.gameObject.activeInHierarchy).gameObject.SendMessage("OnClick");
+				EngineLoop.Run(2f);
+				Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
+				EngineLoop.Run(3f);
+				Assert.Equal(1, GameManager.GetItemCount(911));
+				Assert.Equal(300, GameManager.UserData.ReferenceValue.item_box_num);
+				PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk");
+				EngineLoop.Run(3f);
+			}
+			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
 		}
 	}
 
