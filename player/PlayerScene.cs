@@ -38,6 +38,7 @@ internal static class PlayerScene
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
+		DeckMakeFilterPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -177,6 +178,23 @@ internal static class PlayerScene
 		setter.ClickTarget = prefab;
 		setter.ClickFunc = "OnButtonClick";
 		ok.GetComponent<DialogResultHolder>().result = DialogButtonId.Ok.ToString();
+	}
+
+	/// <summary>
+	/// The deck editor's filter dialog (DeckMakeDialogFilter) has one check box per filter (its Checkbox values up to
+	/// Max), each a child of the dialog.
+	/// </summary>
+	private static void DeckMakeFilterPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(DeckMakeAdditionalContent.PREFAB_PATH);
+		DeckMakeDialogFilter filter = prefab.GetComponent<DeckMakeAdditionalContent>().filter;
+		string[] names = Enum.GetNames(typeof(DeckMakeDialogFilter).GetNestedType("Checkbox", BindingFlags.NonPublic));
+		var boxes = new UICheckbox[names.Length - 1];
+		for (int i = 0; i < boxes.Length; i++)
+		{
+			boxes[i] = filter.transform.Find("checkBox" + names[i]).GetComponent<UICheckbox>();
+		}
+		typeof(DeckMakeDialogFilter).GetField("checkBoxArray", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(filter, boxes);
 	}
 
 	/// <summary>

@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis from the user's recipes and materials, items used and sold, the users' decks, the raid team's members and board), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -118,6 +118,9 @@ internal sealed class Routes
 				break;
 			case "item/sell_item":
 				SellItems(posted, record);
+				break;
+			case "deck/save_user_deck":
+				SaveDeck(posted, record);
 				break;
 			case "raid/get_status":
 			case "raid/get_status_get_candidates":
@@ -590,6 +593,18 @@ internal sealed class Routes
 	}
 
 	/// <summary>記録の持ち物一覧 (無ければ空で作る)</summary>
+	// デッキの保存: 送られたデッキ (DeckData) が同じ deck_id の保存済みを置き換える; deck/get_user_decks は decks を返す
+	private static void SaveDeck(JsonObject posted, Dictionary<string, JsonNode> record)
+	{
+		JsonArray decks = Owned(record, "decks");
+		JsonNode kept = decks.OfType<JsonObject>().FirstOrDefault(d => Number(d, "deck_id") == Number(posted, "deck_id"));
+		if (kept != null)
+		{
+			decks.Remove(kept);
+		}
+		decks.Add(posted.DeepClone());
+	}
+
 	private static JsonArray Owned(Dictionary<string, JsonNode> record, string list)
 	{
 		JsonNode node;

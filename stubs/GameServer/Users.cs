@@ -49,6 +49,8 @@ internal sealed class Users
 		record["house_box_num"] = 100;
 		record["deck_num"] = 1;
 		record["deck_id"] = 1;
+		// the user's one deck (deck_num), its slots empty (DeckData.AfterSetup fills them)
+		record["decks"] = new JsonArray(new JsonObject { ["deck_id"] = 1, ["name"] = "Style 1", ["strength"] = 0, ["slots"] = new JsonArray() });
 		// ログインボーナス: 第1周期 (login_bonuses.csv の cycle)
 		record["login_bonus_cycle"] = 1;
 		// ゲーム進行: 第1クール第1フェーズ (phases.csv)
