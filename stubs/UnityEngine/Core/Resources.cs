@@ -472,6 +472,10 @@ namespace UnityEngine
 						// a script of the prefab pointing at the script the prefab is made of (a sub screen's content, a part's character)
 						f.SetValue(component, owner);
 					}
+					else if (ft.GetInterfaces().Any(i => i.Name == "IContent"))
+					{
+						// a content is the root of a prefab of its own: another prefab's reference to one is empty (its script finds the open one)
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
 						var child = new GameObject(f.Name, component.gameObject.isAsset) { isPlaceholder = true, partOf = component };
