@@ -2,7 +2,7 @@
 // mission/get_companies_profile_begin_transaction opens a transaction and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
-// closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it.
+// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it.
 // mission/get_candidates answers the users the server holds as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,7 @@ internal sealed class Missions
 			reply["team"] = team;
 			reply["guest"] = guests;
 		}
-		else if (route == "mission/save_transaction" || route == "mission/save_transaction_failed")
+		else if (route == "mission/save_transaction" || route == "mission/save_transaction_get_rank" || route == "mission/save_transaction_failed")
 		{
 			string id = posted == null ? null : (string)posted["transaction_id"];
 			Transaction transaction;
@@ -89,7 +89,7 @@ internal sealed class Missions
 				return;
 			}
 			this.transactions.Remove(id);
-			if (route == "mission/save_transaction")
+			if (route != "mission/save_transaction_failed")
 			{
 				record["exp"] = Number(record, "exp") + transaction.exp;
 				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;

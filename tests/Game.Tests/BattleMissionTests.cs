@@ -293,4 +293,81 @@ public class BattleMissionFlowTests
 			Assert.All(new[] { first.enemyInstances[0], first.enemyInstances[1] }, e => Assert.Equal(120, e.GetComponent<EnemyCommonData>().attribute.HP_MAX));
 		}
 	}
+
+	/// <summary>
+	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
+	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer);
+	/// then the frames run as the FSM goes: at each wave's go sign the party enters the wave's entrance (the map
+	/// prefab's entrance trigger, not in the project, is what sets the battle on: the test does its two lines).
+	/// </summary>
+	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds)
+	{
+		var missionData = new MissionController.MissionStartRecieveData();
+		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+		{
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+			EngineLoop.Run(2f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			missionData.missionId = missionId;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+		}, new MissionContentDelivery(missionData));
+		MissionController mission = MissionController.Instance;
+		float time = 0f;
+		while (!until() && time < seconds)
+		{
+			EngineLoop.Run(0.1f);
+			time += 0.1f;
+			if (mission != null && mission.aiController != null && !mission.inBattle && mission.aiController.DebugLogText().Contains("InBattleWait"))
+			{
+				mission.inBattle = true;
+				mission.missionProgress++;
+			}
+		}
+		return mission;
+	}
+
+	/// <summary>
+	/// J30: the heroes beat the first wave's two slimes, the next wave (the goblin and a slime) spawns, is beaten,
+	/// the mission clears and the result content opens; its save reaches the server, which pays the waves' gill.
+	/// </summary>
+	[Fact(Skip = "the mission's load stops before everythingsLoaded until battle-ability's load fixes land (AbilityController.cs:582 ability rows 50101..., MissionController.cs:2381 the same rows, AttackButtonGroup.cs:251)")]
+	public void MissionClearsItsWavesAndTheResultSavesIt()
+	{
+		using (var server = new GameServerProcess())
+		{
+			int gill = 0;
+			MissionController mission = RunMission(server, 1, () =>
+			{
+				if (gill == 0 && GameManager.UserData != null)
+				{
+					gill = GameManager.UserData.Value.gill;
+				}
+				return ContentManager.NowContentId == "MissionResultContent" && GameManager.UserData.Value.gill > gill;
+			}, 120f);
+			Assert.Equal("MissionResultContent", ContentManager.NowContentId);
+			Assert.Equal(2, mission.missionProgress);
+			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
+		}
+	}
+
+	/// <summary>J30: a weak party (a new user) against mission 820's strong goblin falls: the game over screen opens.</summary>
+	[Fact(Skip = "the mission's load stops before everythingsLoaded until battle-ability's load fixes land (AbilityController.cs:582 ability rows 50101..., MissionController.cs:2381 the same rows, AttackButtonGroup.cs:251)")]
+	public void WeakPartyEndsInGameOver()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MissionController mission = RunMission(server, 820, () => MissionController.Instance != null && MissionController.Instance.gameOverContent != null && MissionController.Instance.gameOverContent.isStart, 60f);
+			Assert.True(mission.thePlayer.IsDead());
+			Assert.NotNull(mission.gameOverContent);
+			Assert.True(mission.gameOverContent.isStart);
+		}
+	}
 }
