@@ -471,30 +471,6 @@ internal sealed class Features
 	/// <summary>マスターデータ &lt;name&gt;.csv の行 (見出しの名前 → 値)</summary>
 	internal List<Dictionary<string, string>> Rows(string name)
 	{
-		var rows = new List<Dictionary<string, string>>();
-		string path = Path.Combine(this.masterDir, name + ".csv");
-		if (!File.Exists(path))
-		{
-			return rows;
-		}
-		string[] header = null;
-		foreach (string line in File.ReadAllLines(path))
-		{
-			string[] cells = line.Split(',');
-			if (cells[0] == "#")
-			{
-				header = cells;
-			}
-			else if (cells[0] == "@" && header != null)
-			{
-				var row = new Dictionary<string, string>();
-				for (int i = 1; i < header.Length && i < cells.Length; i++)
-				{
-					row[header[i]] = cells[i];
-				}
-				rows.Add(row);
-			}
-		}
-		return rows;
+		return Masters.Rows(this.masterDir, name);
 	}
 }

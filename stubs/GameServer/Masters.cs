@@ -97,4 +97,34 @@ internal sealed class Masters
 			}
 		}
 	}
+
+	/// <summary>マスターデータ &lt;folder&gt;/&lt;name&gt;.csv の行 (見出し "#" の列名 → 値)</summary>
+	internal static List<Dictionary<string, string>> Rows(string folder, string name)
+	{
+		var rows = new List<Dictionary<string, string>>();
+		string path = Path.Combine(folder, name + ".csv");
+		if (!File.Exists(path))
+		{
+			return rows;
+		}
+		string[] header = null;
+		foreach (string line in File.ReadAllLines(path))
+		{
+			string[] cells = line.Split(',');
+			if (cells[0] == "#")
+			{
+				header = cells;
+			}
+			else if (cells[0] == "@" && header != null)
+			{
+				var row = new Dictionary<string, string>();
+				for (int i = 1; i < header.Length && i < cells.Length; i++)
+				{
+					row[header[i]] = cells[i];
+				}
+				rows.Add(row);
+			}
+		}
+		return rows;
+	}
 }

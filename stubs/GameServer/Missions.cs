@@ -190,34 +190,7 @@ internal sealed class Missions
 	/// <summary>マスターの行 (見出し "#" の列名 → 値)</summary>
 	private List<Dictionary<string, string>> Rows(string master)
 	{
-		var rows = new List<Dictionary<string, string>>();
-		string path = Path.Combine(this.folder, master + ".csv");
-		if (!File.Exists(path))
-		{
-			return rows;
-		}
-		string[] header = null;
-		foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-		{
-			string[] cells = line.Split(',');
-			if (cells[0] == "#")
-			{
-				header = cells;
-			}
-			else if (cells[0] == "@" && header != null)
-			{
-				var row = new Dictionary<string, string>();
-				for (int i = 1; i < header.Length && i < cells.Length; i++)
-				{
-					if (header[i].Length > 0)
-					{
-						row[header[i]] = cells[i];
-					}
-				}
-				rows.Add(row);
-			}
-		}
-		return rows;
+		return Masters.Rows(this.folder, master);
 	}
 
 	private static int Field(Dictionary<string, string> row, string name)
