@@ -190,7 +190,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The deck editor's filter dialog (DeckMakeDialogFilter) has one check box per filter (its Checkbox values up to
-	/// Max), each a child of the dialog.
+	/// Max), each a child of the dialog; its edit mode five ability chains.
 	/// </summary>
 	private static void DeckMakeFilterPrefab()
 	{
@@ -203,6 +203,10 @@ internal static class PlayerScene
 			boxes[i] = filter.transform.Find("checkBox" + names[i]).GetComponent<UICheckbox>();
 		}
 		typeof(DeckMakeDialogFilter).GetField("checkBoxArray", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(filter, boxes);
+		// its edit mode shows one chain per deck slot (DECK_SLOT_CAPACITY, the last the auto abilities')
+		object subEdit = typeof(DeckMakeAdditionalContent).GetField("subEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<DeckMakeAdditionalContent>());
+		FieldInfo chains = typeof(DeckMakeAdditionalContentSubEdit).GetField("chainOutside", BindingFlags.Instance | BindingFlags.NonPublic);
+		chains.SetValue(subEdit, ((DeckMakeAbilityChainOutside[])chains.GetValue(subEdit)).Take(5).ToArray());
 	}
 
 	/// <summary>

@@ -148,6 +148,41 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
+	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it.
+	/// </summary>
+	[Fact]
+	public void DeckMakeRenameIsSaved()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// a user past the deck editor's tutorial, with an ability (the server keeps it) in the first chain of the deck
+			StartAndOpen(server, typeof(DeckMakeContent), () =>
+			{
+				bool done = false;
+				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
+				Assert.True(EngineLoop.RunUntil(() => done, 10f));
+				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
+			Assert.Null(PlayerScene.FindActive("subEdit"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("DeckMakeRecordStyle 01", "OnClickDeckNameChangeButton"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Type("textBox", "Knights"));
+			Assert.True(PlayerScene.Tap("subSelect", "OnClickDeckNameChangeOkButton"));
+			EngineLoop.Run(2f);
+			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
+			Assert.Equal("Knights", (string)deck["name"]);
+			Assert.Equal(960, (int)deck["slots"][1]["user_ability_ids"][0]);
+			Assert.Contains("labelDeckName label=\"Knights\"", PlayerScene.Show());
+		}
+	}
+
 	/// <summary>J28: the tutorial's home opens.</summary>
 	[Fact]
 	public void TutorialHomeOpens()
