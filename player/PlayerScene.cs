@@ -190,7 +190,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The deck editor's filter dialog (DeckMakeDialogFilter) has one check box per filter (its Checkbox values up to
-	/// Max), each a child of the dialog; its edit mode five ability chains.
+	/// Max), each a child of the dialog; its edit mode five ability chains that a tap opens.
 	/// </summary>
 	private static void DeckMakeFilterPrefab()
 	{
@@ -207,6 +207,11 @@ internal static class PlayerScene
 		object subEdit = typeof(DeckMakeAdditionalContent).GetField("subEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<DeckMakeAdditionalContent>());
 		FieldInfo chains = typeof(DeckMakeAdditionalContentSubEdit).GetField("chainOutside", BindingFlags.Instance | BindingFlags.NonPublic);
 		chains.SetValue(subEdit, ((DeckMakeAbilityChainOutside[])chains.GetValue(subEdit)).Take(5).ToArray());
+		// (a tap on a chain goes to the edit mode)
+		foreach (DeckMakeAbilityChainOutside chain in (DeckMakeAbilityChainOutside[])chains.GetValue(subEdit))
+		{
+			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
+		}
 	}
 
 	/// <summary>

@@ -150,7 +150,8 @@ public class MenuBTests
 
 	/// <summary>
 	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
-	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it.
+	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
+	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
 	/// </summary>
 	[Fact]
 	public void DeckMakeRenameIsSaved()
@@ -180,6 +181,19 @@ public class MenuBTests
 			Assert.Equal("Knights", (string)deck["name"]);
 			Assert.Equal(960, (int)deck["slots"][1]["user_ability_ids"][0]);
 			Assert.Contains("labelDeckName label=\"Knights\"", PlayerScene.Show());
+			// the edit mode again (the right menu's deck), titled with the new name; a tap on its first chain opens it
+			Assert.True(PlayerScene.Tap("Button (Deck)", "OnRightMenuButtonDeck"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
+			EngineLoop.Run(2f);
+			Assert.Contains("labelTitle label=\"Knights\"", PlayerScene.Show());
+			Assert.NotNull(PlayerScene.FindActive("tweenPleaseSelect"));
+			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.Null(PlayerScene.FindActive("tweenPleaseSelect"));
+			Assert.NotNull(PlayerScene.FindActive("chainInside").GetComponentInChildren<DeckMakeAbilityIcon>());
+			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
+			EngineLoop.Run(2f);
+			Assert.NotNull(PlayerScene.FindActive("tweenPleaseSelect"));
 		}
 	}
 
