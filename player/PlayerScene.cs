@@ -212,6 +212,35 @@ internal static class PlayerScene
 		{
 			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
 		}
+		// the camera the edit mode reads the pointer with is NGUI's: orthographic, the 640 pixels high screen two units
+		// high; the open chain has one place per ability of a slot (DeckData's 5), in a row
+		var camera = (Camera)typeof(DeckMakeAdditionalContentSubEdit).GetField("baseCamera", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(subEdit);
+		camera.orthographic = true;
+		camera.orthographicSize = 1f;
+		object inside = typeof(DeckMakeAdditionalContentSubEdit).GetField("chainInside", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(subEdit);
+		FieldInfo places = typeof(DeckMakeAbilityChainInside).GetField("spriteEmptys", BindingFlags.Instance | BindingFlags.NonPublic);
+		UISprite[] row = ((UISprite[])places.GetValue(inside)).Take(5).ToArray();
+		for (int i = 0; i < row.Length; i++)
+		{
+			row[i].transform.localPosition = new Vector3(-240f + 120f * i, 0f, 0f);
+		}
+		places.SetValue(inside, row);
+	}
+
+	/// <summary>
+	/// The pointer (a finger, the mouse's button) goes down (held) or up on an object: at the point where the UI's
+	/// camera (NGUI's, orthographic), else the main camera, shows it.
+	/// </summary>
+	internal static bool Pointer(bool held, string objectName)
+	{
+		GameObject target = FindActive(objectName);
+		if (target == null)
+		{
+			return false;
+		}
+		Camera camera = UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.orthographic && c.enabled && c.gameObject.activeInHierarchy) ?? Camera.main;
+		Input.SetPointer(held, camera == null ? Vector3.zero : camera.WorldToScreenPoint(target.transform.position));
+		return true;
 	}
 
 	/// <summary>

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
-/// tap &lt;object&gt; &lt;handler&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
+/// tap &lt;object&gt; &lt;handler&gt; | tap &lt;object&gt; | press &lt;object&gt; | release &lt;object&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
+/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up.)
 /// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
 /// </summary>
 internal static class Program
@@ -41,6 +42,21 @@ internal static class Program
 					}
 					EngineLoop.Run(0.5f);
 					break;
+				case "tap" when words.Length == 2:
+				case "press" when words.Length == 2:
+				case "release" when words.Length == 2:
+					if (!PlayerScene.Pointer(words[0] != "release", words[1]))
+					{
+						Console.WriteLine("no such object: " + words[1]);
+					}
+					EngineLoop.Step();
+					if (words[0] == "tap")
+					{
+						PlayerScene.Pointer(false, words[1]);
+						EngineLoop.Step();
+					}
+					EngineLoop.Run(0.5f);
+					break;
 				case "type" when words.Length >= 3:
 					if (!PlayerScene.Type(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1], words[0].Length) + words[1].Length).Trim()))
 					{
@@ -57,7 +73,7 @@ internal static class Program
 				case "quit":
 					return 0;
 				default:
-					Console.WriteLine("commands: tap <object> <handler> | type <object> <text> | wait <seconds> | show | quit");
+					Console.WriteLine("commands: tap <object> <handler> | tap <object> | press <object> | release <object> | type <object> <text> | wait <seconds> | show | quit");
 					break;
 			}
 		}

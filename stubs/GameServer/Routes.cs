@@ -132,6 +132,7 @@ internal sealed class Routes
 				if (route != "raid/get_members")
 				{
 					reply["messages"] = TeamBoard(route, record, posted, query);
+					RaidInPeriod(reply);
 				}
 				break;
 			case "team_board/get_messages":
@@ -537,6 +538,20 @@ internal sealed class Routes
 		}
 		Type type = ElementType(route, "messages");
 		return Page(Enumerable.Reverse(board).Select(m => this.replies.Build(type, m)), paging);
+	}
+
+	/// <summary>期間 (set_up_at から post_end_at) 内の小隊レイド (raids, 日時のあるもの) とその状態, 敵の HP</summary>
+	private void RaidInPeriod(JsonObject reply)
+	{
+		Dictionary<string, string> raid = this.rows("raids").FirstOrDefault(r => r.GetValueOrDefault("set_up_at", string.Empty) != string.Empty && !IsBefore(r["set_up_at"]) && IsBefore(r["post_end_at"]));
+		if (raid == null)
+		{
+			return;
+		}
+		reply["raid_id"] = int.Parse(raid["id"]);
+		// RaidState (002_Assets): NoticeBegins = 2, BeforeStart, DuringPeriod, PeriodEnd
+		reply["raid_state"] = 2 + new[] { "pre_start_at", "start_at", "end_at" }.Count(at => !IsBefore(raid[at]));
+		reply["raid_enemy_hp"] = Cell(raid, "raid_enemy_hp");
 	}
 
 	private void PostTeamBoard(Dictionary<string, JsonNode> record, JsonObject posted)

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20 (guild settings and log), J22 (term rankings), J26 (decision vote): the screens open as the home menu opens
+/// J20 (guild settings and log), J22 (term rankings), J21 (raid awards): the screens open as the home menu opens
 /// them (MenuBTests.StartAndOpen) and show what the server stand-in keeps.
 /// </summary>
 public class MenuBGuildTests
@@ -168,6 +168,32 @@ public class MenuBGuildTests
 			// the home's event ends with it
 			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<TermRankingResult>());
+		}
+	}
+
+	/// <summary>
+	/// J21: the home menu's raid button opens the raid rooms; the server answers the team raid in its period (raid 1080,
+	/// its notice begun); the awards screen (the right menu's reward, then award) lists the raid master's awards by
+	/// category: taking part, the three early downs, the finisher's.
+	/// </summary>
+	[Fact]
+	public void RaidAwardsListTheRaidsAwards()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(RaidContent), homeMenu: "OnRaid");
+			var content = (RaidContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => content.raidData != null && content.SubSceneId == RaidContent.SubScene.OperationsRoomOutBefore, 20f));
+			Assert.Equal(1080, content.raidData.id);
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Reward)", "OnRightMenuButtonReward"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (Award)", "OnRightMenuButtonAward"));
+			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.Award, 10f));
+			Func<string> awards = () => string.Join(",", content.GetComponentsInChildren<RaidContentRecordAwardItem>().Where(r => r.name.EndsWith("(Clone)"))
+				.Select(r => r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelName").text + " " + r.GetComponentsInChildren<UILabel>().First(l => l.name == "labelItemNum").text));
+			Assert.True(EngineLoop.RunUntil(() => awards() != string.Empty, 10f), PlayerScene.Show());
+			Assert.Equal("ポーション ×1,ポーション ×3,ポーション ×2,ポーション ×1,ブロードソード ×1", awards());
 		}
 	}
 

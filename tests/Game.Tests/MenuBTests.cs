@@ -21,7 +21,7 @@ public class MenuBTests
 	/// home (with the values the server keeps for the user, if given); the masters in; then the content opened as the
 	/// home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null, string homeMenu = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
@@ -56,8 +56,29 @@ public class MenuBTests
 		{
 			beforeOpen();
 		}
-		ContentManager.ReqChangeContentFromClass(content, delivery, null);
+		if (homeMenu != null)
+		{
+			// the home settled (the day's login bonus and the device warning closed as a user closes them), then its menu's button
+			SettleHome();
+			Assert.True(PlayerScene.Tap("mHomeMenu", homeMenu));
+		}
+		else
+		{
+			ContentManager.ReqChangeContentFromClass(content, delivery, null);
+		}
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 20f));
+	}
+
+	/// <summary>The home opened to its end: the day's login bonus and the warning of this unknown device closed as a user closes them.</summary>
+	private static void SettleHome()
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+		EngineLoop.Run(2f);
+		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+		CloseDeviceWarning();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+		EngineLoop.Run(1f);
 	}
 
 	/// <summary>J27: mission select opens with the title bar showing the user's money and crystals.</summary>
@@ -194,6 +215,43 @@ public class MenuBTests
 			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
 			EngineLoop.Run(2f);
 			Assert.NotNull(PlayerScene.FindActive("tweenPleaseSelect"));
+		}
+	}
+
+	/// <summary>
+	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
+	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
+	/// mode saves the deck, and the server keeps the chain with both abilities.
+	/// </summary>
+	[Fact]
+	public void DeckEditTakesADraggedAbility()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(DeckMakeContent), () =>
+			{
+				bool done = false;
+				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
+				Assert.True(EngineLoop.RunUntil(() => done, 10f));
+				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
+			EngineLoop.Run(2f);
+			DeckMakeAbilityIcon unused = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 961 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + unused.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("iconParent", unused.transform.parent.name);
+			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
+			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
+			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
 		}
 	}
 

@@ -170,6 +170,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			pendingDestroys.Clear();
 			Time.ResetClock();
+			Input.ResetPointer();
 		}
 	}
 }

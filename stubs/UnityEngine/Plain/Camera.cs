@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Camera (Unity engine, not rebuilt): keeps its state, renders nothing;
-// its projection between world, viewport and screen points is the real perspective maths.
+// its projection between world, viewport and screen points is the real perspective (or orthographic) maths.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -12,6 +12,8 @@ namespace UnityEngine
 		public float depth;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
+		public bool orthographic;
+		public float orthographicSize = 5f;
 
 		// The enabled camera tagged "MainCamera" with the lowest depth, as in Unity.
 		public static Camera main
@@ -77,10 +79,10 @@ namespace UnityEngine
 		{
 		}
 
-		// Half the view's width and height at the given distance in front of the camera.
+		// Half the view's width and height at the given distance in front of the camera (the same at any distance when orthographic).
 		private Vector2 HalfExtents(float distance)
 		{
-			float halfHeight = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+			float halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
 			return new Vector2(halfHeight * aspect, halfHeight);
 		}
 

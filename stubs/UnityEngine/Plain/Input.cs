@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase, KeyCode and IMECompositionMode (Unity engine, not rebuilt):
-// no device gives input: no touches, no keys, no mouse buttons (the player taps through SendMessage instead).
+// no device gives input: no touches, no keys; the mouse's left button is the pointer the player program presses and
+// lets go at a point (a tap: down at a point for a frame, then up), as Unity reports it frame by frame.
 namespace UnityEngine
 {
 	public enum TouchPhase
@@ -54,9 +55,34 @@ namespace UnityEngine
 			get { return noTouches; }
 		}
 
+		// the pointer: held or not, where, and the frames it went down and up
+		private static bool pointerHeld;
+		private static Vector3 pointerPosition;
+		private static int downFrame = -1;
+		private static int upFrame = -1;
+
 		public static Vector3 mousePosition
 		{
-			get { return Vector3.zero; }
+			get { return pointerPosition; }
+		}
+
+		/// <summary>The pointer goes down (held) or up at a screen point; the next frame reports it as Unity does.</summary>
+		public static void SetPointer(bool held, Vector3 screenPoint)
+		{
+			pointerPosition = screenPoint;
+			if (held != pointerHeld)
+			{
+				downFrame = held ? Time.frameCount : downFrame;
+				upFrame = held ? upFrame : Time.frameCount;
+			}
+			pointerHeld = held;
+		}
+
+		internal static void ResetPointer()
+		{
+			pointerHeld = false;
+			pointerPosition = Vector3.zero;
+			downFrame = upFrame = -1;
 		}
 
 		public static IMECompositionMode imeCompositionMode { get; set; }
@@ -78,17 +104,17 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return button == 0 && pointerHeld;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && downFrame == Time.frameCount;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return false;
+			return button == 0 && upFrame == Time.frameCount;
 		}
 	}
 }
