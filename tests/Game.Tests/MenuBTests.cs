@@ -291,7 +291,7 @@ public class MenuBTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(GuildContent));
+			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
 			EngineLoop.Run(3f);
@@ -388,7 +388,7 @@ public class MenuBTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"class_point\":500}");
 
-			StartAndOpen(server, typeof(RankingContent));
+			StartAndOpen(server, typeof(RankingContent), homeMenu: "OnRanking");
 			Func<RankingList[]> records = () => ((Component)ContentManager.NowContent).GetComponentsInChildren<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
 			Assert.True(EngineLoop.RunUntil(() => records().Length == 2, 10f));
 			string first = Describe(records()[0]);
@@ -502,7 +502,7 @@ public class MenuBTests
 				kept: "{\"gill\":1000,\"user_equippable_items\":["
 				+ "{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
 				+ "{\"id\":2,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
-				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthReinforce)", "OnRightMenuButtonSynthReinforce"));
 			Func<ItemSynthContentRecordReinforceItem.RecordType, ItemSynthContentRecordReinforceItem> record = type => UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
@@ -529,16 +529,17 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
+	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
 		using (var server = new GameServerProcess())
 		{
-			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
-			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
-				"{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
-				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
+			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
+			// the home opens the box on the equipment; the right menu's items
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (Item)", "OnRightMenuButtonItem"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelAmountNum label=\"3\"", PlayerScene.Show());
 			EngineLoop.Run(3f);
@@ -595,8 +596,7 @@ public class MenuBTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
 			Post(server, "team_board/post_message", other, "{\"message\":\"Hello team\"}");
-			StartAndOpen(server, typeof(RaidContent), () => MenuATests.Inspector(typeof(RaidContent), null, "mapKey", "rai01_01"),
-				kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}");
+			StartAndOpen(server, typeof(RaidContent), kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}", homeMenu: "OnRaid");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelOwnAbilityName label=\"アルテマ×2\""), 10f));
 			Assert.Contains("labelPlatoonClassPointValue label=\"120\"", PlayerScene.Show());
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello team\""), 10f));
