@@ -353,7 +353,7 @@ public class MenuBTests
 			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
 			int lions = (int)made["guild"]["id"];
 
-			StartAndOpen(server, typeof(GuildContent));
+			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
