@@ -39,6 +39,9 @@ internal static class PlayerScene
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
+		AdventurePrefab();
+		NavigationPrefab();
+		DialogButtons();
 		go.SetActive(true);
 		return go;
 	}
@@ -90,7 +93,7 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
+	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
 	/// nothing), each reporting its end to the other menu's EndMove with the button.
@@ -101,6 +104,8 @@ internal static class PlayerScene
 		HomeAdditionalContent menu = prefab.GetComponent<HomeAdditionalContent>();
 		menu.mFadePlayer.eventReceiver = prefab;
 		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		// the skip button shows only while the tutorial home waits
+		menu.mSkipButton.SetActive(false);
 		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
 		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
 
@@ -211,6 +216,76 @@ internal static class PlayerScene
 		foreach (DeckMakeAbilityChainOutside chain in (DeckMakeAbilityChainOutside[])chains.GetValue(subEdit))
 		{
 			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The story panel's prefab (AdventureAdditionalContent, "_mp" on the network): the panel's fade (a tween of the
+	/// panel) and the character's fade call back the panel and the character sprite when they end.
+	/// </summary>
+	private static void AdventurePrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(AdventureManager.AdventureAdditionalContentPath + "_mp");
+		AdventurePanel panel = prefab.GetComponent<AdventureAdditionalContent>().adventurePanel;
+		panel.fadeTween.tweenTarget = panel.gameObject;
+		panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+		AdventurePanelCharacterSprite character = panel.characterSprite;
+		character.fadeTween = character.fadeTween ?? character.transform.Find("mFadeTween").GetComponent<iTweenSettingValueFloat>();
+		character.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, character.gameObject, "OnCompleteCharacterFade");
+	}
+
+	/// <summary>
+	/// The navigation window's prefab (NavigationAdditionalContent_Sample): a fade-in ("NavigationWindowFadeIn") and a
+	/// fade-out value tween below the window, each updating the window's alpha and reporting its end to the window,
+	/// which reports the end of its fade to the navigation menu (OnComplete).
+	/// </summary>
+	private static void NavigationPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NavigationMenuAdditionalContent.PREFAB_NAME);
+		NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;
+		var window = (NavigationWindow)typeof(NavigationMenu).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		typeof(NavigationWindow).GetField("completeTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, menu.gameObject);
+		typeof(NavigationWindow).GetField("completeFunc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "OnComplete");
+		GameObject fade = window.transform.Find("fade").gameObject;
+		foreach (string key in new[] { "NavigationWindowFadeIn", "NavigationWindowFadeOut" })
+		{
+			iTweenSettingValueFloat tween = fade.AddComponent<iTweenSettingValueFloat>();
+			tween.key = key;
+			tween._from = key.EndsWith("In") ? 0f : 1f;
+			tween._to = key.EndsWith("In") ? 1f : 0f;
+			tween.time = 0.2f;
+			tween.tweenTarget = window.gameObject;
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_UPDATE, window.gameObject, "OnUpdateWindow");
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, window.gameObject, "OnComplete");
+		}
+	}
+
+	/// <summary>
+	/// The system dialog's and the take-over dialogs' buttons (their prefabs are missing): each button reports a click to
+	/// its dialog's handler and holds its result. The system dialog's buttons are Cancel, Ok, Yes, No in the order of its
+	/// button masks; the take-over input's second button quits (Cancel) and its third decides (Yes); the take-over
+	/// confirmation's first is its OK.
+	/// </summary>
+	private static void DialogButtons()
+	{
+		var results = new Dictionary<Type, DialogButtonId[]>
+		{
+			{ typeof(SystemDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Ok, DialogButtonId.Yes, DialogButtonId.No } },
+			{ typeof(TakeOverInputDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Cancel, DialogButtonId.Yes } },
+			{ typeof(TakeOverConfirmDialog), new[] { DialogButtonId.Ok } },
+		};
+		foreach (Type dialog in results.Keys)
+		{
+			string path = (string)dialog.GetField("PREFAB_PATH", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			GameObject prefab = Resources.Load<GameObject>(path);
+			var buttons = (Array)dialog.GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent(dialog));
+			for (int i = 0; i < results[dialog].Length && i < buttons.Length; i++)
+			{
+				var button = (MenuButtonSetterSimple)buttons.GetValue(i);
+				button.ClickTarget = prefab;
+				button.ClickFunc = dialog == typeof(TakeOverInputDialog) ? "OnClickButton" : "OnButtonClick";
+				button.GetComponent<DialogResultHolder>().result = results[dialog][i].ToString();
+			}
 		}
 	}
 

@@ -43,11 +43,6 @@ public class FieldTests
 			bool finished = false;
 			AdventureManager.PlayEvent(1000001L, () => finished = true);
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			// the adventure prefab's inspector values (the prefab is not in the project): the panel's fade and the
-			// character's fade call back the panel and the character sprite when they end
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
 
 			// lines are read by tapping the message window; the choice "一緒に行く" leads to t03, not t04
@@ -243,9 +238,6 @@ public class FieldTests
 			Assert.True(area.player.isEvent);
 			Assert.True(QuestManager.IsInProgress);
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
 		}
 	}

@@ -123,12 +123,12 @@ public class NetTests
 			Assert.True(EngineLoop.RunUntil(() => (input = Dialog<TakeOverInputDialog>()) != null, 10f));
 			Type(input, "textBox1", "OnClickBox1", "abcd1234");
 			Type(input, "textBox2", "OnClickBox2", "abcd1234");
-			Press(input, "buttons2", "OnClickButton", DialogButtonId.Yes);
+			Press(input, "buttons2");
 			TakeOverConfirmDialog confirm = null;
 			Assert.True(EngineLoop.RunUntil(() => (confirm = Dialog<TakeOverConfirmDialog>()) != null, 10f));
 			string successionKey = GameManager.SuccessionKey;
 			Assert.Contains("labelUserID label=\"" + successionKey + "\"", PlayerScene.Show());
-			Press(confirm, "buttons0", "OnButtonClick", DialogButtonId.Ok);
+			Press(confirm, "buttons0");
 			Assert.True(EngineLoop.RunUntil(() => issued, 10f));
 
 			// 別の端末: 新しいデータフォルダでタイトルから「別アカウントでログイン」; 違うパスワードはエラーを出してタイトルへ戻す
@@ -141,7 +141,7 @@ public class NetTests
 			Assert.True(EngineLoop.RunUntil(() => (error = Dialog<SystemDialog>()) != null, 20f));
 			string text = TextDatabase.Change("C_NETWORK_MESSAGE_ERROR_ETC");
 			Assert.Contains(string.Format(text.Substring(0, text.IndexOf("{1}")), (int)MessageResultCode.FAILED_CHECK_PASSWORD), PlayerScene.Show());
-			Press(error, "buttons1", "OnButtonClick", DialogButtonId.Ok);
+			Press(error, "buttons1");
 			Assert.True(EngineLoop.RunUntil(() => Dialog<SystemDialog>() == null, 10f));
 			EngineLoop.Run(5f);
 			Assert.Equal("TitleContent", ContentManager.NowContentId);
@@ -154,6 +154,92 @@ public class NetTests
 		}
 	}
 
+	/// <summary>
+	/// J4/J28: a new user from the title: the opening raid, then the tutorial home's script as a user walks it (its
+	/// skip button, the TutorialHome_1 story read to its end, the map button it lights, its two stories, the mission
+	/// select button it lights): mission select opens with step 5000 kept on the server, and its back button goes home.
+	/// </summary>
+	[Fact]
+	public void NewUserWalksTheTutorialHomeToMissionSelectAndHome()
+	{
+		using (var server = new GameServerProcess())
+		{
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 20f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 150f));
+
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
+			Assert.True(PlayerScene.Tap("mSkipButton", "OnSkipClick"));
+			ReadStory("ようこそ。");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
+			Assert.True(PlayerScene.Tap("mSkipButton", "OnSkipClick"));
+			Navigation(MenuUtility.GetText("C_TUTORIAL_HOME_EVLATRO_TEXT_01"));
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+			ReadStory("街へ出る前に、まずはミッションだ。", "ミッションを選んで出撃しよう。");
+			Navigation(MenuUtility.GetText("C_TUTORIAL_HOME_MISSION_TEXT_01"));
+			Navigation(MenuUtility.GetText("C_TUTORIAL_HOME_MISSION_TEXT_02"));
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMissionSelect"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent", 20f));
+			Assert.Equal((int)TutorialBasicStep.Mission_To1Stage, GameManager.GetTutorialState(TutorialType.Basic));
+			using (var http = new System.Net.Http.HttpClient())
+			{
+				var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.Url + "android/user/get_tutorial_states") { Content = new System.Net.Http.StringContent("{}", Encoding.UTF8, "application/json") };
+				request.Headers.Add("X-FL-SessionId", GameManager.SessionId);
+				Assert.Contains("\"1\":5000", http.Send(request).Content.ReadAsStringAsync().Result);
+			}
+
+			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f));
+		}
+	}
+
+	/// <summary>
+	/// A story: its line shows, then the window is tapped (a choice takes its first answer, a picture a tap) to its end
+	/// (or, with a next story, until that one's line shows).
+	/// </summary>
+	private static void ReadStory(string line, string next = null)
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains(line), 20f), PlayerScene.Show());
+		for (int i = 0; i < 20 && AdventureManager.IsPlaying && (next == null || !PlayerScene.Show().Contains(next)); i++)
+		{
+			GameObject choice = PlayerScene.FindActive("mPartsParent/mPartsPrefab");
+			GameObject picture = PlayerScene.FindActive("mAdventurePanel/GameObject");
+			if (choice != null && choice.activeInHierarchy)
+			{
+				PlayerScene.Tap("mPartsParent/mPartsPrefab", "OnSelect");
+			}
+			else if (picture != null && picture.activeInHierarchy)
+			{
+				PlayerScene.Tap("mAdventurePanel/GameObject", "OnClick");
+			}
+			else
+			{
+				PlayerScene.Tap("mMessageWindow", "OnClick");
+			}
+			EngineLoop.Run(1f);
+		}
+		if (next != null)
+		{
+			ReadStory(next);
+		}
+		Assert.False(AdventureManager.IsPlaying);
+	}
+
+	/// <summary>A navigation: its text shows, a tap closes it.</summary>
+	private static void Navigation(string text)
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"" + text + "\""), 20f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("clickCollider", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => !PlayerScene.Show().Contains("label=\"" + text + "\""), 10f));
+		EngineLoop.Run(1f);
+	}
+
 	/// <summary>The title's another-login button, then the take-over id and password typed into the log-in dialog.</summary>
 	private static void AnotherLogin(string successionKey, string password)
 	{
@@ -162,7 +248,7 @@ public class NetTests
 		Assert.True(EngineLoop.RunUntil(() => (input = Dialog<TakeOverInputDialog>()) != null, 20f));
 		Type(input, "textBox1", "OnClickBox1", successionKey);
 		Type(input, "textBox2", "OnClickBox2", password);
-		Press(input, "buttons2", "OnClickButton", DialogButtonId.Yes);
+		Press(input, "buttons2");
 	}
 
 	/// <summary>The open dialog of a type (its prefab's clone).</summary>
@@ -179,17 +265,9 @@ public class NetTests
 		dialog.transform.Find(box).GetComponentInChildren<UIInput>(true).value = text;
 	}
 
-	/// <summary>
-	/// A dialog button pressed: the prefab (missing) wires each button to its dialog's handler and gives it its
-	/// result; NGUI's click then reaches the button.
-	/// </summary>
-	private static void Press(Component dialog, string button, string handler, DialogButtonId result)
+	/// <summary>A dialog button pressed (the player scene wires each to its dialog): NGUI's click reaches the button.</summary>
+	private static void Press(Component dialog, string button)
 	{
-		GameObject go = dialog.transform.Find(button).gameObject;
-		MenuButtonSetterSimple setter = go.GetComponent<MenuButtonSetterSimple>();
-		setter.ClickTarget = dialog.gameObject;
-		setter.ClickFunc = handler;
-		(go.GetComponent<DialogResultHolder>() ?? go.AddComponent<DialogResultHolder>()).result = result.ToString();
-		go.SendMessage("OnClick");
+		dialog.transform.Find(button).gameObject.SendMessage("OnClick");
 	}
 }

@@ -247,6 +247,7 @@ internal sealed class AdventureManager : MonoBehaviour
 
 	internal IEnumerator StartEvent(EventData data)
 	{
+		isStart = isEnd = false;	// (mend: nothing reset them after an event: the next event's script never ran)
 		ReserveRecoveryBgmLabel = null;
 		bool isFirstAdContent = ContentManager.NowContent == null;
 		if(!isFirstAdContent)

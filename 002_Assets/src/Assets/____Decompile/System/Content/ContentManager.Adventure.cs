@@ -12,9 +12,13 @@ internal sealed partial class ContentManager
 	/// 頼んだクラスごとのパラメータ(CommonDirFunctionParameter などを持つ GameObject).
 	internal static readonly Dictionary<Type, GameObject> FromClassParameterList = new Dictionary<Type, GameObject>();
 
-	/// コンテンツIDで切り替え(IDはクラス名).
+	/// コンテンツIDで切り替え(IDはクラス名). 今のコンテンツならそのまま(アドベンチャーはその上で再生され、開いた側が続きを待つ).
 	internal static void ChangeContent(string contentId)
 	{
+		if (contentId == NowContentId)
+		{
+			return;
+		}
 		ReqChangeContentFromClass(contentId);
 	}
 
