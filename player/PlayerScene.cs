@@ -261,9 +261,9 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The system dialog's and the take-over dialogs' buttons (their prefabs are missing): each button reports a click to
-	/// its dialog's handler and holds its result. The system dialog's buttons are Cancel, Ok, Yes, No in the order of its
-	/// button masks; the take-over input's second button quits (Cancel) and its third decides (Yes); the take-over
+	/// The system dialog's and the take-over dialogs' buttons (their prefabs are missing), hidden until the dialog shows
+	/// them: each button reports a click to its dialog's handler and holds its result. The system dialog's buttons are Cancel, Ok, Yes, No in the order of its
+	/// button masks; the take-over input's second button quits (No, as its callers read a cancel) and its third decides (Yes); the take-over
 	/// confirmation's first is its OK.
 	/// </summary>
 	private static void DialogButtons()
@@ -271,21 +271,30 @@ internal static class PlayerScene
 		var results = new Dictionary<Type, DialogButtonId[]>
 		{
 			{ typeof(SystemDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Ok, DialogButtonId.Yes, DialogButtonId.No } },
-			{ typeof(TakeOverInputDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Cancel, DialogButtonId.Yes } },
+			{ typeof(TakeOverInputDialog), new[] { DialogButtonId.Cancel, DialogButtonId.No, DialogButtonId.Yes } },
 			{ typeof(TakeOverConfirmDialog), new[] { DialogButtonId.Ok } },
 		};
 		foreach (Type dialog in results.Keys)
 		{
 			string path = (string)dialog.GetField("PREFAB_PATH", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			GameObject prefab = Resources.Load<GameObject>(path);
-			var buttons = (Array)dialog.GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent(dialog));
-			for (int i = 0; i < results[dialog].Length && i < buttons.Length; i++)
+			FieldInfo field = dialog.GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic);
+			var row = (Array)field.GetValue(prefab.GetComponent(dialog));
+			Array buttons = Array.CreateInstance(field.FieldType.GetElementType(), results[dialog].Length);
+			for (int i = 0; i < row.Length; i++)
 			{
-				var button = (MenuButtonSetterSimple)buttons.GetValue(i);
-				button.ClickTarget = prefab;
-				button.ClickFunc = dialog == typeof(TakeOverInputDialog) ? "OnClickButton" : "OnButtonClick";
-				button.GetComponent<DialogResultHolder>().result = results[dialog][i].ToString();
+				// (hidden until the dialog shows the ones it uses)
+				var button = (MenuButtonSetterSimple)row.GetValue(i);
+				button.gameObject.SetActive(false);
+				if (i < buttons.Length)
+				{
+					button.ClickTarget = prefab;
+					button.ClickFunc = dialog == typeof(TakeOverInputDialog) ? "OnClickButton" : "OnButtonClick";
+					button.GetComponent<DialogResultHolder>().result = results[dialog][i].ToString();
+					buttons.SetValue(button, i);
+				}
 			}
+			field.SetValue(prefab.GetComponent(dialog), buttons);
 		}
 	}
 
