@@ -39,6 +39,8 @@ internal static class PlayerScene
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
+		AdventurePrefab();
+		OpenSpacePrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -211,6 +213,112 @@ internal static class PlayerScene
 		foreach (DeckMakeAbilityChainOutside chain in (DeckMakeAbilityChainOutside[])chains.GetValue(subEdit))
 		{
 			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The adventure content prefab (AdventureAdditionalContent): the panel's fade and the character's fade report
+	/// their ends to the panel and to the character sprite (the prefab and its copy for a networked device, "_mp").
+	/// </summary>
+	private static void AdventurePrefab()
+	{
+		foreach (string path in new[] { AdventureManager.AdventureAdditionalContentPath, AdventureManager.AdventureAdditionalContentPath + "_mp" })
+		{
+			GameObject prefab = Resources.Load<GameObject>(path);
+			var panel = Part<AdventurePanel>(prefab.GetComponent<AdventureAdditionalContent>(), "mAdventurePanel");
+			var fade = Part<iTweenSettingValueFloat>(panel, "mFadeTween");
+			fade.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			var character = Part<AdventurePanelCharacterSprite>(panel, "mCharacterSprite");
+			Part<iTweenSettingValueFloat>(character, "mFadeTween").AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, character.gameObject, "OnCompleteCharacterFade");
+		}
+	}
+
+	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>
+	private static T Part<T>(Component owner, string field) where T : Component
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		if (f.GetValue(owner) == null)
+		{
+			f.SetValue(owner, owner.transform.Find(field).GetComponent<T>());
+		}
+		return (T)f.GetValue(owner);
+	}
+
+	/// <summary>
+	/// The open space (OpenSpaceContent) prefab and its map ope01_01: the map's ground and collision roots; the
+	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
+	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
+	/// waypoints joined); the adventure and scene point holders, the adventure point 1 an NPC's stand point (its
+	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
+	/// stop point in front of it).
+	/// </summary>
+	private static void OpenSpacePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
+		var area = prefab.GetComponent<OpenSpaceContent>();
+		if (area.mapKey == "ope01_01")
+		{
+			return;
+		}
+		Set(area, "mMapKey", "ope01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+		Child(map.transform, "Map_Collision", Vector3.zero);
+
+		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+		playerCamera.completeTaeget = area.player.transform;
+		playerCamera.completeFunc = "OnStartCameraControll";
+		playerCamera.manager = area.cameraPointManager;
+		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+		GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+		a.neighbors = new List<GameObject> { b.gameObject };
+		b.neighbors = new List<GameObject> { a.gameObject };
+		Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+
+		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
+		Set(area, "mAdventurePoints", points);
+		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+		point.AddComponent<CapsuleCollider>();
+		var starter = point.AddComponent<EvlatroAdventureStarter>();
+		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+		var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+		end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+		Set(starter, "endSetting", end);
+		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+		Set(iconPoint, "mBasePoint", point);
+	}
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent;
+		child.transform.position = position;
+		return child;
+	}
+
+	/// <summary>An inspector value of a script (its serialized field, public or not, of the script's class or a base).</summary>
+	private static void Set(object script, string field, object value)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				f.SetValue(script, value);
+				return;
+			}
 		}
 	}
 

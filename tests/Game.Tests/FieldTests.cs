@@ -43,11 +43,6 @@ public class FieldTests
 			bool finished = false;
 			AdventureManager.PlayEvent(1000001L, () => finished = true);
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			// the adventure prefab's inspector values (the prefab is not in the project): the panel's fade and the
-			// character's fade call back the panel and the character sprite when they end
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
 
 			// lines are read by tapping the message window; the choice "一緒に行く" leads to t03, not t04
@@ -82,12 +77,9 @@ public class FieldTests
 
 	/// <summary>
 	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
-	/// button does) once the home's pop-ups are closed. The area prefab, its map and their art are not in the project:
-	/// their inspector values are set here as the prefab holds them — the map's ground and collision roots, the
-	/// area's start point and start camera under the area's camera point manager, the player's joystick on the player
-	/// and its camera handing control to the joystick, the player's waypoints, empty adventure/scene point holders.
+	/// button does) once the home's pop-ups are closed; the area prefab's inspector values are the player scene's.
 	/// </summary>
-	private static OpenSpaceContent OpenArea(GameServerProcess server, Action<Transform> points = null)
+	private static OpenSpaceContent OpenArea(GameServerProcess server)
 	{
 		string folder = MenuATests.SignUp(server);
 		bool saved = false;
@@ -99,56 +91,10 @@ public class FieldTests
 		MenuAHomeTests.CloseLoginBonus();
 		MenuAHomeTests.CloseDeviceWarning();
 
-		MenuATests.Inspector(typeof(OpenSpaceContent), null, "mMapKey", "ope01_01");
-		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
-		var area = prefab.GetComponent<OpenSpaceContent>();
-		// (the prefabs stay loaded from one test to the next, as assets do)
-		if (!areaPrefabMade)
-		{
-			areaPrefabMade = true;
-			GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
-			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			var ground = new GameObject("Ground_Collision");
-			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
-			ground.transform.parent = map.transform;
-			new GameObject("Map_Collision").transform.parent = map.transform;
-
-			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-			// the area starts at its start point under the player's camera (behind and above the player, looking down),
-			// which hands control to the player's joystick when it is in place
-			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
-			CameraPointSetting playerCamera = area.player.joystic.setting;
-			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
-			playerCamera.completeTaeget = area.player.transform;
-			playerCamera.completeFunc = "OnStartCameraControll";
-			playerCamera.manager = area.cameraPointManager;
-			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
-			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
-			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
-			// the area's walkways: two waypoints joined
-			var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
-			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
-			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
-			a.neighbors = new List<GameObject> { b.gameObject };
-			b.neighbors = new List<GameObject> { a.gameObject };
-			Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
-		}
-		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
-		{
-			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
-		}
-		if (points != null)
-		{
-			points(area.adventurePoints.transform);
-		}
-
 		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
 		return (OpenSpaceContent)ContentManager.NowContent;
 	}
-
-	private static bool areaPrefabMade;
 
 	private static GameObject Child(Transform parent, string name, Vector3 position)
 	{
@@ -214,22 +160,7 @@ public class FieldTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			OpenSpaceContent area = OpenArea(server, points =>
-			{
-				// the prefab's point 1: the NPC's stand point (its adventure starter with its camera moves), the
-				// icon point beside it (the NPC icon prefab, the player's stop point, the NPC as the point to look at)
-				GameObject point = Child(points, "Point_1", new Vector3(3f, 0f, 5f));
-				point.AddComponent<CapsuleCollider>();
-				var starter = point.AddComponent<EvlatroAdventureStarter>();
-				Field(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
-				var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
-				end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
-				Field(starter, "endSetting", end);
-				var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
-				Field(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
-				Field(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
-				Field(iconPoint, "mBasePoint", point);
-			});
+			OpenSpaceContent area = OpenArea(server);
 			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
 			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
@@ -243,9 +174,6 @@ public class FieldTests
 			Assert.True(area.player.isEvent);
 			Assert.True(QuestManager.IsInProgress);
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
 		}
 	}
