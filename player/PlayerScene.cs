@@ -41,6 +41,7 @@ internal static class PlayerScene
 		DeckMakeFilterPrefab();
 		AdventurePrefab();
 		OpenSpacePrefab();
+		MapMenuPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -233,6 +234,20 @@ internal static class PlayerScene
 		}
 	}
 
+	/// <summary>
+	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): the open space's icon is a button
+	/// that reports its click to the menu ("tap objectOpenspace OnClick") and changes the scene to the open space.
+	/// </summary>
+	private static void MapMenuPrefab()
+	{
+		EvlatroMapMenu menu = Resources.Load<GameObject>("Menu/Common/EvlatroMapMenu/EvlatroMapMenu").GetComponent<EvlatroMapMenu>();
+		var icon = (GameObject)typeof(EvlatroMapMenu).GetField("objectOpenspace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		icon.GetComponent<SceneChangeEvent>().sceneID = typeof(OpenSpaceContent).Name;
+		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
+		button.ClickTarget = menu.gameObject;
+		button.ClickFunc = "OnButtonClick";
+	}
+
 	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>
 	private static T Part<T>(Component owner, string field) where T : Component
 	{
@@ -368,7 +383,7 @@ internal static class PlayerScene
 
 	private static bool HasHandler(GameObject go, string handler)
 	{
-		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(h => h.Name == handler));
 	}
 
 	/// <summary>An active object by name or path; "name#N" is the N-th active object of that name as show lists them.</summary>

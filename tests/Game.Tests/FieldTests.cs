@@ -91,8 +91,12 @@ public class FieldTests
 		MenuAHomeTests.CloseLoginBonus();
 		MenuAHomeTests.CloseDeviceWarning();
 
-		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
-		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
+		// the home menu's map button opens the area map, whose open space icon opens the open space
+		Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
 		return (OpenSpaceContent)ContentManager.NowContent;
 	}
 

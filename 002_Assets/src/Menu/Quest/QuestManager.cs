@@ -132,6 +132,23 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 	internal static Dictionary<string, QuestContentState> MakeContentState()
 	{
 		Dictionary<string, QuestContentState> ret = new Dictionary<string, QuestContentState>();
+		// every 3D area (the area map shows each one's state), with the sub events and bond events its NPCs hold
+		foreach (Type area in typeof(EvlatroContent).Assembly.GetTypes())
+		{
+			if (typeof(EvlatroContent).IsAssignableFrom(area) && !area.IsAbstract)
+			{
+				ret[area.Name] = QuestContentState.Non;
+			}
+		}
+		foreach (KeyValuePair<string, List<NpcPopupData>> table in npcPopupTables)
+		{
+			foreach (NpcPopupData popup in table.Value)
+			{
+				QuestContentState state;
+				ret.TryGetValue(table.Key, out state);
+				ret[table.Key] = state | (popup.requirementData.IsSubEvent ? QuestContentState.EventSub : 0) | (popup.popupIconId == NpcPopupIcon.Bond ? QuestContentState.EventBond : 0);
+			}
+		}
 		foreach (QuestData questData in QuestDatabase.AllData)
 		{
 			if (!string.IsNullOrEmpty(questData.quest_area) && !ret.ContainsKey(questData.quest_area))
