@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board, the events the user has seen), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -58,6 +58,28 @@ internal sealed class Routes
 		int userId = (int)record["id"];
 		switch (route)
 		{
+			case "quest/save_status":
+				// 済んだ (見終えた) イベント: ユーザーのイベントの状態 (user_events) に残し、返答の user_event に
+				if (Number(posted, "cleared_event_id") > 0)
+				{
+					JsonArray events = record.TryGetValue("user_events", out JsonNode kept) && kept is JsonArray list ? list : new JsonArray();
+					record["user_events"] = events;
+					var cleared = new JsonObject { ["event_id"] = Number(posted, "cleared_event_id"), ["cleared_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["result"] = Number(posted, "event_result") };
+					events.Remove(events.OfType<JsonObject>().FirstOrDefault(e => Number(e, "event_id") == Number(cleared, "event_id")));
+					events.Add(cleared);
+					reply["user_event"] = cleared.DeepClone();
+				}
+				// no quest or NPC changed by this call: none sent (a blank one names quest/NPC 0, which no master holds)
+				if (!(posted?["update_quest"] is JsonObject))
+				{
+					reply["user_quest"] = null;
+					reply["user_quest_history"] = null;
+				}
+				if (Number(posted, "talked_npc_id") <= 0)
+				{
+					reply["user_npc_status"] = null;
+				}
+				break;
 			case "class_point_ranking/get_total":
 				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
 				break;

@@ -31,51 +31,6 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J40: the resident AdventureManager plays the sample pack (Resources/MP/Event/Data/sample_adventure.txt,
-	/// event 1000001 of events.csv) to its end: lines read by tapping the window, a choice, a picture.
-	/// </summary>
-	[Fact]
-	public void StoryScriptPlaysToItsEnd()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndLogIn(server);
-			bool finished = false;
-			AdventureManager.PlayEvent(1000001L, () => finished = true);
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
-
-			// lines are read by tapping the message window; the choice "一緒に行く" leads to t03, not t04
-			bool sawPicture = false;
-			bool sawChosenLine = false;
-			for (int i = 0; i < 30 && !finished; i++)
-			{
-				if (PlayerScene.Show().Contains("一緒に行く"))
-				{
-					Assert.True(PlayerScene.Tap("mPartsParent/mPartsPrefab", "OnSelect"));
-				}
-				else if (PlayerScene.FindActive("mAdventurePanel/GameObject") != null)
-				{
-					// the picture is up: a tap anywhere hides it
-					sawPicture = true;
-					Assert.True(PlayerScene.Tap("mAdventurePanel/GameObject", "OnClick"));
-				}
-				else
-				{
-					PlayerScene.Tap("mMessageWindow", "OnClick");
-				}
-				EngineLoop.Run(1f);
-				sawChosenLine |= PlayerScene.Show().Contains("じゃあ一緒に行こう。");
-				Assert.DoesNotContain("あとで会おうね。", PlayerScene.Show());
-			}
-			Assert.True(sawChosenLine);
-			Assert.True(sawPicture);
-			Assert.True(finished);
-			Assert.False(AdventureManager.IsPlaying);
-		}
-	}
-
-	/// <summary>
 	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
 	/// button does) once the home's pop-ups are closed; the area prefab's inspector values are the player scene's.
 	/// </summary>
@@ -153,14 +108,17 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J41: an NPC of the area is talked to: the NPC popping up at the area's point 1 (its talk event the sample
-	/// adventure, event 1000001; the quest manager's popup table puts it there from its requirement row 1940 of
-	/// requirement_normal_events when the log-in's messages recalculate) stands there with its icon; a tap on the icon sends the player to the NPC's stop
-	/// point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, then the
-	/// event plays through the quest manager's AdventureManager) and the story's first line shows.
+	/// J41 and J40: an NPC of the area is talked to and its story plays to its end. The NPC popping up at the area's
+	/// point 1 (the quest manager's popup table puts it there from requirement row 1940 of requirement_normal_events:
+	/// NPC 1, event 1000001, the sample adventure) stands there with its icon; a tap on it sends the player to the NPC's
+	/// stop point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, the event
+	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
+	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
+	/// sent as seen (with the choice's result), the server keeps it, the NPC no longer pops up (no repeat), and the
+	/// player waits for taps again.
 	/// </summary>
 	[Fact]
-	public void NpcIsTalkedToAndStartsItsEvent()
+	public void NpcTalkPlaysItsStoryToTheEnd()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -177,8 +135,39 @@ public class FieldTests
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
 			Assert.True(area.player.isEvent);
 			Assert.True(QuestManager.IsInProgress);
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
+
+			bool sawPicture = false;
+			bool sawChosenLine = false;
+			for (int i = 0; i < 30 && AdventureManager.IsPlaying; i++)
+			{
+				if (PlayerScene.Show().Contains("一緒に行く"))
+				{
+					Assert.True(PlayerScene.Tap("mPartsParent/mPartsPrefab", "OnSelect"));
+				}
+				else if (PlayerScene.FindActive("mAdventurePanel/GameObject") != null)
+				{
+					// the picture is up: a tap anywhere hides it
+					sawPicture = true;
+					Assert.True(PlayerScene.Tap("mAdventurePanel/GameObject", "OnClick"));
+				}
+				else
+				{
+					PlayerScene.Tap("mMessageWindow", "OnClick");
+				}
+				EngineLoop.Run(1f);
+				sawChosenLine |= PlayerScene.Show().Contains("じゃあ一緒に行こう。");
+				Assert.DoesNotContain("あとで会おうね。", PlayerScene.Show());
+			}
+			Assert.True(sawChosenLine);
+			Assert.True(sawPicture);
+			Assert.False(AdventureManager.IsPlaying);
+			Assert.True(EngineLoop.RunUntil(() => !QuestManager.IsInProgress, 10f));
+			EventStatusData seen = GameManager.EventStatuses.GetListItemAtType(1000001L);
+			Assert.True(seen.IsCleared);
+			Assert.Equal(GlobalDefinition.EVENT_SELECT_RESULT_START_ID, seen.LastResult);
+			Assert.DoesNotContain(QuestManager.NpcPopupTable, p => p.npcId == 1);
+			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
 		}
 	}
 

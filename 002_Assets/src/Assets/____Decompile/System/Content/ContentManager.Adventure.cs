@@ -12,10 +12,13 @@ internal sealed partial class ContentManager
 	/// 頼んだクラスごとのパラメータ(CommonDirFunctionParameter などを持つ GameObject).
 	internal static readonly Dictionary<Type, GameObject> FromClassParameterList = new Dictionary<Type, GameObject>();
 
-	/// コンテンツIDで切り替え(IDはクラス名).
+	/// コンテンツIDで切り替え(IDはクラス名). 今のコンテンツへは切り替えない (アドベンチャー後に戻すだけ: 読み直さない).
 	internal static void ChangeContent(string contentId)
 	{
-		ReqChangeContentFromClass(contentId);
+		if (contentId != NowContentId)
+		{
+			ReqChangeContentFromClass(contentId);
+		}
 	}
 
 	/// コンテンツのプレハブを読む(本体リソースから).
