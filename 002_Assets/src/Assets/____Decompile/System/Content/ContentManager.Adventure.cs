@@ -12,14 +12,13 @@ internal sealed partial class ContentManager
 	/// 頼んだクラスごとのパラメータ(CommonDirFunctionParameter などを持つ GameObject).
 	internal static readonly Dictionary<Type, GameObject> FromClassParameterList = new Dictionary<Type, GameObject>();
 
-	/// コンテンツIDで切り替え(IDはクラス名). 今のコンテンツならそのまま(アドベンチャーはその上で再生され、開いた側が続きを待つ).
+	/// コンテンツIDで切り替え(IDはクラス名). 今のコンテンツへは切り替えない (アドベンチャー後に戻すだけ: 読み直さない).
 	internal static void ChangeContent(string contentId)
 	{
-		if (contentId == NowContentId)
+		if (contentId != NowContentId)
 		{
-			return;
+			ReqChangeContentFromClass(contentId);
 		}
-		ReqChangeContentFromClass(contentId);
 	}
 
 	/// コンテンツのプレハブを読む(本体リソースから).
