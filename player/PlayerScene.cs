@@ -222,7 +222,7 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The adventure content prefab (AdventureAdditionalContent): the panel's fade and the character's fade report
+	/// The adventure content prefab (AdventureAdditionalContent): the panel's fade (a tween of the panel) and the character's fade report
 	/// their ends to the panel and to the character sprite (the prefab and its copy for a networked device, "_mp").
 	/// </summary>
 	private static void AdventurePrefab()
@@ -232,6 +232,7 @@ internal static class PlayerScene
 			GameObject prefab = Resources.Load<GameObject>(path);
 			var panel = Part<AdventurePanel>(prefab.GetComponent<AdventureAdditionalContent>(), "mAdventurePanel");
 			var fade = Part<iTweenSettingValueFloat>(panel, "mFadeTween");
+			fade.tweenTarget = panel.gameObject;
 			fade.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
 			var character = Part<AdventurePanelCharacterSprite>(panel, "mCharacterSprite");
 			Part<iTweenSettingValueFloat>(character, "mFadeTween").AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, character.gameObject, "OnCompleteCharacterFade");
