@@ -114,8 +114,8 @@ public class FieldTests
 	/// stop point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, the event
 	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
 	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
-	/// sent as seen (with the choice's result), the server keeps it, the NPC no longer pops up (no repeat), and the
-	/// player waits for taps again.
+	/// sent as seen (with the choice's result), the server keeps it, the NPC's talk goes on to its next event for the
+	/// time of day, and the player waits for taps again.
 	/// </summary>
 	[Fact]
 	public void NpcTalkPlaysItsStoryToTheEnd()
@@ -166,7 +166,10 @@ public class FieldTests
 			EventStatusData seen = GameManager.EventStatuses.GetListItemAtType(1000001L);
 			Assert.True(seen.IsCleared);
 			Assert.Equal(GlobalDefinition.EVENT_SELECT_RESULT_START_ID, seen.LastResult);
-			Assert.DoesNotContain(QuestManager.NpcPopupTable, p => p.npcId == 1);
+			// row 1940 does not repeat; the NPC's talk event row 1060 (requirement_talk_events) goes on with the next event of
+			// its chain for the time of day (morning 1060001, evening 1060002, night 1060003), which needs 1000001 seen
+			long next = 1060000 + TimeSlotDatabase.GetTimeSlot(GameManager.GameTime).id;
+			Assert.Equal(next, QuestManager.NpcPopupTable.Single(p => p.npcId == 1).requirementData.event_id);
 			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
 		}
 	}

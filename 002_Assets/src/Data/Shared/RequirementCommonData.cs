@@ -373,7 +373,8 @@ internal abstract class RequirementCommonData : DatabaseData
 	}
 
 	/// <summary>
-	/// id が種類ごとの範囲にあるか (min == max == 0 なら範囲なし)
+	/// important (指定されていれば) が種類ごとの範囲にあるか (min == max == 0 なら範囲なし). id ではない: 会話イベントから
+	/// 作る通常イベントの条件は id が 1 から振られ (RequirementTalkEventDatabase), important は会話イベントのもの
 	/// </summary>
 	protected void CheckBase(int min, int max)
 	{
@@ -381,9 +382,9 @@ internal abstract class RequirementCommonData : DatabaseData
 		{
 			throw new Exception("nameは必須. id=" + id);
 		}
-		if ((min != 0 || max != 0) && (id < min || max < id))
+		if ((min != 0 || max != 0) && IsSet(important) && (important < min || max < important))
 		{
-			throw new Exception("idは " + min + "～" + max + " の範囲. id=" + id + " name=[" + name + "]");
+			throw new Exception("importantは " + min + "～" + max + " の範囲. important=" + important + " id=" + id + " name=[" + name + "]");
 		}
 	}
 
@@ -456,7 +457,31 @@ internal abstract class RequirementCommonData : DatabaseData
 		{
 			return false;
 		}
+		// 時間帯: イベント判定の時間帯 (QuestManager.EventTimeSlot) の id が start～end
+		TimeSlotData timeSlot = QuestManager.EventTimeSlot;
+		if (timeSlot != null && ((IsSet(condition_timeslot_id_start) && timeSlot.id < condition_timeslot_id_start)
+			|| (IsSet(condition_timeslot_id_end) && condition_timeslot_id_end < timeSlot.id)))
+		{
+			return false;
+		}
+		// 前のイベント (会話イベントの連なりでは一つ前のイベント): 済んでいる (Non も) / 済んでいない; 二つなら And / Or
+		if (IsSet(condition_event_id_1))
+		{
+			bool first = IsEventStatusValid(condition_event_id_1, condition_event_logical_type_1);
+			if (IsSet(condition_event_id_2) == false)
+			{
+				return first;
+			}
+			bool second = IsEventStatusValid(condition_event_id_2, condition_event_logical_type_2);
+			return condition_event_method == RequirementMethodType.Or ? (first || second) : (first && second);
+		}
 		return true;
+	}
+
+	private static bool IsEventStatusValid(long eventId, RequirementEventLogicalType type)
+	{
+		bool cleared = GameManager.EventStatuses.GetListItemAtType(eventId).IsCleared;
+		return type == RequirementEventLogicalType.NotClear ? cleared == false : cleared;
 	}
 
 	private static bool IsQuestStatusValid(int questId, RequirementQuestAcceptStatus status)

@@ -234,6 +234,8 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 		}
 		npcPopupTables.Clear();
 		AddNpcPopups(Database<RequirementNormalEventDatabase, RequirementNormalEventData>.AllData);
+		// 会話イベント: 時間帯ごとのイベントの連なりを展開した通常イベントの条件 (RequirementTalkEventDatabase.AfterSetup)
+		AddNpcPopups(RequirementTalkEventDatabase.Requirements ?? new List<RequirementNormalEventData>());
 		AddNpcPopups(Database<RequirementQuestEventDatabase, RequirementQuestEventData>.AllData);
 		AddNpcPopups(Database<RequirementFunctionNpcDatabase, RequirementFunctionNpcData>.AllData);
 		GameManager.UpdateQuestAcceptCount();
