@@ -42,6 +42,7 @@ internal static class PlayerScene
 		AdventurePrefab();
 		OpenSpacePrefab();
 		MapMenuPrefab();
+		CharacterMakePrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -246,6 +247,44 @@ internal static class PlayerScene
 		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
 		button.ClickTarget = menu.gameObject;
 		button.ClickFunc = "OnButtonClick";
+	}
+
+	/// <summary>
+	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
+	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
+	/// move-in and move-out ends to their step.
+	/// </summary>
+	private static void CharacterMakePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
+		var make = prefab.GetComponent<CharacterMakeContent>();
+		if ((string)typeof(CharacterMakeContent).GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make) == "chr01_01")
+		{
+			return;
+		}
+		Set(make, "mapKey", "chr01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
+		{
+			GameObject holder = Child(prefab, points, Vector3.zero);
+			foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
+			{
+				Child(holder.transform, key, Vector3.zero);
+			}
+			Set(make, points, holder);
+		}
+		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
+		{
+			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);
+			bool complete = step.GetType().GetMethod("OnCompleteMoveIn", BindingFlags.Instance | BindingFlags.NonPublic) != null;
+			foreach (FieldInfo f in step.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
+			{
+				((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
+			}
+		}
 	}
 
 	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>

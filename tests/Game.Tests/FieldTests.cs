@@ -9,7 +9,7 @@ public class FieldTests
 {
 	/// <summary>
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up
-	/// and logs in), the masters in; the resident adventure manager added as the game's scene holds it.
+	/// and logs in), the masters in.
 	/// </summary>
 	private static void StartAndLogIn(GameServerProcess server)
 	{
@@ -21,13 +21,6 @@ public class FieldTests
 		Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && !string.IsNullOrEmpty(ContentManager.NowContentId) && ContentManager.NowContentId != "TitleContent", 60f));
 		// the log-in has loaded the masters and the user, and opened the opening's first content
 		EngineLoop.Run(2f);
-		// the raid job the user took (the scenario's <job> tag names it)
-		GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
-		if (AdventureManager.instance == null)
-		{
-			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
-		}
-		EngineLoop.Step();
 	}
 
 	/// <summary>
@@ -123,7 +116,6 @@ public class FieldTests
 		using (var server = new GameServerProcess())
 		{
 			OpenSpaceContent area = OpenArea(server);
-			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
 			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
 
@@ -179,8 +171,7 @@ public class FieldTests
 	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
 	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
 	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
-	/// gacha opens. The screen prefab's inspector values are set as it holds them (map, move points, the UI camera,
-	/// the steps' window tweens reporting their ends to the steps).
+	/// gacha opens. (The screen prefab's inspector values are the player scene's; its buttons are made here.)
 	/// </summary>
 	[Fact]
 	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
@@ -188,32 +179,6 @@ public class FieldTests
 		using (var server = new GameServerProcess())
 		{
 			StartAndLogIn(server);
-			GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
-			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			MenuATests.Inspector(typeof(CharacterMakeContent), null, "mapKey", "chr01_01");
-			Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
-			var make = prefab.GetComponent<CharacterMakeContent>();
-			foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
-			{
-				var holder = Child(prefab, points, Vector3.zero);
-				foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
-				{
-					Child(holder.transform, key, Vector3.zero);
-				}
-				Field(make, points, holder);
-			}
-			Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
-			foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
-			{
-				var step = (Component)Field(make, stepName);
-				bool complete = step.GetType().GetMethod("OnCompleteMoveIn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
-				foreach (var f in step.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
-				{
-					((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
-				}
-			}
-
 			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
 			var c = (CharacterMakeContent)ContentManager.NowContent;
