@@ -9,7 +9,7 @@ public class FieldTests
 {
 	/// <summary>
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up
-	/// and logs in), the masters in; the resident adventure manager added as the game's scene holds it.
+	/// and logs in), the masters in.
 	/// </summary>
 	private static void StartAndLogIn(GameServerProcess server)
 	{
@@ -21,13 +21,6 @@ public class FieldTests
 		Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && !string.IsNullOrEmpty(ContentManager.NowContentId) && ContentManager.NowContentId != "TitleContent", 60f));
 		// the log-in has loaded the masters and the user, and opened the opening's first content
 		EngineLoop.Run(2f);
-		// the raid job the user took (the scenario's <job> tag names it)
-		GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
-		if (AdventureManager.instance == null)
-		{
-			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
-		}
-		EngineLoop.Step();
 	}
 
 	/// <summary>
@@ -114,8 +107,8 @@ public class FieldTests
 	/// stop point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, the event
 	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
 	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
-	/// sent as seen (with the choice's result), the server keeps it, the NPC no longer pops up (no repeat), and the
-	/// player waits for taps again.
+	/// sent as seen (with the choice's result), the server keeps it, the NPC's talk goes on to its next event for the
+	/// time of day, and the player waits for taps again.
 	/// </summary>
 	[Fact]
 	public void NpcTalkPlaysItsStoryToTheEnd()
@@ -123,7 +116,6 @@ public class FieldTests
 		using (var server = new GameServerProcess())
 		{
 			OpenSpaceContent area = OpenArea(server);
-			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
 			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
 
@@ -166,7 +158,10 @@ public class FieldTests
 			EventStatusData seen = GameManager.EventStatuses.GetListItemAtType(1000001L);
 			Assert.True(seen.IsCleared);
 			Assert.Equal(GlobalDefinition.EVENT_SELECT_RESULT_START_ID, seen.LastResult);
-			Assert.DoesNotContain(QuestManager.NpcPopupTable, p => p.npcId == 1);
+			// row 1940 does not repeat; the NPC's talk event row 1060 (requirement_talk_events) goes on with the next event of
+			// its chain for the time of day (morning 1060001, evening 1060002, night 1060003), which needs 1000001 seen
+			long next = 1060000 + TimeSlotDatabase.GetTimeSlot(GameManager.GameTime).id;
+			Assert.Equal(next, QuestManager.NpcPopupTable.Single(p => p.npcId == 1).requirementData.event_id);
 			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
 		}
 	}
@@ -176,8 +171,7 @@ public class FieldTests
 	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
 	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
 	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
-	/// gacha opens. The screen prefab's inspector values are set as it holds them (map, move points, the UI camera,
-	/// the steps' window tweens reporting their ends to the steps).
+	/// gacha opens. (The screen prefab's inspector values are the player scene's; its buttons are made here.)
 	/// </summary>
 	[Fact]
 	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
@@ -185,32 +179,6 @@ public class FieldTests
 		using (var server = new GameServerProcess())
 		{
 			StartAndLogIn(server);
-			GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
-			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			MenuATests.Inspector(typeof(CharacterMakeContent), null, "mapKey", "chr01_01");
-			Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
-			var make = prefab.GetComponent<CharacterMakeContent>();
-			foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
-			{
-				var holder = Child(prefab, points, Vector3.zero);
-				foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
-				{
-					Child(holder.transform, key, Vector3.zero);
-				}
-				Field(make, points, holder);
-			}
-			Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
-			foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
-			{
-				var step = (Component)Field(make, stepName);
-				bool complete = step.GetType().GetMethod("OnCompleteMoveIn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
-				foreach (var f in step.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
-				{
-					((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
-				}
-			}
-
 			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
 			var c = (CharacterMakeContent)ContentManager.NowContent;
