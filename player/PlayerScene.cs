@@ -39,6 +39,8 @@ internal static class PlayerScene
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
+		DamageNumberPrefab();
+		BattleAnimatorController();
 		go.SetActive(true);
 		return go;
 	}
@@ -46,7 +48,7 @@ internal static class PlayerScene
 	/// <summary>
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
-	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
+	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager, MissionTutorialManager; a raid's RaidMissionController
 	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
@@ -62,7 +64,7 @@ internal static class PlayerScene
 			mission.mainCamera.GetComponent<MissionCamera>();
 			// the battle's fog setting (the battle's fade-in finds it)
 			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
-			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager) };
+			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager), typeof(MissionTutorialManager) };
 			if (path != SampleMissionContent.PREFAB_NAME)
 			{
 				managers.Add(typeof(RaidMissionController));
@@ -186,6 +188,49 @@ internal static class PlayerScene
 		setter.ClickTarget = prefab;
 		setter.ClickFunc = "OnButtonClick";
 		ok.GetComponent<DialogResultHolder>().result = DialogButtonId.Ok.ToString();
+	}
+
+	/// <summary>
+	/// The battle models' animator controller (their prefabs are missing): a trigger leads to the state the game's own
+	/// animation tables (PlayerCharacterOnMission's, EnemyCommonData's) pair with it first; a start state goes on to its
+	/// loop, dying to the dead pose; idle, run, the loops and the dead pose loop; the rest end back in idle.
+	/// </summary>
+	private static void BattleAnimatorController()
+	{
+		foreach (Type type in new[] { typeof(PlayerCharacterOnMission), typeof(EnemyCommonData) })
+		{
+			foreach (object data in (Array)type.GetField("AnimationDataArray", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+			{
+				string state = (string)data.GetType().GetField("stateInfoName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
+				string trigger = (string)data.GetType().GetField("triggerName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
+				if (trigger.Length > 0 && !Animator.TriggerStates.ContainsKey(trigger))
+				{
+					Animator.TriggerStates[trigger] = state;
+				}
+				if (state.EndsWith(" Loop"))
+				{
+					Animator.LoopStates.Add(state);
+					Animator.ExitStates[state.Replace(" Loop", " Start")] = state;
+				}
+			}
+		}
+		Animator.LoopStates.UnionWith(new[] { "Base Layer.Idle", "Base Layer.Run", "Base Layer.Dead" });
+		Animator.ExitStates["Base Layer.Die"] = "Base Layer.Dead";
+		Animator.EntryState = "Base Layer.Idle";
+	}
+
+	/// <summary>
+	/// The battle UI prefab's damage digits (CommonUIAdditionalContent.damageNumberSource, one prefab a digit 0-9, which
+	/// Damage.ShowNumber copies): each a DamageNumber with its digit's sprite.
+	/// </summary>
+	private static void DamageNumberPrefab()
+	{
+		Resources.Load<GameObject>(CommonUIAdditionalContent.PREFAB_NAME).GetComponent<CommonUIAdditionalContent>().damageNumberSource = Enumerable.Range(0, 10).Select(i =>
+		{
+			GameObject digit = Resources.Load<GameObject>("Mission/DamageNumber" + i + "/DamageNumber");
+			digit.transform.Find("sprite").GetComponent<UISprite>().spriteName = "damage_number_" + i;
+			return digit;
+		}).ToArray();
 	}
 
 	/// <summary>

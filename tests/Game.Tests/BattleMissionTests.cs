@@ -144,13 +144,13 @@ public class BattleMissionTests
 		mission.guiCamera = new GameObject("GUI Camera").AddComponent<Camera>();
 		mission.openingBattle = true;
 		EnemyCommonData enemy = MakeEnemy(5000);
-		// A slime as the wave makes it: its data row (HP, attack, the tackle ability 1000001) from the master data.
+		// A slime as the wave makes it: its data row (HP, attack, the scratch ability 5101030) from the master data.
 		SetupMasterData("game_constants", "enemies", "enemy_abilities");
 		enemy.InitializeData(Database<EnemyDatabase, EnemyData>.Get(1));
 		Assert.True(EngineLoop.RunUntil(() => enemy.targetPC == player, 5f), "enemy target " + enemy.targetPC + " ai " + (enemy.aiController == null ? "none" : enemy.aiController.DebugLogText()));
-		// It readies its master-data ability (the slime's tackle) at the player.
+		// It readies its master-data ability (the slime's scratch) at the player.
 		Assert.True(EngineLoop.RunUntil(() => enemy.abilityController.abilityTarget == player.attribute, 10f), "ai " + enemy.aiController.DebugLogText());
-		Assert.Equal(1000001, enemy.abilityController.preparedAbility.abilityID);
+		Assert.Equal(5101030, enemy.abilityController.preparedAbility.abilityID);
 		UnityEngine.Object.Destroy(enemy.gameObject);
 		mission.openingBattle = false;
 	}
@@ -220,6 +220,111 @@ public class BattleMissionTests
 		UnityEngine.Object.Destroy(monitor);
 		UnityEngine.Object.Destroy(raidObject);
 		UnityEngine.Object.Destroy(label.gameObject);
+	}
+
+	// A message sent as the menus send it (MenuMessage.Run on a running coroutine), until it is answered.
+	private static void Send(MenuMessageBase message)
+	{
+		bool done = false;
+		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
+		Assert.True(EngineLoop.RunUntil(() => done, 10f));
+		Assert.True(message.IsSuccess);
+	}
+
+	private static System.Collections.IEnumerator Answered(System.Collections.IEnumerator run, Action done)
+	{
+		yield return GameManager.Instance.StartCoroutine(run);
+		done();
+	}
+
+	/// <summary>
+	/// Mission 1 started as the party select starts it (the server's start message, then SampleMissionContent with its
+	/// answer) by a user who wears a sword, from a settled home; at the first wave's go sign the player enters the wave's
+	/// field as the map prefab's entrance trigger lets him (not in the project: the test sets the battle on and the field's walls at ±20).
+	/// </summary>
+	private static MissionController StartMission(GameServerProcess server)
+	{
+		var missionData = new MissionController.MissionStartRecieveData();
+		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+		{
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+			EngineLoop.Run(2f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			missionData.missionId = 1;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+		}, new MissionContentDelivery(missionData), "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+		MissionController mission = MissionController.Instance;
+		Assert.True(EngineLoop.RunUntil(() => mission.aiController != null && mission.aiController.DebugLogText().Contains("InBattleWait"), 30f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
+		MissionObjective field = mission.objectives[0];
+		field.northEnd.position = new Vector3(0f, 0f, 20f);
+		field.southEnd.position = new Vector3(0f, 0f, -20f);
+		field.eastEnd.position = new Vector3(20f, 0f, 0f);
+		field.westEnd.position = new Vector3(-20f, 0f, 0f);
+		mission.inBattle = true;
+		mission.missionProgress++;
+		return mission;
+	}
+
+	/// <summary>
+	/// J31: in the mission the hero (his sword's cut 100, attack 10 + 12) picks a slime of the first wave, auto-attacks it
+	/// and Damage takes the hit off its HP, whose amount the damage digits (DamageNumber) show; he goes on until the
+	/// wave's two slimes (120 HP) are dead.
+	/// </summary>
+	[Fact]
+	public void HeroAutoAttacksTheWaveAndTheDamageShows()
+	{
+		using (var server = new GameServerProcess())
+		try
+		{
+			MissionController mission = StartMission(server);
+			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
+			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<DamageNumber>().Length > 0, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
+			EnemyCommonData hit = Array.Find(slimes, e => e.attribute.HP < 120);
+			Assert.Same(hit, mission.thePlayer.targetEnemy);
+			DamageNumber[] digits = UnityEngine.Object.FindObjectsOfType<DamageNumber>();
+			Array.Sort(digits, (a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
+			Assert.Equal((120 - hit.attribute.HP).ToString(), string.Concat(Array.ConvertAll(digits, d => d.GetComponentInChildren<UISprite>().spriteName.Replace("damage_number_", string.Empty))));
+			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => !e.alive), 30f), "slimes " + slimes[0].attribute.HP + " " + slimes[1].attribute.HP);
+		}
+		finally
+		{
+			// the next test starts its own player (the battle's objects would stay otherwise)
+			EngineLoop.Reset();
+		}
+	}
+
+	/// <summary>
+	/// J32: the first wave's slimes (their master row's scratch 5101030) wait for the battle, take the player as their
+	/// target and scratch him: his HP goes down.
+	/// </summary>
+	[Fact]
+	public void WaveEnemiesTargetThePlayerAndHitHim()
+	{
+		using (var server = new GameServerProcess())
+		try
+		{
+			MissionController mission = StartMission(server);
+			PlayerCharacterOnMission player = mission.thePlayer;
+			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
+			Assert.All(slimes, e => Assert.Null(e.targetPC));
+			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => e.targetPC == player), 10f));
+			Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < player.attribute.HP_MAX, 20f), "slime " + slimes[0].aiController.DebugLogText());
+			Assert.Contains(slimes, e => e.abilityController.preparedAbility != null && e.abilityController.preparedAbility.abilityID == 5101030);
+		}
+		finally
+		{
+			// the next test starts its own player (the battle's objects would stay otherwise)
+			EngineLoop.Reset();
+		}
 	}
 }
 

@@ -55,11 +55,14 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A prefab's copy, built as an asset, joins the scene.</summary>
+		/// <summary>A prefab's copy, built as an asset, joins the scene (once).</summary>
 		internal void EnterScene()
 		{
+			if (this.isAsset)
+			{
+				sceneObjects.Add(this);
+			}
 			this.isAsset = false;
-			sceneObjects.Add(this);
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()

@@ -236,6 +236,11 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		private static bool IsCharacter(Type type)
+		{
+			return type != null && (type.Name == "CombatCharacterData" || IsCharacter(type.BaseType));
+		}
+
 		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
 		private const int WIDGET_ROW = 10;
 
@@ -475,6 +480,10 @@ namespace UnityEngine
 					else if (ft.GetInterfaces().Any(i => i.Name == "IContent"))
 					{
 						// a content is the root of a prefab of its own: another prefab's reference to one is empty (its script finds the open one)
+					}
+					else if (IsCharacter(ft))
+					{
+						// so is a battle character (a loaded model): a marker's or a part's reference to one is empty (the mission sets it)
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, WrapMode, Animator, AnimatorStateInfo,
 // RuntimeAnimatorController and the animator enums (Unity engine, not rebuilt): they keep what is played and
 // the parameters set, and move no bone. Clips are art that is missing: a clip named by the game is a blank
-// clip of 0 seconds; an animator state lasts 1 second. Times are measured on Time.time.
+// clip of 0 seconds; an animator state lasts 1 second. Times are measured on Time.time. The animator controllers
+// are art too: the player scene gives the one the battle models share (Animator.TriggerStates...).
 // Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
 using System.Collections.Generic;
 
@@ -225,6 +226,15 @@ namespace UnityEngine
 			get { return Quaternion.identity; }
 		}
 
+		/// <summary>
+		/// The missing models' animator controller, as the player scene gives it: the state a trigger leads to (the
+		/// trigger is used up); a state that does not loop goes, after its length, on to its exit state or back to the entry state.
+		/// </summary>
+		public static readonly Dictionary<string, string> TriggerStates = new Dictionary<string, string>();
+		public static readonly Dictionary<string, string> ExitStates = new Dictionary<string, string>();
+		public static readonly HashSet<string> LoopStates = new HashSet<string>();
+		public static string EntryState;
+
 		public void Play(string stateName)
 		{
 			currentState = (stateName.IndexOf('.') >= 0) ? stateName : "Base Layer." + stateName;
@@ -233,6 +243,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			if (currentState != null && EntryState != null && !LoopStates.Contains(currentState) && (Time.time - stateStart) * speed >= StateLength)
+			{
+				Play(ExitStates.TryGetValue(currentState, out string exit) ? exit : EntryState);
+			}
 			return new AnimatorStateInfo(currentState, StateLength, (Time.time - stateStart) * speed);
 		}
 
@@ -270,7 +284,11 @@ namespace UnityEngine
 
 		public void SetTrigger(string name)
 		{
-			parameters[name] = true;
+			parameters[name] = !TriggerStates.ContainsKey(name);
+			if (TriggerStates.ContainsKey(name))
+			{
+				Play(TriggerStates[name]);
+			}
 		}
 
 		public void ResetTrigger(string name)
