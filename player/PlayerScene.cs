@@ -39,6 +39,14 @@ internal static class PlayerScene
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
+		AdventurePrefab();
+		OpenSpacePrefab();
+		MapMenuPrefab();
+		CharacterMakePrefab();
+		NavigationPrefab();
+		DialogButtons();
+		DamageNumberPrefab();
+		BattleAnimatorController();
 		go.SetActive(true);
 		return go;
 	}
@@ -46,7 +54,7 @@ internal static class PlayerScene
 	/// <summary>
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
-	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager; a raid's RaidMissionController
+	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager, MissionTutorialManager; a raid's RaidMissionController
 	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
@@ -62,7 +70,7 @@ internal static class PlayerScene
 			mission.mainCamera.GetComponent<MissionCamera>();
 			// the battle's fog setting (the battle's fade-in finds it)
 			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
-			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager) };
+			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager), typeof(MissionTutorialManager) };
 			if (path != SampleMissionContent.PREFAB_NAME)
 			{
 				managers.Add(typeof(RaidMissionController));
@@ -90,7 +98,7 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
+	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
 	/// nothing), each reporting its end to the other menu's EndMove with the button.
@@ -101,6 +109,8 @@ internal static class PlayerScene
 		HomeAdditionalContent menu = prefab.GetComponent<HomeAdditionalContent>();
 		menu.mFadePlayer.eventReceiver = prefab;
 		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		// the skip button shows only while the tutorial home waits
+		menu.mSkipButton.SetActive(false);
 		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
 		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
 
@@ -189,6 +199,49 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The battle models' animator controller (their prefabs are missing): a trigger leads to the state the game's own
+	/// animation tables (PlayerCharacterOnMission's, EnemyCommonData's) pair with it first; a start state goes on to its
+	/// loop, dying to the dead pose; idle, run, the loops and the dead pose loop; the rest end back in idle.
+	/// </summary>
+	private static void BattleAnimatorController()
+	{
+		foreach (Type type in new[] { typeof(PlayerCharacterOnMission), typeof(EnemyCommonData) })
+		{
+			foreach (object data in (Array)type.GetField("AnimationDataArray", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+			{
+				string state = (string)data.GetType().GetField("stateInfoName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
+				string trigger = (string)data.GetType().GetField("triggerName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
+				if (trigger.Length > 0 && !Animator.TriggerStates.ContainsKey(trigger))
+				{
+					Animator.TriggerStates[trigger] = state;
+				}
+				if (state.EndsWith(" Loop"))
+				{
+					Animator.LoopStates.Add(state);
+					Animator.ExitStates[state.Replace(" Loop", " Start")] = state;
+				}
+			}
+		}
+		Animator.LoopStates.UnionWith(new[] { "Base Layer.Idle", "Base Layer.Run", "Base Layer.Dead" });
+		Animator.ExitStates["Base Layer.Die"] = "Base Layer.Dead";
+		Animator.EntryState = "Base Layer.Idle";
+	}
+
+	/// <summary>
+	/// The battle UI prefab's damage digits (CommonUIAdditionalContent.damageNumberSource, one prefab a digit 0-9, which
+	/// Damage.ShowNumber copies): each a DamageNumber with its digit's sprite.
+	/// </summary>
+	private static void DamageNumberPrefab()
+	{
+		Resources.Load<GameObject>(CommonUIAdditionalContent.PREFAB_NAME).GetComponent<CommonUIAdditionalContent>().damageNumberSource = Enumerable.Range(0, 10).Select(i =>
+		{
+			GameObject digit = Resources.Load<GameObject>("Mission/DamageNumber" + i + "/DamageNumber");
+			digit.transform.Find("sprite").GetComponent<UISprite>().spriteName = "damage_number_" + i;
+			return digit;
+		}).ToArray();
+	}
+
+	/// <summary>
 	/// The deck editor's filter dialog (DeckMakeDialogFilter) has one check box per filter (its Checkbox values up to
 	/// Max), each a child of the dialog; its edit mode five ability chains that a tap opens.
 	/// </summary>
@@ -244,6 +297,229 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The adventure content prefab (AdventureAdditionalContent): the panel's fade (a tween of the panel) and the character's fade report
+	/// their ends to the panel and to the character sprite (the prefab and its copy for a networked device, "_mp").
+	/// </summary>
+	private static void AdventurePrefab()
+	{
+		foreach (string path in new[] { AdventureManager.AdventureAdditionalContentPath, AdventureManager.AdventureAdditionalContentPath + "_mp" })
+		{
+			GameObject prefab = Resources.Load<GameObject>(path);
+			var panel = Part<AdventurePanel>(prefab.GetComponent<AdventureAdditionalContent>(), "mAdventurePanel");
+			var fade = Part<iTweenSettingValueFloat>(panel, "mFadeTween");
+			fade.tweenTarget = panel.gameObject;
+			fade.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			var character = Part<AdventurePanelCharacterSprite>(panel, "mCharacterSprite");
+			Part<iTweenSettingValueFloat>(character, "mFadeTween").AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, character.gameObject, "OnCompleteCharacterFade");
+		}
+	}
+
+	/// <summary>
+	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): the open space's icon is a button
+	/// that reports its click to the menu ("tap objectOpenspace OnClick") and changes the scene to the open space.
+	/// </summary>
+	private static void MapMenuPrefab()
+	{
+		EvlatroMapMenu menu = Resources.Load<GameObject>("Menu/Common/EvlatroMapMenu/EvlatroMapMenu").GetComponent<EvlatroMapMenu>();
+		var icon = (GameObject)typeof(EvlatroMapMenu).GetField("objectOpenspace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		icon.GetComponent<SceneChangeEvent>().sceneID = typeof(OpenSpaceContent).Name;
+		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
+		button.ClickTarget = menu.gameObject;
+		button.ClickFunc = "OnButtonClick";
+	}
+
+	/// <summary>
+	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
+	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
+	/// move-in and move-out ends to their step.
+	/// </summary>
+	private static void CharacterMakePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
+		var make = prefab.GetComponent<CharacterMakeContent>();
+		if ((string)typeof(CharacterMakeContent).GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make) == "chr01_01")
+		{
+			return;
+		}
+		Set(make, "mapKey", "chr01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
+		{
+			GameObject holder = Child(prefab, points, Vector3.zero);
+			foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
+			{
+				Child(holder.transform, key, Vector3.zero);
+			}
+			Set(make, points, holder);
+		}
+		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
+		{
+			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);
+			bool complete = step.GetType().GetMethod("OnCompleteMoveIn", BindingFlags.Instance | BindingFlags.NonPublic) != null;
+			foreach (FieldInfo f in step.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
+			{
+				((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
+			}
+		}
+	}
+
+	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>
+	private static T Part<T>(Component owner, string field) where T : Component
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		if (f.GetValue(owner) == null)
+		{
+			f.SetValue(owner, owner.transform.Find(field).GetComponent<T>());
+		}
+		return (T)f.GetValue(owner);
+	}
+
+	/// <summary>
+	/// The open space (OpenSpaceContent) prefab and its map ope01_01: the map's ground and collision roots; the
+	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
+	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
+	/// waypoints joined); the adventure and scene point holders, the adventure point 1 an NPC's stand point (its
+	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
+	/// stop point in front of it).
+	/// </summary>
+	private static void OpenSpacePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
+		var area = prefab.GetComponent<OpenSpaceContent>();
+		if (area.mapKey == "ope01_01")
+		{
+			return;
+		}
+		Set(area, "mMapKey", "ope01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+		Child(map.transform, "Map_Collision", Vector3.zero);
+
+		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+		playerCamera.completeTaeget = area.player.transform;
+		playerCamera.completeFunc = "OnStartCameraControll";
+		playerCamera.manager = area.cameraPointManager;
+		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+		GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+		a.neighbors = new List<GameObject> { b.gameObject };
+		b.neighbors = new List<GameObject> { a.gameObject };
+		Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+
+		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
+		Set(area, "mAdventurePoints", points);
+		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+		point.AddComponent<CapsuleCollider>();
+		var starter = point.AddComponent<EvlatroAdventureStarter>();
+		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+		var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+		end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+		Set(starter, "endSetting", end);
+		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+		Set(iconPoint, "mBasePoint", point);
+	}
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent;
+		child.transform.position = position;
+		return child;
+	}
+
+	/// <summary>An inspector value of a script (its serialized field, public or not, of the script's class or a base).</summary>
+	private static void Set(object script, string field, object value)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				f.SetValue(script, value);
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The navigation window's prefab (NavigationAdditionalContent_Sample): a fade-in ("NavigationWindowFadeIn") and a
+	/// fade-out value tween below the window, each updating the window's alpha and reporting its end to the window,
+	/// which reports the end of its fade to the navigation menu (OnComplete).
+	/// </summary>
+	private static void NavigationPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NavigationMenuAdditionalContent.PREFAB_NAME);
+		NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;
+		var window = (NavigationWindow)typeof(NavigationMenu).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		typeof(NavigationWindow).GetField("completeTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, menu.gameObject);
+		typeof(NavigationWindow).GetField("completeFunc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "OnComplete");
+		GameObject fade = window.transform.Find("fade").gameObject;
+		foreach (string key in new[] { "NavigationWindowFadeIn", "NavigationWindowFadeOut" })
+		{
+			iTweenSettingValueFloat tween = fade.AddComponent<iTweenSettingValueFloat>();
+			tween.key = key;
+			tween._from = key.EndsWith("In") ? 0f : 1f;
+			tween._to = key.EndsWith("In") ? 1f : 0f;
+			tween.time = 0.2f;
+			tween.tweenTarget = window.gameObject;
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_UPDATE, window.gameObject, "OnUpdateWindow");
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, window.gameObject, "OnComplete");
+		}
+	}
+
+	/// <summary>
+	/// The system dialog's and the take-over dialogs' buttons (their prefabs are missing), hidden until the dialog shows
+	/// them: each button reports a click to its dialog's handler and holds its result. The system dialog's buttons are Cancel, Ok, Yes, No in the order of its
+	/// button masks; the take-over input's second button quits (No, as its callers read a cancel) and its third decides (Yes); the take-over
+	/// confirmation's first is its OK.
+	/// </summary>
+	private static void DialogButtons()
+	{
+		var results = new Dictionary<Type, DialogButtonId[]>
+		{
+			{ typeof(SystemDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Ok, DialogButtonId.Yes, DialogButtonId.No } },
+			{ typeof(TakeOverInputDialog), new[] { DialogButtonId.Cancel, DialogButtonId.No, DialogButtonId.Yes } },
+			{ typeof(TakeOverConfirmDialog), new[] { DialogButtonId.Ok } },
+		};
+		foreach (Type dialog in results.Keys)
+		{
+			string path = (string)dialog.GetField("PREFAB_PATH", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			GameObject prefab = Resources.Load<GameObject>(path);
+			FieldInfo field = dialog.GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic);
+			var row = (Array)field.GetValue(prefab.GetComponent(dialog));
+			Array buttons = Array.CreateInstance(field.FieldType.GetElementType(), results[dialog].Length);
+			for (int i = 0; i < row.Length; i++)
+			{
+				// (hidden until the dialog shows the ones it uses)
+				var button = (MenuButtonSetterSimple)row.GetValue(i);
+				button.gameObject.SetActive(false);
+				if (i < buttons.Length)
+				{
+					button.ClickTarget = prefab;
+					button.ClickFunc = dialog == typeof(TakeOverInputDialog) ? "OnClickButton" : "OnButtonClick";
+					button.GetComponent<DialogResultHolder>().result = results[dialog][i].ToString();
+					buttons.SetValue(button, i);
+				}
+			}
+			field.SetValue(prefab.GetComponent(dialog), buttons);
+		}
+	}
+
+	/// <summary>
 	/// A tap on a button: NGUI's button message sends the handler to the object that listens, with the button
 	/// as argument. The message goes up from the button to the first object with a handler of that name,
 	/// else to the open content.
@@ -289,7 +565,7 @@ internal static class PlayerScene
 
 	private static bool HasHandler(GameObject go, string handler)
 	{
-		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(h => h.Name == handler));
 	}
 
 	/// <summary>An active object by name or path; "name#N" is the N-th active object of that name as show lists them.</summary>
