@@ -221,7 +221,8 @@ public class MenuBTests
 	/// <summary>
 	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
 	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
-	/// mode saves the deck, and the server keeps the chain with both abilities.
+	/// mode saves the deck, and the server keeps the chain with both abilities; one costing more than the user's limit is
+	/// refused with the editor's dialog.
 	/// </summary>
 	[Fact]
 	public void DeckEditTakesADraggedAbility()
@@ -235,7 +236,8 @@ public class MenuBTests
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
 			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
-				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
+				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
@@ -246,6 +248,15 @@ public class MenuBTests
 			Assert.True(PlayerScene.Pointer(false, "spriteEmptys1"));
 			EngineLoop.Run(2f);
 			Assert.Equal("iconParent", unused.transform.parent.name);
+			// an ability costing more than the user's cost limit: refused as the edit mode refuses it (its dialog), back in the list
+			DeckMakeAbilityIcon heavy = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 962 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + heavy.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys2"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_DECKMAKE_DIALOG_COST_OVER\""), 5f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("draggablePanel", heavy.transform.parent.name);
 			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
