@@ -73,7 +73,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J22: the term ranking (the home menu's ranking) opens on the user's own ranking: the current term's name, the
+	/// J22: the term ranking (the other menu's ranking) opens on the user's own ranking: the current term's name, the
 	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
 	/// with no points yet, on the red panel); the team ranking then ranks the teams by their members' points, and the
 	/// ranking in the user's team its members.
@@ -88,7 +88,7 @@ public class MenuBGuildTests
 			{
 				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
 			}
-			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}");
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}", homeMenu: "OnMenu/IconRank");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
 			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
 			Assert.Equal(new[] { "Rolf uiPanelBase1", "Mia uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());

@@ -60,7 +60,17 @@ public class MenuBTests
 		{
 			// the home settled (the day's login bonus and the device warning closed as a user closes them), then its menu's button
 			SettleHome();
-			Assert.True(PlayerScene.Tap("mHomeMenu", homeMenu));
+			// "OnMenu/<icon>": the home menu's menu button, then the other menu's button that shows the icon
+			string[] taps = homeMenu.Split('/');
+			Assert.True(PlayerScene.Tap("mHomeMenu", taps[0]));
+			if (taps.Length > 1)
+			{
+				Func<GameObject> button = () => UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName == taps[1] && s.transform.parent.name == "bottunBase"
+					&& s.gameObject.activeInHierarchy && s.transform.parent.localScale == Vector3.one).Select(s => s.transform.parent.gameObject).FirstOrDefault();
+				Assert.True(EngineLoop.RunUntil(() => button() != null, 10f));
+				EngineLoop.Run(1f);
+				button().SendMessage("OnClick");
+			}
 		}
 		else
 		{
@@ -81,13 +91,13 @@ public class MenuBTests
 		EngineLoop.Run(1f);
 	}
 
-	/// <summary>J27: mission select opens with the title bar showing the user's money and crystals.</summary>
+	/// <summary>J27: mission select (the home menu's mission button) opens with the title bar showing the user's money and crystals.</summary>
 	[Fact]
 	public void MissionSelectShowsTheUsersMoney()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(MissionSelectContent), () => GameManager.UserData.ReferenceValue.gill = 12345);
+			StartAndOpen(server, typeof(MissionSelectContent), kept: "{\"gill\":12345}", homeMenu: "OnMissionSelect");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"12,345\""), 10f));
 			Assert.Contains("spriteIcon1 sprite=AmountIconMoney", PlayerScene.Show());
 		}
