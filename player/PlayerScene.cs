@@ -47,6 +47,7 @@ internal static class PlayerScene
 		DialogButtons();
 		DamageNumberPrefab();
 		BattleAnimatorController();
+		MenuAPrefabs();
 		go.SetActive(true);
 		return go;
 	}
@@ -135,6 +136,54 @@ internal static class PlayerScene
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
 		}
+	}
+
+	/// <summary>
+	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
+	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
+	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
+	/// move-in to the window, or to the serial code's page.
+	/// </summary>
+	private static void MenuAPrefabs()
+	{
+		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
+		object downMenu = Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "downMenu");
+		foreach (GameObject button in (GameObject[])Field(downMenu, "buttonList"))
+		{
+			button.SetActive(false);
+			button.GetComponent<BoxCollider>();
+			foreach (string key in button.GetComponents<iTweenSettingScale>().Length == 2 ? new string[0] : new[] { "ScaleIn", "ScaleOut" })
+			{
+				iTweenSettingScale tween = button.AddComponent<iTweenSettingScale>();
+				tween.key = key;
+				tween.scale = key == "ScaleIn" ? Vector3.one : Vector3.zero;
+				tween.time = 0.2f;
+				tween.tweenTarget = button;
+				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, homeMenu, "EndMove");
+				tween.completeTargetParam = button;
+			}
+		}
+		var profile = Resources.Load<GameObject>(ProfileAdditionalContent.PREFAB_NAME).GetComponent<ProfileAdditionalContent>();
+		foreach (var window in new[] { (ProfileAdditionalContentInputWindow)Field(Field(profile, "nameEditWindow"), "inputWindow"), profile.commentEditWindow })
+		{
+			((MenuTween)Field(window, "menuTweenInputDialog")).SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
+		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+	}
+
+	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
+	private static object Field(object script, string field)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				return f.GetValue(script);
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
@@ -554,7 +603,7 @@ internal static class PlayerScene
 	internal static bool Type(string objectName, string text)
 	{
 		GameObject box = FindActive(objectName);
-		UIInput input = box == null ? null : box.GetComponentInChildren<UIInput>(true);
+		UIInput input = box == null ? null : box.GetComponentsInChildren<UIInput>(false).OrderByDescending(i => i.selected).FirstOrDefault() ?? box.GetComponentInChildren<UIInput>(true);
 		if (input == null)
 		{
 			return false;

@@ -35,10 +35,12 @@ internal static class Program
 			}
 			switch (words[0])
 			{
-				case "tap" when words.Length == 3:
-					if (!PlayerScene.Tap(words[1], words[2]))
+				case "tap" when words.Length >= 3:
+					// (an object's name may hold spaces: the handler is the last word)
+					string name = string.Join(" ", words, 1, words.Length - 2);
+					if (!PlayerScene.Tap(name, words[words.Length - 1]))
 					{
-						Console.WriteLine("no such object or handler: " + words[1] + " " + words[2]);
+						Console.WriteLine("no such object or handler: " + name + " " + words[words.Length - 1]);
 					}
 					EngineLoop.Run(0.5f);
 					break;
@@ -58,9 +60,16 @@ internal static class Program
 					EngineLoop.Run(0.5f);
 					break;
 				case "type" when words.Length >= 3:
-					if (!PlayerScene.Type(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1], words[0].Length) + words[1].Length).Trim()))
+					// (an object's name may hold spaces: the first words that name an object)
+					int k = 1;
+					while (k < words.Length - 2 && PlayerScene.FindActive(string.Join(" ", words, 1, k)) == null)
 					{
-						Console.WriteLine("no such object with an input: " + words[1]);
+						k++;
+					}
+					string box = string.Join(" ", words, 1, k);
+					if (!PlayerScene.Type(box, line.Trim().Substring(line.Trim().IndexOf(box, words[0].Length) + box.Length).Trim()))
+					{
+						Console.WriteLine("no such object with an input: " + box);
 					}
 					EngineLoop.Run(0.5f);
 					break;

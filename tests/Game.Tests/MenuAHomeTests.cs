@@ -105,13 +105,7 @@ public class MenuAHomeTests
 	/// <summary>The title's device warning (this machine is no known device), closed with its OK button as a user does.</summary>
 	internal static void CloseDeviceWarning()
 	{
-		var dialog = PlayerScene.FindActive("NastyAlertDialog(Clone)").GetComponent<NastyAlertDialog>();
-		GameObject button = dialog.GetComponentsInChildren<MenuButtonSetterSimple>(true).First().gameObject;
-		MenuButtonSetterSimple setter = button.GetComponent<MenuButtonSetterSimple>();
-		setter.ClickTarget = dialog.gameObject;
-		setter.ClickFunc = "OnButtonClick";
-		(button.GetComponent<DialogResultHolder>() ?? button.AddComponent<DialogResultHolder>()).result = DialogButtonId.Ok.ToString();
-		button.SendMessage("OnClick");
+		Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 		EngineLoop.Run(1f);
 	}
 
@@ -139,8 +133,8 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J16: the BGM volume moved on the settings' sound page is kept in the save data: on the next start the
-	/// title's settings show it.
+	/// J16: the battle speed set to fast on the settings' battle page is kept in the save data when the page closes: on
+	/// the next start the settings show it.
 	/// </summary>
 	[Fact]
 	public void SettingIsKeptForTheNextStart()
@@ -148,24 +142,17 @@ public class MenuAHomeTests
 		using (var server = new GameServerProcess())
 		{
 			MenuATests.StartAndOpen(server, typeof(SettingContent), new StringWriter());
-			Assert.True(PlayerScene.Tap("Button (Sound)", "OnClick"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelBgmVolume label=\"100\""), 10f));
-			// the slider dragged to 30 %: NGUI's slider sends its value to the page
-			PlayerScene.FindActive("subSound").SendMessage("OnSliderChangeBgmVolume", 0.3f);
-			Assert.Contains("labelBgmVolume label=\"30\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("Button (Battle)", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("spriteSpeedFarstButton sprite=uiButtonFastNon"), 10f));
+			Assert.True(PlayerScene.Tap("subBattle", "OnClickSpeedFastButton"));
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f));
 
-			// the next start: the title's settings button, the sound page
-			string folder = Application.persistentDataPath;
-			EngineLoop.Reset();
-			Application.persistentDataPath = folder;
-			PlayerScene.Load();
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("ContentManager", "OnSettingButtonClick"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("subGraphic"), 10f));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("Button (Sound)", "OnClick"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelBgmVolume label=\"30\""), 10f), PlayerScene.Show());
+			// the next start: the settings' battle page
+			MenuATests.LogInAgain(Application.persistentDataPath, true);
+			MenuATests.Open(typeof(SettingContent), new StringWriter());
+			Assert.True(PlayerScene.Tap("Button (Battle)", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("spriteSpeedFarstButton sprite=uiButtonFast" + Environment.NewLine), 10f), PlayerScene.Show());
 		}
 	}
 
@@ -220,15 +207,10 @@ public class MenuAHomeTests
 	private static void SendSerial(string code)
 	{
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)") != null, 10f));
-		var sub = PlayerScene.FindActive("subSelect").GetComponent<SerialIdInputContentSubSelect>();
-		// the prefab's wiring: the dialog's tween reports its end to the page
-		var tween = (MenuTween)typeof(SerialIdInputContentSubSelect).GetField("tweenDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
-		tween.SetCallTarget(sub.gameObject, "OnMenuTweenEndIn");
 		Assert.True(PlayerScene.Tap("CampaignRecordPrefab(Clone)", "OnClick"));
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("titleLabel label=\"はじめてキャンペーン\""), 10f));
 		EngineLoop.Run(1f);
-		var input = (InputTextBox)typeof(SerialIdInputContentSubSelect).GetField("inputSereal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
-		input.SetText(code);
+		Assert.True(PlayerScene.Type("inputSereal", code));
 		Assert.True(PlayerScene.Tap("spriteButton1", "OnTapDecide"));
 	}
 

@@ -90,17 +90,6 @@ public class MenuATests
 		}
 	}
 
-	/// <summary>The profile's inspector wiring on the opened profile: the input window's tween reports its end to the window.</summary>
-	internal static void ProfileInputWindowWiring()
-	{
-		foreach (ProfileAdditionalContentInputWindow window in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
-			.SelectMany(t => t.GetComponentsInChildren<ProfileAdditionalContentInputWindow>(true)))
-		{
-			var tween = (MenuTween)typeof(ProfileAdditionalContentInputWindow).GetField("menuTweenInputDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
-			tween.SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
-		}
-	}
-
 	/// <summary>What the device keyboard does: the text goes into the input field it was opened for, and it closes.</summary>
 	internal static void Type(string text)
 	{
@@ -221,7 +210,6 @@ public class MenuATests
 		{
 			StartAndOpen(server, typeof(MyProfileContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("Button (NameEdit)") != null, 10f));
-			ProfileInputWindowWiring();
 			Steps(
 				"Button (NameEdit)", "OnRightMenuButtonNameEdit",
 				"nameEditWindow", "OnClickButton1",
