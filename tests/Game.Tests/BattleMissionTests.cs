@@ -238,11 +238,11 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// Mission 1 started as the party select starts it (the server's start message, then SampleMissionContent with its
+	/// A mission started as the party select starts it (the server's start message, then SampleMissionContent with its
 	/// answer) by a user who wears a sword, from a settled home; at the first wave's go sign the player enters the wave's
 	/// field as the map prefab's entrance trigger lets him (not in the project: the test sets the battle on and the field's walls at ±20).
 	/// </summary>
-	private static MissionController StartMission(GameServerProcess server)
+	private static MissionController StartMission(GameServerProcess server, int missionId)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -253,10 +253,10 @@ public class BattleMissionTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
 			Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
-			missionData.missionId = 1;
+			missionData.missionId = missionId;
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
@@ -285,7 +285,7 @@ public class BattleMissionTests
 		using (var server = new GameServerProcess())
 		try
 		{
-			MissionController mission = StartMission(server);
+			MissionController mission = StartMission(server, 1);
 			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
 			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<DamageNumber>().Length > 0, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
 			EnemyCommonData hit = Array.Find(slimes, e => e.attribute.HP < 120);
@@ -303,22 +303,22 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J32: the first wave's slimes (their master row's scratch 5101030) wait for the battle, take the player as their
-	/// target and scratch him: his HP goes down.
+	/// J32: mission 1120's dualhorn (an m_dualhorn1 with its master row's scratch 5101030) waits for the battle, takes
+	/// the player as its target and scratches him: his HP goes down.
 	/// </summary>
 	[Fact]
-	public void WaveEnemiesTargetThePlayerAndHitHim()
+	public void WaveEnemyTargetsThePlayerAndHitsHim()
 	{
 		using (var server = new GameServerProcess())
 		try
 		{
-			MissionController mission = StartMission(server);
+			MissionController mission = StartMission(server, 1120);
 			PlayerCharacterOnMission player = mission.thePlayer;
-			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
-			Assert.All(slimes, e => Assert.Null(e.targetPC));
-			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => e.targetPC == player), 10f));
-			Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < player.attribute.HP_MAX, 20f), "slime " + slimes[0].aiController.DebugLogText());
-			Assert.Contains(slimes, e => e.abilityController.preparedAbility != null && e.abilityController.preparedAbility.abilityID == 5101030);
+			m_dualhorn1 dualhorn = mission.objectives[0].enemyInstances[0].GetComponent<m_dualhorn1>();
+			Assert.Null(dualhorn.targetPC);
+			Assert.True(EngineLoop.RunUntil(() => dualhorn.targetPC == player, 10f), "dualhorn " + dualhorn.aiController.DebugLogText());
+			Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < player.attribute.HP_MAX, 20f), "dualhorn " + dualhorn.aiController.DebugLogText());
+			Assert.Equal(5101030, dualhorn.abilityController.preparedAbility.abilityID);
 		}
 		finally
 		{
