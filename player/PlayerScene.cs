@@ -34,6 +34,7 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		MissionMapPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -87,6 +88,30 @@ internal static class PlayerScene
 				prefab.transform.Find(manager.Name).GetComponent(manager);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The mission map prefab (field_20001, the meadow of the missions' waves) holds a wave's battle area (LevelData):
+	/// four walls 20 m from its middle, where the party starts; its combat zone's entrance, shown at the go sign, is a
+	/// trigger box around the party's start point whose script starts the wave's battle as the player steps in.
+	/// </summary>
+	private static void MissionMapPrefab()
+	{
+		GameObject map = Resources.Load<GameObject>(FieldMapDatabase.RESOURCE_MODEL_ROOT + "/field_20001");
+		LevelData level = map.transform.Find("LevelData").GetComponent<LevelData>();
+		Transform[] walls = { level.northWall, level.southWall, level.eastWall, level.westWall };
+		Vector3[] places = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
+		for (int i = 0; i < walls.Length; i++)
+		{
+			walls[i].localPosition = places[i] * 20f;
+			walls[i].GetComponent<BoxCollider>();
+		}
+		GameObject entrance = level.combatZoneEntrance.gameObject;
+		entrance.SetActive(false);
+		BoxCollider box = entrance.GetComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(6f, 4f, 6f);
+		entrance.GetComponent<CombatZoneEntrance>();
 	}
 
 	/// <summary>

@@ -293,4 +293,53 @@ public class BattleMissionFlowTests
 			Assert.All(new[] { first.enemyInstances[0], first.enemyInstances[1] }, e => Assert.Equal(120, e.GetComponent<EnemyCommonData>().attribute.HP_MAX));
 		}
 	}
+
+	/// <summary>
+	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
+	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer);
+	/// then the frames run until the given end.
+	/// </summary>
+	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds)
+	{
+		var missionData = new MissionController.MissionStartRecieveData();
+		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+		{
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+			EngineLoop.Run(2f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			missionData.missionId = missionId;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+		}, new MissionContentDelivery(missionData));
+		Assert.True(EngineLoop.RunUntil(() => until(), seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
+		return MissionController.Instance;
+	}
+
+	/// <summary>
+	/// J30: the mission picked runs from its load to its first wave's battle: at the go sign the wave's entrance (the map's
+	/// combat zone) opens where the party stands and the player stepping in starts the battle; the controller, the
+	/// player and the slimes go over to their battle FSMs.
+	/// </summary>
+	[Fact]
+	public void MissionStartsItsFirstWaveAsThePlayerEntersItsCombatZone()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MissionController mission = RunMission(server, 1, () => MissionController.Instance != null && MissionController.Instance.inBattle, 60f);
+			Assert.Equal(1, mission.missionProgress);
+			Assert.False(mission.objectives[0].entrance.gameObject.activeSelf);
+			EngineLoop.Run(2f);
+			Assert.Contains("MissionControllerAIModel_Battle_RainTrace", mission.aiController.DebugLogText());
+			Assert.Contains("MissionPlayerAIModelFsm_Battle_RainTrace", mission.thePlayer.aiController.DebugLogText());
+			EnemyCommonData slime = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
+			Assert.True(slime.aiController is MissionEnemyAIController ai && ai.IsCurrentBattleAI(), slime.aiController.DebugLogText());
+		}
+	}
 }

@@ -83,6 +83,7 @@ namespace UnityEngine
 					CallMessage(b, "Start");
 				}
 			}
+			Physics.ReportTriggers(live.Where(IsRunning));
 			foreach (Behaviour b in live)
 			{
 				if (b.started && IsRunning(b))

@@ -239,6 +239,19 @@ namespace UnityEngine
 		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
 		private const int WIDGET_ROW = 10;
 
+		/// <summary>Whether the type is one of the game's battle characters (CombatCharacterData and its kinds).</summary>
+		private static bool IsCharacter(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				if (t.Name == "CombatCharacterData")
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>The nearest other component of a type on the placeholder's object or its parents.</summary>
 		private static Component OwnerOfType(Component component, Type type)
 		{
@@ -475,6 +488,10 @@ namespace UnityEngine
 					else if (ft.GetInterfaces().Any(i => i.Name == "IContent"))
 					{
 						// a content is the root of a prefab of its own: another prefab's reference to one is empty (its script finds the open one)
+					}
+					else if (IsCharacter(ft))
+					{
+						// a character (a model prefab of its own, placed at run time) is never a blank part of another prefab: its reference is empty
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{

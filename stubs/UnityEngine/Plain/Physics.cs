@@ -1,8 +1,14 @@
 // Stand-in for UnityEngine physics (Unity engine, not rebuilt): Physics, Collider and its kinds, Rigidbody(2D),
 // CharacterController, RaycastHit, ControllerColliderHit, CollisionFlags. No physics is simulated: rays asked of the
-// scene hit nothing (a ray asked of one collider hits its box) and no contact is reported. Colliders keep their shape and give their real world bounds; a
+// scene hit nothing (a ray asked of one collider hits its box); of contacts only a character controller entering a
+// trigger's box is reported. Colliders keep their shape and give their real world bounds; a
 // CharacterController moves its transform, standing on a flat ground at the height it was placed.
 // Component settings are serialized fields ([field: SerializeField]) so that Instantiate copies them, as in Unity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
 namespace UnityEngine
 {
 	public static class Physics
@@ -33,6 +39,47 @@ namespace UnityEngine
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2)
 		{
+		}
+
+		private static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		private static readonly Dictionary<Type, bool> listens = new Dictionary<Type, bool>();
+
+		// The physics step's trigger contacts: a script with OnTriggerEnter on an object with an enabled trigger collider
+		// hears of each enabled character controller whose box comes to overlap the trigger's box (once, until it leaves).
+		internal static void ReportTriggers(IEnumerable<Behaviour> running)
+		{
+			List<Collider> triggers = running.Where(b => Listens(b.GetType())).SelectMany(b => b.GetComponents<Collider>())
+				.Where(c => c.enabled && c.isTrigger).Distinct().ToList();
+			touching.RemoveWhere(pair => !triggers.Contains(pair.Item1));
+			if (triggers.Count == 0)
+			{
+				return;
+			}
+			CharacterController[] movers = Object.FindObjectsOfType<CharacterController>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToArray();
+			foreach (Collider trigger in triggers)
+			{
+				foreach (CharacterController mover in movers)
+				{
+					if (!trigger.bounds.Intersects(mover.bounds))
+					{
+						touching.Remove((trigger, mover));
+					}
+					else if (touching.Add((trigger, mover)))
+					{
+						trigger.gameObject.SendMessage("OnTriggerEnter", mover, SendMessageOptions.DontRequireReceiver);
+					}
+				}
+			}
+		}
+
+		private static bool Listens(Type type)
+		{
+			if (!listens.TryGetValue(type, out bool found))
+			{
+				found = type.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+				listens[type] = found;
+			}
+			return found;
 		}
 	}
 
