@@ -96,6 +96,11 @@ internal static class PlayerScene
 			{
 				prefab.transform.Find(manager.Name).GetComponent(manager);
 			}
+			// the ability panel's banner of an invoked chain is a prefab of its own (each invoke shows a copy that plays and
+			// removes itself), not a part of the panel
+			AbilityManager abilities = prefab.transform.Find("AbilityManager").GetComponent<AbilityManager>();
+			UnityEngine.Object.DestroyImmediate(abilities.abilityInvokedCharacterSource.gameObject);
+			abilities.abilityInvokedCharacterSource = Resources.Load<AbilityInvokedCharacter>("AbilityInvokedCharacter");
 		}
 	}
 
