@@ -154,7 +154,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's (the friend
-	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room); the profile's part shows the summary first.
+	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room), the mission result's (a classroom); the profile's part shows the summary first.
 	/// </summary>
 	private static void MenuContentMaps()
 	{
@@ -162,6 +162,7 @@ internal static class PlayerScene
 		{
 			{ typeof(ShopContent), "sho01_01" }, { typeof(FriendListContent), "sho01_01" }, { typeof(MyProfileContent), "sho01_01" },
 			{ typeof(ItemBoxContent), "box01_01" }, { typeof(RaidContent), "rai01_01" }, { typeof(TutorialHomeContent), "hom01_01" },
+			{ typeof(MissionResultContent), "sch02_01" },
 		};
 		foreach (Type content in maps.Keys)
 		{

@@ -2,7 +2,8 @@
 // mission/get_companies_profile_begin_transaction opens a transaction and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
-// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it.
+// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it;
+// each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // mission/get_candidates answers the users the server holds as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
@@ -96,6 +97,20 @@ internal sealed class Missions
 				record["gill"] = Number(record, "gill") + transaction.gill;
 				reply["user"] = replies.Make("UserData", record);
 			}
+			// the user's status of the mission (kept in mission_statuses): played, one more success or failure
+			JsonArray statuses = record.TryGetValue("mission_statuses", out JsonNode kept) && kept is JsonArray list ? list : new JsonArray();
+			record["mission_statuses"] = statuses;
+			JsonObject status = statuses.OfType<JsonObject>().FirstOrDefault(o => Number(o, "mission_id") == transaction.missionId);
+			if (status == null)
+			{
+				status = (JsonObject)replies.Make("MissionStatusDataForServer", null);
+				status["mission_id"] = transaction.missionId;
+				statuses.Add(status);
+			}
+			string count = route == "mission/save_transaction_failed" ? "failed_count" : "succeeded_count";
+			status[count] = Number(status, count) + 1;
+			status["is_played"] = true;
+			reply["mission_status"] = status.DeepClone();
 		}
 	}
 

@@ -285,6 +285,11 @@ namespace UnityEngine
 				// a blank part asked for the script it was made for (a character's parameters for their character): that one
 				return this.partOf;
 			}
+			if (found == null && this.partOf != null && Resources.IsCharacter(type))
+			{
+				// a blank part of a character (its parameters) is not a character of another kind
+				return null;
+			}
 			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
 			{
 				found = this.AttachComponent(type, false);

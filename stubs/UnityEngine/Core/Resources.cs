@@ -240,7 +240,7 @@ namespace UnityEngine
 		private const int WIDGET_ROW = 10;
 
 		/// <summary>Whether the type is one of the game's battle characters (CombatCharacterData and its kinds).</summary>
-		private static bool IsCharacter(Type type)
+		internal static bool IsCharacter(Type type)
 		{
 			for (Type t = type; t != null; t = t.BaseType)
 			{
