@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board, the events the user has seen), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -58,6 +58,28 @@ internal sealed class Routes
 		int userId = (int)record["id"];
 		switch (route)
 		{
+			case "quest/save_status":
+				// 済んだ (見終えた) イベント: ユーザーのイベントの状態 (user_events) に残し、返答の user_event に
+				if (Number(posted, "cleared_event_id") > 0)
+				{
+					JsonArray events = record.TryGetValue("user_events", out JsonNode kept) && kept is JsonArray list ? list : new JsonArray();
+					record["user_events"] = events;
+					var cleared = new JsonObject { ["event_id"] = Number(posted, "cleared_event_id"), ["cleared_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["result"] = Number(posted, "event_result") };
+					events.Remove(events.OfType<JsonObject>().FirstOrDefault(e => Number(e, "event_id") == Number(cleared, "event_id")));
+					events.Add(cleared);
+					reply["user_event"] = cleared.DeepClone();
+				}
+				// no quest or NPC changed by this call: none sent (a blank one names quest/NPC 0, which no master holds)
+				if (!(posted?["update_quest"] is JsonObject))
+				{
+					reply["user_quest"] = null;
+					reply["user_quest_history"] = null;
+				}
+				if (Number(posted, "talked_npc_id") <= 0)
+				{
+					reply["user_npc_status"] = null;
+				}
+				break;
 			case "class_point_ranking/get_total":
 				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
 				break;
@@ -132,6 +154,7 @@ internal sealed class Routes
 				if (route != "raid/get_members")
 				{
 					reply["messages"] = TeamBoard(route, record, posted, query);
+					RaidInPeriod(reply);
 				}
 				break;
 			case "team_board/get_messages":
@@ -537,6 +560,20 @@ internal sealed class Routes
 		}
 		Type type = ElementType(route, "messages");
 		return Page(Enumerable.Reverse(board).Select(m => this.replies.Build(type, m)), paging);
+	}
+
+	/// <summary>期間 (set_up_at から post_end_at) 内の小隊レイド (raids, 日時のあるもの) とその状態, 敵の HP</summary>
+	private void RaidInPeriod(JsonObject reply)
+	{
+		Dictionary<string, string> raid = this.rows("raids").FirstOrDefault(r => r.GetValueOrDefault("set_up_at", string.Empty) != string.Empty && !IsBefore(r["set_up_at"]) && IsBefore(r["post_end_at"]));
+		if (raid == null)
+		{
+			return;
+		}
+		reply["raid_id"] = int.Parse(raid["id"]);
+		// RaidState (002_Assets): NoticeBegins = 2, BeforeStart, DuringPeriod, PeriodEnd
+		reply["raid_state"] = 2 + new[] { "pre_start_at", "start_at", "end_at" }.Count(at => !IsBefore(raid[at]));
+		reply["raid_enemy_hp"] = Cell(raid, "raid_enemy_hp");
 	}
 
 	private void PostTeamBoard(Dictionary<string, JsonNode> record, JsonObject posted)

@@ -21,7 +21,7 @@ public class MenuBTests
 	/// home (with the values the server keeps for the user, if given); the masters in; then the content opened as the
 	/// home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null, string homeMenu = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
@@ -56,17 +56,48 @@ public class MenuBTests
 		{
 			beforeOpen();
 		}
-		ContentManager.ReqChangeContentFromClass(content, delivery, null);
+		if (homeMenu != null)
+		{
+			// the home settled (the day's login bonus and the device warning closed as a user closes them), then its menu's button
+			SettleHome();
+			// "OnMenu/<icon>": the home menu's menu button, then the other menu's button that shows the icon
+			string[] taps = homeMenu.Split('/');
+			Assert.True(PlayerScene.Tap("mHomeMenu", taps[0]));
+			if (taps.Length > 1)
+			{
+				Func<GameObject> button = () => UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName == taps[1] && s.transform.parent.name == "bottunBase"
+					&& s.gameObject.activeInHierarchy && s.transform.parent.localScale == Vector3.one).Select(s => s.transform.parent.gameObject).FirstOrDefault();
+				Assert.True(EngineLoop.RunUntil(() => button() != null, 10f));
+				EngineLoop.Run(1f);
+				button().SendMessage("OnClick");
+			}
+		}
+		else
+		{
+			ContentManager.ReqChangeContentFromClass(content, delivery, null);
+		}
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == content.Name, 20f));
 	}
 
-	/// <summary>J27: mission select opens with the title bar showing the user's money and crystals.</summary>
+	/// <summary>The home opened to its end: the day's login bonus and the warning of this unknown device closed as a user closes them.</summary>
+	private static void SettleHome()
+	{
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+		EngineLoop.Run(2f);
+		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+		CloseDeviceWarning();
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+		EngineLoop.Run(1f);
+	}
+
+	/// <summary>J27: mission select (the home menu's mission button) opens with the title bar showing the user's money and crystals.</summary>
 	[Fact]
 	public void MissionSelectShowsTheUsersMoney()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(MissionSelectContent), () => GameManager.UserData.ReferenceValue.gill = 12345);
+			StartAndOpen(server, typeof(MissionSelectContent), kept: "{\"gill\":12345}", homeMenu: "OnMissionSelect");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"12,345\""), 10f));
 			Assert.Contains("spriteIcon1 sprite=AmountIconMoney", PlayerScene.Show());
 		}
@@ -197,6 +228,54 @@ public class MenuBTests
 		}
 	}
 
+	/// <summary>
+	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
+	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
+	/// mode saves the deck, and the server keeps the chain with both abilities; one costing more than the user's limit is
+	/// refused with the editor's dialog.
+	/// </summary>
+	[Fact]
+	public void DeckEditTakesADraggedAbility()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(DeckMakeContent), () =>
+			{
+				bool done = false;
+				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
+				Assert.True(EngineLoop.RunUntil(() => done, 10f));
+				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
+			EngineLoop.Run(2f);
+			DeckMakeAbilityIcon unused = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 961 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + unused.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("iconParent", unused.transform.parent.name);
+			// an ability costing more than the user's cost limit: refused as the edit mode refuses it (its dialog), back in the list
+			DeckMakeAbilityIcon heavy = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 962 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + heavy.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys2"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_DECKMAKE_DIALOG_COST_OVER\""), 5f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("draggablePanel", heavy.transform.parent.name);
+			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
+			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
+			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
+		}
+	}
+
 	/// <summary>J28: the tutorial's home opens.</summary>
 	[Fact]
 	public void TutorialHomeOpens()
@@ -233,7 +312,7 @@ public class MenuBTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(GuildContent));
+			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
 			EngineLoop.Run(3f);
@@ -295,7 +374,7 @@ public class MenuBTests
 			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
 			int lions = (int)made["guild"]["id"];
 
-			StartAndOpen(server, typeof(GuildContent));
+			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
@@ -330,7 +409,7 @@ public class MenuBTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"class_point\":500}");
 
-			StartAndOpen(server, typeof(RankingContent));
+			StartAndOpen(server, typeof(RankingContent), homeMenu: "OnRanking");
 			Func<RankingList[]> records = () => ((Component)ContentManager.NowContent).GetComponentsInChildren<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
 			Assert.True(EngineLoop.RunUntil(() => records().Length == 2, 10f));
 			string first = Describe(records()[0]);
@@ -444,7 +523,7 @@ public class MenuBTests
 				kept: "{\"gill\":1000,\"user_equippable_items\":["
 				+ "{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
 				+ "{\"id\":2,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
-				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthReinforce)", "OnRightMenuButtonSynthReinforce"));
 			Func<ItemSynthContentRecordReinforceItem.RecordType, ItemSynthContentRecordReinforceItem> record = type => UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
@@ -471,16 +550,17 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
+	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
 		using (var server = new GameServerProcess())
 		{
-			var delivery = new ItemBoxContentDelivery(ItemBoxContent.SubScene.Item, true, RightMenu.BackType.Home, null, null);
-			StartAndOpen(server, typeof(ItemBoxContent), () => MenuATests.Inspector(typeof(ItemBoxContent), null, "mapKey", "box01_01"), delivery,
-				"{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
-				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}");
+			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
+			// the home opens the box on the equipment; the right menu's items
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (Item)", "OnRightMenuButtonItem"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelAmountNum label=\"3\"", PlayerScene.Show());
 			EngineLoop.Run(3f);
@@ -537,8 +617,7 @@ public class MenuBTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
 			Post(server, "team_board/post_message", other, "{\"message\":\"Hello team\"}");
-			StartAndOpen(server, typeof(RaidContent), () => MenuATests.Inspector(typeof(RaidContent), null, "mapKey", "rai01_01"),
-				kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}");
+			StartAndOpen(server, typeof(RaidContent), kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}", homeMenu: "OnRaid");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelOwnAbilityName label=\"アルテマ×2\""), 10f));
 			Assert.Contains("labelPlatoonClassPointValue label=\"120\"", PlayerScene.Show());
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello team\""), 10f));

@@ -171,6 +171,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			pendingDestroys.Clear();
 			Time.ResetClock();
+			Input.ResetPointer();
 		}
 	}
 }

@@ -236,21 +236,14 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
-		private const int WIDGET_ROW = 10;
-
 		/// <summary>Whether the type is one of the game's battle characters (CombatCharacterData and its kinds).</summary>
 		internal static bool IsCharacter(Type type)
 		{
-			for (Type t = type; t != null; t = t.BaseType)
-			{
-				if (t.Name == "CombatCharacterData")
-				{
-					return true;
-				}
-			}
-			return false;
+			return type != null && (type.Name == "CombatCharacterData" || IsCharacter(type.BaseType));
 		}
+
+		/// <summary>How many blank parts a placeholder's row of NGUI widgets or game parts holds.</summary>
+		private const int WIDGET_ROW = 10;
 
 		/// <summary>The nearest other component of a type on the placeholder's object or its parents.</summary>
 		private static Component OwnerOfType(Component component, Type type)
@@ -491,7 +484,7 @@ namespace UnityEngine
 					}
 					else if (IsCharacter(ft))
 					{
-						// a character (a model prefab of its own, placed at run time) is never a blank part of another prefab: its reference is empty
+						// so is a battle character (a loaded model): a marker's or a part's reference to one is empty (the mission sets it)
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
 					{
