@@ -35,6 +35,7 @@ internal static class PlayerScene
 		});
 		MissionPrefab();
 		MissionMapPrefab();
+		MissionGameOverPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -121,6 +122,24 @@ internal static class PlayerScene
 		box.isTrigger = true;
 		box.size = new Vector3(6f, 4f, 6f);
 		entrance.GetComponent<CombatZoneEntrance>();
+	}
+
+	/// <summary>
+	/// The mission's game over prefab (MissionGameOverAdditionalContent) counts the items the user would lose in five
+	/// groups, one per rarity, each with its number.
+	/// </summary>
+	private static void MissionGameOverPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Menu/AdditionalContent/MissionGameOverAdditionalContent/MissionGameOverAdditionalContent");
+		MissionGameOverAdditionalContent content = prefab.GetComponent<MissionGameOverAdditionalContent>();
+		var groups = (List<GameObject>)typeof(MissionGameOverAdditionalContent).GetField("itemCountGroups", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		var counts = (List<MenuNumberSprite>)typeof(MissionGameOverAdditionalContent).GetField("itemCounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		for (int i = 0; i < 5; i++)
+		{
+			Transform group = prefab.transform.Find("itemCountGroup" + i);
+			groups.Add(group.gameObject);
+			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
+		}
 	}
 
 	/// <summary>

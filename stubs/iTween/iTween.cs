@@ -1,6 +1,7 @@
 // Stand-in for iTween (the game's customised copy: onGamePause, ShakePositionForBattle…) and iTweenPath,
 // written from the game's callers (iTween is not rebuilt). A tween is an iTween component on its target that
-// really moves/scales/rotates/fades it on Update with Time.deltaTime and then sends its "oncomplete" message.
+// really moves/scales/rotates/fades it on Update with Time.deltaTime (unscaled if it ignores the time scale) and then
+// sends its "oncomplete" message.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -279,11 +280,12 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (stopped || (onGamePause != null && onGamePause()))
+		// the game's pause holds its tweens, not those that ignore the time scale (the menus shown while it is paused)
+		if (stopped || (onGamePause != null && !GetBool(args, "ignoretimescale") && onGamePause()))
 		{
 			return;
 		}
-		float delta = Time.deltaTime;
+		float delta = Delta(args);
 		if (delayLeft > 0f)
 		{
 			delayLeft -= delta;
@@ -589,7 +591,13 @@ public class iTween : MonoBehaviour
 	static float Step(Hashtable args)
 	{
 		float t = args.Contains("time") ? GetFloat(args, "time") : 1f;
-		return (t <= 0f) ? 1f : Mathf.Clamp01(Time.deltaTime / t);
+		return (t <= 0f) ? 1f : Mathf.Clamp01(Delta(args) / t);
+	}
+
+	// The frame's time: unscaled for a tween that ignores the time scale (it runs while the game is paused).
+	static float Delta(Hashtable args)
+	{
+		return GetBool(args, "ignoretimescale") ? Time.unscaledDeltaTime : Time.deltaTime;
 	}
 
 	// The vector under key (a Vector3 or a Transform: 0 local position, 1 position, 2 euler angles, 3 local scale),

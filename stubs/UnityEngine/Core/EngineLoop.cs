@@ -119,23 +119,23 @@ namespace UnityEngine
 			return !b.destroyed && b.enabled && b.gameObject != null && b.gameObject.activeInHierarchy;
 		}
 
-		/// <summary>Runs frames for the given seconds of game time (waiting for real time while a web request is out).</summary>
+		/// <summary>Runs frames for the given seconds of frame time, unscaled: a paused game (timeScale 0) still runs its frames (waiting for real time while a web request is out).</summary>
 		public static void Run(float seconds)
 		{
-			float end = Time.time + seconds;
-			while (Time.time < end)
+			float end = Time.unscaledTime + seconds;
+			while (Time.unscaledTime < end)
 			{
 				StepPaced();
 			}
 		}
 
-		/// <summary>Runs frames until the condition holds or the seconds of game time have passed; true if it holds.</summary>
+		/// <summary>Runs frames until the condition holds or the seconds of frame time (unscaled) have passed; true if it holds.</summary>
 		public static bool RunUntil(Func<bool> condition, float maxSeconds)
 		{
-			float end = Time.time + maxSeconds;
+			float end = Time.unscaledTime + maxSeconds;
 			while (!condition())
 			{
-				if (Time.time >= end)
+				if (Time.unscaledTime >= end)
 				{
 					return false;
 				}
