@@ -35,6 +35,7 @@ internal static class PlayerScene
 		});
 		MissionPrefab();
 		MissionMapPrefab();
+		MissionGameOverPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -121,6 +122,24 @@ internal static class PlayerScene
 		box.isTrigger = true;
 		box.size = new Vector3(6f, 4f, 6f);
 		entrance.GetComponent<CombatZoneEntrance>();
+	}
+
+	/// <summary>
+	/// The mission's game over prefab (MissionGameOverAdditionalContent) counts the items the user would lose in five
+	/// groups, one per rarity, each with its number.
+	/// </summary>
+	private static void MissionGameOverPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Menu/AdditionalContent/MissionGameOverAdditionalContent/MissionGameOverAdditionalContent");
+		MissionGameOverAdditionalContent content = prefab.GetComponent<MissionGameOverAdditionalContent>();
+		var groups = (List<GameObject>)typeof(MissionGameOverAdditionalContent).GetField("itemCountGroups", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		var counts = (List<MenuNumberSprite>)typeof(MissionGameOverAdditionalContent).GetField("itemCounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		for (int i = 0; i < 5; i++)
+		{
+			Transform group = prefab.transform.Find("itemCountGroup" + i);
+			groups.Add(group.gameObject);
+			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
+		}
 	}
 
 	/// <summary>
@@ -213,7 +232,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's (the friend
-	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room); the profile's part shows the summary first.
+	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room), the mission result's (a classroom); the profile's part shows the summary first.
 	/// </summary>
 	private static void MenuContentMaps()
 	{
@@ -221,6 +240,7 @@ internal static class PlayerScene
 		{
 			{ typeof(ShopContent), "sho01_01" }, { typeof(FriendListContent), "sho01_01" }, { typeof(MyProfileContent), "sho01_01" },
 			{ typeof(ItemBoxContent), "box01_01" }, { typeof(RaidContent), "rai01_01" }, { typeof(TutorialHomeContent), "hom01_01" },
+			{ typeof(MissionResultContent), "sch02_01" },
 		};
 		foreach (Type content in maps.Keys)
 		{
