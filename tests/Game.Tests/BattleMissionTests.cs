@@ -287,10 +287,15 @@ public class BattleMissionTests
 		{
 			MissionController mission = StartMission(server, 1);
 			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
-			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<DamageNumber>().Length > 0, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
-			EnemyCommonData hit = Array.Find(slimes, e => e.attribute.HP < 120);
+			EnemyCommonData hit = null;
+			DamageNumber[] digits = null;
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				hit = Array.Find(slimes, e => e.attribute.HP < 120);
+				digits = Array.FindAll(UnityEngine.Object.FindObjectsOfType<DamageNumber>(), d => hit != null && d.transform.parent.GetComponent<DamageNumberParent>().GetCombatCharacterData() == hit);
+				return digits.Length > 0;
+			}, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
 			Assert.Same(hit, mission.thePlayer.targetEnemy);
-			DamageNumber[] digits = UnityEngine.Object.FindObjectsOfType<DamageNumber>();
 			Array.Sort(digits, (a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
 			Assert.Equal((120 - hit.attribute.HP).ToString(), string.Concat(Array.ConvertAll(digits, d => d.GetComponentInChildren<UISprite>().spriteName.Replace("damage_number_", string.Empty))));
 			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => !e.alive), 30f), "slimes " + slimes[0].attribute.HP + " " + slimes[1].attribute.HP);
