@@ -34,13 +34,21 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		MissionMapPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
+		AdventurePrefab();
+		OpenSpacePrefab();
+		MapMenuPrefab();
+		CharacterMakePrefab();
+		NavigationPrefab();
+		DialogButtons();
 		DamageNumberPrefab();
 		BattleAnimatorController();
+		MenuAPrefabs();
 		go.SetActive(true);
 		return go;
 	}
@@ -92,7 +100,31 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The home menu prefab (HomeAdditionalContent): its fade player reports the fade's end to the menu (fadeEnd), the
+	/// The mission map prefab (field_20001, the meadow of the missions' waves) holds a wave's battle area (LevelData):
+	/// four walls 20 m from its middle, where the party starts; its combat zone's entrance, shown at the go sign, is a
+	/// trigger box around the party's start point whose script starts the wave's battle as the player steps in.
+	/// </summary>
+	private static void MissionMapPrefab()
+	{
+		GameObject map = Resources.Load<GameObject>(FieldMapDatabase.RESOURCE_MODEL_ROOT + "/field_20001");
+		LevelData level = map.transform.Find("LevelData").GetComponent<LevelData>();
+		Transform[] walls = { level.northWall, level.southWall, level.eastWall, level.westWall };
+		Vector3[] places = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
+		for (int i = 0; i < walls.Length; i++)
+		{
+			walls[i].localPosition = places[i] * 20f;
+			walls[i].GetComponent<BoxCollider>();
+		}
+		GameObject entrance = level.combatZoneEntrance.gameObject;
+		entrance.SetActive(false);
+		BoxCollider box = entrance.GetComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(6f, 4f, 6f);
+		entrance.GetComponent<CombatZoneEntrance>();
+	}
+
+	/// <summary>
+	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
 	/// nothing), each reporting its end to the other menu's EndMove with the button.
@@ -103,6 +135,8 @@ internal static class PlayerScene
 		HomeAdditionalContent menu = prefab.GetComponent<HomeAdditionalContent>();
 		menu.mFadePlayer.eventReceiver = prefab;
 		menu.mFadePlayer.callWhenFinished = "fadeEnd";
+		// the skip button shows only while the tutorial home waits
+		menu.mSkipButton.SetActive(false);
 		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
 		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
 
@@ -127,6 +161,54 @@ internal static class PlayerScene
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
 		}
+	}
+
+	/// <summary>
+	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
+	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
+	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
+	/// move-in to the window, or to the serial code's page.
+	/// </summary>
+	private static void MenuAPrefabs()
+	{
+		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
+		object downMenu = Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "downMenu");
+		foreach (GameObject button in (GameObject[])Field(downMenu, "buttonList"))
+		{
+			button.SetActive(false);
+			button.GetComponent<BoxCollider>();
+			foreach (string key in button.GetComponents<iTweenSettingScale>().Length == 2 ? new string[0] : new[] { "ScaleIn", "ScaleOut" })
+			{
+				iTweenSettingScale tween = button.AddComponent<iTweenSettingScale>();
+				tween.key = key;
+				tween.scale = key == "ScaleIn" ? Vector3.one : Vector3.zero;
+				tween.time = 0.2f;
+				tween.tweenTarget = button;
+				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, homeMenu, "EndMove");
+				tween.completeTargetParam = button;
+			}
+		}
+		var profile = Resources.Load<GameObject>(ProfileAdditionalContent.PREFAB_NAME).GetComponent<ProfileAdditionalContent>();
+		foreach (var window in new[] { (ProfileAdditionalContentInputWindow)Field(Field(profile, "nameEditWindow"), "inputWindow"), profile.commentEditWindow })
+		{
+			((MenuTween)Field(window, "menuTweenInputDialog")).SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
+		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+	}
+
+	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
+	private static object Field(object script, string field)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				return f.GetValue(script);
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
@@ -257,6 +339,258 @@ internal static class PlayerScene
 		{
 			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
 		}
+		// the camera the edit mode reads the pointer with is NGUI's: orthographic, the 640 pixels high screen two units
+		// high; the open chain has one place per ability of a slot (DeckData's 5), in a row
+		var camera = (Camera)typeof(DeckMakeAdditionalContentSubEdit).GetField("baseCamera", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(subEdit);
+		camera.orthographic = true;
+		camera.orthographicSize = 1f;
+		object inside = typeof(DeckMakeAdditionalContentSubEdit).GetField("chainInside", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(subEdit);
+		FieldInfo places = typeof(DeckMakeAbilityChainInside).GetField("spriteEmptys", BindingFlags.Instance | BindingFlags.NonPublic);
+		UISprite[] row = ((UISprite[])places.GetValue(inside)).Take(5).ToArray();
+		for (int i = 0; i < row.Length; i++)
+		{
+			row[i].transform.localPosition = new Vector3(-240f + 120f * i, 0f, 0f);
+		}
+		places.SetValue(inside, row);
+	}
+
+	/// <summary>
+	/// The pointer (a finger, the mouse's button) goes down (held) or up on an object: at the point where the UI's
+	/// camera (NGUI's, orthographic), else the main camera, shows it.
+	/// </summary>
+	internal static bool Pointer(bool held, string objectName)
+	{
+		GameObject target = FindActive(objectName);
+		if (target == null)
+		{
+			return false;
+		}
+		Camera camera = UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.orthographic && c.enabled && c.gameObject.activeInHierarchy) ?? Camera.main;
+		Input.SetPointer(held, camera == null ? Vector3.zero : camera.WorldToScreenPoint(target.transform.position));
+		return true;
+	}
+
+	/// <summary>
+	/// The adventure content prefab (AdventureAdditionalContent): the panel's fade (a tween of the panel) and the character's fade report
+	/// their ends to the panel and to the character sprite (the prefab and its copy for a networked device, "_mp").
+	/// </summary>
+	private static void AdventurePrefab()
+	{
+		foreach (string path in new[] { AdventureManager.AdventureAdditionalContentPath, AdventureManager.AdventureAdditionalContentPath + "_mp" })
+		{
+			GameObject prefab = Resources.Load<GameObject>(path);
+			var panel = Part<AdventurePanel>(prefab.GetComponent<AdventureAdditionalContent>(), "mAdventurePanel");
+			var fade = Part<iTweenSettingValueFloat>(panel, "mFadeTween");
+			fade.tweenTarget = panel.gameObject;
+			fade.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
+			var character = Part<AdventurePanelCharacterSprite>(panel, "mCharacterSprite");
+			Part<iTweenSettingValueFloat>(character, "mFadeTween").AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, character.gameObject, "OnCompleteCharacterFade");
+		}
+	}
+
+	/// <summary>
+	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): the open space's icon is a button
+	/// that reports its click to the menu ("tap objectOpenspace OnClick") and changes the scene to the open space.
+	/// </summary>
+	private static void MapMenuPrefab()
+	{
+		EvlatroMapMenu menu = Resources.Load<GameObject>("Menu/Common/EvlatroMapMenu/EvlatroMapMenu").GetComponent<EvlatroMapMenu>();
+		var icon = (GameObject)typeof(EvlatroMapMenu).GetField("objectOpenspace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		icon.GetComponent<SceneChangeEvent>().sceneID = typeof(OpenSpaceContent).Name;
+		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
+		button.ClickTarget = menu.gameObject;
+		button.ClickFunc = "OnButtonClick";
+	}
+
+	/// <summary>
+	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
+	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
+	/// move-in and move-out ends to their step.
+	/// </summary>
+	private static void CharacterMakePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
+		var make = prefab.GetComponent<CharacterMakeContent>();
+		if ((string)typeof(CharacterMakeContent).GetField("mapKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make) == "chr01_01")
+		{
+			return;
+		}
+		Set(make, "mapKey", "chr01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
+		{
+			GameObject holder = Child(prefab, points, Vector3.zero);
+			foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
+			{
+				Child(holder.transform, key, Vector3.zero);
+			}
+			Set(make, points, holder);
+		}
+		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
+		{
+			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);
+			bool complete = step.GetType().GetMethod("OnCompleteMoveIn", BindingFlags.Instance | BindingFlags.NonPublic) != null;
+			foreach (FieldInfo f in step.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
+			{
+				((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
+			}
+		}
+	}
+
+	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>
+	private static T Part<T>(Component owner, string field) where T : Component
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		if (f.GetValue(owner) == null)
+		{
+			f.SetValue(owner, owner.transform.Find(field).GetComponent<T>());
+		}
+		return (T)f.GetValue(owner);
+	}
+
+	/// <summary>
+	/// The open space (OpenSpaceContent) prefab and its map ope01_01: the map's ground and collision roots; the
+	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
+	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
+	/// waypoints joined); the adventure and scene point holders, the adventure point 1 an NPC's stand point (its
+	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
+	/// stop point in front of it).
+	/// </summary>
+	private static void OpenSpacePrefab()
+	{
+		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
+		var area = prefab.GetComponent<OpenSpaceContent>();
+		if (area.mapKey == "ope01_01")
+		{
+			return;
+		}
+		Set(area, "mMapKey", "ope01_01");
+		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+		Child(map.transform, "Map_Collision", Vector3.zero);
+
+		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+		playerCamera.completeTaeget = area.player.transform;
+		playerCamera.completeFunc = "OnStartCameraControll";
+		playerCamera.manager = area.cameraPointManager;
+		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+		GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+		a.neighbors = new List<GameObject> { b.gameObject };
+		b.neighbors = new List<GameObject> { a.gameObject };
+		Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+
+		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
+		Set(area, "mAdventurePoints", points);
+		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+		point.AddComponent<CapsuleCollider>();
+		var starter = point.AddComponent<EvlatroAdventureStarter>();
+		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+		var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+		end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+		Set(starter, "endSetting", end);
+		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+		Set(iconPoint, "mBasePoint", point);
+	}
+
+	private static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent;
+		child.transform.position = position;
+		return child;
+	}
+
+	/// <summary>An inspector value of a script (its serialized field, public or not, of the script's class or a base).</summary>
+	private static void Set(object script, string field, object value)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				f.SetValue(script, value);
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The navigation window's prefab (NavigationAdditionalContent_Sample): a fade-in ("NavigationWindowFadeIn") and a
+	/// fade-out value tween below the window, each updating the window's alpha and reporting its end to the window,
+	/// which reports the end of its fade to the navigation menu (OnComplete).
+	/// </summary>
+	private static void NavigationPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NavigationMenuAdditionalContent.PREFAB_NAME);
+		NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;
+		var window = (NavigationWindow)typeof(NavigationMenu).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+		typeof(NavigationWindow).GetField("completeTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, menu.gameObject);
+		typeof(NavigationWindow).GetField("completeFunc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "OnComplete");
+		GameObject fade = window.transform.Find("fade").gameObject;
+		foreach (string key in new[] { "NavigationWindowFadeIn", "NavigationWindowFadeOut" })
+		{
+			iTweenSettingValueFloat tween = fade.AddComponent<iTweenSettingValueFloat>();
+			tween.key = key;
+			tween._from = key.EndsWith("In") ? 0f : 1f;
+			tween._to = key.EndsWith("In") ? 1f : 0f;
+			tween.time = 0.2f;
+			tween.tweenTarget = window.gameObject;
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_UPDATE, window.gameObject, "OnUpdateWindow");
+			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, window.gameObject, "OnComplete");
+		}
+	}
+
+	/// <summary>
+	/// The system dialog's and the take-over dialogs' buttons (their prefabs are missing), hidden until the dialog shows
+	/// them: each button reports a click to its dialog's handler and holds its result. The system dialog's buttons are Cancel, Ok, Yes, No in the order of its
+	/// button masks; the take-over input's second button quits (No, as its callers read a cancel) and its third decides (Yes); the take-over
+	/// confirmation's first is its OK.
+	/// </summary>
+	private static void DialogButtons()
+	{
+		var results = new Dictionary<Type, DialogButtonId[]>
+		{
+			{ typeof(SystemDialog), new[] { DialogButtonId.Cancel, DialogButtonId.Ok, DialogButtonId.Yes, DialogButtonId.No } },
+			{ typeof(TakeOverInputDialog), new[] { DialogButtonId.Cancel, DialogButtonId.No, DialogButtonId.Yes } },
+			{ typeof(TakeOverConfirmDialog), new[] { DialogButtonId.Ok } },
+		};
+		foreach (Type dialog in results.Keys)
+		{
+			string path = (string)dialog.GetField("PREFAB_PATH", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			GameObject prefab = Resources.Load<GameObject>(path);
+			FieldInfo field = dialog.GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic);
+			var row = (Array)field.GetValue(prefab.GetComponent(dialog));
+			Array buttons = Array.CreateInstance(field.FieldType.GetElementType(), results[dialog].Length);
+			for (int i = 0; i < row.Length; i++)
+			{
+				// (hidden until the dialog shows the ones it uses)
+				var button = (MenuButtonSetterSimple)row.GetValue(i);
+				button.gameObject.SetActive(false);
+				if (i < buttons.Length)
+				{
+					button.ClickTarget = prefab;
+					button.ClickFunc = dialog == typeof(TakeOverInputDialog) ? "OnClickButton" : "OnButtonClick";
+					button.GetComponent<DialogResultHolder>().result = results[dialog][i].ToString();
+					buttons.SetValue(button, i);
+				}
+			}
+			field.SetValue(prefab.GetComponent(dialog), buttons);
+		}
 	}
 
 	/// <summary>
@@ -294,7 +628,7 @@ internal static class PlayerScene
 	internal static bool Type(string objectName, string text)
 	{
 		GameObject box = FindActive(objectName);
-		UIInput input = box == null ? null : box.GetComponentInChildren<UIInput>(true);
+		UIInput input = box == null ? null : box.GetComponentsInChildren<UIInput>(false).OrderByDescending(i => i.selected).FirstOrDefault() ?? box.GetComponentInChildren<UIInput>(true);
 		if (input == null)
 		{
 			return false;
@@ -305,7 +639,7 @@ internal static class PlayerScene
 
 	private static bool HasHandler(GameObject go, string handler)
 	{
-		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+		return go.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(h => h.Name == handler));
 	}
 
 	/// <summary>An active object by name or path; "name#N" is the N-th active object of that name as show lists them.</summary>

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
-/// tap &lt;object&gt; &lt;handler&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
+/// tap &lt;object&gt; &lt;handler&gt; | tap &lt;object&gt; | press &lt;object&gt; | release &lt;object&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
+/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up.)
 /// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
 /// </summary>
 internal static class Program
@@ -34,17 +35,41 @@ internal static class Program
 			}
 			switch (words[0])
 			{
-				case "tap" when words.Length == 3:
-					if (!PlayerScene.Tap(words[1], words[2]))
+				case "tap" when words.Length >= 3:
+					// (an object's name may hold spaces: the handler is the last word)
+					string name = string.Join(" ", words, 1, words.Length - 2);
+					if (!PlayerScene.Tap(name, words[words.Length - 1]))
 					{
-						Console.WriteLine("no such object or handler: " + words[1] + " " + words[2]);
+						Console.WriteLine("no such object or handler: " + name + " " + words[words.Length - 1]);
+					}
+					EngineLoop.Run(0.5f);
+					break;
+				case "tap" when words.Length == 2:
+				case "press" when words.Length == 2:
+				case "release" when words.Length == 2:
+					if (!PlayerScene.Pointer(words[0] != "release", words[1]))
+					{
+						Console.WriteLine("no such object: " + words[1]);
+					}
+					EngineLoop.Step();
+					if (words[0] == "tap")
+					{
+						PlayerScene.Pointer(false, words[1]);
+						EngineLoop.Step();
 					}
 					EngineLoop.Run(0.5f);
 					break;
 				case "type" when words.Length >= 3:
-					if (!PlayerScene.Type(words[1], line.Trim().Substring(line.Trim().IndexOf(words[1], words[0].Length) + words[1].Length).Trim()))
+					// (an object's name may hold spaces: the first words that name an object)
+					int k = 1;
+					while (k < words.Length - 2 && PlayerScene.FindActive(string.Join(" ", words, 1, k)) == null)
 					{
-						Console.WriteLine("no such object with an input: " + words[1]);
+						k++;
+					}
+					string box = string.Join(" ", words, 1, k);
+					if (!PlayerScene.Type(box, line.Trim().Substring(line.Trim().IndexOf(box, words[0].Length) + box.Length).Trim()))
+					{
+						Console.WriteLine("no such object with an input: " + box);
 					}
 					EngineLoop.Run(0.5f);
 					break;
@@ -57,7 +82,7 @@ internal static class Program
 				case "quit":
 					return 0;
 				default:
-					Console.WriteLine("commands: tap <object> <handler> | type <object> <text> | wait <seconds> | show | quit");
+					Console.WriteLine("commands: tap <object> <handler> | tap <object> | press <object> | release <object> | type <object> <text> | wait <seconds> | show | quit");
 					break;
 			}
 		}

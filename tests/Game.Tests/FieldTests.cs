@@ -9,7 +9,7 @@ public class FieldTests
 {
 	/// <summary>
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up
-	/// and logs in), the masters in; the resident adventure manager added as the game's scene holds it.
+	/// and logs in), the masters in.
 	/// </summary>
 	private static void StartAndLogIn(GameServerProcess server)
 	{
@@ -21,73 +21,13 @@ public class FieldTests
 		Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && !string.IsNullOrEmpty(ContentManager.NowContentId) && ContentManager.NowContentId != "TitleContent", 60f));
 		// the log-in has loaded the masters and the user, and opened the opening's first content
 		EngineLoop.Run(2f);
-		// the raid job the user took (the scenario's <job> tag names it)
-		GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
-		if (AdventureManager.instance == null)
-		{
-			ResidentRoot.Add(new GameObject("AdventureManager", typeof(AdventureManager)));
-		}
-		EngineLoop.Step();
-	}
-
-	/// <summary>
-	/// J40: the resident AdventureManager plays the sample pack (Resources/MP/Event/Data/sample_adventure.txt,
-	/// event 1000001 of events.csv) to its end: lines read by tapping the window, a choice, a picture.
-	/// </summary>
-	[Fact]
-	public void StoryScriptPlaysToItsEnd()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndLogIn(server);
-			bool finished = false;
-			AdventureManager.PlayEvent(1000001L, () => finished = true);
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			// the adventure prefab's inspector values (the prefab is not in the project): the panel's fade and the
-			// character's fade call back the panel and the character sprite when they end
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
-
-			// lines are read by tapping the message window; the choice "一緒に行く" leads to t03, not t04
-			bool sawPicture = false;
-			bool sawChosenLine = false;
-			for (int i = 0; i < 30 && !finished; i++)
-			{
-				if (PlayerScene.Show().Contains("一緒に行く"))
-				{
-					Assert.True(PlayerScene.Tap("mPartsParent/mPartsPrefab", "OnSelect"));
-				}
-				else if (PlayerScene.FindActive("mAdventurePanel/GameObject") != null)
-				{
-					// the picture is up: a tap anywhere hides it
-					sawPicture = true;
-					Assert.True(PlayerScene.Tap("mAdventurePanel/GameObject", "OnClick"));
-				}
-				else
-				{
-					PlayerScene.Tap("mMessageWindow", "OnClick");
-				}
-				EngineLoop.Run(1f);
-				sawChosenLine |= PlayerScene.Show().Contains("じゃあ一緒に行こう。");
-				Assert.DoesNotContain("あとで会おうね。", PlayerScene.Show());
-			}
-			Assert.True(sawChosenLine);
-			Assert.True(sawPicture);
-			Assert.True(finished);
-			Assert.False(AdventureManager.IsPlaying);
-		}
 	}
 
 	/// <summary>
 	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
-	/// button does) once the home's pop-ups are closed. The area prefab, its map and their art are not in the project:
-	/// their inspector values are set here as the prefab holds them — the map's ground and collision roots, the
-	/// area's start point and start camera under the area's camera point manager, the player's joystick on the player
-	/// and its camera handing control to the joystick, the player's waypoints, empty adventure/scene point holders.
+	/// button does) once the home's pop-ups are closed; the area prefab's inspector values are the player scene's.
 	/// </summary>
-	private static OpenSpaceContent OpenArea(GameServerProcess server, Action<Transform> points = null)
+	private static OpenSpaceContent OpenArea(GameServerProcess server)
 	{
 		string folder = MenuATests.SignUp(server);
 		bool saved = false;
@@ -99,56 +39,14 @@ public class FieldTests
 		MenuAHomeTests.CloseLoginBonus();
 		MenuAHomeTests.CloseDeviceWarning();
 
-		MenuATests.Inspector(typeof(OpenSpaceContent), null, "mMapKey", "ope01_01");
-		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
-		var area = prefab.GetComponent<OpenSpaceContent>();
-		// (the prefabs stay loaded from one test to the next, as assets do)
-		if (!areaPrefabMade)
-		{
-			areaPrefabMade = true;
-			GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
-			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			var ground = new GameObject("Ground_Collision");
-			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
-			ground.transform.parent = map.transform;
-			new GameObject("Map_Collision").transform.parent = map.transform;
-
-			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-			// the area starts at its start point under the player's camera (behind and above the player, looking down),
-			// which hands control to the player's joystick when it is in place
-			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
-			CameraPointSetting playerCamera = area.player.joystic.setting;
-			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
-			playerCamera.completeTaeget = area.player.transform;
-			playerCamera.completeFunc = "OnStartCameraControll";
-			playerCamera.manager = area.cameraPointManager;
-			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
-			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
-			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
-			// the area's walkways: two waypoints joined
-			var walkways = Child(prefab, "wayPointCollection", Vector3.zero);
-			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
-			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
-			a.neighbors = new List<GameObject> { b.gameObject };
-			b.neighbors = new List<GameObject> { a.gameObject };
-			Field(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
-		}
-		foreach (string holder in new[] { "mAdventurePoints", "mScenePoints" })
-		{
-			MenuATests.Inspector(typeof(OpenSpaceContent), null, holder, Child(prefab, holder, Vector3.zero));
-		}
-		if (points != null)
-		{
-			points(area.adventurePoints.transform);
-		}
-
-		ContentManager.ReqChangeContentFromClass(typeof(OpenSpaceContent));
-		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f));
+		// the home menu's map button opens the area map, whose open space icon opens the open space
+		Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
 		return (OpenSpaceContent)ContentManager.NowContent;
 	}
-
-	private static bool areaPrefabMade;
 
 	private static GameObject Child(Transform parent, string name, Vector3 position)
 	{
@@ -203,34 +101,21 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J41: an NPC of the area is talked to: the NPC popping up at the area's point 1 (its talk event the sample
-	/// adventure, event 1000001; the quest manager's popup table puts it there from its requirement row 1940 of
-	/// requirement_normal_events when the log-in's messages recalculate) stands there with its icon; a tap on the icon sends the player to the NPC's stop
-	/// point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, then the
-	/// event plays through the quest manager's AdventureManager) and the story's first line shows.
+	/// J41 and J40: an NPC of the area is talked to and its story plays to its end. The NPC popping up at the area's
+	/// point 1 (the quest manager's popup table puts it there from requirement row 1940 of requirement_normal_events:
+	/// NPC 1, event 1000001, the sample adventure) stands there with its icon; a tap on it sends the player to the NPC's
+	/// stop point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, the event
+	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
+	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
+	/// sent as seen (with the choice's result), the server keeps it, the NPC's talk goes on to its next event for the
+	/// time of day, and the player waits for taps again.
 	/// </summary>
 	[Fact]
-	public void NpcIsTalkedToAndStartsItsEvent()
+	public void NpcTalkPlaysItsStoryToTheEnd()
 	{
 		using (var server = new GameServerProcess())
 		{
-			OpenSpaceContent area = OpenArea(server, points =>
-			{
-				// the prefab's point 1: the NPC's stand point (its adventure starter with its camera moves), the
-				// icon point beside it (the NPC icon prefab, the player's stop point, the NPC as the point to look at)
-				GameObject point = Child(points, "Point_1", new Vector3(3f, 0f, 5f));
-				point.AddComponent<CapsuleCollider>();
-				var starter = point.AddComponent<EvlatroAdventureStarter>();
-				Field(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
-				var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
-				end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
-				Field(starter, "endSetting", end);
-				var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
-				Field(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
-				Field(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
-				Field(iconPoint, "mBasePoint", point);
-			});
-			GameManager.RaidStatusData.ReferenceValue.user_raid.job_id = Job.Knight;
+			OpenSpaceContent area = OpenArea(server);
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
 			Assert.NotNull(area.adventurePoints.transform.Find("Point_1/npc001_evlatro"));
 
@@ -242,11 +127,42 @@ public class FieldTests
 			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
 			Assert.True(area.player.isEvent);
 			Assert.True(QuestManager.IsInProgress);
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null && AdventureManager.instance.adventurePanel.isStart, 10f));
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("ようこそ。"), 10f), PlayerScene.Show());
+
+			bool sawPicture = false;
+			bool sawChosenLine = false;
+			for (int i = 0; i < 30 && AdventureManager.IsPlaying; i++)
+			{
+				if (PlayerScene.Show().Contains("一緒に行く"))
+				{
+					Assert.True(PlayerScene.Tap("mPartsParent/mPartsPrefab", "OnSelect"));
+				}
+				else if (PlayerScene.FindActive("mAdventurePanel/GameObject") != null)
+				{
+					// the picture is up: a tap anywhere hides it
+					sawPicture = true;
+					Assert.True(PlayerScene.Tap("mAdventurePanel/GameObject", "OnClick"));
+				}
+				else
+				{
+					PlayerScene.Tap("mMessageWindow", "OnClick");
+				}
+				EngineLoop.Run(1f);
+				sawChosenLine |= PlayerScene.Show().Contains("じゃあ一緒に行こう。");
+				Assert.DoesNotContain("あとで会おうね。", PlayerScene.Show());
+			}
+			Assert.True(sawChosenLine);
+			Assert.True(sawPicture);
+			Assert.False(AdventureManager.IsPlaying);
+			Assert.True(EngineLoop.RunUntil(() => !QuestManager.IsInProgress, 10f));
+			EventStatusData seen = GameManager.EventStatuses.GetListItemAtType(1000001L);
+			Assert.True(seen.IsCleared);
+			Assert.Equal(GlobalDefinition.EVENT_SELECT_RESULT_START_ID, seen.LastResult);
+			// row 1940 does not repeat; the NPC's talk event row 1060 (requirement_talk_events) goes on with the next event of
+			// its chain for the time of day (morning 1060001, evening 1060002, night 1060003), which needs 1000001 seen
+			long next = 1060000 + TimeSlotDatabase.GetTimeSlot(GameManager.GameTime).id;
+			Assert.Equal(next, QuestManager.NpcPopupTable.Single(p => p.npcId == 1).requirementData.event_id);
+			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
 		}
 	}
 
@@ -255,8 +171,7 @@ public class FieldTests
 	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
 	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
 	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
-	/// gacha opens. The screen prefab's inspector values are set as it holds them (map, move points, the UI camera,
-	/// the steps' window tweens reporting their ends to the steps).
+	/// gacha opens. (The screen prefab's inspector values are the player scene's; its buttons are made here.)
 	/// </summary>
 	[Fact]
 	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
@@ -264,32 +179,6 @@ public class FieldTests
 		using (var server = new GameServerProcess())
 		{
 			StartAndLogIn(server);
-			GameObject map = Resources.Load<GameObject>("System/Map/chr01_01");
-			Field(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			MenuATests.Inspector(typeof(CharacterMakeContent), null, "mapKey", "chr01_01");
-			Transform prefab = Resources.Load<GameObject>(CharacterMakeContent.PREFAB_NAME).transform;
-			var make = prefab.GetComponent<CharacterMakeContent>();
-			foreach (string points in new[] { "_maleAvaterMovePoints", "_femaleAvaterMovePoints" })
-			{
-				var holder = Child(prefab, points, Vector3.zero);
-				foreach (string key in new[] { "DispOut", "Start", "NoSelect", "Style", "Bustup", "Weapon", "Check" })
-				{
-					Child(holder.transform, key, Vector3.zero);
-				}
-				Field(make, points, holder);
-			}
-			Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
-			foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
-			{
-				var step = (Component)Field(make, stepName);
-				bool complete = step.GetType().GetMethod("OnCompleteMoveIn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null;
-				foreach (var f in step.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuTween)))
-				{
-					((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
-				}
-			}
-
 			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
 			var c = (CharacterMakeContent)ContentManager.NowContent;
