@@ -239,8 +239,7 @@ public class BattleMissionTests
 
 	/// <summary>
 	/// A mission started as the party select starts it (the server's start message, then SampleMissionContent with its
-	/// answer) by a user who wears a sword, from a settled home; at the first wave's go sign the player enters the wave's
-	/// field as the map prefab's entrance trigger lets him (not in the project: the test sets the battle on and the field's walls at ±20).
+	/// answer) by a user who wears a sword, from a settled home, run until the player enters the first wave's combat zone.
 	/// </summary>
 	private static MissionController StartMission(GameServerProcess server, int missionId)
 	{
@@ -263,14 +262,7 @@ public class BattleMissionTests
 		}, new MissionContentDelivery(missionData), "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
 			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
 		MissionController mission = MissionController.Instance;
-		Assert.True(EngineLoop.RunUntil(() => mission.aiController != null && mission.aiController.DebugLogText().Contains("InBattleWait"), 30f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
-		MissionObjective field = mission.objectives[0];
-		field.northEnd.position = new Vector3(0f, 0f, 20f);
-		field.southEnd.position = new Vector3(0f, 0f, -20f);
-		field.eastEnd.position = new Vector3(20f, 0f, 0f);
-		field.westEnd.position = new Vector3(-20f, 0f, 0f);
-		mission.inBattle = true;
-		mission.missionProgress++;
+		Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
 		return mission;
 	}
 
