@@ -34,6 +34,7 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
 		MissionPrefab();
+		MissionMapPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -47,6 +48,7 @@ internal static class PlayerScene
 		DialogButtons();
 		DamageNumberPrefab();
 		BattleAnimatorController();
+		MenuAPrefabs();
 		go.SetActive(true);
 		return go;
 	}
@@ -98,6 +100,30 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The mission map prefab (field_20001, the meadow of the missions' waves) holds a wave's battle area (LevelData):
+	/// four walls 20 m from its middle, where the party starts; its combat zone's entrance, shown at the go sign, is a
+	/// trigger box around the party's start point whose script starts the wave's battle as the player steps in.
+	/// </summary>
+	private static void MissionMapPrefab()
+	{
+		GameObject map = Resources.Load<GameObject>(FieldMapDatabase.RESOURCE_MODEL_ROOT + "/field_20001");
+		LevelData level = map.transform.Find("LevelData").GetComponent<LevelData>();
+		Transform[] walls = { level.northWall, level.southWall, level.eastWall, level.westWall };
+		Vector3[] places = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
+		for (int i = 0; i < walls.Length; i++)
+		{
+			walls[i].localPosition = places[i] * 20f;
+			walls[i].GetComponent<BoxCollider>();
+		}
+		GameObject entrance = level.combatZoneEntrance.gameObject;
+		entrance.SetActive(false);
+		BoxCollider box = entrance.GetComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(6f, 4f, 6f);
+		entrance.GetComponent<CombatZoneEntrance>();
+	}
+
+	/// <summary>
 	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
@@ -135,6 +161,54 @@ internal static class PlayerScene
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
 		}
+	}
+
+	/// <summary>
+	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
+	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
+	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
+	/// move-in to the window, or to the serial code's page.
+	/// </summary>
+	private static void MenuAPrefabs()
+	{
+		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
+		object downMenu = Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "downMenu");
+		foreach (GameObject button in (GameObject[])Field(downMenu, "buttonList"))
+		{
+			button.SetActive(false);
+			button.GetComponent<BoxCollider>();
+			foreach (string key in button.GetComponents<iTweenSettingScale>().Length == 2 ? new string[0] : new[] { "ScaleIn", "ScaleOut" })
+			{
+				iTweenSettingScale tween = button.AddComponent<iTweenSettingScale>();
+				tween.key = key;
+				tween.scale = key == "ScaleIn" ? Vector3.one : Vector3.zero;
+				tween.time = 0.2f;
+				tween.tweenTarget = button;
+				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, homeMenu, "EndMove");
+				tween.completeTargetParam = button;
+			}
+		}
+		var profile = Resources.Load<GameObject>(ProfileAdditionalContent.PREFAB_NAME).GetComponent<ProfileAdditionalContent>();
+		foreach (var window in new[] { (ProfileAdditionalContentInputWindow)Field(Field(profile, "nameEditWindow"), "inputWindow"), profile.commentEditWindow })
+		{
+			((MenuTween)Field(window, "menuTweenInputDialog")).SetCallTarget(window.gameObject, "OnMenuTweenEndIn");
+		}
+		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
+		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+	}
+
+	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
+	private static object Field(object script, string field)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				return f.GetValue(script);
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
@@ -554,7 +628,7 @@ internal static class PlayerScene
 	internal static bool Type(string objectName, string text)
 	{
 		GameObject box = FindActive(objectName);
-		UIInput input = box == null ? null : box.GetComponentInChildren<UIInput>(true);
+		UIInput input = box == null ? null : box.GetComponentsInChildren<UIInput>(false).OrderByDescending(i => i.selected).FirstOrDefault() ?? box.GetComponentInChildren<UIInput>(true);
 		if (input == null)
 		{
 			return false;
