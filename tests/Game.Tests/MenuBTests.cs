@@ -167,18 +167,6 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J25: deck make opens its deck editor (DeckMakeAdditionalContent) after the user's decks came.</summary>
-	[Fact]
-	public void DeckMakeOpensTheDeckEditor()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndOpen(server, typeof(DeckMakeContent));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("DeckMakeAdditionalContent"), 10f));
-			Assert.Equal("DeckMakeContent", ContentManager.NowContentId);
-		}
-	}
-
 	/// <summary>
 	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
@@ -273,6 +261,34 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
 			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
 			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
+		}
+	}
+
+	/// <summary>
+	/// J25: a user new to the deck editor (opened by the home menu's ability button) walks its tutorial, each navigation
+	/// closed by a tap: the tutorial's five abilities (51101…52001) in its chains, its own drag puts Slash (52001) into
+	/// the first chain's second place, and at its end the server keeps the tutorial done.
+	/// </summary>
+	[Fact]
+	public void DeckTutorialRunsToItsEnd()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(DeckMakeContent), homeMenu: "OnAbility");
+			foreach (string text in new[] { "EDIT_TEXT01", "EDIT_TEXT02", "EDIT_TEXT03", "EDIT_TEXT04", "EDIT_CHAIN_TEXT01", "EDIT_CHAIN_TEXT02", "EDIT_CHAIN_TEXT03",
+				"EDIT_CHAIN_TEXT04", "EDIT_CHAIN_TEXT05", "EDIT_CHAIN_TEXT06", "EDIT_STYLE_SAVE_TEXT1", "EDIT_STYLE_SAVE_TEXT2" })
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_TUTORIAL_STYLEMAKE_" + text + "\""), 20f), text);
+				if (text == "EDIT_CHAIN_TEXT03")
+				{
+					// the first chain open: Fire, then the dragged Slash
+					Assert.Equal("51101,52001", string.Join(",", PlayerScene.FindActive("iconParent").GetComponentsInChildren<DeckMakeAbilityIcon>().Select(i => i.ItemId)));
+				}
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("clickCollider", "OnClick"));
+			}
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetTutorialState(TutorialType.StyleEdit_StyleEditContent) == -1, 10f));
+			Assert.Equal(-1, (int)Post(server, "user/get_tutorial_states", GameManager.SessionId, "{}")["tutorial_states"][((int)TutorialType.StyleEdit_StyleEditContent).ToString()]);
 		}
 	}
 
