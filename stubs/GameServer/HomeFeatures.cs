@@ -39,6 +39,8 @@ internal sealed class HomeFeatures
 			return ActivateSerial(posted, record, reply);
 		case "user/receive_bonus":
 			return ReceiveBonus(record, reply);
+		case "delivery/receive_user_delivery_items":
+			return ReceiveDeliveries(posted, record);
 		case "home/get_home_info":
 			// no NPC visit pending (zero_visit_event_id 0): no NPC's status goes with it
 			reply["zero_visit_user_npc_status"] = null;
@@ -135,6 +137,25 @@ internal sealed class HomeFeatures
 		item["user_equippable_item"] = owned;
 		box.Add(item);
 		return (JsonObject)item.DeepClone();
+	}
+
+	/// <summary>プレゼントボックス: 選ばれた配布の装備品をユーザーの所持品へ移す (返信の所持品は記録から)</summary>
+	private int ReceiveDeliveries(JsonObject posted, Dictionary<string, JsonNode> record)
+	{
+		JsonArray box = List(record, "user_delivery_items");
+		JsonArray equippables = List(record, "user_equippable_items");
+		foreach (JsonNode id in posted != null && posted["ids"] is JsonArray ids ? ids : new JsonArray())
+		{
+			JsonObject item = box.OfType<JsonObject>().FirstOrDefault(d => (int)d["id"] == (int)id);
+			if (item != null)
+			{
+				JsonObject owned = (JsonObject)item["user_equippable_item"].DeepClone();
+				owned["id"] = equippables.Count + 1;
+				equippables.Add(owned);
+				box.Remove(item);
+			}
+		}
+		return Program.RESULT_SUCCESS;
 	}
 
 	/// <summary>The value of a name of one of the game's enums.</summary>

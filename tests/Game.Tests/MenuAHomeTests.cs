@@ -36,7 +36,7 @@ public class MenuAHomeTests
 
 	/// <summary>
 	/// J15: the day's first log-in: the server grants the day-1 login bonus of the user's cycle (the master's item, in
-	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more.
+	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more; the present box hands it over.
 	/// </summary>
 	[Fact]
 	public void LoginBonusIsGrantedOncePerDay()
@@ -58,6 +58,13 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => done, 10f));
 			Assert.Empty(((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).login_bonuses);
 			Assert.Equal(1, ((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).user.attendances_count);
+
+			// the present box: receiving all moves the bonus's sword to the user's items
+			MenuATests.Open(typeof(ReceiptBoxContent), new StringWriter());
+			Assert.Equal(0, GameManager.GetItemCount(101));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnRightMenuButtonReceiveAll"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCount label=\"0/100\""), 10f), PlayerScene.Show());
+			Assert.Equal(1, GameManager.GetItemCount(101));
 		}
 	}
 
