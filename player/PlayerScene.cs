@@ -152,11 +152,16 @@ internal static class PlayerScene
 		{
 			button.SetActive(false);
 			button.GetComponent<BoxCollider>();
-			foreach (string key in button.GetComponents<iTweenSettingScale>().Length == 2 ? new string[0] : new[] { "ScaleIn", "ScaleOut" })
+			button.GetComponent<iTweenSettingScale>();
+			if (button.GetComponents<iTweenSettingScale>().Length == 1)
 			{
-				iTweenSettingScale tween = button.AddComponent<iTweenSettingScale>();
-				tween.key = key;
-				tween.scale = key == "ScaleIn" ? Vector3.one : Vector3.zero;
+				button.AddComponent<iTweenSettingScale>();
+			}
+			iTweenSettingScale[] tweens = button.GetComponents<iTweenSettingScale>();
+			foreach (iTweenSettingScale tween in tweens)
+			{
+				tween.key = tween == tweens[0] ? "ScaleIn" : "ScaleOut";
+				tween.scale = tween == tweens[0] ? Vector3.one : Vector3.zero;
 				tween.time = 0.2f;
 				tween.tweenTarget = button;
 				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, homeMenu, "EndMove");

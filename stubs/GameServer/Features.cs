@@ -289,6 +289,18 @@ internal sealed class Features
 			record["free_crystal"] = free - fromFree;
 			record["paid_crystal"] = paid - (price - fromFree);
 		}
+		else if (method.EndsWith("Symbol", StringComparison.Ordinal))
+		{
+			// シンボル: 素材 (MaterialItemDatabase.ID_〜_SYMBOL) の所持数から払う
+			string field = "ID_" + column.ToUpperInvariant();
+			int symbolId = (int)this.game.GetType("MaterialItemDatabase").GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			JsonObject symbols = List(record, "user_material_item_stacks").OfType<JsonObject>().FirstOrDefault(o => (int)o["item_id"] == symbolId);
+			if (symbols == null || (int)symbols["item_count"] < price)
+			{
+				return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
+			}
+			symbols["item_count"] = (int)symbols["item_count"] - price;
+		}
 		else
 		{
 			if (Int(record, column) < price)

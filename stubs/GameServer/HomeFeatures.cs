@@ -13,6 +13,7 @@ internal sealed class HomeFeatures
 	private static readonly Dictionary<string, int> SerialCodes = new Dictionary<string, int>
 	{
 		{ "20260001", 1 },
+		{ "20261100", 1100 },
 	};
 
 	private readonly string masterDir;
@@ -74,7 +75,7 @@ internal sealed class HomeFeatures
 		var delivered = new JsonArray();
 		foreach (Dictionary<string, string> row in Rows("campaign_items").Where(r => r["campaign_id"] == campaignId.ToString()))
 		{
-			delivered.Add(Deliver(record, int.Parse(row["item_id"]), "Compensation", campaign["name"]));
+			delivered.Add(Deliver(record, int.Parse(row["item_id"]), "Compensation", campaign["name"], int.Parse(row["item_count"])));
 		}
 		reply["user_delivery_items"] = delivered;
 		return Program.RESULT_SUCCESS;
@@ -111,8 +112,8 @@ internal sealed class HomeFeatures
 		return Program.RESULT_SUCCESS;
 	}
 
-	/// <summary>装備品 1 つをユーザーのプレゼントボックスへ入れ、その配布データを返す</summary>
-	private JsonObject Deliver(Dictionary<string, JsonNode> record, int itemId, string source, string description)
+	/// <summary>装備品 1 つ (素材なら count 個) をユーザーのプレゼントボックスへ入れ、その配布データを返す</summary>
+	private JsonObject Deliver(Dictionary<string, JsonNode> record, int itemId, string source, string description, int count = 1)
 	{
 		JsonArray box = List(record, "user_delivery_items");
 		int category = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
@@ -135,6 +136,16 @@ internal sealed class HomeFeatures
 		owned["itemCategory"] = category;
 		owned["removed_at"] = null;
 		item["user_equippable_item"] = owned;
+		if (category == Code("ItemCategory", "Material"))
+		{
+			item["user_equippable_item"] = null;
+			owned = this.replies.Blank("OwnedMaterialItemData");
+			owned["item_id"] = itemId;
+			owned["item_count"] = count;
+			owned["ownedCategory"] = Code("OwnedCategory", "Item");
+			owned["itemCategory"] = category;
+			item["user_material_item_stack"] = owned;
+		}
 		box.Add(item);
 		return (JsonObject)item.DeepClone();
 	}
@@ -144,10 +155,25 @@ internal sealed class HomeFeatures
 	{
 		JsonArray box = List(record, "user_delivery_items");
 		JsonArray equippables = List(record, "user_equippable_items");
+		JsonArray materials = List(record, "user_material_item_stacks");
 		foreach (JsonNode id in posted != null && posted["ids"] is JsonArray ids ? ids : new JsonArray())
 		{
 			JsonObject item = box.OfType<JsonObject>().FirstOrDefault(d => (int)d["id"] == (int)id);
-			if (item != null)
+			if (item != null && item["user_material_item_stack"] is JsonObject stack)
+			{
+				// 素材: 同じ素材の所持数に足す
+				JsonObject owned = materials.OfType<JsonObject>().FirstOrDefault(o => (int)o["item_id"] == (int)stack["item_id"]);
+				if (owned == null)
+				{
+					owned = (JsonObject)stack.DeepClone();
+					owned["id"] = materials.Count + 1;
+					owned["item_count"] = 0;
+					materials.Add(owned);
+				}
+				owned["item_count"] = (int)owned["item_count"] + (int)stack["item_count"];
+				box.Remove(item);
+			}
+			else if (item != null)
 			{
 				JsonObject owned = (JsonObject)item["user_equippable_item"].DeepClone();
 				owned["id"] = equippables.Count + 1;

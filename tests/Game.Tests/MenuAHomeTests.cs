@@ -203,6 +203,38 @@ public class MenuAHomeTests
 		}
 	}
 
+	/// <summary>
+	/// J11: symbols: a campaign's serial code puts 10 silver symbols (material 72001) in the present box; received, they
+	/// pay the silver symbol shop's potion (5 each): the server stand-in takes them from the user's symbols.
+	/// </summary>
+	[Fact]
+	public void ShopExchangesSilverSymbols()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var log = new StringWriter();
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), log);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)#2") != null, 10f));
+			MenuATests.Steps("CampaignRecordPrefab(Clone)#2", "OnClick");
+			Assert.True(PlayerScene.Type("inputSereal", "20261100"));
+			MenuATests.Steps("spriteButton1", "OnTapDecide", "MenuSimpleDialog", "OnClickButton1");
+			MenuATests.Open(typeof(ReceiptBoxContent), log);
+			MenuATests.Steps("ContentManager", "OnRightMenuButtonReceiveAll");
+			Assert.Equal(10, GameManager.GetSilverSymbolCount());
+
+			MenuATests.Open(typeof(ShopContent), log);
+			MenuATests.Steps("ContentManager", "OnRightMenuButtonSymbol", "ContentManager", "OnRightMenuButtonSymbolSilver");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			MenuATests.Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetSilverSymbolCount() == 5, 10f), PlayerScene.Show());
+			Assert.Equal(1, GameManager.GetItemCount(301));
+		}
+	}
+
 	private static void CloseDialog()
 	{
 		Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));

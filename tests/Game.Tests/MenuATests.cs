@@ -359,7 +359,7 @@ public class MenuATests
 	}
 
 	/// <summary>Taps (object, handler) one after another as a user does, a moment apart; ("type", text) types.</summary>
-	private static void Steps(params string[] steps)
+	internal static void Steps(params string[] steps)
 	{
 		for (int i = 0; i < steps.Length; i += 2)
 		{
