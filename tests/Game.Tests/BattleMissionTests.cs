@@ -238,11 +238,11 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// Mission 1 started as the party select starts it (the server's start message, then SampleMissionContent with its
-	/// answer) by a user who wears a sword, from a settled home; at the first wave's go sign the player enters the wave's
-	/// field as the map prefab's entrance trigger lets him (not in the project: the test sets the battle on and the field's walls at ±20).
+	/// A mission started as the party select starts it (the server's start message, then SampleMissionContent with its
+	/// answer) by a user who wears a sword, from a settled home; after the first wave's go sign the player steps into the
+	/// wave's combat zone (the map prefab's entrance, the player scene's) and the battle is on.
 	/// </summary>
-	private static MissionController StartMission(GameServerProcess server)
+	private static MissionController StartMission(GameServerProcess server, int missionId)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -253,24 +253,17 @@ public class BattleMissionTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
 			Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
-			missionData.missionId = 1;
+			missionData.missionId = missionId;
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
 		}, new MissionContentDelivery(missionData), "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
 			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
 		MissionController mission = MissionController.Instance;
-		Assert.True(EngineLoop.RunUntil(() => mission.aiController != null && mission.aiController.DebugLogText().Contains("InBattleWait"), 30f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
-		MissionObjective field = mission.objectives[0];
-		field.northEnd.position = new Vector3(0f, 0f, 20f);
-		field.southEnd.position = new Vector3(0f, 0f, -20f);
-		field.eastEnd.position = new Vector3(20f, 0f, 0f);
-		field.westEnd.position = new Vector3(-20f, 0f, 0f);
-		mission.inBattle = true;
-		mission.missionProgress++;
+		Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 30f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
 		return mission;
 	}
 
@@ -285,7 +278,7 @@ public class BattleMissionTests
 		using (var server = new GameServerProcess())
 		try
 		{
-			MissionController mission = StartMission(server);
+			MissionController mission = StartMission(server, 1);
 			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
 			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<DamageNumber>().Length > 0, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
 			EnemyCommonData hit = Array.Find(slimes, e => e.attribute.HP < 120);
@@ -303,22 +296,22 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J32: the first wave's slimes (their master row's scratch 5101030) wait for the battle, take the player as their
-	/// target and scratch him: his HP goes down.
+	/// J32: mission 1120's dualhorn (an m_dualhorn1 with its master row's scratch 5101030) waits for the battle, takes
+	/// the player as its target and scratches him: his HP goes down.
 	/// </summary>
 	[Fact]
-	public void WaveEnemiesTargetThePlayerAndHitHim()
+	public void WaveEnemyTargetsThePlayerAndHitsHim()
 	{
 		using (var server = new GameServerProcess())
 		try
 		{
-			MissionController mission = StartMission(server);
+			MissionController mission = StartMission(server, 1120);
 			PlayerCharacterOnMission player = mission.thePlayer;
-			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
-			Assert.All(slimes, e => Assert.Null(e.targetPC));
-			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => e.targetPC == player), 10f));
-			Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < player.attribute.HP_MAX, 20f), "slime " + slimes[0].aiController.DebugLogText());
-			Assert.Contains(slimes, e => e.abilityController.preparedAbility != null && e.abilityController.preparedAbility.abilityID == 5101030);
+			m_dualhorn1 dualhorn = mission.objectives[0].enemyInstances[0].GetComponent<m_dualhorn1>();
+			Assert.Null(dualhorn.targetPC);
+			Assert.True(EngineLoop.RunUntil(() => dualhorn.targetPC == player, 10f), "dualhorn " + dualhorn.aiController.DebugLogText());
+			Assert.True(EngineLoop.RunUntil(() => player.attribute.HP < player.attribute.HP_MAX, 20f), "dualhorn " + dualhorn.aiController.DebugLogText());
+			Assert.Equal(5101030, dualhorn.abilityController.preparedAbility.abilityID);
 		}
 		finally
 		{
@@ -396,6 +389,55 @@ public class BattleMissionFlowTests
 			MissionObjective first = mission.objectives[0];
 			Assert.True(EngineLoop.RunUntil(() => first.enemyInstancesNumber == 2, 10f), "enemies " + first.enemyInstancesNumber);
 			Assert.All(new[] { first.enemyInstances[0], first.enemyInstances[1] }, e => Assert.Equal(120, e.GetComponent<EnemyCommonData>().attribute.HP_MAX));
+		}
+	}
+
+	/// <summary>
+	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
+	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer);
+	/// then the frames run until the given end.
+	/// </summary>
+	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds)
+	{
+		var missionData = new MissionController.MissionStartRecieveData();
+		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+		{
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+			EngineLoop.Run(2f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
+			Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			missionData.missionId = missionId;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+		}, new MissionContentDelivery(missionData));
+		Assert.True(EngineLoop.RunUntil(() => until(), seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
+		return MissionController.Instance;
+	}
+
+	/// <summary>
+	/// J30: the mission picked runs from its load to its first wave's battle: at the go sign the wave's entrance (the map's
+	/// combat zone) opens where the party stands and the player stepping in starts the battle; the controller, the
+	/// player and the slimes go over to their battle FSMs.
+	/// </summary>
+	[Fact]
+	public void MissionStartsItsFirstWaveAsThePlayerEntersItsCombatZone()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MissionController mission = RunMission(server, 1, () => MissionController.Instance != null && MissionController.Instance.inBattle, 60f);
+			Assert.Equal(1, mission.missionProgress);
+			Assert.False(mission.objectives[0].entrance.gameObject.activeSelf);
+			EngineLoop.Run(2f);
+			Assert.Contains("MissionControllerAIModel_Battle_RainTrace", mission.aiController.DebugLogText());
+			Assert.Contains("MissionPlayerAIModelFsm_Battle_RainTrace", mission.thePlayer.aiController.DebugLogText());
+			EnemyCommonData slime = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
+			Assert.True(slime.aiController is MissionEnemyAIController ai && ai.IsCurrentBattleAI(), slime.aiController.DebugLogText());
 		}
 	}
 }

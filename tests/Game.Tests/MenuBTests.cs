@@ -60,7 +60,17 @@ public class MenuBTests
 		{
 			// the home settled (the day's login bonus and the device warning closed as a user closes them), then its menu's button
 			SettleHome();
-			Assert.True(PlayerScene.Tap("mHomeMenu", homeMenu));
+			// "OnMenu/<icon>": the home menu's menu button, then the other menu's button that shows the icon
+			string[] taps = homeMenu.Split('/');
+			Assert.True(PlayerScene.Tap("mHomeMenu", taps[0]));
+			if (taps.Length > 1)
+			{
+				Func<GameObject> button = () => UnityEngine.Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName == taps[1] && s.transform.parent.name == "bottunBase"
+					&& s.gameObject.activeInHierarchy && s.transform.parent.localScale == Vector3.one).Select(s => s.transform.parent.gameObject).FirstOrDefault();
+				Assert.True(EngineLoop.RunUntil(() => button() != null, 10f));
+				EngineLoop.Run(1f);
+				button().SendMessage("OnClick");
+			}
 		}
 		else
 		{
@@ -81,13 +91,13 @@ public class MenuBTests
 		EngineLoop.Run(1f);
 	}
 
-	/// <summary>J27: mission select opens with the title bar showing the user's money and crystals.</summary>
+	/// <summary>J27: mission select (the home menu's mission button) opens with the title bar showing the user's money and crystals.</summary>
 	[Fact]
 	public void MissionSelectShowsTheUsersMoney()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(MissionSelectContent), () => GameManager.UserData.ReferenceValue.gill = 12345);
+			StartAndOpen(server, typeof(MissionSelectContent), kept: "{\"gill\":12345}", homeMenu: "OnMissionSelect");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"12,345\""), 10f));
 			Assert.Contains("spriteIcon1 sprite=AmountIconMoney", PlayerScene.Show());
 		}
@@ -221,7 +231,8 @@ public class MenuBTests
 	/// <summary>
 	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
 	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
-	/// mode saves the deck, and the server keeps the chain with both abilities.
+	/// mode saves the deck, and the server keeps the chain with both abilities; one costing more than the user's limit is
+	/// refused with the editor's dialog.
 	/// </summary>
 	[Fact]
 	public void DeckEditTakesADraggedAbility()
@@ -235,7 +246,8 @@ public class MenuBTests
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
 			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
-				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
+				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
@@ -246,6 +258,15 @@ public class MenuBTests
 			Assert.True(PlayerScene.Pointer(false, "spriteEmptys1"));
 			EngineLoop.Run(2f);
 			Assert.Equal("iconParent", unused.transform.parent.name);
+			// an ability costing more than the user's cost limit: refused as the edit mode refuses it (its dialog), back in the list
+			DeckMakeAbilityIcon heavy = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 962 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + heavy.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys2"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_DECKMAKE_DIALOG_COST_OVER\""), 5f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("draggablePanel", heavy.transform.parent.name);
 			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
@@ -353,7 +374,7 @@ public class MenuBTests
 			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
 			int lions = (int)made["guild"]["id"];
 
-			StartAndOpen(server, typeof(GuildContent));
+			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
