@@ -50,6 +50,7 @@ internal static class PlayerScene
 		DamageNumberPrefab();
 		BattleAnimatorController();
 		MenuAPrefabs();
+		MissionSelectPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -219,6 +220,33 @@ internal static class PlayerScene
 		}
 		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
 		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+	}
+
+	/// <summary>
+	/// Mission select's stage list (its subAreaStage, MissionSelectContentSubAreaStage): one stage's row, hidden, copied
+	/// per stage: a label with the stage's name and a button whose message (OnClick) reaches the list's OnClickStage.
+	/// The party select's candidate record shows a deck slot icon for each slot after the first (four).
+	/// </summary>
+	private static void MissionSelectPrefab()
+	{
+		var content = Resources.Load<GameObject>(MissionSelectContent.PREFAB_NAME).GetComponent<MissionSelectContent>();
+		if (Field(content, "subAreaStage") is MissionSelectContentSubAreaStage)
+		{
+			return;
+		}
+		var list = Child(content.transform, "stageList", Vector3.zero).AddComponent<MissionSelectContentSubAreaStage>();
+		list.gameObject.SetActive(false);
+		Set(content, "subAreaStage", list);
+		GameObject record = Child(list.transform, "recordStage", Vector3.zero);
+		record.SetActive(false);
+		Child(record.transform, "labelName", Vector3.zero).AddComponent<UILabel>();
+		UIButtonMessage button = record.AddComponent<UIButtonMessage>();
+		button.target = list.gameObject;
+		button.functionName = "OnClickStage";
+		list.recordStage = record;
+		// the party select's candidate record: its row of deck slot icons, one per slot after the first (DECK_SLOT_CAPACITY 5)
+		var candidate = Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>();
+		Set(candidate, "spriteDeckSlotTypeArray", ((UISprite[])Field(candidate, "spriteDeckSlotTypeArray")).Take(4).ToArray());
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>

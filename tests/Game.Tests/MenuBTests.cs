@@ -168,6 +168,42 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J27/J30: the home's mission button opens mission select on the stages of the user's newest open mission's
+	/// area; a tap on a stage's row goes to its party select, and with two guests taken GO starts that mission.
+	/// </summary>
+	[Fact]
+	public void TappedStageOfMissionSelectStartsThatMission()
+	{
+		using (var server = new GameServerProcess())
+		{
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			}
+			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
+			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			var content = (MissionSelectContent)ContentManager.NowContent;
+			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
+				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.Null(row());
+			EngineLoop.Run(3f);
+			candidate("Rolf").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			candidate("Mia").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap(UnityEngine.Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
+			Assert.Equal(1000, MissionController.Instance.missionStartRecieveData.missionId);
+		}
+	}
+
+	/// <summary>
 	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
 	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
