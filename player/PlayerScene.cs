@@ -50,6 +50,7 @@ internal static class PlayerScene
 		DamageNumberPrefab();
 		BattleAnimatorController();
 		MenuAPrefabs();
+		MemberCandidatePrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -180,6 +181,17 @@ internal static class PlayerScene
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
 		}
+	}
+
+	/// <summary>
+	/// The party select's candidate record (MenuRecordMemberCandidate): its row of deck slot icons, one per slot after
+	/// the first (DECK_SLOT_CAPACITY 5).
+	/// </summary>
+	private static void MemberCandidatePrefab()
+	{
+		var record = Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>();
+		FieldInfo icons = typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", BindingFlags.Instance | BindingFlags.NonPublic);
+		icons.SetValue(record, ((UISprite[])icons.GetValue(record)).Take(4).ToArray());
 	}
 
 	/// <summary>

@@ -71,25 +71,6 @@ public class MenuATests
 		}
 	}
 
-	/// <summary>
-	/// Sets an inspector value of a prefab (of its root script, or of the script on its child <paramref name="child"/>),
-	/// a value that went with the missing prefab.
-	/// </summary>
-	internal static void Inspector(Type script, string child, string field, object value)
-	{
-		string path = (string)script.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
-		Transform prefab = Resources.Load<GameObject>(path).transform;
-		Transform holder = child == null ? prefab : prefab.Find(child);
-		foreach (Component c in holder.GetComponents<Component>())
-		{
-			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			if (f != null)
-			{
-				f.SetValue(c, value);
-			}
-		}
-	}
-
 	/// <summary>What the device keyboard does: the text goes into the input field it was opened for, and it closes.</summary>
 	internal static void Type(string text)
 	{

@@ -132,10 +132,6 @@ public class MenuBTests
 				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
 				CloseDeviceWarning();
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-				// the candidate record prefab's row of deck slot icons: one per slot after the first (DECK_SLOT_CAPACITY 5)
-				MenuATests.Inspector(typeof(MenuRecordMemberCandidate), null, "spriteDeckSlotTypeArray",
-					((UISprite[])typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.GetValue(Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>())).Take(4).ToArray());
 			}, delivery);
 			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
 				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
