@@ -50,6 +50,7 @@ internal static class PlayerScene
 		DamageNumberPrefab();
 		BattleAnimatorController();
 		MenuAPrefabs();
+		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		go.SetActive(true);
 		return go;
@@ -184,6 +185,17 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The party select's candidate record (MenuRecordMemberCandidate): its row of deck slot icons, one per slot after
+	/// the first (DECK_SLOT_CAPACITY 5).
+	/// </summary>
+	private static void MemberCandidatePrefab()
+	{
+		var record = Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>();
+		FieldInfo icons = typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", BindingFlags.Instance | BindingFlags.NonPublic);
+		icons.SetValue(record, ((UISprite[])icons.GetValue(record)).Take(4).ToArray());
+	}
+
+	/// <summary>
 	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
 	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
@@ -225,7 +237,6 @@ internal static class PlayerScene
 	/// <summary>
 	/// Mission select's stage list (its subAreaStage, MissionSelectContentSubAreaStage): one stage's row, hidden, copied
 	/// per stage: a label with the stage's name and a button whose message (OnClick) reaches the list's OnClickStage.
-	/// The party select's candidate record shows a deck slot icon for each slot after the first (four).
 	/// </summary>
 	private static void MissionSelectPrefab()
 	{
@@ -244,9 +255,6 @@ internal static class PlayerScene
 		button.target = list.gameObject;
 		button.functionName = "OnClickStage";
 		list.recordStage = record;
-		// the party select's candidate record: its row of deck slot icons, one per slot after the first (DECK_SLOT_CAPACITY 5)
-		var candidate = Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>();
-		Set(candidate, "spriteDeckSlotTypeArray", ((UISprite[])Field(candidate, "spriteDeckSlotTypeArray")).Take(4).ToArray());
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
