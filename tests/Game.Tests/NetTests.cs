@@ -157,7 +157,8 @@ public class NetTests
 	/// <summary>
 	/// J4/J28: a new user from the title: the opening raid, then the tutorial home's script as a user walks it (its
 	/// skip button, the TutorialHome_1 story read to its end, the map button it lights, its two stories, the mission
-	/// select button it lights): mission select opens with step 5000 kept on the server, and its back button goes home.
+	/// select button it lights): mission select opens with step 5000 kept on the server, listing the tutorial's mission
+	/// only, and its back button goes home.
 	/// </summary>
 	[Fact]
 	public void NewUserWalksTheTutorialHomeToMissionSelectAndHome()
@@ -193,6 +194,8 @@ public class NetTests
 			}
 
 			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
+			// its stage list: the tutorial's mission only
+			Assert.Equal(new[] { "はじめてのミッション" }, Object.FindObjectsOfType<UILabel>().Where(l => l.gameObject.activeInHierarchy && l.transform.parent.name == "recordStage(Clone)").Select(l => l.text).ToArray());
 			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f));
 		}
