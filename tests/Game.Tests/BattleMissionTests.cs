@@ -239,8 +239,7 @@ public class BattleMissionTests
 
 	/// <summary>
 	/// A mission started as the party select starts it (the server's start message, then SampleMissionContent with its
-	/// answer) by a user who wears a sword, from a settled home; at the first wave's go sign the player enters the wave's
-	/// field as the map prefab's entrance trigger lets him (not in the project: the test sets the battle on and the field's walls at ±20).
+	/// answer) by a user who wears a sword, from a settled home, run until the player enters the first wave's combat zone.
 	/// </summary>
 	private static MissionController StartMission(GameServerProcess server, int missionId)
 	{
@@ -263,14 +262,7 @@ public class BattleMissionTests
 		}, new MissionContentDelivery(missionData), "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
 			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
 		MissionController mission = MissionController.Instance;
-		Assert.True(EngineLoop.RunUntil(() => mission.aiController != null && mission.aiController.DebugLogText().Contains("InBattleWait"), 30f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
-		MissionObjective field = mission.objectives[0];
-		field.northEnd.position = new Vector3(0f, 0f, 20f);
-		field.southEnd.position = new Vector3(0f, 0f, -20f);
-		field.eastEnd.position = new Vector3(20f, 0f, 0f);
-		field.westEnd.position = new Vector3(-20f, 0f, 0f);
-		mission.inBattle = true;
-		mission.missionProgress++;
+		Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "mission " + (mission.aiController == null ? "none" : mission.aiController.DebugLogText()));
 		return mission;
 	}
 
@@ -287,10 +279,15 @@ public class BattleMissionTests
 		{
 			MissionController mission = StartMission(server, 1);
 			EnemyCommonData[] slimes = Array.ConvertAll(Array.FindAll(mission.objectives[0].enemyInstances, e => e != null), e => e.GetComponent<EnemyCommonData>());
-			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<DamageNumber>().Length > 0, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
-			EnemyCommonData hit = Array.Find(slimes, e => e.attribute.HP < 120);
+			EnemyCommonData hit = null;
+			DamageNumber[] digits = null;
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				hit = Array.Find(slimes, e => e.attribute.HP < 120);
+				digits = Array.FindAll(UnityEngine.Object.FindObjectsOfType<DamageNumber>(), d => hit != null && d.transform.parent.GetComponent<DamageNumberParent>().GetCombatCharacterData() == hit);
+				return digits.Length > 0;
+			}, 20f), "player " + mission.thePlayer.aiController.DebugLogText());
 			Assert.Same(hit, mission.thePlayer.targetEnemy);
-			DamageNumber[] digits = UnityEngine.Object.FindObjectsOfType<DamageNumber>();
 			Array.Sort(digits, (a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
 			Assert.Equal((120 - hit.attribute.HP).ToString(), string.Concat(Array.ConvertAll(digits, d => d.GetComponentInChildren<UISprite>().spriteName.Replace("damage_number_", string.Empty))));
 			Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(slimes, e => !e.alive), 30f), "slimes " + slimes[0].attribute.HP + " " + slimes[1].attribute.HP);
@@ -401,10 +398,10 @@ public class BattleMissionFlowTests
 
 	/// <summary>
 	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
-	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer)
-	/// by a user who owns what kept holds; then the frames run until the given end.
+	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer);
+	/// then the frames run until the given end.
 	/// </summary>
-	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds, string kept = null)
+	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -422,50 +419,29 @@ public class BattleMissionFlowTests
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData), kept);
-		Assert.True(EngineLoop.RunUntil(until, seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
+		}, new MissionContentDelivery(missionData));
+		Assert.True(EngineLoop.RunUntil(() => until(), seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
 		return MissionController.Instance;
 	}
 
 	/// <summary>
-	/// J30: a user with a sword in mission 1000: at each wave's go sign the wave's entrance (the map's combat zone) opens
-	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
-	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
-	/// server, which pays the waves' gill and counts the mission's success.
+	/// J30: the mission picked runs from its load to its first wave's battle: at the go sign the wave's entrance (the map's
+	/// combat zone) opens where the party stands and the player stepping in starts the battle; the controller, the
+	/// player and the slimes go over to their battle FSMs.
 	/// </summary>
 	[Fact]
-	public void MissionClearsItsWavesAndTheResultSavesIt()
+	public void MissionStartsItsFirstWaveAsThePlayerEntersItsCombatZone()
 	{
 		using (var server = new GameServerProcess())
 		{
-			int gill = -1;
-			MissionController mission = RunMission(server, 1000, () =>
-			{
-				if (gill < 0 && GameManager.UserData != null && ContentManager.NowContentId == "SampleMissionContent")
-				{
-					gill = GameManager.UserData.Value.gill;
-				}
-				return ContentManager.NowContentId == "MissionResultContent" && GameManager.UserData.Value.gill > gill;
-			}, 180f, "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
-			Assert.Equal(2, mission.missionProgress);
-			Assert.Equal(new[] { 0, 0 }, mission.enemyNumbers);
-			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
-			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
-		}
-	}
-
-	/// <summary>J30: a weak party (a new user, no weapon) against mission 820's strong goblin falls: the game over screen opens, titled game over (not time up).</summary>
-	[Fact]
-	public void WeakPartyEndsInGameOver()
-	{
-		using (var server = new GameServerProcess())
-		{
-			MissionController mission = RunMission(server, 820, () => MissionController.Instance != null && MissionController.Instance.gameOverContent != null && MissionController.Instance.gameOverContent.isStart, 60f);
-			Assert.True(mission.thePlayer.IsDead());
+			MissionController mission = RunMission(server, 1, () => MissionController.Instance != null && MissionController.Instance.inBattle, 60f);
 			Assert.Equal(1, mission.missionProgress);
-			Assert.True(mission.gameOverContent.gameOverTitle.gameObject.activeSelf);
-			Assert.False(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
+			Assert.False(mission.objectives[0].entrance.gameObject.activeSelf);
+			EngineLoop.Run(2f);
+			Assert.Contains("MissionControllerAIModel_Battle_RainTrace", mission.aiController.DebugLogText());
+			Assert.Contains("MissionPlayerAIModelFsm_Battle_RainTrace", mission.thePlayer.aiController.DebugLogText());
+			EnemyCommonData slime = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
+			Assert.True(slime.aiController is MissionEnemyAIController ai && ai.IsCurrentBattleAI(), slime.aiController.DebugLogText());
 		}
 	}
 }

@@ -36,7 +36,7 @@ public class MenuAHomeTests
 
 	/// <summary>
 	/// J15: the day's first log-in: the server grants the day-1 login bonus of the user's cycle (the master's item, in
-	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more.
+	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more; the present box hands it over.
 	/// </summary>
 	[Fact]
 	public void LoginBonusIsGrantedOncePerDay()
@@ -58,6 +58,13 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => done, 10f));
 			Assert.Empty(((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).login_bonuses);
 			Assert.Equal(1, ((MessageUserReceiveBonus.MessageRecieveData)msg.RecieveData).user.attendances_count);
+
+			// the present box: receiving all moves the bonus's sword to the user's items
+			MenuATests.Open(typeof(ReceiptBoxContent), new StringWriter());
+			Assert.Equal(0, GameManager.GetItemCount(101));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnRightMenuButtonReceiveAll"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCount label=\"0/100\""), 10f), PlayerScene.Show());
+			Assert.Equal(1, GameManager.GetItemCount(101));
 		}
 	}
 
@@ -193,6 +200,38 @@ public class MenuAHomeTests
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
 			Assert.Single(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);
+		}
+	}
+
+	/// <summary>
+	/// J11: symbols: a campaign's serial code puts 10 silver symbols (material 72001) in the present box; received, they
+	/// pay the silver symbol shop's potion (5 each): the server stand-in takes them from the user's symbols.
+	/// </summary>
+	[Fact]
+	public void ShopExchangesSilverSymbols()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var log = new StringWriter();
+			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), log);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)#2") != null, 10f));
+			MenuATests.Steps("CampaignRecordPrefab(Clone)#2", "OnClick");
+			Assert.True(PlayerScene.Type("inputSereal", "20261100"));
+			MenuATests.Steps("spriteButton1", "OnTapDecide", "MenuSimpleDialog", "OnClickButton1");
+			MenuATests.Open(typeof(ReceiptBoxContent), log);
+			MenuATests.Steps("ContentManager", "OnRightMenuButtonReceiveAll");
+			Assert.Equal(10, GameManager.GetSilverSymbolCount());
+
+			MenuATests.Open(typeof(ShopContent), log);
+			MenuATests.Steps("ContentManager", "OnRightMenuButtonSymbol", "ContentManager", "OnRightMenuButtonSymbolSilver");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+			MenuATests.Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetSilverSymbolCount() == 5, 10f), PlayerScene.Show());
+			Assert.Equal(1, GameManager.GetItemCount(301));
 		}
 	}
 
