@@ -398,10 +398,10 @@ public class BattleMissionFlowTests
 
 	/// <summary>
 	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
-	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer);
-	/// then the frames run until the given end.
+	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer)
+	/// by a user who owns what kept holds; then the frames run until the given end.
 	/// </summary>
-	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds)
+	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds, string kept = null)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -419,29 +419,50 @@ public class BattleMissionFlowTests
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData));
-		Assert.True(EngineLoop.RunUntil(() => until(), seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
+		}, new MissionContentDelivery(missionData), kept);
+		Assert.True(EngineLoop.RunUntil(until, seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
 		return MissionController.Instance;
 	}
 
 	/// <summary>
-	/// J30: the mission picked runs from its load to its first wave's battle: at the go sign the wave's entrance (the map's
-	/// combat zone) opens where the party stands and the player stepping in starts the battle; the controller, the
-	/// player and the slimes go over to their battle FSMs.
+	/// J30: a user with a sword in mission 1000: at each wave's go sign the wave's entrance (the map's combat zone) opens
+	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
+	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
+	/// server, which pays the waves' gill and counts the mission's success.
 	/// </summary>
 	[Fact]
-	public void MissionStartsItsFirstWaveAsThePlayerEntersItsCombatZone()
+	public void MissionClearsItsWavesAndTheResultSavesIt()
 	{
 		using (var server = new GameServerProcess())
 		{
-			MissionController mission = RunMission(server, 1, () => MissionController.Instance != null && MissionController.Instance.inBattle, 60f);
+			int gill = -1;
+			MissionController mission = RunMission(server, 1000, () =>
+			{
+				if (gill < 0 && GameManager.UserData != null && ContentManager.NowContentId == "SampleMissionContent")
+				{
+					gill = GameManager.UserData.Value.gill;
+				}
+				return ContentManager.NowContentId == "MissionResultContent" && GameManager.UserData.Value.gill > gill;
+			}, 180f, "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			Assert.Equal(2, mission.missionProgress);
+			Assert.Equal(new[] { 0, 0 }, mission.enemyNumbers);
+			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
+			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
+		}
+	}
+
+	/// <summary>J30: a weak party (a new user, no weapon) against mission 820's strong goblin falls: the game over screen opens, titled game over (not time up).</summary>
+	[Fact]
+	public void WeakPartyEndsInGameOver()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MissionController mission = RunMission(server, 820, () => MissionController.Instance != null && MissionController.Instance.gameOverContent != null && MissionController.Instance.gameOverContent.isStart, 60f);
+			Assert.True(mission.thePlayer.IsDead());
 			Assert.Equal(1, mission.missionProgress);
-			Assert.False(mission.objectives[0].entrance.gameObject.activeSelf);
-			EngineLoop.Run(2f);
-			Assert.Contains("MissionControllerAIModel_Battle_RainTrace", mission.aiController.DebugLogText());
-			Assert.Contains("MissionPlayerAIModelFsm_Battle_RainTrace", mission.thePlayer.aiController.DebugLogText());
-			EnemyCommonData slime = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
-			Assert.True(slime.aiController is MissionEnemyAIController ai && ai.IsCurrentBattleAI(), slime.aiController.DebugLogText());
+			Assert.True(mission.gameOverContent.gameOverTitle.gameObject.activeSelf);
+			Assert.False(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
 		}
 	}
 }
