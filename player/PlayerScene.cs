@@ -36,6 +36,7 @@ internal static class PlayerScene
 		MissionPrefab();
 		MissionMapPrefab();
 		MissionGameOverPrefab();
+		MissionResultPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -140,6 +141,15 @@ internal static class PlayerScene
 			groups.Add(group.gameObject);
 			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
 		}
+	}
+
+	/// <summary>The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object.</summary>
+	private static void MissionResultPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(MissionResultContent.PREFAB_NAME);
+		object score = typeof(MissionResultContent).GetField("scriptSubScore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
+		var tween = (UIPlayTween)typeof(MissionResultContentSubScore).GetField("tweenGroupIn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(score);
+		tween.tweenTarget = tween.gameObject;
 	}
 
 	/// <summary>
