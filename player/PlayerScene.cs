@@ -35,6 +35,8 @@ internal static class PlayerScene
 		});
 		MissionPrefab();
 		MissionMapPrefab();
+		MissionGameOverPrefab();
+		MissionResultPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
@@ -49,6 +51,8 @@ internal static class PlayerScene
 		DamageNumberPrefab();
 		BattleAnimatorController();
 		MenuAPrefabs();
+		MemberCandidatePrefab();
+		MissionSelectPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -129,6 +133,33 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The mission's game over prefab (MissionGameOverAdditionalContent) counts the items the user would lose in five
+	/// groups, one per rarity, each with its number.
+	/// </summary>
+	private static void MissionGameOverPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Menu/AdditionalContent/MissionGameOverAdditionalContent/MissionGameOverAdditionalContent");
+		MissionGameOverAdditionalContent content = prefab.GetComponent<MissionGameOverAdditionalContent>();
+		var groups = (List<GameObject>)typeof(MissionGameOverAdditionalContent).GetField("itemCountGroups", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		var counts = (List<MenuNumberSprite>)typeof(MissionGameOverAdditionalContent).GetField("itemCounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(content);
+		for (int i = 0; i < 5; i++)
+		{
+			Transform group = prefab.transform.Find("itemCountGroup" + i);
+			groups.Add(group.gameObject);
+			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
+		}
+	}
+
+	/// <summary>The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object.</summary>
+	private static void MissionResultPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(MissionResultContent.PREFAB_NAME);
+		object score = typeof(MissionResultContent).GetField("scriptSubScore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
+		var tween = (UIPlayTween)typeof(MissionResultContentSubScore).GetField("tweenGroupIn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(score);
+		tween.tweenTarget = tween.gameObject;
+	}
+
+	/// <summary>
 	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
@@ -169,6 +200,17 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The party select's candidate record (MenuRecordMemberCandidate): its row of deck slot icons, one per slot after
+	/// the first (DECK_SLOT_CAPACITY 5).
+	/// </summary>
+	private static void MemberCandidatePrefab()
+	{
+		var record = Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>();
+		FieldInfo icons = typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", BindingFlags.Instance | BindingFlags.NonPublic);
+		icons.SetValue(record, ((UISprite[])icons.GetValue(record)).Take(4).ToArray());
+	}
+
+	/// <summary>
 	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
 	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
@@ -182,11 +224,16 @@ internal static class PlayerScene
 		{
 			button.SetActive(false);
 			button.GetComponent<BoxCollider>();
-			foreach (string key in button.GetComponents<iTweenSettingScale>().Length == 2 ? new string[0] : new[] { "ScaleIn", "ScaleOut" })
+			button.GetComponent<iTweenSettingScale>();
+			if (button.GetComponents<iTweenSettingScale>().Length == 1)
 			{
-				iTweenSettingScale tween = button.AddComponent<iTweenSettingScale>();
-				tween.key = key;
-				tween.scale = key == "ScaleIn" ? Vector3.one : Vector3.zero;
+				button.AddComponent<iTweenSettingScale>();
+			}
+			iTweenSettingScale[] tweens = button.GetComponents<iTweenSettingScale>();
+			foreach (iTweenSettingScale tween in tweens)
+			{
+				tween.key = tween == tweens[0] ? "ScaleIn" : "ScaleOut";
+				tween.scale = tween == tweens[0] ? Vector3.one : Vector3.zero;
 				tween.time = 0.2f;
 				tween.tweenTarget = button;
 				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, homeMenu, "EndMove");
@@ -200,6 +247,29 @@ internal static class PlayerScene
 		}
 		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
 		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+	}
+
+	/// <summary>
+	/// Mission select's stage list (its subAreaStage, MissionSelectContentSubAreaStage): one stage's row, hidden, copied
+	/// per stage: a label with the stage's name and a button whose message (OnClick) reaches the list's OnClickStage.
+	/// </summary>
+	private static void MissionSelectPrefab()
+	{
+		var content = Resources.Load<GameObject>(MissionSelectContent.PREFAB_NAME).GetComponent<MissionSelectContent>();
+		if (Field(content, "subAreaStage") is MissionSelectContentSubAreaStage)
+		{
+			return;
+		}
+		var list = Child(content.transform, "stageList", Vector3.zero).AddComponent<MissionSelectContentSubAreaStage>();
+		list.gameObject.SetActive(false);
+		Set(content, "subAreaStage", list);
+		GameObject record = Child(list.transform, "recordStage", Vector3.zero);
+		record.SetActive(false);
+		Child(record.transform, "labelName", Vector3.zero).AddComponent<UILabel>();
+		UIButtonMessage button = record.AddComponent<UIButtonMessage>();
+		button.target = list.gameObject;
+		button.functionName = "OnClickStage";
+		list.recordStage = record;
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
@@ -218,7 +288,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The background map (the inspector's mapKey) of the menu contents' prefabs that load one: the shop's (the friend
-	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room); the profile's part shows the summary first.
+	/// list and the profile show the same room), the item box's, the raid rooms', the tutorial home's (the user's room), the mission result's (a classroom); the profile's part shows the summary first.
 	/// </summary>
 	private static void MenuContentMaps()
 	{
@@ -226,6 +296,7 @@ internal static class PlayerScene
 		{
 			{ typeof(ShopContent), "sho01_01" }, { typeof(FriendListContent), "sho01_01" }, { typeof(MyProfileContent), "sho01_01" },
 			{ typeof(ItemBoxContent), "box01_01" }, { typeof(RaidContent), "rai01_01" }, { typeof(TutorialHomeContent), "hom01_01" },
+			{ typeof(MissionResultContent), "sch02_01" },
 		};
 		foreach (Type content in maps.Keys)
 		{

@@ -132,10 +132,6 @@ public class MenuBTests
 				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
 				CloseDeviceWarning();
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-				// the candidate record prefab's row of deck slot icons: one per slot after the first (DECK_SLOT_CAPACITY 5)
-				MenuATests.Inspector(typeof(MenuRecordMemberCandidate), null, "spriteDeckSlotTypeArray",
-					((UISprite[])typeof(MenuRecordMemberCandidate).GetField("spriteDeckSlotTypeArray", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.GetValue(Resources.Load<GameObject>(MenuRecordMemberCandidate.PREFAB_NAME).GetComponent<MenuRecordMemberCandidate>())).Take(4).ToArray());
 			}, delivery);
 			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
 				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
@@ -167,15 +163,39 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J25: deck make opens its deck editor (DeckMakeAdditionalContent) after the user's decks came.</summary>
+	/// <summary>
+	/// J27/J30: the home's mission button opens mission select on the stages of the user's newest open mission's
+	/// area; a tap on a stage's row goes to its party select, and with two guests taken GO starts that mission.
+	/// </summary>
 	[Fact]
-	public void DeckMakeOpensTheDeckEditor()
+	public void TappedStageOfMissionSelectStartsThatMission()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(DeckMakeContent));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("DeckMakeAdditionalContent"), 10f));
-			Assert.Equal("DeckMakeContent", ContentManager.NowContentId);
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			}
+			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
+			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			var content = (MissionSelectContent)ContentManager.NowContent;
+			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
+				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.Null(row());
+			EngineLoop.Run(3f);
+			candidate("Rolf").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			candidate("Mia").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap(UnityEngine.Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
+			Assert.Equal(1000, MissionController.Instance.missionStartRecieveData.missionId);
 		}
 	}
 
@@ -273,6 +293,34 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
 			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
 			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
+		}
+	}
+
+	/// <summary>
+	/// J25: a user new to the deck editor (opened by the home menu's ability button) walks its tutorial, each navigation
+	/// closed by a tap: the tutorial's five abilities (51101…52001) in its chains, its own drag puts Slash (52001) into
+	/// the first chain's second place, and at its end the server keeps the tutorial done.
+	/// </summary>
+	[Fact]
+	public void DeckTutorialRunsToItsEnd()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(DeckMakeContent), homeMenu: "OnAbility");
+			foreach (string text in new[] { "EDIT_TEXT01", "EDIT_TEXT02", "EDIT_TEXT03", "EDIT_TEXT04", "EDIT_CHAIN_TEXT01", "EDIT_CHAIN_TEXT02", "EDIT_CHAIN_TEXT03",
+				"EDIT_CHAIN_TEXT04", "EDIT_CHAIN_TEXT05", "EDIT_CHAIN_TEXT06", "EDIT_STYLE_SAVE_TEXT1", "EDIT_STYLE_SAVE_TEXT2" })
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_TUTORIAL_STYLEMAKE_" + text + "\""), 20f), text);
+				if (text == "EDIT_CHAIN_TEXT03")
+				{
+					// the first chain open: Fire, then the dragged Slash
+					Assert.Equal("51101,52001", string.Join(",", PlayerScene.FindActive("iconParent").GetComponentsInChildren<DeckMakeAbilityIcon>().Select(i => i.ItemId)));
+				}
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("clickCollider", "OnClick"));
+			}
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetTutorialState(TutorialType.StyleEdit_StyleEditContent) == -1, 10f));
+			Assert.Equal(-1, (int)Post(server, "user/get_tutorial_states", GameManager.SessionId, "{}")["tutorial_states"][((int)TutorialType.StyleEdit_StyleEditContent).ToString()]);
 		}
 	}
 

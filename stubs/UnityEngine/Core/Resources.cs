@@ -236,7 +236,8 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		private static bool IsCharacter(Type type)
+		/// <summary>Whether the type is one of the game's battle characters (CombatCharacterData and its kinds).</summary>
+		internal static bool IsCharacter(Type type)
 		{
 			return type != null && (type.Name == "CombatCharacterData" || IsCharacter(type.BaseType));
 		}
