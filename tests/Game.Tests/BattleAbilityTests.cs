@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -367,6 +370,60 @@ public class BattleAbilityFlowTests
 			AbilityController ability = MissionController.Instance.thePlayer.ability;
 			Assert.Equal(new[] { 101, 102, 105 }, new[] { ability.breakingAbility.abilityID, ability.killingAbility.abilityID, ability.adHocEffectAbility.abilityID });
 			Assert.Equal(4, ability.abilitySlots.Length);
+		}
+	}
+
+	/// <summary>
+	/// J35 in a mission's battle: a user whose deck holds Ultima in its first chain starts mission 1 as the party select
+	/// does; once the first wave's battle runs and the player targets a slime, a press on the first slot button
+	/// (AbilitySlotButton.OnPress → AbilityController.SetAbilityToUse, the player's prepare and use → Invoke →
+	/// AbilityEffect_1001) deals Ultima's damage to the slime.
+	/// </summary>
+	[Fact]
+	public void SlotButtonInvokesItsAbilityOnTheTarget()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var missionData = new MissionController.MissionStartRecieveData();
+			MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+				EngineLoop.Run(2f);
+				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+				MenuAHomeTests.CloseDeviceWarning();
+				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+				// the deck as the deck editor saved it (Ultima in the first chain), fetched again as the game fetches it
+				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+				Send(new MessageDeckGetUserDecks(null));
+				var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+				Send(start);
+				var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+				missionData.missionId = 1;
+				missionData.playerData = GameManager.UserData.Value;
+				missionData.transactionId = receive.transaction_id;
+				missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+			}, new MissionContentDelivery(missionData), kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
+			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
+			Assert.True(EngineLoop.RunUntil(() => player.targetEnemy != null && player.targetEnemy.attribute.HP > 0, 10f));
+			EnemyCommonData slime = player.targetEnemy;
+			float hp = slime.attribute.HP;
+			AbilitySlotButton button = AbilityManager.Instance.abilitySlotButtons[0];
+			Assert.Equal(1001, button.thisSlot.slot[0].abilityID);
+			button.OnPress(true);
+			Assert.True(EngineLoop.RunUntil(() => slime.attribute.HP < hp, 5f), "slime HP " + slime.attribute.HP);
+			Assert.Equal("AbilityEffect_1001", player.ability.CurrentAbilityEffect.GetType().Name);
+		}
+	}
+
+	private static string Post(GameServerProcess server, string route, string session, string body)
+	{
+		using (var http = new HttpClient())
+		{
+			var request = new HttpRequestMessage(HttpMethod.Post, server.Url + "android/" + route) { Content = new StringContent(body, Encoding.UTF8, "application/json") };
+			request.Headers.Add("X-FL-SessionId", session);
+			return http.Send(request).Content.ReadAsStringAsync().Result;
 		}
 	}
 }
