@@ -13,7 +13,7 @@ public class BattleAbilityTests
 	// The game up to its title, the master data as the log-in sets it up, a mission controller (made once: the game starts once per run,
 	// so a game another test left at its title is used)
 	// and a fresh player character as the mission's prefab holds it.
-	private static PlayerCharacterOnMission StartBattle()
+	internal static PlayerCharacterOnMission StartBattle()
 	{
 		if (MissionController.Instance == null)
 		{
@@ -42,7 +42,7 @@ public class BattleAbilityTests
 	}
 
 	// The master data as the log-in sets it up from the server's CSV (the same files the server stand-in sends).
-	private static void SetupMasterData(params string[] names)
+	internal static void SetupMasterData(params string[] names)
 	{
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.csproj")))
@@ -330,20 +330,6 @@ public class BattleAbilityTests
 /// <summary>J30's player load in a mission started as the game starts it (a class of its own: the running mission is the game's one MissionController).</summary>
 public class BattleAbilityFlowTests
 {
-	private static void Send(MenuMessageBase message)
-	{
-		bool done = false;
-		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
-		Assert.True(EngineLoop.RunUntil(() => done, 10f));
-		Assert.True(message.IsSuccess);
-	}
-
-	private static System.Collections.IEnumerator Answered(System.Collections.IEnumerator run, Action done)
-	{
-		yield return GameManager.Instance.StartCoroutine(run);
-		done();
-	}
-
 	/// <summary>
 	/// A user logged in to the home starts mission 1 as the party select does (MenuContentMemberSelectBase.GotoNextScene:
 	/// the mission start message, then SampleMissionContent with its answer): the mission loads the player, whose
@@ -357,7 +343,7 @@ public class BattleAbilityFlowTests
 		{
 			MenuATests.LogInAgain(MenuATests.SignUp(server));
 			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
-			Send(start);
+			BattleMissionTests.Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
 			var missionData = new MissionController.MissionStartRecieveData();
 			missionData.missionId = 1;
@@ -395,9 +381,9 @@ public class BattleAbilityFlowTests
 				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
 				// the deck as the deck editor saved it (Ultima in the first chain), fetched again as the game fetches it
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
-				Send(new MessageDeckGetUserDecks(null));
+				BattleMissionTests.Send(new MessageDeckGetUserDecks(null));
 				var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
-				Send(start);
+				BattleMissionTests.Send(start);
 				var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
 				missionData.missionId = 1;
 				missionData.playerData = GameManager.UserData.Value;

@@ -10,65 +10,13 @@ public class BattleMissionTests
 	// As BattleAbilityTests: the game at its title, the master data set up, one mission controller turned off, a fresh player.
 	private static PlayerCharacterOnMission StartBattle()
 	{
-		if (MissionController.Instance == null)
-		{
-			if (!(ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent"))
-			{
-				Game.Start();
-			}
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 10f));
-			SetupMasterData("game_constants", "texts", "ses");
-			GameObject missionObject = new GameObject("MissionController");
-			missionObject.SetActive(false);
-			MissionController created = missionObject.AddComponent<MissionController>();
-			missionObject.SetActive(true);
-			created.enabled = false;
-			created.mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
-			created.inBattle = true;
-		}
-		MissionController mission = MissionController.Instance;
-		if (mission.thePlayer != null)
-		{
-			UnityEngine.Object.Destroy(mission.thePlayer.gameObject);
-		}
-		GameObject go = new GameObject("Player");
-		go.AddComponent<CharacterController>();
-		go.AddComponent<RAIN.Core.RAINAgent>();
-		go.AddComponent<RAIN.Motion.AICharacterController>();
-		PlayerCharacterOnMission player = go.AddComponent<PlayerCharacterOnMission>();
-		player.attribute = go.AddComponent<CombatAttributes>();
-		player.attribute.limitBreak = go.AddComponent<LimitBreak>();
-		player.ability = go.AddComponent<AbilityController>();
-		player.ability.thisPlayer = player;
-		player.SetCharacterType(CombatCharacterData.CharacterType.Player);
-		player.attribute.HP_MAX = 100;
-		player.attribute.HP = 100;
+		PlayerCharacterOnMission player = BattleAbilityTests.StartBattle();
+		player.attribute.limitBreak = player.gameObject.AddComponent<LimitBreak>();
 		player.attribute.ATTACK_POWER = 60;
 		player.attribute.CUT = 100;
 		player.attribute.STR = 10;
 		player.attribute.ATTACK_ACCURACY = 100;
-		player.InitializeCharacter();
-		mission.thePlayer = player;
 		return player;
-	}
-
-	// Master data tables as the log-in sets them up from the server's CSV (the same files the server stand-in sends).
-	private static void SetupMasterData(params string[] names)
-	{
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "Game.csproj")))
-		{
-			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-		}
-		List<string> needs = new List<string>();
-		Dictionary<string, string> datas = new Dictionary<string, string>();
-		foreach (string name in names)
-		{
-			needs.Add(name);
-			datas[name] = File.ReadAllText(Path.Combine(root, "002_Assets/Resources/Game/MasterDatas", name + ".csv"));
-		}
-		DatabaseManager.SetupAll(needs, new Dictionary<string, int>(), datas);
-		Assert.True(EngineLoop.RunUntil(() => !DatabaseManager.IsSettingUp, 5f));
 	}
 
 	// An enemy as its prefab holds it (model with an animator under it).
@@ -145,7 +93,7 @@ public class BattleMissionTests
 		mission.openingBattle = true;
 		EnemyCommonData enemy = MakeEnemy(5000);
 		// A slime as the wave makes it: its data row (HP, attack, the scratch ability 5101030) from the master data.
-		SetupMasterData("game_constants", "enemies", "enemy_abilities");
+		BattleAbilityTests.SetupMasterData("game_constants", "enemies", "enemy_abilities");
 		enemy.InitializeData(Database<EnemyDatabase, EnemyData>.Get(1));
 		Assert.True(EngineLoop.RunUntil(() => enemy.targetPC == player, 5f), "enemy target " + enemy.targetPC + " ai " + (enemy.aiController == null ? "none" : enemy.aiController.DebugLogText()));
 		// It readies its master-data ability (the slime's scratch) at the player.
@@ -223,7 +171,7 @@ public class BattleMissionTests
 	}
 
 	// A message sent as the menus send it (MenuMessage.Run on a running coroutine), until it is answered.
-	private static void Send(MenuMessageBase message)
+	internal static void Send(MenuMessageBase message)
 	{
 		bool done = false;
 		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
@@ -328,21 +276,6 @@ public class BattleMissionTests
 /// <summary>J30: a whole mission with the server stand-in (a class of its own: the running mission is the game's one MissionController).</summary>
 public class BattleMissionFlowTests
 {
-	// A message sent as the menus send it (MenuMessage.Run on a running coroutine), until it is answered.
-	private static void Send(MenuMessageBase message)
-	{
-		bool done = false;
-		GameManager.Instance.StartCoroutine(Answered(MenuMessage.Run(message, MenuMessage.ErrorAction.Cont), () => done = true));
-		Assert.True(EngineLoop.RunUntil(() => done, 10f));
-		Assert.True(message.IsSuccess);
-	}
-
-	private static System.Collections.IEnumerator Answered(System.Collections.IEnumerator run, Action done)
-	{
-		yield return GameManager.Instance.StartCoroutine(run);
-		done();
-	}
-
 	/// <summary>
 	/// J30: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
 	/// SampleMissionContent with its answer): the server's waves are the mission's master rows and the mission's
@@ -363,7 +296,7 @@ public class BattleMissionFlowTests
 			EngineLoop.Run(2f);
 
 			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
-			Send(start);
+			BattleMissionTests.Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
 			// mission_waves 1 → 2 with their popups: two slimes, then the goblin leading a slime
 			Assert.Equal(new[] { 1, 2 }, receive.mission_waves.ConvertAll(w => w.wave_id));
@@ -375,7 +308,7 @@ public class BattleMissionFlowTests
 			var end = new MessageMissionSaveTransaction.MessageSendData();
 			end.transaction_id = receive.transaction_id;
 			end.mission_id = 1;
-			Send(new MessageMissionSaveTransaction(end, null));
+			BattleMissionTests.Send(new MessageMissionSaveTransaction(end, null));
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
 			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1).succeeded_count);
 
@@ -413,7 +346,7 @@ public class BattleMissionFlowTests
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
 			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
-			Send(start);
+			BattleMissionTests.Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
 			missionData.missionId = missionId;
 			missionData.playerData = GameManager.UserData.Value;
