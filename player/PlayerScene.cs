@@ -53,6 +53,7 @@ internal static class PlayerScene
 		MenuAPrefabs();
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
+		SummonedNpcPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -106,6 +107,28 @@ internal static class PlayerScene
 			UnityEngine.Object.DestroyImmediate(abilities.abilityInvokedCharacterSource.gameObject);
 			abilities.abilityInvokedCharacterSource = Resources.Load<AbilityInvokedCharacter>("AbilityInvokedCharacter");
 		}
+	}
+
+	/// <summary>
+	/// The NPC's mission model (npc001, the NPC the summon calls; art missing): its model (an animator), character controller,
+	/// RAIN agent with its character controller and behaviour tree mind, and the character, its attributes and its ability
+	/// controller, an NPCAbilityController (the summon sets the NPC's chain there, AbilityEffectEx.InitializeSummonedNpc, and its AI
+	/// prepares and invokes it). Made by hand, it grows nothing else (no blank enemy parts that a look-up would add to it).
+	/// </summary>
+	private static void SummonedNpcPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(NpcDatabase.RESOURCE_MODEL_ROOT + "/npc001_mission");
+		GameObject model = new GameObject("Avatar");
+		model.AddComponent<Animator>();
+		model.transform.parent = prefab.transform;
+		prefab.AddComponent<CharacterController>();
+		prefab.AddComponent<RAIN.Core.RAINAgent>();
+		prefab.AddComponent<RAIN.Motion.AICharacterController>();
+		prefab.AddComponent<RAIN.Minds.BehaviorTreeMind>();
+		PlayerCharacterOnMission npc = prefab.AddComponent<PlayerCharacterOnMission>();
+		npc.attribute = prefab.AddComponent<CombatAttributes>();
+		npc.ability = prefab.AddComponent<NPCAbilityController>();
+		npc.ability.thisPlayer = npc;
 	}
 
 	/// <summary>

@@ -370,30 +370,8 @@ public class BattleAbilityFlowTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			var missionData = new MissionController.MissionStartRecieveData();
-			MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
-			{
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
-				EngineLoop.Run(2f);
-				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
-				MenuAHomeTests.CloseDeviceWarning();
-				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-				// the deck as the deck editor saved it (Ultima in the first chain), fetched again as the game fetches it
-				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
-				BattleMissionTests.Send(new MessageDeckGetUserDecks(null));
-				var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
-				BattleMissionTests.Send(start);
-				var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
-				missionData.missionId = 1;
-				missionData.playerData = GameManager.UserData.Value;
-				missionData.transactionId = receive.transaction_id;
-				missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-			}, new MissionContentDelivery(missionData), kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
-			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
+			EnemyCommonData slime = StartBattleWithDeck(server);
 			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
-			Assert.True(EngineLoop.RunUntil(() => player.targetEnemy != null && player.targetEnemy.attribute.HP > 0, 10f));
-			EnemyCommonData slime = player.targetEnemy;
 			float hp = slime.attribute.HP;
 			AbilitySlotButton button = AbilityManager.Instance.abilitySlotButtons[0];
 			Assert.Equal(1001, button.thisSlot.slot[0].abilityID);
@@ -401,6 +379,67 @@ public class BattleAbilityFlowTests
 			Assert.True(EngineLoop.RunUntil(() => slime.attribute.HP < hp, 5f), "slime HP " + slime.attribute.HP);
 			Assert.Equal("AbilityEffect_1001", player.ability.CurrentAbilityEffect.GetType().Name);
 		}
+	}
+
+	/// <summary>
+	/// J38 in the same battle: the summon (58001) in the deck's friendship slot, pressed (AbilitySlotButton.OnPress → Invoke →
+	/// AbilityEffect_8001): the NPC appears, its AI attacks the slime, and it leaves.
+	/// </summary>
+	[Fact]
+	public void FriendshipSlotSummonsAnNpcWhoAttacksAndLeaves()
+	{
+		using (var server = new GameServerProcess())
+		{
+			EnemyCommonData slime = StartBattleWithDeck(server);
+			MissionController mission = MissionController.Instance;
+			float hp = slime.attribute.HP;
+			AbilitySlotButton button = AbilityManager.Instance.abilitySlotButtons[1];
+			Assert.Equal(AbilitySlotType.Friendship, button.abilitySlotType);
+			button.OnPress(true);
+			Assert.True(EngineLoop.RunUntil(() => mission.summonedNpcList.Count > 0, 10f), "no NPC summoned");
+			PlayerCharacterOnMission npc = mission.summonedNpcList[0];
+			PlayerCharacterOnMission player = mission.thePlayer;
+			// its runs in and out are its run animations' root motion (art missing, the stand-in's animator moves nothing): put it where each run ends
+			Assert.True(EngineLoop.RunUntil(() => npc.aiController != null, 2f), "the NPC's AI did not start");
+			npc.Position = Vector3.Scale(player.Position + player.transform.forward, new Vector3(1f, 0f, 1f));
+			// its AI invokes its chain's Ultima at the slime, then runs out
+			Assert.True(EngineLoop.RunUntil(() => slime.attribute.HP < hp && npc.ability.CurrentAbilityEffect != null, 20f), "slime HP " + slime.attribute.HP + " ai " + npc.aiController.DebugLogText());
+			Assert.Equal("AbilityEffect_1001", npc.ability.CurrentAbilityEffect.GetType().Name);
+			Assert.True(EngineLoop.RunUntil(() => npc.state == PlayerCharacterOnMission.PlayerState.DisappearRun, 60f), "ai " + npc.aiController.DebugLogText());
+			npc.Position = Vector3.Scale(mission.GetNearestSummonsPoint(player.Position), new Vector3(1f, 0f, 1f));
+			Assert.True(EngineLoop.RunUntil(() => !mission.IsExistSummonedNPC(), 10f), "the NPC did not leave");
+			// its Ultima cleared the wave: the mission goes on to its next wave's battle
+			Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "the next wave did not start");
+		}
+	}
+
+	// Mission 1's first wave running, its deck Ultima (first slot) and the summon (second slot), the player targeting a slime.
+	private static EnemyCommonData StartBattleWithDeck(GameServerProcess server)
+	{
+		var missionData = new MissionController.MissionStartRecieveData();
+		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
+		{
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
+			EngineLoop.Run(2f);
+			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			// the deck as the deck editor saved it (Ultima in the first chain, the summon in the second), fetched again as the game fetches it
+			Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[1020]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+			BattleMissionTests.Send(new MessageDeckGetUserDecks(null));
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			BattleMissionTests.Send(start);
+			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
+			missionData.missionId = 1;
+			missionData.playerData = GameManager.UserData.Value;
+			missionData.transactionId = receive.transaction_id;
+			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
+		}, new MissionContentDelivery(missionData), kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},{\"id\":1020,\"item_id\":58001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+		Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
+		PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
+		Assert.True(EngineLoop.RunUntil(() => player.targetEnemy != null && player.targetEnemy.attribute.HP > 0, 10f));
+		return player.targetEnemy;
 	}
 
 	private static string Post(GameServerProcess server, string route, string session, string body)
