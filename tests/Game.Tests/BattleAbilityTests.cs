@@ -32,6 +32,9 @@ public class BattleAbilityTests
 			created.inBattle = true;
 		}
 		MissionController mission = MissionController.Instance;
+		// (a mission another test left running is held in its battle, as the one made here is)
+		mission.enabled = false;
+		mission.inBattle = true;
 		if (mission.thePlayer != null)
 		{
 			UnityEngine.Object.Destroy(mission.thePlayer.gameObject);
@@ -278,24 +281,7 @@ public class BattleAbilityTests
 		enemy.abilityController.thisEnemy = enemy;
 		enemyObject.transform.position = new Vector3(0f, 0f, 6f);
 		player.targetEnemy = enemy;
-		// The NPC's model prefab (art missing) with the parts the summon reads from it: character, attributes, NPC ability controller, RAIN agent and mind.
-		NpcData npcData = Database<NpcDatabase, NpcData>.Get(1);
-		GameObject prefab = Resources.Load(npcData.GetModelPrefabPath(StandardContentType.Mission)) as GameObject;
-		if (prefab.GetComponents<PlayerCharacterOnMission>().Length == 0)
-		{
-			GameObject npcModel = new GameObject("Avatar");
-			npcModel.AddComponent<Animator>();
-			npcModel.transform.parent = prefab.transform;
-			prefab.AddComponent<CharacterController>();
-			prefab.AddComponent<RAIN.Core.RAINAgent>();
-			prefab.AddComponent<RAIN.Motion.AICharacterController>();
-			prefab.AddComponent<RAIN.Minds.BehaviorTreeMind>();
-			PlayerCharacterOnMission npcPrefab = prefab.AddComponent<PlayerCharacterOnMission>();
-			npcPrefab.attribute = prefab.AddComponent<CombatAttributes>();
-			NPCAbilityController npcAbility = prefab.AddComponent<NPCAbilityController>();
-			npcAbility.thisPlayer = npcPrefab;
-			npcPrefab.ability = npcAbility;
-		}
+		// (the NPC's model prefab, art missing, is made by the player scene)
 		// The summon ability as the deck's slot holds it: its master row at level 1 (NPC 1, level 1).
 		Ability summon = new GameObject("Ability 8001").AddComponent<Ability>();
 		summon.SetAbilityData(Database<AbilityDatabase, AbilityData>.Get(58001), 1);
@@ -401,13 +387,25 @@ public class BattleAbilityFlowTests
 			PlayerCharacterOnMission player = mission.thePlayer;
 			// its runs in and out are its run animations' root motion (art missing, the stand-in's animator moves nothing): put it where each run ends
 			Assert.True(EngineLoop.RunUntil(() => npc.aiController != null, 2f), "the NPC's AI did not start");
-			npc.Position = Vector3.Scale(player.Position + player.transform.forward, new Vector3(1f, 0f, 1f));
-			// its AI invokes its chain's Ultima at the slime, then runs out
-			Assert.True(EngineLoop.RunUntil(() => slime.attribute.HP < hp && npc.ability.CurrentAbilityEffect != null, 20f), "slime HP " + slime.attribute.HP + " ai " + npc.aiController.DebugLogText());
+			// then its AI invokes its chain's Ultima at the slime, and runs out
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				if (npc.aiController.DebugLogText().Contains("State = RunToPc"))
+				{
+					npc.Position = Vector3.Scale(player.Position + player.transform.forward, new Vector3(1f, 0f, 1f));
+				}
+				return slime.attribute.HP < hp && npc.ability.CurrentAbilityEffect != null;
+			}, 20f), "slime HP " + slime.attribute.HP + " ai " + npc.aiController.DebugLogText());
 			Assert.Equal("AbilityEffect_1001", npc.ability.CurrentAbilityEffect.GetType().Name);
 			Assert.True(EngineLoop.RunUntil(() => npc.state == PlayerCharacterOnMission.PlayerState.DisappearRun, 60f), "ai " + npc.aiController.DebugLogText());
-			npc.Position = Vector3.Scale(mission.GetNearestSummonsPoint(player.Position), new Vector3(1f, 0f, 1f));
-			Assert.True(EngineLoop.RunUntil(() => !mission.IsExistSummonedNPC(), 10f), "the NPC did not leave");
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				if (npc != null)
+				{
+					npc.Position = Vector3.Scale(mission.GetNearestSummonsPoint(player.Position), new Vector3(1f, 0f, 1f));
+				}
+				return !mission.IsExistSummonedNPC();
+			}, 10f), "the NPC did not leave");
 			// its Ultima cleared the wave: the mission goes on to its next wave's battle
 			Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "the next wave did not start");
 		}
