@@ -419,13 +419,17 @@ namespace UnityEngine
 					Type et = ft.IsArray ? ft.GetElementType() : null;
 					if (depth >= 2 && et != null && et.IsClass && et != typeof(string) && !typeof(Object).IsAssignableFrom(et) && et.IsSerializable
 						&& et.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-						&& !(f.GetValue(component) is Array entries && entries.Length > 0))
+						&& !(f.GetValue(component) is Array entries && entries.Length > 0 && entries.Cast<object>().All(e => e != null)))
 					{
-						// a prefab script's row of the game's plain records holding parts (a dialog's layouts): blank ones, their parts blank
-						Array records = Array.CreateInstance(et, WIDGET_ROW);
-						for (int i = 0; i < WIDGET_ROW; i++)
+						// a prefab script's row of the game's plain records holding parts (a dialog's layouts): blank ones, their parts blank;
+						// a row the script sized itself keeps its size, each empty slot a record (Unity never holds null records)
+						Array records = f.GetValue(component) is Array sized && sized.Length > 0 ? sized : Array.CreateInstance(et, WIDGET_ROW);
+						for (int i = 0; i < records.Length; i++)
 						{
-							records.SetValue(FillRecord(component, Activator.CreateInstance(et, true), f.Name + i + ".", depth), i);
+							if (records.GetValue(i) == null)
+							{
+								records.SetValue(FillRecord(component, Activator.CreateInstance(et, true), f.Name + i + ".", depth), i);
+							}
 						}
 						f.SetValue(component, records);
 						continue;
