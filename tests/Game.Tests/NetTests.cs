@@ -202,6 +202,77 @@ public class NetTests
 	}
 
 	/// <summary>
+	/// The tutorial's mission: a user at mission select's tutorial step (5000) who owns a weapon (the walk's new user
+	/// made no character, so has none) picks the tutorial mission 1040, takes two other users as guests and GO: the
+	/// mission's battle clears its wave and its result saves the tutorial's next step (7000).
+	/// </summary>
+	[Fact]
+	public void TutorialMissionRunsToItsResultWhichSavesTheNextStep()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string weapon = "\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}";
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + weapon);
+			}
+			Start(server);
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
+			EngineLoop.Run(3f);
+			bool saved = false;
+			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.Mission_To1Stage, () => saved = true);
+			Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+			Post(server, "user/get_user", GameManager.SessionId, "{" + weapon);
+			// the player again: the start goes to the tutorial's step, mission select
+			EngineLoop.Reset();
+			PlayerScene.Load();
+			Start(null);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent" && ((MenuContentBase)ContentManager.NowContent).IsControl(), 60f), ContentManager.NowContentId + " " + GameManager.GetTutorialState(TutorialType.Basic));
+			Assert.True(PlayerScene.Tap("recordStage(Clone)", "OnClick"));
+			System.Func<string, MenuRecordMemberCandidate> candidate = name => Object.FindObjectsOfType<MenuRecordMemberCandidate>()
+				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			EngineLoop.Run(3f);
+			candidate("Rolf").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			candidate("Mia").gameObject.SendMessage("OnClick");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap(Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance.isTutorial, 30f));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionResultContent", 60f));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.Mission_ToHome, 10f));
+		}
+	}
+
+	/// <summary>The title (of a new player with the server, or of the player loaded again) with its device warning closed, then its start button.</summary>
+	private static void Start(GameServerProcess server)
+	{
+		if (server != null)
+		{
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+		}
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+		EngineLoop.Run(3f);
+		Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+	}
+
+	private static System.Text.Json.Nodes.JsonObject Post(GameServerProcess server, string route, string session, string body)
+	{
+		using (var http = new System.Net.Http.HttpClient())
+		{
+			var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, server.Url + "android/" + route) { Content = new System.Net.Http.StringContent(body, Encoding.UTF8, "application/json") };
+			if (session != null)
+			{
+				request.Headers.Add("X-FL-SessionId", session);
+			}
+			return (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+		}
+	}
+
+	/// <summary>
 	/// A story: its line shows, then the window is tapped (a choice takes its first answer, a picture a tap) to its end
 	/// (or, with a next story, until that one's line shows).
 	/// </summary>
