@@ -96,6 +96,7 @@ internal sealed class Missions
 				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;
 				record["gill"] = Number(record, "gill") + transaction.gill;
 				reply["user"] = replies.Make("UserData", record);
+				reply["term_ranking"] = null;	// the mission counts for no term ranking here
 			}
 			// the user's status of the mission (kept in mission_statuses): played, one more success or failure
 			JsonArray statuses = record.TryGetValue("mission_statuses", out JsonNode kept) && kept is JsonArray list ? list : new JsonArray();
