@@ -157,7 +157,9 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The mission's game over prefab (MissionGameOverAdditionalContent) counts the items the user would lose in five
-	/// groups, one per rarity, each with its number.
+	/// groups, one per rarity, each with its number; its dialog has a yes and a no button for each of its three kinds
+	/// (use, reconfirm with items lost, reconfirm), which the content shows as it needs them, each reporting a click to
+	/// the content (OnClickButton1, OnClickButton2).
 	/// </summary>
 	private static void MissionGameOverPrefab()
 	{
@@ -170,6 +172,18 @@ internal static class PlayerScene
 			Transform group = prefab.transform.Find("itemCountGroup" + i);
 			groups.Add(group.gameObject);
 			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
+		}
+		Transform dialog = prefab.transform.Find("dialog");
+		foreach (string answer in new[] { "Yes", "No" })
+		{
+			var buttons = (List<UISprite>)Field(content, "dialogButtons" + answer);
+			for (int i = 0; i < 3; i++)
+			{
+				// (hidden until the content shows the ones it uses)
+				GameObject button = Child(dialog, "button" + answer, dialog.position);
+				button.SetActive(false);
+				buttons.Add(button.AddComponent<UISprite>());
+			}
 		}
 	}
 

@@ -80,6 +80,31 @@ internal sealed class Missions
 			reply["team"] = team;
 			reply["guest"] = guests;
 		}
+		else if (route == "mission/continue_play")
+		{
+			// ゲームオーバーからの復帰: 進行中のミッションで, クリスタル CRYSTAL_FOR_GAMEOVER_RECOVERY 個 (無償分から) を払う
+			string id = posted == null ? null : (string)posted["transaction_id"];
+			Transaction transaction;
+			int price = int.Parse(Rows("game_constants").First(r => r["name"] == "CRYSTAL_FOR_GAMEOVER_RECOVERY")["value"]);
+			int free = Number(record, "free_crystal");
+			int paid = Number(record, "paid_crystal");
+			if (id == null || !this.transactions.TryGetValue(id, out transaction) || transaction.userId != Number(record, "id"))
+			{
+				reply["result_code"] = (int)Enum.Parse(this.messageResultCode, "TRANSACTION_NOT_FOUND");
+				return;
+			}
+			if (Number(posted, "method_id") != 1 || free + paid < price)
+			{
+				// (復帰アイテムで払う道はここにない)
+				reply["result_code"] = (int)Enum.Parse(this.messageResultCode, "SHORTAGE_CRYSTAL");
+				return;
+			}
+			record["free_crystal"] = free - Math.Min(free, price);
+			record["paid_crystal"] = paid - (price - Math.Min(free, price));
+			reply["continue_count"] = Number(posted, "continue_count") + 1;
+			reply["user"] = replies.Make("UserData", record);
+			reply["user_consumable_item_stack"] = null;
+		}
 		else if (route == "mission/save_transaction" || route == "mission/save_transaction_get_rank" || route == "mission/save_transaction_failed")
 		{
 			string id = posted == null ? null : (string)posted["transaction_id"];

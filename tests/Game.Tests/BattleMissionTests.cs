@@ -329,12 +329,48 @@ public class BattleMissionFlowTests
 		}
 	}
 
+	private const string Sword = "\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+		+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}";
+
 	/// <summary>
-	/// The home settled (the day's login bonus and the device warning closed as a user closes them), the mission
-	/// started as the party select starts it (the server's start message, then SampleMissionContent with its answer)
-	/// by a user who owns what kept holds; then the frames run until the given end.
+	/// A mission started as a user starts it: two other users on the server (each with a sword: the party select's
+	/// guests), the home settled, its mission button, the stage (by its name) tapped in the stage list, the two guests
+	/// picked in the party select and GO (the right menu's); then the frames run until the given end. The user owns
+	/// what kept holds.
 	/// </summary>
 	private static MissionController RunMission(GameServerProcess server, int missionId, Func<bool> until, float seconds, string kept = null)
+	{
+		foreach (string name in new[] { "Rolf", "Mia" })
+		{
+			MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
+		}
+		MenuBTests.StartAndOpen(server, typeof(MissionSelectContent), kept: kept, homeMenu: "OnMissionSelect");
+		string stage = Database<MissionDatabase, MissionData>.Get(missionId).name;
+		Func<GameObject> row = () => Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == stage && l.gameObject.activeInHierarchy)?.transform.parent.gameObject;
+		Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
+		row().SendMessage("OnClick");
+		Func<string, MenuRecordMemberCandidate> guest = name => Array.Find(UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>(), r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+		Assert.True(EngineLoop.RunUntil(() => guest("Rolf") != null && guest("Mia") != null, 10f));
+		EngineLoop.Run(3f);
+		foreach (string name in new[] { "Rolf", "Mia" })
+		{
+			Assert.True(PlayerScene.Tap(guest(name).name, "OnClick"));
+			EngineLoop.Run(2f);
+		}
+		Assert.True(PlayerScene.Tap("RightMenu", "OnClickGo"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
+		Assert.Equal(missionId, MissionController.Instance.missionStartRecieveData.missionId);
+		Assert.True(EngineLoop.RunUntil(until, seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
+		return MissionController.Instance;
+	}
+
+	/// <summary>
+	/// A mission started as the party select's GO starts it (MenuContentMemberSelectBase.GotoNextScene: the server's start
+	/// message, then SampleMissionContent with its answer), from the settled home, with no guests; then the frames run
+	/// until the given end. (With guests an enemy that picks one beyond its reach stays where it is: it moves by its run
+	/// clip's root motion, EnemyCommonData.cs:313, which the clip-less stand-in does not give.)
+	/// </summary>
+	private static MissionController RunMissionAlone(GameServerProcess server, int missionId, Func<bool> until, float seconds)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -352,13 +388,14 @@ public class BattleMissionFlowTests
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData), kept);
+		}, new MissionContentDelivery(missionData));
 		Assert.True(EngineLoop.RunUntil(until, seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
 		return MissionController.Instance;
 	}
 
 	/// <summary>
-	/// J30: a user with a sword in mission 1000: at each wave's go sign the wave's entrance (the map's combat zone) opens
+	/// J30: a user with a sword picks mission 1000 in mission select (from the home's mission button), takes two guests
+	/// in the party select and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
 	/// server, which pays the waves' gill and counts the mission's success.
@@ -376,8 +413,7 @@ public class BattleMissionFlowTests
 					gill = GameManager.UserData.Value.gill;
 				}
 				return ContentManager.NowContentId == "MissionResultContent" && GameManager.UserData.Value.gill > gill;
-			}, 180f, "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			}, 180f, "{" + Sword);
 			Assert.Equal(2, mission.missionProgress);
 			Assert.Equal(new[] { 0, 0 }, mission.enemyNumbers);
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
@@ -385,17 +421,36 @@ public class BattleMissionFlowTests
 		}
 	}
 
-	/// <summary>J30: a weak party (a new user, no weapon) against mission 820's strong goblin falls: the game over screen opens, titled game over (not time up).</summary>
+	/// <summary>
+	/// J30: a weak party (a new user, no weapon) against mission 820's strong goblin falls: the game over screen opens,
+	/// titled game over (not time up), asking whether to revive for a crystal. Its yes (mission/continue_play: the server
+	/// takes the crystal) and the end dialog's OK revive the player in the battle; he falls again, and no, then no again
+	/// gives the mission up: mission select opens.
+	/// </summary>
 	[Fact]
-	public void WeakPartyEndsInGameOver()
+	public void WeakPartyEndsInGameOverWhereTheUserRevivesOrGivesUp()
 	{
 		using (var server = new GameServerProcess())
 		{
-			MissionController mission = RunMission(server, 820, () => MissionController.Instance != null && MissionController.Instance.gameOverContent != null && MissionController.Instance.gameOverContent.isStart, 60f);
+			Func<MissionGameOverAdditionalContent> over = () => MissionController.Instance == null ? null : MissionController.Instance.gameOverContent;
+			MissionController mission = RunMissionAlone(server, 820, () => over() != null && over().isStart, 60f);
 			Assert.True(mission.thePlayer.IsDead());
 			Assert.Equal(1, mission.missionProgress);
-			Assert.True(mission.gameOverContent.gameOverTitle.gameObject.activeSelf);
-			Assert.False(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
+			Assert.True(over().gameOverTitle.gameObject.activeSelf);
+			Assert.False(over().timeUpTitle.gameObject.activeSelf);
+			int crystals = GameManager.UserData.Value.TotalCrystal;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("復活しますか？"), 10f), PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("buttonYes", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("復活しました！"), 10f), PlayerScene.Show());
+			Assert.Equal(crystals - 1, GameManager.UserData.Value.TotalCrystal);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => over() == null && !mission.thePlayer.IsDead(), 10f));
+			Assert.True(EngineLoop.RunUntil(() => over() != null && over().isStart, 60f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("buttonNo") != null, 10f));
+			Assert.True(PlayerScene.Tap("buttonNo", "OnClickButton2"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("buttonNo", "OnClickButton2"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent", 20f), ContentManager.NowContentId);
 		}
 	}
 }

@@ -92,8 +92,11 @@ internal static class GlobalDefinition
 	/// <summary>SE を鳴らさない（開発用）</summary>
 	internal static readonly bool DISABLE_SE = false;
 
-	/// <summary>救援機能を使う（guess: 救援の通信・画面があるので有効）</summary>
-	internal static readonly bool ebm = true;
+	/// <summary>
+	/// 救援機能を使う: off. On, a game over given up waits in the rescue window (MissionGameOverAdditionalContent.RescueRequest:
+	/// WaitForSeconds 2) while the game over's pause holds the time scale at 0 (MissionController.Pause), so it never ends.
+	/// </summary>
+	internal static readonly bool ebm = false;
 
 	/// <summary>ダイアログ本文の自動改行（guess: 使わない）</summary>
 	internal static readonly bool USE_DIALOG_MESSAGE_AUTO_LINE_FEED = false;
