@@ -74,7 +74,8 @@ internal static class PlayerScene
 			controller.GetComponent<RAIN.Core.RAINAgent>();
 			MissionController mission = controller.GetComponent<MissionController>();
 			mission.missionContent = prefab;
-			mission.mainCamera.GetComponent<MissionCamera>();
+			// the battle camera's distance behind its focus on the player (the start camera's own distance)
+			mission.mainCamera.GetComponent<MissionCamera>().cameraDistance = 6.8f;
 			// the battle's fog setting (the battle's fade-in finds it)
 			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
 			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager), typeof(MissionTutorialManager) };

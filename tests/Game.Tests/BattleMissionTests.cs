@@ -248,6 +248,36 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
+	/// J34: the battle camera of a running mission: its start camera ends behind the player (MissionCamera's target
+	/// state) at its distance (6.8, the player scene's) from its focus above him, looking at him; where he goes, it follows.
+	/// </summary>
+	[Fact]
+	public void BattleCameraFollowsThePlayer()
+	{
+		using (var server = new GameServerProcess())
+		try
+		{
+			MissionController mission = StartMission(server, 1);
+			MissionCamera camera = mission.mainCamera.GetComponent<MissionCamera>();
+			Assert.True(EngineLoop.RunUntil(() => camera.currentState == MissionCamera.CameraState.Target, 10f), camera.currentState.ToString());
+			Func<Vector3> focus = () => new Vector3(mission.thePlayer.transform.position.x, camera.cameraTargetHeight, mission.thePlayer.transform.position.z);
+			for (int i = 0; i < 2; i++)
+			{
+				EngineLoop.Run(2f);
+				Assert.Equal(6.8f, Vector3.Distance(camera.transform.position, focus()), 1);
+				Assert.True(Vector3.Angle(camera.transform.forward, focus() - camera.transform.position) < 2f, camera.transform.forward + " " + (focus() - camera.transform.position));
+				// the player somewhere else on the field
+				mission.thePlayer.transform.position += new Vector3(4f, 0f, 6f);
+			}
+		}
+		finally
+		{
+			// the next test starts its own player (the battle's objects would stay otherwise)
+			EngineLoop.Reset();
+		}
+	}
+
+	/// <summary>
 	/// J32: mission 1120's dualhorn (an m_dualhorn1 with its master row's scratch 5101030) waits for the battle, takes
 	/// the player as its target and scratches him: his HP goes down.
 	/// </summary>
