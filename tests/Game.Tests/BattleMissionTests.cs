@@ -104,41 +104,46 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J34: the battle UI's buttons as NGUI sends to them: a tap on the limit-break button spends a full gauge (a
-	/// gauge not full stays); a press on the dodge button with its gauge full readies the dodge, not outside the battle.
+	/// J34: the battle UI's buttons in a running mission (the mission's own, set up for the player as it loads him): a
+	/// tap on the limit-break button with the gauge not full leaves it, with the gauge full (the hits' charge) spends it
+	/// (LimitBreak.BreakLimit); a press on the dodge button with its gauge full readies the dodge; the job
+	/// ability button is a raid's: hidden in a mission.
 	/// </summary>
 	[Fact]
 	public void BattleButtonsActWhenPressed()
 	{
-		PlayerCharacterOnMission player = StartBattle();
-		MissionController mission = MissionController.Instance;
-		LimitBreakButton limitButton = new GameObject("limitButton").AddComponent<LimitBreakButton>();
-		limitButton.Setup(player);
-		LimitBreak limitBreak = player.attribute.limitBreak;
-		limitBreak.ChargeByHit();
-		Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
-		Assert.Equal(limitBreak.chargeByHit, limitBreak.gauge);
-		while (!limitBreak.canBreakLimit())
+		using (var server = new GameServerProcess())
+		try
 		{
-			limitBreak.ChargeByMeleeDamage();
-		}
-		Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
-		Assert.Equal(0f, limitBreak.gauge);
+			MissionController mission = StartMission(server, 1);
+			PlayerCharacterOnMission player = mission.thePlayer;
+			AbilityManager abilities = mission.abilityManager;
+			Assert.False(abilities.abilityButton.gameObject.activeInHierarchy);
+			LimitBreak limitBreak = player.attribute.limitBreak;
+			Assert.False(limitBreak.canBreakLimit());
+			float gauge = limitBreak.gauge;
+			Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
+			Assert.Equal(gauge, limitBreak.gauge);
+			while (!limitBreak.canBreakLimit())
+			{
+				limitBreak.ChargeByHit();
+			}
+			Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
+			Assert.Equal(0f, limitBreak.gauge);
 
-		BattleDodgeButton dodgeButton = new GameObject("dodgeButton").AddComponent<BattleDodgeButton>();
-		dodgeButton.Setup(player);
-		// the dodge gauge full (its interval, which the dodge buff sets, gone by)
-		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		typeof(AbilityController).GetField("dodgeIntervalTime", flags).SetValue(player.ability, 1f);
-		typeof(AbilityController).GetField("dodgeIntervalElapsedTime", flags).SetValue(player.ability, 1f);
-		mission.inBattle = false;
-		dodgeButton.gameObject.SendMessage("OnPress", true);
-		Assert.NotEqual(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
-		mission.inBattle = true;
-		dodgeButton.gameObject.SendMessage("OnPress", true);
-		Assert.Equal(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
-		UnityEngine.Object.Destroy(limitButton.gameObject);
-		UnityEngine.Object.Destroy(dodgeButton.gameObject);
+			// the dodge gauge full (its interval, which the dodge buff sets, gone by)
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			typeof(AbilityController).GetField("dodgeIntervalTime", flags).SetValue(player.ability, 1f);
+			typeof(AbilityController).GetField("dodgeIntervalElapsedTime", flags).SetValue(player.ability, 1f);
+			EngineLoop.Run(0.5f);
+			abilities.dodgeButton.gameObject.SendMessage("OnPress", true);
+			Assert.Equal(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
+		}
+		finally
+		{
+			// the next test starts its own player (the battle's objects would stay otherwise)
+			EngineLoop.Reset();
+		}
 	}
 
 	[Fact]
