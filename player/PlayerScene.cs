@@ -36,6 +36,7 @@ internal static class PlayerScene
 		MissionPrefab();
 		MissionMapPrefab();
 		MissionGameOverPrefab();
+		MissionTutorialPrefab();
 		MissionResultPrefab();
 		HomeMenuPrefab();
 		MenuContentMaps();
@@ -186,6 +187,38 @@ internal static class PlayerScene
 				buttons.Add(button.AddComponent<UISprite>());
 			}
 		}
+	}
+
+	/// <summary>
+	/// The mission prefab's tutorial manager (MissionTutorialManager): the first mission's first wave has its battle
+	/// navigation (the navigator's left window with the text C_MISSION_TUTORIAL_NAVI_BATTLE_BASE; the battle waits while it
+	/// shows) and two pictures (the ability menu, setting an ability), which its picture prefab shows: a group a picture,
+	/// with its sprite and an OK button reporting its tap to the picture (OnClickTutorialPictureButton).
+	/// </summary>
+	private static void MissionTutorialPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(SampleMissionContent.PREFAB_NAME);
+		MissionTutorialManager tutorial = prefab.transform.Find("MissionTutorialManager").GetComponent<MissionTutorialManager>();
+		var navi = new MissionTutorialManager.NaviData { naviType = MissionTutorialManager.NaviType.BattleBase, missionType = MissionTutorialManager.MissionType.Mission1, waveType = MissionTutorialManager.WaveType.Wave1 };
+		navi.detailDataArray = new[] { new MissionTutorialManager.NaviDetailData { textKey = "C_MISSION_TUTORIAL_NAVI_BATTLE_BASE" } };
+		tutorial.naviDataArray = new[] { navi };
+		var pictures = new MissionTutorialManager.TutorialPictureData { waveType = MissionTutorialManager.WaveType.Wave1 };
+		pictures.pictureTypeArray = new[] { MissionTutorialPicture.PictureType.Wave1_1, MissionTutorialPicture.PictureType.Wave1_2 };
+		tutorial.tutorialPictureDataArray = new[] { pictures };
+		GameObject picturePrefab = Resources.Load<GameObject>("MissionTutorialPicture");
+		MissionTutorialPicture picture = picturePrefab.GetComponent<MissionTutorialPicture>();
+		var groups = new MissionTutorialPicture.PictureData[(int)MissionTutorialPicture.PictureType.Max];
+		for (int i = 0; i < groups.Length; i++)
+		{
+			GameObject group = Child(picturePrefab.transform, "picture" + (MissionTutorialPicture.PictureType)i, Vector3.zero);
+			group.SetActive(false);
+			UISprite sprite = Child(group.transform, "sprite", Vector3.zero).AddComponent<UISprite>();
+			sprite.atlas = Child(sprite.transform, "atlas", Vector3.zero).AddComponent<UIAtlas>();
+			Child(group.transform, "tutorialPictureButton", Vector3.zero).AddComponent<BoxCollider>();
+			groups[i] = new MissionTutorialPicture.PictureData { groupObject = group, sprite = sprite };
+		}
+		Set(picture, "pictureArray", groups);
+		tutorial.tutorialPicturePrefab = picturePrefab;
 	}
 
 	/// <summary>The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object.</summary>
@@ -644,28 +677,34 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The navigation window's prefab (NavigationAdditionalContent_Sample): a fade-in ("NavigationWindowFadeIn") and a
-	/// fade-out value tween below the window, each updating the window's alpha and reporting its end to the window,
-	/// which reports the end of its fade to the navigation menu (OnComplete).
+	/// The navigation windows' prefabs (NavigationAdditionalContent_Sample, and the battle's left navigator, which the
+	/// mission tutorial and the battle's lines use: _Battle_Npc_L): a fade-in ("NavigationWindowFadeIn") and a fade-out
+	/// value tween below the window, each updating the window's alpha and reporting its end to the window, which reports
+	/// the end of its fade to the navigation menu (OnComplete).
 	/// </summary>
 	private static void NavigationPrefab()
 	{
-		GameObject prefab = Resources.Load<GameObject>(NavigationMenuAdditionalContent.PREFAB_NAME);
-		NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;
-		var window = (NavigationWindow)typeof(NavigationMenu).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
-		typeof(NavigationWindow).GetField("completeTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, menu.gameObject);
-		typeof(NavigationWindow).GetField("completeFunc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "OnComplete");
-		GameObject fade = window.transform.Find("fade").gameObject;
-		foreach (string key in new[] { "NavigationWindowFadeIn", "NavigationWindowFadeOut" })
+		foreach (string path in new[] { NavigationMenuAdditionalContent.PREFAB_NAME, NavigationManager.PREFAB_PATH + NavigationID.Battle_Npc_L })
 		{
-			iTweenSettingValueFloat tween = fade.AddComponent<iTweenSettingValueFloat>();
-			tween.key = key;
-			tween._from = key.EndsWith("In") ? 0f : 1f;
-			tween._to = key.EndsWith("In") ? 1f : 0f;
-			tween.time = 0.2f;
-			tween.tweenTarget = window.gameObject;
-			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_UPDATE, window.gameObject, "OnUpdateWindow");
-			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, window.gameObject, "OnComplete");
+			GameObject prefab = Resources.Load<GameObject>(path);
+			NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;
+			var window = (NavigationWindow)typeof(NavigationMenu).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+			typeof(NavigationWindow).GetField("completeTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, menu.gameObject);
+			typeof(NavigationWindow).GetField("completeFunc", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "OnComplete");
+			GameObject fade = window.transform.Find("fade").gameObject;
+			foreach (string key in new[] { "NavigationWindowFadeIn", "NavigationWindowFadeOut" })
+			{
+				iTweenSettingValueFloat tween = fade.AddComponent<iTweenSettingValueFloat>();
+				tween.key = key;
+				tween._from = key.EndsWith("In") ? 0f : 1f;
+				tween._to = key.EndsWith("In") ? 1f : 0f;
+				tween.time = 0.2f;
+				// (a battle's navigation shows while the battle is paused: time scale 0)
+				tween.ignoreTimeScale = true;
+				tween.tweenTarget = window.gameObject;
+				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_UPDATE, window.gameObject, "OnUpdateWindow");
+				tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, window.gameObject, "OnComplete");
+			}
 		}
 	}
 

@@ -204,7 +204,8 @@ public class NetTests
 	/// <summary>
 	/// The tutorial's mission: a user at mission select's tutorial step (5000) who owns a weapon (the walk's new user
 	/// made no character, so has none) picks the tutorial mission 1040, takes two other users as guests and GO: the
-	/// mission's battle clears its wave and its result saves the tutorial's next step (7000).
+	/// mission shows its first wave's two tutorial pictures and its battle navigation (each closed by a tap), the battle
+	/// clears its wave and its result saves the tutorial's next step (7000).
 	/// </summary>
 	[Fact]
 	public void TutorialMissionRunsToItsResultWhichSavesTheNextStep()
@@ -240,6 +241,16 @@ public class NetTests
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap(Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance.isTutorial, 30f));
+			// the first wave's two tutorial pictures, each closed by its OK; then the battle's navigation, closed by a tap
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("tutorialPictureButton") != null, 30f), PlayerScene.Show());
+				Assert.True(PlayerScene.Tap("tutorialPictureButton", "OnClickTutorialPictureButton"));
+				EngineLoop.Run(1f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("敵に近づくと自動で攻撃します。"), 30f), PlayerScene.Show());
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("mNavigationMenu", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionResultContent", 60f));
 			Assert.True(EngineLoop.RunUntil(() => GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.Mission_ToHome, 10f));
 		}
