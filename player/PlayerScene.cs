@@ -504,7 +504,9 @@ internal static class PlayerScene
 	/// <summary>
 	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
 	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
-	/// move-in and move-out ends to their step.
+	/// move-in and move-out ends to their step; the steps' buttons: the shape step's male and female icons (left and right of
+	/// the middle), the voice step's three voice types and the weapon step's three weapons (SelectorAnchor/Type_01..03), each
+	/// reporting a click (SimpleOnClickCall) to its step's handler.
 	/// </summary>
 	private static void CharacterMakePrefab()
 	{
@@ -528,6 +530,28 @@ internal static class PlayerScene
 			Set(make, points, holder);
 		}
 		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		var shape = (Component)Field(make, "_selectShapeStep");
+		foreach (string sex in new[] { "_malePoint", "_femalePoint" })
+		{
+			var icon = ((GameObject)Field(shape, sex)).GetComponent<SimpleOnClickCall>();
+			icon.transform.localPosition = new Vector3(sex == "_malePoint" ? -100f : 100f, 0f, 0f);
+			icon.ClickTarget = shape.gameObject;
+			icon.ClickFunc = "OnTapManWoman";
+		}
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep" })
+		{
+			var step = (Component)Field(make, stepName);
+			for (int i = 1; i <= 3; i++)
+			{
+				var type = step.transform.Find("SelectorAnchor/Type_0" + i).GetComponent<SimpleOnClickCall>();
+				type.ClickTarget = step.gameObject;
+				type.ClickFunc = stepName == "_selectVoiceStep" ? "OnTapVoiceType" : "OnTapWeaponType";
+				if (stepName == "_selectWeaponStep")
+				{
+					Set(type.GetComponent<CharacterMakeContentWeaponType>(), "_weaponType", new[] { WeaponCategory.Sword, WeaponCategory.Spear, WeaponCategory.MagicalGun }[i - 1]);
+				}
+			}
+		}
 		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
 		{
 			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);

@@ -147,6 +147,9 @@ internal sealed class Features
 			}
 			break;
 		}
+		case "user/make_char":
+			MakeChar(posted, record);
+			break;
 		case "user/change_char_name":
 			// 名前 (送られた値は覚えてある) を変えた時刻: 次に変えられるまでの日数はここから
 			record["char_name_changed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -253,6 +256,42 @@ internal sealed class Features
 		reply["consumed_item_id"] = Int(posted, "item_id");
 		reply["consumed_num"] = price;
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>キャラクター作成: 選ばれた見た目と装備 (マスター ID) をユーザーの持ち物にして身に着ける (user.figure, user.equipment は持ち物の ID)</summary>
+	private void MakeChar(JsonObject posted, Dictionary<string, JsonNode> record)
+	{
+		var equipment = new JsonObject();
+		foreach (string part in new[] { "weapon", "clothes", "hat", "glasses", "mask", "accessory1", "accessory2" })
+		{
+			equipment[part + "_item_id"] = Own(record, "user_equippable_items", "OwnedEquippableItemData", Int(posted, part + "_item_id"));
+		}
+		var figure = new JsonObject();
+		foreach (string part in new[] { "skin_color", "hair_color", "face_item", "hair_item" })
+		{
+			figure[part.Replace("_item", "") + "_item_id"] = Own(record, "user_figure_items", "OwnedFigureItemData", Int(posted, part + "_id"));
+		}
+		record["equipment"] = equipment;
+		record["figure"] = figure;
+	}
+
+	/// <summary>マスター ID のアイテム 1 つをユーザーの持ち物 (list) に加え、その持ち物の ID を返す (0 はなし)</summary>
+	private int Own(Dictionary<string, JsonNode> record, string list, string type, int itemId)
+	{
+		if (itemId == 0)
+		{
+			return 0;
+		}
+		JsonArray owned = List(record, list);
+		JsonObject item = this.replies.Blank(type);
+		item["id"] = owned.Count + 1;
+		item["item_id"] = itemId;
+		item["level"] = 1;
+		item["ownedCategory"] = Code("OwnedCategory", "Item");
+		item["itemCategory"] = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+		item["removed_at"] = null;
+		owned.Add(item);
+		return (int)item["id"];
 	}
 
 	/// <summary>ショップ: 品の値段を選ばれた支払い方法で払い、品をユーザーに渡す</summary>

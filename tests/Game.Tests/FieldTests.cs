@@ -167,58 +167,76 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J42: character make from its screen, as a new user makes the character: the screen opens on its map (the
-	/// prefab's map key) with both avatars brought in from their "DispOut" point; the user picks the male shape, the
-	/// third voice and the spear (the avatar is rebuilt with the male hair and the spear of the initial items), types
-	/// a name, confirms; the make step sends the character to the server stand-in, which stores it, and the first
-	/// gacha opens. (The screen prefab's inspector values are the player scene's; its buttons are made here.)
+	/// J42 from the player: a new user's start opens character make (the tutorial's step before the opening raid). The
+	/// user taps the steps' buttons as the player does: the male shape, the third voice, the spear (the avatar is rebuilt
+	/// with the male hair and the spear of the initial items), types a name, goes on: the make step sends the character,
+	/// the server keeps it and gives the user the chosen items; the first gacha's free draw and its OK start the game
+	/// again (the log-in, then the tutorial's step): the opening raid opens, the user owning and wearing the spear.
 	/// </summary>
 	[Fact]
-	public void CharacterMakeBuildsTheChosenAvatarAndSendsIt()
+	public void NewUserMakesTheCharacterAndOwnsTheChosenWeapon()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndLogIn(server);
-			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 20f));
-			var c = (CharacterMakeContent)ContentManager.NowContent;
-			// the menu's buttons move in
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(3f);
-			Action<MakeStep> next = step =>
-			{
-				c._menu.SendMessage("OnNext");
-				Assert.True(EngineLoop.RunUntil(() => c._currentStep == step && !c.isControlMask, 10f), c._currentStep.ToString());
-			};
-			next(MakeStep.SELECT_SHAPE);
-			// the male shape (the left button), the third voice, the spear
-			var man = new GameObject("man");
-			man.transform.localPosition = new Vector3(-1f, 0f, 0f);
-			((Component)Field(c, "_selectShapeStep")).SendMessage("OnTapManWoman", man.AddComponent<SimpleOnClickCall>());
-			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater && c.currentAvatar == (CharacterMakeContentAvatar)Field(c, "_maleAvater"), 10f));
-			next(MakeStep.SELECT_VOICE);
-			((Component)Field(c, "_selectVoiceStep")).SendMessage("OnTapVoiceType", new GameObject("Type_3").AddComponent<SimpleOnClickCall>());
-			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
-			next(MakeStep.SELECT_WEAPON);
-			var spear = new GameObject("spear");
-			Field(spear.AddComponent<CharacterMakeContentWeaponType>(), "_weaponType", WeaponCategory.Spear);
-			((Component)Field(c, "_selectWeaponStep")).SendMessage("OnTapWeaponType", spear.AddComponent<SimpleOnClickCall>());
-			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater, 10f));
-			CharMakeData made = c.currentAvatar.charMakeData;
+			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			CharMakeData made = MakeCharacter("Rena");
 			Assert.Equal(920, made.weapon_item_id);
 			Assert.Equal(924, made.hair_item_id);
 			Assert.Equal(3, made.voice);
-			Assert.NotNull(c.currentAvatar.avaterController);
-
-			next(MakeStep.INPUT_NAME);
-			((UIInput)Field(c._inputNameStep, "mInput")).value = "Rena";
-			next(MakeStep.CONFIRMING);
-			next(MakeStep.END);
-			c._menu.SendMessage("OnNext");
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 20f), ContentManager.NowContentId);
 			// the user the server stored and answered with
 			Assert.Equal("Rena", GameManager.UserData.Value.char_name);
 			Assert.Equal(Sex.Man, GameManager.UserData.Value.sex);
 			Assert.Equal(3, GameManager.UserData.Value.voice);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "OpeningRaidMissionContent", 60f), ContentManager.NowContentId);
+			OwnedEquippableItemData weapon = GameManager.EquippableItems.ReferenceValue.Single(i => i.id == GameManager.UserData.ReferenceValue.equipment.weapon_item_id);
+			Assert.Equal(920, weapon.item_id);
+			Assert.Equal(WeaponCategory.Spear, GameManager.UserData.ReferenceValue.avatarInformation.weaponCategory);
 		}
+	}
+
+	/// <summary>
+	/// Character make as the player taps it (the screen opened by a new user's start): the male shape, the third voice,
+	/// the spear, the name; its send; then the first gacha's free draw and its OK. Returns the character sent.
+	/// </summary>
+	internal static CharMakeData MakeCharacter(string name)
+	{
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 60f), ContentManager.NowContentId);
+		var c = (CharacterMakeContent)ContentManager.NowContent;
+		// the menu's buttons move in
+		EngineLoop.Run(3f);
+		Action<string, string> tap = (button, handler) =>
+		{
+			Assert.True(PlayerScene.Tap(button, handler), button);
+			Assert.True(EngineLoop.RunUntil(() => !c.isUpdatingAvater && !c.isControlMask && !c._menu.isMoving, 10f), c._currentStep.ToString());
+			EngineLoop.Run(1f);
+		};
+		tap("mNextButton", "OnNext");
+		tap("_malePoint", "OnClick");
+		tap("mNextButton", "OnNext");
+		tap("Type_03", "OnClick");
+		tap("mNextButton", "OnNext");
+		tap("Type_02", "OnClick");
+		CharMakeData made = c.currentAvatar.charMakeData;
+		Assert.NotNull(c.currentAvatar.avaterController);
+		tap("mNextButton", "OnNext");
+		Assert.True(PlayerScene.Type("_inputNameStep", name));
+		tap("mNextButton", "OnNext");
+		Assert.Equal(MakeStep.CONFIRMING, c._currentStep);
+		Assert.True(PlayerScene.Tap("mNextButton", "OnNext"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent" && PlayerScene.FindActive("prefabRecordFirst(Clone)") != null, 20f), ContentManager.NowContentId);
+		EngineLoop.Run(2f);
+		Assert.True(PlayerScene.Tap("prefabRecordFirst(Clone)", "OnClickPlayGachaButton"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f));
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("groupDownAreaFirst") != null, 10f));
+		EngineLoop.Run(2f);
+		Assert.True(PlayerScene.Tap("groupDownAreaFirst", "OnClickFirstGachaOkButton"));
+		return made;
 	}
 }

@@ -155,7 +155,7 @@ public class NetTests
 	}
 
 	/// <summary>
-	/// J4/J28: a new user from the title: the opening raid, then the tutorial home's script as a user walks it (its
+	/// J4/J28: a new user from the title: character make and the first gacha (FieldTests.MakeCharacter), the opening raid, then the tutorial home's script as a user walks it (its
 	/// skip button, the TutorialHome_1 story read to its end, the map button it lights, its two stories, the mission
 	/// select button it lights): mission select opens with step 5000 kept on the server, listing the tutorial's mission
 	/// only, and its back button goes home.
@@ -171,6 +171,7 @@ public class NetTests
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			FieldTests.MakeCharacter("Rena");
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 150f));
 
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
@@ -202,8 +203,7 @@ public class NetTests
 	}
 
 	/// <summary>
-	/// The tutorial's mission: a user at mission select's tutorial step (5000) who owns a weapon (the walk's new user
-	/// made no character, so has none) picks the tutorial mission 1040, takes two other users as guests and GO: the
+	/// The tutorial's mission: a user at mission select's tutorial step (5000) who owns a weapon (given here, not made) picks the tutorial mission 1040, takes two other users as guests and GO: the
 	/// mission's battle clears its wave and its result saves the tutorial's next step (7000).
 	/// </summary>
 	[Fact]
@@ -218,7 +218,7 @@ public class NetTests
 				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + weapon);
 			}
 			Start(server);
-			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && ContentManager.NowContentId == "CharacterMakeContent", 60f));
 			EngineLoop.Run(3f);
 			bool saved = false;
 			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.Mission_To1Stage, () => saved = true);

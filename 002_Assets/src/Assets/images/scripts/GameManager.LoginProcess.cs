@@ -226,6 +226,8 @@ internal sealed partial class GameManager
 		{
 			yield break;
 		}
+		// the game of the log-in before the character make ends: the log-in starts it again (PreStartGame)
+		ClearGame(false);
 		yield return Instance.StartCoroutine(LoginProcess(isTest: isTest, isAfterFirst: true, isAnotherLogin: isAnotherLogin, onSuccessed: null));
 	}
 

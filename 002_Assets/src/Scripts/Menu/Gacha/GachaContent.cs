@@ -731,14 +731,14 @@ internal sealed class GachaContent : MenuContentBase
 	}
 
 	/// <summary>
-	/// 初回ガチャの結果を確認した: 戻り先へ.
+	/// 初回ガチャの結果を確認した: 戻り先へ (戻り先がなければ、キャラクター作成後のゲーム開始: ログインし直し、チュートリアルの続きかホームへ).
 	/// </summary>
 	internal IEnumerator RunFirstGachaFinish()
 	{
 		SetControl(false);
 		if (contentDelivery.returnContent == null && contentDelivery.popContent == null)
 		{
-			ContentManager.ReqChangeContentFromClass(typeof(HomeContent), null, null);
+			GameManager.CallStartGameAfterMakeCharacter();
 		}
 		else
 		{

@@ -66,8 +66,11 @@ internal sealed class UserData : DataBasis
 	internal EquipmentData equipment = new EquipmentData();
 	internal FigureData figure = new FigureData();
 	internal HouseData house = new HouseData();
-	[NonSerialized]
-	internal AvatarInformation avatarInformation = new AvatarInformation();
+	/// <summary>アバターの見た目: 身に着けている見た目アイテムと装備 (所持アイテムのマスター) から (武器の種類も)</summary>
+	internal AvatarInformation avatarInformation
+	{
+		get { return CharMakeData.Create(this, GameManager.FigureItems.ReferenceValue, GameManager.EquippableItems.ReferenceValue).avatarInformation; }
+	}
 	internal List<UserBoostData> boosts = new List<UserBoostData>();
 
 	internal int ActionPoint { get { return this.action_point; } }
@@ -97,10 +100,6 @@ internal sealed class UserData : DataBasis
 		if (this.house == null)
 		{
 			this.house = new HouseData();
-		}
-		if (this.avatarInformation == null)
-		{
-			this.avatarInformation = new AvatarInformation();
 		}
 		if (this.episode_histories == null)
 		{

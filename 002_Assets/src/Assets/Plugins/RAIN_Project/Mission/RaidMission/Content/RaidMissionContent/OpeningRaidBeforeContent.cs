@@ -19,6 +19,13 @@ internal sealed class OpeningRaidBeforeContent : MenuContentBase
 		ContentManager.CallCompleted(onCompleted);
 
 		int state = GameManager.GetTutorialState(TutorialType.Basic);
+		// before the opening raid the new user makes the character (TutorialBasicStep: Create, then CharaMake): character
+		// make sends it, saves CharaMake and opens the first gacha, whose end brings the user back here
+		if (state >= 0 && state < (int)TutorialBasicStep.CharaMake)
+		{
+			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent), CharacterMakeContentDelivery.CreateFirst(), null);
+			yield break;
+		}
 		if (state >= 0 && state < (int)TutorialBasicStep.OpeningBattle)
 		{
 			yield return StartCoroutine(GameManager.SaveTutorialStateProcess(TutorialType.Basic, (int)TutorialBasicStep.OpeningBattle));
