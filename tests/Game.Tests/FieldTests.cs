@@ -184,7 +184,7 @@ public class FieldTests
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-			CharMakeData made = MakeCharacter("Rena");
+			CharMakeData made = MakeCharacter("Rena", "Type_02");
 			Assert.Equal(920, made.weapon_item_id);
 			Assert.Equal(924, made.hair_item_id);
 			Assert.Equal(3, made.voice);
@@ -201,9 +201,10 @@ public class FieldTests
 
 	/// <summary>
 	/// Character make as the player taps it (the screen opened by a new user's start): the male shape, the third voice,
-	/// the spear, the name; its send; then the first gacha's free draw and its OK. Returns the character sent.
+	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name; its send; then the first gacha's free
+	/// draw and its OK. Returns the character sent.
 	/// </summary>
-	internal static CharMakeData MakeCharacter(string name)
+	internal static CharMakeData MakeCharacter(string name, string weapon)
 	{
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent open && open._currentStep == MakeStep.PRE_SELECT, 60f), ContentManager.NowContentId);
 		var c = (CharacterMakeContent)ContentManager.NowContent;
@@ -220,7 +221,7 @@ public class FieldTests
 		tap("mNextButton", "OnNext");
 		tap("Type_03", "OnClick");
 		tap("mNextButton", "OnNext");
-		tap("Type_02", "OnClick");
+		tap(weapon, "OnClick");
 		CharMakeData made = c.currentAvatar.charMakeData;
 		Assert.NotNull(c.currentAvatar.avaterController);
 		tap("mNextButton", "OnNext");

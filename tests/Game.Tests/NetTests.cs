@@ -171,7 +171,7 @@ public class NetTests
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-			FieldTests.MakeCharacter("Rena");
+			FieldTests.MakeCharacter("Rena", "Type_02");
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 150f));
 
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
@@ -203,7 +203,7 @@ public class NetTests
 	}
 
 	/// <summary>
-	/// The tutorial's mission: a user at mission select's tutorial step (5000) who owns a weapon (given here, not made) picks the tutorial mission 1040, takes two other users as guests and GO: the
+	/// The tutorial's mission: a new user who made the character (the sword) and is at mission select's tutorial step (5000) picks the tutorial mission 1040, takes two other users as guests and GO: the
 	/// mission's battle clears its wave and its result saves the tutorial's next step (7000).
 	/// </summary>
 	[Fact]
@@ -218,12 +218,12 @@ public class NetTests
 				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + weapon);
 			}
 			Start(server);
-			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && ContentManager.NowContentId == "CharacterMakeContent", 60f));
+			FieldTests.MakeCharacter("Rena", "Type_01");
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "OpeningRaidMissionContent", 60f));
 			EngineLoop.Run(3f);
 			bool saved = false;
 			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.Mission_To1Stage, () => saved = true);
 			Assert.True(EngineLoop.RunUntil(() => saved, 30f));
-			Post(server, "user/get_user", GameManager.SessionId, "{" + weapon);
 			// the player again: the start goes to the tutorial's step, mission select
 			EngineLoop.Reset();
 			PlayerScene.Load();
