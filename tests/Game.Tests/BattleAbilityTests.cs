@@ -361,6 +361,8 @@ public class BattleAbilityFlowTests
 			float hp = slime.attribute.HP;
 			AbilitySlotButton button = AbilityManager.Instance.abilitySlotButtons[0];
 			Assert.Equal(1001, button.thisSlot.slot[0].abilityID);
+			// its effect was loaded with the mission (the effect keys of the deck's master rows)
+			Assert.NotNull(MissionController.Instance.abilityEffectPrefabManager.GetEffectPrefab("ULTIMA"));
 			button.OnPress(true);
 			Assert.True(EngineLoop.RunUntil(() => slime.attribute.HP < hp, 5f), "slime HP " + slime.attribute.HP);
 			Assert.Equal("AbilityEffect_1001", player.ability.CurrentAbilityEffect.GetType().Name);
@@ -381,6 +383,7 @@ public class BattleAbilityFlowTests
 			float hp = slime.attribute.HP;
 			AbilitySlotButton button = AbilityManager.Instance.abilitySlotButtons[1];
 			Assert.Equal(AbilitySlotType.Friendship, button.abilitySlotType);
+			Assert.NotNull(mission.abilityEffectPrefabManager.GetEffectPrefab("NPC_BOMB_IN_APPEARANCE"));
 			button.OnPress(true);
 			Assert.True(EngineLoop.RunUntil(() => mission.summonedNpcList.Count > 0, 10f), "no NPC summoned");
 			PlayerCharacterOnMission npc = mission.summonedNpcList[0];
@@ -411,8 +414,75 @@ public class BattleAbilityFlowTests
 		}
 	}
 
-	// Mission 1's first wave running, its deck Ultima (first slot) and the summon (second slot), the player targeting a slime.
-	private static EnemyCommonData StartBattleWithDeck(GameServerProcess server)
+	/// <summary>
+	/// J36 in a mission's battle (mission 1000's weak slimes, which the player, owning no weapon, does not kill): the deck's
+	/// Haste (55001) in the first chain, pressed, hastes the player by its intensity for its time; Slow (53001) in the
+	/// second, pressed at the targeted slime, slows it for its time.
+	/// </summary>
+	[Fact]
+	public void BuffAndDebuffSlotsAttachActAndExpire()
+	{
+		using (var server = new GameServerProcess())
+		{
+			EnemyCommonData slime = StartBattleWithDeck(server, "[],[1181],[1182],[],[]", 1000);
+			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
+			AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
+			Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f), "no haste");
+			Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
+			// (a press while the haste is being invoked is refused: pressed again until the slow is invoked)
+			AbilitySlotButton slow = AbilityManager.Instance.abilitySlotButtons[1];
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				slow.OnPress(true);
+				return slime.IsEnableDebuff(BattleDebuffType.Slow);
+			}, 5f), "no slow");
+			Assert.Equal(0.5f, slime.attribute.GetSlowSpeed(), 3);
+			Assert.True(EngineLoop.RunUntil(() => !player.IsEnableBuff(BattleBuffType.Haste), 5f), "the haste stayed");
+			Assert.Equal(1f, player.attribute.GetHasteSpeed(), 3);
+			Assert.True(EngineLoop.RunUntil(() => !slime.IsEnableDebuff(BattleDebuffType.Slow), 5f), "the slow stayed");
+			Assert.Equal(1f, slime.attribute.GetSlowSpeed(), 3);
+		}
+	}
+
+	/// <summary>
+	/// J39 in a mission's battle: the poison attack (56601) in the deck's auto slot is attached by the mission's load
+	/// (AbilityController.SetAutoAbilities → AutoAbility_6601), and once the player's auto-attack (a sword's) hits, the slime is poisoned.
+	/// </summary>
+	[Fact]
+	public void AutoSlotPoisonsTheEnemyThePlayerHits()
+	{
+		using (var server = new GameServerProcess())
+		{
+			EnemyCommonData slime = StartBattleWithDeck(server, "[1183],[1181],[],[],[]", 1, true);
+			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
+			Assert.NotNull(player.ability.GetComponent("AutoAbility_6601"));
+			Assert.True(player.IsEnableBuff(BattleBuffType.PoisonAttack));
+			Assert.True(EngineLoop.RunUntil(() => slime.IsEnableDebuff(BattleDebuffType.Poison), 10f), "slime HP " + slime.attribute.HP);
+			Assert.Equal(3, slime.GetEnableDebuff(BattleDebuffType.Poison).Intensity);
+		}
+	}
+
+	/// <summary>
+	/// J37 in a mission's battle: mission 1180's horn (enemy 1180, its ability set the ultrasound 5100920) takes the player
+	/// as its target, and its AI invokes AbilityEffect_5100920 on him: he is hurt and silenced.
+	/// </summary>
+	[Fact]
+	public void EnemyAIInvokesItsSevenDigitAbilityOnThePlayer()
+	{
+		using (var server = new GameServerProcess())
+		{
+			EnemyCommonData horn = StartBattleWithDeck(server, "[],[1181],[],[],[]", 1180);
+			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
+			Assert.Equal(5100920, horn.abilityController.ABILITY_ID_SETS[0]);
+			Assert.True(EngineLoop.RunUntil(() => player.IsEnableDebuff(BattleDebuffType.Silence), 30f), "horn " + horn.aiController.DebugLogText());
+			Assert.Equal("AbilityEffect_5100920", horn.abilityController.CurrentAbilityEffect.GetType().Name);
+			Assert.True(player.attribute.HP < player.attribute.HP_MAX);
+		}
+	}
+
+	// A mission's first wave running (mission 1: two slimes), the deck's slots (auto, then the chains) from the user's abilities
+	// (960 Ultima, 1020 the summon, 1181 Haste, 1182 Slow, 1183 the poison attack), a sword if asked, the player targeting an enemy.
+	private static EnemyCommonData StartBattleWithDeck(GameServerProcess server, string slots = "[],[960],[1020],[],[]", int missionId = 1, bool sword = false)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -424,16 +494,19 @@ public class BattleAbilityFlowTests
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
 			// the deck as the deck editor saved it (Ultima in the first chain, the summon in the second), fetched again as the game fetches it
-			Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[1020]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+			Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":["
+				+ string.Join(",", slots.Split("],").Select(ids => "{\"kind\":0,\"user_ability_ids\":" + ids.TrimEnd(']') + "]}")) + "]}]}");
 			BattleMissionTests.Send(new MessageDeckGetUserDecks(null));
-			var start = new MessageMissionGetCompaniesProfileBeginTransaction(1, 0, 0, null);
+			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
 			BattleMissionTests.Send(start);
 			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
-			missionData.missionId = 1;
+			missionData.missionId = missionId;
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData), kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},{\"id\":1020,\"item_id\":58001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+		}, new MissionContentDelivery(missionData), kept: "{" + (sword ? "\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]," : "") + "\"user_abilities\":[" + string.Join(",", new[] { "960,51001", "1020,58001", "1181,55001", "1182,53001", "1183,56601" }.Select(a => a.Split(','))
+			.Select(a => "{\"id\":" + a[0] + ",\"item_id\":" + a[1] + ",\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}")) + "]}");
 		Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
 		PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 		Assert.True(EngineLoop.RunUntil(() => player.targetEnemy != null && player.targetEnemy.attribute.HP > 0, 10f));

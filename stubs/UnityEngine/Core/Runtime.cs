@@ -10,8 +10,6 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		private static readonly DateTime started = DateTime.UtcNow;
-
 		public static float time { get; private set; }
 
 		public static float deltaTime { get; private set; }
@@ -41,10 +39,8 @@ namespace UnityEngine
 			get { return time; }
 		}
 
-		public static float realtimeSinceStartup
-		{
-			get { return (float)(DateTime.UtcNow - started).TotalSeconds; }
-		}
+		/// <summary>The player's real time: the frames the loop has run (it runs them faster than the clock when nothing waits), never reset.</summary>
+		public static float realtimeSinceStartup { get; private set; }
 
 		public static int frameCount { get; internal set; }
 
@@ -52,6 +48,7 @@ namespace UnityEngine
 		{
 			unscaledDeltaTime = frame;
 			unscaledTime += frame;
+			realtimeSinceStartup += frame;
 			deltaTime = frame * timeScale;
 			time += deltaTime;
 		}
