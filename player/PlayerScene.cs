@@ -54,6 +54,7 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		SummonedNpcPrefab();
+		GuildPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -293,6 +294,40 @@ internal static class PlayerScene
 		button.target = list.gameObject;
 		button.functionName = "OnClickStage";
 		list.recordStage = record;
+	}
+
+	/// <summary>
+	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
+	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
+	/// button message to the guild content. The category/policy select dialog's rows are buttons to the dialog.
+	/// </summary>
+	private static void GuildPrefab()
+	{
+		var content = Resources.Load<GameObject>(GuildContent.PREFAB_NAME).GetComponent<GuildContent>();
+		var myGuild = (Component)Field(content, "subMyGuild");
+		if (myGuild.GetComponentsInChildren<UIButtonMessage>(true).Any(m => m.functionName == "OnClickButtonCreateGuild"))
+		{
+			return;
+		}
+		foreach (var (window, name, handler) in new[] { ("tweenFree", "buttonCreateGuild", "OnClickButtonCreateGuild"), ("tweenJoin", "buttonSetting", "OnClickButtonSetting") })
+		{
+			// (a part of the prefab, not an object of the scene)
+			GameObject button = Resources.Load<GameObject>(GuildContent.PREFAB_NAME + "/" + name);
+			button.transform.parent = ((Component)Field(myGuild, window)).transform;
+			button.AddComponent<BoxCollider>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = content.gameObject;
+			message.functionName = handler;
+		}
+		// the category/policy select dialog's row, hidden, copied per row: its name and a button to the dialog
+		GuildContentDialogSelectCategoryPolicy dialog = content.dialogSelectCategoryPolicy;
+		GameObject row = Child(dialog.transform, "recordRow", Vector3.zero);
+		row.SetActive(false);
+		Child(row.transform, "labelName", Vector3.zero).AddComponent<UILabel>();
+		UIButtonMessage select = row.AddComponent<UIButtonMessage>();
+		select.target = dialog.gameObject;
+		select.functionName = "OnClickRecord";
+		dialog.recordRow = row;
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>

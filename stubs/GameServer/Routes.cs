@@ -346,6 +346,9 @@ internal sealed class Routes
 		Dictionary<string, JsonNode> member;
 		if (!this.members.TryGetValue(userId, out member))
 		{
+			// in no guild and asking none
+			reply["user_guild"] = null;
+			reply["guild"] = null;
 			return;
 		}
 		reply["user_guild"] = this.replies.Build(FieldType(route, "user_guild"), member);

@@ -8,14 +8,106 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20 (guild settings and log), J22 (term rankings), J21 (raid awards): the screens open as the home menu opens
-/// them (MenuBTests.StartAndOpen) and show what the server stand-in keeps.
+/// J20 (guild), J22 (term rankings), J21 (raid awards): the screens open as the home menu opens them
+/// (MenuBTests.StartAndOpen) and their buttons (the player scene's prefab values) as a user taps them, and show what
+/// the server stand-in keeps.
 /// </summary>
 public class MenuBGuildTests
 {
 	/// <summary>
-	/// J20: the leader of a guild renames it in the guild settings (name typed in the input dialog, the save button,
-	/// the confirmation); the server keeps the new name and the screen shows the server's answer.
+	/// J20: a user with no guild opens the guild from the home menu (the own guild page's free window) and creates one
+	/// from its create button: the name typed in the input dialog, a category and a policy picked from the dialog's
+	/// rows, the confirmation answered; the server keeps it, the user's guild page shows the guild, and the member list
+	/// shows the user as its leader.
+	/// </summary>
+	[Fact]
+	public void GuildCreateThenMemberList()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"C_MENU_GUILD_MY_GUILD_FREE_TOP"), 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Type("MenuInputDialog", "Knights"));
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			foreach (string select in new[] { "OnClickButtonSelectCategory", "OnClickButtonSelectPolicy" })
+			{
+				Assert.True(PlayerScene.Tap("subCreateGuild", select));
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+				EngineLoop.Run(1f);
+			}
+			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonCreate"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => guild.GuildData != null && guild.GuildData.name == "Knights", 10f));
+			Assert.True(guild.IsDispTypeJoinPresident);
+			Assert.Equal("Knights", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
+
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("MenuRecordGuildMember"), 10f));
+			Assert.Contains("labelGuildTitle label=\"団長\"", PlayerScene.Show());
+			Assert.Single(guild.ListMemberJoin);
+			Assert.Equal(GameManager.UserId, guild.ListMemberJoin[0].memberData.user_id);
+
+			// the user's own guild page
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("Button (GuildMyGuild)", "OnRightMenuButtonGuildMyGuild"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
+			Assert.Contains("labelJoinPolicyValue label=\"のんびり\"", PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J20: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
+	/// (the user's guild state: that guild, not joined yet) and the own guild page opens again.
+	/// </summary>
+	[Fact]
+	public void GuildJoinRequestFromInviteBoard()
+	{
+		using (var server = new GameServerProcess())
+		{
+			// another player makes a guild
+			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
+			int lions = (int)made["guild"]["id"];
+
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subMyGuild") != null, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
+			Func<GuildContentRecordInviteBoard> listed = () => UnityEngine.Object.FindObjectsOfType<GuildContentRecordInviteBoard>().FirstOrDefault(r => r.data != null);
+			Assert.True(EngineLoop.RunUntil(() => listed() != null, 10f));
+			GuildContentRecordInviteBoard record = listed();
+			Assert.Equal("Lions", record.data.name);
+			Assert.Equal("welcome", record.data.message);
+			Assert.True(PlayerScene.Tap("draggablePanel/" + record.name, "OnClickRecord"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("dialogInviteBoardDetail", "OnClickButtonPropose"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subMyGuild") != null, 10f));
+
+			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
+			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
+			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
+		}
+	}
+
+	/// <summary>
+	/// J20: the leader of a guild renames it in the guild settings (the own guild page's settings button; the name
+	/// typed in the input dialog, the save button, the confirmation); the server keeps the new name and the screen
+	/// shows the server's answer.
 	/// </summary>
 	[Fact]
 	public void GuildSettingRenamesTheGuild()
@@ -23,19 +115,17 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
-				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"));
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
-			EngineLoop.Run(2f);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
+			EngineLoop.Run(1f);
 
-			// the settings screen (its button is in the missing prefab: the content's own sub-scene change)
-			bool shown = false;
-			guild.StartCoroutine(Then(guild.RunChangeSubScene(GuildContent.SubScene.Setting), () => shown = true));
-			Assert.True(EngineLoop.RunUntil(() => shown, 10f));
+			Assert.True(PlayerScene.Tap("buttonSetting", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.Setting && guild.IsControl(), 10f));
 			Assert.Contains("labelLeaderGuildName label=\"Knights", PlayerScene.Show());
 			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonEditGuildName"));
 			EngineLoop.Run(1f);
-			UnityEngine.Object.FindObjectOfType<MenuInputDialog>().SetText("Lancers");
+			Assert.True(PlayerScene.Type("MenuInputDialog", "Lancers"));
 			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonSet"));
@@ -61,7 +151,7 @@ public class MenuBGuildTests
 			{
 				Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}");
 				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
-			});
+			}, homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
@@ -120,7 +210,7 @@ public class MenuBGuildTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent));
+			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), homeMenu: "OnMenu/IconRank");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"春のランキング\""), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
@@ -152,13 +242,7 @@ public class MenuBGuildTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"class_point\":500}");
 			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":120,\"team_number\":7}");
-			// the home plays the result's event; the adventure prefab's inspector values (not in the project): the
-			// panel's fade calls the panel back when it ends
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance.adventurePanel != null, 10f));
-			AdventurePanel panel = AdventureManager.instance.adventurePanel;
-			panel.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.gameObject, "OnCompleteFade");
-			panel.characterSprite.fadeTween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, panel.characterSprite.gameObject, "OnCompleteCharacterFade");
-			// the ended winter term: the user ranked 2nd with 120 class points
+			// the home plays the result's event: the ended winter term: the user ranked 2nd with 120 class points
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTopTitle label=\"冬のランキング\""), 10f));
 			string shown = PlayerScene.Show();
 			Assert.Contains("spriteSingleRank.num0 sprite=Silver2", shown);
@@ -211,11 +295,5 @@ public class MenuBGuildTests
 			}
 			return (JsonObject)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
 		}
-	}
-
-	private static IEnumerator Then(IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
 	}
 }

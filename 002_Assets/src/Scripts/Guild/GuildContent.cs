@@ -174,7 +174,8 @@ internal sealed class GuildContent : MenuContentBase
 		yield return StartCoroutine(base.Open(null));
 		ContentManager.CallCompleted(onCompleted);
 		yield return StartCoroutine(RunRenewGuildStatus(true));
-		yield return StartCoroutine(RunChangeSubScene(IsDispTypeFree ? SubScene.JoinTop : SubScene.MyGuild));
+		// 自ギルド画面は無所属・申請中も表示する（JoinTop は加入直後画面: GuildContentSubCreateGuild）
+		yield return StartCoroutine(RunChangeSubScene(SubScene.MyGuild));
 		_Log.W("GuildContent.Open() E");
 	}
 
@@ -406,7 +407,23 @@ internal sealed class GuildContent : MenuContentBase
 	/// </summary>
 	internal IEnumerator OnRightMenuButtonGuildMyGuild()
 	{
-		yield return StartCoroutine(RunChangeSubScene(IsDispTypeFree ? SubScene.JoinTop : SubScene.MyGuild));
+		yield return StartCoroutine(RunChangeSubScene(SubScene.MyGuild));
+	}
+
+	/// <summary>
+	/// [OnClickButtonCreateGuild] 自ギルド画面（無所属）のギルド作成ボタン
+	/// </summary>
+	internal IEnumerator OnClickButtonCreateGuild()
+	{
+		yield return StartCoroutine(RunChangeSubScene(SubScene.CreateGuild));
+	}
+
+	/// <summary>
+	/// [OnClickButtonSetting] 自ギルド画面（加入）の設定ボタン
+	/// </summary>
+	internal IEnumerator OnClickButtonSetting()
+	{
+		yield return StartCoroutine(RunChangeSubScene(SubScene.Setting));
 	}
 
 	/// <summary>

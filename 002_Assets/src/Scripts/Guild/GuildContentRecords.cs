@@ -127,9 +127,12 @@ internal sealed class GuildContentDialogSelectCategoryPolicy : MonoBehaviour, IM
 	[SerializeField] private MenuTween tween;
 	[SerializeField] private GameObject groupTitleCategory;
 	[SerializeField] private GameObject groupTitlePolicy;
+	/// <summary>一行 (名前のラベル, ボタン: OnClickRecord へ)</summary>
+	[SerializeField] internal GameObject recordRow;
 
 	private DispType dispType;
 	private readonly List<DatabaseData> listData = new List<DatabaseData>();
+	private readonly List<GameObject> rows = new List<GameObject>();
 
 	/// <summary>選べる行 (分野または方針のマスター)</summary>
 	internal List<DatabaseData> ListData { get { return listData; } }
@@ -153,6 +156,19 @@ internal sealed class GuildContentDialogSelectCategoryPolicy : MonoBehaviour, IM
 		{
 			listData.AddRange(Database<GuildPolicyDatabase, GuildPolicyData>.AllDataToArray);
 		}
+		foreach (GameObject row in rows)
+		{
+			Destroy(row);
+		}
+		rows.Clear();
+		foreach (DatabaseData data in listData)
+		{
+			GameObject row = (GameObject)Instantiate(recordRow);
+			row.transform.parent = recordRow.transform.parent;
+			row.SetActive(true);
+			row.GetComponentInChildren<UILabel>(true).text = data is GuildCategoryData ? ((GuildCategoryData)data).name : ((GuildPolicyData)data).name;
+			rows.Add(row);
+		}
 		if (groupTitleCategory != null)
 		{
 			groupTitleCategory.SetActive(dispType == DispType.SelectCategory);
@@ -173,6 +189,12 @@ internal sealed class GuildContentDialogSelectCategoryPolicy : MonoBehaviour, IM
 		SelectData = listData[index];
 		GetResult = Result.Decide;
 		ReqDispOut();
+	}
+
+	/// <summary>行のボタン</summary>
+	internal void OnClickRecord(GameObject row)
+	{
+		Select(rows.IndexOf(row));
 	}
 
 	internal IEnumerator OnClickButtonClose()
