@@ -104,12 +104,13 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J27: the party select of a picked mission lists the other players the server holds as guests; going with one
-	/// member is refused as the screen refuses it (two are needed); with both taken the server opens the mission's
-	/// transaction with them as companions and the mission starts.
+	/// J27: the home's mission button opens mission select on the stages of the user's newest open mission's area; a
+	/// tap on a stage's row goes to its party select, which lists the other players the server holds as guests; going
+	/// with one member is refused as the screen refuses it (two are needed); with both taken the server opens the
+	/// mission's transaction with them as companions and that mission starts.
 	/// </summary>
 	[Fact]
-	public void PartySelectTakesTwoGuestsIntoTheMission()
+	public void PartySelectTakesTwoGuestsIntoTheTappedMission()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -118,28 +119,22 @@ public class MenuBTests
 			{
 				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 				others[name] = (int)Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-					+ ""
 					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}")["user"]["id"];
 			}
-			var delivery = new MissionSelectContentDelivery(MissionSelectContent.SubScene.AreaStage, GlobalDefinition.INVALID_ID, 1, GlobalDefinition.INVALID_ID);
-			StartAndOpen(server, typeof(MissionSelectContent), () =>
-			{
-				// the home opens to its end (a mission starts only from a settled screen): the day's login bonus and the
-				// warning of this unknown device closed as a user closes them
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
-				EngineLoop.Run(2f);
-				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
-				CloseDeviceWarning();
-				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-			}, delivery);
+			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
+			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			var content = (MissionSelectContent)ContentManager.NowContent;
 			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
 				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
-			Assert.True(EngineLoop.RunUntil(() => candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.Null(row());
 			EngineLoop.Run(3f);
 			candidate("Rolf").gameObject.SendMessage("OnClick");
 			EngineLoop.Run(2f);
-			MemberSelect members = ((MissionSelectContent)ContentManager.NowContent).subFriend.memberSelect;
+			MemberSelect members = content.subFriend.memberSelect;
 			Assert.Equal(others["Rolf"], members.recordMember1.infoFriend.user.id);
 			string go = UnityEngine.Object.FindObjectOfType<RightMenu>().name;
 
@@ -155,52 +150,16 @@ public class MenuBTests
 			Assert.Equal(others["Mia"], members.recordMember2.infoFriend.user.id);
 			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
-			// the companions as the server's mission start answered their profiles
+			// that mission, the companions as the server's mission start answered their profiles
 			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
-			Assert.Equal(1, started.missionId);
+			Assert.Equal(1000, started.missionId);
 			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
 			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
 		}
 	}
 
 	/// <summary>
-	/// J27/J30: the home's mission button opens mission select on the stages of the user's newest open mission's
-	/// area; a tap on a stage's row goes to its party select, and with two guests taken GO starts that mission.
-	/// </summary>
-	[Fact]
-	public void TappedStageOfMissionSelectStartsThatMission()
-	{
-		using (var server = new GameServerProcess())
-		{
-			foreach (string name in new[] { "Rolf", "Mia" })
-			{
-				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-				Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
-			}
-			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
-			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
-			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
-			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
-			row().SendMessage("OnClick");
-			var content = (MissionSelectContent)ContentManager.NowContent;
-			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
-				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
-			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
-			Assert.Null(row());
-			EngineLoop.Run(3f);
-			candidate("Rolf").gameObject.SendMessage("OnClick");
-			EngineLoop.Run(2f);
-			candidate("Mia").gameObject.SendMessage("OnClick");
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap(UnityEngine.Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
-			Assert.Equal(1000, MissionController.Instance.missionStartRecieveData.missionId);
-		}
-	}
-
-	/// <summary>
-	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
+	/// J25: the deck editor (the home menu's ability button) opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
 	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
 	/// </summary>
@@ -216,7 +175,7 @@ public class MenuBTests
 				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
-			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
@@ -497,7 +456,7 @@ public class MenuBTests
 		{
 			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
 				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
-				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}");
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
@@ -519,8 +478,8 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23 rate-up: a recipe that never succeeds by itself (0%) with the rate-up item picked in the rate-up dialog (its
-	/// opener is in the missing prefab: the dialog started as the content's button would): the server takes the item,
+	/// J23 rate-up: a recipe that never succeeds by itself (0%); the recipe's rate-up button opens the rate-up dialog, the
+	/// rate-up item picked there and synthesis chosen, the confirmation with the item answered: the server takes the item,
 	/// adds its 100% and the long sword is made.
 	/// </summary>
 	[Fact]
@@ -531,7 +490,7 @@ public class MenuBTests
 			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
 				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
 				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}],"
-				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}");
+				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
@@ -539,17 +498,17 @@ public class MenuBTests
 			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
 			EngineLoop.Run(2f);
 			var synth = (ItemSynthContent)ContentManager.NowContent;
-			synth.dialogRateupSelect.Init();
-			synth.dialogRateupSelect.ReqDispIn();
-			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonRateUp"));
+			EngineLoop.Run(2f);
 			ItemSynthContentRecordRateUpItem rateUp = UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordRateUpItem>().First(r => r.Data != null);
 			Assert.Equal("合成の秘薬", rateUp.Data.name);
-			rateUp.gameObject.SendMessage("OnClick");
+			Assert.True(PlayerScene.Tap("draggablePanel/" + rateUp.name, "OnClick"));
 			EngineLoop.Run(1f);
 			Assert.Equal(100f, synth.dialogRateupSelect.SuccessRateCorrect);
-			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(PlayerScene.Tap("dialogRateupSelect", "OnClickButtonSynth"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRateUpItemName label=\"合成の秘薬\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("dialogUseRateUpItemConfirm", "OnClickButtonSynth"));
 			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 910), 10f));
 			Assert.Equal(0, GameManager.GetItemCount(913));
 			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));

@@ -61,6 +61,8 @@ internal sealed class ItemSynthContent : MenuContentBase
 	private ItemSynthContentSubResult subResult;
 	[SerializeField]
 	internal ItemSynthContentDialogRateUpSelect dialogRateupSelect;
+	[SerializeField]
+	private ItemSynthContentDialogUseRateUpItemConfirm dialogUseRateUpItemConfirm;
 
 	internal SubScene subScene = SubScene.Max;
 	private SynthMode synthMode = SynthMode.Reinforce;
@@ -169,6 +171,19 @@ internal sealed class ItemSynthContent : MenuContentBase
 	/// </summary>
 	internal IEnumerator RunConfirm(Action<bool> onResult)
 	{
+		int rateUpItemId = dialogRateupSelect.GetRateUpItemId();
+		if (IsModeGenerate && rateUpItemId > 0)
+		{
+			// 確率アップアイテムを使う生成の確認 (アイテムと上がった成功率)
+			dialogUseRateUpItemConfirm.gameObject.SetActive(true);
+			dialogUseRateUpItemConfirm.Init(rateUpItemId);
+			yield return StartCoroutine(RunDialog(dialogUseRateUpItemConfirm, dialogUseRateUpItemConfirm.IsSelectEnd));
+			if (onResult != null)
+			{
+				onResult(dialogUseRateUpItemConfirm.GetResult == ItemSynthContentDialogUseRateUpItemConfirm.Result.Synth);
+			}
+			yield break;
+		}
 		MenuSimpleDialog dialog = MenuSimpleDialog.Create(MenuSimpleDialog.Type.YesNo, MenuUtility.GetText("C_MENU_ITEMSYNTH_GENERATE_CONFIRM"));
 		yield return StartCoroutine(MenuSimpleDialog.RunDisp(dialog));
 		bool isOk = dialog.result == MenuSimpleDialog.Result.Button1;
@@ -176,6 +191,45 @@ internal sealed class ItemSynthContent : MenuContentBase
 		if (onResult != null)
 		{
 			onResult(isOk);
+		}
+	}
+
+	/// <summary>
+	/// [ボタン] 生成詳細の確率アップ: 持っている確率アップアイテムから選ぶダイアログ; 合成を選べばそのアイテムで生成へ
+	/// </summary>
+	private IEnumerator OnClickButtonRateUp()
+	{
+		SetControl(false);
+		dialogRateupSelect.gameObject.SetActive(true);
+		dialogRateupSelect.Init();
+		yield return StartCoroutine(RunDialog(dialogRateupSelect, dialogRateupSelect.IsSelectEnd));
+		RetControl();
+		if (dialogRateupSelect.GetResult == ItemSynthContentDialogRateUpSelect.Result.Synth)
+		{
+			subGenerate.SendMessage("OnClickButtonSynth");
+		}
+	}
+
+	/// <summary>
+	/// ダイアログを出し、選ばれるまで待って閉じる
+	/// </summary>
+	private IEnumerator RunDialog(IMenuDisp dialog, Func<bool> isSelectEnd)
+	{
+		dialog.ReqDispIn();
+		while (!dialog.IsDispInEnd())
+		{
+			yield return 0;
+		}
+		SetControl(true);
+		while (!isSelectEnd())
+		{
+			yield return 0;
+		}
+		RetControl();
+		dialog.ReqDispOut();
+		while (!dialog.IsDispOutEnd())
+		{
+			yield return 0;
 		}
 	}
 
