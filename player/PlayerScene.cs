@@ -54,6 +54,7 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		SummonedNpcPrefab();
+		QuestListPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -293,6 +294,27 @@ internal static class PlayerScene
 		button.target = list.gameObject;
 		button.functionName = "OnClickStage";
 		list.recordStage = record;
+	}
+
+	/// <summary>
+	/// The quest list (QuestListAdditionalContent): its play-tween object's three UIPlayTweens (start fade-out, group 10,
+	/// and start fade-in, each reporting its end to the list; menu in).
+	/// </summary>
+	private static void QuestListPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME);
+		var tweens = (GameObject)Field(prefab.GetComponent<QuestListAdditionalContent>(), "playTweenObject");
+		if (tweens.GetComponents<UIPlayTween>().Length == 3)
+		{
+			return;
+		}
+		foreach (string end in new[] { "OnStartFadeOutEnd", "OnStartFadeInEnd", null })
+		{
+			UIPlayTween tween = tweens.AddComponent<UIPlayTween>();
+			tween.tweenGroup = end == "OnStartFadeOutEnd" ? 10 : 0;
+			tween.eventReceiver = end == null ? null : prefab;
+			tween.callWhenFinished = end;
+		}
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>

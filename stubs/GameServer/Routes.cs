@@ -69,6 +69,23 @@ internal sealed class Routes
 					events.Add(cleared);
 					reply["user_event"] = cleared.DeepClone();
 				}
+				else
+				{
+					// no event cleared by this call: none sent (a blank one names event 0)
+					reply["user_event"] = null;
+				}
+				// 受注・報告したクエスト: その状態をユーザーのクエスト (user_quests) に残し、返答の user_quest に
+				if (posted?["update_quest"] is JsonObject quest)
+				{
+					JsonArray quests = record.TryGetValue("user_quests", out JsonNode had) && had is JsonArray held ? held : new JsonArray();
+					record["user_quests"] = quests;
+					quests.Remove(quests.OfType<JsonObject>().FirstOrDefault(q => Number(q, "quest_id") == Number(quest, "quest_id")));
+					JsonObject status = this.replies.Build(this.replies.GameAssembly.GetType("QuestStatusDataForServer"), quest.ToDictionary(p => p.Key, p => p.Value));
+					quests.Add(status);
+					reply["user_quest"] = status.DeepClone();
+					// (a history only for a reported quest)
+					reply["user_quest_history"] = null;
+				}
 				// no quest or NPC changed by this call: none sent (a blank one names quest/NPC 0, which no master holds)
 				if (!(posted?["update_quest"] is JsonObject))
 				{

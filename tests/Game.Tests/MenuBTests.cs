@@ -159,6 +159,37 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J27 quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
+	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
+	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.
+	/// </summary>
+	[Fact]
+	public void QuestBoardAcceptsAQuest()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(HomeContent), () => SeenTutorials(TutorialType.Evlatro), homeMenu: "OnMap");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (EvlatroQuestList)", "OnRightMenuButtonEvlatroQuestList"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "QuestJournalContent", 20f), ContentManager.NowContentId);
+			// the board's quest listed; its accept button: the server keeps it accepted, the list drops it, the title counts it
+			Func<GameObject> record = () => PlayerScene.FindActive("questListItemPrefab(Clone) 000");
+			Assert.True(EngineLoop.RunUntil(() => record() != null && PlayerScene.Show().Contains("labelTitle label=\"スライム退治\""), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("questListItemPrefab(Clone) 000", "OnClickButton"));
+			Assert.True(EngineLoop.RunUntil(() => record() == null, 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueAmount1 label=\"1/10\""), 10f));
+			JsonObject quest = (JsonObject)Post(server, "user/get_user_full", GameManager.SessionId, "{}")["user_quests"][0];
+			Assert.Equal(1, (int)quest["quest_id"]);
+			Assert.Equal((int)QuestAcceptStatus.Accepted, (int)quest["accept_status"]);
+		}
+	}
+
+	/// <summary>
 	/// J25: the deck editor (the home menu's ability button) opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
 	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
