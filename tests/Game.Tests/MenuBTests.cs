@@ -314,16 +314,36 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J28: the tutorial's home opens.</summary>
+	/// <summary>
+	/// J28: a user who left the tutorial at its home (step 1000, kept by the server) starts the game again: the title's
+	/// log-in goes to the tutorial's home (GameManager.GotoTutorial), whose skip button starts its first story.
+	/// </summary>
 	[Fact]
-	public void TutorialHomeOpens()
+	public void TutorialHomeOpensForAUserAtItsStep()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(TutorialHomeContent));
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(2f);
-			Assert.Equal("TutorialHomeContent", ContentManager.NowContentId);
-			Assert.True(((Component)ContentManager.NowContent).gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
+			EngineLoop.Run(3f);
+			bool saved = false;
+			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.OpeningHome, () => saved = true);
+			Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+			EngineLoop.Reset();
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			EngineLoop.Run(3f);
+			// the title's device warning closed, then its start button
+			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 60f), ContentManager.NowContentId);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
+			Assert.True(PlayerScene.Tap("mSkipButton", "OnSkipClick"));
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying && PlayerScene.Show().Contains("ようこそ。"), 20f));
 		}
 	}
 
@@ -505,6 +525,38 @@ public class MenuBTests
 			var synth = (ItemSynthContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ブロードソード\""), 10f));
+		}
+	}
+
+	/// <summary>
+	/// J23/J24 refusals as the screens' code refuses them: with more equipment than the item box holds (box 1, two
+	/// swords), the craft is refused with synthesis' box-over dialog and nothing reaches the server (recipe, ores and
+	/// gill kept); in the item box the box ticket at the box's limit is refused likewise (ItemBoxUsesAndSells).
+	/// </summary>
+	[Fact]
+	public void CraftWithAnOverfullItemBoxIsRefused()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,\"item_box_num\":1,"
+				+ "\"user_equippable_items\":[{\"id\":5,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},{\"id\":6,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}],"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}", homeMenu: "OnComposition");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_CAN_NOT_ACTION_SYNTH_ITEMBOX\""), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(3f);
+			JsonObject user = Post(server, "user/get_user_full", GameManager.SessionId, "{}");
+			Assert.Equal(3, (int)user["user_material_item_stacks"][0]["item_count"]);
+			Assert.Single(user["user_item_synth_recipes"].AsArray());
+			Assert.Equal(1000, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["gill"]);
+			Assert.Equal(ItemSynthContent.SubScene.Generate, ((ItemSynthContent)ContentManager.NowContent).subScene);
 		}
 	}
 
