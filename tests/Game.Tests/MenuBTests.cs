@@ -104,12 +104,13 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J27: the party select of a picked mission lists the other players the server holds as guests; going with one
-	/// member is refused as the screen refuses it (two are needed); with both taken the server opens the mission's
-	/// transaction with them as companions and the mission starts.
+	/// J27: the home's mission button opens mission select on the stages of the user's newest open mission's area; a
+	/// tap on a stage's row goes to its party select, which lists the other players the server holds as guests; going
+	/// with one member is refused as the screen refuses it (two are needed); with both taken the server opens the
+	/// mission's transaction with them as companions and that mission starts.
 	/// </summary>
 	[Fact]
-	public void PartySelectTakesTwoGuestsIntoTheMission()
+	public void PartySelectTakesTwoGuestsIntoTheTappedMission()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -118,28 +119,22 @@ public class MenuBTests
 			{
 				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 				others[name] = (int)Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-					+ ""
 					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}")["user"]["id"];
 			}
-			var delivery = new MissionSelectContentDelivery(MissionSelectContent.SubScene.AreaStage, GlobalDefinition.INVALID_ID, 1, GlobalDefinition.INVALID_ID);
-			StartAndOpen(server, typeof(MissionSelectContent), () =>
-			{
-				// the home opens to its end (a mission starts only from a settled screen): the day's login bonus and the
-				// warning of this unknown device closed as a user closes them
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
-				EngineLoop.Run(2f);
-				PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
-				CloseDeviceWarning();
-				Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-			}, delivery);
+			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
+			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			var content = (MissionSelectContent)ContentManager.NowContent;
 			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
 				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
-			Assert.True(EngineLoop.RunUntil(() => candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
+			Assert.Null(row());
 			EngineLoop.Run(3f);
 			candidate("Rolf").gameObject.SendMessage("OnClick");
 			EngineLoop.Run(2f);
-			MemberSelect members = ((MissionSelectContent)ContentManager.NowContent).subFriend.memberSelect;
+			MemberSelect members = content.subFriend.memberSelect;
 			Assert.Equal(others["Rolf"], members.recordMember1.infoFriend.user.id);
 			string go = UnityEngine.Object.FindObjectOfType<RightMenu>().name;
 
@@ -155,52 +150,47 @@ public class MenuBTests
 			Assert.Equal(others["Mia"], members.recordMember2.infoFriend.user.id);
 			Assert.True(PlayerScene.Tap(go, "OnClickGo"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
-			// the companions as the server's mission start answered their profiles
+			// that mission, the companions as the server's mission start answered their profiles
 			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
-			Assert.Equal(1, started.missionId);
+			Assert.Equal(1000, started.missionId);
 			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
 			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
 		}
 	}
 
 	/// <summary>
-	/// J27/J30: the home's mission button opens mission select on the stages of the user's newest open mission's
-	/// area; a tap on a stage's row goes to its party select, and with two guests taken GO starts that mission.
+	/// J27 quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
+	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
+	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.
 	/// </summary>
 	[Fact]
-	public void TappedStageOfMissionSelectStartsThatMission()
+	public void QuestBoardAcceptsAQuest()
 	{
 		using (var server = new GameServerProcess())
 		{
-			foreach (string name in new[] { "Rolf", "Mia" })
-			{
-				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-				Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
-			}
-			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
-			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
-			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == stage.name && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
-			Assert.True(EngineLoop.RunUntil(() => row() != null && ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f), PlayerScene.Show());
-			row().SendMessage("OnClick");
-			var content = (MissionSelectContent)ContentManager.NowContent;
-			Func<string, MenuRecordMemberCandidate> candidate = name => UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>()
-				.FirstOrDefault(r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
-			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend && candidate("Rolf") != null && candidate("Mia") != null, 10f));
-			Assert.Null(row());
+			StartAndOpen(server, typeof(HomeContent), () => SeenTutorials(TutorialType.Evlatro), homeMenu: "OnMap");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
 			EngineLoop.Run(3f);
-			candidate("Rolf").gameObject.SendMessage("OnClick");
+			Assert.True(PlayerScene.Tap("Button (EvlatroQuestList)", "OnRightMenuButtonEvlatroQuestList"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "QuestJournalContent", 20f), ContentManager.NowContentId);
+			// the board's quest listed; its accept button: the server keeps it accepted, the list drops it, the title counts it
+			Func<GameObject> record = () => PlayerScene.FindActive("questListItemPrefab(Clone) 000");
+			Assert.True(EngineLoop.RunUntil(() => record() != null && PlayerScene.Show().Contains("labelTitle label=\"スライム退治\""), 10f));
 			EngineLoop.Run(2f);
-			candidate("Mia").gameObject.SendMessage("OnClick");
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap(UnityEngine.Object.FindObjectOfType<RightMenu>().name, "OnClickGo"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 20f));
-			Assert.Equal(1000, MissionController.Instance.missionStartRecieveData.missionId);
+			Assert.True(PlayerScene.Tap("questListItemPrefab(Clone) 000", "OnClickButton"));
+			Assert.True(EngineLoop.RunUntil(() => record() == null, 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueAmount1 label=\"1/10\""), 10f));
+			JsonObject quest = (JsonObject)Post(server, "user/get_user_full", GameManager.SessionId, "{}")["user_quests"][0];
+			Assert.Equal(1, (int)quest["quest_id"]);
+			Assert.Equal((int)QuestAcceptStatus.Accepted, (int)quest["accept_status"]);
 		}
 	}
 
 	/// <summary>
-	/// J25: the deck editor opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
+	/// J25: the deck editor (the home menu's ability button) opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
 	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
 	/// </summary>
@@ -216,7 +206,7 @@ public class MenuBTests
 				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
-			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}");
+			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
@@ -324,16 +314,36 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J28: the tutorial's home opens.</summary>
+	/// <summary>
+	/// J28: a user who left the tutorial at its home (step 1000, kept by the server) starts the game again: the title's
+	/// log-in goes to the tutorial's home (GameManager.GotoTutorial), whose skip button starts its first story.
+	/// </summary>
 	[Fact]
-	public void TutorialHomeOpens()
+	public void TutorialHomeOpensForAUserAtItsStep()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(TutorialHomeContent));
+			Game.Start();
+			PlayerScene.SetServerHost(server.Host);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(2f);
-			Assert.Equal("TutorialHomeContent", ContentManager.NowContentId);
-			Assert.True(((Component)ContentManager.NowContent).gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
+			EngineLoop.Run(3f);
+			bool saved = false;
+			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.OpeningHome, () => saved = true);
+			Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+			EngineLoop.Reset();
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			EngineLoop.Run(3f);
+			// the title's device warning closed, then its start button
+			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 60f), ContentManager.NowContentId);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
+			Assert.True(PlayerScene.Tap("mSkipButton", "OnSkipClick"));
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying && PlayerScene.Show().Contains("ようこそ。"), 20f));
 		}
 	}
 
@@ -403,7 +413,7 @@ public class MenuBTests
 		{
 			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
 				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
-				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}");
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
@@ -425,8 +435,40 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23 rate-up: a recipe that never succeeds by itself (0%) with the rate-up item picked in the rate-up dialog (its
-	/// opener is in the missing prefab: the dialog started as the content's button would): the server takes the item,
+	/// J23/J24 refusals as the screens' code refuses them: with more equipment than the item box holds (box 1, two
+	/// swords), the craft is refused with synthesis' box-over dialog and nothing reaches the server (recipe, ores and
+	/// gill kept); in the item box the box ticket at the box's limit is refused likewise (ItemBoxUsesAndSells).
+	/// </summary>
+	[Fact]
+	public void CraftWithAnOverfullItemBoxIsRefused()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,\"item_box_num\":1,"
+				+ "\"user_equippable_items\":[{\"id\":5,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},{\"id\":6,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}],"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}", homeMenu: "OnComposition");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_CAN_NOT_ACTION_SYNTH_ITEMBOX\""), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(3f);
+			JsonObject user = Post(server, "user/get_user_full", GameManager.SessionId, "{}");
+			Assert.Equal(3, (int)user["user_material_item_stacks"][0]["item_count"]);
+			Assert.Single(user["user_item_synth_recipes"].AsArray());
+			Assert.Equal(1000, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["gill"]);
+			Assert.Equal(ItemSynthContent.SubScene.Generate, ((ItemSynthContent)ContentManager.NowContent).subScene);
+		}
+	}
+
+	/// <summary>
+	/// J23 rate-up: a recipe that never succeeds by itself (0%); the recipe's rate-up button opens the rate-up dialog, the
+	/// rate-up item picked there and synthesis chosen, the confirmation with the item answered: the server takes the item,
 	/// adds its 100% and the long sword is made.
 	/// </summary>
 	[Fact]
@@ -437,7 +479,7 @@ public class MenuBTests
 			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
 				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
 				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}],"
-				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}");
+				+ "\"user_consumable_item_stacks\":[{\"id\":3,\"item_id\":913,\"item_count\":1,\"use_limit_at\":null}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
@@ -445,17 +487,17 @@ public class MenuBTests
 			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
 			EngineLoop.Run(2f);
 			var synth = (ItemSynthContent)ContentManager.NowContent;
-			synth.dialogRateupSelect.Init();
-			synth.dialogRateupSelect.ReqDispIn();
-			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonRateUp"));
+			EngineLoop.Run(2f);
 			ItemSynthContentRecordRateUpItem rateUp = UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordRateUpItem>().First(r => r.Data != null);
 			Assert.Equal("合成の秘薬", rateUp.Data.name);
-			rateUp.gameObject.SendMessage("OnClick");
+			Assert.True(PlayerScene.Tap("draggablePanel/" + rateUp.name, "OnClick"));
 			EngineLoop.Run(1f);
 			Assert.Equal(100f, synth.dialogRateupSelect.SuccessRateCorrect);
-			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(PlayerScene.Tap("dialogRateupSelect", "OnClickButtonSynth"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRateUpItemName label=\"合成の秘薬\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("dialogUseRateUpItemConfirm", "OnClickButtonSynth"));
 			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 910), 10f));
 			Assert.Equal(0, GameManager.GetItemCount(913));
 			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
