@@ -54,11 +54,8 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		SummonedNpcPrefab();
-<<<<<<< HEAD
 		GuildPrefab();
-=======
 		QuestListPrefab();
->>>>>>> part-menu-b2
 		go.SetActive(true);
 		return go;
 	}
@@ -316,7 +313,6 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-<<<<<<< HEAD
 	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
 	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
 	/// button message to the guild content. The category/policy select dialog's rows are buttons to the dialog.
@@ -348,7 +344,9 @@ internal static class PlayerScene
 		select.target = dialog.gameObject;
 		select.functionName = "OnClickRecord";
 		dialog.recordRow = row;
-=======
+	}
+
+	/// <summary>
 	/// The quest list (QuestListAdditionalContent): its play-tween object's three UIPlayTweens (start fade-out, group 10,
 	/// and start fade-in, each reporting its end to the list; menu in).
 	/// </summary>
@@ -367,7 +365,6 @@ internal static class PlayerScene
 			tween.eventReceiver = end == null ? null : prefab;
 			tween.callWhenFinished = end;
 		}
->>>>>>> part-menu-b2
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
