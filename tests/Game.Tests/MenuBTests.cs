@@ -328,6 +328,7 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			FieldTests.MakeCharacter("Rena", "Type_01");
 			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
 			EngineLoop.Run(3f);
 			bool saved = false;

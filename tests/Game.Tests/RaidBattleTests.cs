@@ -23,6 +23,7 @@ public class RaidBattleTests
 			// the title's device warning closed with its OK, then the start button
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			FieldTests.MakeCharacter("Rena", "Type_01");
 
 			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
 			Assert.Equal("OpeningRaidMissionContent", ContentManager.NowContentId);
