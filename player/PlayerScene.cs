@@ -55,6 +55,8 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		SummonedNpcPrefab();
+		GuildPrefab();
+		QuestListPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -343,6 +345,61 @@ internal static class PlayerScene
 		list.recordStage = record;
 	}
 
+	/// <summary>
+	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
+	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
+	/// button message to the guild content. The category/policy select dialog's rows are buttons to the dialog.
+	/// </summary>
+	private static void GuildPrefab()
+	{
+		var content = Resources.Load<GameObject>(GuildContent.PREFAB_NAME).GetComponent<GuildContent>();
+		var myGuild = (Component)Field(content, "subMyGuild");
+		if (myGuild.GetComponentsInChildren<UIButtonMessage>(true).Any(m => m.functionName == "OnClickButtonCreateGuild"))
+		{
+			return;
+		}
+		foreach (var (window, name, handler) in new[] { ("tweenFree", "buttonCreateGuild", "OnClickButtonCreateGuild"), ("tweenJoin", "buttonSetting", "OnClickButtonSetting") })
+		{
+			// (a part of the prefab, not an object of the scene)
+			GameObject button = Resources.Load<GameObject>(GuildContent.PREFAB_NAME + "/" + name);
+			button.transform.parent = ((Component)Field(myGuild, window)).transform;
+			button.AddComponent<BoxCollider>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = content.gameObject;
+			message.functionName = handler;
+		}
+		// the category/policy select dialog's row, hidden, copied per row: its name and a button to the dialog
+		GuildContentDialogSelectCategoryPolicy dialog = content.dialogSelectCategoryPolicy;
+		GameObject row = Child(dialog.transform, "recordRow", Vector3.zero);
+		row.SetActive(false);
+		Child(row.transform, "labelName", Vector3.zero).AddComponent<UILabel>();
+		UIButtonMessage select = row.AddComponent<UIButtonMessage>();
+		select.target = dialog.gameObject;
+		select.functionName = "OnClickRecord";
+		dialog.recordRow = row;
+	}
+
+	/// <summary>
+	/// The quest list (QuestListAdditionalContent): its play-tween object's three UIPlayTweens (start fade-out, group 10,
+	/// and start fade-in, each reporting its end to the list; menu in).
+	/// </summary>
+	private static void QuestListPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME);
+		var tweens = (GameObject)Field(prefab.GetComponent<QuestListAdditionalContent>(), "playTweenObject");
+		if (tweens.GetComponents<UIPlayTween>().Length == 3)
+		{
+			return;
+		}
+		foreach (string end in new[] { "OnStartFadeOutEnd", "OnStartFadeInEnd", null })
+		{
+			UIPlayTween tween = tweens.AddComponent<UIPlayTween>();
+			tween.tweenGroup = end == "OnStartFadeOutEnd" ? 10 : 0;
+			tween.eventReceiver = end == null ? null : prefab;
+			tween.callWhenFinished = end;
+		}
+	}
+
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>
 	private static object Field(object script, string field)
 	{
@@ -552,7 +609,9 @@ internal static class PlayerScene
 	/// <summary>
 	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
 	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
-	/// move-in and move-out ends to their step.
+	/// move-in and move-out ends to their step; the steps' buttons: the shape step's male and female icons (left and right of
+	/// the middle), the voice step's three voice types and the weapon step's three weapons (SelectorAnchor/Type_01..03), each
+	/// reporting a click (SimpleOnClickCall) to its step's handler.
 	/// </summary>
 	private static void CharacterMakePrefab()
 	{
@@ -576,6 +635,28 @@ internal static class PlayerScene
 			Set(make, points, holder);
 		}
 		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		var shape = (Component)Field(make, "_selectShapeStep");
+		foreach (string sex in new[] { "_malePoint", "_femalePoint" })
+		{
+			var icon = ((GameObject)Field(shape, sex)).GetComponent<SimpleOnClickCall>();
+			icon.transform.localPosition = new Vector3(sex == "_malePoint" ? -100f : 100f, 0f, 0f);
+			icon.ClickTarget = shape.gameObject;
+			icon.ClickFunc = "OnTapManWoman";
+		}
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep" })
+		{
+			var step = (Component)Field(make, stepName);
+			for (int i = 1; i <= 3; i++)
+			{
+				var type = step.transform.Find("SelectorAnchor/Type_0" + i).GetComponent<SimpleOnClickCall>();
+				type.ClickTarget = step.gameObject;
+				type.ClickFunc = stepName == "_selectVoiceStep" ? "OnTapVoiceType" : "OnTapWeaponType";
+				if (stepName == "_selectWeaponStep")
+				{
+					Set(type.GetComponent<CharacterMakeContentWeaponType>(), "_weaponType", new[] { WeaponCategory.Sword, WeaponCategory.Spear, WeaponCategory.MagicalGun }[i - 1]);
+				}
+			}
+		}
 		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
 		{
 			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);
