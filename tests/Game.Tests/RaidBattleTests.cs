@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J33 (the opening tutorial's raid): a new user's start opens the opening Behemoth raid; it runs through
+/// J33 (the opening tutorial's raid): a new user's start (after character make) opens the opening Behemoth raid; it runs through
 /// RaidMissionControllerAIController to its time-up, which saves the tutorial's next step on the server and opens the
 /// tutorial home.
 /// </summary>
@@ -23,6 +23,8 @@ public class RaidBattleTests
 			// the title's device warning closed with its OK, then the start button
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			// the new user makes the character first (the tutorial's step before the raid)
+			FieldTests.MakeCharacter("Rena", "Type_01");
 
 			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
 			Assert.Equal("OpeningRaidMissionContent", ContentManager.NowContentId);
