@@ -185,6 +185,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		// the blank texture Resources.Load gives for missing art (Unity's has no such constructor)
+		internal Texture2D()
+			: this(2, 2)
+		{
+		}
+
 		public Texture2D(int width, int height)
 			: this(width, height, TextureFormat.ARGB32, true)
 		{
