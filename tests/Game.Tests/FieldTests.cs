@@ -24,15 +24,14 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// A user who has seen the area's first-visit tutorial opens the open space from the home (as the home menu's area
-	/// button does) once the home's pop-ups are closed; the area prefab's inspector values are the player scene's.
+	/// A user opens the open space from the home (as the home menu's area button does) once the home's pop-ups are
+	/// closed; the area prefab's inspector values are the player scene's. On this first visit the area's tutorial view
+	/// shows its two pictures (blank placeholders, loaded as external resources), a tap closing each; the area then
+	/// keeps the tutorial seen.
 	/// </summary>
 	private static OpenSpaceContent OpenArea(GameServerProcess server)
 	{
 		string folder = MenuATests.SignUp(server);
-		bool saved = false;
-		GameManager.SaveTutorialState(TutorialType.Evlatro, -1, () => saved = true);
-		Assert.True(EngineLoop.RunUntil(() => saved, 20f));
 		MenuATests.LogInAgain(folder);
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f), PlayerScene.Show());
 		EngineLoop.Run(2f);
@@ -44,7 +43,15 @@ public class FieldTests
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f), PlayerScene.Show());
 		EngineLoop.Run(1f);
 		Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mTutorialImage02/TutorialImage/Texture (Enemy)") != null, 20f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		Assert.NotNull(PlayerScene.FindActive("mTutorialImage01/TutorialImage/Texture (Enemy)").GetComponent<UITexture>().mainTexture);
+		Assert.True(PlayerScene.Tap("mPanelTutorial01", "ClickOK"));
+		Assert.Null(PlayerScene.FindActive("mPanelTutorial01"));
+		Assert.True(PlayerScene.Tap("mPanelTutorial02", "ClickOK"));
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
+		Assert.Null(PlayerScene.FindActive("EvlatroTutorialView"));
+		Assert.Equal(-1, GameManager.GetTutorialState(TutorialType.Evlatro));
 		return (OpenSpaceContent)ContentManager.NowContent;
 	}
 
