@@ -483,4 +483,17 @@ public class BattleMissionFlowTests
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent", 20f), ContentManager.NowContentId);
 		}
 	}
+
+	/// <summary>
+	/// J31 with the spear that character make's spear button gives (920, penetration its only element): the hero's
+	/// auto-attack takes HP off a slime of mission 1000's first wave (an element-less weapon hit for NaN, nothing).
+	/// </summary>
+	[Fact]
+	public void SpearUserHitsTheWave()
+	{
+		using (var server = new GameServerProcess())
+		{
+			RunMission(server, 1000, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<EnemyCommonData>(), e => e.attribute.HP < e.attribute.HP_MAX), 30f, "{" + Sword.Replace("\"item_id\":101", "\"item_id\":920"));
+		}
+	}
 }
