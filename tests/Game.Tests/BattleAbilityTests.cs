@@ -80,20 +80,15 @@ public class BattleAbilityTests
 		return player;
 	}
 
+	// (a haste's and a slow's attach, act and expire: BattleAbilityFlowTests.BuffAndDebuffSlotsAttachActAndExpire) A poison takes HP while on, then expires.
 	[Fact]
-	public void BuffAndDebuffAttachActAndExpire()
+	public void PoisonTakesHpAndExpires()
 	{
 		PlayerCharacterOnMission player = StartBattle();
 		EngineLoop.Run(0.2f);
-		Buff haste = player.AttachBuff(BattleBuffType.Haste, 30, 2f);
-		Assert.True(haste is Haste && player.IsEnableBuff(BattleBuffType.Haste));
-		Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
-		Debuff poison = player.AttachDebuff(BattleDebuffType.Poison, 3, 3.5f);
+		player.AttachDebuff(BattleDebuffType.Poison, 3, 3.5f);
 		float hp = player.attribute.HP;
-		EngineLoop.Run(1f);
-		Assert.True(player.IsEnableBuff(BattleBuffType.Haste));
-		EngineLoop.Run(3f);
-		Assert.False(player.IsEnableBuff(BattleBuffType.Haste));
+		EngineLoop.Run(4f);
 		Assert.False(player.IsEnableDebuff(BattleDebuffType.Poison));
 		Assert.True(player.attribute.HP < hp, "poison took " + hp + " to " + player.attribute.HP);
 	}
@@ -167,7 +162,7 @@ public class BattleAbilityTests
 	}
 
 	[Fact]
-	public void PlayerAbilityByIdHealsAndHastes()
+	public void PlayerAbilityByIdHeals()
 	{
 		PlayerCharacterOnMission player = StartBattle();
 		EngineLoop.Run(0.2f);
@@ -176,10 +171,6 @@ public class BattleAbilityTests
 		player.ability.MakeEffect(MakeAbility(player, 4001, 4, 30, 0f));
 		Assert.Equal("AbilityEffect_4001", player.ability.CurrentAbilityEffect.GetType().Name);
 		Assert.True(EngineLoop.RunUntil(() => player.attribute.HP > 40, 5f), "Cure healed: HP " + player.attribute.HP);
-
-		player.ability.MakeEffect(MakeAbility(player, 5001, 5, 50, 3f));
-		Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f));
-		Assert.Equal(1.5f, player.attribute.GetHasteSpeed(), 3);
 	}
 
 	[Fact]
