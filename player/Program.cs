@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
 /// tap &lt;object&gt; &lt;handler&gt; | tap &lt;object&gt; | press &lt;object&gt; | release &lt;object&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
-/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up.)
+/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up, the object told OnPress.)
 /// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
 /// </summary>
 internal static class Program
@@ -50,6 +50,11 @@ internal static class Program
 					if (!PlayerScene.Pointer(words[0] != "release", words[1]))
 					{
 						Console.WriteLine("no such object: " + words[1]);
+					}
+					else if (words[0] != "tap")
+					{
+						// (what NGUI's camera sends the pressed widget: OnPress(true), and OnPress(false) when it is let go)
+						PlayerScene.FindActive(words[1]).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
 					}
 					EngineLoop.Step();
 					if (words[0] == "tap")
