@@ -299,7 +299,8 @@ internal static class PlayerScene
 	/// <summary>
 	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
 	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
-	/// button message to the guild content. The category/policy select dialog's rows are buttons to the dialog.
+	/// button message to the guild content. The create page's create button reports to the page; the category/policy
+	/// select dialog's rows are buttons to the dialog.
 	/// </summary>
 	private static void GuildPrefab()
 	{
@@ -319,6 +320,11 @@ internal static class PlayerScene
 			message.target = content.gameObject;
 			message.functionName = handler;
 		}
+		// the create page's create button (touchable once the guild has a name, a category and a policy)
+		var create = (Component)Field(content, "subCreateGuild");
+		MenuButtonSetterSimple createButton = ((Component)Field(create, "spriteButtonCreate")).GetComponent<MenuButtonSetterSimple>();
+		createButton.ClickTarget = create.gameObject;
+		createButton.ClickFunc = "OnClickButtonCreate";
 		// the category/policy select dialog's row, hidden, copied per row: its name and a button to the dialog
 		GuildContentDialogSelectCategoryPolicy dialog = content.dialogSelectCategoryPolicy;
 		GameObject row = Child(dialog.transform, "recordRow", Vector3.zero);

@@ -44,7 +44,7 @@ public class MenuBGuildTests
 				EngineLoop.Run(1f);
 			}
 			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonCreate"));
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			EngineLoop.Run(2f);
@@ -65,6 +65,53 @@ public class MenuBGuildTests
 			Assert.True(PlayerScene.Tap("Button (GuildMyGuild)", "OnRightMenuButtonGuildMyGuild"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
 			Assert.Contains("labelJoinPolicyValue label=\"のんびり\"", PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
+	/// J20: the guild creation refuses what its page checks: the create button does nothing (no confirmation, no guild
+	/// on the server) until the guild has a name, a category and a policy; a name longer than a guild name's limit (12)
+	/// is cut to it; with all three the button asks for the confirmation.
+	/// </summary>
+	[Fact]
+	public void GuildCreateRefusesAnUnfinishedGuild()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.MyGuild && guild.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
+			Func<bool> asked = () => PlayerScene.FindActive("MenuSimpleDialog") != null;
+
+			// nothing given
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.False(asked());
+			// a name of 15 letters (cut to 12) and a category, no policy
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Type("MenuInputDialog", "ABCDEFGHIJKLMNO"));
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			Assert.Contains("labelName label=\"ABCDEFGHIJKLC_MENU_GUILD_COMMON_CLUB\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectCategory"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.False(asked());
+			Assert.Null(Post(server, "guild/get_state", GameManager.SessionId, "{}")["user_guild"]);
+
+			// and the policy: the confirmation
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectPolicy"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(asked, 5f));
 		}
 	}
 

@@ -580,7 +580,7 @@ public class MenuBTests
 			// the meeting comment
 			Assert.True(PlayerScene.Tap("RaidContent(Clone)", "OnTitleButtonComment"));
 			EngineLoop.Run(2f);
-			UnityEngine.Object.FindObjectOfType<RaidContentDialogMeetingComment>().SetText("Ready");
+			Assert.True(PlayerScene.Type("dialogMeetingComment", "Ready"));
 			Assert.True(PlayerScene.Tap("dialogMeetingComment", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Ready\""), 10f));
 
