@@ -117,7 +117,8 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J20: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
-	/// (the user's guild state: that guild, not joined yet) and the own guild page opens again.
+	/// (the user's guild state: that guild, not joined yet); the own guild page opens again, and on the next visit says
+	/// the request waits.
 	/// </summary>
 	[Fact]
 	public void GuildJoinRequestFromInviteBoard()
@@ -148,6 +149,13 @@ public class MenuBGuildTests
 			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
 			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
 			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
+			// the next visit (home, then the guild again): the own guild page says the request waits
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent" && ContentManager.NowContent.ManagementControl, 20f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGuild"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"C_MENU_GUILD_MY_GUILD_REQUEST_TOP"), 20f));
 		}
 	}
 
