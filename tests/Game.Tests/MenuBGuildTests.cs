@@ -44,7 +44,7 @@ public class MenuBGuildTests
 				EngineLoop.Run(1f);
 			}
 			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonCreate"));
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			EngineLoop.Run(2f);
@@ -69,8 +69,56 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
+	/// J20: the guild creation refuses what its page checks: the create button does nothing (no confirmation, no guild
+	/// on the server) until the guild has a name, a category and a policy; a name longer than a guild name's limit (12)
+	/// is cut to it; with all three the button asks for the confirmation.
+	/// </summary>
+	[Fact]
+	public void GuildCreateRefusesAnUnfinishedGuild()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.MyGuild && guild.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
+			Func<bool> asked = () => PlayerScene.FindActive("MenuSimpleDialog") != null;
+
+			// nothing given
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.False(asked());
+			// a name of 15 letters (cut to 12) and a category, no policy
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Type("MenuInputDialog", "ABCDEFGHIJKLMNO"));
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			Assert.Contains("labelName label=\"ABCDEFGHIJKLC_MENU_GUILD_COMMON_CLUB\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectCategory"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.False(asked());
+			Assert.Null(Post(server, "guild/get_state", GameManager.SessionId, "{}")["user_guild"]);
+
+			// and the policy: the confirmation
+			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectPolicy"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(asked, 5f));
+		}
+	}
+
+	/// <summary>
 	/// J20: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
-	/// (the user's guild state: that guild, not joined yet) and the own guild page opens again.
+	/// (the user's guild state: that guild, not joined yet); the own guild page opens again, and on the next visit says
+	/// the request waits.
 	/// </summary>
 	[Fact]
 	public void GuildJoinRequestFromInviteBoard()
@@ -101,6 +149,13 @@ public class MenuBGuildTests
 			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
 			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
 			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
+			// the next visit (home, then the guild again): the own guild page says the request waits
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent" && ContentManager.NowContent.ManagementControl, 20f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGuild"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"C_MENU_GUILD_MY_GUILD_REQUEST_TOP"), 20f));
 		}
 	}
 
