@@ -487,6 +487,8 @@ internal sealed class Routes
 		string list = category == ITEM_CATEGORY_EQUIPPABLE ? "user_equippable_items" : null;
 		if (list != null)
 		{
+			// 作りたての装備品はマスターの初期レベル
+			product["level"] = int.Parse(this.rows("equippable_items").First(r => r["id"] == productId.ToString())["init_level"]);
 			Owned(record, list).Add(this.replies.Build(ElementType(route, list), product));
 		}
 		reply["product_item_category"] = category;

@@ -519,6 +519,8 @@ public class MenuBTests
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => GameManager.EquippableItems.ReferenceValue.Any(i => i.item_id == 101), 10f));
+			// made at its first level
+			Assert.Equal(1, GameManager.EquippableItems.ReferenceValue.Single(i => i.item_id == 101).level);
 			Assert.Equal(1, GameManager.MaterialItems.ReferenceValue.Single(m => m.item_id == 70001).Count);
 			Assert.Equal(900, GameManager.UserData.ReferenceValue.gill);
 			// the synthesis demo plays, then the result shows the broadsword
