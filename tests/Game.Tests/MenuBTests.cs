@@ -241,8 +241,8 @@ public class MenuBTests
 	/// <summary>
 	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
 	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
-	/// mode saves the deck, and the server keeps the chain with both abilities; one costing more than the user's limit is
-	/// refused with the editor's dialog.
+	/// mode saves the deck, and the server keeps the chain with both abilities, which the next log-in reads; one costing
+	/// more than the user's limit is refused with the editor's dialog.
 	/// </summary>
 	[Fact]
 	public void DeckEditTakesADraggedAbility()
@@ -283,6 +283,15 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
 			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
 			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
+
+			// the player again: the log-in's user data (get_user_full) hold the saved deck and the home opens
+			EngineLoop.Reset();
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 30f), ContentManager.NowContentId);
+			Assert.Equal("960,961", string.Join(",", GameManager.Decks.ReferenceValue[0].slots[1].user_ability_ids));
 		}
 	}
 

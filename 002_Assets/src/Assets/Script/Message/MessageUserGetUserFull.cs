@@ -196,7 +196,7 @@ internal sealed class MessageUserGetUserFull : Message {
         : base(onFinished) {
     }
 
-    internal static bool IsSpecial { get; private set; }
+    internal static bool IsSpecial { get; set; }
     /// <summary>
     /// サーバから受け取ったデータをゲームに反映する
     /// 受け取ったデータの利用方法はここに記述する

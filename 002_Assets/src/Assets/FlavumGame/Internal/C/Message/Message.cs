@@ -383,10 +383,12 @@ internal abstract partial class Message : DataBasis
                 bool old = JsonUtility.IsCached;
                 try {
                     JsonUtility.IsCached = true;
+                    MessageUserGetUserFull.IsSpecial = this is MessageUserGetUserFull;
                     f = JsonUtility.JsonToObject(type, out recieveValue, true, data);
                 }
                 finally {
                     JsonUtility.IsCached = old;
+                    MessageUserGetUserFull.IsSpecial = false;
                 }
                 if (! f) {
                     //メッセージ固有で変換失敗
