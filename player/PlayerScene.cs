@@ -54,6 +54,7 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		SummonedNpcPrefab();
+		GuildPrefab();
 		QuestListPrefab();
 		go.SetActive(true);
 		return go;
@@ -75,7 +76,8 @@ internal static class PlayerScene
 			controller.GetComponent<RAIN.Core.RAINAgent>();
 			MissionController mission = controller.GetComponent<MissionController>();
 			mission.missionContent = prefab;
-			mission.mainCamera.GetComponent<MissionCamera>();
+			// the battle camera's distance behind its focus on the player (the start camera's own distance)
+			mission.mainCamera.GetComponent<MissionCamera>().cameraDistance = 6.8f;
 			// the battle's fog setting (the battle's fade-in finds it)
 			prefab.transform.Find("ContentFogSetter").GetComponent<ContentFogSetter>();
 			var managers = new List<Type> { typeof(AbilityManager), typeof(PlayerAndFriends), typeof(MissionEnemyManager), typeof(BreakingSightManager), typeof(MissionTutorialManager) };
@@ -158,7 +160,9 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The mission's game over prefab (MissionGameOverAdditionalContent) counts the items the user would lose in five
-	/// groups, one per rarity, each with its number.
+	/// groups, one per rarity, each with its number; its dialog has a yes and a no button for each of its three kinds
+	/// (use, reconfirm with items lost, reconfirm), which the content shows as it needs them, each reporting a click to
+	/// the content (OnClickButton1, OnClickButton2).
 	/// </summary>
 	private static void MissionGameOverPrefab()
 	{
@@ -171,6 +175,18 @@ internal static class PlayerScene
 			Transform group = prefab.transform.Find("itemCountGroup" + i);
 			groups.Add(group.gameObject);
 			counts.Add(group.Find("itemCount").GetComponent<MenuNumberSprite>());
+		}
+		Transform dialog = prefab.transform.Find("dialog");
+		foreach (string answer in new[] { "Yes", "No" })
+		{
+			var buttons = (List<UISprite>)Field(content, "dialogButtons" + answer);
+			for (int i = 0; i < 3; i++)
+			{
+				// (hidden until the content shows the ones it uses)
+				GameObject button = Child(dialog, "button" + answer, dialog.position);
+				button.SetActive(false);
+				buttons.Add(button.AddComponent<UISprite>());
+			}
 		}
 	}
 
@@ -294,6 +310,40 @@ internal static class PlayerScene
 		button.target = list.gameObject;
 		button.functionName = "OnClickStage";
 		list.recordStage = record;
+	}
+
+	/// <summary>
+	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
+	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
+	/// button message to the guild content. The category/policy select dialog's rows are buttons to the dialog.
+	/// </summary>
+	private static void GuildPrefab()
+	{
+		var content = Resources.Load<GameObject>(GuildContent.PREFAB_NAME).GetComponent<GuildContent>();
+		var myGuild = (Component)Field(content, "subMyGuild");
+		if (myGuild.GetComponentsInChildren<UIButtonMessage>(true).Any(m => m.functionName == "OnClickButtonCreateGuild"))
+		{
+			return;
+		}
+		foreach (var (window, name, handler) in new[] { ("tweenFree", "buttonCreateGuild", "OnClickButtonCreateGuild"), ("tweenJoin", "buttonSetting", "OnClickButtonSetting") })
+		{
+			// (a part of the prefab, not an object of the scene)
+			GameObject button = Resources.Load<GameObject>(GuildContent.PREFAB_NAME + "/" + name);
+			button.transform.parent = ((Component)Field(myGuild, window)).transform;
+			button.AddComponent<BoxCollider>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = content.gameObject;
+			message.functionName = handler;
+		}
+		// the category/policy select dialog's row, hidden, copied per row: its name and a button to the dialog
+		GuildContentDialogSelectCategoryPolicy dialog = content.dialogSelectCategoryPolicy;
+		GameObject row = Child(dialog.transform, "recordRow", Vector3.zero);
+		row.SetActive(false);
+		Child(row.transform, "labelName", Vector3.zero).AddComponent<UILabel>();
+		UIButtonMessage select = row.AddComponent<UIButtonMessage>();
+		select.target = dialog.gameObject;
+		select.functionName = "OnClickRecord";
+		dialog.recordRow = row;
 	}
 
 	/// <summary>
@@ -526,7 +576,9 @@ internal static class PlayerScene
 	/// <summary>
 	/// The character make screen (CharacterMakeContent) and its map chr01_01: the map key; each avatar's move points
 	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
-	/// move-in and move-out ends to their step.
+	/// move-in and move-out ends to their step; the steps' buttons: the shape step's male and female icons (left and right of
+	/// the middle), the voice step's three voice types and the weapon step's three weapons (SelectorAnchor/Type_01..03), each
+	/// reporting a click (SimpleOnClickCall) to its step's handler.
 	/// </summary>
 	private static void CharacterMakePrefab()
 	{
@@ -550,6 +602,28 @@ internal static class PlayerScene
 			Set(make, points, holder);
 		}
 		Child(prefab, "Camera(UI)", Vector3.zero).AddComponent<Camera>();
+		var shape = (Component)Field(make, "_selectShapeStep");
+		foreach (string sex in new[] { "_malePoint", "_femalePoint" })
+		{
+			var icon = ((GameObject)Field(shape, sex)).GetComponent<SimpleOnClickCall>();
+			icon.transform.localPosition = new Vector3(sex == "_malePoint" ? -100f : 100f, 0f, 0f);
+			icon.ClickTarget = shape.gameObject;
+			icon.ClickFunc = "OnTapManWoman";
+		}
+		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep" })
+		{
+			var step = (Component)Field(make, stepName);
+			for (int i = 1; i <= 3; i++)
+			{
+				var type = step.transform.Find("SelectorAnchor/Type_0" + i).GetComponent<SimpleOnClickCall>();
+				type.ClickTarget = step.gameObject;
+				type.ClickFunc = stepName == "_selectVoiceStep" ? "OnTapVoiceType" : "OnTapWeaponType";
+				if (stepName == "_selectWeaponStep")
+				{
+					Set(type.GetComponent<CharacterMakeContentWeaponType>(), "_weaponType", new[] { WeaponCategory.Sword, WeaponCategory.Spear, WeaponCategory.MagicalGun }[i - 1]);
+				}
+			}
+		}
 		foreach (string stepName in new[] { "_selectVoiceStep", "_selectWeaponStep", "_confirmStep", "_endStep" })
 		{
 			var step = (Component)typeof(CharacterMakeContent).GetField(stepName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(make);

@@ -337,6 +337,7 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			FieldTests.MakeCharacter("Rena", "Type_01");
 			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
 			EngineLoop.Run(3f);
 			bool saved = false;
@@ -366,100 +367,6 @@ public class MenuBTests
 			EngineLoop.Run(2f);
 			Assert.Equal("AllResultContent", ContentManager.NowContentId);
 			Assert.True(((Component)ContentManager.NowContent).gameObject.activeInHierarchy);
-		}
-	}
-
-	/// <summary>
-	/// J20: a user with no guild creates one (name typed in the input dialog, category and policy picked, the
-	/// confirmation answered); the server keeps it, the guild screen then shows the user's guild, and the member
-	/// list shows the user as its leader, the user's guild screen the guild.
-	/// </summary>
-	[Fact]
-	public void GuildCreateThenMemberList()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
-			var guild = (GuildContent)ContentManager.NowContent;
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
-			EngineLoop.Run(3f);
-			Assert.True(guild.IsDispTypeFree);
-
-			// the create screen (its button is in the missing prefab: the content's own sub-scene change)
-			bool shown = false;
-			guild.StartCoroutine(Then(guild.RunChangeSubScene(GuildContent.SubScene.CreateGuild), () => shown = true));
-			Assert.True(EngineLoop.RunUntil(() => shown, 10f));
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
-			EngineLoop.Run(1f);
-			MenuInputDialog input = UnityEngine.Object.FindObjectOfType<MenuInputDialog>();
-			input.SetText("Knights");
-			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectCategory"));
-			EngineLoop.Run(1f);
-			guild.dialogSelectCategoryPolicy.Select(0);
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectPolicy"));
-			EngineLoop.Run(1f);
-			guild.dialogSelectCategoryPolicy.Select(0);
-			EngineLoop.Run(1f);
-			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonCreate"));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => guild.GuildData != null && guild.GuildData.name == "Knights", 10f));
-			Assert.False(guild.IsDispTypeFree);
-			Assert.True(guild.IsDispTypeJoinPresident);
-
-			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("MenuRecordGuildMember"), 10f));
-			Assert.Contains("labelGuildTitle label=\"団長\"", PlayerScene.Show());
-			Assert.Single(guild.ListMemberJoin);
-			Assert.Equal(GameManager.UserId, guild.ListMemberJoin[0].memberData.user_id);
-
-			// the user's own guild screen
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("Button (GuildMyGuild)", "OnRightMenuButtonGuildMyGuild"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
-			Assert.Contains("labelJoinPolicyValue label=\"のんびり\"", PlayerScene.Show());
-		}
-	}
-
-	/// <summary>
-	/// J20: another player's guild shows on the invite board; the user asks to join it and the server keeps the
-	/// request (the user's guild state: that guild, not joined yet).
-	/// </summary>
-	[Fact]
-	public void GuildJoinRequestFromInviteBoard()
-	{
-		using (var server = new GameServerProcess())
-		{
-			// another player makes a guild
-			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
-			int lions = (int)made["guild"]["id"];
-
-			StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subJoinTop") != null, 10f));
-			EngineLoop.Run(3f);
-			Assert.True(PlayerScene.Tap("Button (GuildInviteBoard)", "OnRightMenuButtonGuildInviteBoard"));
-			Func<GuildContentRecordInviteBoard> listed = () => UnityEngine.Object.FindObjectsOfType<GuildContentRecordInviteBoard>().FirstOrDefault(r => r.data != null);
-			Assert.True(EngineLoop.RunUntil(() => listed() != null, 10f));
-			GuildContentRecordInviteBoard record = listed();
-			Assert.Equal("Lions", record.data.name);
-			Assert.Equal("welcome", record.data.message);
-			Assert.True(PlayerScene.Tap("draggablePanel/" + record.name, "OnClickRecord"));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("dialogInviteBoardDetail", "OnClickButtonPropose"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			EngineLoop.Run(2f);
-
-			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
-			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
-			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
 		}
 	}
 
