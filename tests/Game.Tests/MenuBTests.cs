@@ -357,7 +357,10 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J29: the all-results screen opens (as the home opens it after a mission).</summary>
+	/// <summary>
+	/// J29: the all-results screen opens, by the content change the home makes (HomeContent.cs:615) when the day's bonus
+	/// brings class awards with a cour's results; the server stand-in hands none (no phase has ended), so opened directly.
+	/// </summary>
 	[Fact]
 	public void AllResultOpens()
 	{
