@@ -65,7 +65,7 @@ internal static class PlayerScene
 	/// The battle contents' prefabs hold the mission's objects that the code reaches by their static instance: the
 	/// MissionController (with the RAIN agent it turns off; its missionContent the content), the managers beside it
 	/// (AbilityManager, PlayerAndFriends, MissionEnemyManager, BreakingSightManager, MissionTutorialManager; a raid's RaidMissionController
-	/// and RaidMissionAbility, its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
+	/// and RaidMissionAbility, its RaidMissionCombatantPlatoon (the ability's combatantPlatoon), its RaidMissionTimeoutMonitor and the opening raid's flag) the MissionCamera on its main camera and the fog setting. The prefabs are missing: their placeholders
 	/// get these objects (the rest of them is grown as placeholders are).
 	/// </summary>
 	private static void MissionPrefab()
@@ -86,6 +86,7 @@ internal static class PlayerScene
 			{
 				managers.Add(typeof(RaidMissionController));
 				managers.Add(typeof(RaidMissionAbility));
+				managers.Add(typeof(RaidMissionCombatantPlatoon));
 				// the raid's time limit on the controller (TimeUpCheck gets it there); the opening raid's flag
 				controller.GetComponent<RaidMissionTimeoutMonitor>();
 				// the raid screen's time left and surrender button (found by their names)

@@ -28,6 +28,8 @@ public class RaidBattleTests
 			Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
 			Assert.Equal("OpeningRaidMissionContent", ContentManager.NowContentId);
 			Assert.Equal(500, GameManager.GetTutorialState(TutorialType.Basic));
+			// the raid's platoon, which RaidMissionAbility reads each battle frame
+			Assert.NotNull(RaidMissionAbility.Instance.combatantPlatoon);
 			float start = Time.time;
 			// the raid's time (raids.csv battle_time 60) runs out; the opening raid is never cleared
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 120f));
