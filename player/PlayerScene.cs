@@ -33,6 +33,7 @@ internal static class PlayerScene
 			(GameObject)Resources.Load("AdventureManager", typeof(GameObject)),
 			(GameObject)Resources.Load("AsyncTextureLoadManager", typeof(GameObject)),
 		});
+		DrumPrefab();
 		MissionPrefab();
 		MissionMapPrefab();
 		MissionGameOverPrefab();
@@ -455,6 +456,31 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// A drum's own prefab (DrumPickerBase, made before any prefab that holds a drum): its base and lens sprites and NGUI's
+	/// draggable panel, under which the centring child holds the cells (NGUI's UICenterOnChild sits under its panel).
+	/// </summary>
+	private static void DrumPrefab()
+	{
+		GameObject drumPrefab = Resources.Load<GameObject>("Menu/Common/DrumPicker/DrumPicker");
+		if (!drumPrefab.transform.Cast<Transform>().Any(t => t.name == "Panel (SelectObjs)"))
+		{
+			// (parts of the prefab, not objects of the scene)
+			Func<Transform, string, GameObject> part = (parent, name) =>
+			{
+				GameObject p = Resources.Load<GameObject>("Menu/Common/DrumPicker/DrumPicker/" + name);
+				p.transform.parent = parent;
+				return p;
+			};
+			part(drumPrefab.transform, "SlicedSprite (DrumBase)").AddComponent<UISlicedSprite>();
+			part(drumPrefab.transform, "SlicedSprite (SelectLens)").AddComponent<UISlicedSprite>();
+			GameObject panel = part(drumPrefab.transform, "Panel (SelectObjs)");
+			panel.AddComponent<UIPanel>();
+			panel.AddComponent<UIDraggablePanel>();
+			part(panel.transform, "Center").AddComponent<UICenterOnChild>();
+		}
+	}
+
+	/// <summary>
 	/// The drum picker dialog prefab (amounts, class and level searches, contributions): each drum lists the digits 0-9,
 	/// the class drums the classes 1-12.
 	/// </summary>
@@ -578,6 +604,33 @@ internal static class PlayerScene
 		}
 		Camera camera = UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.orthographic && c.enabled && c.gameObject.activeInHierarchy) ?? Camera.main;
 		Input.SetPointer(held, camera == null ? Vector3.zero : camera.WorldToScreenPoint(target.transform.position));
+		return true;
+	}
+
+	/// <summary>
+	/// A finger drags an object by (x, y) screen pixels, as NGUI's camera tells it: OnPress(true) on the object, a frame,
+	/// the pointer moved and OnDrag(move) to the pressed object, a frame, then up (OnPress(false)).
+	/// </summary>
+	internal static bool Drag(string objectName, Vector2 move)
+	{
+		GameObject target = FindActive(objectName);
+		if (target == null || !Pointer(true, objectName))
+		{
+			return false;
+		}
+		Camera camera = UnityEngine.Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.orthographic && c.enabled && c.gameObject.activeInHierarchy) ?? Camera.main;
+		UICamera.currentCamera = camera;
+		UICamera.currentTouch.pos = Input.mousePosition;
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Step();
+		UICamera.currentTouch.delta = move;
+		UICamera.currentTouch.pos += move;
+		Input.SetPointer(true, UICamera.currentTouch.pos);
+		target.SendMessage("OnDrag", move, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Step();
+		Input.SetPointer(false, UICamera.currentTouch.pos);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Step();
 		return true;
 	}
 

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The start: plays the game as the Unity player would, from its first scene, and takes commands one a line:
 /// tap &lt;object&gt; &lt;handler&gt; | tap &lt;object&gt; | press &lt;object&gt; | release &lt;object&gt; | type &lt;object&gt; &lt;text&gt; | wait &lt;seconds&gt; | show | quit.
-/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up, the object told OnPress.)
+/// (tap with one word: the pointer down on the object for a frame, then up; press/release: down, held, then up, the object told OnPress;
+/// drag: down on the object, moved x, y screen pixels, up, the object told OnPress and OnDrag.)
 /// Option --server-host HOST (or GAME_SERVER_HOST) points the game's server at a host; 127.0.0.1 by default.
 /// </summary>
 internal static class Program
@@ -64,6 +65,15 @@ internal static class Program
 					}
 					EngineLoop.Run(0.5f);
 					break;
+				case "drag" when words.Length >= 4:
+					// (the object's name may hold spaces: the move, x and y in screen pixels, is the last two words)
+					string dragged = string.Join(" ", words, 1, words.Length - 3);
+					if (!PlayerScene.Drag(dragged, new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture))))
+					{
+						Console.WriteLine("no such object: " + dragged);
+					}
+					EngineLoop.Run(0.5f);
+					break;
 				case "type" when words.Length >= 3:
 					// (an object's name may hold spaces: the first words that name an object)
 					int k = 1;
@@ -87,7 +97,7 @@ internal static class Program
 				case "quit":
 					return 0;
 				default:
-					Console.WriteLine("commands: tap <object> <handler> | tap <object> | press <object> | release <object> | type <object> <text> | wait <seconds> | show | quit");
+					Console.WriteLine("commands: tap <object> <handler> | tap <object> | press <object> | release <object> | drag <object> <x> <y> | type <object> <text> | wait <seconds> | show | quit");
 					break;
 			}
 		}

@@ -15,6 +15,8 @@ internal sealed class Routes
 	private const int GUILD_STATE_JOIN_IN = 4;
 	// 団長の肩書き (GuildContent.LeaderTitleId)
 	private const int LEADER_TITLE_ID = 1;
+	// SystemItemDatabase.ID_GILL
+	private const int GILL_ITEM_ID = 2;
 	private const int GUILD_MEMBER_MAX = 30;
 	// MessageResultCode (002_Assets): Guild_Not_Found = 902, Guild_Not_Exist_Guild_Manage = 912
 	private const int GUILD_NOT_FOUND = 902;
@@ -142,6 +144,9 @@ internal sealed class Routes
 				break;
 			case "guild/update_guild_info":
 				UpdateGuildInfo(route, userId, posted, reply);
+				break;
+			case "guild/supply_to_guild":
+				SupplyToGuild(route, userId, posted, record, reply);
 				break;
 			case "guild/get_log_histories":
 				reply["histories"] = GuildLog(route, userId, query);
@@ -333,6 +338,50 @@ internal sealed class Routes
 		}
 		member["title_id"] = Text(posted, "title");
 		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
+	}
+
+	/// <summary>
+	/// 部への寄贈: ギル (システムアイテム 2) か持ち物を count だけ引き, guild_points の行の 1 つあたりの分を部のポイントと資金 (と寄贈者の貢献) に足す;
+	/// 部のレベルはポイントの届く guild_levels の行
+	/// </summary>
+	private void SupplyToGuild(string route, int userId, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		reply["user_consumable_item_stack"] = null;
+		reply["user_material_item_stack"] = null;
+		long itemId = Number(posted, "item_id");
+		long count = Number(posted, "count");
+		Dictionary<string, JsonNode> member;
+		Dictionary<string, JsonNode> guild = null;
+		Dictionary<string, string> row = this.rows("guild_points").FirstOrDefault(r => r["item_id"] == itemId.ToString());
+		if (!this.members.TryGetValue(userId, out member) || !this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild) || row == null || count <= 0)
+		{
+			return;
+		}
+		if (itemId == GILL_ITEM_ID)
+		{
+			if (Number(record, "gill") < count)
+			{
+				return;
+			}
+			record["gill"] = Number(record, "gill") - count;
+		}
+		else
+		{
+			string list = new[] { "user_consumable_item_stack", "user_material_item_stack" }.FirstOrDefault(l => Owned(record, l + "s").OfType<JsonObject>().Any(s => Number(s, "item_id") == itemId && Number(s, "item_count") >= count));
+			if (list == null)
+			{
+				return;
+			}
+			JsonObject stack = Owned(record, list + "s").OfType<JsonObject>().First(s => Number(s, "item_id") == itemId && Number(s, "item_count") >= count);
+			stack["item_count"] = Number(stack, "item_count") - count;
+			reply[list] = this.replies.Build(FieldType(route, list), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		}
+		guild["guild_point"] = Number(guild, "guild_point") + Cell(row, "guild_point") * count;
+		guild["guild_money"] = Number(guild, "guild_money") + Cell(row, "guild_money") * count;
+		guild["guild_level"] = this.rows("guild_levels").Where(l => Cell(l, "guild_point") <= Number(guild, "guild_point")).Max(l => Cell(l, "level"));
+		member["total_guild_point"] = Number(member, "total_guild_point") + Cell(row, "guild_point") * count;
+		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
+		reply["user_guild"] = this.replies.Build(FieldType(route, "user_guild"), member);
 	}
 
 	private void AddGuildLog(int guildId, string message)

@@ -8,10 +8,14 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
+		// How far the touch moved since the last event (what OnDrag is sent).
+		public Vector2 delta;
 	}
 
-	// The touch being handled; the player program's tap is the only touch there is.
+	// The touch being handled; the player program's tap (or drag) is the only touch there is.
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
+	// The camera that saw the current touch.
+	public static Camera currentCamera;
 	public static bool inputHasFocus;
 
 	public bool allowMultiTouch = true;

@@ -259,6 +259,29 @@ public class UIDraggablePanel : MonoBehaviour
 		currentMomentum = Vector3.zero;
 		SetDragAmount(0f, 0f, false);
 	}
+
+	// A touch on the contents goes down or up (the drag starts afresh).
+	public void Press(bool pressed)
+	{
+		currentMomentum = Vector3.zero;
+	}
+
+	// The touch on the contents moved: the panel moves with it and its clip the other way, so the view stays and
+	// the contents pass under it (no momentum after, no spring back).
+	public void Drag()
+	{
+		Camera cam = UICamera.currentCamera;
+		Vector2 pos = UICamera.currentTouch.pos;
+		Vector3 offset = (cam == null) ? (Vector3)UICamera.currentTouch.delta
+			: cam.ScreenToWorldPoint(pos) - cam.ScreenToWorldPoint(pos - UICamera.currentTouch.delta);
+		if (transform.parent != null)
+		{
+			offset = transform.parent.InverseTransformVector(offset);
+		}
+		transform.localPosition += offset;
+		Vector4 clip = panel.clipRange;
+		panel.clipRange = new Vector4(clip.x - offset.x, clip.y - offset.y, clip.z, clip.w);
+	}
 }
 
 public class SpringPanel : MonoBehaviour

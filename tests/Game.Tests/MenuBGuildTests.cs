@@ -338,6 +338,41 @@ public class MenuBGuildTests
 		}
 	}
 
+	/// <summary>
+	/// J20: a guild member gives gill to the guild from the own guild page: the amount turned on the drum picker's
+	/// digit drums by dragging them (30: the tens drum three cells up), then given; the server takes the gill and adds
+	/// the guild_points row's points and money, and the dialog shows the guild's points before and after.
+	/// </summary>
+	[Fact]
+	public void GuildContributeGillTurnedOnTheDrum()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: "{\"gill\":500}", homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("subMyGuild", "OnClickButtonContributeGil"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("dialogContribute", "OnClickButtonSelectNum"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Drag("drumPickerMoney2/DrumPicker/Panel (SelectObjs)/Center/Object 00", new Vector2(0f, 300f)));
+			EngineLoop.Run(1f);
+			Assert.Contains("labelNowValue label=\"30\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("DrumPickerDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Contains("labelContributeNumValue label=\"30\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("dialogContribute", "OnClickButtonContribute"));
+			Assert.True(EngineLoop.RunUntil(() => guild.GuildData.guild_point == 30, 10f));
+			Assert.Contains("labelResultGuildPointValueAdd label=\"(+30)\"", PlayerScene.Show());
+			Assert.Equal(470, GameManager.UserData.Value.gill);
+			JsonObject kept = Post(server, "guild/get_state", GameManager.SessionId, "{}");
+			Assert.Equal(30, (long)kept["guild"]["guild_point"]);
+			Assert.Equal(30, (long)kept["guild"]["guild_money"]);
+		}
+	}
+
 	/// <summary>A message straight to the server stand-in, as another client (or this one) sends it.</summary>
 	internal static JsonObject Post(GameServerProcess server, string route, string session, string body)
 	{

@@ -18,4 +18,21 @@ internal class UIDragPanelContentsLimit : MonoBehaviour
 			draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
 		}
 	}
+
+	// NGUI's camera tells the touched contents of a press and of each move: they pass it to the panel.
+	void OnPress(bool pressed)
+	{
+		if (enabled && draggablePanel != null)
+		{
+			draggablePanel.Press(pressed);
+		}
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		if (enabled && draggablePanel != null)
+		{
+			draggablePanel.Drag();
+		}
+	}
 }
