@@ -54,6 +54,7 @@ internal static class PlayerScene
 		MenuAPrefabs();
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
+		RaidPrefab();
 		SummonedNpcPrefab();
 		GuildPrefab();
 		QuestListPrefab();
@@ -93,6 +94,14 @@ internal static class PlayerScene
 				prefab.transform.Find("LeftTimeNumber").GetComponent<LeftTimeNumber>();
 				mission.surrenderButton = prefab.transform.Find("Surrender Button").GetComponent<Surrender>();
 				mission.openingRaidBattle = path == OpeningRaidMissionContent.PREFAB_NAME;
+				// the team raid's team number at its start and end: a message of a base and six digit sprites
+				foreach (GameObject message in new[] { mission.raidTeamNumberStartMessagePrefab, mission.raidTeamNumberEndMessagePrefab })
+				{
+					while (message.GetComponentsInChildren<UISprite>(true).Length < 7)
+					{
+						Child(message.transform, "spriteNumber", Vector3.zero).AddComponent<UISprite>();
+					}
+				}
 				if (mission.openingRaidBattle)
 				{
 					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType): four ability
@@ -344,6 +353,26 @@ internal static class PlayerScene
 		button.target = list.gameObject;
 		button.functionName = "OnClickStage";
 		list.recordStage = record;
+	}
+
+	/// <summary>
+	/// The raid rooms (RaidContent): the operations room's go-to-raid button reports its click to the content, which
+	/// opens the difficulty select; the friend page picks two members (its memberSelect), it has no bond member select.
+	/// </summary>
+	private static void RaidPrefab()
+	{
+		var content = Resources.Load<GameObject>(RaidContent.PREFAB_NAME).GetComponent<RaidContent>();
+		var room = (RaidContentSubOperationsRoomIn)Field(content, "subOperationsRoomIn");
+		SimpleOnClickCall button = room.spriteButtonGoToRaid.GetComponent<SimpleOnClickCall>();
+		button.ClickTarget = content.gameObject;
+		button.ClickFunc = "OnClickButtonGoToSelectDifficulty";
+		if (content.subFriend.bondMemberSelect != null)
+		{
+			// (a made part: the stand-in grows no blank bond member select in it again)
+			UnityEngine.Object.DestroyImmediate(content.subFriend.bondMemberSelect.gameObject);
+			content.subFriend.bondMemberSelect = null;
+			Set(content.subFriend.gameObject, "isPlaceholder", false);
+		}
 	}
 
 	/// <summary>

@@ -1,10 +1,10 @@
 // Part of the game server stand-in: a mission's start and end, worked out from the master data files.
-// mission/get_companies_profile_begin_transaction opens a transaction and answers the mission's waves (the
+// mission/get_companies_profile_begin_transaction (and the raid's) opens a transaction and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
 // (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it;
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
-// mission/get_candidates answers the users the server holds as companions: friends, the team's members, guests.
+// mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +37,7 @@ internal sealed class Missions
 	/// <summary>ミッションの API なら返答を仕上げる</summary>
 	internal void Answer(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply, Users users, Replies replies)
 	{
-		if (route == "mission/get_companies_profile_begin_transaction")
+		if (route == "mission/get_companies_profile_begin_transaction" || route == "raid/get_companies_profile_begin_transaction")
 		{
 			int missionId = Number(posted, "mission_id");
 			var transaction = new Transaction { userId = Number(record, "id"), missionId = missionId };
@@ -53,7 +53,7 @@ internal sealed class Missions
 			reply["user1"] = Companion(Number(posted, "user_id1"), users, replies);
 			reply["user2"] = Companion(Number(posted, "user_id2"), users, replies);
 		}
-		else if (route == "mission/get_candidates")
+		else if (route == "mission/get_candidates" || route == "raid/get_status_get_candidates")
 		{
 			// 同行の候補: フレンド (friends_ids), 同じ小隊の仲間 (team_number), ほかのユーザー (ゲスト)
 			Type type = replies.ReceiveType(route);

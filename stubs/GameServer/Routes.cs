@@ -174,6 +174,12 @@ internal sealed class Routes
 					RaidInPeriod(reply);
 				}
 				break;
+			case "raid/get_companies_profile_begin_transaction":
+				// レイドの開始: 期間中のレイドを, 選んだ難易度 (difficulty 1..3) のユーザーのレベル (始めはレイドの start_level_*) で
+				RaidInPeriod(reply);
+				string level = new[] { "start_level_low", "start_level_middle", "start_level_high" }[Math.Max(1, Math.Min(3, (int)Number(posted, "difficulty"))) - 1];
+				reply["raid_level"] = Cell(this.rows("raids").FirstOrDefault(r => r["id"] == reply["raid_id"]?.ToString()), level);
+				break;
 			case "team_board/get_messages":
 				reply["messages"] = TeamBoard(route, record, posted, query);
 				break;

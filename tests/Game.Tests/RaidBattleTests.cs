@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -7,7 +10,7 @@ using Xunit;
 /// <summary>
 /// J33 (the opening tutorial's raid): a new user's start opens the opening Behemoth raid; it runs through
 /// RaidMissionControllerAIController to its time-up, which saves the tutorial's next step on the server and opens the
-/// tutorial home.
+/// tutorial home. The team raid starts from the raid rooms.
 /// </summary>
 public class RaidBattleTests
 {
@@ -45,6 +48,73 @@ public class RaidBattleTests
 				var reply = (JsonObject)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
 				Assert.Equal(1000, (int)reply["tutorial_states"]["1"]);
 			}
+		}
+	}
+
+	/// <summary>
+	/// J33 (the team raid): in the raid rooms (the home's raid button) during the raid's period, the go-to-raid button
+	/// opens the difficulty select; the low difficulty goes to the friend page, two guests picked and GO: the server opens
+	/// the raid's transaction (the raid in its period, the difficulty's level, the two companions) and
+	/// SampleRaidMissionContent opens with it. (Its battle waits for the party to walk to the boss's entrance, which the
+	/// heroes' move speed 0 never reaches: UI_Logic_MissionRaidApproval.cs:709.)
+	/// </summary>
+	[Fact]
+	public void TeamRaidStartsFromTheRaidRooms()
+	{
+		// the server on a day of the team raid 1080's period (its start moved to the past; raids.csv has it announced only)
+		string masters = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		Directory.CreateDirectory(masters);
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.csproj")))
+		{
+			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+		}
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "002_Assets", "Resources", "Game", "MasterDatas"), "*.csv"))
+		{
+			File.Copy(file, Path.Combine(masters, Path.GetFileName(file)));
+		}
+		string raids = Path.Combine(masters, "raids.csv");
+		File.WriteAllText(raids, File.ReadAllText(raids).Replace("1,2020/01/01 00:00:00,2099/01/01 00:00:00,2099/01/02 00:00:00,", "1,2020/01/01 00:00:00,2020/01/01 00:00:00,2020/01/02 00:00:00,"));
+		using (var server = new GameServerProcess("--masters", masters))
+		{
+			// two other users with a sword (the friend page's guests)
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			}
+			// a user of team 7 at raid level 1 who has seen the raid rooms' tutorials
+			MenuBTests.StartAndOpen(server, typeof(RaidContent), () =>
+			{
+				foreach (TutorialType type in new[] { TutorialType.Raid_OperationsRoom_Common, TutorialType.Raid_OperationsRoom_In, TutorialType.Raid_OperationsRoom_SelectDifficulty })
+				{
+					bool saved = false;
+					GameManager.SaveTutorialState(type, -1, () => saved = true);
+					Assert.True(EngineLoop.RunUntil(() => saved, 10f));
+				}
+			}, kept: "{\"team_number\":7,\"raid_level\":1}", homeMenu: "OnRaid");
+			var content = (RaidContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.OperationsRoomIn && content.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("spriteButtonGoToRaid", "OnClick"));
+			Func<MenuRecordRaidDifficulty> low = () => UnityEngine.Object.FindObjectsOfType<MenuRecordRaidDifficulty>().FirstOrDefault(r => r.gameObject.activeInHierarchy && r.Difficulty == RaidContent.Difficulty.LEVEL_LOW);
+			Assert.True(EngineLoop.RunUntil(() => low() != null && content.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap(low().name, "OnClick"));
+			Func<string, MenuRecordMemberCandidate> guest = name => Array.Find(UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>(), r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
+			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.Friend && guest("Rolf") != null && guest("Mia") != null, 10f));
+			EngineLoop.Run(3f);
+			foreach (string name in new[] { "Rolf", "Mia" })
+			{
+				Assert.True(PlayerScene.Tap(guest(name).name, "OnClick"));
+				EngineLoop.Run(2f);
+			}
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickGo"));
+
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "SampleRaidMissionContent" && MissionController.Instance != null && MissionController.Instance.missionStartRecieveData != null, 60f));
+			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
+			Assert.Equal(1080, started.raidExtraData.raid_id);
+			Assert.Equal(1, started.raidExtraData.raid_level);
+			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
+			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
 		}
 	}
 }
