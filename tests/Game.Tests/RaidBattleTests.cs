@@ -55,8 +55,7 @@ public class RaidBattleTests
 	/// J33 (the team raid): in the raid rooms (the home's raid button) during the raid's period, the go-to-raid button
 	/// opens the difficulty select; the low difficulty goes to the friend page, two guests picked and GO: the server opens
 	/// the raid's transaction (the raid in its period, the difficulty's level, the two companions) and
-	/// SampleRaidMissionContent opens with it. (Its battle waits for the party to walk to the boss's entrance, which the
-	/// heroes' move speed 0 never reaches: UI_Logic_MissionRaidApproval.cs:709.)
+	/// SampleRaidMissionContent opens with it; the party walks to the boss's entrance and the battle runs to its time-up.
 	/// </summary>
 	[Fact]
 	public void TeamRaidStartsFromTheRaidRooms()
@@ -115,6 +114,13 @@ public class RaidBattleTests
 			Assert.Equal(1, started.raidExtraData.raid_level);
 			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
 			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
+			// the party walks to the boss's entrance and the battle runs to its time-up (raids.csv battle_time 60): the game over opens, titled time up
+			MissionController mission = MissionController.Instance;
+			Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "player at " + mission.thePlayer.Position);
+			float start = Time.time;
+			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
+			Assert.True(Time.time - start >= 60f);
+			Assert.True(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
 		}
 	}
 }
