@@ -225,6 +225,14 @@ internal sealed class Missions
 		JsonObject profile = (JsonObject)replies.Make("MessageMissionGetCompaniesProfileBeginTransaction+MessageRecieveUserProfileData", companion);
 		// the companion's own profile (name, level...) from the user's record
 		profile["user"] = replies.Make("UserProfileData", companion);
+		// its owned items, which the profile's figure and equipment name by owned id
+		foreach (string owned in new[] { "user_equippable_items", "user_figure_items" })
+		{
+			if (companion.ContainsKey(owned))
+			{
+				profile[owned] = companion[owned]?.DeepClone();
+			}
+		}
 		return profile;
 	}
 

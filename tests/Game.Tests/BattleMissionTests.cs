@@ -453,6 +453,7 @@ public class BattleMissionFlowTests
 			Assert.Equal(new[] { 0, 0 }, mission.enemyNumbers);
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
 			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
+			Assert.Equal(WeaponCategory.Sword, mission.missionStartRecieveData.companyData1.userProfileData.avatarInformation.weaponCategory);
 		}
 	}
 
