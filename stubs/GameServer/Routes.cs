@@ -172,16 +172,17 @@ internal sealed class Routes
 			case "raid/get_status":
 			case "raid/get_status_get_candidates":
 			case "raid/get_members":
-				reply["team_members"] = new JsonArray(TeamMembers(record).Select(u => (JsonNode)this.replies.Build(ElementType(route, "team_members"), new Dictionary<string, JsonNode>(u) { ["user_id"] = u["id"].DeepClone() })).ToArray());
 				if (route != "raid/get_members")
 				{
+					RaidInPeriod(reply, record);
 					reply["messages"] = TeamBoard(route, record, posted, query);
-					RaidInPeriod(reply);
 				}
+				// (battled_at: the member's last raid battle, none: null)
+				reply["team_members"] = new JsonArray(TeamMembers(record).Select(u => (JsonNode)this.replies.Build(ElementType(route, "team_members"), new Dictionary<string, JsonNode>(u) { ["user_id"] = u["id"].DeepClone(), ["battled_at"] = u.GetValueOrDefault("battled_at")?.DeepClone() })).ToArray());
 				break;
 			case "raid/get_companies_profile_begin_transaction":
 				// レイドの開始: 期間中のレイドを, 選んだ難易度 (difficulty 1..3) のユーザーのレベル (始めはレイドの start_level_*) で
-				RaidInPeriod(reply);
+				RaidInPeriod(reply, null);
 				string level = new[] { "start_level_low", "start_level_middle", "start_level_high" }[Math.Max(1, Math.Min(3, (int)Number(posted, "difficulty"))) - 1];
 				reply["raid_level"] = Cell(this.rows("raids").FirstOrDefault(r => r["id"] == reply["raid_id"]?.ToString()), level);
 				break;
@@ -639,13 +640,25 @@ internal sealed class Routes
 		return Page(Enumerable.Reverse(board).Select(m => this.replies.Build(type, m)), paging);
 	}
 
-	/// <summary>期間 (set_up_at から post_end_at) 内の小隊レイド (raids, 日時のあるもの) とその状態, 敵の HP</summary>
-	private void RaidInPeriod(JsonObject reply)
+	/// <summary>
+	/// 期間 (set_up_at から post_end_at) 内の小隊レイド (raids, 日時のあるもの) とその状態, 敵の HP.
+	/// 小隊の無いユーザー (record) はそのレイドの小隊 1 に入り, 難易度ごとの挑戦レベルはレイドの始めのレベル (max_level を超えるものは 0: RaidContent.cs:976)
+	/// </summary>
+	private void RaidInPeriod(JsonObject reply, Dictionary<string, JsonNode> record)
 	{
 		Dictionary<string, string> raid = this.rows("raids").FirstOrDefault(r => r.GetValueOrDefault("set_up_at", string.Empty) != string.Empty && !IsBefore(r["set_up_at"]) && IsBefore(r["post_end_at"]));
 		if (raid == null)
 		{
 			return;
+		}
+		if (record != null && Number(record, "team_number") == 0)
+		{
+			record["team_number"] = 1;
+			foreach (string difficulty in new[] { "low", "middle", "high", "overtop" })
+			{
+				long start = Cell(raid, "start_level_" + difficulty);
+				record[difficulty == "low" ? "raid_level" : "raid_level_" + difficulty] = start <= Cell(raid, "max_level") ? start : 0;
+			}
 		}
 		reply["raid_id"] = int.Parse(raid["id"]);
 		// RaidState (002_Assets): NoticeBegins = 2, BeforeStart, DuringPeriod, PeriodEnd
