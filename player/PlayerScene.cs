@@ -364,7 +364,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The raid rooms (RaidContent): the operations room's go-to-raid button reports its click to the content, which
-	/// opens the difficulty select; the friend page picks two members (its memberSelect), it has no bond member select.
+	/// opens the difficulty select, and its platoon detail button, which opens the platoon's detail dialog; the friend page picks two members (its memberSelect), it has no bond member select.
 	/// </summary>
 	private static void RaidPrefab()
 	{
@@ -373,6 +373,9 @@ internal static class PlayerScene
 		SimpleOnClickCall button = room.spriteButtonGoToRaid.GetComponent<SimpleOnClickCall>();
 		button.ClickTarget = content.gameObject;
 		button.ClickFunc = "OnClickButtonGoToSelectDifficulty";
+		SimpleOnClickCall detail = room.spritePlatoonDetailButton.GetComponent<SimpleOnClickCall>();
+		detail.ClickTarget = content.gameObject;
+		detail.ClickFunc = "OnClickButtonShowPlatoonDetail";
 		if (content.subFriend.bondMemberSelect != null)
 		{
 			// (a made part: the stand-in grows no blank bond member select in it again)

@@ -312,7 +312,7 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J21: the home menu's raid button opens the raid rooms; the server answers the team raid in its period (raid 1080,
-	/// its notice begun), whose name the operations room shows; the awards screen (the right menu's reward, then award) lists the raid master's awards by
+	/// begun), whose boss the operations room shows; the awards screen (the right menu's reward, then award) lists the raid master's awards by
 	/// category: taking part, the three early downs, the finisher's.
 	/// </summary>
 	[Fact]
@@ -322,10 +322,10 @@ public class MenuBGuildTests
 		{
 			MenuBTests.StartAndOpen(server, typeof(RaidContent), homeMenu: "OnRaid");
 			var content = (RaidContent)ContentManager.NowContent;
-			Assert.True(EngineLoop.RunUntil(() => content.raidData != null && content.SubSceneId == RaidContent.SubScene.OperationsRoomOutBefore, 20f));
+			Assert.True(EngineLoop.RunUntil(() => content.raidData != null && content.SubSceneId == RaidContent.SubScene.OperationsRoomIn, 20f));
 			Assert.Equal(1080, content.raidData.id);
-			// the operations room names the operation
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelOperationName label=\"ベヒーモス討伐戦\""), 10f));
+			// the operations room names the boss
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelEnemyName label=\"ベヒーモス\""), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (Reward)", "OnRightMenuButtonReward"));
 			EngineLoop.Run(2f);

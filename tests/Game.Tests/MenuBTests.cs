@@ -615,8 +615,8 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J21: the raid's operations room shows the user's team as the server answers it from the user's record (the
-	/// team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
+	/// J21: the raid's operations room (the raid in its period) shows the user's team as the server answers it from the
+	/// user's record (its platoon detail dialog: the team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
 	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.
 	/// </summary>
 	[Fact]
@@ -628,10 +628,15 @@ public class MenuBTests
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			Post(server, "user/get_user", other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
 			Post(server, "team_board/post_message", other, "{\"message\":\"Hello team\"}");
-			StartAndOpen(server, typeof(RaidContent), kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}", homeMenu: "OnRaid");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelOwnAbilityName label=\"アルテマ×2\""), 10f));
-			Assert.Contains("labelPlatoonClassPointValue label=\"120\"", PlayerScene.Show());
+			StartAndOpen(server, typeof(RaidContent), () => SeenTutorials(TutorialType.Raid_OperationsRoom_Common, TutorialType.Raid_OperationsRoom_In),
+				kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}", homeMenu: "OnRaid");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Hello team\""), 10f));
+			EngineLoop.Run(2f);
+			// the platoon's detail
+			Assert.True(PlayerScene.Tap("spritePlatoonDetailButton", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelHaveJobIcon label=\"アルテマ×2\""), 10f));
+			Assert.Contains("labelClassPoint label=\"120\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("dialogPlatoonDetail", "OnClickButtonBack"));
 			EngineLoop.Run(2f);
 
 			// the meeting comment
