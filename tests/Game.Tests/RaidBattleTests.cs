@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -52,29 +52,17 @@ public class RaidBattleTests
 	}
 
 	/// <summary>
-	/// J33 (the team raid): in the raid rooms (the home's raid button) during the raid's period, the go-to-raid button
-	/// opens the difficulty select; the low difficulty goes to the friend page, two guests picked and GO: the server opens
-	/// the raid's transaction (the raid in its period, the difficulty's level, the two companions) and
-	/// SampleRaidMissionContent opens with it; the party walks to the boss's entrance and the battle runs to its time-up.
+	/// J33 (the team raid): raid 1080 is in its period (raids.csv). A user's first visit to the raid rooms (the home's
+	/// raid button) puts him in a platoon at the raid's start levels (the server) and walks the rooms' tutorial; the
+	/// go-to-raid button opens the difficulty select (its tutorial); the low difficulty goes to the friend page, two guests
+	/// picked and GO: the server opens the raid's transaction (the raid in its period, the difficulty's level, the two
+	/// companions) and SampleRaidMissionContent opens with it; the party walks to the boss's entrance and the battle
+	/// runs to its time-up.
 	/// </summary>
 	[Fact]
 	public void TeamRaidStartsFromTheRaidRooms()
 	{
-		// the server on a day of the team raid 1080's period (its start moved to the past; raids.csv has it announced only)
-		string masters = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-		Directory.CreateDirectory(masters);
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "Game.csproj")))
-		{
-			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-		}
-		foreach (string file in Directory.GetFiles(Path.Combine(root, "002_Assets", "Resources", "Game", "MasterDatas"), "*.csv"))
-		{
-			File.Copy(file, Path.Combine(masters, Path.GetFileName(file)));
-		}
-		string raids = Path.Combine(masters, "raids.csv");
-		File.WriteAllText(raids, File.ReadAllText(raids).Replace("1,2020/01/01 00:00:00,2099/01/01 00:00:00,2099/01/02 00:00:00,", "1,2020/01/01 00:00:00,2020/01/01 00:00:00,2020/01/02 00:00:00,"));
-		using (var server = new GameServerProcess("--masters", masters))
+		using (var server = new GameServerProcess())
 		{
 			// two other users with a sword (the friend page's guests)
 			foreach (string name in new[] { "Rolf", "Mia" })
@@ -82,25 +70,24 @@ public class RaidBattleTests
 				MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
 					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
 			}
-			// a user of team 7 at raid level 1 who has seen the raid rooms' tutorials
-			MenuBTests.StartAndOpen(server, typeof(RaidContent), () =>
-			{
-				foreach (TutorialType type in new[] { TutorialType.Raid_OperationsRoom_Common, TutorialType.Raid_OperationsRoom_In, TutorialType.Raid_OperationsRoom_SelectDifficulty })
-				{
-					bool saved = false;
-					GameManager.SaveTutorialState(type, -1, () => saved = true);
-					Assert.True(EngineLoop.RunUntil(() => saved, 10f));
-				}
-			}, kept: "{\"team_number\":7,\"raid_level\":1}", homeMenu: "OnRaid");
+			MenuBTests.StartAndOpen(server, typeof(RaidContent), homeMenu: "OnRaid");
+			// the tutorial: its navigations (a tap each), the job and job ability explanations (OK), the platoon detail dialog (back)
+			string nav = "mNavigationMenu OnClick";
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mNavigationMenu") != null, 20f));
+			Tap(Enumerable.Repeat(nav, 7).Append("dialogDescriptionJob OnClickButtonOk").Concat(Enumerable.Repeat(nav, 5)).Append("dialogDescriptionJob OnClickButtonOk")
+				.Concat(Enumerable.Repeat(nav, 5)).Append("dialogPlatoonDetail OnClickButtonBack").Concat(Enumerable.Repeat(nav, 5)));
 			var content = (RaidContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.OperationsRoomIn && content.IsControl(), 10f));
+			Assert.Equal(-1, GameManager.GetTutorialState(TutorialType.Raid_OperationsRoom_In));
 			Assert.True(PlayerScene.Tap("spriteButtonGoToRaid", "OnClick"));
+			Tap(Enumerable.Repeat(nav, 4));
 			Func<MenuRecordRaidDifficulty> low = () => UnityEngine.Object.FindObjectsOfType<MenuRecordRaidDifficulty>().FirstOrDefault(r => r.gameObject.activeInHierarchy && r.Difficulty == RaidContent.Difficulty.LEVEL_LOW);
 			Assert.True(EngineLoop.RunUntil(() => low() != null && content.IsControl(), 10f));
 			Assert.True(PlayerScene.Tap(low().name, "OnClick"));
 			Func<string, MenuRecordMemberCandidate> guest = name => Array.Find(UnityEngine.Object.FindObjectsOfType<MenuRecordMemberCandidate>(), r => r.infoFriend != null && r.infoFriend.user.char_name == name && r.gameObject.activeInHierarchy);
 			Assert.True(EngineLoop.RunUntil(() => content.SubSceneId == RaidContent.SubScene.Friend && guest("Rolf") != null && guest("Mia") != null, 10f));
-			EngineLoop.Run(3f);
+			// (the friend page asks for two)
+			Tap(new[] { "MenuSimpleDialog OnClickButton1" });
 			foreach (string name in new[] { "Rolf", "Mia" })
 			{
 				Assert.True(PlayerScene.Tap(guest(name).name, "OnClick"));
@@ -112,6 +99,7 @@ public class RaidBattleTests
 			MissionController.MissionStartRecieveData started = MissionController.Instance.missionStartRecieveData;
 			Assert.Equal(1080, started.raidExtraData.raid_id);
 			Assert.Equal(1, started.raidExtraData.raid_level);
+			Assert.Equal(1, started.raidExtraData.team_number);
 			Assert.Equal("Rolf", started.companyData1.userProfileData.char_name);
 			Assert.Equal("Mia", started.companyData2.userProfileData.char_name);
 			// the party walks to the boss's entrance and the battle runs to its time-up (raids.csv battle_time 60): the game over opens, titled time up
@@ -121,6 +109,17 @@ public class RaidBattleTests
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
 			Assert.True(Time.time - start >= 60f);
 			Assert.True(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>Taps "object handler" one after another, as a user (two seconds apart).</summary>
+	private static void Tap(IEnumerable<string> taps)
+	{
+		int i = 0;
+		foreach (string tap in taps)
+		{
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap(tap.Substring(0, tap.LastIndexOf(' ')), tap.Substring(tap.LastIndexOf(' ') + 1)), tap + " (tap " + (i++) + ")");
 		}
 	}
 }
