@@ -400,35 +400,6 @@ public class BattleMissionFlowTests
 	}
 
 	/// <summary>
-	/// A mission started as the party select's GO starts it (MenuContentMemberSelectBase.GotoNextScene: the server's start
-	/// message, then SampleMissionContent with its answer), from the settled home, with no guests; then the frames run
-	/// until the given end. (With guests an enemy that picks one beyond its reach stays where it is: it moves by its run
-	/// clip's root motion, EnemyCommonData.cs:313, which the clip-less stand-in does not give.)
-	/// </summary>
-	private static MissionController RunMissionAlone(GameServerProcess server, int missionId, Func<bool> until, float seconds)
-	{
-		var missionData = new MissionController.MissionStartRecieveData();
-		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
-		{
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 20f));
-			EngineLoop.Run(2f);
-			PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
-			MenuAHomeTests.CloseDeviceWarning();
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
-			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);
-			BattleMissionTests.Send(start);
-			var receive = (MessageMissionGetCompaniesProfileBeginTransaction.MessageRecieveData)start.recieveData;
-			missionData.missionId = missionId;
-			missionData.playerData = GameManager.UserData.Value;
-			missionData.transactionId = receive.transaction_id;
-			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData));
-		Assert.True(EngineLoop.RunUntil(until, seconds), MissionController.Instance == null || MissionController.Instance.aiController == null ? "no mission" : MissionController.Instance.aiController.DebugLogText());
-		return MissionController.Instance;
-	}
-
-	/// <summary>
 	/// J30: a user with a sword picks mission 1000 in mission select (from the home's mission button), takes two guests
 	/// in the party select and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
@@ -458,10 +429,11 @@ public class BattleMissionFlowTests
 	}
 
 	/// <summary>
-	/// J30: a weak party (a new user, no weapon) against mission 820's strong goblin falls: the game over screen opens,
-	/// titled game over (not time up), asking whether to revive for a crystal. Its yes (mission/continue_play: the server
-	/// takes the crystal) and the end dialog's OK revive the player in the battle; he falls again, and no, then no again
-	/// gives the mission up: mission select opens.
+	/// J30: a weak party (a new user, no weapon, and two guests picked in the party select) against mission 820's strong
+	/// goblin, picked in mission select: the goblin picks its targets by hate (the guests out of its reach, the player
+	/// where it stands) and the player falls: the game over screen opens, titled game over (not time up), asking whether
+	/// to revive for a crystal. Its yes (mission/continue_play: the server takes the crystal) and the end dialog's OK
+	/// revive the player in the battle; he falls again, and no, then no again gives the mission up: mission select opens.
 	/// </summary>
 	[Fact]
 	public void WeakPartyEndsInGameOverWhereTheUserRevivesOrGivesUp()
@@ -469,7 +441,7 @@ public class BattleMissionFlowTests
 		using (var server = new GameServerProcess())
 		{
 			Func<MissionGameOverAdditionalContent> over = () => MissionController.Instance == null ? null : MissionController.Instance.gameOverContent;
-			MissionController mission = RunMissionAlone(server, 820, () => over() != null && over().isStart, 60f);
+			MissionController mission = RunMission(server, 820, () => over() != null && over().isStart, 60f);
 			Assert.True(mission.thePlayer.IsDead());
 			Assert.Equal(1, mission.missionProgress);
 			Assert.True(over().gameOverTitle.gameObject.activeSelf);
