@@ -57,11 +57,12 @@ internal static class PlayerScene
 		MissionSelectPrefab();
 		RaidPrefab();
 		SummonedNpcPrefab();
-		// the heroes' mission prefabs (MissionController.LoadAvatarPrefab): their run speed; a hero with no weapon looks for
-		// "Male/Male" or "Female/Female", which Unity lacks (its fallback is Male Sword) and the stand-in gives as a placeholder
+		// the heroes' mission prefabs (MissionController.LoadAvatarPrefab): their weapon's class (Male_Sword…Female_MagicGun) and
+		// run speed; a hero with no weapon looks for "Male/Male" or "Female/Female", which Unity lacks (its fallback is Male Sword)
 		foreach (string avatar in new[] { "Male/Male", "Female/Female", "Male/Male Sword", "Male/Male Spear", "Male/Male Magic Gun", "Female/Female Sword", "Female/Female Spear", "Female/Female Magic Gun" })
 		{
-			Resources.Load<PlayerCharacterOnMission>("Mission/System/Avatar/" + avatar).attribute.MOVE_SPEED = 3;
+			Type weapon = typeof(PlayerCharacterOnMission).Assembly.GetType(avatar.Substring(avatar.IndexOf('/') + 1).Replace("Magic Gun", "MagicGun").Replace(' ', '_')) ?? typeof(Male_Sword);
+			((PlayerCharacterOnMission)Resources.Load<GameObject>("Mission/System/Avatar/" + avatar).GetComponent(weapon)).attribute.MOVE_SPEED = 3;
 		}
 		GuildPrefab();
 		QuestListPrefab();

@@ -454,6 +454,7 @@ public class BattleMissionFlowTests
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
 			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
 			Assert.Equal(WeaponCategory.Sword, mission.missionStartRecieveData.companyData1.userProfileData.avatarInformation.weaponCategory);
+			Assert.IsType<Male_Sword>(mission.thePlayer);
 		}
 	}
 
@@ -499,7 +500,8 @@ public class BattleMissionFlowTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			RunMission(server, 1000, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<EnemyCommonData>(), e => e.attribute.HP < e.attribute.HP_MAX), 30f, "{" + Sword.Replace("\"item_id\":101", "\"item_id\":920"));
+			MissionController mission = RunMission(server, 1000, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<EnemyCommonData>(), e => e.attribute.HP < e.attribute.HP_MAX), 30f, "{" + Sword.Replace("\"item_id\":101", "\"item_id\":920"));
+			Assert.IsType<Male_Spear>(mission.thePlayer);
 		}
 	}
 }
