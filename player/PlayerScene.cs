@@ -241,10 +241,17 @@ internal static class PlayerScene
 		tutorial.tutorialPicturePrefab = picturePrefab;
 	}
 
-	/// <summary>The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object.</summary>
+	/// <summary>
+	/// The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object; its atlas
+	/// holds the rank digits whose widths the result page measures (RankUp0..9, RankUpRank, RankDown...).
+	/// </summary>
 	private static void MissionResultPrefab()
 	{
 		GameObject prefab = Resources.Load<GameObject>(MissionResultContent.PREFAB_NAME);
+		foreach (string rank in new[] { "RankUp", "RankDown" })
+		{
+			prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(Enumerable.Range(0, 10).Select(n => n.ToString()).Append("Rank").Select(n => new UISpriteData { name = rank + n }));
+		}
 		object score = typeof(MissionResultContent).GetField("scriptSubScore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
 		var tween = (UIPlayTween)typeof(MissionResultContentSubScore).GetField("tweenGroupIn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(score);
 		tween.tweenTarget = tween.gameObject;

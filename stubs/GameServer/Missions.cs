@@ -4,6 +4,8 @@
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
 // (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it;
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
+// raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
+// transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down).
 // mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
@@ -21,6 +23,7 @@ internal sealed class Missions
 		internal int missionId;
 		internal int exp;
 		internal int gill;
+		internal int raidId;
 	}
 
 	private readonly string folder;
@@ -40,7 +43,7 @@ internal sealed class Missions
 		if (route == "mission/get_companies_profile_begin_transaction" || route == "raid/get_companies_profile_begin_transaction")
 		{
 			int missionId = Number(posted, "mission_id");
-			var transaction = new Transaction { userId = Number(record, "id"), missionId = missionId };
+			var transaction = new Transaction { userId = Number(record, "id"), missionId = missionId, raidId = Number(reply, "raid_id") };
 			var waves = new JsonArray();
 			foreach (Dictionary<string, string> wave in Waves(missionId))
 			{
@@ -80,7 +83,7 @@ internal sealed class Missions
 			reply["team"] = team;
 			reply["guest"] = guests;
 		}
-		else if (route == "mission/continue_play")
+		else if (route == "mission/continue_play" || route == "raid/continue_play")
 		{
 			// ゲームオーバーからの復帰: 進行中のミッションで, クリスタル CRYSTAL_FOR_GAMEOVER_RECOVERY 個 (無償分から) を払う
 			string id = posted == null ? null : (string)posted["transaction_id"];
@@ -104,6 +107,26 @@ internal sealed class Missions
 			reply["continue_count"] = Number(posted, "continue_count") + 1;
 			reply["user"] = replies.Make("UserData", record);
 			reply["user_consumable_item_stack"] = null;
+		}
+		else if (route == "raid/save_transaction_get_rank")
+		{
+			// レイドの終わり: 取引を閉じ, 隊員の戦った時刻 (battled_at) と与えたダメージ (そのレイドの raid_damage_<id>, 小隊の敵 HP から引く) を記録する
+			string id = posted == null ? null : (string)posted["transaction_id"];
+			Transaction transaction;
+			if (id == null || !this.transactions.TryGetValue(id, out transaction) || transaction.userId != Number(record, "id"))
+			{
+				reply["result_code"] = (int)Enum.Parse(this.messageResultCode, "TRANSACTION_NOT_FOUND");
+				return;
+			}
+			this.transactions.Remove(id);
+			record["battled_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			string damage = "raid_damage_" + transaction.raidId;
+			record[damage] = Number(record, damage) + Number(posted, "raid_enemy_damage");
+			Dictionary<string, string> raid = Rows("raids").FirstOrDefault(r => Field(r, "id") == transaction.raidId);
+			long hp = Math.Max(0, Field(raid, "raid_enemy_hp") - users.All.Where(u => Number(u, "team_number") == Number(record, "team_number")).Sum(u => Number(u, damage)));
+			reply["raid_enemy_hp"] = hp;
+			reply["raid_enemy_beaten"] = hp == 0;
+			reply["term_ranking"] = null;	// the raid counts for no term ranking here
 		}
 		else if (route == "mission/save_transaction" || route == "mission/save_transaction_get_rank" || route == "mission/save_transaction_failed")
 		{

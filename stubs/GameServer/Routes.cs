@@ -663,7 +663,8 @@ internal sealed class Routes
 		reply["raid_id"] = int.Parse(raid["id"]);
 		// RaidState (002_Assets): NoticeBegins = 2, BeforeStart, DuringPeriod, PeriodEnd
 		reply["raid_state"] = 2 + new[] { "pre_start_at", "start_at", "end_at" }.Count(at => !IsBefore(raid[at]));
-		reply["raid_enemy_hp"] = Cell(raid, "raid_enemy_hp");
+		// (the platoon's damage so far: its members' raid_damage_<raid id>, Missions.cs)
+		reply["raid_enemy_hp"] = Math.Max(0, Cell(raid, "raid_enemy_hp") - (record == null ? 0 : TeamMembers(record).Sum(u => Number(u, "raid_damage_" + raid["id"]))));
 	}
 
 	private void PostTeamBoard(Dictionary<string, JsonNode> record, JsonObject posted)
