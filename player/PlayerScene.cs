@@ -242,7 +242,8 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The mission result prefab: its score part's in-tween group (UIPlayTween) plays the group's own object; its atlas
+	/// The mission result prefab: its result page's group tween reports its end to the page, its score part's in-tween
+	/// group (UIPlayTween) plays the group's own object; its atlas
 	/// holds the rank digits whose widths the result page measures (RankUp0..9, RankUpRank, RankDown...).
 	/// </summary>
 	private static void MissionResultPrefab()
@@ -252,6 +253,9 @@ internal static class PlayerScene
 		{
 			prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(Enumerable.Range(0, 10).Select(n => n.ToString()).Append("Rank").Select(n => new UISpriteData { name = rank + n }));
 		}
+		// the result page's group tween reports its end to the page (OnTweenDispGroupGet: the next button comes in)
+		var result = (MissionResultContentSubResult)typeof(MissionResultContent).GetField("scriptSubResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
+		((TweenPosSprite)typeof(MissionResultContentSubResult).GetField("tweenGroupGet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).SetEnd(result.gameObject, "OnTweenDispGroupGet");
 		object score = typeof(MissionResultContent).GetField("scriptSubScore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
 		var tween = (UIPlayTween)typeof(MissionResultContentSubScore).GetField("tweenGroupIn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(score);
 		tween.tweenTarget = tween.gameObject;
@@ -865,13 +869,13 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The navigation windows' prefabs (NavigationAdditionalContent_Sample, and the battle's left navigator, which the
-	/// mission tutorial and the battle's lines use: _Battle_Npc_L): a fade-in ("NavigationWindowFadeIn") and a fade-out
+	/// mission tutorial and the battle's lines use: _Battle_Npc_L; the result's tutorial lines: _ResultComplete): a fade-in ("NavigationWindowFadeIn") and a fade-out
 	/// value tween below the window, each updating the window's alpha and reporting its end to the window, which reports
 	/// the end of its fade to the navigation menu (OnComplete).
 	/// </summary>
 	private static void NavigationPrefab()
 	{
-		foreach (string path in new[] { NavigationMenuAdditionalContent.PREFAB_NAME, NavigationManager.PREFAB_PATH + NavigationID.Battle_Npc_L })
+		foreach (string path in new[] { NavigationMenuAdditionalContent.PREFAB_NAME, NavigationManager.PREFAB_PATH + NavigationID.Battle_Npc_L, NavigationManager.PREFAB_PATH + NavigationID.ResultComplete })
 		{
 			GameObject prefab = Resources.Load<GameObject>(path);
 			NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;

@@ -150,8 +150,8 @@ internal static class GlobalDefinition
 	/// <summary>ID の対象外（guess）</summary>
 	internal const int OUT_OF_RANGE = -1;
 
-	/// <summary>インデックスの無効値</summary>
-	internal const int INVALID_INDEX_M = -1;
+	/// <summary>インデックスの無効値 (its only users, MissionResultContentDelivery's event ids, are read against INVALID_ID: the same none)</summary>
+	internal const int INVALID_INDEX_M = 0;
 
 	/// <summary>未登録（guess）</summary>
 	internal const int NO_ENTRY_ID = -1;

@@ -20,6 +20,9 @@ internal abstract class MissionResultContentSubPage : MonoBehaviour
 	internal virtual void ReqDispIn()
 	{
 		ReqDisp(true);
+		// the next button comes in and takes taps, as the result page's does once it is in (OnTweenDispGroupGet, State.End)
+		content.ReqDispCommonButton(true);
+		content.SetEnableCommonButton(true);
 	}
 
 	internal virtual void ReqDispOut()
