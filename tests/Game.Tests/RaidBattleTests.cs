@@ -57,7 +57,9 @@ public class RaidBattleTests
 	/// go-to-raid button opens the difficulty select (its tutorial); the low difficulty goes to the friend page, two guests
 	/// picked and GO: the server opens the raid's transaction (the raid in its period, the difficulty's level, the two
 	/// companions) and SampleRaidMissionContent opens with it; the party walks to the boss's entrance and the battle
-	/// runs to its time-up.
+	/// runs to its time-up. Its game over extends the time for a crystal, then, at the next time-up, gives up: the raid's
+	/// result (its tutorial line, the result and battle friend pages) leads back to the raid rooms; the server keeps the
+	/// crystal taken, the member's battle and his damage to the boss.
 	/// </summary>
 	[Fact]
 	public void TeamRaidStartsFromTheRaidRooms()
@@ -109,6 +111,28 @@ public class RaidBattleTests
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
 			Assert.True(Time.time - start >= 60f);
 			Assert.True(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
+
+			// extend for a crystal (the server takes it: raid/continue_play), the battle goes on to its next time-up
+			Tap(new[] { "buttonYes OnClickButton1", "MenuSimpleDialog OnClickButton1" });
+			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent == null && RaidMissionTimeoutMonitor.Instance.TimeLeft > 50f, 10f));
+			Assert.Equal(49, (int)MenuBGuildTests.Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["free_crystal"]);
+			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f));
+			// give up (twice asked): the result saves the raid (raid/save_transaction_get_rank), its pages lead back to the raid rooms
+			Tap(new[] { "buttonNo OnClickButton2" });
+			EngineLoop.Run(3f);
+			Tap(new[] { "buttonNo OnClickButton2" });
+			Func<bool> next = () => PlayerScene.FindActive("colliderCommonButton")?.GetComponent<BoxCollider>().enabled == true;
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is MissionResultContent && next(), 30f), ContentManager.NowContentId);
+			int damage = ((MissionResultContent)ContentManager.NowContent).contentDelivery.raid_enemy_damage;
+			// the result page, then the battle friend page
+			Tap(new[] { "colliderCommonButton OnClickCommonButton" });
+			Assert.True(EngineLoop.RunUntil(next, 10f));
+			Tap(new[] { "colliderCommonButton OnClickCommonButton" });
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "RaidContent", 30f));
+			// the server keeps the member's battle and his damage to the platoon's boss
+			JsonObject status = MenuBGuildTests.Post(server, "raid/get_status", GameManager.SessionId, "{}");
+			Assert.NotNull(((JsonArray)status["team_members"]).Single(m => (int)m["user_id"] == GameManager.UserData.Value.id)["battled_at"]);
+			Assert.Equal(100000 - damage, (long)status["raid_enemy_hp"]);
 		}
 	}
 
