@@ -144,7 +144,7 @@ internal static class PlayerScene
 		model.AddComponent<Animator>();
 		model.transform.parent = prefab.transform;
 		prefab.AddComponent<CharacterController>();
-		prefab.AddComponent<RAIN.Core.RAINAgent>();
+		prefab.AddComponent<RAIN.Core.RAINAgent>().avatar = prefab;
 		prefab.AddComponent<RAIN.Motion.AICharacterController>();
 		prefab.AddComponent<RAIN.Minds.BehaviorTreeMind>();
 		PlayerCharacterOnMission npc = prefab.AddComponent<PlayerCharacterOnMission>();
@@ -248,6 +248,11 @@ internal static class PlayerScene
 		object score = typeof(MissionResultContent).GetField("scriptSubScore", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
 		var tween = (UIPlayTween)typeof(MissionResultContentSubScore).GetField("tweenGroupIn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(score);
 		tween.tweenTarget = tween.gameObject;
+		// its result part's in-tween of the gained group reports its end to the result part, which then starts its count
+		var result = (MissionResultContentSubResult)typeof(MissionResultContent).GetField("scriptSubResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
+		((TweenPosSprite)typeof(MissionResultContentSubResult).GetField("tweenGroupGet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).SetEnd(result.gameObject, "OnTweenDispGroupGet");
+		// its atlas (art missing) holds the rank's digit sprites, which the result part lays out by their widths
+		prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(new[] { "RankUp", "RankDown" }.SelectMany(rank => "0123456789".Select(d => rank + d).Append(rank + "Rank")).Select(name => new UISpriteData { name = name }));
 	}
 
 	/// <summary>
@@ -854,14 +859,14 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The navigation windows' prefabs (NavigationAdditionalContent_Sample, and the battle's left navigator, which the
-	/// mission tutorial and the battle's lines use: _Battle_Npc_L): a fade-in ("NavigationWindowFadeIn") and a fade-out
+	/// The navigation windows' prefabs (NavigationAdditionalContent_Sample, the battle's left navigator, which the
+	/// mission tutorial and the battle's lines use: _Battle_Npc_L, and the tutorial result's _ResultComplete): a fade-in ("NavigationWindowFadeIn") and a fade-out
 	/// value tween below the window, each updating the window's alpha and reporting its end to the window, which reports
 	/// the end of its fade to the navigation menu (OnComplete).
 	/// </summary>
 	private static void NavigationPrefab()
 	{
-		foreach (string path in new[] { NavigationMenuAdditionalContent.PREFAB_NAME, NavigationManager.PREFAB_PATH + NavigationID.Battle_Npc_L })
+		foreach (string path in new[] { NavigationMenuAdditionalContent.PREFAB_NAME, NavigationManager.PREFAB_PATH + NavigationID.Battle_Npc_L, NavigationManager.PREFAB_PATH + NavigationID.ResultComplete })
 		{
 			GameObject prefab = Resources.Load<GameObject>(path);
 			NavigationMenu menu = prefab.GetComponent<NavigationMenuAdditionalContent>().menu;

@@ -433,7 +433,7 @@ public class BattleMissionFlowTests
 	/// in the party select and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
-	/// server, which pays the waves' gill and counts the mission's success.
+	/// server, which pays the waves' gill and counts the mission's success; the result's next button turns to its score page.
 	/// </summary>
 	[Fact]
 	public void MissionClearsItsWavesAndTheResultSavesIt()
@@ -455,6 +455,11 @@ public class BattleMissionFlowTests
 			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
 			Assert.Equal(WeaponCategory.Sword, mission.missionStartRecieveData.companyData1.userProfileData.avatarInformation.weaponCategory);
 			Assert.IsType<Male_Sword>(mission.thePlayer);
+			// the result counts the gains in and shows its next button, which turns to the score page
+			var next = (TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
+			Assert.True(EngineLoop.RunUntil(() => next.dispIn, 60f));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnClickCommonButton"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("scriptSubScore") != null, 10f));
 		}
 	}
 
