@@ -1,5 +1,4 @@
-// Namespaces the game's and RAIN's files import (RAIN 2.x names among them) that nothing here calls into:
-// declared empty so that their using directives stand.
+// Namespaces imported by using directives that declare nothing here: declared empty so that the directives stand.
 namespace RAIN.AI3 { }
 namespace RAIN.Entities { }
 namespace RAIN.Entities.Aspects { }

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the base of every action and behaviour tree node.
 using System;
 using System.Reflection;
 using RAIN.Core;

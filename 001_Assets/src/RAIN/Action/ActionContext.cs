@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: named values shared by an agent's actions.
 using System.Collections.Generic;
 
 namespace RAIN.Action

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: an animation request (state, how to play it, base speed).
 using UnityEngine;
 
 namespace RAIN.Animation

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: plays an animation request on a game object's Animation.
 using UnityEngine;
 
 namespace RAIN.Animation

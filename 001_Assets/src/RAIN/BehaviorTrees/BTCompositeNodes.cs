@@ -1,5 +1,3 @@
-// RAIN{indie} 1.x classes written from the behaviour tree files BTLoader reads: the node that runs an action
-// (BTActionNode), and the nodes that run their children in turn (BTSequencer, BTSelector).
 using RAIN.Action;
 using RAIN.Core;
 

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: a behaviour tree node that wraps a single child node.
 using RAIN.Action;
 using RAIN.Core;
 

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: reads a behaviour tree file (XML) into BTNode objects.
 using System.Xml;
 using RAIN.Action;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: what a sensor believes it senses, until the belief expires.
 using RAIN.Ontology;
 using UnityEngine;
 

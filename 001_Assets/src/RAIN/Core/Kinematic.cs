@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the position, orientation and velocities of an agent or target.
 using UnityEngine;
 
 namespace RAIN.Core

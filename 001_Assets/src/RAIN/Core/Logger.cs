@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the library's log (Logger.Instance.Log).
 namespace RAIN.Core
 {
 	public class Logger

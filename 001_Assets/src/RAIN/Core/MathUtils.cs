@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: angle and vector helpers of the steering behaviours.
 using UnityEngine;
 
 namespace RAIN.Core

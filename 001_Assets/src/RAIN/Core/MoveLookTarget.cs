@@ -1,5 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: where an agent is to move or look (in RAIN.Core, where all
-// its callers see it: NavGridPathChooseMoveTarget does not import RAIN.Motion).
 using UnityEngine;
 
 namespace RAIN.Core

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the path search run over several frames by FindPathToTarget.
 using System.Collections.Generic;
 
 namespace RAIN.Path

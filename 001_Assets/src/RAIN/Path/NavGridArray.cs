@@ -1,5 +1,3 @@
-// RAIN{indie} 1.x classes written from their callers: a navigation grid of one or more flat regions of square
-// cells, loaded from a text file under a Resources/Navigation folder (format below).
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;

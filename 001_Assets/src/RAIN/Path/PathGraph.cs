@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x classes written from their callers: a graph of numbered nodes that paths are searched on.
 using System.Collections.Generic;
 using UnityEngine;
 

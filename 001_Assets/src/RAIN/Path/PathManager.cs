@@ -1,5 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the base of the components that move and turn an agent
-// (RAINPathManager, CustomPathManager). Not the game's own global PathManager.
 using RAIN.Core;
 
 using UnityEngine;

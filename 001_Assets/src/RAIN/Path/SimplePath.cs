@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: a path as a list of graph nodes, followed as a polyline.
 using UnityEngine;
 
 namespace RAIN.Path

@@ -1,5 +1,3 @@
-// RAIN{indie} 1.x components written from their callers: a waypoint of a waypoint collection and its linked
-// neighbours (Waypoint, and WaypointGizmo, the same with the links drawn in the editor).
 using System.Collections.Generic;
 using RAIN.Core;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: chooses the next waypoint of the path to move to.
 using RAIN.Action;
 using RAIN.Core;
 

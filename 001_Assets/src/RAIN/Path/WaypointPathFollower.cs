@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the action a path manager runs to follow the path found.
 using RAIN.Action;
 using RAIN.Core;
 using RAIN.Motion.Instantaneous;

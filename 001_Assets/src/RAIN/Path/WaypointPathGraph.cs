@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x class written from its callers: the path graph of a waypoint collection.
 using System.Collections.Generic;
 using UnityEngine;
 

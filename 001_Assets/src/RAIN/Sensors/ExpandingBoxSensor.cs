@@ -1,4 +1,3 @@
-// RAIN{indie} 1.x component written from its callers: a box-shaped sensor that grows from minSize to maxSize.
 using RAIN.Ontology;
 using UnityEngine;
 
