@@ -1,5 +1,3 @@
-// Written from its callers (EvlatroPlayerName, RaidContent): the camera set-up of a 3D scene: the field of view the
-// scene's sizes are made for, and which layers the camera draws and takes touches on (SetForContentAll).
 using UnityEngine;
 
 internal sealed class CameraSetter : MonoBehaviour

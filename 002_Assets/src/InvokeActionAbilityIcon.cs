@@ -1,7 +1,3 @@
-// Game class InvokeActionAbilityIcon (missing from the first commit), written from its callers: one icon of the
-// invoke-action ability group (InvokeActionInvokeAbilityGroupController). It shows the slot's ability with the
-// same sprite, above the lane (Setup), and reacts when the ability is invoked (InvokeAction) or is not
-// (FailureAction: greyed out).
 using UnityEngine;
 
 internal class InvokeActionAbilityIcon : MonoBehaviour

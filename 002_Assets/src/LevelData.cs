@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// マップ（MapObject）に作り込まれた、1ウェーブ分の戦闘エリアの情報: 壁、入口、出現位置、ナビゲーションファイル.
-/// Written from its caller MissionObjective (InitiateThisLevel, RaidInitiateThisLevel, IsLevelDataLoaded).
 /// </summary>
 internal class LevelData : MonoBehaviour
 {

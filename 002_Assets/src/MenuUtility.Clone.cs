@@ -1,5 +1,3 @@
-// MenuUtility, the form of Clone without a component type (written from its callers: the raid meeting room clones
-// its comment record from the source object and takes the component itself).
 using UnityEngine;
 
 internal static partial class MenuUtility

@@ -1,4 +1,3 @@
-// Namespaces that the game's files import with `using` but call nothing in: declared empty here, in one file.
 namespace BattleTable { }
 namespace Carnage { }
 namespace EnemyTable { }

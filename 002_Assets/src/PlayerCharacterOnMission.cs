@@ -30,7 +30,6 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		Die,							// 死亡
 
 		DisappearRun,					// 消える時の走りモーション
-		// 旧版の名前
 		Idling = Idle,
 		Neutral = Idle,
 		Concentration = Idle,
@@ -1562,7 +1561,7 @@ internal class PlayerCharacterOnMission : CombatCharacterData
 		yield return true;
 	}
 
-	// 旧版の呼び方 (…, gray:, motBlur:): ダメージ演出の間、カメラをグレースケール・モーションブラーにする
+	// ダメージ演出の間、カメラをグレースケール・モーションブラーにする
 	internal IEnumerator ApplyDamageEffect(float wait, float moveBackRate, bool gray, bool motBlur, bool hitEffect = true)
 	{
 		MissionCamera cam = MissionCamera.Instance;

@@ -1,6 +1,5 @@
 /// <summary>
-/// 旧版の名前: レイドでのプレイヤーの構え (PlayerCharacterOnMission.CombatStance; 物理 = Attack).
-/// Written from its caller m_armor_zero_max1 (RaidMissionBase.CombatStance.Physical).
+/// レイドでのプレイヤーの構え (PlayerCharacterOnMission.CombatStance; 物理 = Attack).
 /// </summary>
 internal static class RaidMissionBase
 {

@@ -4,11 +4,6 @@ using UnityEngine;
 
 /// <summary>
 /// クリスタル購入 (ShopContentSubShopCrystal のもう半分).
-/// <para>Written from the half that is present: a crystal record tapped asks the store (StoreBinding) for the
-/// product; the store's answers come to the handlers of the other half (purchaseSuccessful, purchaseFailed…),
-/// which set evt; a bought product's receipt is sent to the server by restoreiOSTransaction, and an unsent one
-/// (evt still set when the screen opens) is sent by restoreAndroidConsumeItem. The store stand-in answers unpaid,
-/// so a purchase ends in the failure dialog.</para>
 /// </summary>
 internal sealed partial class ShopContentSubShopCrystal
 {
@@ -92,11 +87,6 @@ internal sealed partial class ShopContentSubShopCrystal
 		}
 	}
 
-	/// <summary>
-	/// (This screen keeps the receipt being bought in the save data through SaveDataManager.Save, the save data as a
-	/// property, and SaveDataManager.Serialize. The game's SaveDataManager names its save method Save, so within this
-	/// class the name SaveDataManager leads here, to the same save data and the same save.)
-	/// </summary>
 	private static class SaveDataManager
 	{
 		internal static SaveData Save

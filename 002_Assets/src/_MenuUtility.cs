@@ -122,7 +122,6 @@ internal static partial class MenuUtility {
 	//-------------------------------------------------- 
 
 	// 文字の折り返し（デフォルトは常に解析実行）
-	// (callers' form without a width: the label's own width)
 	internal static string WrapText(string text, UILabel label) {
 		return WrapText(text, label, label.width);
 	}
@@ -159,7 +158,6 @@ internal static partial class MenuUtility {
 		return result;
 	}
 
-	// (callers' form with an out text and no replacement)
 	internal static bool SendTextReplaceDisabledChara(string inText, out string outText) {
 		outText = inText;
 		return SendTextReplaceDisabledChara(inText, ref outText, string.Empty);
@@ -948,7 +946,7 @@ internal static partial class MenuUtility {
 		return newObj;
 	}
 
-	// 複製 (blNullInit: 旧版の指定。この版の複製には初期化するものがなく、結果は同じ)
+	// 複製
 	internal static T Clone<T>(GameObject parent, GameObject source, bool blNullInit, bool isSetLayer = true) where T : UnityEngine.Component {
 		return Clone<T>(parent, source, isSetLayer);
 	}

@@ -5,7 +5,7 @@ using RAIN.Path;    // Navimesh Integration
 
 public class MissionObjective : MonoBehaviour
 {
-	// 旧版の名前: 目標の種類 (レイドは戦闘1つ: その戦闘中の進行は 1, 勝敗の判定が missionProgress - 1 番目の目標を見る)
+	// 目標の種類 (レイドは戦闘1つ: その戦闘中の進行は 1, 勝敗の判定が missionProgress - 1 番目の目標を見る)
 	internal enum TYPE
 	{
 		Battle = 1,

@@ -20,7 +20,6 @@ abstract class RequirementCommonNpcData : RequirementCommonData
 	protected RequirementCommonNpcData(int idnt, long eventId, int conditionTimeslotId, bool isRepeat, long conditionEventId, RequirementTalkEventData talkData)
 		: base(idnt, eventId, conditionTimeslotId, isRepeat, conditionEventId, talkData)
 	{
-		// (mend: the talk event's NPC, which the made requirement pops up and AfterSetup requires)
 		this.npc_id = talkData.npc_id;
 		this.npc_motion_id = talkData.npc_motion_id;
 		this.popup_point_id = talkData.popup_point_id;

@@ -1,4 +1,3 @@
-// Written from its users (NpcWeaponCategory): the player weapon category an NPC weapon category stands for.
 using System;
 
 [AttributeUsage(AttributeTargets.Field)]

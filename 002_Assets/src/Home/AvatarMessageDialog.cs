@@ -1,7 +1,3 @@
-// Game class AvatarMessageDialog (missing from the first commit), written from its callers: the speech bubble over
-// an avatar at home (a visiting friend's name, an NPC's talk). HomeContent creates it on its UI camera, sets it on
-// the avatar (Init), pins it to the avatar's head or hips, and the NPC shows a message for some seconds
-// (ShowDialoge / StopShow / IsView) and talks again when the bubble is tapped (callBackClick).
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,6 +1,3 @@
-// Game class GetDeviceInfo (missing from the first commit): written from its callers (part "start").
-// On a phone it asks the OS; here the machine the player runs on answers (machine name, user name,
-// the application's identifier and version). There is no push notification service, so no device token.
 using System;
 
 using UnityEngine;

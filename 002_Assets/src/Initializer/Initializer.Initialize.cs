@@ -24,7 +24,6 @@ internal sealed partial class Initializer
 			yield break;
 		}
 
-		// OBB
 		yield return this.StartCoroutine(this.DownloadObb());
 
 		// 全ての親

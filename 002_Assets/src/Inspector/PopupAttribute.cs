@@ -1,6 +1,3 @@
-// Game class PopupAttribute (missing from the first commit): written from its callers (part "start").
-// In the Unity editor it lists the allowed strings of a string field; the game reads the chosen string back
-// into an enum value or a static field's value.
 using System;
 using System.Reflection;
 

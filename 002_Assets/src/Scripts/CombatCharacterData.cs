@@ -29,7 +29,6 @@ internal class CombatCharacterData : MonoBehaviour
 
 		EventFlagMax
 	};
-	// 旧版の名前 (AnimationEventReceiver)
 	internal enum AddOnFrag
 	{
 		LOOK_AT_TARGET = (int)AnimationEventFlag.lookAtTarget,
@@ -1683,7 +1682,7 @@ internal class CombatCharacterData : MonoBehaviour
 	{
 	}
 
-	// 旧版の呼び方 (PlayerCharacterOnMission.OnDieAnimationEnd): GameObject の表示切り替え
+	// GameObject の表示切り替え
 	internal void SetActive(bool value)
 	{
 		gameObject.SetActive(value);

@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "loadchara <character key>..." makes the faces of the characters
-// before they talk and goes on once they are made (AdventurePanelCharacterSprite.CreateFace).
 using System.Collections;
 using System.Collections.Generic;
 

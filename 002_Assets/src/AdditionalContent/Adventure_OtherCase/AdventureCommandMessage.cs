@@ -1,6 +1,3 @@
-// Written from its callers (AdventureManager, AdventureCommand*): "message <scenario id>" shows a scenario line
-// in the talk window and waits for the tap that ends it; "message clear" empties the window.
-// "message <start> <end>" is unrolled into one line each by AdventureManager.Script when it loads.
 using UnityEngine;
 
 sealed class AdventureCommandMessage : AdventureCommandBase

@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "movie <name>"; movies are not part of the build, so the line is
-// logged and the script goes on.
 using UnityEngine;
 
 sealed class AdventureCommandMovie : AdventureCommandBase

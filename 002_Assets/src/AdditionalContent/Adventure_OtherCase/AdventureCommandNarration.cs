@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "narration <scenario id> [id] [id]" shows up to three narration
-// lines over the screen; a tap fades them out and goes on (AdventurePanelNarration).
 using UnityEngine;
 
 sealed class AdventureCommandNarration : AdventureCommandBase

@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "picture <name> [fade seconds]" shows a picture; a tap hides it
-// and goes on (AdventurePanelPicture).
 sealed class AdventureCommandPicture : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "picture";

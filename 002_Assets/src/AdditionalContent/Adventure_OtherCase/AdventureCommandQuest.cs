@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "quest update" marks the event as one that updates the quest
-// status when it ends; "quest force" does so even when the event is skipped past it.
 sealed class AdventureCommandQuest : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "quest";

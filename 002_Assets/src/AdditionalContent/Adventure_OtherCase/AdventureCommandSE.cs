@@ -1,4 +1,3 @@
-// Written from its callers (AdventureManager): "se <label>" plays a sound effect.
 sealed class AdventureCommandSE : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "se";

@@ -1,4 +1,3 @@
-// Written from its callers (AdventureManager): "savequest" marks the event as one that updates the quest status.
 sealed class AdventureCommandSaveQuest : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "savequest";

@@ -1,8 +1,3 @@
-// Written from its callers (AdventureManager): choices.
-//   select <scope> <scenario id> <scenario id>...   shows the choices (their scenario texts) and waits
-//   select <scope> <n>                               starts the lines of choice n (0 = the first)
-//   select <scope> end                               ends the choices
-// The choice made links the script from the choice line to its lines and from their last line to the end.
 using UnityEngine;
 
 sealed class AdventureCommandSelect : AdventureCommandBase

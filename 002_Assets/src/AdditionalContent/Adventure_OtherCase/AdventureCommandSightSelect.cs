@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "sightselect <scope> <scenario id>..." shows the sight and then
-// its choices; the branches are written as for "select" (AdventureManager.OnSelect / OnClickSight switch them).
 sealed class AdventureCommandSightSelect : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "sightselect";

@@ -1,5 +1,3 @@
-// Written from its callers (AdventureManager): "skip" skips the script as the skip button does; at the end of
-// the event it calls what AdventureManager handed it (onEndEvent: the last fade-out of a skipped event).
 using System;
 
 sealed class AdventureCommandSkip : AdventureCommandBase

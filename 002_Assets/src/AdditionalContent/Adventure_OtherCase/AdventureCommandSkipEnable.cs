@@ -1,4 +1,3 @@
-// Written from its callers (AdventureManager): "skipenable on|off" shows or hides the skip button.
 sealed class AdventureCommandSkipEnable : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "skipenable";

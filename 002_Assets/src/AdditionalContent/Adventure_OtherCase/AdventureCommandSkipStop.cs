@@ -1,4 +1,3 @@
-// Written from its callers (AdventureManager): "skipstop" marks where a skip stops (instead of the end).
 sealed class AdventureCommandSkipStop : AdventureCommandBase
 {
 	internal static readonly string COMMAND = "skipstop";

@@ -1,5 +1,3 @@
-// Written from its caller (AdventureManager.StartEvent): holds the call that goes on with the script and makes it
-// once the adventure panel has started, when the panel's callbacks have been handed to the AdventureManager.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -214,7 +214,7 @@ internal sealed class MenuTitleAmount : MenuTitleBase {
 		GuildSchoolShop,				// 学校売店
 
 		Max,
-		Invalid = -1,					// (no title kept: the title is hidden)
+		Invalid = -1,
 
 	}
 

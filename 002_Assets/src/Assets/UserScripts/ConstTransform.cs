@@ -22,7 +22,6 @@ sealed class ConstTransform : MonoBehaviour
 				Scale = ScaleX | ScaleY | ScaleZ,
 		}
 
-		// (the inspector's bit drop-down for an int field holding the enum's flags: editor-only, nothing at run time)
 		[System.AttributeUsage(System.AttributeTargets.Field)]
 		private sealed class FlagsAttribute : System.Attribute
 		{

@@ -52,7 +52,7 @@ internal abstract class AdventureCommandBase : IAdventureCommand
 	public abstract bool RunCommand(AdventurePanel adventurePanel, AdventureManager.Script script);
 	
 	/// <summary>
-	/// 複製 (version drift: AdventureCommandWipe calls it as on a MonoBehaviour)
+	/// 複製
 	/// </summary>
 	protected static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 	{

@@ -1,5 +1,3 @@
-// Written from its caller (AdventureCommandAdditionalContent "bondresult"): the bond result shown over
-// the adventure; made from its prefab, opened by StartMenu, put away by ReqClose.
 using System.Collections;
 using UnityEngine;
 

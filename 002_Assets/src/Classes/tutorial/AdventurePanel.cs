@@ -6,7 +6,7 @@ using UnityEngine;
 [Serializable]
 public sealed class AdventurePanel : MonoBehaviour
 {
-	// 画面全体エフェクトのパス (version drift: AdventureCommandShowEffect uses them)
+	// 画面全体エフェクトのパス
 	internal static readonly string PATH_SEPIA = "System/Effect/screen_sepia";
 	internal static readonly string PATH_DISQUIET = "System/Effect/screen_disquiet";
 	internal static readonly string PATH_END00 = "System/Effect/screen_end00";

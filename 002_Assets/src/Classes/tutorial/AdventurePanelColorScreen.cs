@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanel, AdventureCommandColorScreen): a full-screen colour that fades in
-// (covers) or out (uncovers) and then tells the panel (OnCompleteColorFade).
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-// Written from its callers (AdventureCommandDialog): a message dialog over the adventure; the text is the text
-// database entry of the given id, formatted with the arguments. Closing it goes on with the script.
 using UnityEngine;
 
 internal sealed class AdventurePanelDialog : MonoBehaviour

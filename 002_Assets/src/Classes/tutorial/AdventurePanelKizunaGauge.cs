@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanel, AdventurePanelTokimeKillsight, TkmTapNormalMove, AdventureCommandKizuna):
-// the bond gauge of the tap event; its frame shows while a bond window is open.
 using UnityEngine;
 
 internal sealed class AdventurePanelKizunaGauge : MonoBehaviour

@@ -1,4 +1,3 @@
-// Written from its callers (AdventurePanelTokimeKillsight): the seconds left of the tap event, shown on a label.
 using UnityEngine;
 
 internal sealed class AdventurePanelKizunaTimer : MonoBehaviour

@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanel.SetLightOn/SetLightOff): fades a corner light's widgets in or out;
-// a light faded out is put away.
 using System.Collections;
 using UnityEngine;
 

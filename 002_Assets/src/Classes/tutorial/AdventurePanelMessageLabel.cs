@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanel, AdventureManager): one line of the talk window,
-// drawn a character at a time (AdventurePanelMessageLabel1 and 2 are the first and second lines).
 using UnityEngine;
 
 public abstract class AdventurePanelMessageLabel : MonoBehaviour

@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanel, AdventureManager, AdventureCommand*, AdventurePanelBG, AdventurePanelCharacterSprite):
-// the talk window of the adventure panel; a tap on its collider sends the panel to the next message.
 using System.Collections;
 using UnityEngine;
 

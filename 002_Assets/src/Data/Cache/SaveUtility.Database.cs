@@ -1,6 +1,3 @@
-// SaveUtility's and SaveLoadStreamData's members that only the master-data cache uses (missing from the first
-// commit, written from their callers Database<,> (per-database save/load with key and IV) and DatabaseManager
-// (the all-in-one cache file, read and written as a stream of the "common" kind)).
 using System;
 using System.Collections;
 using System.IO;

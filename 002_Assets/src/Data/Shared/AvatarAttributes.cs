@@ -1,9 +1,6 @@
 using System;
 using System.Reflection;
 
-// The attributes that the avatar enum tables (EnumTable_*) carry, and the extension methods
-// that read them (AvatarInformation builds resource paths from them).
-
 /// <summary>マテリアル名の頭</summary>
 [AttributeUsage(AttributeTargets.Field)]
 internal sealed class AvatarIdntAttribute : Attribute
@@ -104,7 +101,6 @@ internal static class AvatarAttributeExtensions
 	internal static AvatarMeshPart GetAvatarMesh(this Enum value)
 	{
 		var attribute = GetAttribute<AvatarMeshAttribute>(value);
-		// no mesh named: 0, the unused first slot of the id arrays AvatarInformation walks from index 0
 		return attribute == null ? (AvatarMeshPart)0 : attribute.Value;
 	}
 

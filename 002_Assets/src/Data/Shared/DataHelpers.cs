@@ -1,6 +1,3 @@
-// Small helpers that only the data part's files name (missing from the first commit, written from their callers):
-// the import-only namespaces, Serialization.SerializeUtility (older place of SerializeUtility), UnityColor,
-// HDebug and KeyValuePairByClass.
 using UnityEngine;
 
 // 名前だけ using される名前空間 (中のものは使われない)

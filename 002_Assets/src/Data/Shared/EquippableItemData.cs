@@ -10,7 +10,7 @@ using System.Runtime.Serialization;
 internal sealed class EquippableItemData : CommonItemData
 {
 	internal EquippableItemCategory category_id;
-	/// <summary>ブーストが効いている装備の効果の終わり (unix 時刻; 呼び出し側が入れる、無ければ null)</summary>
+	/// <summary>ブーストが効いている装備の効果の終わり (unix 時刻; 無ければ null)</summary>
 	[NonSerialized]
 	internal long? endAt;
 	internal WeaponCategory weapon_category;

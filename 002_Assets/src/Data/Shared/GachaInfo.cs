@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// ガチャの挑戦回数 (MessageGachaGetGachaInfo / MessageGachaPlayGacha で受け取る。呼び出し側はまだ中を読まない)
+/// ガチャの挑戦回数 (MessageGachaGetGachaInfo / MessageGachaPlayGacha で受け取る)
 /// </summary>
 [Serializable]
 internal sealed class GachaInfo : DataBasis

@@ -1,6 +1,3 @@
-// ItemData's kind checks that the award dialog calls as methods (missing from the first commit; ItemData is sealed
-// and not partial, so they are extension methods, written from their caller MenuDialogAwardDetail).
-
 internal static class ItemDataExtensions
 {
 	/// <summary>装備アイテムか</summary>

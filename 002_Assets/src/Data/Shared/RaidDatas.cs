@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// Raid data the server sends (the user's raid status, team members and their job abilities).
-// They are filled from the message JSON by field name and copied field by field (DataBasis).
-
 /// <summary>
 /// ユーザーのレイドの状態
 /// </summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 
-// The sound master data: each database is looked up by its key name (SoundUtility plays by key).
-
 internal sealed class BgmDatabase : Database<BgmDatabase, BgmData>
 {
 	/// <summary>リソースの置き場所</summary>

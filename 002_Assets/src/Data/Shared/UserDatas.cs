@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// Data the server sends about users (friends, visitors, guild and raid team members).
-// They are filled from the message JSON by field name and copied field by field (DataBasis).
-
 /// <summary>
 /// 一覧に出すユーザー（フレンド、検索結果、ランキング…）
 /// </summary>

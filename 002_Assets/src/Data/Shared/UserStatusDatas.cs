@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// The player's per-item statuses and other data the server sends (filled from the message JSON by field name,
-// kept in GameManager's holders keyed by KEY_NAME). Written from their callers.
-
 /// <summary>
 /// ショップのアイテムをその日に買った数 (1日の購入制限)
 /// </summary>

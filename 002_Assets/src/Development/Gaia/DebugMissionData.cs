@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ミッション単体起動（デバッグ）用のデータ. シーンに置かれ、MissionController などが FindObjectOfType で探す.
-/// Written from its callers (MissionController*, AbilityController, CombatAttributes).
 /// </summary>
 internal class DebugMissionData : MonoBehaviour
 {

@@ -224,7 +224,6 @@ internal class SEDefinition : MonoBehaviour
 		return SEDefinition.TakeSoundFile(key);
 	}
 
-	// 旧版の名前 (CombatSE)
 	internal static AudioClip GetClip(string key)
 	{
 		return SEDefinition.TakeSoundFile(key);

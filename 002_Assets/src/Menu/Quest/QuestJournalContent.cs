@@ -1,8 +1,3 @@
-// QuestJournalContent and QuestJournalContentSubList (missing from the first commit, written from their callers:
-// HomeContentHomeMenu, EvlatroSideMenu and MenuContentMemberSelectBase open the journal by class; the home icons
-// (HomeContentLimitedIcon, HomeIconData) ask the sub list which NPC and quest group the journal's quests have).
-// The journal is the quest board: it shows the board's quests with the same quest list the NPCs use
-// (QuestListAdditionalContent, accept and detail included) and goes back home when that list is closed.
 using System.Collections;
 using UnityEngine;
 
@@ -11,9 +6,9 @@ using UnityEngine;
 /// </summary>
 internal static class QuestJournalContentSubList
 {
-	/// <summary>掲示板のクエストを出す NPC (guess: NPC から受けないクエスト)</summary>
+	/// <summary>掲示板のクエストを出す NPC</summary>
 	internal const int LIST_QUEST_NPC_ID = GlobalDefinition.INVALID_ID;
-	/// <summary>掲示板のクエストのグループ (guess: 特殊クエストの 0 の次)</summary>
+	/// <summary>掲示板のクエストのグループ</summary>
 	internal const int LIST_QUEST_GROUP_ID = 1;
 	/// <summary>報告待ちを数える NPC (掲示板と同じ)</summary>
 	internal const int CLEAR_LIST_QUEST_NPC_ID = LIST_QUEST_NPC_ID;

@@ -1,5 +1,3 @@
-// QuestManager (missing from the first commit): written from its callers. Keeps the quest progress the
-// client computes (requirement counts, met quests, alerts) and starts story events.
 using UnityEngine;
 using System;
 using System.Collections;
@@ -132,7 +130,6 @@ internal sealed class QuestManager : SingletonMonoBehaviour<QuestManager>
 	internal static Dictionary<string, QuestContentState> MakeContentState()
 	{
 		Dictionary<string, QuestContentState> ret = new Dictionary<string, QuestContentState>();
-		// every 3D area (the area map shows each one's state), with the sub events and bond events its NPCs hold
 		foreach (Type area in typeof(EvlatroContent).Assembly.GetTypes())
 		{
 			if (typeof(EvlatroContent).IsAssignableFrom(area) && !area.IsAbstract)

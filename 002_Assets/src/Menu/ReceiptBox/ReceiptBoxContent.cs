@@ -4,10 +4,6 @@ using System.Reflection;
 
 /// <summary>
 /// 受け取りボックス (運営・報酬から届いたアイテム).
-/// <para>Written from its callers: HomeContentOtherMenu and HomeContentHomeMenu open it; HomeContent, MenuTitleBase
-/// and MenuTitleAmount show its limits (InboxRecordMax, HistoryRecordMax); MenuContentBase asks its sub screen
-/// (it has none: GetNowSubScene is null) and redraws it after the deck screen. It reads the user's deliveries
-/// (MessageDeliveryGetUserDeliveryItems) and receives them all (MessageDeliveryReceiveUserDeliveryItems).</para>
 /// </summary>
 internal sealed class ReceiptBoxContent : MenuContentBase
 {

@@ -159,7 +159,7 @@ internal class Ability : MonoBehaviour
 		Light = 11,
 		Dark = 12,
 		Max = 13,	
-		// 旧版の名前 (カテゴリ番号 categoryID と比べる): 魔法 = MagicAttack, 武器 = PhysicalAttack; 今のカテゴリにないものは当たらない番号
+		// カテゴリ番号 categoryID と比べる: 魔法 = MagicAttack, 武器 = PhysicalAttack; 今のカテゴリにないものは当たらない番号
 		Magic = (int)AbilityCategory.MagicAttack,
 		Weapon = (int)AbilityCategory.PhysicalAttack,
 		Burst = 1001,
@@ -610,7 +610,7 @@ internal class Ability : MonoBehaviour
 		return AbilityColor[(int)abilityType];
 	}
 
-	// 旧版の名前: アビリティの状態 (発動していない = nowDead) とカテゴリ
+	// アビリティの状態 (発動していない = nowDead) とカテゴリ
 	internal static class Status
 	{
 		internal const AbilityController.AbilityStatus nowDead = AbilityController.AbilityStatus.Idle;

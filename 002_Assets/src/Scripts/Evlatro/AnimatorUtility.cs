@@ -1,5 +1,3 @@
-// Written from its callers (EvlatroNPCAnimator, TestAnimator): plays a motion of an IAnimator when the motion it
-// is in is one of those the new one may follow (or the new one may follow any: ForcedPlay).
 using System;
 
 internal static class AnimatorUtility

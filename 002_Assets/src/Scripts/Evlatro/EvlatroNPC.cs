@@ -12,7 +12,7 @@ public class EvlatroNPC : MonoBehaviour, ICheckStart {
 	/// モーション種類.
 	/// </summary>
 	public enum MotionID : int {
-		WAIT		= 0,	// version drift: EvlatroContent reads it when no NPC is set
+		WAIT		= 0,
 		Idle		= 1,
 		SitChair	= 2,
 		Walk		= 10,

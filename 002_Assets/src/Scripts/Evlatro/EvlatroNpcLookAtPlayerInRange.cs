@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 class EvlatroNpcLookAtPlayerInRange : EvlatroOptionNpcBace {
 
-	// 旧版の置き場所: FSM の遷移値 (AIFsmState_EvlatroLookAtNpc_* が参照; 値は EvlatroLookAtNpcAIModelFsm_RainTrace.Transition)
+	// FSM の遷移値 (AIFsmState_EvlatroLookAtNpc_* が参照; 値は EvlatroLookAtNpcAIModelFsm_RainTrace.Transition)
 	internal enum Transition {
 		ReadyEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.ReadyEnd,
 		SetStartPosEnd = (int)EvlatroLookAtNpcAIModelFsm_RainTrace.Transition.SetStartPosEnd,

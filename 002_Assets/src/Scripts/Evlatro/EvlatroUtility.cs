@@ -1,5 +1,3 @@
-// Written from its caller (EvlatroNpcLookAtPlayerInRange, which names Evlatro.Utility): the Evlatro module's
-// name for the game's Utility helpers it uses.
 using UnityEngine;
 
 namespace Evlatro

@@ -1,5 +1,3 @@
-// GuildContent (missing from the first commit): written from its callers (GuildContentSub*, GuildContentDialog*,
-// MenuRecordGuildMember, HomeContentHomeMenu, InputTextBox, MenuInputDialog, ProfileAdditionalContent).
 using UnityEngine;
 using System;
 using System.Collections;

@@ -1,6 +1,3 @@
-// Guild screen records and the category/policy select dialog (missing from the first commit, written from their
-// callers: GuildContentSubInviteBoard / SubMeetingRoom / SubLog / SubCreateGuild / SubSetting and
-// GuildContentDialogInviteBoardDetail, which copies the invite-board record's labels).
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

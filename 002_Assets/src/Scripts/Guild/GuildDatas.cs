@@ -1,6 +1,3 @@
-// Guild data the server sends (missing from the first commit, written from their callers: GuildContent and its
-// sub-scenes, dialogs and records, the MessageGuild* replies). Fields are named like the JSON keys and filled by
-// field name (DataBasis).
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-// NetworkDefinition's connection state (missing from the first commit, written from its callers): whether the
-// last request failed to connect, as NetworkManager keeps it. Apart so that the settings build before NetworkManager.
 internal static partial class NetworkDefinition
 {
 	/// <summary>直近の通信が接続エラーだったか</summary>

@@ -1,7 +1,3 @@
-// NetworkDefinition (missing from the first commit, written from its callers): the connection settings.
-// The game server host is a setting: the environment variable GAME_SERVER_HOST ("host" or "host:port"),
-// 127.0.0.1 when unset (the server stand-in). No remote host is named here; the web pages the game opens
-// are asked of the same host.
 using System;
 
 internal static partial class NetworkDefinition

@@ -1,5 +1,3 @@
-// NetworkManager's other half (missing from the first commit, written from its caller Message): Message asks
-// for Post and exceptionText; the present NetworkManager has them as StartSend and debugErrorMessage.
 using System.Collections.Generic;
 
 internal sealed partial class NetworkManager

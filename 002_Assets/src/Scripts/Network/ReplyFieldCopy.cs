@@ -1,6 +1,3 @@
-// ReplyFieldCopy (net's helper, not in the first commit): fills a data object from a message's reply of another
-// type, field by field where the names match and the value fits; a null keeps the default (RaidStatusData and
-// HomeInfoData are built so from the replies of user/get_user_full, raid/get_status...).
 using System;
 using System.Reflection;
 

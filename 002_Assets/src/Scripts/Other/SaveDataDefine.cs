@@ -1,7 +1,5 @@
 /// <summary>
 /// セーブデータの設定値の定義.
-/// <para>Written from its caller (PreloadManager: <c>using Language = SaveDataDefine.Language;</c> and
-/// <c>Language.Graphics.Low</c> compared with SaveData.graphicsQuality).</para>
 /// </summary>
 internal static class SaveDataDefine
 {

@@ -1,6 +1,5 @@
 /// <summary>
-/// 旧版の名前: 画質設定の値 (GraphicsQuality).
-/// Written from its caller RaidMissionAbility (GraphicsQualityDefinition.Highspec / Normal).
+/// 画質設定の値 (GraphicsQuality).
 /// </summary>
 internal static class GraphicsQualityDefinition
 {

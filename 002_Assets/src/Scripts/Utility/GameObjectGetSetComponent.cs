@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// GameObject のコンポーネントを取得し、無ければ付ける (gameObject.GetSetComponent&lt;T&gt;()).
-/// <para>Written from its callers (ResidentTopView's screen-mask fade, AvatarInformation's follow objects).</para>
 /// </summary>
 internal static class GameObjectGetSetComponent
 {

@@ -1105,7 +1105,6 @@ internal sealed class RaidEnemyParamerterData : DatabaseData
 		base.tryParse(columns, ref this.ability5_name_disp, "ability5_name_disp", 210, null);
 	}
 
-	// Version drift: this table calls the string helpers through its type name (static), the base class has them per instance.
 	private new static void writeStringWithNull(global::System.IO.BinaryWriter writer, string str)
 	{
 		writer.Write((str == null) ? SerializeUtility.NULL_STRING : str);

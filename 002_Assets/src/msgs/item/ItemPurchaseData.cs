@@ -1,5 +1,3 @@
-// ItemPurchaseData (missing from the first commit, written from its callers): how many of a limited shop item
-// the player has bought, as the server sends it in "shop_limit_item_counts" (keyed by shop_item_id).
 using System;
 
 [Serializable]

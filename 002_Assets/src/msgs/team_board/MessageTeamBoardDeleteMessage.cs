@@ -39,7 +39,6 @@ internal sealed class MessageTeamBoardDeleteMessage : MenuMessageBase
 #pragma warning restore 414
 	}
 	
-	/// <summary>(the meeting room's comments keep their id as a long)</summary>
 	internal MessageTeamBoardDeleteMessage(long messageId, FinishedCallback onFinished)
 		: this((int)messageId, onFinished)
 	{

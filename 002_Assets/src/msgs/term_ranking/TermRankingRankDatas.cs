@@ -1,5 +1,3 @@
-// Term ranking rows the server sends (missing from the first commit, written from their callers: the
-// MessageTermRankingGetRank* replies and SpecRankingContentSubRanking / SubReward). Fields named like the JSON keys.
 using System;
 
 /// <summary>

@@ -806,6 +806,6 @@ internal class RollBook : MonoBehaviour, IMenuDisp
 	{
 		LOGIN_BONUS,
 		CAMPAIGN_BONUS,
-		卯月 = LOGIN_BONUS	// (the detail panel's name for the login bonus)
+		卯月 = LOGIN_BONUS
 	}
 }

@@ -1,5 +1,3 @@
-// ItemIcon (missing from the first commit, written from its callers DeckMakeAbilityIcon and
-// DeckMakeAbilityChainOutside): only its icon-suffix kind is used, passed to ItemIconSetter.ReqSet.
 internal static class ItemIcon
 {
 	internal enum IconSuffixType

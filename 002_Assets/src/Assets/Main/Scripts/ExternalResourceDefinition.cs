@@ -144,7 +144,6 @@ public static class ExternalResourceDefinition
 		return true;
 	}
 
-	// Members the callers use (written from them; the first commit's copy of this class predates them).
 	/// <summary>再読み込みのデバッグ機能 (製品版では無効)</summary>
 	internal static readonly bool ENABLED_RELOAD = false;
 	/// <summary>全データチェックを飛ばして同期ロードするデバッグモード</summary>

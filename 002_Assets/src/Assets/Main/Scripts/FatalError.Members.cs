@@ -1,5 +1,3 @@
-// The other half of FatalError (missing from the first commit): the reporting entry points its callers use.
-// Each hands the error to Check (log, quit dialog, FatalErrorException), as FatalError.Report does.
 using System;
 
 /// <summary>

@@ -23,6 +23,6 @@ internal static class BuildDefinition
 
     internal static readonly bool BuildFlag7 = false;
 
-    /// <summary>デバッグビルドか (EvlatroContent's debug bond value; release: false)</summary>
+    /// <summary>デバッグビルドか</summary>
     internal static readonly bool isDebugBuild = GlobalDefinition.isDebugBuild;
 }

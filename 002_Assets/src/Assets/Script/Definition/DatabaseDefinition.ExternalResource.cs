@@ -1,6 +1,3 @@
-// DatabaseDefinition members for ExternalResourceManager's check cache (cacheExternalResource.db), written from
-// that caller: it saves and loads the cache with SaveUtility.EasySaveStream/EasyLoadStream, passing these as the
-// encrypt type, the check type and the compress type.
 internal static partial class DatabaseDefinition
 {
 	/// <summary>外部リソースのチェックキャッシュの暗号化方式</summary>

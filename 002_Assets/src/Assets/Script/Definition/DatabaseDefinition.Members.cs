@@ -1,8 +1,7 @@
 using System;
 
 /// <summary>
-/// DatabaseDefinition の呼び出し側 (Database, DatabaseManager, DatabasePopupAttribute, TextDatabase…) が使う定義
-/// (難読化された名前もそのまま定義する)
+/// データベースの定義
 /// </summary>
 internal static partial class DatabaseDefinition
 {

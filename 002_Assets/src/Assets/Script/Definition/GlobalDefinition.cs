@@ -1,7 +1,3 @@
-// Game class GlobalDefinition (missing from the first commit): written from its callers (part "start").
-// Values are those of a release build: every debug / test / trial switch is off, PRODUCTION is on.
-// A value marked "guess" is not fixed by any caller; it is chosen from how the callers use it.
-
 /// <summary>
 /// ゲーム全体の定義（ビルド設定、無効値、画面の基準値など）
 /// </summary>
@@ -93,18 +89,17 @@ internal static class GlobalDefinition
 	internal static readonly bool DISABLE_SE = false;
 
 	/// <summary>
-	/// 救援機能を使う: off. On, a game over given up waits in the rescue window (MissionGameOverAdditionalContent.RescueRequest:
-	/// WaitForSeconds 2) while the game over's pause holds the time scale at 0 (MissionController.Pause), so it never ends.
+	/// 救援機能を使う
 	/// </summary>
 	internal static readonly bool ebm = false;
 
-	/// <summary>ダイアログ本文の自動改行（guess: 使わない）</summary>
+	/// <summary>ダイアログ本文の自動改行</summary>
 	internal static readonly bool USE_DIALOG_MESSAGE_AUTO_LINE_FEED = false;
 
-	/// <summary>ダイアログ本文の自動改行幅（guess）</summary>
+	/// <summary>ダイアログ本文の自動改行幅</summary>
 	internal static readonly float DIALOG_MESSAGE_AUTO_LINE_FEED_WIDTH = 600f;
 
-	// 家具アイテムを報酬に指定できない検査（開発用のデータ検査、guess: リリースでは行わない）
+	// 家具アイテムを報酬に指定できない検査（開発用のデータ検査）
 	internal static readonly bool CANMAKE_AND_COMPLETE = false;
 	internal static readonly bool DEV_EXIST_MODE = false;
 	internal static readonly bool DISALLOW_HOUSE_ITEM_REWARD = false;
@@ -117,7 +112,7 @@ internal static class GlobalDefinition
 	/// <summary>デバッグ指定を使わない値（フェイズ）</summary>
 	internal const int DEBUG_USE_DISABLED_GAME_PHASE = -1;
 
-	/// <summary>既定のフレームレート（guess）</summary>
+	/// <summary>既定のフレームレート</summary>
 	internal const int TARGET_FRAME_RATE_DEFAULT = 30;
 
 	//-------------------------------------------------------------------------
@@ -147,25 +142,25 @@ internal static class GlobalDefinition
 	/// <summary>空の NPC ID</summary>
 	internal const int ebp = 0;
 
-	/// <summary>ID の対象外（guess）</summary>
+	/// <summary>ID の対象外</summary>
 	internal const int OUT_OF_RANGE = -1;
 
-	/// <summary>インデックスの無効値 (its only users, MissionResultContentDelivery's event ids, are read against INVALID_ID: the same none)</summary>
+	/// <summary>インデックスの無効値</summary>
 	internal const int INVALID_INDEX_M = 0;
 
-	/// <summary>未登録（guess）</summary>
+	/// <summary>未登録</summary>
 	internal const int NO_ENTRY_ID = -1;
 
 	/// <summary>職業の指定なし（Job の 0：定数 0 は列挙型へそのまま変換される）</summary>
 	internal const int NONE = 0;
 
-	/// <summary>プレイヤー本人（NPC ではない）を表すパーツ ID（guess）</summary>
+	/// <summary>プレイヤー本人（NPC ではない）を表すパーツ ID</summary>
 	internal const int EN_ACE = 0;
 
-	/// <summary>表示しないログインボーナス項目のアイテム ID（guess）</summary>
+	/// <summary>表示しないログインボーナス項目のアイテム ID</summary>
 	internal const int PIECE_EP = 0;
 
-	/// <summary>スタイル変更クエストの対象 ID（guess: 対象を問わない）</summary>
+	/// <summary>スタイル変更クエストの対象 ID</summary>
 	internal const int EDIT_STYLE = 0;
 
 	/// <summary>使えるアイテムが無い（クリスタルを使う）</summary>
@@ -174,7 +169,7 @@ internal static class GlobalDefinition
 	/// <summary>使えるアイテムが無い（クリスタルを使う）</summary>
 	internal const int clZERO_CRYSTAL_ID = INVALID_ID;
 
-	/// <summary>ログインボーナスのフレンドポイントのアイテム ID（guess）</summary>
+	/// <summary>ログインボーナスのフレンドポイントのアイテム ID</summary>
 	internal const int LOGIN_BONUS_FRIEND_POINT_ITEM_ID = 2;
 
 	/// <summary>ボイス ID のずれ</summary>
@@ -202,7 +197,7 @@ internal static class GlobalDefinition
 
 	internal const int MIN_CHAPTER_NUMBER = 1;
 
-	/// <summary>章の最大（guess）</summary>
+	/// <summary>章の最大</summary>
 	internal const int MAX_CHAPTER_NUMBER = 12;
 
 	//-------------------------------------------------------------------------
@@ -216,10 +211,10 @@ internal static class GlobalDefinition
 	/// <summary>第12フェイズ（これ未満がリリース対象）</summary>
 	internal const int START_PHASE_12 = 12;
 
-	/// <summary>フェイズの最大（guess）</summary>
+	/// <summary>フェイズの最大</summary>
 	internal const int MaxGamePhase = 12;
 
-	/// <summary>牧場のチョコボを隠すフェイズ（guess）</summary>
+	/// <summary>牧場のチョコボを隠すフェイズ</summary>
 	internal const int ebs = 1;
 
 	//-------------------------------------------------------------------------
@@ -235,15 +230,15 @@ internal static class GlobalDefinition
 	internal const float MENU_SCREEN_WIDTH = 960f;
 	internal const float MenuLayoutBaseWidth = 960f;
 
-	/// <summary>スクロール領域の幅（guess: 一覧の幅）</summary>
+	/// <summary>スクロール領域の幅</summary>
 	internal const float SCROLLABLE_CONTENTS_WIDTH = 768f;
 
 	/// <summary>画面下への退避量</summary>
 	internal const float SCREEN_UNDER = 640f;
 
-	/// <summary>下ベゼル分の退避量（guess）</summary>
+	/// <summary>下ベゼル分の退避量</summary>
 	internal const float VIRTUAL_SCREEN_SIZE_Y_BOTTOM_BEZEL = 640f;
 
-	/// <summary>最大の高さと基準の高さの差（guess: 差なし）</summary>
+	/// <summary>最大の高さと基準の高さの差</summary>
 	internal const float SCREEN_MAX_HEIGHT_TO_DEVIATION = 0f;
 }

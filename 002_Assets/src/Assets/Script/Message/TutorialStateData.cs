@@ -1,5 +1,3 @@
-// TutorialStateData (missing from the first commit, written from its callers): the player's tutorial progress,
-// tutorial type -> step, as user/get_tutorial_states sends it.
 using System;
 using System.Collections.Generic;
 

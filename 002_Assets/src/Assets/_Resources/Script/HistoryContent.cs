@@ -4,9 +4,6 @@ using System.Reflection;
 
 /// <summary>
 /// 思い出 (見たイベントの再生) 画面.
-/// <para>Written from its callers: HomeContentOtherMenu opens it; its sub HistoryContentSubEvlatroHistory lists the
-/// story events and, to replay one, hides the whole screen (DispOutAll / IsDispOutAllEnd) and shows it again
-/// afterwards (DispInAll / IsDispInAllEnd); a raid replayed from it comes back to it.</para>
 /// </summary>
 internal sealed class HistoryContent : MenuContentBase
 {

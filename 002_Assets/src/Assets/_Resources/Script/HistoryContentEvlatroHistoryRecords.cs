@@ -1,6 +1,3 @@
-// The story history list's rows (missing from the first commit, written from their caller
-// HistoryContentSubEvlatroHistory): a chapter divider and an episode record; tapping a record sends
-// OnClickRecordEvlatroHistory(record) to the list's owner.
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,3 @@
-// GameManager's log-in half (missing from the first commit, written from its callers Login/LoginAfterFirst/
-// LoginAnotherId/CallStartGameAfterMakeCharacter and from the Progress steps the first half lists):
-// application status and time, take-over (another login), sign up or log in, master data, external resources (check, then
-// download), a pending store receipt,
-// the user's data; then the tutorial step or Home opens.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,7 +221,6 @@ internal sealed partial class GameManager
 		{
 			yield break;
 		}
-		// the game of the log-in before the character make ends: the log-in starts it again (PreStartGame)
 		ClearGame(false);
 		yield return Instance.StartCoroutine(LoginProcess(isTest: isTest, isAfterFirst: true, isAnotherLogin: isAnotherLogin, onSuccessed: null));
 	}

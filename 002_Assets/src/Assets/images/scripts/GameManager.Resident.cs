@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// GameManager の残り (missing from the first commit, written from its caller AdventureManager): the calls kept for
-/// when the game starts (run once and cleared by the adventure when its main event ends) and whether the device
-/// reaches the network (the adventure then loads the "_mp" variant of its content).
+/// ゲーム開始時の常駐処理とネットワークの状態
 /// </summary>
 internal partial class GameManager
 {

@@ -1,10 +1,7 @@
-// Game class AdditionalContentAdapter (missing from the first commit): written from its callers (part "start"),
-// shaped like StandardContentAdapter beside it.
 using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// <category>ContentManager</category>
 /// 標準的な AdditionalContent 実装（通常コンテンツの上に重ねる画面）
 /// </summary>
 internal class AdditionalContentAdapter : MonoBehaviour, IContent, IAdditionalContent

@@ -1,10 +1,7 @@
-// Game class AdditionalContentAdapterForNGUI (missing from the first commit): written from its callers
-// (part "start"), shaped like StandardContentAdapterForNGUI beside it, which calls its camera helpers.
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// <category>ContentManager</category>
 /// NGUI使用プロジェクト用の標準的な AdditionalContent 実装
 /// </summary>
 internal class AdditionalContentAdapterForNGUI : AdditionalContentAdapter

@@ -4,7 +4,6 @@ using System.IO;
 
 /// <summary>
 /// ミッションエリア（マスターデータ mission_areas の1行）.
-/// Written from its callers (MissionAreaDatabase, MissionData, HomeContentHome*Menu, GameManager, AbilityController).
 /// </summary>
 [Serializable]
 internal sealed class MissionAreaData : DatabaseData

@@ -1,7 +1,7 @@
 using System.IO;
 
 /// <summary>
-/// 別の版の呼び出し側に合わせたコンストラクタ
+/// コンストラクタ
 /// base(database:"...", version:1, sortKeys:"...") の形で呼ばれる。sortKeys は登録キーにする列 (autoIdnt)
 /// </summary>
 internal abstract partial class Database<TManager, TData>

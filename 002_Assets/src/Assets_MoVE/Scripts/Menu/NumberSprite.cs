@@ -1,5 +1,3 @@
-// Game class NumberSprite (missing from the first commit), written from its callers: the status gauges hold
-// MenuNumberSprite fields and set the number shown through (field as NumberSprite).Value.
 using UnityEngine;
 
 /// <summary>

@@ -3,9 +3,6 @@ using System.Collections;
 
 /// <summary>
 /// iTween の設定をインスペクタで持つコンポーネントの基底.
-/// <para>Written from its callers (the iTweenSetting* components, MenuButtonSetterEffective, EvlatroSideMenu,
-/// EventCameraController, HomeCameraController…): the tween's name (key), target, time or speed, ease, delay,
-/// skip flag and the hash handed to iTween; StartITween starts it, Stop stops the target's tweens.</para>
 /// </summary>
 [System.Serializable]
 public class iTweenSettingBase : MonoBehaviour

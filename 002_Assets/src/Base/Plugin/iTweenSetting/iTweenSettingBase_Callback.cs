@@ -3,10 +3,6 @@ using System.Collections;
 
 /// <summary>
 /// コールバック (開始・更新・完了の SendMessage 先) を持つ iTween 設定の基底.
-/// <para>Written from its callers (iTweenSettingMove/Rotate/Scale/Shake, iTweenSettingValue, MenuButtonSetterEffective,
-/// EvlatroSideMenu, CameraPointSetting): the targets, function names and parameters of the three callbacks, which
-/// ones are used (useCallback), RefreshCallback puts them in the hash for iTween, SkipCallbaek and CallComplete
-/// send them at once when the tween is skipped or cut short.</para>
 /// </summary>
 [System.Serializable]
 public class iTweenSettingBase_Callback : iTweenSettingBase

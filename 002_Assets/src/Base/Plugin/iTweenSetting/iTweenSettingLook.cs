@@ -1,5 +1,3 @@
-// Written from its callers (CameraPointSetting, EvlatroNpcLookAtPlayerInRange and its LookAtPlayer part): an
-// iTween LookTo set up in the inspector, turning the tween target to look at lookTarget (or the point looktarget).
 using UnityEngine;
 using System.Collections;
 

@@ -8,7 +8,7 @@ public sealed class iTweenSettingMove : iTweenSettingBase_Callback, IiTweenSetti
 	{
 		MoveTo = 0,
 		MoveUpdate,
-		LOOP = MoveUpdate,	// (CameraPointSetting's name: the every-frame move that runs until stopped)
+		LOOP = MoveUpdate,
 	}
 	public enum POS_OR_PATH
 	{

@@ -1,4 +1,3 @@
-// UniLinq (Unity's copy of LINQ): the adventure command files name it in a using but call nothing from it.
 namespace UniLinq
 {
 }

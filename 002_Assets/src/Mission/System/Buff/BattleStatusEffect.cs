@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Buff と Debuff に共通の部分。キャラクターのGameObjectに付くコンポーネントで、
 /// CharacterBuffManagerが種類ごとに一つ持つ。効果時間が過ぎるか、終了要求で外れる。
-/// 効果そのものは、呼び出し側（CombatAttributes、Damage、AI…）が Intensity を読んで掛ける。
+/// 効果そのものは、CombatAttributes、Damage、AI などが Intensity を読んで掛ける。
 /// </summary>
 internal abstract class BattleStatusEffect : MonoBehaviour
 {

@@ -169,7 +169,7 @@ internal class CharacterBuffManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 種類ごとのバフのクラス（呼び出し側がキャストするもの）。無ければ Buff
+	/// 種類ごとのバフのクラス。無ければ Buff
 	/// </summary>
 	internal static Type GetBuffClass(BattleBuffType buffType)
 	{
@@ -225,7 +225,7 @@ internal class CharacterBuffManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 種類ごとのデバフのクラス（呼び出し側がキャストするもの）。無ければ Debuff
+	/// 種類ごとのデバフのクラス。無ければ Debuff
 	/// </summary>
 	internal static Type GetDebuffClass(BattleDebuffType debuffType)
 	{

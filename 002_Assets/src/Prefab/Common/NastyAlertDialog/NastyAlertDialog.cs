@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 非推奨端末・動作保証外端末の警告ダイアログ.
-/// <para>Written from its callers: GameManager.NastyModelWarning creates it (ApplicationDialog, PREFAB_PATH), sets
-/// it up for a device the master data names as not recommended (with that data's text) or for a device it does not
-/// know (not guaranteed), and shows it until it is closed.</para>
 /// </summary>
 internal sealed class NastyAlertDialog : ApplicationDialog<NastyAlertDialog>
 {

@@ -1,5 +1,3 @@
-// NPCListContent (missing from the first commit): written from its callers (HomeContentHomeMenu, HomeContentOtherMenu,
-// EvlatroSideMenu, FieldMapData, ExternalResourceManager), which only open it by class and check that it is the open content.
 using UnityEngine;
 using System.Collections;
 

@@ -1,6 +1,3 @@
-// Written from its subclasses (NPCListContentCharacterSprite, GachaContentCharacterMpSprite): the moving portrait
-// of an NPC in a menu (also the gacha's): Change shows the given NPC at the given height (its face made by
-// MotionPortraitAccessor), SetVisible / PlayAnimation / OnReturn show it, animate it and put it away.
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-// Written from its caller (NPCListContentCharacterSprite): the profile page of the NPC list; the NPC it shows and
-// how far above the screen's bottom the NPC's portrait stands.
 using UnityEngine;
 
 internal sealed class NPCListContentSubProfile : MonoBehaviour

@@ -91,7 +91,6 @@ internal class AbilityEffectDefinition : MonoBehaviour
 		return LoadEffectPrefab(effectName) as GameObject;
 	}
 
-	// 別の版の名前で呼ぶ呼び出し側のために（MissionController、AbilityEffect_3000412/3001490、RaidMissionAbility、ResultRaidMissionContent）
 	internal static AbilityEffectPrefabManager swg
 	{
 		get { return PrefabManager; }

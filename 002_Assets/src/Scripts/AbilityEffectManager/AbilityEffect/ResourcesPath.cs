@@ -1,6 +1,5 @@
 /// <summary>
 /// エフェクトのプレハブ名 (AbilityEffectDefinition.GetEffectPrefabCoroutine に渡すキー; 名前は定数名と同じ).
-/// Written from its callers (AbilityEffect_51001xx / 51002xx: ResourcesPath.AbilityEffect.*).
 /// </summary>
 internal static class ResourcesPath
 {

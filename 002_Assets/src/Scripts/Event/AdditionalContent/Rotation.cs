@@ -1,5 +1,3 @@
-// Written from its callers (AdventurePanelTapIcon, AdventurePanelPushIcon, CharacterMakeContent): turns its object
-// about the z axis by angle degrees a frame while enabled (the tap icon's gear, the character-make crystal).
 using UnityEngine;
 
 internal sealed class Rotation : MonoBehaviour

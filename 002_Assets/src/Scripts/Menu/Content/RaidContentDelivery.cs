@@ -1,5 +1,3 @@
-// RaidContentDelivery (missing from the first commit, written from its callers RaidContent and
-// HomeContentHomeMenu): how the raid screen is opened.
 internal sealed class RaidContentDelivery
 {
 	internal enum Mode

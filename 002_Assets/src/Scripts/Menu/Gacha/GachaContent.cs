@@ -6,11 +6,6 @@ using System.Reflection;
 
 /// <summary>
 /// ガチャ画面.
-/// <para>Written from its callers: the subs (GachaContentSubBase and its Crystal/Friend/Event/First kinds,
-/// GachaContentSubGachaHistories), the records (GachaRecordGacha, GachaRecordGachaFirst, GachaRecordHistory,
-/// GachaRecordItem), the dialogs (GachaDialogGetItem, GachaDialogGetItemMulti, GachaDialogGachaDetail,
-/// GachaDialogError, GachaItemDetailDialogController), MenuContentBase and the contents that open it with a
-/// GachaContentDelivery. Draws go to the server through MessageGachaPlayGacha.</para>
 /// </summary>
 internal sealed class GachaContent : MenuContentBase
 {
@@ -53,9 +48,6 @@ internal sealed class GachaContent : MenuContentBase
 		Max,
 	}
 
-	//---------------------------------------------------------------------
-	// Property.
-	//---------------------------------------------------------------------
 	[SerializeField] private GachaContentSubFirstGacha subFirstGacha = null;
 	[SerializeField] private GachaContentSubCrystalGacha subCrystalGacha = null;
 	[SerializeField] private GachaContentSubFriendGacha subFriendGacha = null;
@@ -73,9 +65,6 @@ internal sealed class GachaContent : MenuContentBase
 	/// <summary>ダイアログの親.</summary>
 	[SerializeField] internal GameObject groupDialogParent = null;
 
-	//---------------------------------------------------------------------
-	// Variable.
-	//---------------------------------------------------------------------
 	internal GachaContentDelivery contentDelivery;
 
 	/// <summary>ガチャごとのプレイ回数.</summary>

@@ -2,7 +2,6 @@ using System;
 
 /// <summary>
 /// ガチャ履歴 1 件 (サーバから).
-/// <para>Written from its callers: MessageGachaGetGachaItemHistories.gacha_histories, GachaRecordHistory.</para>
 /// </summary>
 [Serializable]
 internal sealed class GachaItemHistoryData : DataBasis

@@ -32,6 +32,6 @@ internal class CharacterMakeContentDelivery {
 	internal static CharacterMakeContentDelivery CreateDefault() { return new CharacterMakeContentDelivery(false); }
 	internal static CharacterMakeContentDelivery CreateFirst() { return new CharacterMakeContentDelivery(true); }
 	internal ContentFinishedCallback OnPopFinished { get { return onPopFinished; } }
-	/// <summary>呼び出し元 (version drift: CharacterMakeContent compares fromType with FROM_TYPE.myprofile).</summary>
+	/// <summary>呼び出し元</summary>
 	internal static class FROM_TYPE { internal const CharacterMakeDeliveryType myprofile = CharacterMakeDeliveryType.MyProfile; }
 }

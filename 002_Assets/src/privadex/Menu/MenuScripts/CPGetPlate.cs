@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 「CP 獲得」の通知プレート.
-/// <para>Written from its callers: the gacha result (GachaDialogGetItem) and the item synth results create it under
-/// their anchor (Create), show the class points got above their panel (ReqGetCPPlate with the points and the depth),
-/// may stop its animation (enabled) and destroy it when closed.</para>
 /// </summary>
 internal class CPGetPlate : MonoBehaviour
 {

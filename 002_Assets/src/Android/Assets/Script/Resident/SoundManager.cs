@@ -495,7 +495,6 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 	internal static bool PlayingBgmOnSong {
 		get { return SoundManager.Instance.playingBGMOnSong; }
 	}
-	// Version drift (AdventureManager's calls): the playing BGM's label, the skip flag, the volume and the label-only play.
 	internal static bool IsSkipBgmID;
 	internal static float BgmVolume { get { return BGMTemporaryVolume; } set { BGMTemporaryVolume = value; } }
 	internal static string GetNowBGMLabel() { return PlayingBgmLabel; }

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// アビリティスロット（チェーン）の分類と威力の計算.
-/// Written from its callers (AbilitySlotButton, AbilityController, DeckData, DeckMakeAbilityChainOutside,
-/// AbilityManager, AIFsmState_*Friend_BattleAttack_AbilityAttack): a chain takes the slot type that most of
-/// its abilities have (ties go to the type that comes first in the chain).
 /// </summary>
 internal static class AbilitySlotClassifier
 {

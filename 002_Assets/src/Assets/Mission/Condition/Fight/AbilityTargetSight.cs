@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// アビリティの狙う敵に出す照準（AbilityManager.ShowAbiltyTargetSight が出す）.
-/// Written from its callers AbilityManager (enemySelf) and MissionTutorialManager (ShowTapIt).
 /// </summary>
 internal class AbilityTargetSight : MonoBehaviour
 {

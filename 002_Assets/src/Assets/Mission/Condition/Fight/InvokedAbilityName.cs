@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 発動したアビリティの名前の表示（AbilityManager が作って並べ、終わったら消す）.
-/// Written from its caller AbilityManager: Init(name), MoveUp(), IsEnd().
 /// </summary>
 internal class InvokedAbilityName : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ジョブアビリティ（レイド）のボタン. 残り回数を表示する.
-/// Written from its callers (MissionController: Setup(player), Dispoff(); RaidMissionAbility: JobAbilityCountSet(counts per job ability)).
 /// </summary>
 internal class JobAbilityButton : MonoBehaviour
 {

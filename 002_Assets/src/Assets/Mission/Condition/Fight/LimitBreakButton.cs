@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// リミットブレイクのボタン. ゲージが溜まると押せる.
-/// Written from its callers (MissionController: Setup(player)); NGUI の OnClick で押される.
+/// NGUI の OnClick で押される.
 /// </summary>
 internal class LimitBreakButton : MonoBehaviour
 {

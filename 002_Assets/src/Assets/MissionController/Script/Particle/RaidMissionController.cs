@@ -479,10 +479,6 @@ internal class RaidMissionController : MonoBehaviour
 	}
 }
 
-// AbilityEffect_3001481 / AbilityEffect_3001482 (missing from the first commit; kept beside their only caller,
-// missileBreakBom, which looks for them on the target enemy to pick the magic-circle break effect). Nothing else
-// of theirs is used: they play the common ability effect; 3001482 is the level-2 form, as the other pairs
-// (AbilityEffect_3001312 : AbilityEffect_3001311).
 internal class AbilityEffect_3001481 : AbilityEffectEx
 {
 }

@@ -247,7 +247,7 @@ internal sealed class AdventureManager : MonoBehaviour
 
 	internal IEnumerator StartEvent(EventData data)
 	{
-		isStart = isEnd = false;	// (mend: nothing reset them after an event: the next event's script never ran)
+		isStart = isEnd = false;
 		ReserveRecoveryBgmLabel = null;
 		bool isFirstAdContent = ContentManager.NowContent == null;
 		if(!isFirstAdContent)
@@ -283,7 +283,7 @@ internal sealed class AdventureManager : MonoBehaviour
 							if(_obj == null)
 								Debug.LogError("AdventureManager#StartEvent() Failed.");
 							content = Utility.Instantiate<AdventureAdditionalContent>(null, resource);
-							ContentManager.AddContent(content.gameObject);	// (mend: EndEventCoroutine removes it from the ContentManager)
+							ContentManager.AddContent(content.gameObject);
 						}),
 						false));
 
@@ -858,7 +858,7 @@ internal sealed class AdventureManager : MonoBehaviour
 	}
 	
 	#region internalクラス
-	///<summary>mainEvent の値 (version drift: TutorialHomeContent uses them).</summary>
+	///<summary>mainEvent の値</summary>
 	internal static class MainEvent
 	{
 		internal const int NULL = 0;

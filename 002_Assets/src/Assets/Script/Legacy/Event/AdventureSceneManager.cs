@@ -1,4 +1,3 @@
-// Written from its caller (AdventureManager): the scenes an adventure plays in.
 internal enum AdventureSceneManager
 {
 	Empty,

@@ -1,5 +1,3 @@
-// Written from its caller (AdventureManager): the skip data of an event handed over before it plays
-// (the events already seen, which the skip button may skip).
 using System.Collections.Generic;
 
 internal static class DataManagerEvent

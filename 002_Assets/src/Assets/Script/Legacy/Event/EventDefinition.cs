@@ -1,6 +1,3 @@
-// Written from its callers (HomeContent, HomeContentHomeMenu, TutorialHomeContent, TutorialClassroomContent,
-// HistoryContentSubEvlatroHistory): ids of the events (EventDatabase) that the game plays by name.
-// CLASS_JUDGE_RETURN and CLASS_AWARD are bases: the class id (1..13) is added to them.
 internal static class EventDefinition
 {
 	// チュートリアル.

@@ -1,5 +1,3 @@
-// Written from its caller (AdventureManager): the event-quest menu over the Evlatro area, resumed (shown again)
-// after the main event that was played from it: its story, leap story and exploration pages.
 using UnityEngine;
 
 internal sealed class EventQuestSelectAdditionalContent : AdditionalContentAdapterForNGUI

@@ -1,4 +1,3 @@
-// Written from its caller (AdventureManager): loads a prefab's component from Resources.
 using UnityEngine;
 
 internal static class ResourceManager

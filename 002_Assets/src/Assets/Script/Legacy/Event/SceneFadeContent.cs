@@ -1,5 +1,3 @@
-// Written from its caller (AdventureManager): a resident fade to black over the screen; each frame of the fade
-// goes to onUpdate, and onComplete is called at its end.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// Written from its caller (AdventureManager): the scene fade's prefab name and time.
 internal sealed class SceneFadeUtility
 {
 	internal const string FADE_CONTENT_NAME = "System/SceneFade/SceneFadeContent";

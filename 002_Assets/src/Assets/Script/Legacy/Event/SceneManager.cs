@@ -1,5 +1,3 @@
-// Written from its caller (AdventureManager): the game's own scene switcher (not UnityEngine.SceneManagement).
-// Scenes are not part of the build: loading one names it to the engine and calls back on the next frame.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,6 +1,3 @@
-// EncryptUtility (missing from the first commit, written from its callers: SaveUtility, the database cache,
-// the resource pack list, Message's request hash and MessageMasterGetMasters).
-// Layout of Encrypt's output: encrypted( [MD5 of the rest, when checked] [compress type byte] [body] ).
 using System;
 using System.IO;
 using System.IO.Compression;

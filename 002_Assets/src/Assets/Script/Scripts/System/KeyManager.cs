@@ -1,6 +1,3 @@
-// KeyManager (missing from the first commit, written from its callers): the keys of the save file,
-// the cached databases and resource packs, the request hash and the master data. They are made here
-// from the application's own secret; nothing is fetched.
 using System;
 using System.Security.Cryptography;
 using System.Text;

@@ -1,6 +1,3 @@
-// SaveUtility's other half (missing from the first commit, written from its callers SaveDataManager, Initializer,
-// ExternalResourceDefinition, DatabaseDefinition): the save folder, and save/load/delete of an encrypted file
-// whose password comes from a getter (the first half's EasySave/EasyLoad do the work).
 using System;
 
 internal static partial class SaveUtility

@@ -1,6 +1,5 @@
 /// <summary>
 /// ミッション会話の表示条件 (MissionDialogueData.condition_show).
-/// Written from its caller MissionDialogueDatabase.
 /// </summary>
 internal enum MissionDialogueConditionType
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-/// ContentManager's members that AdventureManager and the Evlatro side menu call.
 internal sealed partial class ContentManager
 {
 	/// 今のコンテンツへ切り替えを頼んだクラス(アドベンチャー後に戻す先の判定).

@@ -121,7 +121,6 @@ internal sealed partial class ContentManager
             NowContent = nextContent;
             nextContent.OnInitialize(delivery);
             nextContent.ManagementVisible = true;
-            // the content reports its open done (CallCompleted) and may go on with its own steps, which wait for control
             bool completed = false;
             StartCoroutine(RunThen(nextContent.Open(() => completed = true), () => completed = true));
             while (!completed)

@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 戦闘マップのフォグ設定. バトル開始のフェードインで RenderSettings に反映する.
-/// Written from its caller AIFsmState_Utility_BattleFadeIn (FindObjectOfType, InitiateFogSetting).
 /// </summary>
 internal class ContentFogSetter : MonoBehaviour
 {

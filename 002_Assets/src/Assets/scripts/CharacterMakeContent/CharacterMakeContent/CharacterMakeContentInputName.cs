@@ -1,5 +1,3 @@
-// Written from its callers (CharacterMakeContent, CharacterMakeContentConfirming): the name step of character make.
-// The name is typed in its UIInput; the step leads on only with a name that is not empty.
 using System.Collections;
 using UnityEngine;
 

@@ -1,6 +1,3 @@
-// Written from its callers (CharacterMakeContent, its steps): the next/back buttons of character make. SetNextButton
-// shows which step the next button leads to; the buttons slide in (MoveButtons) and send the content to the next
-// or previous step (OnNext / OnBack, NGUI button messages).
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-// Written from its caller (CharacterMakeContent): the first step of character make, before the shape is chosen;
-// it only leads on (no back), the step panel showing while it is the current step.
 using System.Collections;
 
 internal sealed class CharacterMakeContentPreSelect : CharacterMakeContentStepBase

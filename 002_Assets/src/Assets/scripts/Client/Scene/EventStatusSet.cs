@@ -1,6 +1,3 @@
-// EventStatusSet (missing from the first commit, written from its caller MissionResultEventContent): an older name
-// for the player's event statuses. Its Item is what GameManager.EventStatuses.GetListItemAtType gives
-// (an EventStatusData), seen through the one thing the caller reads.
 internal static class EventStatusSet
 {
 	internal sealed class Item

@@ -2,8 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 敵が倒れた時に落とすアイテム. 敵の周りへ飛び出して落ち、少し置いてからUIへ飛ぶ演出に渡される.
-/// Written from its callers (EnemyCommonData: StartAction; MissionUIAdditionalContent: IsEnd, IsStartUiEffect,
-/// GetRarity, GetDropItemEffectObj).
 /// </summary>
 internal class DropItemControl : MonoBehaviour
 {

@@ -9,17 +9,6 @@ using UnityEngine;
  * <summary>
  * 外部リソースマネージャークラス (ダウンロードとパックの読み込み).
  * </summary>
- * Written from its callers: ExternalResourceManager's first half (DownloadInitialArchive, StartLoad, Load,
- * FunctionalLoadProcess call InitializeLoad and LoadProcess) and InitializeLoadCheck, which leaves the work to do in
- * dlAmountStatistics (first download: the archives) and g_cacheData (later runs: resident files missing or stale).
- *
- * A resource pack (.pack) is read as ExternalResourceUtility.LoadList reads it: a 0x40-byte header
- * (magic 'ABBP', system version 1, the pack's version number, the file size, the list size, a reserved value and the
- * 16-byte MD5 of the data part), the encoded file list (its own MD5 checked by EncryptUtility.Decode), then the files'
- * bytes one after the other in list order. A pack whose magic, version, size or MD5 does not match is refused.
- * The assets Unity serialises (prefabs, components, sounds) cannot be rebuilt from their bytes without the engine:
- * for those the asset comes from Resources.Load once the pack has passed its checks (in the engine stand-in, a
- * blank placeholder). Text comes out as a TextAsset, images as a Texture2D of the PNG's size, raw bytes as byte[].
  */
 internal sealed partial class ExternalResourceManager
 {
@@ -352,7 +341,6 @@ internal sealed partial class ExternalResourceManager
 
 		if (isModal)
 		{
-			// each modal load ends its own busy (two at once: the shared flag left the second one's on)
 			isProcessing = false;
 			ContentManager.SubBusyForNoView();
 		}

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 受け取ったログインボーナス (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.login_bonuses; HomeContent hands them to the login bonus
-/// pop-up (HomeAdditionalContentLoginBonus → RollBook.detailItemList), which lists their delivered items
-/// (user_delivery_items); LoginBonusAdditionalContent matches their master data (loginBonusData, from
-/// login_bonus_id) with the bonus items.</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveLoginBonusData : DataBasis
@@ -27,8 +23,6 @@ internal sealed class ReceiveLoginBonusData : DataBasis
 
 /// <summary>
 /// 受け取ったキャンペーンのログインボーナス (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.login_bonuse_campaigns, shown by
-/// HomeAdditionalContentLoginBonusCampaign → RollBook.detailCampaignItemList (user_delivery_items).</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveLoginBonusCampaignData : DataBasis
@@ -39,8 +33,6 @@ internal sealed class ReceiveLoginBonusCampaignData : DataBasis
 
 /// <summary>
 /// ログインボーナスの受け取り履歴 1 日分 (サーバから).
-/// <para>Written from its callers: MessageUserGetLoginBonusHistories.login_bonus_histories; RollBook shows, for a past
-/// day (running_days), the items received (item_id, quantity) and when (created_at, Unix seconds).</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveLoginBonusHistoryData : DataBasis
@@ -52,8 +44,6 @@ internal sealed class ReceiveLoginBonusHistoryData : DataBasis
 
 /// <summary>
 /// キャンペーンのログインボーナスの受け取り履歴 1 日分 (サーバから).
-/// <para>Written from its callers: MessageUserGetLoginBonusCampaignHistories.login_bonus_histories, read by RollBook
-/// as ReceiveLoginBonusHistoryData is.</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveLoginBonusCampaignHistoryData : DataBasis

@@ -72,7 +72,7 @@ internal sealed class RollBookDetail : MonoBehaviour, IMenuDisp
 		OLD,
 		FUTURE,
 		TODAY,
-		NOT_RECEIVED = FUTURE	// (the roll book's name for a day not received yet)
+		NOT_RECEIVED = FUTURE
 	}
 	internal sealed class ItemData
 	{

@@ -15,7 +15,7 @@ internal sealed class MessageUserMakeChar : MenuMessageBase
         Request = sendData;
     }
 
-    /// <summary>アピール(作成したキャラクターを公開する)か (version drift: CharacterMakeContent sets it)</summary>
+    /// <summary>アピール(作成したキャラクターを公開する)か</summary>
     internal bool appeal;
 
     [

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// クラス報酬 (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.class_awards (kept in GameManager); the class result pop-up
-/// (ClassResult) and the all-result screen list their delivered items (user_delivery_items).</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveClassAwardData : DataBasis
@@ -14,8 +12,6 @@ internal sealed class ReceiveClassAwardData : DataBasis
 
 /// <summary>
 /// レイド報酬 (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.raid_awards; RaidResultMenu shows the raid (raid_id) and
-/// the delivered items.</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveRaidAwardData : DataBasis
@@ -27,8 +23,6 @@ internal sealed class ReceiveRaidAwardData : DataBasis
 
 /// <summary>
 /// 期間ランキング報酬 (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.term_ranking_awards; TermRankingResult shows the ranking
-/// (term_ranking_id), the class points, the player's, team's and in-team ranks and which of them got an award.</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveTermRankingAwardData : DataBasis
@@ -56,9 +50,6 @@ internal sealed class ReceiveTermRankingAwardData : DataBasis
 
 /// <summary>
 /// コース (クール) リセットの報酬 (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.cour_reset_awards; LvResetResult shows the class before the
-/// reset (class_id), the last class points or level, and the awards with their steps (cp_reset_awards /
-/// cp_reset_cps, lv_reset_awards / lv_reset_levels).</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveLvResetAwardData : DataBasis
@@ -74,8 +65,6 @@ internal sealed class ReceiveLvResetAwardData : DataBasis
 
 /// <summary>
 /// 総合成績 (サーバから).
-/// <para>Written from its callers: MessageUserReceiveBonus.all_result_data; AllResultAdditionalContent shows the job
-/// and its level and the final counts (class ranking, friends, missions, quests, gachas, events).</para>
 /// </summary>
 [Serializable]
 internal class ReceiveAllResultData : DataBasis
@@ -94,8 +83,6 @@ internal class ReceiveAllResultData : DataBasis
 
 /// <summary>
 /// 過去の総合成績 (サーバから).
-/// <para>Written from its callers: MessageUserGetAllResults; AllResultContent / AllResultAdditionalContent show it as a
-/// total result (it is one) with the level and the NPC bond reached.</para>
 /// </summary>
 [Serializable]
 internal sealed class ReceiveAllResultHistoryData : ReceiveAllResultData

@@ -60,7 +60,6 @@ internal class AIFsmState_RaidMissionController_Ready_GoSign : AIFsmState
 			}
 			else
 			{
-				// mend: the opening raid's dialogue that gives its go sign starts only once its players are in the battle
 				instance.goSign = true;
 			}
 			this.TransitionValue = 6;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// tryParse の型引数付き版（呼び出し側に tryParse&lt;int&gt;(...) の形があるため）
+/// tryParse の型引数付き版
 /// </summary>
 abstract partial class SerializeDataBase
 {

@@ -1,7 +1,5 @@
 /// <summary>
 /// SEの置き場所 (SeData.place の値).
-/// <para>Written from its callers (SoundUtility): an SE either ships in the app (loaded with Resources.Load) or is an
-/// external resource downloaded later.</para>
 /// </summary>
 internal static class SECategory
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ボイスのラベルから AudioClip を得る.
-/// <para>Written from its callers (SoundManager's stacked voices, EnemyCommonData.Speak): a label is a voice key of
-/// PcVoiceDatabase or NpcVoiceDatabase, or else a resource path of its own.</para>
 /// </summary>
 internal static class VoiceDefinition
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 /// <summary>
 /// 実時間（Time.timeScale に左右されない）で待つ.
-/// Written from its callers: yield return StartCoroutine(GetRealTime.WaitForSecondsByRealTime(t)).
 /// </summary>
 internal static class GetRealTime
 {

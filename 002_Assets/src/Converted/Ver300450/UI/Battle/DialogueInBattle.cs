@@ -20,7 +20,7 @@ internal class DialogueInBattle : MonoBehaviour
     {
         Player = 0,
         Company,
-        Friend = Company,	// 旧版の名前 (PlayerCharacterOnMission)
+        Friend = Company,
 
         Max
     }

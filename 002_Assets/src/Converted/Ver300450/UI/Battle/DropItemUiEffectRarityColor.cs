@@ -2,8 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ドロップアイテムのエフェクトの色 (レアリティ別).
-/// <para>Missing from the first commit, written from its caller DropItemUiEffect (which tints the common drop
-/// particles with it, and uses its own purple for Uncommon).</para>
 /// </summary>
 internal static class DropItemUiEffectRarityColor
 {

@@ -1,6 +1,3 @@
-// CancelFlag and IsDeleteInQuest (missing from the first commit, written from their caller QuestListItem, which
-// compares the quest master's `cancel_flag` and a requirement's `isDelete` (both Bool) with their default). They
-// stand for those flags' own types in another version: their default is Bool.False.
 internal struct CancelFlag
 {
 	public static implicit operator Bool(CancelFlag flag)

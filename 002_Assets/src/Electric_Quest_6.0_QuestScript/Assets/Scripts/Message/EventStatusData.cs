@@ -1,5 +1,3 @@
-// EventStatusData (missing from the first commit, written from its callers): one story event's state for the
-// player, as the server sends it in "user_events" / "user_event" (keyed by event_id).
 using System;
 
 [Serializable]

@@ -2,9 +2,6 @@ using System;
 
 /// <summary>
 /// 「いいね」で得たポイントの内訳 (サーバから).
-/// <para>Written from its callers: MessageFriendLike.detail / target_detail (the player's and the other player's);
-/// MenuDialogLikeResult shows, for each, the friend points, class points and bond points got with their bonus
-/// (totals and bonuses), and marks the team, friend and level-up bonuses that applied.</para>
 /// </summary>
 [Serializable]
 internal sealed class FriendLikePointDetailData : DataBasis

@@ -1,6 +1,3 @@
-// HostNameAttribute, IsKeyAttribute and PackageAttributeExtensions (missing from the first commit, written from
-// Server.cs and their callers). The host names the Server enum carries are not called: every kind of server
-// resolves to the one host the setting names (NetworkDefinition.GameServerHost, the stand-in on 127.0.0.1).
 using System;
 
 /// <summary>地域ごとのホスト名</summary>

@@ -5,5 +5,5 @@ internal enum Sex
 	[NameText("C_PARAMETER_SEX_WOMAN")]
     Woman, 
 	LimitValue,
-	None = 0	// (not chosen yet)
+	None = 0
 }

@@ -5,5 +5,5 @@ internal enum ShopSaleStatus
 	DiscountSale,
 	LimitValue,
 	Normal = Non,
-	OffSale = LimitValue + 1	// (held back from sale: not a status of this version's data)
+	OffSale = LimitValue + 1
 }

@@ -10,5 +10,5 @@ internal enum SymbolType
 	[NameText("C_PARAMETER_PAYMENT_METHOD_TYPE_AGITO_SYMBOL")]
 	Agito,
 	LimitValue,
-	None = Non	// (the callers' name for no symbol)
+	None = Non
 }

@@ -1,6 +1,3 @@
-// Game class TipConditionUtility (missing from the first commit): written from its callers (part "start").
-// Which loading tip to show, from the content being left and the content being opened (by class name).
-// The rule is read from how ResidentTopView uses each TipCondition (guess where no caller fixes it).
 using System;
 
 /// <summary>

@@ -1,7 +1,3 @@
-// The game's AvatarController (not RAIN.Motion.AvatarController), written from its callers (GameManager,
-// MissionController, Preload, CombatCharacterData, HomeContent*, EvlatroPlayer, CharacterMakeContentAvatar,
-// MenuContentBase, _MenuUtility…): holds an avatar built from an AvatarInformation (body and weapon objects as
-// children named after their AvatarObjectPart), its animator controllers and animator parameters.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-// Written from its callers (AvatarInformation, TestAvatarContent, TestAvatarParameterListItem): names and ids of
-// the avatar model's parts.
 internal static class AvatarDefinition
 {
 	/// <summary>装備していない部位の id (負の id はこれ以外は不正).</summary>

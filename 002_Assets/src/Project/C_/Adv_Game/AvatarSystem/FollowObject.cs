@@ -1,4 +1,3 @@
-// Written from its caller (AvatarInformation): keeps an attached part (a weapon) on the joint it follows.
 using UnityEngine;
 
 internal sealed class FollowObject : MonoBehaviour

@@ -1,5 +1,3 @@
-// Written from its caller (AvatarInformation): GameObject forms of Utility's hierarchy helpers
-// (GetSetComponent is start's GameObjectGetSetComponent).
 using UnityEngine;
 
 internal static class GameObjectExtensions

@@ -138,7 +138,6 @@ internal class MenuContentBase : StandardContentAdapterForNGUI
 		this.listControl.Add(base.LocalControl);
 		base.LocalControl = sw;
 	}
-	// Callers that name the argument (value:, flag:, f:) — version drift: same as SetControl(bool sw).
 	internal void SetControl(bool value, byte unused = 0) { this.SetControl(value); }
 	internal void SetControl(bool flag, sbyte unused = 0) { this.SetControl(flag); }
 	internal void SetControl(bool f, short unused = 0) { this.SetControl(f); }

@@ -1,6 +1,3 @@
-// Game class UIRootEx (missing from the first commit): written from its callers (part "start").
-// NGUI's UIRoot with the game's screen-ratio helpers: the UI is laid out on manualWidth x manualHeight
-// (960x640) and grows in height when the screen is taller than that ratio.
 using UnityEngine;
 
 /// <summary>

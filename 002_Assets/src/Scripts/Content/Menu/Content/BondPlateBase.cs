@@ -1,6 +1,3 @@
-// BondPlateBase (missing from the first commit, written from its callers: ItemSynthContentDialogResultSuccessBond,
-// ItemSynthContentDialogResultReinforce, NPCListContentPrefabRecordlist): the plate that shows an NPC's bond value
-// and bond rank name, and counts the value up from before to after when run.
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-// ItemSynthContent (missing from the first commit): written from its callers (ItemSynthContentSub*, ItemSynthContentDialog*,
-// ItemSynthContentRecord*, ItemSynthContentDelivery, MenuContentBase, HomeContentOtherMenu, RaidContent).
 using UnityEngine;
 using System;
 using System.Collections;

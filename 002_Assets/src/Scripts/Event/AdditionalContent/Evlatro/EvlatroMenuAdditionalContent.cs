@@ -71,7 +71,7 @@ internal class EvlatroMenuAdditionalContent : AdditionalContentAdapterForNGUI
 	}
 
 	/// <summary>
-	/// アドベンチャー後にメニューを再開する (version drift: AdventureManager calls it)
+	/// アドベンチャー後にメニューを再開する
 	/// </summary>
 	internal void PlayResident( CommonDirFunctionParameter param )
 	{

@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// コンテンツ内の全ラベル・スプライトの設定.
-/// <para>Written from its callers (HomeAdditionalContent, EvlatroMenuAdditionalContent, QuestList/MissionResult
-/// contents, MapObjectSetter, MenuUtility): sits on a content's root and, when asked, runs every UILabelSetter
-/// and UISpriteSetter below that root, or below a given object (records added after the content started).</para>
 /// </summary>
 internal class ContentAllSetter : MonoBehaviour
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// アイテムのレアリティに合わせたウィンドウ.
-/// <para>Written from its callers (MenuDialogItemSub*, MenuDialogMaterialDetail): SetRarity(item) picks the window
-/// of the item's rarity (the rarity window sprite names MenuDialogAwardDetail uses; Common keeps the prefab's window);
-/// Height is the window's height.</para>
 /// </summary>
 internal class RarityWindowSetter : WindowSetter
 {

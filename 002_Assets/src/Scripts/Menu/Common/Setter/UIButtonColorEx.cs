@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// 押した時にボタンを光らせる (加算の割合をトゥイーンする).
-/// <para>Written from its callers (MenuButtonSetterEffective, DeviceButton, HomeContentHome*Menu): InitSetting gives
-/// the additive shader, the brightest rate and the push/pop tweens (which report back through
-/// OnStartAdditiveRate/OnUpdateAdditiveRate/OnCompleteAdditiveRate); OnPress runs them; Init clears the glow.</para>
 /// </summary>
 internal class UIButtonColorEx : MonoBehaviour
 {

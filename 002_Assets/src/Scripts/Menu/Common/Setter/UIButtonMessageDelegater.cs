@@ -3,8 +3,6 @@ using UnityEngine;
 
 /// <summary>
 /// ボタンのタッチを delegate に渡す.
-/// <para>Written from its callers (AdventurePanelPicture/Narration/Chapter, EvlatroEventIconPoint,
-/// EventCameraController): which touch events (trigger, flags) go to onClick and onPress.</para>
 /// </summary>
 internal class UIButtonMessageDelegater : MonoBehaviour
 {

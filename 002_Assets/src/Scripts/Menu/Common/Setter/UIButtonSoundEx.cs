@@ -2,8 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ボタンの効果音 (SE キーで鳴らす).
-/// <para>Written from its callers (MenuButtonSetterSimple, DeviceButton, MenuRecordItemMini, HomeContentHomeMenu):
-/// the SE key and the touch event (trigger) that plays it through SoundUtility, as NGUI's UIButtonSound does.</para>
 /// </summary>
 internal class UIButtonSoundEx : MonoBehaviour
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// UILabel のフォントとテキストの設定.
-/// <para>Written from its callers (MenuUtility.LabelCreate / LabelFontSetup, LabelDoubleSetter,
-/// AdventureCommandKizuna, TutorialOpenSpaceMessage01, CharacterMake*): the label it sits on gets its font
-/// from FontManager by FontName and its text from TextDatabase by TextId.</para>
 /// </summary>
 internal class UILabelSetter : MonoBehaviour
 {

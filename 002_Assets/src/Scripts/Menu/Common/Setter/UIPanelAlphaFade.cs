@@ -3,9 +3,6 @@ using UnityEngine;
 
 /// <summary>
 /// パネルのアルファのフェード.
-/// <para>Written from its callers (Evlatro menus and icons, BattleTimerNum, BattleWaveNum, EvlatroSideMenu):
-/// alpha is the alpha of the UIPanel it sits on; FadeIn/FadeOut move it to 1/0 over fadeTime seconds, then call
-/// completeDelegate and the callbacks added; Reset stops a fade.</para>
 /// </summary>
 public class UIPanelAlphaFade : MonoBehaviour
 {
@@ -16,7 +13,7 @@ public class UIPanelAlphaFade : MonoBehaviour
 
 	private Action callbacks;
 
-	/// <summary>フェードインの設定 (CameraPointSetting waits its time).</summary>
+	/// <summary>フェードインの設定</summary>
 	internal FadeSetting fadeInSetting { get { return new FadeSetting { time = fadeTime }; } }
 
 	internal struct FadeSetting

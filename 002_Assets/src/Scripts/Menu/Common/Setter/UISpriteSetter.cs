@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// UISprite のアトラスとスプライトの設定.
-/// <para>Written from its callers (MenuUtility.SpriteCreate / ChangeSpriteTexture / IsTextureInAtlas,
-/// MenuButtonSetterSprite, Ability): the sprite it sits on gets its atlas from AtlasManager by AtlasName,
-/// its sprite by SpriteName, and keeps the size it was given (SpriteWidth/SpriteHeight) as a scale ratio.</para>
 /// </summary>
 internal class UISpriteSetter : MonoBehaviour
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ウィンドウ (下地・枠・飾り石のスプライト) の設定.
-/// <para>Written from its callers (MenuDialogItemError, MenuDialogAwardDetail, MenuDialogPrizeDetail, MenuInputDialog,
-/// QuestDetailDialog, QuestListItem, ItemSynth dialogs): the sprite names of the base, frame and stone, the size
-/// the three share, the base's type and colour, and the atlas they come from.</para>
 /// </summary>
 internal class WindowSetter : MonoBehaviour
 {

@@ -1,6 +1,3 @@
-// The mission result screen's other pages (missing from the first commit, written from their caller
-// MissionResultContent: Init / ReqDispIn / ReqDispOut / End, the bond page's current event, the battle friend's
-// avatar). Each page shows what ResultInfo holds for it in its labels and slides in and out with its tween.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +17,6 @@ internal abstract class MissionResultContentSubPage : MonoBehaviour
 	internal virtual void ReqDispIn()
 	{
 		ReqDisp(true);
-		// the next button comes in and takes taps, as the result page's does once it is in (OnTweenDispGroupGet, State.End)
 		content.ReqDispCommonButton(true);
 		content.SetEnableCommonButton(true);
 	}

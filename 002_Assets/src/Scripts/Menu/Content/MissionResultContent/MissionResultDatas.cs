@@ -1,6 +1,3 @@
-// Mission result data the server sends with the save-transaction replies (missing from the first commit, written
-// from their callers: MissionResultContent, MissionResultContentSubResult and the Message*SaveTransaction* replies).
-// Fields named like the JSON keys.
 using System;
 
 /// <summary>

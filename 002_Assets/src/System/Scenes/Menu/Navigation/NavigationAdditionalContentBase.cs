@@ -1,5 +1,3 @@
-// NavigationAdditionalContentBase (missing from the first commit): written from its callers
-// (NavigationMenuAdditionalContent, MissionController, NavigationManager): a navigation pop-up that runs once and reports its end.
 using UnityEngine;
 using System;
 using System.Collections.Generic;

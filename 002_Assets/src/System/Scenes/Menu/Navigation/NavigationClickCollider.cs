@@ -1,6 +1,3 @@
-// Game class NavigationClickCollider (missing from the first commit), written from its callers: the navigation
-// window's tap area. NavigationMenu turns it and its collider on while a navigation text shows; a tap on it goes
-// on to the NavigationMenu above it (its OnClick shows the next text or fades the window out).
 using UnityEngine;
 
 internal class NavigationClickCollider : MonoBehaviour

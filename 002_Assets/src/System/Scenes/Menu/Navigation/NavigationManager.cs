@@ -1,5 +1,3 @@
-// NavigationManager (missing from the first commit): written from its callers. Opens the navigation
-// pop-up (a character's message) for a NavigationID and keeps the one being shown.
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -63,7 +61,6 @@ internal sealed class NavigationManager
 		instance.isPauseTime = isPauseTime;
 		content.gameObject.SetActive(true);
 		content.StartEvent(onCompleted, option ?? new Dictionary<string, object>());
-		// "autoHide" 1 closes it after "hideTime" seconds (the battle's NPC lines, an ability's message)
 		object autoHide, hideTime;
 		if (option != null && option.TryGetValue("autoHide", out autoHide) && Convert.ToInt32(autoHide) == 1 && option.TryGetValue("hideTime", out hideTime))
 		{

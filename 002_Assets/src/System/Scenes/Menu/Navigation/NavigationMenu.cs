@@ -266,7 +266,7 @@ public class NavigationMenu : MonoBehaviour
         QueenBest,
         [Name("QUEEN_RELATIONSHIP_NORMAL")]
         Queen,
-        CLOSE = None,	// 旧版の名前 (MissionTutorialManager)
+        CLOSE = None,
     }
 
     /// <summary>

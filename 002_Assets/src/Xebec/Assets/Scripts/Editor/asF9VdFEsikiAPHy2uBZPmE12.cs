@@ -333,7 +333,7 @@ internal enum GameConstantValueType {
 internal enum GraphicsQuality {
     Low = 0,
     Normal = 1,
-    Medium = Normal,	// 旧版の名前 (MissionController: 中画質)
+    Medium = Normal,	// 中画質
     High = 2,
     LimitValue,
 }
@@ -424,7 +424,7 @@ internal enum HouseItemCategory {
     [NameText("C_PARAMETER_HOUSE_ITEM_CATEGORY_FURNISHING")]
     Furnishing = 2,
     LimitValue,
-    NULL = 0,	// (where the player is in the house is not known)
+    NULL = 0,
     NOP = NULL,
 }
 public interface IAdditionalContent : IContent {
@@ -556,8 +556,8 @@ internal enum InviteType {
     Receive = 0,
     [NameText("")]
     Conduct = 1,
-    BeInvited = Receive,	// (the invited side's reward)
-    FriendB = 2,	// (the planned friend invite: its reward is not shown as a panel)
+    BeInvited = Receive,
+    FriendB = 2,
 }
 internal enum ItemCategory {
     [NameText("C_PARAMETER_ITEM_CATEGORY_SYSTEM")]
@@ -593,13 +593,13 @@ internal enum Job {
     [NameText("C_PARAMETER_JOB_MAGIC_KNIGHT")]
     MagicKnight,
     LimitValue,
-    Alchemist,	// (the equipment comparison's job: a character with no job of the list)
+    Alchemist,
 }
 internal enum MPInitType {
     MPOffSettingOff = -1,
     MPOffSettingOn = 0,
     MPOnSettingOn = 1,
-    MPOnSettingOff = 2,	// (motion portraits can be shown, the setting starts off)
+    MPOnSettingOff = 2,
     MPOn = MPOnSettingOff,
 }
 internal enum MailMessageType {

@@ -1,6 +1,3 @@
-// Message's other half (missing from the first commit, written from its callers): the names the message classes
-// and their callers use for the members Message has under other names (version drift). Each stands for one:
-// the send data (Property_Send), the received data (Property_Receive), success, finished, error type, result.
 using System;
 using System.Collections;
 

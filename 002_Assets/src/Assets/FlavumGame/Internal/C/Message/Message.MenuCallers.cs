@@ -1,7 +1,3 @@
-// Message, more of its other half (missing from the first commit, written from its callers in the guild, ranking,
-// deck, item synth, raid, party select and result screens): older names of the request options and of the received data.
-// The options are kept on the message; this client sends every request the same way, so only `ignoreError`
-// changes what happens (no error popup).
 using System;
 
 internal abstract partial class Message

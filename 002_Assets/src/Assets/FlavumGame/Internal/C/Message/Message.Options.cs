@@ -1,9 +1,3 @@
-// Message's other half, continued (missing from the first commit, written from the menus that use them): more
-// names the callers use for the result and the received data (version drift), and the options a menu sets on a
-// message before it runs it. Those about the error dialog go to IsAutoErrorDialog; the others (indicator, retry,
-// loading screen, dummy data, revision...) only change how the original client showed the exchange or what it
-// sent when testing: this client keeps the setting and sends the message the same way. (Message.MenuCallers.cs,
-// written by menu-b, holds the others of these names.)
 using System;
 using System.Collections;
 

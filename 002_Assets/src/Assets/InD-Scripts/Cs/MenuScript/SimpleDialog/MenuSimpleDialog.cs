@@ -30,7 +30,7 @@ internal sealed class MenuSimpleDialog : MonoBehaviour, IMenuDisp
 	internal enum Result
 	{
 		None = 0,
-		Default = None,	// 旧版の名前 (BattleInterruptWindow: まだ押されていない)
+		Default = None,	// まだ押されていない
 
 		Button1 = 1,
 		Button2 = 2,

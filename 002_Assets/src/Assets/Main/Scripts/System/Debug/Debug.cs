@@ -1,6 +1,3 @@
-// Game class Debug (missing from the first commit): written from its callers (part "start").
-// It lives in the global namespace, so inside the game it is found before UnityEngine.Debug;
-// every message is handed to UnityEngine.Debug.
 using System;
 
 using UnityEngine;

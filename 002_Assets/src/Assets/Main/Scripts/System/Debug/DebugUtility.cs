@@ -1,4 +1,3 @@
-// Game class DebugUtility (missing from the first commit): written from its callers (part "start").
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-// Game class DumpLog (missing from the first commit): written from its callers (part "start").
 using System.Text;
 
 /// <summary>

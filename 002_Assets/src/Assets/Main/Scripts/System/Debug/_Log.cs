@@ -1,6 +1,3 @@
-// Game class _Log (missing from the first commit): written from its callers (part "start").
-// Short trace logs in colours, handed to the game's Debug.
-
 /// <summary>
 /// 追跡用の短いログ（色分け）
 /// </summary>

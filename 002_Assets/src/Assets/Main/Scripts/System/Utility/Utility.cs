@@ -1,4 +1,3 @@
-// Game class Utility (missing from the first commit): written from its callers (part "start").
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -745,7 +745,6 @@ internal sealed class RightMenu : MonoBehaviour
 		}
 	}
 
-	// (the callers' form naming withSound: the button is lit with its select sound)
 	internal void SetSelectEffect(string name, int groupId, bool withSound, bool sw = true)
 	{
 		SetSelectEffect(name, groupId, sw);

@@ -4,10 +4,6 @@ using System.Reflection;
 
 /// <summary>
 /// 自分のプロフィール画面.
-/// <para>Written from its callers: HomeContentOtherMenu opens it; MenuContentBase loads its map (mapKey,
-/// mapParent) and, when the profile it shows is closed, goes back to HomeContent; ProfileAdditionalContent gives its
-/// right menu the Home back button. It shows the player's own ProfileAdditionalContent (MenuContentBase
-/// RunProfileContent with the player's user id).</para>
 /// </summary>
 internal sealed class MyProfileContent : MenuContentBase
 {

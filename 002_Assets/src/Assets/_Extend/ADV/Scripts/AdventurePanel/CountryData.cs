@@ -1,4 +1,3 @@
-// AdventurePanelBG names the namespace CountryData in a using but calls nothing from it.
 namespace CountryData
 {
 }

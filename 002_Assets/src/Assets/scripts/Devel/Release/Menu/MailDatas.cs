@@ -2,9 +2,6 @@ using System;
 
 /// <summary>
 /// メール 1 通 (サーバから). 受け取ったメール (MailSendData) と送ったメール (MailRecipientData) の共通部分.
-/// <para>Written from its callers: MessageMailReceiveBothWays merges both kinds by created_at; MenuRecordMail shows
-/// the other player (userId, userName: the sender of a received mail, the recipient of a sent one), the kind
-/// (type), the text (message) and the time, and the mail dialogs delete and reply by id.</para>
 /// </summary>
 [Serializable]
 internal abstract class MailData : DataBasis
@@ -23,7 +20,6 @@ internal abstract class MailData : DataBasis
 
 /// <summary>
 /// 受け取ったメール (送り主付き).
-/// <para>Written from its callers: MessageMailReceive.mails, MessageMailReceiveBothWays.receive_mails.</para>
 /// </summary>
 [Serializable]
 internal sealed class MailSendData : MailData
@@ -38,8 +34,6 @@ internal sealed class MailSendData : MailData
 
 /// <summary>
 /// 送ったメール (宛先付き).
-/// <para>Written from its callers: MessageMailReceiveSent.mails, MessageMailReceiveBothWays.sent_mails; MenuRecordMail
-/// marks it as sent (mailData is MailRecipientData).</para>
 /// </summary>
 [Serializable]
 internal sealed class MailRecipientData : MailData

@@ -6,12 +6,6 @@ using System.Reflection;
 
 /// <summary>
 /// 一覧の絞り込み・並べ替え・一括売却の帯.
-/// <para>Written from its callers: the item box, item synth, deck and guild member lists create it (Create, Init
-/// with what the list shows and the object that gets its messages), show it with the list (ReqDisp,
-/// IsDispInEnd/IsDispOutEnd, tween, anchor), hand it their records to sort (Filtering), switch the bulk sale on and
-/// off (OnClickButtonBundleSellLeft, IsBundleSell, RenewDispTop) and sell through it (RunBundleSell). It sends the
-/// list OnMenuFilterSortBundleSellFiltering / ChangeModeSell / ChangeModeNormal / ClickSell. The chosen filter and
-/// sort of each list are kept in SaveData (filterType… / sortType… fields, Max = not chosen yet).</para>
 /// </summary>
 internal class MenuFilterSortBundleSell : MonoBehaviour, IMenuDisp
 {

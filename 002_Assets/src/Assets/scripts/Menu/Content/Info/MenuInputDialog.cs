@@ -53,7 +53,7 @@ internal sealed class MenuInputDialog : MonoBehaviour , IMenuDisp
 		Button2,
 
 		Max,
-		INIT = None,	// (not answered yet)
+		INIT = None,
 	}
 	
 	//------------------------------------------------------------------------------

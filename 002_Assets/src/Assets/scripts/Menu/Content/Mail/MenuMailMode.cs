@@ -1,5 +1,5 @@
 /// <summary>
-/// メールの表示モード (旧版の名前): MenuMailDialog が記録 (MenuRecordMail) のモードと比べます.
+/// メールの表示モード: MenuMailDialog が記録 (MenuRecordMail) のモードと比べます.
 /// </summary>
 internal static class MenuMailMode
 {

@@ -1,5 +1,3 @@
-// Names that menu-b's files (and the party select they open) import with `using` (namespaces, or alias targets) but never call anything in:
-// declared empty here so the imports resolve. Nothing reads them.
 namespace Network { }
 namespace _TermRanking.DataStore { }
 namespace _TermRanking.MenuMessage { }
@@ -38,5 +36,4 @@ internal static class SoundBankMasterUtility
 	internal enum Vorbis { }
 }
 
-// HomeContentNpc / TutorialHomeContentDelivery: `using UserProfileResponse = UserProfileGetProfileResponse;`
 internal static class UserProfileGetProfileResponse { }

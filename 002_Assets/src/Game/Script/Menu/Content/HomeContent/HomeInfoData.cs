@@ -3,11 +3,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// ホームの情報 (サーバから; GameManager.HomeInfoData に置かれる).
-/// <para>Written from its callers: MessageHomeGetHomeInfo's reply derives from it; the home screens, the status gauge
-/// and the raid screen read the raid in progress (raid_id, raid_state, IsConditionRaidStateValid), the vote results
-/// (decision_results, decision_flg), the home menu's badges (delivery_cnt, friend_request_cnt, new_point_history_count,
-/// mail_cnt, team_board_message_cnt) and the notices (maintenance_info: the ones in their period, by kind, and the
-/// first one to show in a place); the mission start replaces the maintenance and announcement notices.</para>
 /// </summary>
 [Serializable]
 internal class HomeInfoData : DataBasis
@@ -97,9 +92,6 @@ internal class HomeInfoData : DataBasis
 
 /// <summary>
 /// お知らせ 1 件 (メンテナンス・告知・重要・予定; サーバから).
-/// <para>Written from its callers: HomeInfoData.maintenance_info and the mission start's maintenance_info; the status
-/// gauge shows its text and kind (category) and counts down to its start (start_at); the raid screen warns of a
-/// maintenance starting soon (GetStartTimeLeft); the home menu opens its page (url).</para>
 /// </summary>
 [Serializable]
 internal sealed class MaintenanceInfoData : DataBasis

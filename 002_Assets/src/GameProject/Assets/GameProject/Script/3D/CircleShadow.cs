@@ -1,6 +1,3 @@
-// Written from its callers (EvlatroContent, TutorialHomeContent, AllResultContent): the round shadow under each
-// animated model of a scene, used when the graphics setting asks for round shadows (drawn by the engine; the
-// component marks the model).
 using UnityEngine;
 
 internal sealed class CircleShadow : MonoBehaviour

@@ -1,4 +1,3 @@
-// EvlatroContent names the namespace DatabaseTables in a using but calls nothing from it.
 namespace DatabaseTables
 {
 }

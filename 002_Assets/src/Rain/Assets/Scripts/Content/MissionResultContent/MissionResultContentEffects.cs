@@ -1,7 +1,3 @@
-// Two small effects of the mission result screen (missing from the first commit, written from their callers:
-// MissionResultContentSubResult / SubScore, LevelupDialogAdditionalContent, HomeAdditionalContentEpisodeOpen,
-// MenuBgSynthDemo). Both run on the frame loop: the big message shows for a while and then reports its end;
-// the alpha-scale animation grows a number in from a larger scale and fades it in.
 using UnityEngine;
 
 /// <summary>

@@ -37,7 +37,7 @@ internal sealed class ShopContent : MenuContentBase
         ShopSymbolGold,
         ShopSymbolAgito,
         Recommend,
-        StarPointCategoryConsume,   // (star point shops: not in this version; the delivery opens the crystal shop for them, and for Max, the shop's default)
+        StarPointCategoryConsume,
         Max,
     }
 

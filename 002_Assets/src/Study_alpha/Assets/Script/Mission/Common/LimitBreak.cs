@@ -2,7 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// リミットブレイクのゲージ. 通常攻撃が当たる/受けると溜まる.
-/// Written from its callers (Damage: ChargeByHit, ChargeByMeleeDamage; tutorial check: canBreakLimit; LimitBreakButton).
 /// </summary>
 internal class LimitBreak : MonoBehaviour
 {

@@ -13,7 +13,6 @@ internal sealed class SaveData : DataBasis
 {
 	internal static readonly int INITIAL_VERSION = 0x0000;
 	internal static readonly int VERSION = 0x0005;
-	// Version drift: AbilityEffect_3001351 / 3001251 compare graphicsQuality with these older names (FAST = lowest quality).
 	internal static class GraphicsQualitiy { internal const GraphicsQuality Low = GraphicsQuality.Low; }
 	internal static class GRAPHICS_QUALITY { internal const GraphicsQuality FAST = GraphicsQuality.Low; }
 	
@@ -52,7 +51,6 @@ internal sealed class SaveData : DataBasis
 	internal CameraControll battleCameraControll = CameraControll.Normal;
 	internal CameraControll evlatroCameraControll = CameraControll.Normal;
 	internal CameraControll homeCameraControll = CameraControll.Normal;
-	/// <summary>(callers reading the options as save.option.xxx: the options are the save data's own fields)</summary>
 	internal SaveData option { get { return this; } }
 	
 	// サウンド

@@ -1,5 +1,3 @@
-// SaveDataManager's other half (missing from the first commit, written from its callers): the names the game
-// uses for the save data (a copy, as saveData gives) and for saving, clearing and deleting it.
 internal sealed partial class SaveDataManager
 {
 	internal static SaveData SaveData { get { return saveData; } set { saveData = value; } }
@@ -58,7 +56,7 @@ internal sealed partial class SaveDataManager
 		DeleteFile();
 	}
 
-	// 旧版の使い方: SaveDataManager.Instance をそのままセーブデータとして読む
+	// SaveDataManager.Instance をそのままセーブデータとして読む
 	// (EnemyCommonData, MissionCamera: `SaveData d = SaveDataManager.Instance;`, 戦闘の処理: `SaveDataManager.Instance.battleSpeed`)
 	public static implicit operator SaveData(SaveDataManager manager)
 	{
@@ -71,7 +69,6 @@ internal sealed partial class SaveDataManager
 		set { saveData.battleSpeed = value; }
 	}
 
-	// (HomeCameraController: `SaveDataManager.Instance.option.homeCameraControll`, EventCameraController, MenuStatusUserDataGauge)
 	internal SaveData option
 	{
 		get { return saveData; }

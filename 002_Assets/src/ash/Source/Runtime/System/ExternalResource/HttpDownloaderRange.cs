@@ -9,9 +9,6 @@ using UnityEngine;
 
 /// <summary>
 /// Range 指定で続きから落とせるダウンローダー (1ファイル1オブジェクト).
-/// <para>Written from its callers (ExternalResourceManager: the downloader component of a DLAmountStatistics,
-/// RequestCancel, the static IsOccuredIOException watched by CheckDownloaderInternalError). The transfer runs on a
-/// worker task; the coroutine Download() waits for it on the frame loop and updates the statistics' amount.</para>
 /// </summary>
 internal sealed class HttpDownloaderRange : MonoBehaviour
 {

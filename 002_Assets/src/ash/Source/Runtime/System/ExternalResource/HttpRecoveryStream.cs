@@ -2,8 +2,6 @@ using System.IO;
 
 /// <summary>
 /// 途中まで落としたファイル (レジューム用) の状態を調べる.
-/// <para>Written from its caller (DLAmountStatistics.MakeURL_and_ResumeFilePath): how much of a resumable download is
-/// already on disk, so that the download goes on from there (HttpDownloaderRange asks for the rest with a Range header).</para>
 /// </summary>
 internal static class HttpRecoveryStream
 {

@@ -5,10 +5,6 @@ using System.Reflection;
 
 /// <summary>
 /// ヘルプ画面.
-/// <para>Written from its callers: HomeContentOtherMenu opens it; HelpCategoryListItem (a category of
-/// HelpCategoryDatabase.HelpCategoryList) calls OnClickHelpCategoryPanel, which lists that category's helps;
-/// HelpCategorySubListItem calls OnClickHelpPanel, which shows the help's title and text. The right menu's back
-/// button goes back one step (text → list → categories → the screen it came from).</para>
 /// </summary>
 internal sealed class HelpContent : MenuContentBase
 {

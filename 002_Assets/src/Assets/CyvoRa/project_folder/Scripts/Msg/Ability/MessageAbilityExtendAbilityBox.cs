@@ -1,5 +1,3 @@
-// MessageAbilityExtendAbilityBox (missing from the first commit, written from its callers MenuDialogItem and
-// MenuDialogItemErrorExtension): extends the ability box, as MessageItemExtendItemBox does the item box.
 using System;
 using System.Reflection;
 

@@ -1,6 +1,5 @@
 /// <summary>
-/// 旧版の名前: キャラクターのモデルの種類 (PlayerCharacterOnMission.ModelType).
-/// Written from its callers (Mission/RaidFriendAIModelFsm_BattleAttack_RainTrace: CharacterModelType.Enemy).
+/// キャラクターのモデルの種類 (PlayerCharacterOnMission.ModelType).
 /// </summary>
 internal static class CharacterModelType
 {

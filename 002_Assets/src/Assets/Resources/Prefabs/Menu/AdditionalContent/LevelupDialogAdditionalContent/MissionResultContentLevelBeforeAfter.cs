@@ -1,6 +1,3 @@
-// Game class MissionResultContentLevelBeforeAfter (missing from the first commit), written from its callers: the
-// level up dialog's "Lv before -> after" group. It is set up with the levels (or the job levels and the job's
-// icon), slides in (ReqFirstIn), moves to the dialog (ReqToDialogObject) and then reports IsComplete().
 using UnityEngine;
 
 /// <summary>

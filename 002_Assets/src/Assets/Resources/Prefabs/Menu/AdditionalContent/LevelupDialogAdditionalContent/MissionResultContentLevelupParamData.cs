@@ -1,5 +1,3 @@
-// Game class MissionResultContentLevelupParamData (missing from the first commit), written from its callers: one
-// record of the level up dialog's list of parameters that changed (its name, the value before and after).
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-// MessageVersionValue (missing from the first commit, written from its caller MessageMasterGetMasters):
-// the server date the master data is keyed with (UTC, yyyyMMdd, from the server clock GameManager keeps).
 using System;
 
 internal static class MessageVersionValue

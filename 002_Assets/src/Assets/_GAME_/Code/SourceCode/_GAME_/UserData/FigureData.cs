@@ -1,5 +1,3 @@
-// FigureData (missing from the first commit, written from its callers): the figure parts (skin and hair colour,
-// face, hair) the player has on, by owned-item id, as the server sends them in "user.figure".
 using System;
 
 [Serializable]

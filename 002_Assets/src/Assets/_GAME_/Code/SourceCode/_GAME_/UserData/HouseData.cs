@@ -1,5 +1,3 @@
-// HouseData (missing from the first commit, written from its callers): the room and furnishing the player has
-// set in the house, by owned-item id ("user.house"); with nothing set the category's first master item shows.
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,5 @@
 /// <summary>
 /// ミッションに同行するメンバー（フレンド・チームメンバー・ゲスト）の情報.
-/// Written from its callers (MessageMissionGetCandidates.ChangeList, MenuContentMemberSelectBase, MemberSelect,
-/// MenuRecordMember(Candidate), MissionController, MissionResultContent, MenuContentBase.RunLike).
 /// </summary>
 internal class MissionGuestData
 {

@@ -1,5 +1,3 @@
-// UserBoostData (missing from the first commit, written from its callers): a boost (exp, gill, class point)
-// the player has running, as the server sends it in "user.boosts": its rate (factor) and when it ends.
 using System;
 
 [Serializable]

@@ -1,5 +1,3 @@
-// UserData (missing from the first commit, written from its callers): the player's own record as the server
-// sends it in every reply's "user" (fields named like the JSON keys), and the values the game reads from it.
 using System;
 using System.Collections.Generic;
 

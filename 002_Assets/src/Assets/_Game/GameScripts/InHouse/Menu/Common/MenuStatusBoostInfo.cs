@@ -3,10 +3,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// ステータス欄のブースト (使用中の経験値・ギル・CP ブースト) 表示.
-/// <para>Written from its callers: MenuStatusUserDataGauge creates it under its boost parent
-/// (Create, Init with where it sits, its base sprite and the boost atlas) and renews it (UpdateBoostInfoItemList)
-/// when the boosts change; RaidContent puts it at the top with the raid base. Each boost in use
-/// (MenuUtility.GetUseItemBoostData) gets a MenuBoostTimer.</para>
 /// </summary>
 internal class MenuStatusBoostInfo : MonoBehaviour
 {

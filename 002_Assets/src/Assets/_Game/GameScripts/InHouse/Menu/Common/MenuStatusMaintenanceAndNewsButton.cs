@@ -3,11 +3,6 @@ using System;
 
 /// <summary>
 /// ステータス欄のお知らせ (メンテナンス・告知) ボタン.
-/// <para>Written from its callers: MenuStatusUserDataGauge makes one per notice to show (Init with the notice's
-/// id, category and text, where it sits, and what to call when it opens or closes), opens the first unseen one
-/// (Open), closes the others (Close) and asks which are open (IsDispOpen, dataId). Tapping it opens or closes
-/// its text; a notice once opened is kept in the save data (infomationViewFlag), which the gauge reads so as not
-/// to open it again.</para>
 /// </summary>
 internal class MenuStatusMaintenanceAndNewsButton : MonoBehaviour
 {

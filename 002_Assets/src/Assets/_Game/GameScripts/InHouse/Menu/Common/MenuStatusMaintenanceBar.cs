@@ -2,9 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// ステータス欄のメンテナンス予告の帯.
-/// <para>Written from its callers: MenuStatusUserDataGauge makes it for the first maintenance to show in the menu and
-/// sets it again when that maintenance's start changes (Init with the start, the kind and the atlas;
-/// maintenanceTime). It shows the time left until the start (MenuUtility.GetRestTimeString).</para>
 /// </summary>
 internal class MenuStatusMaintenanceBar : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-// MissionSelectContent (missing from the first commit): written from its callers (MenuContentMemberSelectBase,
-// MenuContentBase, MissionSelectContentDelivery, HomeContentHomeMenu/RightMenu/OtherMenu, MissionResultContent, GameManager).
 using UnityEngine;
 using System;
 using System.Collections;

@@ -1,8 +1,3 @@
-// MissionSelectContentSubAreaStage (missing from the first commit; MissionSelectContent.subAreaStage, the sub-scene of
-// SubScene.AreaStage/EventStage): written from what its callers need. MenuContentMemberSelectBase reads the content's
-// selectStageMissionData, set by no first-commit line but a delivery with a mission id; the callers that open mission
-// select pass an area id (or nothing). This sub lists the stages (missions) of the selected area as rows and a tap
-// on a row picks its mission and goes on to the party select (SubScene.Friend).
 using UnityEngine;
 using System;
 using System.Collections;

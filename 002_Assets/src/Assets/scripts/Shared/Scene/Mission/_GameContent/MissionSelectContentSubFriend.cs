@@ -1,7 +1,3 @@
-// MissionSelectContentSubFriend (missing from the first commit): written from its callers (MenuContentMemberSelectBase,
-// RaidContent, RaidContentSubFriend derives from it): the party-select sub-scene holding the member and bond pickers.
-// Its start gets the candidates (MenuContentMemberSelectBase.RunMessageMissionGetCandidates; the raid's come with its
-// status) and starts the member picker with them (MemberSelect.RunInit, SetupMissionData: nothing else calls them).
 using UnityEngine;
 using System;
 using System.Collections;

@@ -31,6 +31,5 @@ internal enum AccessoryAttachPoint
 	[LabelAttribute("HeadAcce_TopRight")]
 	[AvatarMeshAttribute(AvatarMeshPart.Hair)]	Head_TopRight = 27,
 	LimitValue = 28,
-	// 呼び出し側が使う別名 (版の違い)
 	NONE = Non,
 }

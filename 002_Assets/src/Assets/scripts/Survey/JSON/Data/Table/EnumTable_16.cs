@@ -11,6 +11,5 @@ internal enum BattleNpcDialogueHappenTimingType
 	RaidBossInsert3 = 8,
 	RaidBossTimeOut = 9,
 	LimitValue = 10,
-	// Older names still used by the mission and raid code (same values).
 	BattleOpening = BattleStart, START = BattleStart, END = BattleEnd, RARE = RareEnemyPop, REINFORCEMENT = Reinforcement, TIMEOUT = RaidBossTimeOut, MAX = LimitValue
 }

@@ -28,6 +28,5 @@ internal enum AccessoryDisplayOffParts
 	[IntValueAttribute(56)]
 	OtherMask = 13,
 	LimitValue = 14,
-	// 呼び出し側が使う別名 (版の違い)
 	None = Non,
 }

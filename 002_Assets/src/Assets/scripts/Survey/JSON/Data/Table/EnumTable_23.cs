@@ -43,6 +43,5 @@ internal enum ConsumableItemCategory
 	BoostGill = 23,
 	BoostClassPoint = 24,
 	LimitValue = 25,
-	// 呼び出し側が使う別名 (版の違い)
 	UseBossToken = ReserveA,
 }

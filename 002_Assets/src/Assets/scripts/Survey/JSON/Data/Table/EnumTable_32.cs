@@ -19,6 +19,5 @@ internal enum EquippableItemCategory
 	[NameTextAttribute("C_PARAMETER_EQUIPPABLE_ITEM_CATEGORY_CLOTHES_MATERIAL")]
 	ClothesMaterial = 101,
 	LimitValue = 102,
-	// 呼び出し側が使う別名 (版の違い)
 	Max = Pendant + 1,
 }

@@ -57,7 +57,6 @@ internal enum AvatarControllerType
 	[AvatarResourceNameAttribute("Character/character_{0:d2}/Controllers/all_result_{4}")]
 	AllResult = 28,
 	LimitValue = 29,
-	// 呼び出し側が使う別名 (版の違い)
 	HomeRest_001 = Home_001,
 	HomeVisit_000 = HomeVisit_001,
 	HomeVisitSingle_000 = HomeVisitAfter_a_1,

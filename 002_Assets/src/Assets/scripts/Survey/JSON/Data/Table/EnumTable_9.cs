@@ -33,7 +33,6 @@ internal enum AvatarTexturePart
 	[AvatarTextureNameAttribute("Character/character_{0:d2}/Models/mask/mask_{1:d3}_{2:d2}{4}")]
 	Mask = 8,
 	LimitValue = 9,
-	// 呼び出し側が使う別名 (版の違い)
 	HEAD = Face,
 	SKIN = Skin,
 }

@@ -1,5 +1,3 @@
-// ScheduleList (missing from the first commit, written from its caller RankingContentSubSchedule): one row of the
-// ranking schedule list, three labels and an alternating background.
 using UnityEngine;
 
 [System.Serializable]

@@ -1,6 +1,3 @@
-// Game class CPGetIcon (missing from the first commit), written from its callers: the "CP got" icon the item synth
-// demo background shows under its large result text. It is created under a panel (Create), shows the class points
-// got after a delay above the given depth (ReqGetCPIcon) and is destroyed with the text.
 using UnityEngine;
 
 internal class CPGetIcon : MonoBehaviour

@@ -1,5 +1,3 @@
-// Game class ObjectLayerSetter (missing from the first commit), written from its callers: the root object of the
-// item synth demo background, under which the map and the particles are put so that they take its layer.
 using UnityEngine;
 
 internal class ObjectLayerSetter : MonoBehaviour

@@ -1,6 +1,3 @@
-// DecisionData / DecisionDatabase (missing from the first commit, written from their callers: DecisionContent,
-// which opens the decision running now, and DecisionOptionDatabase, which checks option ids against
-// MIN_OPTION..MAX_OPTION). Laid out like DecisionOptionDatabase, the master of the decision's two options.
 using System;
 using System.Collections.Generic;
 
@@ -70,8 +67,6 @@ sealed class DecisionData : DatabaseData
 
 	internal override void Deserialize(List<string> columns)
 	{
-		// @type int
-		// @key
 		tryParse(columns, ref id, "id", 1);
 		tryParse(columns, ref name, "name", -1, new int[] { -1, 2, 3 });
 		tryParse(columns, ref start_at, "start_at", 4);

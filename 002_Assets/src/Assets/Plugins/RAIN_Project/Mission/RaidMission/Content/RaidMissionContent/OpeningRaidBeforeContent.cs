@@ -1,7 +1,3 @@
-// OpeningRaidBeforeContent (missing from the first commit, written from its caller GameManager.GotoTutorial, which
-// opens it while the basic tutorial is before the opening battle): the step before the opening raid. It marks the
-// tutorial as at the opening battle and starts the opening Behemoth raid the way the story history replays it
-// (HistoryContentSubEvlatroHistory: raid 90165, no team, no cool time), leaving it for the tutorial home.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -19,8 +15,6 @@ internal sealed class OpeningRaidBeforeContent : MenuContentBase
 		ContentManager.CallCompleted(onCompleted);
 
 		int state = GameManager.GetTutorialState(TutorialType.Basic);
-		// before the opening raid the new user makes the character (TutorialBasicStep: Create, then CharaMake): character
-		// make sends it, saves CharaMake and opens the first gacha, whose end brings the user back here
 		if (state >= 0 && state < (int)TutorialBasicStep.CharaMake)
 		{
 			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent), CharacterMakeContentDelivery.CreateFirst(), null);

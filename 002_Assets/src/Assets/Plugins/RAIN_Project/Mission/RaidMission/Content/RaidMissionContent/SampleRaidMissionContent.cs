@@ -1,9 +1,3 @@
-// SampleRaidMissionContent and OpeningRaidMissionContent (missing from the first commit, written from their callers:
-// MenuContentMemberSelectBase opens SampleRaidMissionContent with a RaidMissionContentDelivery after the raid's
-// party select, HistoryContentSubEvlatroHistory replays the opening Behemoth raid in OpeningRaidMissionContent,
-// SoundUtility and AvatarInformation ask whether the raid mission is the content shown). The raid battle runs
-// like SampleMissionContent's mission: the same UI contents and MissionController, plus the raid's master data
-// handed to RaidMissionController.
 using System.Collections;
 using UnityEngine;
 using System.Reflection;
@@ -27,8 +21,6 @@ internal class SampleRaidMissionContent : StandardContentAdapterForNGUI
 		this.contentDelivery = delivery as RaidMissionContentDelivery;
 
 		MissionController controller = MissionController.Instance;
-		// the raid flag of the raid content's MissionController (serialized in its prefab): Start() then runs
-		// RaidMissionControllerAIController and LoadRaidObjective()
 		controller.raidMission = true;
 		controller.isEventPlaying = true;
 
@@ -54,7 +46,6 @@ internal class SampleRaidMissionContent : StandardContentAdapterForNGUI
 				raidController.raid_data = Database<RaidDatabase, RaidData>.Get(raid.raid_id);
 				raidController.raid_lv = raid.raid_level;
 				raidController.act_type = raid.act_type;
-				// what LoadRaidObjective() and RaidMissionController read at start, as ResultRaidMissionContent sets them
 				int raid_enemy_id = raidController.raid_data.raid_enemy_id;
 				raidController.tmp_raid_enemy_id = raidController.raid_data.origin_id;
 				raidController.raid_enemy_data = RaidEnemyDatabase.GetFromIdLv(raid_enemy_id, raid.raid_level);
@@ -137,7 +128,6 @@ internal sealed class OpeningRaidMissionContent : SampleRaidMissionContent
 
 	public override void OnInitialize(object delivery)
 	{
-		// the opening raid is level 1, as MissionController's opening paths take it (its openers hand no level)
 		RaidMissionContentDelivery raidDelivery = delivery as RaidMissionContentDelivery;
 		if (raidDelivery != null && raidDelivery.missionData != null && raidDelivery.missionData.raidExtraData != null)
 		{

@@ -1,5 +1,3 @@
-// ResultRaidMissionContentDelivery (missing from the first commit, written from its callers HomeContent,
-// MissionResultEventContent and ResultRaidMissionContent): which raid's result to play, and where to go back.
 internal sealed class ResultRaidMissionContentDelivery
 {
 	internal readonly int raid_id;

@@ -5,7 +5,7 @@ using System.IO;
 
 /// <summary>
 /// DatabaseManager の残り半分: キャッシュの読み込み (zgj), サーバーのマスターデータでのセットアップ (ࡆ),
-/// 起動前の準備 (ࣂ), 呼び出し側が使う問い合わせ
+/// 起動前の準備 (ࣂ) と問い合わせ
 /// </summary>
 internal partial class DatabaseManager
 {
@@ -30,7 +30,7 @@ internal partial class DatabaseManager
 
 	/// <summary>
 	/// 更新が要るデータベースをサーバーのマスターデータ (CSV, 復号済み) でセットアップし、キャッシュに書く.
-	/// 呼び出し側 (ログイン) は SetupAll のすぐ後に SaveAll を呼ぶので、フレームをまたがずに最後まで進める
+	/// ログインは SetupAll のすぐ後に SaveAll を呼ぶので、フレームをまたがずに最後まで進める
 	/// </summary>
 	private IEnumerator ࡆ(List<string> needs, Dictionary<string, int> versions, Dictionary<string, string> datas)
 	{

@@ -4,8 +4,6 @@ using System.Collections;
 
 /// <summary>
 /// バトルの共通UI（フェード、中断、ダメージ数、頭上情報などの元オブジェクト、チュートリアルのタップ対象）の Content.
-/// Written from its callers (SampleMissionContent, MissionController.SetupUIAdditionalContent, MissionTutorialManager),
-/// in the manner of its sibling MissionUIAdditionalContent.
 /// </summary>
 internal sealed class CommonUIAdditionalContent : AdditionalContentAdapterForNGUI
 {

@@ -1,5 +1,3 @@
-// UtageUtility (missing from the first commit, written from its callers RaidContentSubAward / RaidContentSubChat):
-// only its Logger is used, which writes to the Unity log.
 using UnityEngine;
 
 internal static class UtageUtility

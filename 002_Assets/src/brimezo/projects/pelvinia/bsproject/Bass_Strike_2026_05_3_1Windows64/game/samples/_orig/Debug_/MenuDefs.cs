@@ -1,5 +1,3 @@
-// Game class MenuDefs (missing from the first commit), written from its callers: the amount input dialog waits a
-// frame with `yield return MenuDefs.EndOfFrame;`.
 using UnityEngine;
 
 internal static class MenuDefs
