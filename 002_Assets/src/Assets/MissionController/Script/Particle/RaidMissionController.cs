@@ -478,11 +478,3 @@ internal class RaidMissionController : MonoBehaviour
 		partsBreakCount = 0;
 	}
 }
-
-internal class AbilityEffect_3001481 : AbilityEffectEx
-{
-}
-
-internal class AbilityEffect_3001482 : AbilityEffect_3001481
-{
-}

@@ -1574,17 +1574,3 @@ public class MissionCamera : MonoBehaviour {
 		return velocity;
 	}
 }
-
-// 旧版の配置: テーブルが名前空間 Database にあった頃の呼び方 (using Database; Database.Database<TManager, TData>.Get(...)).
-namespace Database
-{
-	internal static class Database<TManager, TData>
-		where TData : DatabaseData
-		where TManager : global::Database<TManager, TData>
-	{
-		internal static TData Get(string idnt)
-		{
-			return global::Database<TManager, TData>.Get(idnt);
-		}
-	}
-}

@@ -1,0 +1,3 @@
+internal class AbilityEffect_3001481 : AbilityEffectEx
+{
+}
