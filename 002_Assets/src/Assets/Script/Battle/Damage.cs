@@ -1898,12 +1898,6 @@ internal class Damage : MonoBehaviour
 		return isCritical;
 	}
 
-	// 旧版の呼び方 (…, rate: x): 3番目の引数 (ダメージ表示までの待ち) の旧名.
-	public static Damage.AttackResult MeleeAttackDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f, float rate = 0f)
-	{
-		return MeleeAttackDamage(attacker, target, wait + rate);
-	}
-
 	/// <summary>
 	/// 近接攻撃によるダメージを与えます。
 	/// </summary>
@@ -1911,7 +1905,7 @@ internal class Damage : MonoBehaviour
 	/// 近接攻撃ダメージを対象に与える関数です対象のHP-ダメージの数値になります。
 	/// </remarks>
 	/// <param name="target">攻撃対象</param>
-	public static Damage.AttackResult MeleeAttackDamage(CombatAttributes attacker, CombatAttributes target, float wait)
+	public static Damage.AttackResult MeleeAttackDamage(CombatAttributes attacker, CombatAttributes target, float wait = 0f, float rate = 0f)
 	{
 		ClearDebugLog();
 		DebugLog("---Melee Attack Damage---\n");
@@ -1964,7 +1958,7 @@ internal class Damage : MonoBehaviour
 				DebugLog("ElementAttackRatio = " + elementAttackRatio + "\n");
 
 				// ダメージ計算
-				int finalDamage = GetFinalMeleeDamage(attacker, target, realAttack, realAttackRatio, elementAttackRatio);
+				int finalDamage = (int)(GetFinalMeleeDamage(attacker, target, realAttack, realAttackRatio, elementAttackRatio) * (1f + rate));
 				{
 					// クリチカル
 					float critica = GetCriticalRate(null, attacker, target);
