@@ -823,7 +823,6 @@ internal static partial class MenuUtility {
 		ButtonSpriteEnable(sprite, sw, true);
 	}
 
-	// 引数名 enable: で呼ぶ呼び出し元用 (ItemSynthContentDialogResultReinforce)
 	internal static void ButtonSpriteEnable(UISprite sprite, bool enable, params object[] unused) {
 		ButtonSpriteEnable(sprite, enable, true);
 	}

@@ -9,7 +9,7 @@ namespace GameResources { }
 namespace Serialization
 {
 	/// <summary>
-	/// 以前の名前空間の SerializeUtility (今は global の SerializeUtility がする)
+	/// 名前空間 Serialization の SerializeUtility (global の SerializeUtility に渡す)
 	/// </summary>
 	internal static class SerializeUtility
 	{

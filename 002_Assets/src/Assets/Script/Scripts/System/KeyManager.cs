@@ -4,7 +4,7 @@ using System.Text;
 
 internal static class KeyManager
 {
-	// アプリ固有の秘密値 (サーバースタンドインの master 暗号と同じ値)
+	// アプリ固有の秘密値
 	internal const string APP_SECRET = "FlavumGameClientKey";
 
 	private static string cachedPrefKey;

@@ -52,7 +52,7 @@ internal sealed partial class ContentManager
 		return target;
 	}
 
-	/// 完了 (isSuccess: の名前付きで呼ぶ版).
+	/// 完了.
 	internal static void CallFinished(ContentFinishedCallback onFinished, bool? isSuccess)
 	{
 		CallFinished(onFinished, isSuccess == true);

@@ -26,7 +26,7 @@ abstract partial class SerializeDataBase
 			throwTryParseCsvDataErrorException( paramName, typeof( T ) );
 		}
 	}
-	// 名前付き引数版（生成された RaidData / RaidBuffData が field_name: / index: で呼ぶため）
+	// 名前付き引数版
 	protected void tryParse( List<string> columns, ref string param, string field_name, int index )
 	{
 		tryParse( columns, ref param, field_name, index, null );

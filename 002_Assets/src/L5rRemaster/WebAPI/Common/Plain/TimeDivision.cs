@@ -7,7 +7,7 @@ internal enum TimeDivision
 	[NameText("C_PARAMETER_TIME_DIVISION_NIGHT")]
 	Night,
 	LimitValue,
-	// 朝・昼・夕・夜の 4 区分だった版の名前 (会話イベントの時間帯別イベント配列の添字)
+	// 朝・昼・夕・夜の 4 区分 (会話イベントの時間帯別イベント配列の添字)
 	NONE = 0,
 	MORNING = Day,
 	NOON = LimitValue,

@@ -327,7 +327,7 @@ internal static class Utility
 		GameObject found = SearchGameObjectInChildren(parent, name, -1);
 		if (found == null && parent != null)
 		{
-			// 中身の無い (代わりの) プレハブは、探された子をその場で持つ
+			// 見つからなければ Transform.Find で直下の子を探す
 			Transform grown = parent.transform.Find(name);
 			found = grown != null ? grown.gameObject : null;
 		}

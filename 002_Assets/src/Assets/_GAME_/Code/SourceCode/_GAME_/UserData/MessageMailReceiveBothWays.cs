@@ -126,7 +126,7 @@ internal sealed class MessageMailReceiveBothWays : MessageMail
 		GameManager.ClearLastUpdateHomeInfoTime();
 	}
 
-	/// <summary>受信データ (ProfileAdditionalContentSubMailbox はこの名前で読む)</summary>
+	/// <summary>受信データ</summary>
 	internal new DataBasis result
 	{
 		get { return RecieveData; }
