@@ -15,6 +15,8 @@ internal sealed class Masters
 {
 	private readonly string folder;
 	private readonly MethodInfo masterKey;
+	/// <summary>ファイルの無いマスター (空で送った, 版 1): 次からの版の問い合わせにも版 1 で答える</summary>
+	private readonly HashSet<string> unfiled = new HashSet<string>();
 
 	internal Masters(string folder, Assembly game)
 	{
@@ -32,6 +34,10 @@ internal sealed class Masters
 		{
 			versions[pair.Key] = Version(pair.Value);
 		}
+		foreach (string name in this.unfiled)
+		{
+			versions[name] = 1;
+		}
 		reply["versions"] = versions;
 		if (route != "master/get_masters")
 		{
@@ -41,6 +47,7 @@ internal sealed class Masters
 		string date = DateTime.UtcNow.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 		var masters = new JsonObject();
 		IEnumerable<string> names = string.IsNullOrEmpty(requested) ? files.Keys : requested.Split(',');
+		Console.WriteLine("GameServer sends masters: " + string.Join(",", names));
 		foreach (string name in names)
 		{
 			string path;
@@ -49,6 +56,7 @@ internal sealed class Masters
 			if (!versions.ContainsKey(name))
 			{
 				versions[name] = 1;
+				this.unfiled.Add(name);
 			}
 		}
 		reply["masters"] = masters;

@@ -5,7 +5,8 @@ using Xunit;
 /// <summary>
 /// J8 (master data), through the game as the player starts it: before log-in the texts come from the app's own
 /// CSV (DatabaseManager.InitialPreparation); the log-in sets every database up from the CSV the server stand-in
-/// serves, writes the encrypted cache, and the look-ups answer; a saved database with a wrong magic is refused.
+/// serves, writes the encrypted cache, and the look-ups answer; a saved database with a wrong magic is refused; the
+/// next start reads the cache and asks the server for no master that did not change.
 /// </summary>
 public class DatabaseTests
 {
@@ -25,7 +26,7 @@ public class DatabaseTests
 	}
 
 	[Fact]
-	public void LogInSetsUpFromTheServedCsvCachesItAnswersLookUpsAndRefusesABadSave()
+	public void LogInSetsUpFromTheServedCsvCachesItAnswersLookUpsAndRefusesABadSaveAndTheNextStartReadsTheCache()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -56,6 +57,20 @@ public class DatabaseTests
 				}));
 			Assert.False(quests.Load());
 			Assert.False(File.Exists(Path.Combine(folder, file)));
+
+			// 次の起動 (同じデータフォルダ): キャッシュを読み、版の同じマスターは受け取らない (キャッシュを書き直さない)
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "CharacterMakeContent", 30f));
+			System.DateTime written = new System.DateTime(2020, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+			File.SetLastWriteTimeUtc(cache, written);
+			string data = Application.persistentDataPath;
+			EngineLoop.Reset();
+			Application.persistentDataPath = data;
+			PlayerScene.Load();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
+			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "CharacterMakeContent", 60f), PlayerScene.Show());
+			Assert.Equal(written, File.GetLastWriteTimeUtc(cache));
+			Assert.Equal("ブロードソード", Database<ItemDatabase, ItemData>.Get(101).name);
 		}
 
 		// 次のテストには起動し直したタイトルを渡す (ゲームはこの実行のサーバーを離れた)

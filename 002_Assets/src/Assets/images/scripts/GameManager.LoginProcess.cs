@@ -114,7 +114,12 @@ internal sealed partial class GameManager
 		MessageUserLogin.MessageRecieveData login = loginMessage.recieveData as MessageUserLogin.MessageRecieveData;
 		PreStartGame(login.session_id, login.logged_in_at.ToDateTime(), login.last_logged_in_at.ToDateTime());
 
-		// マスターデータ
+		// マスターデータ (保存したキャッシュを読み、版の違うものだけ受け取る)
+		DatabaseManager.LoadAll();
+		while (DatabaseManager.IsLoading)
+		{
+			yield return 0;
+		}
 		MessageMasterGetMasterVersions versionsMessage = new MessageMasterGetMasterVersions(null);
 		yield return Instance.StartCoroutine(versionsMessage.Send());
 		if (!versionsMessage.IsSuccess)
