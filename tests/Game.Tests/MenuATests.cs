@@ -120,7 +120,8 @@ public class MenuATests
 	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
 	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack. The crystal
 	/// tab lists the premium item master's crystals; buying goes through the game's store code to the store stand-in,
-	/// which answers unpaid: the failure shows, no receipt is sent, no crystals are granted.
+	/// which answers unpaid: the failure shows, no receipt is sent, no crystals are granted. A test-set paid purchase's
+	/// receipt, refused by the server, stays in the save data and is sent again at the next log-in.
 	/// </summary>
 	[Fact]
 	public void ShopSellsAnItemForMoneyAndNoCrystals()
@@ -176,6 +177,14 @@ public class MenuATests
 				StoreBinding.SetPaidForTest(false);
 			}
 			Assert.DoesNotContain("Exception", log.Text);
+
+			// the refused receipt stays in the save data; the next log-in sends it again, refused again it stays
+			string receipt = SaveDataManager.Data.purchaseReceipt;
+			Assert.False(string.IsNullOrEmpty(receipt));
+			log.Writer.GetStringBuilder().Clear();
+			LogInAgain(Application.persistentDataPath);
+			Assert.Contains("/premium_shop/purchase_at_google_play", log.Text);
+			Assert.Equal(receipt, SaveDataManager.Data.purchaseReceipt);
 		}
 	}
 
