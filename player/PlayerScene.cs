@@ -251,6 +251,11 @@ internal static class PlayerScene
 		// its result part's in-tween of the gained group reports its end to the result part, which then starts its count
 		var result = (MissionResultContentSubResult)typeof(MissionResultContent).GetField("scriptSubResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
 		((TweenPosSprite)typeof(MissionResultContentSubResult).GetField("tweenGroupGet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).SetEnd(result.gameObject, "OnTweenDispGroupGet");
+		// its numbers (gains, levels, ranks) show up to eight digits, the upper zeros hidden
+		foreach (FieldInfo number in typeof(MissionResultContentSubResult).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuNumberSprite)))
+		{
+			Set(number.GetValue(result), "maxDispDigitNum", 8);
+		}
 		// its atlas (art missing) holds the rank's digit sprites, which the result part lays out by their widths
 		prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(new[] { "RankUp", "RankDown" }.SelectMany(rank => "0123456789".Select(d => rank + d).Append(rank + "Rank")).Select(name => new UISpriteData { name = name }));
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -404,7 +405,8 @@ public class BattleMissionFlowTests
 	/// in the party select and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
-	/// server, which pays the waves' gill and counts the mission's success; the result's next button turns to its score page.
+	/// server, which pays the waves' gill and counts the mission's success; the result counts in the exp and gill the server gave
+	/// and its next button turns to its score page.
 	/// </summary>
 	[Fact]
 	public void MissionClearsItsWavesAndTheResultSavesIt()
@@ -429,6 +431,9 @@ public class BattleMissionFlowTests
 			// the result counts the gains in and shows its next button, which turns to the score page
 			var next = (TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
 			Assert.True(EngineLoop.RunUntil(() => next.dispIn, 60f));
+			Func<string, string> shown = number => string.Concat(PlayerScene.FindActive(number).GetComponentsInChildren<UISprite>(false).Reverse().Select(digit => digit.spriteName));
+			Assert.True(EngineLoop.RunUntil(() => shown("spriteNumberGetGill") == "25", 30f), shown("spriteNumberGetGill"));
+			Assert.Equal(GameManager.UserData.Value.exp.ToString(), shown("spriteNumberGetExpPoint"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnClickCommonButton"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("scriptSubScore") != null, 10f));
 		}
