@@ -107,6 +107,8 @@ public class RaidBattleTests
 			// the party walks to the boss's entrance and the battle runs to its time-up (raids.csv battle_time 60): the game over opens, titled time up
 			MissionController mission = MissionController.Instance;
 			Assert.True(EngineLoop.RunUntil(() => mission.inBattle, 60f), "player at " + mission.thePlayer.Position);
+			EnemyCommonData boss = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
+			int hp = (int)boss.attribute.HP;
 			float start = Time.time;
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
 			Assert.True(Time.time - start >= 60f);
@@ -117,13 +119,17 @@ public class RaidBattleTests
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent == null && RaidMissionTimeoutMonitor.Instance.TimeLeft > 50f, 10f));
 			Assert.Equal(49, (int)MenuBGuildTests.Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["free_crystal"]);
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f));
+			int lost = hp - (int)boss.attribute.HP;
+			Assert.True(lost > 0, "the boss lost no HP");
 			// give up (twice asked): the result saves the raid (raid/save_transaction_get_rank), its pages lead back to the raid rooms
 			Tap(new[] { "buttonNo OnClickButton2" });
 			EngineLoop.Run(3f);
 			Tap(new[] { "buttonNo OnClickButton2" });
 			Func<bool> next = () => PlayerScene.FindActive("colliderCommonButton")?.GetComponent<BoxCollider>().enabled == true;
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is MissionResultContent && next(), 30f), ContentManager.NowContentId);
+			// it sends the HP the boss lost
 			int damage = ((MissionResultContent)ContentManager.NowContent).contentDelivery.raid_enemy_damage;
+			Assert.Equal(lost, damage);
 			// the result page, then the battle friend page
 			Tap(new[] { "colliderCommonButton OnClickCommonButton" });
 			Assert.True(EngineLoop.RunUntil(next, 10f));
@@ -132,7 +138,7 @@ public class RaidBattleTests
 			// the server keeps the member's battle and his damage to the platoon's boss
 			JsonObject status = MenuBGuildTests.Post(server, "raid/get_status", GameManager.SessionId, "{}");
 			Assert.NotNull(((JsonArray)status["team_members"]).Single(m => (int)m["user_id"] == GameManager.UserData.Value.id)["battled_at"]);
-			Assert.Equal(100000 - damage, (long)status["raid_enemy_hp"]);
+			Assert.Equal(100000 - lost, (long)status["raid_enemy_hp"]);
 		}
 	}
 
