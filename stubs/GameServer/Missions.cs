@@ -66,7 +66,8 @@ internal sealed class Missions
 			List<int> friendIds = record.TryGetValue("friends_ids", out JsonNode ids) && ids is JsonArray list ? list.Select(n => (int)n).ToList() : new List<int>();
 			// デッキのスロットの種類: デッキのスロット数 (DECK_SLOT_CAPACITY) だけ, アビリティの種類の決まっていないもの (Null)
 			int slots = int.Parse(Rows("game_constants").First(r => r["name"] == "DECK_SLOT_CAPACITY")["value"]);
-			foreach (Dictionary<string, JsonNode> user in users.All.Where(u => Number(u, "id") != Number(record, "id")))
+			// (キャラクターを作っていない (装備のない) ユーザーは除く)
+			foreach (Dictionary<string, JsonNode> user in users.All.Where(u => Number(u, "id") != Number(record, "id") && u.ContainsKey("equipment")))
 			{
 				bool isFriend = friendIds.Contains(Number(user, "id"));
 				bool isTeam = !isFriend && Number(record, "team_number") != 0 && Number(user, "team_number") == Number(record, "team_number");

@@ -370,7 +370,7 @@ public class BattleMissionFlowTests
 
 	/// <summary>
 	/// A mission started as a user starts it: two other users on the server (each with a sword: the party select's
-	/// guests), the home settled, its mission button, the stage (by its name) tapped in the stage list, the two guests
+	/// guests; a third without a character, whom the server does not offer), the home settled, its mission button, the stage (by its name) tapped in the stage list, the two guests
 	/// picked in the party select and GO (the right menu's); then the frames run until the given end. The user owns
 	/// what kept holds.
 	/// </summary>
@@ -380,6 +380,8 @@ public class BattleMissionFlowTests
 		{
 			MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
 		}
+		// and one who quit before making his character
+		MenuBGuildTests.Post(server, "user/sign_up", null, "{}");
 		MenuBTests.StartAndOpen(server, typeof(MissionSelectContent), kept: kept, homeMenu: "OnMissionSelect");
 		string stage = Database<MissionDatabase, MissionData>.Get(missionId).name;
 		Func<GameObject> row = () => Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == stage && l.gameObject.activeInHierarchy)?.transform.parent.gameObject;
