@@ -6,7 +6,7 @@
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
 // transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down).
-// mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds as companions: friends, the team's members, guests.
+// mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds who made their character as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
 using System.IO;
