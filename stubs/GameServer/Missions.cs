@@ -6,7 +6,7 @@
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
 // transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down).
-// mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds as companions: friends, the team's members, guests.
+// mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds who made their character as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,7 +66,8 @@ internal sealed class Missions
 			List<int> friendIds = record.TryGetValue("friends_ids", out JsonNode ids) && ids is JsonArray list ? list.Select(n => (int)n).ToList() : new List<int>();
 			// デッキのスロットの種類: デッキのスロット数 (DECK_SLOT_CAPACITY) だけ, アビリティの種類の決まっていないもの (Null)
 			int slots = int.Parse(Rows("game_constants").First(r => r["name"] == "DECK_SLOT_CAPACITY")["value"]);
-			foreach (Dictionary<string, JsonNode> user in users.All.Where(u => Number(u, "id") != Number(record, "id")))
+			// (キャラクターを作っていない (装備のない) ユーザーは除く)
+			foreach (Dictionary<string, JsonNode> user in users.All.Where(u => Number(u, "id") != Number(record, "id") && u.ContainsKey("equipment")))
 			{
 				bool isFriend = friendIds.Contains(Number(user, "id"));
 				bool isTeam = !isFriend && Number(record, "team_number") != 0 && Number(user, "team_number") == Number(record, "team_number");
