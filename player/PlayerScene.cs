@@ -320,6 +320,7 @@ internal static class PlayerScene
 		{
 			button.SetActive(false);
 			button.GetComponent<BoxCollider>();
+			button.GetComponent<UIButtonColorEx>();
 			button.GetComponent<iTweenSettingScale>();
 			if (button.GetComponents<iTweenSettingScale>().Length == 1)
 			{

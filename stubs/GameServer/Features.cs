@@ -1,5 +1,6 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), mail
+// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept, decline,
+// cancel, withdraw, like), mail
 // (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
@@ -97,6 +98,42 @@ internal sealed class Features
 			reply["results"] = results;
 			break;
 		}
+		case "friend/decline":
+		case "friend/cancel":
+		{
+			// 断る (受けた申請) / 取り消す (出した申請): 双方の申請を消す
+			Dictionary<string, JsonNode> other = this.users.ById(Int(posted, "target_user_id"));
+			bool decline = route == "friend/decline";
+			if (other == null || !Ids(record, decline ? "invited" : "inviting").Contains(Int(other, "id")))
+			{
+				return Code("FRIENDSHIP_NOT_FOUND");
+			}
+			RemoveId(record, decline ? "invited" : "inviting", Int(other, "id"));
+			RemoveId(other, decline ? "inviting" : "invited", Int(record, "id"));
+			break;
+		}
+		case "friend/withdraw":
+		{
+			// フレンドをやめる: 双方のフレンドから消す
+			var results = new JsonObject();
+			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
+			{
+				int id = (int)node;
+				Dictionary<string, JsonNode> other = this.users.ById(id);
+				if (other == null || !Ids(record, "friends").Contains(id))
+				{
+					results[id.ToString()] = Code("FRIENDSHIP_NOT_FOUND");
+					continue;
+				}
+				RemoveId(record, "friends", id);
+				RemoveId(other, "friends", Int(record, "id"));
+				results[id.ToString()] = Program.RESULT_SUCCESS;
+			}
+			reply["results"] = results;
+			break;
+		}
+		case "friend/like":
+			return Like(posted, record, reply);
 		case "mail/send":
 		{
 			// メール: 相手の受信箱と自分の送信済みに同じ ID で入れる
@@ -115,6 +152,7 @@ internal sealed class Features
 			received["from_user_id"] = Int(record, "id");
 			received["from_user_name"] = Text(record, "char_name");
 			List(to, "received_mails").Insert(0, received);
+			to["unread_mail_count"] = Int(to, "unread_mail_count") + 1;
 			JsonObject sent = this.replies.Blank("MailRecipientData");
 			sent["id"] = mailId;
 			sent["type"] = Int(posted, "type");
@@ -126,6 +164,7 @@ internal sealed class Features
 			break;
 		}
 		case "mail/receive":
+			record["unread_mail_count"] = 0;
 			reply["mails"] = Page(List(record, "received_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
 			break;
 		case "mail/receive_sent":
@@ -256,6 +295,67 @@ internal sealed class Features
 		reply["consumed_item_id"] = Int(posted, "item_id");
 		reply["consumed_num"] = price;
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// いいね: フレンドに 1 日 (INTERVAL_LIKE 秒) 1 回. 双方にフレンドポイント (LIKE_FRIEND_POINT)、
+	/// 二人の絆ポイントに LIKE_BOND_POINT
+	/// </summary>
+	private int Like(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> other = this.users.ById(Int(posted, "user_id"));
+		if (other == null || !Ids(record, "friends").Contains(Int(other, "id")))
+		{
+			return Code("FRIENDSHIP_NOT_FOUND");
+		}
+		string otherId = Int(other, "id").ToString();
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		JsonObject likedAt = Object(record, "liked_at");
+		long last = likedAt[otherId] == null ? 0 : (long)likedAt[otherId];
+		if (last > 0 && now < last + Constant("INTERVAL_LIKE"))
+		{
+			reply["liked_result_code"] = Code("LIKE_TO_SAME_USER_IN_INTERVAL");
+			reply["liked_at"] = last;
+			return Program.RESULT_SUCCESS;
+		}
+		likedAt[otherId] = now;
+		int friendPoint = Constant("LIKE_FRIEND_POINT");
+		int bondPoint = Constant("LIKE_BOND_POINT");
+		foreach (Dictionary<string, JsonNode> user in new[] { record, other })
+		{
+			user["friend_point"] = Int(user, "friend_point") + friendPoint;
+			JsonObject bonds = Object(user, "bond_points");
+			string with = (user == record ? other : record)["id"].ToString();
+			bonds[with] = (bonds[with] == null ? 0 : (int)bonds[with]) + bondPoint;
+		}
+		foreach (string key in new[] { "detail", "target_detail" })
+		{
+			JsonObject detail = this.replies.Blank("FriendLikePointDetailData");
+			detail["base_friend_point"] = friendPoint;
+			detail["base_bond_point"] = bondPoint;
+			reply[key] = detail;
+		}
+		reply["liked_result_code"] = Program.RESULT_SUCCESS;
+		reply["liked_at"] = now;
+		reply["point_history"] = null;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>game_constants.csv の値 (name の行)</summary>
+	private int Constant(string name)
+	{
+		return int.Parse(Rows("game_constants").First(r => r["name"] == name)["value"]);
+	}
+
+	private static JsonObject Object(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(key, out node) || !(node is JsonObject))
+		{
+			node = new JsonObject();
+			record[key] = node;
+		}
+		return (JsonObject)node;
 	}
 
 	/// <summary>キャラクター作成: 選ばれた見た目と装備 (マスター ID) をユーザーの持ち物にして身に着ける (user.figure, user.equipment は持ち物の ID)</summary>
@@ -423,6 +523,8 @@ internal sealed class Features
 	{
 		JsonObject status = this.replies.Blank("FriendStatusData");
 		status["user"] = Profile("UserProfileData", other, viewer);
+		JsonNode bond = Object(viewer, "bond_points")[Int(other, "id").ToString()];
+		status["bond_point"] = bond == null ? 0 : (int)bond;
 		return status;
 	}
 

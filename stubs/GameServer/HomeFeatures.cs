@@ -1,5 +1,6 @@
 // Part of the game server stand-in: the home menu's routes whose reply is worked out from the request, the
-// user's record and the master data: the serial code. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// user's record and the master data: the serial code, the invitation, the login bonus, the present box, the home's
+// badges. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,9 +20,11 @@ internal sealed class HomeFeatures
 	private readonly string masterDir;
 	private readonly Assembly game;
 	private readonly Replies replies;
+	private readonly Users users;
 
-	internal HomeFeatures(string masterDir, Replies replies)
+	internal HomeFeatures(string masterDir, Replies replies, Users users)
 	{
+		this.users = users;
 		this.masterDir = masterDir;
 		this.replies = replies;
 		this.game = replies.GameAssembly;
@@ -42,9 +45,19 @@ internal sealed class HomeFeatures
 			return ReceiveBonus(record, reply);
 		case "delivery/receive_user_delivery_items":
 			return ReceiveDeliveries(posted, record);
+		case "invitation/check_invitation":
+			return CheckInvitation(posted, record, reply);
+		case "invitation/get_invitation_status":
+			reply["invitation_count"] = Int(record, "invitation_count");
+			reply["invited"] = record.ContainsKey("inviter_id");
+			return Program.RESULT_SUCCESS;
 		case "home/get_home_info":
 			// no NPC visit pending (zero_visit_event_id 0): no NPC's status goes with it
 			reply["zero_visit_user_npc_status"] = null;
+			// バッジ: 未読メール、受けたフレンド申請、プレゼントボックスの数
+			reply["mail_cnt"] = Int(record, "unread_mail_count");
+			reply["friend_request_cnt"] = List(record, "invited_ids").Count;
+			reply["delivery_cnt"] = List(record, "user_delivery_items").Count;
 			return Program.RESULT_SUCCESS;
 		}
 		return Program.RESULT_SUCCESS;
@@ -76,6 +89,47 @@ internal sealed class HomeFeatures
 		foreach (Dictionary<string, string> row in Rows("campaign_items").Where(r => r["campaign_id"] == campaignId.ToString()))
 		{
 			delivered.Add(Deliver(record, int.Parse(row["item_id"]), "Compensation", campaign["name"], int.Parse(row["item_count"])));
+		}
+		reply["user_delivery_items"] = delivered;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// 招待 ID 入力: 学籍番号の持ち主 (自分でない) を招待者とし (1 ユーザー 1 回)、招待された人へのおくりもの
+	/// (invites.csv の invite_type 0) を、招待者には招待人数がちょうど invite_num になったおくりもの (invite_type 1) を
+	/// プレゼントボックスへ
+	/// </summary>
+	private int CheckInvitation(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		string key = posted != null && posted["identification_key"] is JsonValue v && v.TryGetValue(out string s) ? s : null;
+		Dictionary<string, JsonNode> inviter = this.users.All.FirstOrDefault(u => (string)u["identification_key"] == key);
+		if (inviter == null || inviter == record)
+		{
+			return Code("MessageResultCode", "UNKNOWN_INVITATION");
+		}
+		if (record.ContainsKey("inviter_id"))
+		{
+			return Code("MessageResultCode", "ALREADY_INVITE_ID");
+		}
+		record["inviter_id"] = Int(inviter, "id");
+		int count = Int(inviter, "invitation_count") + 1;
+		inviter["invitation_count"] = count;
+		var delivered = new JsonArray();
+		foreach (Dictionary<string, string> invite in Rows("invites"))
+		{
+			bool toInvited = invite["invite_type"] == "0";
+			if (!toInvited && invite["invite_num"] != count.ToString())
+			{
+				continue;
+			}
+			foreach (Dictionary<string, string> row in Rows("invite_items").Where(r => r["invite_id"] == invite["id"]))
+			{
+				JsonObject item = Deliver(toInvited ? record : inviter, int.Parse(row["item_id"]), "InvitationAward", invite["name_ja"], int.Parse(row["quantity"]));
+				if (toInvited)
+				{
+					delivered.Add(item);
+				}
+			}
 		}
 		reply["user_delivery_items"] = delivered;
 		return Program.RESULT_SUCCESS;

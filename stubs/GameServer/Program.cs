@@ -14,7 +14,8 @@
 //   --resources DIR      GAME_SERVER_RESOURCE_DIR   external resource files the game GETs (its external resource host is
 //                                                   this server): GET /Android/<path> serves DIR/Android/<path>, from a Range offset if asked
 // Once listening it prints one line "GameServer listening on http://HOST:PORT/ ..."; the client reaches it with
-// GAME_SERVER_HOST=HOST:PORT.
+// GAME_SERVER_HOST=HOST:PORT. A line "<session id> <JSON>" on its standard input puts the JSON's values into that
+// user's record (a test's setting of a user's state, balances included), answered "planted ok".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -129,6 +130,14 @@ internal static class Program
 		}
 		Console.WriteLine("GameServer listening on " + server.Url + " (masters: " + masterDir + (maintenance ? ", maintenance" : "") + ")");
 		Console.Out.Flush();
+		// 標準入力の 1 行 "<セッション ID> <JSON>": そのユーザーの記録に値を直接置く (テストの準備; 残高も)
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			int space = line.IndexOf(' ');
+			Console.WriteLine("planted " + (space > 0 && server.Plant(line.Substring(0, space), line.Substring(space + 1)) ? "ok" : "failed"));
+			Console.Out.Flush();
+		}
 		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}
@@ -182,7 +191,7 @@ internal sealed class Server
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
-		this.homeFeatures = new HomeFeatures(masterDir, this.replies);
+		this.homeFeatures = new HomeFeatures(masterDir, this.replies, this.users);
 		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 		this.missions = new Missions(masterDir, this.replies.GameAssembly);
 	}
@@ -250,6 +259,21 @@ internal sealed class Server
 		context.Response.ContentLength64 = bytes.Length;
 		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		context.Response.OutputStream.Close();
+	}
+
+	/// <summary>セッション ID のユーザーの記録に JSON の値を置く</summary>
+	internal bool Plant(string sessionId, string json)
+	{
+		lock (this.gate)
+		{
+			Dictionary<string, JsonNode> record = this.users.Find(sessionId, null);
+			if (record == null)
+			{
+				return false;
+			}
+			this.users.Keep(record, (JsonObject)JsonNode.Parse(json), true);
+			return true;
+		}
 	}
 
 	/// <summary>POST /&lt;platform&gt;/&lt;feature&gt;/&lt;action&gt;</summary>

@@ -1,6 +1,7 @@
 // Part of the game server stand-in: the users it knows, each a flat record of field name -> JSON value.
 // What a user posts is kept in the record, so a value sent by one call comes back in the next
-// (a name posted by a change-name call shows in the next reply's "user").
+// (a name posted by a change-name call shows in the next reply's "user"); his id, student id and balances
+// (gill, crystals, points) only the server's routes change.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -116,18 +117,24 @@ internal sealed class Users
 		return null;
 	}
 
-	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も)</summary>
-	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted)
+	// サーバーが決める値 (学籍番号と残高): 送られても覚えない
+	private static readonly HashSet<string> Computed = new HashSet<string>
+	{
+		"identification_key", "gill", "free_crystal", "paid_crystal", "friend_point", "class_point", "cumulative_class_point", "bond_point",
+	};
+
+	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も; 学籍番号と残高は除く)</summary>
+	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted, bool planted = false)
 	{
 		foreach (var pair in posted)
 		{
-			if (pair.Key == "id" || pair.Key == "user_id" || pair.Key == "username" || pair.Key == "password" || pair.Key == "session_id")
+			if (pair.Key == "id" || pair.Key == "user_id" || pair.Key == "username" || pair.Key == "password" || pair.Key == "session_id" || (Computed.Contains(pair.Key) && !planted))
 			{
 				continue;
 			}
 			if (pair.Value is JsonObject inner)
 			{
-				Keep(record, inner);
+				Keep(record, inner, planted);
 				JsonNode kept;
 				if (record.TryGetValue(pair.Key, out kept) && kept is JsonObject keptObject)
 				{

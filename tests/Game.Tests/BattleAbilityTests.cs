@@ -485,7 +485,7 @@ public class BattleAbilityFlowTests
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
 			// the deck as the deck editor saved it (Ultima in the first chain, the summon in the second), fetched again as the game fetches it
-			Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":["
+			server.Plant(GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":["
 				+ string.Join(",", slots.Split("],").Select(ids => "{\"kind\":0,\"user_ability_ids\":" + ids.TrimEnd(']') + "]}")) + "]}]}");
 			BattleMissionTests.Send(new MessageDeckGetUserDecks(null));
 			var start = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, 0, 0, null);

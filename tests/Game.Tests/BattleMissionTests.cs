@@ -377,7 +377,7 @@ public class BattleMissionFlowTests
 	{
 		foreach (string name in new[] { "Rolf", "Mia" })
 		{
-			MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
+			server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
 		}
 		MenuBTests.StartAndOpen(server, typeof(MissionSelectContent), kept: kept, homeMenu: "OnMissionSelect");
 		string stage = Database<MissionDatabase, MissionData>.Get(missionId).name;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
@@ -25,6 +26,7 @@ public sealed class GameServerProcess : IDisposable
 		{
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,
+			RedirectStandardInput = true,
 			UseShellExecute = false,
 		};
 		info.ArgumentList.Add(dll);
@@ -57,8 +59,32 @@ public sealed class GameServerProcess : IDisposable
 			throw new InvalidOperationException("the game server stand-in did not start");
 		}
 		Host = read.Result;
-		// 以降の出力 (要求ごとの 1 行) は読み捨てる
-		Task.Run(() => { while (this.process.StandardOutput.ReadLine() != null) { } });
+		// 以降の出力 (要求ごとの 1 行) は読み捨てる; Plant の答えは待つ人に渡す
+		Task.Run(() =>
+		{
+			string line;
+			while ((line = this.process.StandardOutput.ReadLine()) != null)
+			{
+				if (line.StartsWith("planted ", StringComparison.Ordinal))
+				{
+					this.planted.Add(line);
+				}
+			}
+		});
+	}
+
+	private readonly BlockingCollection<string> planted = new BlockingCollection<string>();
+
+	/// <summary>A user's state set in the server's record directly (the user of the session): the JSON's values, balances included.</summary>
+	public void Plant(string session, string json)
+	{
+		this.process.StandardInput.WriteLine(session + " " + json.Replace('\n', ' '));
+		this.process.StandardInput.Flush();
+		string answer;
+		if (!this.planted.TryTake(out answer, TimeSpan.FromSeconds(30)) || answer != "planted ok")
+		{
+			throw new InvalidOperationException("the server did not plant " + json + ": " + answer);
+		}
 	}
 
 	public void Dispose()

@@ -231,7 +231,7 @@ public class MenuBGuildTests
 			// Rolf of team 3 has 500 class points, Mia of the user's team 7 has 80
 			foreach (string user in new[] { "{\"class_point\":500,\"char_name\":\"Rolf\",\"team_number\":3}", "{\"class_point\":80,\"char_name\":\"Mia\",\"team_number\":7}" })
 			{
-				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
+				server.Plant((string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
 			}
 			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}", homeMenu: "OnMenu/IconRank");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
@@ -295,7 +295,7 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			Post(server, "user/get_user", other, "{\"class_point\":500}");
+			server.Plant(other, "{\"class_point\":500}");
 			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":120,\"team_number\":7}");
 			// the home plays the result's event: the ended winter term: the user ranked 2nd with 120 class points
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTopTitle label=\"冬のランキング\""), 10f));

@@ -37,7 +37,7 @@ public class MenuBTests
 		if (kept != null)
 		{
 			// what the user came to own meanwhile (the server keeps it for the user)
-			Post(server, "user/get_user", GameManager.SessionId, kept);
+			server.Plant(GameManager.SessionId, kept);
 		}
 		// the player again: the title logs the saved user in and opens the home
 		EngineLoop.Reset();
@@ -118,8 +118,9 @@ public class MenuBTests
 			foreach (string name in new[] { "Rolf", "Mia" })
 			{
 				string session = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-				others[name] = (int)Post(server, "user/get_user", session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}")["user"]["id"];
+				server.Plant(session, "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+				others[name] = (int)Post(server, "user/get_user", session, "{}")["user"]["id"];
 			}
 			StartAndOpen(server, typeof(MissionSelectContent), homeMenu: "OnMissionSelect");
 			MissionData stage = Database<MissionDatabase, MissionData>.Get(1000);
@@ -205,7 +206,7 @@ public class MenuBTests
 				bool done = false;
 				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
-				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+				server.Plant(GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
 			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
@@ -254,7 +255,7 @@ public class MenuBTests
 				bool done = false;
 				GameManager.SaveTutorialState(TutorialType.StyleEdit_StyleEditContent, -1, () => done = true);
 				Assert.True(EngineLoop.RunUntil(() => done, 10f));
-				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
+				server.Plant(GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
 			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
 				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
 				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
@@ -384,7 +385,7 @@ public class MenuBTests
 		{
 			// another player who has 500 class points
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			Post(server, "user/get_user", other, "{\"class_point\":500}");
+			server.Plant(other, "{\"class_point\":500}");
 
 			StartAndOpen(server, typeof(RankingContent), homeMenu: "OnRanking");
 			Func<RankingList[]> records = () => ((Component)ContentManager.NowContent).GetComponentsInChildren<RankingList>().Where(r => r.name == "rankingList(Clone)").ToArray();
@@ -626,7 +627,7 @@ public class MenuBTests
 		{
 			// another player of the user's team (number 7) wrote on the team board
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			Post(server, "user/get_user", other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
+			server.Plant(other, "{\"team_number\":7,\"char_name\":\"Rolf\"}");
 			Post(server, "team_board/post_message", other, "{\"message\":\"Hello team\"}");
 			StartAndOpen(server, typeof(RaidContent), () => SeenTutorials(TutorialType.Raid_OperationsRoom_Common, TutorialType.Raid_OperationsRoom_In),
 				kept: "{\"team_number\":7,\"team_class_point\":120,\"job_ability_count\":2}", homeMenu: "OnRaid");

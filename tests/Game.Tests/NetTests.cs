@@ -216,7 +216,7 @@ public class NetTests
 				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}";
 			foreach (string name in new[] { "Rolf", "Mia" })
 			{
-				Post(server, "user/get_user", (string)Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + weapon);
+				server.Plant((string)Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + weapon);
 			}
 			Start(server);
 			FieldTests.MakeCharacter("Rena", "Type_01");

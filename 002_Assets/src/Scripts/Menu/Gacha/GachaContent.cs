@@ -413,6 +413,7 @@ internal sealed class GachaContent : MenuContentBase
 		{
 			AddGachaPlayedCount(gachaData.id, playNum);
 		}
+		TitleAmountRenew();
 
 		if (recv.gacha_item_set_ids.Count > 1)
 		{
@@ -713,12 +714,11 @@ internal sealed class GachaContent : MenuContentBase
 	}
 
 	/// <summary>
-	/// 結果ダイアログを閉じた.
+	/// 結果ダイアログを閉じた: 引いたガチャを選んだまま一覧を作り直す (引ける回数、値段).
 	/// </summary>
 	internal IEnumerator RunPlayGachaCancel()
 	{
-		RecordItemCountSetup();
-		yield break;
+		yield return StartCoroutine(RunChangeSubScene(subScene));
 	}
 
 	/// <summary>

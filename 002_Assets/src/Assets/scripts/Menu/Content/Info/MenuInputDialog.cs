@@ -91,7 +91,7 @@ internal sealed class MenuInputDialog : MonoBehaviour , IMenuDisp
 		{
 			// 紹介ID.
 			case DispType.Invitation:
-				labelMessage.text = MenuUtility.GetText("C_MENU_INVITATION_IDINPUT_CAPTION", null);
+				labelMessage.text = MenuUtility.GetText("C_MENU_INVITATION_IDINPUT_CAPTION");
 				textBox.Init(InputTextBox.InputType.InvitationID);
 				break;
 			// ギルド名.
