@@ -308,7 +308,8 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
-	/// with the two scale tweens "ScaleIn" and "ScaleOut" of the other menu's buttons, reporting their end to the home menu;
+	/// with its glow (UIButtonColorEx), the move to its place in the rows and the two scale tweens "ScaleIn" and "ScaleOut"
+	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
 	/// move-in to the window, or to the serial code's page.
 	/// </summary>
@@ -321,6 +322,7 @@ internal static class PlayerScene
 			button.SetActive(false);
 			button.GetComponent<BoxCollider>();
 			button.GetComponent<UIButtonColorEx>();
+			button.GetComponent<iTweenSettingMove>().tweenTarget = button;
 			button.GetComponent<iTweenSettingScale>();
 			if (button.GetComponents<iTweenSettingScale>().Length == 1)
 			{

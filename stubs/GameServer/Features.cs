@@ -1,6 +1,6 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
 // (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept, decline,
-// cancel, withdraw, like), mail
+// withdraw, unfriend, like), mail
 // (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
@@ -101,32 +101,32 @@ internal sealed class Features
 		case "friend/decline":
 		case "friend/cancel":
 		{
-			// 断る (受けた申請) / 取り消す (出した申請): 双方の申請を消す
+			// 断る (受けた申請を消す) / フレンド解除 (双方のフレンドから消す)
 			Dictionary<string, JsonNode> other = this.users.ById(Int(posted, "target_user_id"));
-			bool decline = route == "friend/decline";
-			if (other == null || !Ids(record, decline ? "invited" : "inviting").Contains(Int(other, "id")))
+			string mine = route == "friend/decline" ? "invited" : "friends";
+			if (other == null || !Ids(record, mine).Contains(Int(other, "id")))
 			{
 				return Code("FRIENDSHIP_NOT_FOUND");
 			}
-			RemoveId(record, decline ? "invited" : "inviting", Int(other, "id"));
-			RemoveId(other, decline ? "inviting" : "invited", Int(record, "id"));
+			RemoveId(record, mine, Int(other, "id"));
+			RemoveId(other, route == "friend/decline" ? "inviting" : "friends", Int(record, "id"));
 			break;
 		}
 		case "friend/withdraw":
 		{
-			// フレンドをやめる: 双方のフレンドから消す
+			// 申請の取り消し: 相手ごとに、自分の「申請中」と相手の「申請を受けた」から消す
 			var results = new JsonObject();
 			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
 			{
 				int id = (int)node;
 				Dictionary<string, JsonNode> other = this.users.ById(id);
-				if (other == null || !Ids(record, "friends").Contains(id))
+				if (other == null || !Ids(record, "inviting").Contains(id))
 				{
-					results[id.ToString()] = Code("FRIENDSHIP_NOT_FOUND");
+					results[id.ToString()] = Code("FRIENDSHIP_NOT_PROPOSING");
 					continue;
 				}
-				RemoveId(record, "friends", id);
-				RemoveId(other, "friends", Int(record, "id"));
+				RemoveId(record, "inviting", id);
+				RemoveId(other, "invited", Int(record, "id"));
 				results[id.ToString()] = Program.RESULT_SUCCESS;
 			}
 			reply["results"] = results;
