@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept, decline,
+// (not only kept values): the gacha draw, the shop purchase and sale, profiles, friends (search, propose, accept, decline,
 // withdraw, unfriend, like), mail
 // (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
@@ -195,6 +195,19 @@ internal sealed class Features
 			break;
 		case "shop/purchase":
 			return Purchase(posted, record, reply);
+		case "shop/get_discount_item_list":
+		{
+			// 特売: 特売品 (sale_status 2) の行を期限のない 1 つの予定で
+			JsonObject sale = this.replies.Blank("DiscountShopData");
+			sale["start_at"] = string.Empty;
+			sale["end_at"] = string.Empty;
+			sale["schedule"] = 1;
+			sale["schedule_id"] = 1;
+			sale["items"] = new JsonArray(Rows("shop_items").Where(r => r["sale_status"] == "2")
+				.Select(r => (JsonNode)new JsonObject { ["id"] = int.Parse(r["id"]), ["discount_original_id"] = int.Parse(r["discount_original_id"]), ["user_day_count"] = 0 }).ToArray());
+			reply["discount_items_array"] = new JsonArray(sale);
+			break;
+		}
 		case "gacha/get_gacha_item_histories":
 			reply["gacha_histories"] = List(record, "gacha_histories").DeepClone();
 			break;
@@ -415,7 +428,9 @@ internal sealed class Features
 		{
 			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
 		}
-		int price = int.Parse(item[column]) * count;
+		// クリスタルの特売品は特売価格
+		bool discount = method == "Crystal" && item["sale_crystal"] == "1" && int.Parse(item["crystal_discount"]) > 0;
+		int price = int.Parse(item[discount ? "crystal_discount" : column]) * count;
 		if (method == "Crystal")
 		{
 			int free = Int(record, "free_crystal");
@@ -427,6 +442,8 @@ internal sealed class Features
 			int fromFree = Math.Min(free, price);
 			record["free_crystal"] = free - fromFree;
 			record["paid_crystal"] = paid - (price - fromFree);
+			// 購入経験値: 払ったクリスタルの数
+			record["purchase_exp"] = Int(record, "purchase_exp") + price;
 		}
 		else if (method.EndsWith("Symbol", StringComparison.Ordinal))
 		{
@@ -442,11 +459,13 @@ internal sealed class Features
 		}
 		else
 		{
-			if (Int(record, column) < price)
+			// 経験値は購入経験値から
+			string field = method == "Exp" ? "purchase_exp" : column;
+			if (Int(record, field) < price)
 			{
 				return Code(method == "Gill" ? "SHORTAGE_GILL" : "ERROR_COMMON_SHOP_PURCHASE_MIN");
 			}
-			record[column] = Int(record, column) - price;
+			record[field] = Int(record, field) - price;
 		}
 		// 品: 消費アイテムは所持数に足す
 		int itemId = int.Parse(item["item_id"]);
