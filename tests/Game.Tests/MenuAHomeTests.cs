@@ -164,27 +164,12 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J18: a campaign's serial code typed in its dialog: the server stand-in checks it and puts the campaign's item in
-	/// the present box; the success dialog shows.
+	/// J18: a campaign's serial code typed in its dialog: an unknown code is refused by the server stand-in (the result
+	/// code's reason shows, nothing is granted); the campaign's code puts its item in the present box; used once
+	/// already, it is refused.
 	/// </summary>
 	[Fact]
-	public void SerialCodeGrantsTheCampaignItem()
-	{
-		using (var server = new GameServerProcess())
-		{
-			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
-			SendSerial("20260001");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f), PlayerScene.Show());
-			Assert.Contains(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus && d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
-		}
-	}
-
-	/// <summary>
-	/// J18: an unknown code, and a code used once already, are refused by the server stand-in; the result code's reason
-	/// shows in a dialog and nothing is granted.
-	/// </summary>
-	[Fact]
-	public void WrongSerialShowsTheError()
+	public void SerialCodeGrantsTheCampaignItemOnce()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -196,6 +181,7 @@ public class MenuAHomeTests
 
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDを受け付けました\""), 10f));
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus && d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
 			CloseDialog();
 			SendSerial("20260001");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"このシリアルIDは入力済みです\""), 10f), PlayerScene.Show());
@@ -204,8 +190,9 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J11: symbols: a campaign's serial code puts 10 silver symbols (material 72001) in the present box; received, they
-	/// pay the silver symbol shop's potion (5 each): the server stand-in takes them from the user's symbols.
+	/// J11: symbols: a campaign's serial code puts 10 silver, gold and agito symbols (materials 72001, 72002, 72004) in
+	/// the present box; received, they pay each symbol shop's potion (5 each): the server stand-in takes them from the
+	/// user's symbols.
 	/// </summary>
 	[Fact]
 	public void ShopExchangesSilverSymbols()
@@ -223,15 +210,20 @@ public class MenuAHomeTests
 			Assert.Equal(10, GameManager.GetSilverSymbolCount());
 
 			MenuATests.Open(typeof(ShopContent), log);
-			MenuATests.Steps("ContentManager", "OnRightMenuButtonSymbol", "ContentManager", "OnRightMenuButtonSymbolSilver");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
-			MenuATests.Steps(
-				"MenuRecordItem (Cache A)", "OnClick",
-				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
-				"MenuDialogItemSubInputAmount", "OnClickButton1",
-				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
-			Assert.True(EngineLoop.RunUntil(() => GameManager.GetSilverSymbolCount() == 5, 10f), PlayerScene.Show());
-			Assert.Equal(1, GameManager.GetItemCount(301));
+			int potions = 0;
+			foreach ((string tab, int symbol) in new[] { ("SymbolSilver", 72001), ("SymbolGold", 72002), ("SymbolAgito", 72004) })
+			{
+				Assert.Equal(10, GameManager.GetItemCount(symbol));
+				MenuATests.Steps("ContentManager", "OnRightMenuButtonSymbol", "ContentManager", "OnRightMenuButton" + tab);
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
+				MenuATests.Steps(
+					"MenuRecordItem (Cache A)", "OnClick",
+					"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+					"MenuDialogItemSubInputAmount", "OnClickButton1",
+					"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+				Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(symbol) == 5, 10f), tab + PlayerScene.Show());
+				Assert.Equal(++potions, GameManager.GetItemCount(301));
+			}
 		}
 	}
 

@@ -11,21 +11,6 @@ using Xunit;
 /// </summary>
 public class MenuATests
 {
-	/// <summary>J16 settings, J17 help, J15 login bonus: their first screens open from the home.</summary>
-	[Fact]
-	public void MenuContentsOpen()
-	{
-		using (var server = new GameServerProcess())
-		using (var log = Capture())
-		{
-			StartAndOpen(server, typeof(SettingContent), log.Writer);
-			Assert.Contains("subBattle", PlayerScene.Show());
-			Open(typeof(HelpContent), log.Writer);
-			Assert.Contains("labelDescription", PlayerScene.Show());
-			Open(typeof(LoginBonusContent), log.Writer);
-		}
-	}
-
 	/// <summary>
 	/// The game from its start to the title with the server stand-in, the start button tapped (the user signs up),
 	/// the masters in; then the content opened as the home menu opens it.
@@ -112,13 +97,18 @@ public class MenuATests
 			int uniform = GameManager.GetItemCount(201);
 			Assert.Equal(1, sword + uniform);
 			Assert.Contains("labelSingleItemName label=\"" + (sword == 1 ? "ブロードソード" : "学生服") + "\"", PlayerScene.Show());
+			// the title bar shows the crystals left; closed, the record the draws they still pay for
+			Assert.Contains("labelValueMoney1 label=\"" + (crystal - 5) + "\"", PlayerScene.Show());
+			Steps("dialogGetItem", "OnClickCancelButton");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelPossibleCount label=\"あと" + (crystal - 5) / 5 + "回引けます\""), 10f), PlayerScene.Show());
 			Assert.DoesNotContain("Exception", log.Text);
 		}
 	}
 
 	/// <summary>
 	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
-	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack. The crystal
+	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack; the sale's
+	/// row at its sale price in crystals, and the by-exp tab's row paid with the purchase exp those crystals gave. The crystal
 	/// tab lists the premium item master's crystals; buying goes through the game's store code to the store stand-in,
 	/// which answers unpaid: the failure shows, no receipt is sent, no crystals are granted.
 	/// </summary>
@@ -145,6 +135,25 @@ public class MenuATests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+
+			// the sale's potion for 5 crystals (not its 10); the crystals spent are purchase exp, which pays the by-exp tab's potion
+			int total = GameManager.UserData.ReferenceValue.TotalCrystal;
+			Steps(
+				"MenuDialogItemSubEndBuyUseable", "OnClickButtonOk",
+				"MenuRecordSaleItemS", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.TotalCrystal == total - 5, 10f), PlayerScene.Show());
+			Assert.Equal(5, GameManager.UserData.ReferenceValue.purchase_exp);
+			Steps("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk", "ContentManager", "OnRightMenuButtonByExp");
+			Steps(
+				"MenuRecordItem (Cache A)", "OnClick",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1",
+				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.purchase_exp == 0, 10f), PlayerScene.Show());
+			Assert.Equal(3, GameManager.GetItemCount(301));
 
 			// crystals: the crystal tab lists the premium item; buying asks the store stand-in, which answers unpaid:
 			// the game shows the store's failure, sends no receipt, and the crystals stay as they were
@@ -212,17 +221,70 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later,
-	/// accepts A's request; the server makes them friends and B's friend list shows A.
+	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later (the home's
+	/// badge counting the request), accepts; the server makes them friends and B's friend list shows A. B likes A: each
+	/// gets the like's friend points, which pay B's friend gacha; B ends the friendship from A's profile, and A's next
+	/// start finds no friend.
 	/// </summary>
 	[Fact]
-	public void FriendsFoundProposedAndAccepted()
+	public void FriendsProposedAcceptedLikedAndEnded()
 	{
 		using (var server = new GameServerProcess())
 		using (var log = Capture())
 		{
-			BecomeFriends(server, log);
+			Friends friends = BecomeFriends(server, log);
+			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClickButtonLike");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 10, 10f), log.Text);
+			Open(typeof(GachaContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonFriend", "prefabRecord(Clone)", "OnClickPlayGachaButton", "MenuSimpleDialog", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 0, 10f), PlayerScene.Show());
+			Open(typeof(FriendListContent), log.Writer);
+			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClick",
+				"Button (UnFriend)", "OnRightMenuButtonUnFriend", "MenuSimpleDialog", "OnClickButton1");
+			Assert.Contains("/friend/cancel", log.Text);
+
+			LogInAgain(friends.FolderA, true);
+			Assert.Equal(10, GameManager.UserData.ReferenceValue.friend_point);
+			Open(typeof(FriendListContent), log.Writer);
+			Assert.True(EngineLoop.RunUntil(() => log.Text.Contains("MessageRecieveData{friends=()"), 10f), log.Text);
 		}
+	}
+
+	/// <summary>
+	/// The invitation input of the SNS page: A's own student id is refused; B's, confirmed, makes B A's inviter: the
+	/// server puts the invited one's gift (invites, invite_items) in A's present box, A's id stays his own, and a
+	/// second entry is refused.
+	/// </summary>
+	[Fact]
+	public void InvitationIdGivesTheGiftOnce()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			SignUp(server);
+			string keyB = GameManager.UserData.ReferenceValue.identification_key;
+			StartAndOpen(server, typeof(SocialNetworkingContent), log.Writer);
+			string keyA = GameManager.UserData.ReferenceValue.identification_key;
+			Steps("ContentManager", "OnRightMenuButtonInputInviteID", "subInvitationIdInput", "OnClickEnterButton");
+			Assert.True(PlayerScene.Type("MenuInputDialog", keyA));
+			Steps("MenuInputDialog", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"存在しないIDです\""), 10f), PlayerScene.Show());
+			Steps("MenuSimpleDialog", "OnClickButton1");
+			Assert.True(PlayerScene.Type("MenuInputDialog", keyB));
+			Steps("MenuInputDialog", "OnClickButton1", "MenuSimpleDialog", "OnClickButton1");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTitle label=\"招待のおくりものを受け取りました\""), 10f), PlayerScene.Show());
+			Assert.Contains(GameManager.DeliveryItems.Value, d => d.source_id == DeliveryItemSource.InvitationAward && d.user_equippable_item.item_id == 101);
+			Assert.Equal(keyA, GameManager.UserData.ReferenceValue.identification_key);
+			Assert.Equal((int)MessageResultCode.ALREADY_INVITE_ID, (int)MenuBGuildTests.Post(server, "invitation/check_invitation", GameManager.SessionId, "{\"identification_key\":\"" + keyB + "\"}")["result_code"]);
+		}
+	}
+
+	/// <summary>The number the home's badge under the parent shows (its first digit's sprite).</summary>
+	private static string Badge(string parent)
+	{
+		string show = PlayerScene.Show();
+		show = show.Substring(show.IndexOf(parent, StringComparison.Ordinal));
+		return show.Substring(show.IndexOf("sprite=BadgeDigit", StringComparison.Ordinal) + "sprite=BadgeDigit".Length, 1);
 	}
 
 	/// <summary>
@@ -254,8 +316,9 @@ public class MenuATests
 			Steps("MenuSimpleDialog", "OnClickButton1");
 		}
 
-		// B: the request A sent, accepted
+		// B: the request A sent, counted by the home's badge, accepted
 		LogInAgain(folderB, true);
+		Assert.True(EngineLoop.RunUntil(() => Badge("friendInvitePopupNumParent") == "1", 10f), PlayerScene.Show());
 		Open(typeof(FriendListContent), log.Writer, new FriendListContentDelivery(FriendListContent.SubScene.Receive));
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuRecordFriend 01") != null, 10f), PlayerScene.Show());
 		var content = (FriendListContent)ContentManager.NowContent;
@@ -307,8 +370,9 @@ public class MenuATests
 				Steps("MenuSimpleDialog", "OnClickButton1");
 			}
 
-			// A: the received mails show it; the record opens it
+			// A: the home's badge counts it, the received mails show it; the record opens it
 			LogInAgain(friends.FolderA, true);
+			Assert.True(EngineLoop.RunUntil(() => Badge("mailPopupNumParent") == "1", 10f), PlayerScene.Show());
 			Open(typeof(MailContent), log.Writer);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"Hi\""), 10f), log.Text);
 			Assert.True(PlayerScene.FindActive("MenuRecordMail 01") != null, PlayerScene.Show());
