@@ -1,5 +1,6 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and the master data
-// (not only kept values): the gacha draw, the shop purchase, profiles, friends (search, propose, accept), mail
+// (not only kept values): the gacha draw, the shop purchase and sale, profiles, friends (search, propose, accept, decline,
+// withdraw, unfriend, like), mail
 // (send, receive, delete), the name change time. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
@@ -97,6 +98,42 @@ internal sealed class Features
 			reply["results"] = results;
 			break;
 		}
+		case "friend/decline":
+		case "friend/cancel":
+		{
+			// 断る (受けた申請を消す) / フレンド解除 (双方のフレンドから消す)
+			Dictionary<string, JsonNode> other = this.users.ById(Int(posted, "target_user_id"));
+			string mine = route == "friend/decline" ? "invited" : "friends";
+			if (other == null || !Ids(record, mine).Contains(Int(other, "id")))
+			{
+				return Code("FRIENDSHIP_NOT_FOUND");
+			}
+			RemoveId(record, mine, Int(other, "id"));
+			RemoveId(other, route == "friend/decline" ? "inviting" : "friends", Int(record, "id"));
+			break;
+		}
+		case "friend/withdraw":
+		{
+			// 申請の取り消し: 相手ごとに、自分の「申請中」と相手の「申請を受けた」から消す
+			var results = new JsonObject();
+			foreach (JsonNode node in posted?["target_user_ids"] as JsonArray ?? new JsonArray())
+			{
+				int id = (int)node;
+				Dictionary<string, JsonNode> other = this.users.ById(id);
+				if (other == null || !Ids(record, "inviting").Contains(id))
+				{
+					results[id.ToString()] = Code("FRIENDSHIP_NOT_PROPOSING");
+					continue;
+				}
+				RemoveId(record, "inviting", id);
+				RemoveId(other, "invited", Int(record, "id"));
+				results[id.ToString()] = Program.RESULT_SUCCESS;
+			}
+			reply["results"] = results;
+			break;
+		}
+		case "friend/like":
+			return Like(posted, record, reply);
 		case "mail/send":
 		{
 			// メール: 相手の受信箱と自分の送信済みに同じ ID で入れる
@@ -115,6 +152,7 @@ internal sealed class Features
 			received["from_user_id"] = Int(record, "id");
 			received["from_user_name"] = Text(record, "char_name");
 			List(to, "received_mails").Insert(0, received);
+			to["unread_mail_count"] = Int(to, "unread_mail_count") + 1;
 			JsonObject sent = this.replies.Blank("MailRecipientData");
 			sent["id"] = mailId;
 			sent["type"] = Int(posted, "type");
@@ -126,6 +164,7 @@ internal sealed class Features
 			break;
 		}
 		case "mail/receive":
+			record["unread_mail_count"] = 0;
 			reply["mails"] = Page(List(record, "received_mails"), QueryInt(query, "offset"), QueryInt(query, "count"));
 			break;
 		case "mail/receive_sent":
@@ -156,6 +195,19 @@ internal sealed class Features
 			break;
 		case "shop/purchase":
 			return Purchase(posted, record, reply);
+		case "shop/get_discount_item_list":
+		{
+			// 特売: 特売品 (sale_status 2) の行を期限のない 1 つの予定で
+			JsonObject sale = this.replies.Blank("DiscountShopData");
+			sale["start_at"] = string.Empty;
+			sale["end_at"] = string.Empty;
+			sale["schedule"] = 1;
+			sale["schedule_id"] = 1;
+			sale["items"] = new JsonArray(Rows("shop_items").Where(r => r["sale_status"] == "2")
+				.Select(r => (JsonNode)new JsonObject { ["id"] = int.Parse(r["id"]), ["discount_original_id"] = int.Parse(r["discount_original_id"]), ["user_day_count"] = 0 }).ToArray());
+			reply["discount_items_array"] = new JsonArray(sale);
+			break;
+		}
 		case "gacha/get_gacha_item_histories":
 			reply["gacha_histories"] = List(record, "gacha_histories").DeepClone();
 			break;
@@ -258,6 +310,67 @@ internal sealed class Features
 		return Program.RESULT_SUCCESS;
 	}
 
+	/// <summary>
+	/// いいね: フレンドに 1 日 (INTERVAL_LIKE 秒) 1 回. 双方にフレンドポイント (LIKE_FRIEND_POINT)、
+	/// 二人の絆ポイントに LIKE_BOND_POINT
+	/// </summary>
+	private int Like(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		Dictionary<string, JsonNode> other = this.users.ById(Int(posted, "user_id"));
+		if (other == null || !Ids(record, "friends").Contains(Int(other, "id")))
+		{
+			return Code("FRIENDSHIP_NOT_FOUND");
+		}
+		string otherId = Int(other, "id").ToString();
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		JsonObject likedAt = Object(record, "liked_at");
+		long last = likedAt[otherId] == null ? 0 : (long)likedAt[otherId];
+		if (last > 0 && now < last + Constant("INTERVAL_LIKE"))
+		{
+			reply["liked_result_code"] = Code("LIKE_TO_SAME_USER_IN_INTERVAL");
+			reply["liked_at"] = last;
+			return Program.RESULT_SUCCESS;
+		}
+		likedAt[otherId] = now;
+		int friendPoint = Constant("LIKE_FRIEND_POINT");
+		int bondPoint = Constant("LIKE_BOND_POINT");
+		foreach (Dictionary<string, JsonNode> user in new[] { record, other })
+		{
+			user["friend_point"] = Int(user, "friend_point") + friendPoint;
+			JsonObject bonds = Object(user, "bond_points");
+			string with = (user == record ? other : record)["id"].ToString();
+			bonds[with] = (bonds[with] == null ? 0 : (int)bonds[with]) + bondPoint;
+		}
+		foreach (string key in new[] { "detail", "target_detail" })
+		{
+			JsonObject detail = this.replies.Blank("FriendLikePointDetailData");
+			detail["base_friend_point"] = friendPoint;
+			detail["base_bond_point"] = bondPoint;
+			reply[key] = detail;
+		}
+		reply["liked_result_code"] = Program.RESULT_SUCCESS;
+		reply["liked_at"] = now;
+		reply["point_history"] = null;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>game_constants.csv の値 (name の行)</summary>
+	private int Constant(string name)
+	{
+		return int.Parse(Rows("game_constants").First(r => r["name"] == name)["value"]);
+	}
+
+	private static JsonObject Object(Dictionary<string, JsonNode> record, string key)
+	{
+		JsonNode node;
+		if (!record.TryGetValue(key, out node) || !(node is JsonObject))
+		{
+			node = new JsonObject();
+			record[key] = node;
+		}
+		return (JsonObject)node;
+	}
+
 	/// <summary>キャラクター作成: 選ばれた見た目と装備 (マスター ID) をユーザーの持ち物にして身に着ける (user.figure, user.equipment は持ち物の ID)</summary>
 	private void MakeChar(JsonObject posted, Dictionary<string, JsonNode> record)
 	{
@@ -315,7 +428,9 @@ internal sealed class Features
 		{
 			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
 		}
-		int price = int.Parse(item[column]) * count;
+		// クリスタルの特売品は特売価格
+		bool discount = method == "Crystal" && item["sale_crystal"] == "1" && int.Parse(item["crystal_discount"]) > 0;
+		int price = int.Parse(item[discount ? "crystal_discount" : column]) * count;
 		if (method == "Crystal")
 		{
 			int free = Int(record, "free_crystal");
@@ -327,6 +442,8 @@ internal sealed class Features
 			int fromFree = Math.Min(free, price);
 			record["free_crystal"] = free - fromFree;
 			record["paid_crystal"] = paid - (price - fromFree);
+			// 購入経験値: 払ったクリスタルの数
+			record["purchase_exp"] = Int(record, "purchase_exp") + price;
 		}
 		else if (method.EndsWith("Symbol", StringComparison.Ordinal))
 		{
@@ -342,11 +459,13 @@ internal sealed class Features
 		}
 		else
 		{
-			if (Int(record, column) < price)
+			// 経験値は購入経験値から
+			string field = method == "Exp" ? "purchase_exp" : column;
+			if (Int(record, field) < price)
 			{
 				return Code(method == "Gill" ? "SHORTAGE_GILL" : "ERROR_COMMON_SHOP_PURCHASE_MIN");
 			}
-			record[column] = Int(record, column) - price;
+			record[field] = Int(record, field) - price;
 		}
 		// 品: 消費アイテムは所持数に足す
 		int itemId = int.Parse(item["item_id"]);
@@ -423,6 +542,8 @@ internal sealed class Features
 	{
 		JsonObject status = this.replies.Blank("FriendStatusData");
 		status["user"] = Profile("UserProfileData", other, viewer);
+		JsonNode bond = Object(viewer, "bond_points")[Int(other, "id").ToString()];
+		status["bond_point"] = bond == null ? 0 : (int)bond;
 		return status;
 	}
 

@@ -378,7 +378,7 @@ public class BattleMissionFlowTests
 	{
 		foreach (string name in new[] { "Rolf", "Mia" })
 		{
-			MenuBGuildTests.Post(server, "user/get_user", (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
+			server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\"," + Sword);
 		}
 		// and one who quit before making his character
 		MenuBGuildTests.Post(server, "user/sign_up", null, "{}");
