@@ -784,23 +784,30 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The open space (OpenSpaceContent) prefab and its map ope01_01: the map's ground and collision roots; the
+	/// The open space (OpenSpaceContent) prefab and its map ope01_01, the classroom (ClassroomContent) and its map
+	/// sch04_06: the map's ground and collision roots; the
 	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
 	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
-	/// waypoints joined); the adventure and scene point holders, the adventure point 1 an NPC's stand point (its
+	/// waypoints joined); the adventure and scene point holders, the open space's adventure point 1 an NPC's stand point (its
 	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
 	/// stop point in front of it).
 	/// </summary>
 	private static void OpenSpacePrefab()
 	{
-		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
-		var area = prefab.GetComponent<OpenSpaceContent>();
-		if (area.mapKey == "ope01_01")
+		AreaPrefab(OpenSpaceContent.PREFAB_NAME, "ope01_01", true);
+		AreaPrefab(ClassroomContent.PREFAB_NAME, "sch04_06", false);
+	}
+
+	private static void AreaPrefab(string path, string mapKey, bool npcPoint)
+	{
+		Transform prefab = Resources.Load<GameObject>(path).transform;
+		var area = prefab.GetComponent<EvlatroContent>();
+		if (area.mapKey == mapKey)
 		{
 			return;
 		}
-		Set(area, "mMapKey", "ope01_01");
-		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
+		Set(area, "mMapKey", mapKey);
+		GameObject map = Resources.Load<GameObject>("System/Map/" + mapKey);
 		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
 		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
 		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
@@ -826,6 +833,10 @@ internal static class PlayerScene
 		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
 		Set(area, "mAdventurePoints", points);
 		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+		if (!npcPoint)
+		{
+			return;
+		}
 		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
 		point.AddComponent<CapsuleCollider>();
 		var starter = point.AddComponent<EvlatroAdventureStarter>();

@@ -15,5 +15,10 @@ internal sealed class ClassroomContent : EvlatroContent
 	{
 		// コルーチン内に戻り値が返るイベントがあるので
 		yield return StartCoroutine( OpenFullInit( onCompleted ) );
+
+		if( GameManager.GetTutorialState( TutorialType.Basic ) == (int)TutorialBasicStep.Classroom_ToEnd )
+		{
+			yield return StartCoroutine( GameManager.SaveTutorialStateProcess( TutorialType.Basic, (int)TutorialBasicStep.End ) );
+		}
 	}
 }
