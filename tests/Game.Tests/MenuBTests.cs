@@ -324,11 +324,13 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J28: a user who left the tutorial at its home (step 1000, kept by the server) starts the game again: the title's
-	/// log-in goes to the tutorial's home (GameManager.GotoTutorial), whose skip button starts its first story.
+	/// J28: a user who left the tutorial at the tutorial mission's result (step 7000, kept by the server) starts the game
+	/// again: the title's log-in goes to mission select (GameManager.GotoTutorial), whose back button opens the home; its
+	/// present box (step 9000), then its map open the classroom (step 10000), which ends the tutorial: the server keeps
+	/// -1, and the next start opens the home.
 	/// </summary>
 	[Fact]
-	public void TutorialHomeOpensForAUserAtItsStep()
+	public void TutorialEndsInTheClassroomAfterThePresentBox()
 	{
 		using (var server = new GameServerProcess())
 		{
@@ -341,8 +343,9 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && GameManager.GetTutorialState(TutorialType.Basic) == (int)TutorialBasicStep.OpeningBattle, 60f));
 			EngineLoop.Run(3f);
 			bool saved = false;
-			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.OpeningHome, () => saved = true);
+			GameManager.SaveTutorialState(TutorialType.Basic, (int)TutorialBasicStep.Mission_ToHome, () => saved = true);
 			Assert.True(EngineLoop.RunUntil(() => saved, 30f));
+			string folder = Application.persistentDataPath;
 			EngineLoop.Reset();
 			PlayerScene.Load();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
@@ -350,11 +353,37 @@ public class MenuBTests
 			// the title's device warning closed, then its start button
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 60f), ContentManager.NowContentId);
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mSkipButton") != null, 20f));
-			Assert.True(PlayerScene.Tap("mSkipButton", "OnSkipClick"));
-			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying && PlayerScene.Show().Contains("ようこそ。"), 20f));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent" && ((MenuContentBase)ContentManager.NowContent).IsControl(), 60f), ContentManager.NowContentId);
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Home();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGift"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "ReceiptBoxContent" && ((MenuContentBase)ContentManager.NowContent).IsControl(), 20f));
+			Assert.Equal((int)TutorialBasicStep.Home_ToClassroom, GameManager.GetTutorialState(TutorialType.Basic));
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Home();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "ClassroomContent" && PlayerScene.FindActive("mTutorialImage02/TutorialImage/Texture (Enemy)") != null, 30f), ContentManager.NowContentId);
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("mPanelTutorial01", "ClickOK"));
+			Assert.True(PlayerScene.Tap("mPanelTutorial02", "ClickOK"));
+			Assert.True(EngineLoop.RunUntil(() => !GameManager.InTutorial, 20f));
+			Assert.Equal(-1, (int)Post(server, "user/get_tutorial_states", GameManager.SessionId, "{}")["tutorial_states"][((int)TutorialType.Basic).ToString()]);
+			MenuATests.LogInAgain(folder);
 		}
+	}
+
+	/// <summary>The home opened, its menu in and the day's login bonus closed.</summary>
+	private static void Home()
+	{
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f), ContentManager.NowContentId);
+		var opened = typeof(HomeContent).GetField("_isOpend", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is HomeContent home && (bool)opened.GetValue(home), 20f));
+		if (EngineLoop.RunUntil(() => PlayerScene.FindActive("RollBook") != null, 3f))
+		{
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("RollBook", "OnClickShareCloseButton"));
+		}
+		EngineLoop.Run(3f);
 	}
 
 	/// <summary>
