@@ -115,7 +115,7 @@ public class FieldTests
 	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
 	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
 	/// sent as seen (with the choice's result), the server keeps it, the NPC's talk goes on to its next event for the
-	/// time of day, and the player waits for taps again.
+	/// time of day, and the player waits for taps again; on the next start's visit the NPC stands there with that event.
 	/// </summary>
 	[Fact]
 	public void NpcTalkPlaysItsStoryToTheEnd()
@@ -170,6 +170,26 @@ public class FieldTests
 			long next = 1060000 + TimeSlotDatabase.GetTimeSlot(GameManager.GameTime).id;
 			Assert.Equal(next, QuestManager.NpcPopupTable.Single(p => p.npcId == 1).requirementData.event_id);
 			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
+
+			// the next start (a new player has no NPC placed yet): the log-in places them again, the open space shows NPC 1
+			// with that event, whose story plays to its end and is saved seen
+			((System.Collections.IDictionary)typeof(QuestManager).GetField("npcPopupTables", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+			MenuATests.LogInAgain(Application.persistentDataPath, closeBonus: true);
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent again && again.isFullInitialised && again.adventurePoints.transform.Find("Point_1/npc001_evlatro") != null, 20f), PlayerScene.Show());
+			EngineLoop.Run(5f);
+			Assert.True(PlayerScene.Tap("Point_1 Character Touch Collider", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
+			for (int i = 0; i < 10 && AdventureManager.IsPlaying; i++)
+			{
+				PlayerScene.Tap("mMessageWindow", "OnClick");
+				EngineLoop.Run(1f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => !QuestManager.IsInProgress && GameManager.EventStatuses.GetListItemAtType(next).IsCleared, 10f));
 		}
 	}
 

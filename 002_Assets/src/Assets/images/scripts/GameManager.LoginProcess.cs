@@ -200,6 +200,8 @@ internal sealed partial class GameManager
 		CorrectQuestStatuses(false);
 		CorrectNpcStatuses(false);
 		CorrectItemPurchases(false);
+		// クエストの達成状態とNPCの配置を計算する
+		yield return Instance.StartCoroutine(QuestManager.Recalculation(null));
 
 		ExecuteGame = true;
 		Debug.Log("GameManager#LoginProcess success userId=" + UserData.ReferenceValue.id);

@@ -292,7 +292,7 @@ internal sealed class RequirementTalkEventDatabase : Database<RequirementTalkEve
 
 		foreach (RequirementTalkEventData data in AllData)
 		{
-			foreach (TimeDivision timeslotId in (TimeDivision[])Enum.GetValues(typeof(TimeDivision)))
+			foreach (TimeDivision timeslotId in System.Linq.Enumerable.Distinct((TimeDivision[])Enum.GetValues(typeof(TimeDivision))))
 			{
 				if (timeslotId == TimeDivision.NONE)
 				{
