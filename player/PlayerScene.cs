@@ -715,7 +715,7 @@ internal static class PlayerScene
 	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
 	/// move-in and move-out ends to their step; the steps' buttons: the shape step's male and female icons (left and right of
 	/// the middle), the voice step's three voice types and the weapon step's three weapons (SelectorAnchor/Type_01..03), each
-	/// reporting a click (SimpleOnClickCall) to its step's handler.
+	/// reporting a click (SimpleOnClickCall) to its step's handler; the message dialog's tap, tween and receiver.
 	/// </summary>
 	private static void CharacterMakePrefab()
 	{
@@ -770,6 +770,16 @@ internal static class PlayerScene
 				((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
 			}
 		}
+		// the message dialog (an empty name's): a tap on it reports to the dialog (OnTapReturn); its tween reports its move-in
+		// and move-out to the dialog, which reports its close to the content
+		var dialog = (CharacterMakeContentDialog)Field(make, "_dialog");
+		dialog.gameObject.AddComponent<BoxCollider>();
+		SimpleOnClickCall close = dialog.gameObject.AddComponent<SimpleOnClickCall>();
+		close.ClickTarget = dialog.gameObject;
+		close.ClickFunc = "OnTapReturn";
+		((MenuTween)Field(dialog, "_menuTween")).SetCallTarget(dialog.gameObject, "OnCompleteDispIn", "OnCompleteDispOut");
+		Set(dialog, "_receiver", make.gameObject);
+		Set(dialog, "_onCloseDialog", "OnCloseDialog");
 	}
 
 	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>

@@ -228,7 +228,7 @@ public class FieldTests
 
 	/// <summary>
 	/// Character make as the player taps it (the screen opened by a new user's start): the male shape, the third voice,
-	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name; its send; then the first gacha's free
+	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name (first none: its dialog, closed by a tap); its send; then the first gacha's free
 	/// draw and its OK. Returns the character sent.
 	/// </summary>
 	internal static CharMakeData MakeCharacter(string name, string weapon)
@@ -252,6 +252,13 @@ public class FieldTests
 		CharMakeData made = c.currentAvatar.charMakeData;
 		Assert.NotNull(c.currentAvatar.avaterController);
 		tap("mNextButton", "OnNext");
+		// the next with no name: its dialog shows, the step stays; a tap on the dialog closes it
+		var dialog = ((Component)typeof(CharacterMakeContent).GetField("_dialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c)).gameObject;
+		tap("mNextButton", "OnNext");
+		Assert.Equal(MakeStep.INPUT_NAME, c._currentStep);
+		Assert.True(dialog.activeInHierarchy);
+		tap("_dialog", "OnClick");
+		Assert.False(dialog.activeInHierarchy);
 		Assert.True(PlayerScene.Type("_inputNameStep", name));
 		tap("mNextButton", "OnNext");
 		Assert.Equal(MakeStep.CONFIRMING, c._currentStep);
