@@ -40,6 +40,7 @@ internal static class PlayerScene
 		MissionTutorialPrefab();
 		MissionResultPrefab();
 		HomeMenuPrefab();
+		StatusGaugePrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
@@ -292,6 +293,34 @@ internal static class PlayerScene
 			tween.tweenTarget = button;
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
+		}
+	}
+
+	/// <summary>
+	/// The user's status gauge (MenuStatusUserDataGauge, the home's and the menus' status window): its numbers' digit counts,
+	/// the largest each shows: the gill up to MAX_GILL (999,999,999), the crystals, the action points, the levels (MAX_PC_LEVEL
+	/// 99), the recovery and raid times and the date.
+	/// </summary>
+	private static void StatusGaugePrefab()
+	{
+		var gauge = Resources.Load<GameObject>(MenuStatusUserDataGauge.PREFAB_NAME).GetComponent<MenuStatusUserDataGauge>();
+		var digits = new Dictionary<string, int>
+		{
+			{ "gillNum", 9 }, { "totalCrystalNum", 6 }, { "nowActionNum", 3 }, { "maxActionNum", 3 }, { "levelNum", 2 }, { "jobLevelNum", 2 },
+			{ "actHourNum", 2 }, { "actMinuteNum", 2 }, { "infoy01Num", 2 }, { "infoy02Num", 2 },
+			{ "yearNum", 4 }, { "monthNum", 2 }, { "dayNum", 2 }, { "hourNum", 2 }, { "minuteNum", 2 },
+		};
+		foreach (string number in digits.Keys)
+		{
+			Set(Field(gauge, number), "maxDispDigitNum", digits[number]);
+		}
+		// the home menu's status window is a HomeContentStatusWindow (with its time of day's two sprites): it puts a copy of the gauge in itself
+		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
+		Transform window = ((Component)Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "statusWindow")).transform;
+		HomeContentStatusWindow status = window.gameObject.AddComponent<HomeContentStatusWindow>();
+		foreach (string sprite in new[] { "spriteCurrentStatusTime", "spriteNextStatusTime" })
+		{
+			Set(status, sprite, Child(window, sprite, Vector3.zero).AddComponent<UISprite>());
 		}
 	}
 

@@ -13,8 +13,8 @@ public class MenuAHomeTests
 {
 	/// <summary>
 	/// J9: the home opens as a log-in leaves it: its menu moves in, the opening poll asks the server for the home info
-	/// and the bonuses, the day's pop-up shows; closed, the regular check polls the home info and the home menu's
-	/// gacha button opens the gacha.
+	/// and the bonuses, the day's pop-up shows; closed, the regular check polls the home info, the status window shows the
+	/// gill, and the home menu's gacha button opens the gacha.
 	/// </summary>
 	[Fact]
 	public void HomeMenuOpensTheFeatures()
@@ -28,6 +28,9 @@ public class MenuAHomeTests
 			// the home's regular check asked the server for the home info again after the bonus
 			CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => GameManager.LastUpdateHomeInfoTime.Year > 2000, 10f));
+			// the status window shows the user's gill in full, a digit sprite each
+			string gill = string.Concat(PlayerScene.FindActive("gillNum").GetComponentsInChildren<UISprite>().Reverse().Select(s => s.spriteName));
+			Assert.Equal(GameManager.UserData.Value.gill.ToString(), gill);
 
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGacha"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 10f), ContentManager.NowContentId);
