@@ -46,7 +46,7 @@ internal static class PlayerScene
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
 		AdventurePrefab();
-		OpenSpacePrefab();
+		AreaPrefabs();
 		MapMenuPrefab();
 		CharacterMakePrefab();
 		NavigationPrefab();
@@ -726,17 +726,20 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): the open space's icon is a button
-	/// that reports its click to the menu ("tap objectOpenspace OnClick") and changes the scene to the open space.
+	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): each area's icon is a button that reports
+	/// its click to the menu ("tap objectOpenspace OnClick", "tap objectSalon OnClick"...) and changes the scene to its area.
 	/// </summary>
 	private static void MapMenuPrefab()
 	{
 		EvlatroMapMenu menu = Resources.Load<GameObject>("Menu/Common/EvlatroMapMenu/EvlatroMapMenu").GetComponent<EvlatroMapMenu>();
-		var icon = (GameObject)typeof(EvlatroMapMenu).GetField("objectOpenspace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
-		icon.GetComponent<SceneChangeEvent>().sceneID = typeof(OpenSpaceContent).Name;
-		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
-		button.ClickTarget = menu.gameObject;
-		button.ClickFunc = "OnButtonClick";
+		foreach (var (iconName, area, _) in Areas)
+		{
+			var icon = (GameObject)Field(menu, iconName);
+			icon.GetComponent<SceneChangeEvent>().sceneID = area.Name;
+			SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
+			button.ClickTarget = menu.gameObject;
+			button.ClickFunc = "OnButtonClick";
+		}
 	}
 
 	/// <summary>
@@ -822,60 +825,80 @@ internal static class PlayerScene
 		return (T)f.GetValue(owner);
 	}
 
-	/// <summary>
-	/// The open space (OpenSpaceContent) prefab and its map ope01_01: the map's ground and collision roots; the
-	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
-	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
-	/// waypoints joined); the adventure and scene point holders, the adventure point 1 an NPC's stand point (its
-	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
-	/// stop point in front of it).
-	/// </summary>
-	private static void OpenSpacePrefab()
+	/// <summary>The area map's icons (EvlatroMapMenu's fields), the areas they open and the areas' maps (field_maps keys).</summary>
+	private static readonly (string icon, Type area, string mapKey)[] Areas =
 	{
-		Transform prefab = Resources.Load<GameObject>(OpenSpaceContent.PREFAB_NAME).transform;
-		var area = prefab.GetComponent<OpenSpaceContent>();
-		if (area.mapKey == "ope01_01")
+		("objectCemetary", typeof(CemeteryContent), "cem01_01"), ("objectMissionroom", typeof(MissionRoomContent), "mis01_01"),
+		("objectKazusaLaboratory", typeof(KazusaLabContent), "kaz01_01"), ("objectBackyard", typeof(BackyardContent), "bac01_01"),
+		("objectClassroom", typeof(ClassroomContent), "sch04_06"), ("objectEntrance", typeof(EntranceContent), "ent01_01"),
+		("objectCrystal", typeof(CrystalContent), "cry01_01"), ("objectPasture", typeof(PastureContent), "pas01_01"),
+		("objectOpenspace", typeof(OpenSpaceContent), "ope01_01"), ("objectAirport", typeof(AirportContent), "air01_01"),
+		("objectSalon", typeof(SalonContent), "sal01_01"), ("objectRefreshroom", typeof(RefreshRoomContent), "ref01_01"),
+		("objectTerrace", typeof(TerraceContent), "ter01_01"), ("objectMagicoffice", typeof(MagicOfficeContent), "mag01_01"),
+		("objectAltoCrystal", typeof(AltoCrystalContent), "alt01_01"), ("objectLabo", typeof(LaboratoryContent), "lab01_01"),
+	};
+
+	/// <summary>
+	/// The areas' prefabs (the open space's OpenSpaceContent, the salon's SalonContent...: the map's icons' areas) and their
+	/// maps (ope01_01, sal01_01...): the map's ground and collision roots; the moogle's place; the area's start point and
+	/// start camera under its camera point manager (the player's camera, behind and above the player looking down, hands
+	/// control to the player's joystick); the player's walkways (two waypoints joined); the adventure and scene point
+	/// holders. The open space's adventure point 1 is an NPC's stand point (its adventure starter with its camera moves in
+	/// and out, its icon point above it with the NPC icon, the player's stop point in front of it).
+	/// </summary>
+	private static void AreaPrefabs()
+	{
+		foreach (var (_, type, mapKey) in Areas)
 		{
-			return;
+			Transform prefab = Resources.Load<GameObject>((string)type.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null)).transform;
+			var area = (EvlatroContent)prefab.GetComponent(type);
+			if (area.mapKey == mapKey)
+			{
+				continue;
+			}
+			Set(area, "mMapKey", mapKey);
+			GameObject map = Resources.Load<GameObject>("System/Map/" + mapKey);
+			Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+			Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+			Child(map.transform, "Map_Collision", Vector3.zero);
+
+			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+			CameraPointSetting playerCamera = area.player.joystic.setting;
+			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+			playerCamera.completeTaeget = area.player.transform;
+			playerCamera.completeFunc = "OnStartCameraControll";
+			playerCamera.manager = area.cameraPointManager;
+			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+			GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+			a.neighbors = new List<GameObject> { b.gameObject };
+			b.neighbors = new List<GameObject> { a.gameObject };
+			Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+
+			GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
+			Set(area, "mAdventurePoints", points);
+			Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+			if (type != typeof(OpenSpaceContent))
+			{
+				continue;
+			}
+			GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+			point.AddComponent<CapsuleCollider>();
+			var starter = point.AddComponent<EvlatroAdventureStarter>();
+			Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+			var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+			end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+			Set(starter, "endSetting", end);
+			var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+			Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+			Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+			Set(iconPoint, "mBasePoint", point);
 		}
-		Set(area, "mMapKey", "ope01_01");
-		GameObject map = Resources.Load<GameObject>("System/Map/ope01_01");
-		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
-		Child(map.transform, "Map_Collision", Vector3.zero);
-
-		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
-		CameraPointSetting playerCamera = area.player.joystic.setting;
-		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
-		playerCamera.completeTaeget = area.player.transform;
-		playerCamera.completeFunc = "OnStartCameraControll";
-		playerCamera.manager = area.cameraPointManager;
-		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
-		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
-		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
-		GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
-		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
-		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
-		a.neighbors = new List<GameObject> { b.gameObject };
-		b.neighbors = new List<GameObject> { a.gameObject };
-		Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
-
-		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
-		Set(area, "mAdventurePoints", points);
-		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
-		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
-		point.AddComponent<CapsuleCollider>();
-		var starter = point.AddComponent<EvlatroAdventureStarter>();
-		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
-		var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
-		end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
-		Set(starter, "endSetting", end);
-		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
-		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
-		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
-		Set(iconPoint, "mBasePoint", point);
 	}
 
 	private static GameObject Child(Transform parent, string name, Vector3 position)

@@ -78,6 +78,7 @@ public class FieldTests
 	/// area's start point, the area's menu; a tap on the ground (the ray from the area camera through the touch hits
 	/// the map's ground) sends the player there: the player's AI takes the way to the tapped point and turns to it.
 	/// (The steps themselves come from the run animation's root motion, which the engine stand-in's animator lacks.)
+	/// The area menu's map then opens another area (the salon, on its map).
 	/// </summary>
 	[Fact]
 	public void AreaOpensAndThePlayerGoesWhereTapped()
@@ -104,6 +105,13 @@ public class FieldTests
 			Vector3 toTapped = tapped - area.player.transform.position;
 			toTapped.y = 0f;
 			Assert.True(Vector3.Angle(area.player.transform.forward, toTapped) < 5f, area.player.transform.forward + " " + toTapped);
+
+			// the area menu's map: the salon's icon opens the salon, on its own map
+			Assert.True(PlayerScene.Tap("mMenu", "OnMap"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("objectSalon", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is SalonContent salon && salon.isFullInitialised, 20f), ContentManager.NowContentId);
+			Assert.Equal("sal01_01", MapManager.instance.key);
 		}
 	}
 
