@@ -39,6 +39,7 @@ internal static class PlayerScene
 		MissionGameOverPrefab();
 		MissionTutorialPrefab();
 		MissionResultPrefab();
+		ResultNumbersPrefab();
 		HomeMenuPrefab();
 		StatusGaugePrefab();
 		MenuContentMaps();
@@ -254,6 +255,28 @@ internal static class PlayerScene
 		((TweenPosSprite)typeof(MissionResultContentSubResult).GetField("tweenGroupGet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).SetEnd(result.gameObject, "OnTweenDispGroupGet");
 		// its atlas (art missing) holds the rank's digit sprites, which the result part lays out by their widths
 		prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(new[] { "RankUp", "RankDown" }.SelectMany(rank => "0123456789".Select(d => rank + d).Append(rank + "Rank")).Select(name => new UISpriteData { name = name }));
+	}
+
+	/// <summary>
+	/// The mission result's and the game over's number sprites' digit counts, the largest each shows: the result part's
+	/// gains, bonuses and exp to the next level 7, its levels 2 (MAX_PC_LEVEL 99), kill counts 3, ranks 6; the score
+	/// part's old score 7; the game over's item counts 2 (MAX_STACK_COUNT 99).
+	/// </summary>
+	private static void ResultNumbersPrefab()
+	{
+		var content = Resources.Load<GameObject>(MissionResultContent.PREFAB_NAME).GetComponent<MissionResultContent>();
+		object result = Field(content, "scriptSubResult");
+		foreach (FieldInfo f in typeof(MissionResultContentSubResult).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuNumberSprite)))
+		{
+			int digits = f.Name.EndsWith("Level") ? 2 : f.Name.EndsWith("KillCount") ? 3 : f.Name.EndsWith("Rank") ? 6 : 7;
+			Set(f.GetValue(result), "maxDispDigitNum", digits);
+		}
+		Set(Field(Field(content, "scriptSubScore"), "menuNumberOldScore"), "maxDispDigitNum", 7);
+		var gameOver = Resources.Load<GameObject>("Menu/AdditionalContent/MissionGameOverAdditionalContent/MissionGameOverAdditionalContent").GetComponent<MissionGameOverAdditionalContent>();
+		foreach (MenuNumberSprite count in (List<MenuNumberSprite>)Field(gameOver, "itemCounts"))
+		{
+			Set(count, "maxDispDigitNum", 2);
+		}
 	}
 
 	/// <summary>

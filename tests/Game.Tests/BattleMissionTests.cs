@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -429,6 +430,11 @@ public class BattleMissionFlowTests
 			// the result counts the gains in and shows its next button, which turns to the score page
 			var next = (TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
 			Assert.True(EngineLoop.RunUntil(() => next.dispIn, 60f));
+			// (its gill gained counted in full, a digit sprite each)
+			object result = typeof(MissionResultContent).GetField("scriptSubResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
+			var gained = (Component)typeof(MissionResultContentSubResult).GetField("spriteNumberGetGill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(result);
+			Assert.True(EngineLoop.RunUntil(() => ((MenuNumberSprite)gained).Value == 25, 30f));
+			Assert.Equal("25", string.Concat(gained.GetComponentsInChildren<UISprite>().Reverse().Select(s => s.spriteName)));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnClickCommonButton"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("scriptSubScore") != null, 10f));
 		}
