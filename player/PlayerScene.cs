@@ -873,55 +873,60 @@ internal static class PlayerScene
 	{
 		foreach (var (_, type, mapKey) in Areas)
 		{
-			Transform prefab = Resources.Load<GameObject>((string)type.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null)).transform;
-			var area = (EvlatroContent)prefab.GetComponent(type);
-			if (area.mapKey == mapKey)
-			{
-				continue;
-			}
-			Set(area, "mMapKey", mapKey);
-			GameObject map = Resources.Load<GameObject>("System/Map/" + mapKey);
-			Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
-			map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
-			Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
-			Child(map.transform, "Map_Collision", Vector3.zero);
-
-			area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
-			area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
-			CameraPointSetting playerCamera = area.player.joystic.setting;
-			playerCamera.transform.position = new Vector3(0f, 3f, -4f);
-			playerCamera.completeTaeget = area.player.transform;
-			playerCamera.completeFunc = "OnStartCameraControll";
-			playerCamera.manager = area.cameraPointManager;
-			area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
-			area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
-			area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
-			GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
-			var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
-			var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
-			a.neighbors = new List<GameObject> { b.gameObject };
-			b.neighbors = new List<GameObject> { a.gameObject };
-			Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
-
-			GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
-			Set(area, "mAdventurePoints", points);
-			Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
-			if (type != typeof(OpenSpaceContent))
-			{
-				continue;
-			}
-			GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
-			point.AddComponent<CapsuleCollider>();
-			var starter = point.AddComponent<EvlatroAdventureStarter>();
-			Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
-			var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
-			end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
-			Set(starter, "endSetting", end);
-			var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
-			Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
-			Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
-			Set(iconPoint, "mBasePoint", point);
+			AreaPrefab(type, mapKey);
 		}
+	}
+
+	private static void AreaPrefab(Type type, string mapKey)
+	{
+		Transform prefab = Resources.Load<GameObject>((string)type.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null)).transform;
+		var area = (EvlatroContent)prefab.GetComponent(type);
+		if (area.mapKey == mapKey)
+		{
+			return;
+		}
+		Set(area, "mMapKey", mapKey);
+		GameObject map = Resources.Load<GameObject>("System/Map/" + mapKey);
+		Set(map.AddComponent<LightmapSetter>(), "lightmapPaths", new LightmapSetter.LightmapDataPath[0]);
+		map.AddComponent<MapObjectSetter>().Prefabs = new GameObject[0];
+		Child(map.transform, "Ground_Collision", Vector3.zero).AddComponent<BoxCollider>().size = new Vector3(40f, 0.1f, 40f);
+		Child(map.transform, "Map_Collision", Vector3.zero);
+
+		area.moogle.posTransform = Child(prefab, "mogPos", Vector3.zero).transform;
+		area.player.joystic = area.player.GetComponent<EvlatroPlayerJoystickMove>();
+		CameraPointSetting playerCamera = area.player.joystic.setting;
+		playerCamera.transform.position = new Vector3(0f, 3f, -4f);
+		playerCamera.completeTaeget = area.player.transform;
+		playerCamera.completeFunc = "OnStartCameraControll";
+		playerCamera.manager = area.cameraPointManager;
+		area.mainCamera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+		area.cameraPointManager.nowContentStartSettng = new CameraPointManager.StartSetting { startCameraSetting = playerCamera, startPosObj = Child(prefab, "startPos", Vector3.zero).AddComponent<RAIN.Path.Waypoint>() };
+		area.cameraPointManager.settings.Add(new CameraPointManager.Contenar { keySetting = playerCamera });
+		GameObject walkways = Child(prefab, "wayPointCollection", Vector3.zero);
+		var a = Child(walkways.transform, "wp0", Vector3.zero).AddComponent<RAIN.Path.Waypoint>();
+		var b = Child(walkways.transform, "wp1", new Vector3(0f, 0f, 10f)).AddComponent<RAIN.Path.Waypoint>();
+		a.neighbors = new List<GameObject> { b.gameObject };
+		b.neighbors = new List<GameObject> { a.gameObject };
+		Set(area.player.GetComponent<PathManager>(), "wayPointCollection", walkways);
+
+		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
+		Set(area, "mAdventurePoints", points);
+		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
+		if (type != typeof(OpenSpaceContent))
+		{
+			return;
+		}
+		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+		point.AddComponent<CapsuleCollider>();
+		var starter = point.AddComponent<EvlatroAdventureStarter>();
+		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
+		var end = Child(point.transform, "end", point.transform.position).AddComponent<CameraPointSetting_EventEnd>();
+		end.endSetting = Child(end.transform, "endSetting", point.transform.position).AddComponent<CameraPointSetting>();
+		Set(starter, "endSetting", end);
+		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
+		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
+		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+		Set(iconPoint, "mBasePoint", point);
 	}
 
 	private static GameObject Child(Transform parent, string name, Vector3 position)
