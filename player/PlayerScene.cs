@@ -39,13 +39,15 @@ internal static class PlayerScene
 		MissionGameOverPrefab();
 		MissionTutorialPrefab();
 		MissionResultPrefab();
+		ResultNumbersPrefab();
 		HomeMenuPrefab();
+		StatusGaugePrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
 		DeckMakeFilterPrefab();
 		AdventurePrefab();
-		OpenSpacePrefab();
+		AreaPrefabs();
 		MapMenuPrefab();
 		CharacterMakePrefab();
 		NavigationPrefab();
@@ -261,6 +263,28 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The mission result's and the game over's number sprites' digit counts, the largest each shows: the result part's
+	/// gains, bonuses and exp to the next level 7, its levels 2 (MAX_PC_LEVEL 99), kill counts 3, ranks 6; the score
+	/// part's old score 7; the game over's item counts 2 (MAX_STACK_COUNT 99).
+	/// </summary>
+	private static void ResultNumbersPrefab()
+	{
+		var content = Resources.Load<GameObject>(MissionResultContent.PREFAB_NAME).GetComponent<MissionResultContent>();
+		object result = Field(content, "scriptSubResult");
+		foreach (FieldInfo f in typeof(MissionResultContentSubResult).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuNumberSprite)))
+		{
+			int digits = f.Name.EndsWith("Level") ? 2 : f.Name.EndsWith("KillCount") ? 3 : f.Name.EndsWith("Rank") ? 6 : 7;
+			Set(f.GetValue(result), "maxDispDigitNum", digits);
+		}
+		Set(Field(Field(content, "scriptSubScore"), "menuNumberOldScore"), "maxDispDigitNum", 7);
+		var gameOver = Resources.Load<GameObject>("Menu/AdditionalContent/MissionGameOverAdditionalContent/MissionGameOverAdditionalContent").GetComponent<MissionGameOverAdditionalContent>();
+		foreach (MenuNumberSprite count in (List<MenuNumberSprite>)Field(gameOver, "itemCounts"))
+		{
+			Set(count, "maxDispDigitNum", 2);
+		}
+	}
+
+	/// <summary>
 	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
 	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
@@ -297,6 +321,34 @@ internal static class PlayerScene
 			tween.tweenTarget = button;
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
+		}
+	}
+
+	/// <summary>
+	/// The user's status gauge (MenuStatusUserDataGauge, the home's and the menus' status window): its numbers' digit counts,
+	/// the largest each shows: the gill up to MAX_GILL (999,999,999), the crystals, the action points, the levels (MAX_PC_LEVEL
+	/// 99), the recovery and raid times and the date.
+	/// </summary>
+	private static void StatusGaugePrefab()
+	{
+		var gauge = Resources.Load<GameObject>(MenuStatusUserDataGauge.PREFAB_NAME).GetComponent<MenuStatusUserDataGauge>();
+		var digits = new Dictionary<string, int>
+		{
+			{ "gillNum", 9 }, { "totalCrystalNum", 6 }, { "nowActionNum", 3 }, { "maxActionNum", 3 }, { "levelNum", 2 }, { "jobLevelNum", 2 },
+			{ "actHourNum", 2 }, { "actMinuteNum", 2 }, { "infoy01Num", 2 }, { "infoy02Num", 2 },
+			{ "yearNum", 4 }, { "monthNum", 2 }, { "dayNum", 2 }, { "hourNum", 2 }, { "minuteNum", 2 },
+		};
+		foreach (string number in digits.Keys)
+		{
+			Set(Field(gauge, number), "maxDispDigitNum", digits[number]);
+		}
+		// the home menu's status window is a HomeContentStatusWindow (with its time of day's two sprites): it puts a copy of the gauge in itself
+		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
+		Transform window = ((Component)Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "statusWindow")).transform;
+		HomeContentStatusWindow status = window.gameObject.AddComponent<HomeContentStatusWindow>();
+		foreach (string sprite in new[] { "spriteCurrentStatusTime", "spriteNextStatusTime" })
+		{
+			Set(status, sprite, Child(window, sprite, Vector3.zero).AddComponent<UISprite>());
 		}
 	}
 
@@ -705,17 +757,20 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): the open space's icon is a button
-	/// that reports its click to the menu ("tap objectOpenspace OnClick") and changes the scene to the open space.
+	/// The area map menu (EvlatroMapMenu, opened by the home menu's map button): each area's icon is a button that reports
+	/// its click to the menu ("tap objectOpenspace OnClick", "tap objectSalon OnClick"...) and changes the scene to its area.
 	/// </summary>
 	private static void MapMenuPrefab()
 	{
 		EvlatroMapMenu menu = Resources.Load<GameObject>("Menu/Common/EvlatroMapMenu/EvlatroMapMenu").GetComponent<EvlatroMapMenu>();
-		var icon = (GameObject)typeof(EvlatroMapMenu).GetField("objectOpenspace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
-		icon.GetComponent<SceneChangeEvent>().sceneID = typeof(OpenSpaceContent).Name;
-		SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
-		button.ClickTarget = menu.gameObject;
-		button.ClickFunc = "OnButtonClick";
+		foreach (var (iconName, area, _) in Areas)
+		{
+			var icon = (GameObject)Field(menu, iconName);
+			icon.GetComponent<SceneChangeEvent>().sceneID = area.Name;
+			SimpleOnClickCall button = icon.GetComponent<SimpleOnClickCall>();
+			button.ClickTarget = menu.gameObject;
+			button.ClickFunc = "OnButtonClick";
+		}
 	}
 
 	/// <summary>
@@ -723,7 +778,7 @@ internal static class PlayerScene
 	/// (DispOut, Start, NoSelect, Style, Bustup, Weapon, Check); the UI camera; the steps' window tweens report their
 	/// move-in and move-out ends to their step; the steps' buttons: the shape step's male and female icons (left and right of
 	/// the middle), the voice step's three voice types and the weapon step's three weapons (SelectorAnchor/Type_01..03), each
-	/// reporting a click (SimpleOnClickCall) to its step's handler.
+	/// reporting a click (SimpleOnClickCall) to its step's handler; the message dialog's tap, tween and receiver.
 	/// </summary>
 	private static void CharacterMakePrefab()
 	{
@@ -778,6 +833,16 @@ internal static class PlayerScene
 				((MenuTween)f.GetValue(step))?.SetCallTarget(step.gameObject, complete ? "OnCompleteMoveIn" : "OnMenuTweenEndIn", complete ? "OnCompleteMoveOut" : "OnMenuTweenEndOut");
 			}
 		}
+		// the message dialog (an empty name's): a tap on it reports to the dialog (OnTapReturn); its tween reports its move-in
+		// and move-out to the dialog, which reports its close to the content
+		var dialog = (CharacterMakeContentDialog)Field(make, "_dialog");
+		dialog.gameObject.AddComponent<BoxCollider>();
+		SimpleOnClickCall close = dialog.gameObject.AddComponent<SimpleOnClickCall>();
+		close.ClickTarget = dialog.gameObject;
+		close.ClickFunc = "OnTapReturn";
+		((MenuTween)Field(dialog, "_menuTween")).SetCallTarget(dialog.gameObject, "OnCompleteDispIn", "OnCompleteDispOut");
+		Set(dialog, "_receiver", make.gameObject);
+		Set(dialog, "_onCloseDialog", "OnCloseDialog");
 	}
 
 	/// <summary>A script's part held in its field, the prefab's child of that name where the blank prefab lacks it.</summary>
@@ -791,25 +856,39 @@ internal static class PlayerScene
 		return (T)f.GetValue(owner);
 	}
 
-	/// <summary>
-	/// The open space (OpenSpaceContent) prefab and its map ope01_01, the classroom (ClassroomContent) and its map
-	/// sch04_06: the map's ground and collision roots; the
-	/// moogle's place; the area's start point and start camera under its camera point manager (the player's camera,
-	/// behind and above the player looking down, hands control to the player's joystick); the player's walkways (two
-	/// waypoints joined); the adventure and scene point holders, the open space's adventure point 1 an NPC's stand point (its
-	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's
-	/// stop point in front of it).
-	/// </summary>
-	private static void OpenSpacePrefab()
+	/// <summary>The area map's icons (EvlatroMapMenu's fields), the areas they open and the areas' maps (field_maps keys).</summary>
+	private static readonly (string icon, Type area, string mapKey)[] Areas =
 	{
-		AreaPrefab(OpenSpaceContent.PREFAB_NAME, "ope01_01", true);
-		AreaPrefab(ClassroomContent.PREFAB_NAME, "sch04_06", false);
+		("objectCemetary", typeof(CemeteryContent), "cem01_01"), ("objectMissionroom", typeof(MissionRoomContent), "mis01_01"),
+		("objectKazusaLaboratory", typeof(KazusaLabContent), "kaz01_01"), ("objectBackyard", typeof(BackyardContent), "bac01_01"),
+		("objectClassroom", typeof(ClassroomContent), "sch04_06"), ("objectEntrance", typeof(EntranceContent), "ent01_01"),
+		("objectCrystal", typeof(CrystalContent), "cry01_01"), ("objectPasture", typeof(PastureContent), "pas01_01"),
+		("objectOpenspace", typeof(OpenSpaceContent), "ope01_01"), ("objectAirport", typeof(AirportContent), "air01_01"),
+		("objectSalon", typeof(SalonContent), "sal01_01"), ("objectRefreshroom", typeof(RefreshRoomContent), "ref01_01"),
+		("objectTerrace", typeof(TerraceContent), "ter01_01"), ("objectMagicoffice", typeof(MagicOfficeContent), "mag01_01"),
+		("objectAltoCrystal", typeof(AltoCrystalContent), "alt01_01"), ("objectLabo", typeof(LaboratoryContent), "lab01_01"),
+	};
+
+	/// <summary>
+	/// The areas' prefabs (the open space's OpenSpaceContent, the salon's SalonContent...: the map's icons' areas) and their
+	/// maps (ope01_01, sal01_01...): the map's ground and collision roots; the moogle's place; the area's start point and
+	/// start camera under its camera point manager (the player's camera, behind and above the player looking down, hands
+	/// control to the player's joystick); the player's walkways (two waypoints joined); the adventure and scene point
+	/// holders. The open space's adventure point 1 is an NPC's stand point (its adventure starter with its camera moves in
+	/// and out, its icon point above it with the NPC icon, the player's stop point in front of it).
+	/// </summary>
+	private static void AreaPrefabs()
+	{
+		foreach (var (_, type, mapKey) in Areas)
+		{
+			AreaPrefab(type, mapKey);
+		}
 	}
 
-	private static void AreaPrefab(string path, string mapKey, bool npcPoint)
+	private static void AreaPrefab(Type type, string mapKey)
 	{
-		Transform prefab = Resources.Load<GameObject>(path).transform;
-		var area = prefab.GetComponent<EvlatroContent>();
+		Transform prefab = Resources.Load<GameObject>((string)type.GetField("PREFAB_NAME", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null)).transform;
+		var area = (EvlatroContent)prefab.GetComponent(type);
 		if (area.mapKey == mapKey)
 		{
 			return;
@@ -841,7 +920,7 @@ internal static class PlayerScene
 		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
 		Set(area, "mAdventurePoints", points);
 		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
-		if (!npcPoint)
+		if (type != typeof(OpenSpaceContent))
 		{
 			return;
 		}

@@ -78,6 +78,7 @@ public class FieldTests
 	/// area's start point, the area's menu; a tap on the ground (the ray from the area camera through the touch hits
 	/// the map's ground) sends the player there: the player's AI takes the way to the tapped point and turns to it.
 	/// (The steps themselves come from the run animation's root motion, which the engine stand-in's animator lacks.)
+	/// The area menu's map then opens another area (the salon, on its map).
 	/// </summary>
 	[Fact]
 	public void AreaOpensAndThePlayerGoesWhereTapped()
@@ -104,6 +105,13 @@ public class FieldTests
 			Vector3 toTapped = tapped - area.player.transform.position;
 			toTapped.y = 0f;
 			Assert.True(Vector3.Angle(area.player.transform.forward, toTapped) < 5f, area.player.transform.forward + " " + toTapped);
+
+			// the area menu's map: the salon's icon opens the salon, on its own map
+			Assert.True(PlayerScene.Tap("mMenu", "OnMap"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("objectSalon", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is SalonContent salon && salon.isFullInitialised, 20f), ContentManager.NowContentId);
+			Assert.Equal("sal01_01", MapManager.instance.key);
 		}
 	}
 
@@ -115,7 +123,7 @@ public class FieldTests
 	/// plays through the quest manager's AdventureManager). The story's lines are read by tapping the window, the
 	/// choice "一緒に行く" leads to its line (not the other one's), a picture is shown and closed; at its end the event is
 	/// sent as seen (with the choice's result), the server keeps it, the NPC's talk goes on to its next event for the
-	/// time of day, and the player waits for taps again.
+	/// time of day, and the player waits for taps again; on the next start's visit the NPC stands there with that event.
 	/// </summary>
 	[Fact]
 	public void NpcTalkPlaysItsStoryToTheEnd()
@@ -170,6 +178,26 @@ public class FieldTests
 			long next = 1060000 + TimeSlotDatabase.GetTimeSlot(GameManager.GameTime).id;
 			Assert.Equal(next, QuestManager.NpcPopupTable.Single(p => p.npcId == 1).requirementData.event_id);
 			Assert.True(EngineLoop.RunUntil(() => area.player.aiController.DebugLogText().Contains("State = TapWait") && !area.player.isEvent, 10f), area.player.aiController.DebugLogText());
+
+			// the next start (a new player has no NPC placed yet): the log-in places them again, the open space shows NPC 1
+			// with that event, whose story plays to its end and is saved seen
+			((System.Collections.IDictionary)typeof(QuestManager).GetField("npcPopupTables", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+			MenuATests.LogInAgain(Application.persistentDataPath, closeBonus: true);
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent again && again.isFullInitialised && again.adventurePoints.transform.Find("Point_1/npc001_evlatro") != null, 20f), PlayerScene.Show());
+			EngineLoop.Run(5f);
+			Assert.True(PlayerScene.Tap("Point_1 Character Touch Collider", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying, 15f));
+			for (int i = 0; i < 10 && AdventureManager.IsPlaying; i++)
+			{
+				PlayerScene.Tap("mMessageWindow", "OnClick");
+				EngineLoop.Run(1f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => !QuestManager.IsInProgress && GameManager.EventStatuses.GetListItemAtType(next).IsCleared, 10f));
 		}
 	}
 
@@ -208,7 +236,7 @@ public class FieldTests
 
 	/// <summary>
 	/// Character make as the player taps it (the screen opened by a new user's start): the male shape, the third voice,
-	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name; its send; then the first gacha's free
+	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name (first none: its dialog, closed by a tap); its send; then the first gacha's free
 	/// draw and its OK. Returns the character sent.
 	/// </summary>
 	internal static CharMakeData MakeCharacter(string name, string weapon)
@@ -232,6 +260,13 @@ public class FieldTests
 		CharMakeData made = c.currentAvatar.charMakeData;
 		Assert.NotNull(c.currentAvatar.avaterController);
 		tap("mNextButton", "OnNext");
+		// the next with no name: its dialog shows, the step stays; a tap on the dialog closes it
+		var dialog = ((Component)typeof(CharacterMakeContent).GetField("_dialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c)).gameObject;
+		tap("mNextButton", "OnNext");
+		Assert.Equal(MakeStep.INPUT_NAME, c._currentStep);
+		Assert.True(dialog.activeInHierarchy);
+		tap("_dialog", "OnClick");
+		Assert.False(dialog.activeInHierarchy);
 		Assert.True(PlayerScene.Type("_inputNameStep", name));
 		tap("mNextButton", "OnNext");
 		Assert.Equal(MakeStep.CONFIRMING, c._currentStep);
