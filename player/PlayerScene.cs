@@ -64,6 +64,16 @@ internal static class PlayerScene
 			Type weapon = typeof(PlayerCharacterOnMission).Assembly.GetType(avatar.Substring(avatar.IndexOf('/') + 1).Replace("Magic Gun", "MagicGun").Replace(' ', '_')) ?? typeof(Male_Sword);
 			((PlayerCharacterOnMission)Resources.Load<GameObject>("Mission/System/Avatar/" + avatar).GetComponent(weapon)).attribute.MOVE_SPEED = 3;
 		}
+		// the figures' body models (AvatarInformation's root prefab): the skeleton's root Bip001 and the joints that the
+		// characters look up on it (hips, spine, head, hands; the weapon's effect points in the hands)
+		foreach (AvatarModelType figure in new[] { AvatarModelType.Boy, AvatarModelType.Girl })
+		{
+			GameObject body = Resources.Load<GameObject>(AvatarDefinition.ALIAS_NAME_MODELS_EXTERNAL + "/" + string.Format(figure.GetAvatarResourceName(), (int)figure));
+			Transform spine = Child(Child(Child(body.transform, AvatarDefinition.JOINT_ROOT_NAME, Vector3.zero).transform, "Hips", new Vector3(0f, 1f, 0f)).transform, "Spine1", new Vector3(0f, 1.2f, 0f)).transform;
+			Child(spine, "Head", new Vector3(0f, 1.6f, 0f));
+			Child(Child(spine, "LeftHand", new Vector3(-0.3f, 1.1f, 0.2f)).transform, "weapon_effect2", new Vector3(-0.3f, 1.1f, 0.5f));
+			Child(Child(spine, "RightHand", new Vector3(0.3f, 1.1f, 0.2f)).transform, "weapon_effect1", new Vector3(0.3f, 1.1f, 0.5f));
+		}
 		GuildPrefab();
 		QuestListPrefab();
 		go.SetActive(true);
@@ -113,9 +123,10 @@ internal static class PlayerScene
 				if (mission.openingRaidBattle)
 				{
 					// the opening raid's player data (its prefab's DebugMissionData, found by FindObjectOfType): four ability
-					// slots, Ultima (the button the opening raid finds by its name) and the attacks it preloads
+					// slots, Ultima (the button the opening raid finds by its name) and the fire, ice and thunder magics (the
+					// attacks it preloads, 50101-50106, are the breaking sight's, AbilityController.SetAbilitiesForBreakingSight)
 					DebugMissionData data = prefab.transform.Find("DebugMissionData").GetComponent<DebugMissionData>();
-					data.thePlayer.debugAbilitySlots = new[] { 51001, 50101, 50102, 50103 }
+					data.thePlayer.debugAbilitySlots = new[] { 51001, 51101, 51201, 51301 }
 						.Select(id => new AbilityController.debugAbilitySlot { slot = new[] { id }, level = new[] { 1 } }).ToArray();
 				}
 			}

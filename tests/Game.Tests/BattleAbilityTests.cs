@@ -73,6 +73,8 @@ public class BattleAbilityTests
 		player.attribute = go.AddComponent<CombatAttributes>();
 		player.ability = go.AddComponent<AbilityController>();
 		player.ability.thisPlayer = player;
+		// (a weapon's script on a figure with no avatar launches its magic from the character itself, Male_Sword.cs:21)
+		player.attackMagicLauncher = go.transform;
 		player.SetCharacterType(CombatCharacterData.CharacterType.Player);
 		player.attribute.HP_MAX = 100;
 		player.attribute.HP = 100;

@@ -34,6 +34,16 @@ public class RaidBattleTests
 			// the raid's platoon, which RaidMissionAbility reads each battle frame
 			Assert.NotNull(RaidMissionAbility.Instance.combatantPlatoon);
 			float start = Time.time;
+			// each of its four slots (Ultima, Fire, Blizzard, Thunder), pressed as soon as it is ready, prepares its magic at the
+			// player's hands and runs its ability's effect
+			foreach (var (slot, effect) in AbilityManager.Instance.abilitySlotButtons.Zip(new[] { "AbilityEffect_1001", "AbilityEffect_1101", "AbilityEffect_1201", "AbilityEffect_1301" }))
+			{
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					slot.OnPress(true);
+					return GameObject.Find(effect) != null;
+				}, 15f), effect);
+			}
 			// the raid's time (raids.csv battle_time 60) runs out; the opening raid is never cleared
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 120f));
 			Assert.True(Time.time - start >= 60f);
