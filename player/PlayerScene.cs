@@ -626,10 +626,11 @@ internal static class PlayerScene
 		object subEdit = typeof(DeckMakeAdditionalContent).GetField("subEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<DeckMakeAdditionalContent>());
 		FieldInfo chains = typeof(DeckMakeAdditionalContentSubEdit).GetField("chainOutside", BindingFlags.Instance | BindingFlags.NonPublic);
 		chains.SetValue(subEdit, ((DeckMakeAbilityChainOutside[])chains.GetValue(subEdit)).Take(5).ToArray());
-		// (a tap on a chain goes to the edit mode)
+		// (a tap on a chain goes to the edit mode; the last chain is the auto abilities', isAutoAbility)
 		foreach (DeckMakeAbilityChainOutside chain in (DeckMakeAbilityChainOutside[])chains.GetValue(subEdit))
 		{
 			typeof(DeckMakeAbilityChainOutside).GetField("clickEventTarget", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, ((Component)subEdit).gameObject);
+			typeof(DeckMakeAbilityChainOutside).GetField("isAutoAbility", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chain, chain.name == "chainOutside4");
 		}
 		// the camera the edit mode reads the pointer with is NGUI's: orthographic, the 640 pixels high screen two units
 		// high; the open chain has one place per ability of a slot (DeckData's 5), in a row

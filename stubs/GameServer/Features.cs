@@ -211,7 +211,6 @@ internal sealed class Features
 		int total = sets.Sum(s => int.Parse(s["weight"]));
 		var drawn = new JsonArray();
 		JsonArray histories = List(record, "gacha_histories");
-		JsonArray equippables = List(record, "user_equippable_items");
 		for (int n = 0; n < playNum && total > 0; n++)
 		{
 			int pick = this.random.Next(total);
@@ -224,16 +223,20 @@ internal sealed class Features
 				{
 					continue;
 				}
+				// アビリティはユーザーのアビリティ一覧へ、ほかは装備品一覧へ
+				int itemCategory = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+				bool ability = itemCategory == Code("ItemCategory", "Ability");
+				JsonArray list = List(record, ability ? "user_abilities" : "user_equippable_items");
 				for (int c = 0; c < int.Parse(set["item_count_" + i]); c++)
 				{
-					JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
-					owned["id"] = equippables.Count + 1;
+					JsonObject owned = this.replies.Blank(ability ? "OwnedAbilityData" : "OwnedEquippableItemData");
+					owned["id"] = list.Count + 1;
 					owned["item_id"] = itemId;
 					owned["level"] = int.Parse(set["item_level_" + i]);
 					owned["ownedCategory"] = Code("OwnedCategory", "Item");
-					owned["itemCategory"] = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
+					owned["itemCategory"] = itemCategory;
 					owned["removed_at"] = null;
-					equippables.Add(owned);
+					list.Add(owned);
 				}
 			}
 			JsonObject history = this.replies.Blank("GachaItemHistoryData");

@@ -417,7 +417,7 @@ public class BattleAbilityFlowTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			EnemyCommonData slime = StartBattleWithDeck(server, "[],[1181],[1182],[],[]", 1000);
+			EnemyCommonData slime = StartBattleWithDeck(server, "[],[2],[3],[],[]", 1000);
 			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 			AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
 			Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f), "no haste");
@@ -446,7 +446,7 @@ public class BattleAbilityFlowTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			EnemyCommonData slime = StartBattleWithDeck(server, "[1183],[1181],[],[],[]", 1, true);
+			EnemyCommonData slime = StartBattleWithDeck(server, "[5],[2],[],[],[]", 1, true);
 			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 			Assert.NotNull(player.ability.GetComponent("AutoAbility_6601"));
 			Assert.True(player.IsEnableBuff(BattleBuffType.PoisonAttack));
@@ -464,7 +464,7 @@ public class BattleAbilityFlowTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			EnemyCommonData horn = StartBattleWithDeck(server, "[],[1181],[],[],[]", 1180);
+			EnemyCommonData horn = StartBattleWithDeck(server, "[],[2],[],[],[]", 1180);
 			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 			Assert.Equal(5100920, horn.abilityController.ABILITY_ID_SETS[0]);
 			Assert.True(EngineLoop.RunUntil(() => player.IsEnableDebuff(BattleDebuffType.Silence), 30f), "horn " + horn.aiController.DebugLogText());
@@ -473,9 +473,9 @@ public class BattleAbilityFlowTests
 		}
 	}
 
-	// A mission's first wave running (mission 1: two slimes), the deck's slots (auto, then the chains) from the user's abilities
-	// (960 Ultima, 1020 the summon, 1181 Haste, 1182 Slow, 1183 the poison attack), a sword if asked, the player targeting an enemy.
-	private static EnemyCommonData StartBattleWithDeck(GameServerProcess server, string slots = "[],[960],[1020],[],[]", int missionId = 1, bool sword = false)
+	// A mission's first wave running (mission 1: two slimes), the deck's slots (auto, then the chains) from the user's abilities that the
+	// ability gacha's set gave him (1 Ultima, 2 Haste, 3 Slow, 4 the summon, 5 the poison attack), a sword if asked, the player targeting an enemy.
+	private static EnemyCommonData StartBattleWithDeck(GameServerProcess server, string slots = "[],[1],[4],[],[]", int missionId = 1, bool sword = false)
 	{
 		var missionData = new MissionController.MissionStartRecieveData();
 		MenuBTests.StartAndOpen(server, typeof(SampleMissionContent), () =>
@@ -486,6 +486,9 @@ public class BattleAbilityFlowTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("NastyAlertDialog(Clone)") != null, 10f));
 			MenuAHomeTests.CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			// the ability gacha (2) drawn for its price in crystals: the server puts its set's abilities into the user's
+			BattleMissionTests.Send(new MessageGachaPlayGacha(2, GachaContent.CRYSTAL_ITEM_ID, 0, 1, false, null));
+			Assert.Equal("51001,55001,53001,58001,56601", string.Join(",", GameManager.Abilities.Value.Select(a => a.item_id)));
 			// the deck as the deck editor saved it (Ultima in the first chain, the summon in the second), fetched again as the game fetches it
 			Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":["
 				+ string.Join(",", slots.Split("],").Select(ids => "{\"kind\":0,\"user_ability_ids\":" + ids.TrimEnd(']') + "]}")) + "]}]}");
@@ -497,9 +500,8 @@ public class BattleAbilityFlowTests
 			missionData.playerData = GameManager.UserData.Value;
 			missionData.transactionId = receive.transaction_id;
 			missionData.missionWaveDataList = new List<BattleMissionWaveData>(receive.mission_waves);
-		}, new MissionContentDelivery(missionData), kept: "{" + (sword ? "\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
-			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]," : "") + "\"user_abilities\":[" + string.Join(",", new[] { "960,51001", "1020,58001", "1181,55001", "1182,53001", "1183,56601" }.Select(a => a.Split(','))
-			.Select(a => "{\"id\":" + a[0] + ",\"item_id\":" + a[1] + ",\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}")) + "]}");
+		}, new MissionContentDelivery(missionData), kept: sword ? "{\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
+			+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}" : null);
 		Assert.True(EngineLoop.RunUntil(() => MissionController.Instance != null && MissionController.Instance.inBattle, 60f));
 		PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 		Assert.True(EngineLoop.RunUntil(() => player.targetEnemy != null && player.targetEnemy.attribute.HP > 0, 10f));
