@@ -242,7 +242,7 @@ public class MenuBTests
 	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
 	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
 	/// mode saves the deck, and the server keeps the chain with both abilities, which the next log-in reads; one costing
-	/// more than the user's limit is refused with the editor's dialog.
+	/// more than the user's limit is refused with the editor's dialog; the last chain, the auto abilities', takes the poison attack.
 	/// </summary>
 	[Fact]
 	public void DeckEditTakesADraggedAbility()
@@ -257,7 +257,8 @@ public class MenuBTests
 				Post(server, "user/get_user", GameManager.SessionId, "{\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[960]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[]}]}]}");
 			}, kept: "{\"user_abilities\":[{\"id\":960,\"item_id\":51001,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
 				+ "{\"id\":961,\"item_id\":51101,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
-				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
+				+ "{\"id\":962,\"item_id\":1088,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0},"
+				+ "{\"id\":963,\"item_id\":56601,\"removed_at\":null,\"level\":1,\"exp\":0,\"limit_over\":0}]}", homeMenu: "OnAbility");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subEdit") != null, 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("chainOutside0", "OnClick"));
@@ -279,10 +280,21 @@ public class MenuBTests
 			Assert.Equal("draggablePanel", heavy.transform.parent.name);
 			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
 			EngineLoop.Run(2f);
+			// the last chain, the auto abilities', lists the poison attack, which its first place takes
+			Assert.True(PlayerScene.Tap("chainOutside4", "OnClick"));
+			EngineLoop.Run(2f);
+			DeckMakeAbilityIcon auto = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 963 && i.gameObject.activeInHierarchy);
+			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + auto.name));
+			EngineLoop.Run(0.5f);
+			Assert.True(PlayerScene.Pointer(false, "spriteEmptys0"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("objEditEndButton", "OnClickSlotEditEnd"));
+			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (DeckSelect)", "OnRightMenuButtonDeckSelect"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("DeckMakeRecordStyle 01") != null, 10f));
 			JsonObject deck = (JsonObject)Post(server, "deck/get_user_decks", GameManager.SessionId, "{}")["decks"][0];
 			Assert.Equal("960,961", string.Join(",", deck["slots"][1]["user_ability_ids"].AsArray().Select(id => (int)id)));
+			Assert.Equal(963, (int)deck["slots"][0]["user_ability_ids"][0]);
 
 			// the player again: the log-in's user data (get_user_full) hold the saved deck and the home opens
 			EngineLoop.Reset();
