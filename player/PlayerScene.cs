@@ -943,6 +943,11 @@ internal static class PlayerScene
 		{
 			return false;
 		}
+		if (Disabled(button))
+		{
+			// (NGUI sends no click to a disabled button)
+			return true;
+		}
 		for (Transform t = button.transform; t != null; t = t.parent)
 		{
 			if (HasHandler(t.gameObject, handler))
@@ -973,6 +978,16 @@ internal static class PlayerScene
 		}
 		input.value = text;
 		return true;
+	}
+
+	/// <summary>
+	/// A button that takes no touch, as NGUI's camera leaves it: its collider off, its UIButton disabled, or its
+	/// button setter's touch off (MenuUtility.ButtonEnable).
+	/// </summary>
+	internal static bool Disabled(GameObject button)
+	{
+		return button.GetComponents<Collider>().Any(c => !c.enabled) || button.GetComponents<UIButton>().Any(b => !b.isEnabled)
+			|| button.GetComponents<MenuButtonSetterSimple>().Any(b => !b.IsTouch);
 	}
 
 	private static bool HasHandler(GameObject go, string handler)

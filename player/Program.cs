@@ -52,7 +52,7 @@ internal static class Program
 					{
 						Console.WriteLine("no such object: " + words[1]);
 					}
-					else if (words[0] != "tap")
+					else if (words[0] != "tap" && !PlayerScene.Disabled(PlayerScene.FindActive(words[1])))
 					{
 						// (what NGUI's camera sends the pressed widget: OnPress(true), and OnPress(false) when it is let go)
 						PlayerScene.FindActive(words[1]).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);

@@ -14,6 +14,7 @@ internal sealed class HomeFeatures
 	{
 		{ "20260001", 1 },
 		{ "20261100", 1100 },
+		{ "20261200", 1200 },
 	};
 
 	private readonly string masterDir;
@@ -112,7 +113,7 @@ internal sealed class HomeFeatures
 		return Program.RESULT_SUCCESS;
 	}
 
-	/// <summary>装備品 1 つ (素材なら count 個) をユーザーのプレゼントボックスへ入れ、その配布データを返す</summary>
+	/// <summary>装備品かレシピ 1 つ (素材なら count 個) をユーザーのプレゼントボックスへ入れ、その配布データを返す</summary>
 	private JsonObject Deliver(Dictionary<string, JsonNode> record, int itemId, string source, string description, int count = 1)
 	{
 		JsonArray box = List(record, "user_delivery_items");
@@ -146,11 +147,23 @@ internal sealed class HomeFeatures
 			owned["itemCategory"] = category;
 			item["user_material_item_stack"] = owned;
 		}
+		else if (category == Code("ItemCategory", "ItemSynthRecipe"))
+		{
+			// レシピ: 作り方の持ち物 (失敗回数 0)
+			item["user_equippable_item"] = null;
+			owned = this.replies.Blank("OwnedItemSynthRecipeData");
+			owned["item_id"] = itemId;
+			owned["failed_count"] = 0;
+			owned["ownedCategory"] = Code("OwnedCategory", "Item");
+			owned["itemCategory"] = category;
+			owned["removed_at"] = null;
+			item["user_item_synth_recipe"] = owned;
+		}
 		box.Add(item);
 		return (JsonObject)item.DeepClone();
 	}
 
-	/// <summary>プレゼントボックス: 選ばれた配布の装備品をユーザーの所持品へ移す (返信の所持品は記録から)</summary>
+	/// <summary>プレゼントボックス: 選ばれた配布の装備品・素材・レシピをユーザーの所持品へ移す (返信の所持品は記録から)</summary>
 	private int ReceiveDeliveries(JsonObject posted, Dictionary<string, JsonNode> record)
 	{
 		JsonArray box = List(record, "user_delivery_items");
@@ -171,6 +184,14 @@ internal sealed class HomeFeatures
 					materials.Add(owned);
 				}
 				owned["item_count"] = (int)owned["item_count"] + (int)stack["item_count"];
+				box.Remove(item);
+			}
+			else if (item != null && item["user_item_synth_recipe"] is JsonObject recipe)
+			{
+				JsonArray recipes = List(record, "user_item_synth_recipes");
+				JsonObject owned = (JsonObject)recipe.DeepClone();
+				owned["id"] = recipes.Count + 1;
+				recipes.Add(owned);
 				box.Remove(item);
 			}
 			else if (item != null)

@@ -1,8 +1,8 @@
 // Part of the game server stand-in: a mission's start and end, worked out from the master data files.
-// mission/get_companies_profile_begin_transaction (and the raid's) opens a transaction and answers the mission's waves (the
+// mission/get_companies_profile_begin_transaction (and the raid's) opens a transaction (a mission takes its action points) and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
-// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill; mission/save_transaction_failed drops it;
+// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill and the mission's class points; mission/save_transaction_failed drops it;
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
 // transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down).
@@ -27,6 +27,7 @@ internal sealed class Missions
 	}
 
 	private readonly string folder;
+	private readonly Assembly game;
 	private readonly Type messageResultCode;
 	private readonly Dictionary<string, Transaction> transactions = new Dictionary<string, Transaction>();
 	private readonly Random random = new Random();
@@ -34,6 +35,7 @@ internal sealed class Missions
 	internal Missions(string folder, Assembly game)
 	{
 		this.folder = folder;
+		this.game = game;
 		this.messageResultCode = game.GetType("MessageResultCode");
 	}
 
@@ -43,6 +45,19 @@ internal sealed class Missions
 		if (route == "mission/get_companies_profile_begin_transaction" || route == "raid/get_companies_profile_begin_transaction")
 		{
 			int missionId = Number(posted, "mission_id");
+			if (route == "mission/get_companies_profile_begin_transaction")
+			{
+				// 行動力: 時間で戻った分を入れてから, ミッションの action_point を払う
+				RecoverActionPoint(record, this.game);
+				int cost = Field(Rows("missions").FirstOrDefault(r => Field(r, "id") == missionId), "action_point");
+				if (Number(record, "action_point") < cost)
+				{
+					reply["result_code"] = (int)Enum.Parse(this.messageResultCode, "SHORTAGE_ACTION_POINT");
+					return;
+				}
+				record["action_point"] = Number(record, "action_point") - cost;
+				reply["user"] = replies.Make("UserData", record);
+			}
 			var transaction = new Transaction { userId = Number(record, "id"), missionId = missionId, raidId = Number(reply, "raid_id") };
 			var waves = new JsonArray();
 			foreach (Dictionary<string, string> wave in Waves(missionId))
@@ -143,6 +158,12 @@ internal sealed class Missions
 				record["exp"] = Number(record, "exp") + transaction.exp;
 				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;
 				record["gill"] = Number(record, "gill") + transaction.gill;
+				// ミッションのクラスポイント (base_sender_class_point)
+				int classPoint = Field(Rows("missions").FirstOrDefault(r => Field(r, "id") == transaction.missionId), "base_sender_class_point");
+				foreach (string point in new[] { "class_point", "class_point_phase", "cumulative_class_point" })
+				{
+					record[point] = Number(record, point) + classPoint;
+				}
 				reply["user"] = replies.Make("UserData", record);
 				reply["term_ranking"] = null;	// the mission counts for no term ranking here
 			}
@@ -161,6 +182,25 @@ internal sealed class Missions
 			status["is_played"] = true;
 			reply["mission_status"] = status.DeepClone();
 		}
+	}
+
+	/// <summary>
+	/// 時間で戻った行動力を記録に入れる (UserData.UpdateStatus と同じ: action_point_recovers_at から ACTION_POINT_RECOVER_SECONDS ごとに 1, 最大まで);
+	/// 最大のあいだ次の 1 はいまから数える
+	/// </summary>
+	internal static void RecoverActionPoint(Dictionary<string, JsonNode> record, Assembly game)
+	{
+		int seconds = (int)game.GetType("UserData").GetField("ACTION_POINT_RECOVER_SECONDS", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		long at = record.TryGetValue("action_point_recovers_at", out JsonNode node) && node is JsonValue value && value.TryGetValue(out long time) ? time : now + seconds;
+		int point = Number(record, "action_point");
+		while (point < Number(record, "max_action_point") && at <= now)
+		{
+			point++;
+			at += seconds;
+		}
+		record["action_point"] = point;
+		record["action_point_recovers_at"] = point < Number(record, "max_action_point") ? at : now + seconds;
 	}
 
 	/// <summary>ミッションのウェーブ: 最初のウェーブ (どのウェーブの次でもないもの) から next_wave_id をたどる</summary>

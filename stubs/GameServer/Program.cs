@@ -363,7 +363,12 @@ internal sealed class Server
 			reply["result_code"] = code;
 			return reply;
 		}
-		this.routes.Answer(route, posted, request.QueryString, record, reply);
+		code = this.routes.Answer(route, posted, request.QueryString, record, reply);
+		if (code != Program.RESULT_SUCCESS)
+		{
+			reply["result_code"] = code;
+			return reply;
+		}
 		this.replies.Fill(route, reply, now, record);
 		this.missions.Answer(route, posted, record, reply, this.users, this.replies);
 		return reply;

@@ -51,11 +51,12 @@ internal sealed class Routes
 		this.rows = rows;
 	}
 
-	internal void Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
+	/// <summary>この要求の処理. 結果コードを返す (0 = 成功)</summary>
+	internal int Answer(string route, JsonObject posted, NameValueCollection query, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		if (record == null)
 		{
-			return;
+			return Program.RESULT_SUCCESS;
 		}
 		int userId = (int)record["id"];
 		switch (route)
@@ -146,23 +147,18 @@ internal sealed class Routes
 				UpdateGuildInfo(route, userId, posted, reply);
 				break;
 			case "guild/supply_to_guild":
-				SupplyToGuild(route, userId, posted, record, reply);
-				break;
+				return SupplyToGuild(route, userId, posted, record, reply);
 			case "guild/get_log_histories":
 				reply["histories"] = GuildLog(route, userId, query);
 				break;
 			case "synthesis/produce_item":
-				ProduceItem(route, posted, record, reply);
-				break;
+				return ProduceItem(route, posted, record, reply);
 			case "reinforce/reinforce_item_exp":
-				ReinforceItemExp(route, posted, record, reply);
-				break;
+				return ReinforceItemExp(route, posted, record, reply);
 			case "recovery/recover_action_point":
-				RecoverActionPoint(route, posted, record, reply);
-				break;
+				return RecoverActionPoint(route, posted, record, reply);
 			case "item/extend_item_box":
-				ExtendItemBox(route, posted, record, reply);
-				break;
+				return ExtendItemBox(route, posted, record, reply);
 			case "item/sell_item":
 				SellItems(posted, record);
 				break;
@@ -198,6 +194,13 @@ internal sealed class Routes
 				reply["vote_counts"] = new JsonObject();
 				break;
 		}
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ゲームの MessageResultCode の名前の値</summary>
+	private int Code(string name)
+	{
+		return Convert.ToInt32(Enum.Parse(this.replies.GameAssembly.GetType("MessageResultCode"), name));
 	}
 
 	// ---- ranking ----
@@ -351,7 +354,7 @@ internal sealed class Routes
 	/// 部への寄贈: ギル (システムアイテム 2) か持ち物を count だけ引き, guild_points の行の 1 つあたりの分を部のポイントと資金 (と寄贈者の貢献) に足す;
 	/// 部のレベルはポイントの届く guild_levels の行
 	/// </summary>
-	private void SupplyToGuild(string route, int userId, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	private int SupplyToGuild(string route, int userId, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		reply["user_consumable_item_stack"] = null;
 		reply["user_material_item_stack"] = null;
@@ -360,15 +363,19 @@ internal sealed class Routes
 		Dictionary<string, JsonNode> member;
 		Dictionary<string, JsonNode> guild = null;
 		Dictionary<string, string> row = this.rows("guild_points").FirstOrDefault(r => r["item_id"] == itemId.ToString());
-		if (!this.members.TryGetValue(userId, out member) || !this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild) || row == null || count <= 0)
+		if (!this.members.TryGetValue(userId, out member) || !this.guilds.TryGetValue((int)Number(member, "guild_id"), out guild))
 		{
-			return;
+			return Code("NOT_JOINED_GUILD");
+		}
+		if (row == null || count <= 0)
+		{
+			return Code("INVALID_ITEM_TO_SUPPLY");
 		}
 		if (itemId == GILL_ITEM_ID)
 		{
 			if (Number(record, "gill") < count)
 			{
-				return;
+				return Code("SHORTAGE_GILL");
 			}
 			record["gill"] = Number(record, "gill") - count;
 		}
@@ -377,7 +384,7 @@ internal sealed class Routes
 			string list = new[] { "user_consumable_item_stack", "user_material_item_stack" }.FirstOrDefault(l => Owned(record, l + "s").OfType<JsonObject>().Any(s => Number(s, "item_id") == itemId && Number(s, "item_count") >= count));
 			if (list == null)
 			{
-				return;
+				return Code("ITEM_NOT_ENOUGH");
 			}
 			JsonObject stack = Owned(record, list + "s").OfType<JsonObject>().First(s => Number(s, "item_id") == itemId && Number(s, "item_count") >= count);
 			stack["item_count"] = Number(stack, "item_count") - count;
@@ -389,6 +396,7 @@ internal sealed class Routes
 		member["total_guild_point"] = Number(member, "total_guild_point") + Cell(row, "guild_point") * count;
 		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
 		reply["user_guild"] = this.replies.Build(FieldType(route, "user_guild"), member);
+		return Program.RESULT_SUCCESS;
 	}
 
 	private void AddGuildLog(int guildId, string message)
@@ -479,18 +487,18 @@ internal sealed class Routes
 	/// レシピで作る: 素材 (item1..6) と費用 (ギル) を払い、成功率 (probability % と確率アップのアイテムの分) で生成物を袋に入れる.
 	/// 持ち物の一覧は記録の user_* に置き、返答はそこから埋まる.
 	/// </summary>
-	private void ProduceItem(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	private int ProduceItem(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		JsonObject owned = Owned(record, "user_item_synth_recipes").OfType<JsonObject>().FirstOrDefault(r => Number(r, "id") == Number(posted, "user_item_synth_recipe_id"));
 		Dictionary<string, string> recipe = owned == null ? null : this.rows("item_synth_recipes").FirstOrDefault(r => r["id"] == Number(owned, "item_id").ToString());
 		if (recipe == null)
 		{
-			return;
+			return Code("ITEM_NOT_OWNED");
 		}
 		int cost = int.Parse(recipe["cost"]);
 		if (Number(record, "gill") < cost)
 		{
-			return;
+			return Code("SHORTAGE_GILL");
 		}
 		JsonArray stacks = Owned(record, "user_material_item_stacks");
 		var needs = new List<KeyValuePair<JsonObject, int>>();
@@ -505,7 +513,7 @@ internal sealed class Routes
 			JsonObject stack = stacks.OfType<JsonObject>().FirstOrDefault(m => Number(m, "item_id") == itemId && Number(m, "item_count") >= count);
 			if (stack == null)
 			{
-				return;
+				return Code("SYNTHESIS_INVALID_MATERIAL");
 			}
 			needs.Add(new KeyValuePair<JsonObject, int>(stack, count));
 		}
@@ -516,7 +524,7 @@ internal sealed class Routes
 			JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "id") == Number(posted, "user_consumable_item_stack_id") && Number(s, "item_count") > 0);
 			if (stack == null)
 			{
-				return;
+				return Code("ITEM_NOT_OWNED");
 			}
 			stack["item_count"] = Number(stack, "item_count") - 1;
 			rateUp = Cell(this.rows("consumable_items").First(r => r["id"] == Number(stack, "item_id").ToString()), "effect_value");
@@ -534,7 +542,7 @@ internal sealed class Routes
 		if (!success)
 		{
 			owned["failed_count"] = Number(owned, "failed_count") + 1;
-			return;
+			return Program.RESULT_SUCCESS;
 		}
 		int productId = int.Parse(recipe["product_item_id"]);
 		var product = new Dictionary<string, JsonNode>();
@@ -553,13 +561,14 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+		return Program.RESULT_SUCCESS;
 	}
 
 	/// <summary>
 	/// 強化: 素材 (同じ種類の持ち物) を消し, 強化費 (reinforcement_cost × 素材数) を払い, 素材の経験値
 	/// (マスターの reinforce_exp × 素材のレベルの exp_factor; 装備品には無く 0) を足してレベルを強化表から決める.
 	/// </summary>
-	private void ReinforceItemExp(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	private int ReinforceItemExp(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		bool equip = Number(posted, "base_user_item_category_id") == ITEM_CATEGORY_EQUIPPABLE;
 		string list = equip ? "user_equippable_items" : "user_abilities";
@@ -570,14 +579,14 @@ internal sealed class Routes
 		List<JsonObject> materials = ((posted["material_user_item_ids"] as JsonArray) ?? new JsonArray()).Select(id => owned.OfType<JsonObject>().FirstOrDefault(o => o != item && Number(o, "id") == (long)id)).ToList();
 		if (item == null || materials.Count == 0 || materials.Contains(null))
 		{
-			return;
+			return Code("REINFORCE_INVALID_MATERIAL");
 		}
 		Func<JsonObject, Dictionary<string, string>> row = o => this.rows(master).First(r => r["id"] == Number(o, "item_id").ToString());
 		Dictionary<string, string> baseRow = row(item);
 		long cost = Cell(baseRow, "reinforcement_cost") * materials.Count;
 		if (Number(record, "gill") < cost)
 		{
-			return;
+			return Code("SHORTAGE_GILL");
 		}
 		record["gill"] = Number(record, "gill") - cost;
 		var exps = new JsonArray();
@@ -602,6 +611,7 @@ internal sealed class Routes
 		reply["job_lv"] = Number(record, "job_level");
 		// 絆の NPC は絆アビリティの強化だけ
 		reply["npc_bond"] = null;
+		return Program.RESULT_SUCCESS;
 	}
 
 	private static long Cell(Dictionary<string, string> row, string column)
@@ -688,34 +698,37 @@ internal sealed class Routes
 	// ---- item box ----
 
 	/// <summary>行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を effect_value だけ (最大まで) 戻す</summary>
-	private void RecoverActionPoint(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	private int RecoverActionPoint(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		long itemId = Number(posted, "item_id");
 		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
 		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
 		if (stack == null || item == null)
 		{
-			return;
+			return Code("ITEM_NOT_OWNED");
 		}
 		stack["item_count"] = Number(stack, "item_count") - 1;
+		Missions.RecoverActionPoint(record, this.replies.GameAssembly);
 		record["action_point"] = Math.Min(Number(record, "max_action_point"), Number(record, "action_point") + int.Parse(item["effect_value"]));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		return Program.RESULT_SUCCESS;
 	}
 
 	/// <summary>アイテムボックス拡張アイテムを 1 つ使う: 所持数を減らし, 容量を ITEM_BOX_EXTENSION_BY_CRYSTAL だけ (MAX_ITEM_BOX_NUM まで) 増やす</summary>
-	private void ExtendItemBox(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	private int ExtendItemBox(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		long itemId = Number(posted, "item_id");
 		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
 		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
 		if (stack == null || item == null)
 		{
-			return;
+			return Code("ITEM_NOT_OWNED");
 		}
 		stack["item_count"] = Number(stack, "item_count") - 1;
 		Func<string, long> constant = name => Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
 		record["item_box_num"] = Math.Min(constant("MAX_ITEM_BOX_NUM"), Number(record, "item_box_num") + constant("ITEM_BOX_EXTENSION_BY_CRYSTAL"));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		return Program.RESULT_SUCCESS;
 	}
 
 	/// <summary>売る: 持ち物の数を減らし (数の無い物は除き), マスターの sell_price × 数のギルを足す</summary>

@@ -293,7 +293,7 @@ namespace UnityEngine
 				// a blank part of a character (its parameters) is not a character of another kind
 				return null;
 			}
-			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform) && !this.HasKin(type))
 			{
 				found = this.AttachComponent(type, false);
 				// filled 2 levels deep, down to the 4th placeholder level (a grown component whose Awake asks its
@@ -303,6 +303,22 @@ namespace UnityEngine
 				this.ActivateTree();
 			}
 			return found;
+		}
+
+		/// <summary>
+		/// Whether the placeholder carries another script of the asked one's kin (a subclass of one of its bases from outside
+		/// the engine): a placeholder made for one screen's part is not another's, so the code's test for the other finds none.
+		/// </summary>
+		private bool HasKin(Type type)
+		{
+			for (Type kin = type.BaseType; kin != null && kin.Assembly != typeof(GameObject).Assembly; kin = kin.BaseType)
+			{
+				if (this.components.Any(c => !c.destroyed && kin.IsInstanceOfType(c)))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>How many placeholders stand above this one.</summary>

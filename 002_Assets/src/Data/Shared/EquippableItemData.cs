@@ -68,6 +68,7 @@ internal sealed class EquippableItemData : CommonItemData
 	internal int wind_resistance;
 	internal int light_resistance;
 	internal int dark_resistance;
+	internal int reinforce_exp;
 
 	[NonSerialized]
 	internal SpecificEnemyGroupData specificEnemyGroupData;
@@ -107,6 +108,12 @@ internal sealed class EquippableItemData : CommonItemData
 		{
 			attachAutoAbilityData = Database<EquipAttachAutoAbilityDatabase, EquipAttachAutoAbilityData>.Get(attach_auto_ability_id);
 		}
+	}
+
+	/// <summary>強化の素材にしたときの経験値</summary>
+	internal override int ReinforceExp
+	{
+		get { return reinforce_exp; }
 	}
 
 	/// <summary>強化の最大レベル (限界突破込み)</summary>
@@ -226,6 +233,7 @@ internal sealed class EquippableItemData : CommonItemData
 		writer.Write(wind_resistance);
 		writer.Write(light_resistance);
 		writer.Write(dark_resistance);
+		writer.Write(reinforce_exp);
 	}
 
 	private static void checkBaseClassType(ref Type baseClassType)
@@ -303,6 +311,7 @@ internal sealed class EquippableItemData : CommonItemData
 		wind_resistance = reader.ReadInt32();
 		light_resistance = reader.ReadInt32();
 		dark_resistance = reader.ReadInt32();
+		reinforce_exp = reader.ReadInt32();
 	}
 
 	internal override void Deserialize(List<string> columns)
@@ -393,5 +402,6 @@ internal sealed class EquippableItemData : CommonItemData
 		tryParse(columns, ref wind_resistance, "wind_resistance", 68);
 		tryParse(columns, ref light_resistance, "light_resistance", 69);
 		tryParse(columns, ref dark_resistance, "dark_resistance", 70);
+		tryParse(columns, ref reinforce_exp, "reinforce_exp", 71);
 	}
 }
