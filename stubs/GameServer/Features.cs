@@ -502,7 +502,12 @@ internal sealed class Features
 	private static int Int(Dictionary<string, JsonNode> record, string key)
 	{
 		JsonNode node;
-		return record.TryGetValue(key, out node) && node is JsonValue v && v.TryGetValue(out int n) ? n : 0;
+		if (!record.TryGetValue(key, out node) || !(node is JsonValue v))
+		{
+			return 0;
+		}
+		// (Routes keeps counts and gill as long)
+		return v.TryGetValue(out int n) ? n : v.TryGetValue(out long l) ? (int)l : 0;
 	}
 
 	private static int Int(JsonObject json, string key)

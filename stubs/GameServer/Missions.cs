@@ -327,6 +327,11 @@ internal sealed class Missions
 	private static int Number(Dictionary<string, JsonNode> record, string name)
 	{
 		JsonNode node;
-		return record != null && record.TryGetValue(name, out node) && node is JsonValue value && value.TryGetValue(out int number) ? number : 0;
+		if (record == null || !record.TryGetValue(name, out node) || !(node is JsonValue value))
+		{
+			return 0;
+		}
+		// (Routes keeps counts and gill as long)
+		return value.TryGetValue(out int number) ? number : value.TryGetValue(out long wide) ? (int)wide : 0;
 	}
 }

@@ -566,7 +566,7 @@ internal sealed class Routes
 
 	/// <summary>
 	/// 強化: 素材 (同じ種類の持ち物) を消し, 強化費 (reinforcement_cost × 素材数) を払い, 素材の経験値
-	/// (マスターの reinforce_exp × 素材のレベルの exp_factor; 装備品には無く 0) を足してレベルを強化表から決める.
+	/// (マスターの reinforce_exp × 素材のレベルの exp_factor, 同じ種類ならその倍率) を足してレベルを強化表から決める.
 	/// </summary>
 	private int ReinforceItemExp(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
@@ -591,10 +591,21 @@ internal sealed class Routes
 		record["gill"] = Number(record, "gill") - cost;
 		var exps = new JsonArray();
 		long exp = Number(item, "exp");
+		// 素材の種類: 武器どうし・防具どうし・アビリティどうしは SYNTH_<種類>_TYPE_FACTOR 倍 (OwnedReinforceItemData.ReinforceExp と同じ)
+		Type categories = this.replies.GameAssembly.GetType("EquippableItemCategory");
+		Func<JsonObject, string> kind = o =>
+		{
+			string name = equip ? Enum.GetName(categories, (int)Cell(row(o), "category_id")) : "ABILITY";
+			return name == "Weapon" || name == "WeaponMaterial" ? "WEAPON" : new[] { "Clothes", "Hat", "Glasses", "Mask", "Ring", "Pendant", "ClothesMaterial" }.Contains(name) ? "ARMOR" : name;
+		};
 		foreach (JsonObject material in materials)
 		{
 			Dictionary<string, string> levelRow = this.rows(levels).FirstOrDefault(r => Cell(r, "reinforcement_group_id") == Cell(row(material), "reinforcement_group_id") && Cell(r, "level") == Number(material, "level"));
 			double factor = levelRow == null ? 1 : double.Parse(levelRow["exp_factor"], System.Globalization.CultureInfo.InvariantCulture);
+			if (kind(material) != null && kind(material) == kind(item) && this.rows("game_constants").Any(r => r["name"] == "SYNTH_" + kind(item) + "_TYPE_FACTOR"))
+			{
+				factor *= double.Parse(this.rows("game_constants").First(r => r["name"] == "SYNTH_" + kind(item) + "_TYPE_FACTOR")["value"], System.Globalization.CultureInfo.InvariantCulture);
+			}
 			int gained = (int)Math.Ceiling(Cell(row(material), "reinforce_exp") * factor);
 			exps.Add(gained);
 			exp += gained;

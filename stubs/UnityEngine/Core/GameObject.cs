@@ -306,14 +306,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Whether the placeholder carries another script of the asked one's kin (a subclass of one of its bases from outside
-		/// the engine): a placeholder made for one screen's part is not another's, so the code's test for the other finds none.
+		/// Whether the script the placeholder was made for (its first) is of the asked one's kin (both subclasses of a base
+		/// from outside the engine): a placeholder made for one screen's part is not another's, so a test for the other finds none.
 		/// </summary>
 		private bool HasKin(Type type)
 		{
-			for (Type kin = type.BaseType; kin != null && kin.Assembly != typeof(GameObject).Assembly; kin = kin.BaseType)
+			Component made = this.components.Count > 1 && !this.components[1].destroyed ? this.components[1] : null;
+			for (Type kin = type.BaseType; made != null && kin != null && kin.Assembly != typeof(GameObject).Assembly; kin = kin.BaseType)
 			{
-				if (this.components.Any(c => !c.destroyed && kin.IsInstanceOfType(c)))
+				if (kin.IsInstanceOfType(made))
 				{
 					return true;
 				}
