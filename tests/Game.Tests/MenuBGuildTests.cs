@@ -27,7 +27,7 @@ public class MenuBGuildTests
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"C_MENU_GUILD_MY_GUILD_FREE_TOP"), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"まだ部に入っていません\""), 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
@@ -95,7 +95,7 @@ public class MenuBGuildTests
 			Assert.True(PlayerScene.Type("MenuInputDialog", "ABCDEFGHIJKLMNO"));
 			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
 			EngineLoop.Run(1f);
-			Assert.Contains("labelName label=\"ABCDEFGHIJKLC_MENU_GUILD_COMMON_CLUB\"", PlayerScene.Show());
+			Assert.Contains("labelName label=\"ABCDEFGHIJKL部\"", PlayerScene.Show());
 			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonSelectCategory"));
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
@@ -155,7 +155,7 @@ public class MenuBGuildTests
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent" && ContentManager.NowContent.ManagementControl, 20f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGuild"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"C_MENU_GUILD_MY_GUILD_REQUEST_TOP"), 20f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"「Lions"), 20f));
 		}
 	}
 
@@ -186,7 +186,7 @@ public class MenuBGuildTests
 			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonSet"));
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MENU_GUILD_UPDATE_SUCCESS_INFO"), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"部の情報を変更しました\""), 10f));
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => guild.GuildData.name == "Lancers", 10f));
 			Assert.Equal("Lancers", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
@@ -235,7 +235,7 @@ public class MenuBGuildTests
 			}
 			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}", homeMenu: "OnMenu/IconRank");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
-			Assert.Contains("labelName label=\"春のランキング\"", PlayerScene.Show());
+			Assert.Contains("labelName label=\"レイドランキング\"", PlayerScene.Show());
 			Assert.Equal(new[] { "Rolf uiPanelBase1", "Mia uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
 
 			EngineLoop.Run(2f);
@@ -266,14 +266,14 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), homeMenu: "OnMenu/IconRank");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"春のランキング\""), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"レイドランキング\""), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (RankingInTeam)", "OnRightMenuButtonRankingInTeam"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"C_MESSAGE_RESULT_REASON_TEAM_NOT_JOINED\""), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"小隊に入っていません\""), 10f));
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecordNone label=\"C_MENU_SPECRANKING_TEAM_NOT_FOUND_NO_LIST\""), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecordNone label=\"小隊に入っていないため表示できません\""), 10f));
 			Assert.Empty(Records<SpecRankingContentRecordRankingRankUser>());
 		}
 	}

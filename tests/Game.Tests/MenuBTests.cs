@@ -273,7 +273,7 @@ public class MenuBTests
 			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + heavy.name));
 			EngineLoop.Run(0.5f);
 			Assert.True(PlayerScene.Pointer(false, "spriteEmptys2"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_DECKMAKE_DIALOG_COST_OVER\""), 5f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"コストが上限を超えるためセットできません\""), 5f));
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			EngineLoop.Run(2f);
 			Assert.Equal("draggablePanel", heavy.transform.parent.name);
@@ -306,11 +306,13 @@ public class MenuBTests
 		using (var server = new GameServerProcess())
 		{
 			StartAndOpen(server, typeof(DeckMakeContent), homeMenu: "OnAbility");
-			foreach (string text in new[] { "EDIT_TEXT01", "EDIT_TEXT02", "EDIT_TEXT03", "EDIT_TEXT04", "EDIT_CHAIN_TEXT01", "EDIT_CHAIN_TEXT02", "EDIT_CHAIN_TEXT03",
-				"EDIT_CHAIN_TEXT04", "EDIT_CHAIN_TEXT05", "EDIT_CHAIN_TEXT06", "EDIT_STYLE_SAVE_TEXT1", "EDIT_STYLE_SAVE_TEXT2" })
+			foreach (string text in new[] { "ここではスタイルを編集します。", "スタイルはアビリティをつないだチェインでできています。", "チェインにアビリティをセットしてみましょう。",
+				"チェインを押してください。", "アビリティは左から順に発動します。", "アビリティをドラッグしてセットします。", "アビリティがセットされました。",
+				"セットできるアビリティはコストの上限までです。", "外すときはリストへドラッグします。", "編集が終わったら終了を押してください。",
+				"スタイルの一覧で保存されます。", "スタイルを整えてミッションに出かけましょう。" })
 			{
-				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_TUTORIAL_STYLEMAKE_" + text + "\""), 20f), text);
-				if (text == "EDIT_CHAIN_TEXT03")
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"" + text + "\""), 20f), text);
+				if (text == "アビリティがセットされました。")
 				{
 					// the first chain open: Fire, then the dragged Slash
 					Assert.Equal("51101,52001", string.Join(",", PlayerScene.FindActive("iconParent").GetComponentsInChildren<DeckMakeAbilityIcon>().Select(i => i.ItemId)));
@@ -470,7 +472,7 @@ public class MenuBTests
 			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"C_MENU_CAN_NOT_ACTION_SYNTH_ITEMBOX\""), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"アイテムボックスがいっぱいのため合成できません\""), 10f));
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			EngineLoop.Run(3f);
 			JsonObject user = Post(server, "user/get_user_full", GameManager.SessionId, "{}");
@@ -520,10 +522,10 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23: the user reinforces one of three long swords with another: the base picked from the reinforce list, the
-	/// material from the material list, the confirmation answered; the server takes the material and the fee
-	/// (reinforcement cost 50 per material), the synthesis demo plays, the result dialog shows and, closed, the
-	/// reinforce list is made again with the two swords left.
+	/// J23: the user reinforces his school uniform (item 201) with one of two long swords: the base picked from the
+	/// reinforce list, the material from the material list, the confirmation answered; the server takes the material and
+	/// the fee (reinforcement cost 50 per material) and adds the sword's exp, the synthesis demo plays, the result dialog
+	/// shows and, closed, the title bar shows the gill left and the reinforce list is made again without the sword.
 	/// </summary>
 	[Fact]
 	public void ItemSynthReinforcesWithAMaterial()
@@ -532,7 +534,7 @@ public class MenuBTests
 		{
 			StartAndOpen(server, typeof(ItemSynthContent), () => SeenTutorials(TutorialType.Synth_ReinforceExp_MaterialSelect1, TutorialType.Synth_ReinforceExp_MaterialSelect2, TutorialType.Synth_ReinforceExp_Confirm),
 				kept: "{\"gill\":1000,\"user_equippable_items\":["
-				+ "{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
+				+ "{\"id\":1,\"item_id\":201,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
 				+ "{\"id\":2,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null},"
 				+ "{\"id\":3,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}", homeMenu: "OnComposition");
 			EngineLoop.Run(3f);
@@ -541,7 +543,8 @@ public class MenuBTests
 				.FirstOrDefault(r => r.recordType == type && r.ownedData != null && r.gameObject.activeInHierarchy);
 			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Base) != null, 10f));
 			EngineLoop.Run(2f);
-			record(ItemSynthContentRecordReinforceItem.RecordType.Base).gameObject.SendMessage("OnClick");
+			UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>().First(r => r.recordType == ItemSynthContentRecordReinforceItem.RecordType.Base && r.ownedData != null
+				&& r.ownedData.item_id == 201 && r.gameObject.activeInHierarchy).gameObject.SendMessage("OnClick");
 			Assert.True(EngineLoop.RunUntil(() => record(ItemSynthContentRecordReinforceItem.RecordType.Material) != null, 10f));
 			EngineLoop.Run(2f);
 			record(ItemSynthContentRecordReinforceItem.RecordType.Material).gameObject.SendMessage("OnClick");
@@ -554,9 +557,13 @@ public class MenuBTests
 			var result = UnityEngine.Object.FindObjectOfType<ItemSynthContentSubReinforce>();
 			Assert.True(EngineLoop.RunUntil(() => result.messageRecieve != null, 10f));
 			Assert.Equal(ReinforceSuccessType.Rank1, result.messageRecieve.succeeded_level);
+			// the sword's reinforce_exp (10) lifts the uniform to level 2
+			Assert.Equal(10, result.messageRecieve.exps[0]);
+			Assert.Equal(2, GameManager.EquippableItems.ReferenceValue.Single(i => i.id == 1).level);
 			Func<string> bases = () => string.Join(",", UnityEngine.Object.FindObjectsOfType<ItemSynthContentRecordReinforceItem>()
 				.Where(r => r.recordType == ItemSynthContentRecordReinforceItem.RecordType.Base && r.ownedData != null && r.gameObject.activeInHierarchy).Select(r => r.ownedData.id).Distinct().OrderBy(id => id));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("subReinforce/dialogResult", "OnClickButtonOk") && bases() == "1,3", 30f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"950\""), 10f));
 			Assert.Equal(ItemSynthContent.SubScene.Reinforce, ((ItemSynthContent)ContentManager.NowContent).subScene);
 		}
 	}
@@ -642,8 +649,13 @@ public class MenuBTests
 			// the meeting comment
 			Assert.True(PlayerScene.Tap("RaidContent(Clone)", "OnTitleButtonComment"));
 			EngineLoop.Run(2f);
+			// empty, its button takes no touch (RaidContentDialogMeetingComment.RenewInputCharaNum): nothing is posted
+			Assert.True(PlayerScene.Tap("dialogMeetingComment/spriteButton1", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Single(Post(server, "team_board/get_messages", GameManager.SessionId, "{}")["messages"].AsArray());
 			Assert.True(PlayerScene.Type("dialogMeetingComment", "Ready"));
-			Assert.True(PlayerScene.Tap("dialogMeetingComment", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("dialogMeetingComment/spriteButton1", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelComment label=\"Ready\""), 10f));
 
 			// the members
