@@ -217,6 +217,7 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("CampaignRecordPrefab(Clone)#2") != null, 10f));
 			MenuATests.Steps("CampaignRecordPrefab(Clone)#2", "OnClick");
 			Assert.True(PlayerScene.Type("inputSereal", "20261100"));
+			EngineLoop.Run(1f);
 			MenuATests.Steps("spriteButton1", "OnTapDecide", "MenuSimpleDialog", "OnClickButton1");
 			MenuATests.Open(typeof(ReceiptBoxContent), log);
 			MenuATests.Steps("ContentManager", "OnRightMenuButtonReceiveAll");
@@ -250,6 +251,8 @@ public class MenuAHomeTests
 		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("titleLabel label=\"はじめてキャンペーン\""), 10f));
 		EngineLoop.Run(1f);
 		Assert.True(PlayerScene.Type("inputSereal", code));
+		// (the decide button takes a touch once the dialog has seen the code)
+		EngineLoop.Run(1f);
 		Assert.True(PlayerScene.Tap("spriteButton1", "OnTapDecide"));
 	}
 

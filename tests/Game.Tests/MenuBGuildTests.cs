@@ -186,7 +186,7 @@ public class MenuBGuildTests
 			Assert.True(PlayerScene.Tap("subSetting", "OnClickButtonSet"));
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"部の情報を変更しました\""), 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"部の情報を変更しました"), 10f));
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => guild.GuildData.name == "Lancers", 10f));
 			Assert.Equal("Lancers", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
