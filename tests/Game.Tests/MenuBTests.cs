@@ -21,7 +21,7 @@ public class MenuBTests
 	/// home (with the values the server keeps for the user, if given); the masters in; then the content opened as the
 	/// home menu opens it.
 	/// </summary>
-	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null, string homeMenu = null)
+	internal static void StartAndOpen(GameServerProcess server, Type content, Action beforeOpen = null, object delivery = null, string kept = null, string homeMenu = null, Action<string> received = null)
 	{
 		Game.Start();
 		PlayerScene.SetServerHost(server.Host);
@@ -38,6 +38,11 @@ public class MenuBTests
 		{
 			// what the user came to own meanwhile (the server keeps it for the user)
 			Post(server, "user/get_user", GameManager.SessionId, kept);
+		}
+		if (received != null)
+		{
+			// what the user received meanwhile through the server's routes
+			received(GameManager.SessionId);
 		}
 		// the player again: the title logs the saved user in and opens the home
 		EngineLoop.Reset();
@@ -417,7 +422,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23: the user who owns the broadsword recipe and 3 iron ores (and 1,000 gill) crafts a broadsword: the recipe
+	/// J23: the user who received the broadsword recipe and 3 iron ores (a campaign's serial code; and has 1,000 gill) crafts a broadsword: the recipe
 	/// is listed with its materials, the user picks it and confirms; the server takes 2 ores and 100 gill and puts
 	/// a broadsword in the bag, and the game holds what the server answered.
 	/// </summary>
@@ -426,9 +431,12 @@ public class MenuBTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
-				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}],"
-				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":3}]}", homeMenu: "OnComposition");
+			// the synthesis campaign's serial code: its recipes and three iron ores, received from the present box
+			StartAndOpen(server, typeof(ItemSynthContent), homeMenu: "OnComposition", received: session =>
+			{
+				JsonArray delivered = Post(server, "campaign/activate_serial", session, "{\"serial_id\":\"20261200\",\"campaign_id\":1200}")["user_delivery_items"].AsArray();
+				Post(server, "delivery/receive_user_delivery_items", session, "{\"ids\":[" + string.Join(",", delivered.Select(d => (int)d["id"])) + "]}");
+			});
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ブロードソードの作り方\""), 10f));
