@@ -40,6 +40,7 @@ internal static class PlayerScene
 		MissionTutorialPrefab();
 		MissionResultPrefab();
 		HomeMenuPrefab();
+		MenuTitlePrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
@@ -292,6 +293,20 @@ internal static class PlayerScene
 			tween.tweenTarget = button;
 			tween.AddCallback(iTweenSettingBase_Callback.CALLBACK_TYPE.ON_COMPLETE, otherMenu, "EndMove");
 			tween.completeTargetParam = button;
+		}
+	}
+
+	/// <summary>
+	/// The title bar (MenuTitleAmount): its widgets under its tween (MenuTitleBase.menuTween), which shows and hides them:
+	/// out while a content plays its demo (MenuContentBase.RunChangeContentDispOut), in again renewed with the user's values.
+	/// </summary>
+	private static void MenuTitlePrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(MenuTitleAmount.PREFAB_NAME);
+		Transform tween = ((MenuTween)Field(prefab.GetComponent<MenuTitleAmount>(), "menuTween")).transform;
+		foreach (Transform widget in prefab.transform.Cast<Transform>().Where(t => t != tween).ToList())
+		{
+			widget.SetParent(tween, false);
 		}
 	}
 
