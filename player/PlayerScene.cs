@@ -42,6 +42,7 @@ internal static class PlayerScene
 		ResultNumbersPrefab();
 		HomeMenuPrefab();
 		StatusGaugePrefab();
+		MenuTitlePrefab();
 		MenuContentMaps();
 		DrumPickerPrefab();
 		DeviceWarningPrefab();
@@ -360,6 +361,20 @@ internal static class PlayerScene
 		foreach (string sprite in new[] { "spriteCurrentStatusTime", "spriteNextStatusTime" })
 		{
 			Set(status, sprite, Child(window, sprite, Vector3.zero).AddComponent<UISprite>());
+		}
+	}
+
+	/// <summary>
+	/// The title bar (MenuTitleAmount): its widgets under its tween (MenuTitleBase.menuTween), which shows and hides them:
+	/// out while a content plays its demo (MenuContentBase.RunChangeContentDispOut), in again renewed with the user's values.
+	/// </summary>
+	private static void MenuTitlePrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(MenuTitleAmount.PREFAB_NAME);
+		Transform tween = ((MenuTween)Field(prefab.GetComponent<MenuTitleAmount>(), "menuTween")).transform;
+		foreach (Transform widget in prefab.transform.Cast<Transform>().Where(t => t != tween).ToList())
+		{
+			widget.SetParent(tween, false);
 		}
 	}
 
@@ -1053,6 +1068,11 @@ internal static class PlayerScene
 		{
 			return false;
 		}
+		if (Disabled(button))
+		{
+			// (NGUI sends no click to a disabled button)
+			return true;
+		}
 		for (Transform t = button.transform; t != null; t = t.parent)
 		{
 			if (HasHandler(t.gameObject, handler))
@@ -1083,6 +1103,16 @@ internal static class PlayerScene
 		}
 		input.value = text;
 		return true;
+	}
+
+	/// <summary>
+	/// A button that takes no touch, as NGUI's camera leaves it: its collider off, its UIButton disabled, or its
+	/// button setter's touch off (MenuUtility.ButtonEnable).
+	/// </summary>
+	internal static bool Disabled(GameObject button)
+	{
+		return button.GetComponents<Collider>().Any(c => !c.enabled) || button.GetComponents<UIButton>().Any(b => !b.isEnabled)
+			|| button.GetComponents<MenuButtonSetterSimple>().Any(b => !b.IsTouch);
 	}
 
 	private static bool HasHandler(GameObject go, string handler)

@@ -293,7 +293,7 @@ namespace UnityEngine
 				// a blank part of a character (its parameters) is not a character of another kind
 				return null;
 			}
-			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+			if (found == null && this.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform) && !this.HasKin(type))
 			{
 				found = this.AttachComponent(type, false);
 				// filled 2 levels deep, down to the 4th placeholder level (a grown component whose Awake asks its
@@ -303,6 +303,23 @@ namespace UnityEngine
 				this.ActivateTree();
 			}
 			return found;
+		}
+
+		/// <summary>
+		/// Whether the script the placeholder was made for (its first) is of the asked one's kin (both subclasses of a base
+		/// from outside the engine): a placeholder made for one screen's part is not another's, so a test for the other finds none.
+		/// </summary>
+		private bool HasKin(Type type)
+		{
+			Component made = this.components.Count > 1 && !this.components[1].destroyed ? this.components[1] : null;
+			for (Type kin = type.BaseType; made != null && kin != null && kin.Assembly != typeof(GameObject).Assembly; kin = kin.BaseType)
+			{
+				if (kin.IsInstanceOfType(made))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>How many placeholders stand above this one.</summary>
