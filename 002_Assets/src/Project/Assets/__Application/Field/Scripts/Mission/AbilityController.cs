@@ -928,7 +928,7 @@ internal class AbilityController : MonoBehaviour {
 		//フィニス＆テラス＆ブロックアーデ中のスカウト済みマジン使用禁止措置
 		if (ability.categoryID == 8) {	//スカウト済みマジンを
 			MissionController controller = MissionController.Instance;
-			MissionData missionData = Database<MissionDatabase, MissionData>.Get( controller.missionStartRecieveData.missionId );
+			MissionData missionData = (!controller.raidMission || controller.IsMissionRaid()) ? Database<MissionDatabase, MissionData>.Get( controller.missionStartRecieveData.missionId ) : null;
 			if (missionData != null) {
                 if ((missionData.event_raid_enemy > 0) && GameManager.CheckFinisTerraceBlockade(missionData.current_episode_id))
                 {
