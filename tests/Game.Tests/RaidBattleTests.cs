@@ -82,7 +82,9 @@ public class RaidBattleTests
 				server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"" + name + "\",\"equipment\":{\"weapon_item_id\":1,\"clothes_item_id\":0,\"hat_item_id\":0,\"glasses_item_id\":0,\"mask_item_id\":0,\"accessory1_item_id\":0,\"accessory2_item_id\":0},"
 					+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":101,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
 			}
-			MenuBTests.StartAndOpen(server, typeof(RaidContent), homeMenu: "OnRaid");
+			// (the summon, 58001, in his deck's first chain)
+			MenuBTests.StartAndOpen(server, typeof(RaidContent), kept: "{\"user_abilities\":[{\"id\":4,\"item_id\":58001,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}],"
+				+ "\"decks\":[{\"deck_id\":1,\"name\":\"Style 1\",\"strength\":0,\"slots\":[{\"kind\":0,\"user_ability_ids\":[]},{\"kind\":0,\"user_ability_ids\":[4]}]}]}", homeMenu: "OnRaid");
 			// the tutorial: its navigations (a tap each), the job and job ability explanations (OK), the platoon detail dialog (back)
 			string nav = "mNavigationMenu OnClick";
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("mNavigationMenu") != null, 20f));
@@ -120,6 +122,12 @@ public class RaidBattleTests
 			EnemyCommonData boss = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
 			int hp = (int)boss.attribute.HP;
 			float start = Time.time;
+			// the summon pressed: its invoke reads the raid's id as no mission, and the NPC comes
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
+				return mission.summonedNpcList.Count > 0;
+			}, 10f), "no NPC summoned");
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
 			Assert.True(Time.time - start >= 60f);
 			Assert.True(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);

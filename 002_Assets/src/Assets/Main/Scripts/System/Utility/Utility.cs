@@ -679,7 +679,21 @@ internal static class Utility
 		Type type = dst.GetType().IsInstanceOfType(src) ? dst.GetType() : src.GetType();
 		foreach (FieldInfo field in GetInstanceFields(type, isSerializableOnly))
 		{
-			field.SetValue(dst, field.GetValue(src));
+			object value = field.GetValue(src);
+			if (value is DataBasis)
+			{
+				value = ((DataBasis)value).Clone();
+			}
+			else if (value is IList && value.GetType().IsGenericType)
+			{
+				IList list = (IList)Activator.CreateInstance(value.GetType());
+				foreach (object item in (IList)value)
+				{
+					list.Add(item is DataBasis ? ((DataBasis)item).Clone() : item);
+				}
+				value = list;
+			}
+			field.SetValue(dst, value);
 		}
 	}
 
