@@ -54,6 +54,7 @@ internal static class PlayerScene
 		NavigationPrefab();
 		DialogButtons();
 		DamageNumberPrefab();
+		BuffStatusIconPrefab();
 		BattleAnimatorController();
 		MenuAPrefabs();
 		MemberCandidatePrefab();
@@ -683,6 +684,28 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
+	/// The battle UI prefab's player status (a CombatUISetter, index 0: the player's own; the go sign hands its CombatUIs
+	/// the player): its buff icons (BuffStatusIconManager), ten sprites in a row, whose atlas (art missing) holds the
+	/// icons the manager names, blank.
+	/// </summary>
+	private static void BuffStatusIconPrefab()
+	{
+		Transform setter = Resources.Load<GameObject>(CommonUIAdditionalContent.PREFAB_NAME).transform.Find("CombatUISetter");
+		setter.GetComponent<CombatUISetter>();
+		BuffStatusIconManager icons = setter.Find("BuffStatusIconManager").GetComponent<BuffStatusIconManager>();
+		UIAtlas atlas = icons.transform.Find("atlas").GetComponent<UIAtlas>();
+		atlas.spriteList.AddRange(((string[,])Field(icons, "buffNameAndTextureName")).Cast<string>().Where((name, i) => i % 3 == 1 && name != null)
+			.Distinct().Select(name => new UISpriteData { name = name }));
+		Set(icons, "spriteArray", Enumerable.Range(0, 10).Select(i =>
+		{
+			UISprite sprite = icons.transform.Find("spriteBuff" + i).GetComponent<UISprite>();
+			sprite.atlas = atlas;
+			sprite.GetComponent<UISpriteSetter>();
+			return sprite;
+		}).ToArray());
+	}
+
+	/// <summary>
 	/// The deck editor's filter dialog (DeckMakeDialogFilter) has one check box per filter (its Checkbox values up to
 	/// Max), each a child of the dialog; its edit mode five ability chains that a tap opens.
 	/// </summary>
@@ -1170,7 +1193,7 @@ internal static class PlayerScene
 			text.Append(" label=\"").Append(label.text).Append('"');
 		}
 		UISprite sprite = t.GetComponents<UISprite>().FirstOrDefault();
-		if (sprite != null)
+		if (sprite != null && sprite.enabled)
 		{
 			text.Append(" sprite=").Append(sprite.spriteName);
 		}

@@ -410,7 +410,7 @@ public class BattleAbilityFlowTests
 	/// <summary>
 	/// J36 in a mission's battle (mission 1000's weak slimes, which the player, owning no weapon, does not kill): the deck's
 	/// Haste (55001) in the first chain, pressed, hastes the player by its intensity for its time; Slow (53001) in the
-	/// second, pressed at the targeted slime, slows it for its time.
+	/// second, pressed at the targeted slime, slows it for its time; the haste's icon shows in the player's status while it lasts.
 	/// </summary>
 	[Fact]
 	public void BuffAndDebuffSlotsAttachActAndExpire()
@@ -422,6 +422,8 @@ public class BattleAbilityFlowTests
 			AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
 			Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f), "no haste");
 			Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
+			// the player's status shows the haste's icon while it lasts (the go sign handed the status UI its player)
+			Assert.Contains("spriteBuff0 sprite=uiAbilityHaste", PlayerScene.Show());
 			// (a press while the haste is being invoked is refused: pressed again until the slow is invoked)
 			AbilitySlotButton slow = AbilityManager.Instance.abilitySlotButtons[1];
 			Assert.True(EngineLoop.RunUntil(() =>
@@ -432,6 +434,7 @@ public class BattleAbilityFlowTests
 			Assert.Equal(0.5f, slime.attribute.GetSlowSpeed(), 3);
 			Assert.True(EngineLoop.RunUntil(() => !player.IsEnableBuff(BattleBuffType.Haste), 5f), "the haste stayed");
 			Assert.Equal(1f, player.attribute.GetHasteSpeed(), 3);
+			Assert.DoesNotContain("sprite=uiAbilityHaste", PlayerScene.Show());
 			Assert.True(EngineLoop.RunUntil(() => !slime.IsEnableDebuff(BattleDebuffType.Slow), 5f), "the slow stayed");
 			Assert.Equal(1f, slime.attribute.GetSlowSpeed(), 3);
 		}

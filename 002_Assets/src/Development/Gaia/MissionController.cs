@@ -1696,6 +1696,9 @@ public partial class MissionController : MonoBehaviour {
 	#region Show Start and Complete Messages
 
 	internal void ShowPlayersName() {
+		foreach (CombatUISetter setter in FindObjectsOfType<CombatUISetter>()) {
+			setter.InitiateChildrenUIs();
+		}
 		var newObject = Utility.Instantiate(uiParent.gameObject, playerInfoOnHeadSource);
 		newPlayerName = newObject.GetComponent<ShowPlayerNameInBattle>();
 		newPlayerName.transform.localScale = Vector3.one;
