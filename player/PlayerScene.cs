@@ -1145,7 +1145,7 @@ internal static class PlayerScene
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 	}
 
-	/// <summary>The screen as text: the open content, then each active object with its label text or sprite name.</summary>
+	/// <summary>The screen as text: the open content, then each active object with its label text or sprite name and its colour where not white.</summary>
 	internal static string Show()
 	{
 		var text = new StringBuilder();
@@ -1173,6 +1173,12 @@ internal static class PlayerScene
 		if (sprite != null)
 		{
 			text.Append(" sprite=").Append(sprite.spriteName);
+		}
+		UIWidget widget = t.GetComponents<UIWidget>().FirstOrDefault();
+		Color32 color = widget != null ? widget.color : Color.white;
+		if (color.r != 255 || color.g != 255 || color.b != 255)
+		{
+			text.Append(string.Format(" color={0:X2}{1:X2}{2:X2}{3:X2}", color.r, color.g, color.b, color.a));
 		}
 		text.AppendLine();
 		foreach (Transform child in t)

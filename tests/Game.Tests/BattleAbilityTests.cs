@@ -439,7 +439,8 @@ public class BattleAbilityFlowTests
 
 	/// <summary>
 	/// J39 in a mission's battle: the poison attack (56601) in the deck's auto slot is attached by the mission's load
-	/// (AbilityController.SetAutoAbilities → AutoAbility_6601), and once the player's auto-attack (a sword's) hits, the slime is poisoned.
+	/// (AbilityController.SetAutoAbilities → AutoAbility_6601), and once the player's auto-attack (a sword's) hits, the slime is poisoned:
+	/// each second its poison damage (3) shows over it in purple.
 	/// </summary>
 	[Fact]
 	public void AutoSlotPoisonsTheEnemyThePlayerHits()
@@ -452,6 +453,7 @@ public class BattleAbilityFlowTests
 			Assert.True(player.IsEnableBuff(BattleBuffType.PoisonAttack));
 			Assert.True(EngineLoop.RunUntil(() => slime.IsEnableDebuff(BattleDebuffType.Poison), 10f), "slime HP " + slime.attribute.HP);
 			Assert.Equal(3, slime.GetEnableDebuff(BattleDebuffType.Poison).Intensity);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("sprite=damage_number_3 color=8C46DCFF"), 3f), PlayerScene.Show());
 		}
 	}
 
