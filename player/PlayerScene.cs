@@ -685,7 +685,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The battle UI prefab's player status (a CombatUISetter, index 0: the player's own; the go sign hands its CombatUIs
-	/// the player): its buff icons (BuffStatusIconManager), ten sprites in a row, whose atlas (art missing) holds the
+	/// the player): its buff icons (BuffStatusIconManager), its row of ten sprites, whose atlas (art missing) holds the
 	/// icons the manager names, blank.
 	/// </summary>
 	private static void BuffStatusIconPrefab()
@@ -693,16 +693,15 @@ internal static class PlayerScene
 		Transform setter = Resources.Load<GameObject>(CommonUIAdditionalContent.PREFAB_NAME).transform.Find("CombatUISetter");
 		setter.GetComponent<CombatUISetter>();
 		BuffStatusIconManager icons = setter.Find("BuffStatusIconManager").GetComponent<BuffStatusIconManager>();
-		UIAtlas atlas = icons.transform.Find("atlas").GetComponent<UIAtlas>();
+		var sprites = (UISprite[])Field(icons, "spriteArray");
+		UIAtlas atlas = sprites[0].atlas;
 		atlas.spriteList.AddRange(((string[,])Field(icons, "buffNameAndTextureName")).Cast<string>().Where((name, i) => i % 3 == 1 && name != null)
 			.Distinct().Select(name => new UISpriteData { name = name }));
-		Set(icons, "spriteArray", Enumerable.Range(0, 10).Select(i =>
+		foreach (UISprite sprite in sprites)
 		{
-			UISprite sprite = icons.transform.Find("spriteBuff" + i).GetComponent<UISprite>();
 			sprite.atlas = atlas;
 			sprite.GetComponent<UISpriteSetter>();
-			return sprite;
-		}).ToArray());
+		}
 	}
 
 	/// <summary>

@@ -423,7 +423,7 @@ public class BattleAbilityFlowTests
 			Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f), "no haste");
 			Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
 			// the player's status shows the haste's icon while it lasts (the go sign handed the status UI its player)
-			Assert.Contains("spriteBuff0 sprite=uiAbilityHaste", PlayerScene.Show());
+			Assert.Contains("spriteArray0 sprite=uiAbilityHaste", PlayerScene.Show());
 			// (a press while the haste is being invoked is refused: pressed again until the slow is invoked)
 			AbilitySlotButton slow = AbilityManager.Instance.abilitySlotButtons[1];
 			Assert.True(EngineLoop.RunUntil(() =>
