@@ -14,7 +14,7 @@
 //   --resources DIR      GAME_SERVER_RESOURCE_DIR   external resource files the game GETs (its external resource host is
 //                                                   this server): GET /Android/<path> serves DIR/Android/<path>, from a Range offset if asked
 // Once listening it prints one line "GameServer listening on http://HOST:PORT/ ..."; the client reaches it with
-// GAME_SERVER_HOST=HOST:PORT. A line "<session id> <JSON>" on its standard input puts the JSON's values into that
+// GAME_SERVER_HOST=HOST:PORT. A line "<session id or user id> <JSON>" on its standard input puts the JSON's values into that
 // user's record (a test's setting of a user's state, balances included), answered "planted ok".
 using System;
 using System.Collections.Generic;
@@ -130,7 +130,7 @@ internal static class Program
 		}
 		Console.WriteLine("GameServer listening on " + server.Url + " (masters: " + masterDir + (maintenance ? ", maintenance" : "") + ")");
 		Console.Out.Flush();
-		// 標準入力の 1 行 "<セッション ID> <JSON>": そのユーザーの記録に値を直接置く (テストの準備; 残高も)
+		// 標準入力の 1 行 "<セッション ID またはユーザー id> <JSON>": そのユーザーの記録に値を直接置く (テストの準備; 残高も)
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
 		{
@@ -261,12 +261,12 @@ internal sealed class Server
 		context.Response.OutputStream.Close();
 	}
 
-	/// <summary>セッション ID のユーザーの記録に JSON の値を置く</summary>
+	/// <summary>セッション ID (またはユーザー id) のユーザーの記録に JSON の値を置く</summary>
 	internal bool Plant(string sessionId, string json)
 	{
 		lock (this.gate)
 		{
-			Dictionary<string, JsonNode> record = this.users.Find(sessionId, null);
+			Dictionary<string, JsonNode> record = this.users.Find(sessionId, sessionId);
 			if (record == null)
 			{
 				return false;

@@ -17,7 +17,9 @@ internal sealed class Routes
 	private const int LEADER_TITLE_ID = 1;
 	// SystemItemDatabase.ID_GILL
 	private const int GILL_ITEM_ID = 2;
-	private const int GUILD_MEMBER_MAX = 30;
+	// 部を作るのに要るレベルとギル (GuildContent.GuildCreateNeedLv, GuildCreateNeedGil)
+	private const int GUILD_CREATE_NEED_LV = 10;
+	private const int GUILD_CREATE_NEED_GILL = 10000;
 	// MessageResultCode (002_Assets): Guild_Not_Found = 902, Guild_Not_Exist_Guild_Manage = 912
 	private const int GUILD_NOT_FOUND = 902;
 	private const int GUILD_NOT_EXIST_GUILD_MANAGE = 912;
@@ -129,8 +131,7 @@ internal sealed class Routes
 				reply["term_ranking_awards"] = TermRankingAwards(record);
 				break;
 			case "guild/create_guild":
-				CreateGuild(userId, posted, reply);
-				break;
+				return CreateGuild(userId, posted, record, reply);
 			case "guild/get_state":
 				GetState(route, userId, reply);
 				break;
@@ -148,6 +149,9 @@ internal sealed class Routes
 				break;
 			case "guild/supply_to_guild":
 				return SupplyToGuild(route, userId, posted, record, reply);
+			case "guild/accept":
+			case "guild/decline":
+				return AnswerProposal(route, userId, posted);
 			case "guild/get_log_histories":
 				reply["histories"] = GuildLog(route, userId, query);
 				break;
@@ -293,8 +297,18 @@ internal sealed class Routes
 
 	// ---- guild ----
 
-	private void CreateGuild(int userId, JsonObject posted, JsonObject reply)
+	/// <summary>部を作る: レベル GUILD_CREATE_NEED_LV 以上のユーザーから GUILD_CREATE_NEED_GILL を取る</summary>
+	private int CreateGuild(int userId, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
+		if (Number(record, "level") < GUILD_CREATE_NEED_LV)
+		{
+			return Code("GUILD_CREATTION_NOT_ENOUGH_USER_LEVEL");
+		}
+		if (Number(record, "gill") < GUILD_CREATE_NEED_GILL)
+		{
+			return Code("SHORTAGE_GILL");
+		}
+		record["gill"] = Number(record, "gill") - GUILD_CREATE_NEED_GILL;
 		int id = ++this.lastGuildId;
 		var guild = new Dictionary<string, JsonNode>();
 		guild["id"] = id;
@@ -318,6 +332,42 @@ internal sealed class Routes
 		this.members[userId] = member;
 		reply["guild"] = this.replies.Build(FieldType("guild/create_guild", "guild"), guild);
 		AddGuildLog(id, "「" + Text(posted, "name") + "」部ができました");
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>団長が自分の部への入部申請に答える: accept でその人は部員に (最大人数まで), decline で申請を消す</summary>
+	private int AnswerProposal(string route, int userId, JsonObject posted)
+	{
+		Dictionary<string, JsonNode> mine;
+		Dictionary<string, JsonNode> proposer;
+		int proposerId = (int)Number(posted, "user_id");
+		if (!this.members.TryGetValue(userId, out mine) || Number(mine, "state") != GUILD_STATE_JOIN_IN || Number(mine, "leader") != 1)
+		{
+			return Code("MISSING_GUILD_RIGHT");
+		}
+		if (!this.members.TryGetValue(proposerId, out proposer) || Number(proposer, "guild_id") != Number(mine, "guild_id") || Number(proposer, "state") != GUILD_STATE_FREE_REQUEST)
+		{
+			return Code("NOT_PROPOSING_GUILD");
+		}
+		Dictionary<string, JsonNode> guild = this.guilds[(int)Number(mine, "guild_id")];
+		if (route == "guild/decline")
+		{
+			this.members.Remove(proposerId);
+			return Program.RESULT_SUCCESS;
+		}
+		if (Number(guild, "member_count") >= MemberMax(guild))
+		{
+			return Code("GUILD_MAX_MEMBER_COUNT_EXCEEDED");
+		}
+		proposer["state"] = GUILD_STATE_JOIN_IN;
+		guild["member_count"] = Number(guild, "member_count") + 1;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>部の最大人数: その部のレベルを超える最初の guild_levels の行 (GuildLevelDatabase.GetDataFromLevel)</summary>
+	private long MemberMax(Dictionary<string, JsonNode> guild)
+	{
+		return Cell(this.rows("guild_levels").First(l => Number(guild, "guild_level") < Cell(l, "level")), "max_member_num");
 	}
 
 	/// <summary>団長はギルドの名前・分野・方針・紹介文・心得を変え、誰でも自分の肩書きを変える</summary>
@@ -463,7 +513,7 @@ internal sealed class Routes
 		var values = new Dictionary<string, JsonNode>(guild);
 		int id = (int)Number(guild, "id");
 		values["member_count"] = this.members.Values.Count(m => Number(m, "guild_id") == id && Number(m, "state") == GUILD_STATE_JOIN_IN);
-		values["member_max"] = GUILD_MEMBER_MAX;
+		values["member_max"] = MemberMax(guild);
 		var leader = this.members.FirstOrDefault(m => Number(m.Value, "guild_id") == id && Number(m.Value, "leader") == 1);
 		Dictionary<string, JsonNode> leaderUser = leader.Value == null ? null : this.users.ById(leader.Key);
 		values["leader_name"] = leaderUser != null && leaderUser.ContainsKey("char_name") ? leaderUser["char_name"].DeepClone() : string.Empty;

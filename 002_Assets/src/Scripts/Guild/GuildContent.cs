@@ -118,7 +118,7 @@ internal sealed class GuildContent : MenuContentBase
 	/// </summary>
 	internal int MemberNumMax
 	{
-		get { return 30; }
+		get { return GuildLevelDatabase.GetDataFromLevel(GuildData.guild_level).max_member_num; }
 	}
 
 	/// <summary>
@@ -153,6 +153,7 @@ internal sealed class GuildContent : MenuContentBase
 		new RightMenu.ButtonData("GuildMemberList", 0, 0.2f, 0.3f, -RightMenu.CellH * 1.0f),
 		new RightMenu.ButtonData("GuildInviteBoard", 0, 0.3f, 0.2f, -RightMenu.CellH * 2.0f),
 		new RightMenu.ButtonData("GuildLog", 0, 0.4f, 0.1f, -RightMenu.CellH * 3.0f),
+		new RightMenu.ButtonData("GuildJoinAccept", 0, 0.5f, 0.0f, -RightMenu.CellH * 4.0f),
 	};
 
 	public override void OnInitialize(object delivery)
@@ -358,6 +359,15 @@ internal sealed class GuildContent : MenuContentBase
 		RenewActive();
 		if (SubScene.Max != subScene)
 		{
+			// 入部申請の承認は団長だけ
+			if (IsDispTypeJoinPresident)
+			{
+				RightMenuButtonEnable("GuildJoinAccept", 0);
+			}
+			else
+			{
+				RightMenuButtonDisable("GuildJoinAccept", 0);
+			}
 			RightMenuReqDisp(true);
 			MenuTitleAmount.Type type = subScene == SubScene.JoinTop
 				? MenuTitleAmount.Type.GuildMyGuild
@@ -430,6 +440,14 @@ internal sealed class GuildContent : MenuContentBase
 	internal IEnumerator OnRightMenuButtonGuildMemberList()
 	{
 		yield return StartCoroutine(RunChangeSubScene(SubScene.MemberList));
+	}
+
+	/// <summary>
+	/// [OnRightMenuButtonGuildJoinAccept] 入部申請の承認
+	/// </summary>
+	internal IEnumerator OnRightMenuButtonGuildJoinAccept()
+	{
+		yield return StartCoroutine(RunChangeSubScene(SubScene.JoinAccept));
 	}
 
 	/// <summary>
