@@ -14,6 +14,9 @@ using Xunit;
 /// </summary>
 public class MenuBGuildTests
 {
+	/// <summary>What a guild's creation asks of its user (GuildContent.GuildCreateNeedLv, GuildCreateNeedGil).</summary>
+	private const string CreateNeeds = "{\"level\":10,\"gill\":10000}";
+
 	/// <summary>
 	/// J20: a user with no guild opens the guild from the home menu (the own guild page's free window) and creates one
 	/// from its create button: the name typed in the input dialog, a category and a policy picked from the dialog's
@@ -25,29 +28,14 @@ public class MenuBGuildTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			MenuBTests.StartAndOpen(server, typeof(GuildContent), homeMenu: "OnGuild");
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), kept: CreateNeeds, homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"まだ部に入っていません\""), 10f));
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
-			Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Type("MenuInputDialog", "Knights"));
-			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
-			EngineLoop.Run(1f);
-			foreach (string select in new[] { "OnClickButtonSelectCategory", "OnClickButtonSelectPolicy" })
-			{
-				Assert.True(PlayerScene.Tap("subCreateGuild", select));
-				EngineLoop.Run(1f);
-				Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
-				EngineLoop.Run(1f);
-			}
+			CreateOnThePage();
 			Assert.Contains("labelCategoryButtonName label=\"まったり\"", PlayerScene.Show());
-			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 			Assert.True(EngineLoop.RunUntil(() => guild.GuildData != null && guild.GuildData.name == "Knights", 10f));
 			Assert.True(guild.IsDispTypeJoinPresident);
@@ -66,6 +54,100 @@ public class MenuBGuildTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights"), 10f));
 			Assert.Contains("labelJoinPolicyValue label=\"のんびり\"", PlayerScene.Show());
 		}
+	}
+
+	/// <summary>
+	/// J20: the guild creation asks level 10 and 10,000 gill: a level-1 user is refused with the reason; at level 10
+	/// the server takes the gill, which the user's data then holds.
+	/// </summary>
+	[Fact]
+	public void GuildCreateAsksLevelAndTakesGill()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), kept: "{\"gill\":12000}", homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.MyGuild && guild.IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
+			CreateOnThePage();
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("部を作るにはレベルが足りません"), 10f));
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.Null(Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]);
+
+			server.Plant(GameManager.SessionId, "{\"level\":10}");
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.Value.gill == 2000, 10f));
+			Assert.Equal("Knights", (string)Post(server, "guild/get_state", GameManager.SessionId, "{}")["guild"]["name"]);
+		}
+	}
+
+	/// <summary>
+	/// J20: the leader answers join requests on the join-accept screen (the right menu's button): the first requester,
+	/// accepted, is in the guild, the second, declined, in none; the screen then lists no request.
+	/// </summary>
+	[Fact]
+	public void GuildJoinRequestsAcceptedAndDeclined()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var askers = new string[2];
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
+			{
+				int id = (int)Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}")["guild"]["id"];
+				for (int i = 0; i < 2; i++)
+				{
+					askers[i] = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+					Post(server, "guild/propose", askers[i], "{\"guild_id\":" + id + "}");
+				}
+			}, kept: CreateNeeds, homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("Button (GuildJoinAccept)", "OnRightMenuButtonGuildJoinAccept"));
+			Assert.True(EngineLoop.RunUntil(() => guild.ListMemberRequest.Count == 2 && guild.IsControl(), 10f));
+			foreach (string answer in new[] { "OnClickButtonAccept", "OnClickButtonReject" })
+			{
+				int left = guild.ListMemberRequest.Count - 1;
+				Assert.True(PlayerScene.Tap("MenuRecordGuildMember", answer));
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				EngineLoop.Run(2f);
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				Assert.True(EngineLoop.RunUntil(() => guild.ListMemberRequest.Count == left && guild.IsControl(), 10f));
+			}
+			Assert.Equal(2, guild.ListMemberJoin.Count);
+			JsonObject accepted = Post(server, "guild/get_state", askers[0], "{}");
+			Assert.Equal("Knights", (string)accepted["guild"]["name"]);
+			Assert.Equal((int)GuildState.JoinIn, (int)accepted["user_guild"]["state"]);
+			Assert.Null(Post(server, "guild/get_state", askers[1], "{}")["user_guild"]);
+		}
+	}
+
+	/// <summary>The create page filled as a user fills it (the name Knights, the first category and policy), then its create button and the confirmation.</summary>
+	private static void CreateOnThePage()
+	{
+		Assert.True(PlayerScene.Tap("subCreateGuild", "OnClickButtonNameEdit"));
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Type("MenuInputDialog", "Knights"));
+		Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+		EngineLoop.Run(1f);
+		foreach (string select in new[] { "OnClickButtonSelectCategory", "OnClickButtonSelectPolicy" })
+		{
+			Assert.True(PlayerScene.Tap("subCreateGuild", select));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("recordRow(Clone)", "OnClick"));
+			EngineLoop.Run(1f);
+		}
+		Assert.True(PlayerScene.Tap("spriteButtonCreate", "OnClick"));
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+		EngineLoop.Run(2f);
 	}
 
 	/// <summary>
@@ -127,6 +209,7 @@ public class MenuBGuildTests
 		{
 			// another player makes a guild
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+			server.Plant(other, CreateNeeds);
 			JsonObject made = Post(server, "guild/create_guild", other, "{\"name\":\"Lions\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"welcome\",\"principal_comment\":\"\"}");
 			int lions = (int)made["guild"]["id"];
 
@@ -170,7 +253,7 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
-				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), homeMenu: "OnGuild");
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: CreateNeeds, homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
 			EngineLoop.Run(1f);
@@ -206,7 +289,7 @@ public class MenuBGuildTests
 			{
 				Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}");
 				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
-			}, homeMenu: "OnGuild");
+			}, kept: CreateNeeds, homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
@@ -349,7 +432,7 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
-				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: "{\"gill\":500}", homeMenu: "OnGuild");
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: "{\"level\":10,\"gill\":10500}", homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
 			EngineLoop.Run(1f);
