@@ -147,8 +147,9 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The NPC's mission model (npc001, the NPC the summon calls; art missing): its model (an animator), character controller,
-	/// RAIN agent with its character controller and behaviour tree mind, and the character, its attributes and its ability
+	/// The NPC's mission model (npc001, the NPC the summon calls and the opening raid's companion; art missing): its model (an
+	/// animator), character controller, RAIN agent with its character controller and behaviour tree mind, and the character,
+	/// its attributes (with their limit break gauge, which its hits charge, Damage.cs:1878) and its ability
 	/// controller, an NPCAbilityController (the summon sets the NPC's chain there, AbilityEffectEx.InitializeSummonedNpc, and its AI
 	/// prepares and invokes it). Made by hand, it grows nothing else (no blank enemy parts that a look-up would add to it).
 	/// </summary>
@@ -164,6 +165,9 @@ internal static class PlayerScene
 		prefab.AddComponent<RAIN.Minds.BehaviorTreeMind>();
 		PlayerCharacterOnMission npc = prefab.AddComponent<PlayerCharacterOnMission>();
 		npc.attribute = prefab.AddComponent<CombatAttributes>();
+		npc.attribute.limitBreak = prefab.AddComponent<LimitBreak>();
+		npc.attackMagicLauncher = Child(prefab.transform, "attackMagicLauncher", Vector3.up).transform;
+		npc.magicEffectBody = Child(prefab.transform, "magicEffectBody", Vector3.up).transform;
 		npc.ability = prefab.AddComponent<NPCAbilityController>();
 		npc.ability.thisPlayer = npc;
 	}

@@ -34,6 +34,10 @@ public class RaidBattleTests
 			// the raid's platoon, which RaidMissionAbility reads each battle frame
 			Assert.NotNull(RaidMissionAbility.Instance.combatantPlatoon);
 			float start = Time.time;
+			// the companion (NPC 1, friend_npcs row 1) stands with its HP and attacks the boss
+			PlayerCharacterOnMission friend = MissionController.Instance.friendA;
+			Assert.Equal(100, (int)friend.attribute.HP_MAX);
+			Assert.True(EngineLoop.RunUntil(() => friend.state == PlayerCharacterOnMission.PlayerState.AutoAttacking, 20f));
 			// each of its four slots (Ultima, Fire, Blizzard, Thunder), pressed as soon as it is ready, prepares its magic at the
 			// player's hands and runs its ability's effect
 			foreach (var (slot, effect) in AbilityManager.Instance.abilitySlotButtons.Zip(new[] { "AbilityEffect_1001", "AbilityEffect_1101", "AbilityEffect_1201", "AbilityEffect_1301" }))
@@ -44,9 +48,12 @@ public class RaidBattleTests
 					return GameObject.Find(effect) != null;
 				}, 15f), effect);
 			}
-			// the raid's time (raids.csv battle_time 60) runs out; the opening raid is never cleared
+			// the companion, alive, invokes its Ultima, whose end runs the raid's time out (1 s left) before its 60 s
+			// (raids.csv battle_time); the opening raid is never cleared
+			Assert.True(EngineLoop.RunUntil(() => friend.state == PlayerCharacterOnMission.PlayerState.UseAbility, 60f));
+			Assert.True(friend.attribute.HP > 0);
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 120f));
-			Assert.True(Time.time - start >= 60f);
+			Assert.True(Time.time - start < 60f);
 			Assert.True(RaidMissionTimeoutMonitor.Instance.TimeLeft < 0f);
 			Assert.Equal(1000, GameManager.GetTutorialState(TutorialType.Basic));
 
