@@ -192,6 +192,27 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
+	/// The first wave's battle start shows its NPC line (mission_dialogues row 1: battle_npc_dialogues 10001, NPC 1's) in
+	/// the battle's NPC navigation.
+	/// </summary>
+	[Fact]
+	public void WaveBattleStartShowsItsNpcLine()
+	{
+		using (var server = new GameServerProcess())
+		try
+		{
+			StartMission(server, 1);
+			GameObject navigation = null;
+			Assert.True(EngineLoop.RunUntil(() => (navigation = PlayerScene.FindActive("NavigationAdditionalContent_Battle_Npc_L")) != null, 10f));
+			Assert.Contains(navigation.GetComponentsInChildren<UILabel>(), label => label.text == "スライムが来るよ！気をつけて！");
+		}
+		finally
+		{
+			EngineLoop.Reset();
+		}
+	}
+
+	/// <summary>
 	/// A mission started as the party select starts it (the server's start message, then SampleMissionContent with its
 	/// answer) by a user who wears a sword, from a settled home, run until the player enters the first wave's combat zone.
 	/// </summary>
