@@ -53,6 +53,7 @@ internal sealed class Features
 				return Code("USER_NOT_FOUND");
 			}
 			reply["user"] = Profile("UserProfileData", target, record);
+			reply["bond_point"] = Bond(record, target);
 			break;
 		}
 		case "friend/get_friendships":
@@ -197,14 +198,15 @@ internal sealed class Features
 			return Purchase(posted, record, reply);
 		case "shop/get_discount_item_list":
 		{
-			// 特売: 特売品 (sale_status 2) の行を期限のない 1 つの予定で
+			// 特売: 特売品 (sale_status 2) の行を期限のない 1 つの予定で、それぞれユーザーがその日に買った数と
 			JsonObject sale = this.replies.Blank("DiscountShopData");
+			JsonObject bought = DayCounts(record);
 			sale["start_at"] = string.Empty;
 			sale["end_at"] = string.Empty;
 			sale["schedule"] = 1;
 			sale["schedule_id"] = 1;
 			sale["items"] = new JsonArray(Rows("shop_items").Where(r => r["sale_status"] == "2")
-				.Select(r => (JsonNode)new JsonObject { ["id"] = int.Parse(r["id"]), ["discount_original_id"] = int.Parse(r["discount_original_id"]), ["user_day_count"] = 0 }).ToArray());
+				.Select(r => (JsonNode)new JsonObject { ["id"] = int.Parse(r["id"]), ["discount_original_id"] = int.Parse(r["discount_original_id"]), ["user_day_count"] = bought[r["id"]] == null ? 0 : (int)bought[r["id"]] }).ToArray());
 			reply["discount_items_array"] = new JsonArray(sale);
 			break;
 		}
@@ -419,6 +421,14 @@ internal sealed class Features
 			return Code("ERROR_COMMON_SHOP_PURCHASE_MIN");
 		}
 		int count = Math.Max(1, Int(posted, "count"));
+		// 1 日の購入制限 (limit_day_cnt): その日に買った数と合わせて超える分は買えない
+		JsonObject bought = DayCounts(record);
+		int boughtToday = bought[item["id"]] == null ? 0 : (int)bought[item["id"]];
+		int dayLimit = int.Parse(item["limit_day_cnt"]);
+		if (dayLimit > 0 && boughtToday + count > dayLimit)
+		{
+			return Code("INVALID_DICOUNT_SHOP_BUY_MAX_COUNT");
+		}
 		// 支払い方法 (PaymentMethodType) の名前 → 値段の列とユーザーの値
 		string method = Enum.GetName(this.game.GetType("PaymentMethodType"), Int(posted, "payment_method"));
 		var columns = new Dictionary<string, string>
@@ -488,10 +498,23 @@ internal sealed class Features
 		}
 		stack["item_count"] = (int)stack["item_count"] + num;
 		reply["user_consumable_item_stacks"] = new JsonArray(stack.DeepClone());
-		// 個数制限の無い品: 制限の記録は無い
+		bought[item["id"]] = boughtToday + count;
+		// 通算の個数制限の記録は無い; 1 日の制限のある品はその日に買った数
 		reply["shop_limit_item_count"] = null;
-		reply["shop_day_limit_item_count"] = null;
+		reply["shop_day_limit_item_count"] = dayLimit > 0 ? new JsonObject { ["shop_item_id"] = int.Parse(item["id"]), ["item_cnt"] = boughtToday + count } : null;
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>ユーザーが今日 (サーバーの日付) ショップで買った数 (品 ID → 数). 日が変われば 0 から</summary>
+	private static JsonObject DayCounts(Dictionary<string, JsonNode> record)
+	{
+		string today = DateTime.Now.ToString("yyyy/MM/dd");
+		if (Text(record, "shop_bought_on") != today)
+		{
+			record["shop_bought_on"] = today;
+			record["shop_bought_today"] = new JsonObject();
+		}
+		return Object(record, "shop_bought_today");
 	}
 
 	/// <summary>フレンド検索 (FriendSearchType: レベル, クラス, 名前, ID, 学籍番号). 自分は出さない</summary>
@@ -538,6 +561,21 @@ internal sealed class Features
 			string status = other == viewer ? "Self" : Ids(viewer, "friends").Contains(Int(other, "id")) ? "Friend" : "Guest";
 			profile["status"] = Code("UserStatus", status);
 		}
+		if (profile.ContainsKey("friend_count"))
+		{
+			// フレンド数、見た目と装備 (持ち物の ID) とその持ち物
+			profile["friend_count"] = Ids(other, "friends").Count;
+			foreach (string key in new[] { "figure", "equipment" })
+			{
+				JsonNode worn;
+				if (other.TryGetValue(key, out worn) && worn is JsonObject)
+				{
+					profile[key] = worn.DeepClone();
+				}
+			}
+			profile["figureItems"] = List(other, "user_figure_items").DeepClone();
+			profile["equippableItems"] = List(other, "user_equippable_items").DeepClone();
+		}
 		return profile;
 	}
 
@@ -545,9 +583,15 @@ internal sealed class Features
 	{
 		JsonObject status = this.replies.Blank("FriendStatusData");
 		status["user"] = Profile("UserProfileData", other, viewer);
-		JsonNode bond = Object(viewer, "bond_points")[Int(other, "id").ToString()];
-		status["bond_point"] = bond == null ? 0 : (int)bond;
+		status["bond_point"] = Bond(viewer, other);
 		return status;
+	}
+
+	/// <summary>viewer と other の絆ポイント</summary>
+	private static int Bond(Dictionary<string, JsonNode> viewer, Dictionary<string, JsonNode> other)
+	{
+		JsonNode bond = Object(viewer, "bond_points")[Int(other, "id").ToString()];
+		return bond == null ? 0 : (int)bond;
 	}
 
 	private static List<int> Ids(Dictionary<string, JsonNode> record, string key)
