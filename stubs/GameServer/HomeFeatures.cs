@@ -173,7 +173,10 @@ internal sealed class HomeFeatures
 		JsonArray box = List(record, "user_delivery_items");
 		int category = int.Parse(Rows("items").First(r => r["id"] == itemId.ToString())["category_id"]);
 		JsonObject item = this.replies.Blank("DeliveryItemData");
-		item["id"] = box.Count + 1;
+		// 配布の ID: 受け取って箱から消えた配布の ID も繰り返さない
+		int id = Int(record, "last_delivery_item_id") + 1;
+		record["last_delivery_item_id"] = id;
+		item["id"] = id;
 		item["category_id"] = category;
 		item["source_id"] = Code("DeliveryItemSource", source);
 		item["description"] = description;
@@ -184,7 +187,7 @@ internal sealed class HomeFeatures
 			item[key] = null;
 		}
 		JsonObject owned = this.replies.Blank("OwnedEquippableItemData");
-		owned["id"] = box.Count + 1;
+		owned["id"] = id;
 		owned["item_id"] = itemId;
 		owned["level"] = 1;
 		owned["ownedCategory"] = Code("OwnedCategory", "Item");

@@ -165,6 +165,9 @@ internal sealed class Missions
 				{
 					record[point] = Number(record, point) + classPoint;
 				}
+				// 得た時刻とクラスポイント (期間ランキングの結果はその期間に得た分)
+				(record.TryGetValue("class_point_history", out JsonNode history) && history is JsonArray earned ? earned : (JsonArray)(record["class_point_history"] = new JsonArray()))
+					.Add(new JsonObject { ["at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["point"] = classPoint });
 				reply["user"] = replies.Make("UserData", record);
 				reply["term_ranking"] = null;	// the mission counts for no term ranking here
 			}

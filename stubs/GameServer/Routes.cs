@@ -252,16 +252,12 @@ internal sealed class Routes
 	}
 
 	/// <summary>
-	/// 終わった期間ランキング (term_rankings の end_at 過ぎ) の結果: クラスポイントを得た (参加した) ユーザーに 1 回だけ、
-	/// 順位 (全体、小隊内) と小隊の順位 (小隊のクラスポイント合計).
+	/// 終わった期間ランキング (term_rankings の end_at 過ぎ) の結果: その期間にクラスポイントを得た (参加した) ユーザーに 1 回だけ、
+	/// その期間に得たクラスポイント、順位 (全体、小隊内) と小隊の順位 (小隊のクラスポイント合計).
 	/// </summary>
 	private JsonArray TermRankingAwards(Dictionary<string, JsonNode> record)
 	{
 		var awards = new JsonArray();
-		if (Number(record, "class_point") <= 0)
-		{
-			return awards;
-		}
 		JsonNode node;
 		JsonArray given = record.TryGetValue("term_rankings_awarded", out node) && node is JsonArray list ? list : new JsonArray();
 		record["term_rankings_awarded"] = given;
@@ -270,7 +266,10 @@ internal sealed class Routes
 		foreach (Dictionary<string, string> term in this.rows("term_rankings").Where(t => !IsBefore(t["end_at"])))
 		{
 			int id = int.Parse(term["id"]);
-			if (given.Any(g => (int)g == id))
+			// その期間 (start_at から end_at まで) に得たクラスポイント (Missions.cs の class_point_history)
+			long points = (record.TryGetValue("class_point_history", out node) && node is JsonArray history ? history : new JsonArray()).OfType<JsonObject>()
+				.Where(h => Number(h, "at") >= UnixTime(term["start_at"]) && Number(h, "at") < UnixTime(term["end_at"])).Sum(h => Number(h, "point"));
+			if (points <= 0 || given.Any(g => (int)g == id))
 			{
 				continue;
 			}
@@ -278,7 +277,7 @@ internal sealed class Routes
 			awards.Add(new JsonObject
 			{
 				["term_ranking_id"] = id,
-				["class_point"] = Number(record, "class_point"),
+				["class_point"] = points,
 				["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1,
 				["team_number"] = team,
 				["team_rank"] = teams.IndexOf(team) + 1,
@@ -824,8 +823,14 @@ internal sealed class Routes
 	/// <summary>マスターの日時 (UTC) がまだ来ていないか</summary>
 	private static bool IsBefore(string at)
 	{
+		return DateTimeOffset.UtcNow.ToUnixTimeSeconds() < UnixTime(at);
+	}
+
+	/// <summary>マスターの時刻 (yyyy/MM/dd HH:mm:ss, UTC) の Unix 秒</summary>
+	private static long UnixTime(string at)
+	{
 		var styles = System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal;
-		return DateTime.UtcNow < DateTime.ParseExact(at, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, styles);
+		return new DateTimeOffset(DateTime.ParseExact(at, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, styles)).ToUnixTimeSeconds();
 	}
 
 	// ---- helpers ----

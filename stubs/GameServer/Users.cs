@@ -1,7 +1,7 @@
 // Part of the game server stand-in: the users it knows, each a flat record of field name -> JSON value.
 // What a user posts is kept in the record, so a value sent by one call comes back in the next
-// (a name posted by a change-name call shows in the next reply's "user"); his id, student id and balances
-// (gill, crystals, points) only the server's routes change.
+// (a name posted by a change-name call shows in the next reply's "user"); his id, student id, balances
+// (gill, crystals, points) and the other values the server computes only the server's routes change.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -117,13 +117,14 @@ internal sealed class Users
 		return null;
 	}
 
-	// サーバーが決める値 (学籍番号と残高): 送られても覚えない
+	// サーバーが決める値 (学籍番号、残高、行動力、未読メール数、招待): 送られても覚えない
 	private static readonly HashSet<string> Computed = new HashSet<string>
 	{
 		"identification_key", "gill", "free_crystal", "paid_crystal", "friend_point", "class_point", "cumulative_class_point", "bond_point",
+		"purchase_exp", "action_point", "action_point_recovers_at", "class_point_phase", "unread_mail_count", "inviter_id", "invitation_count",
 	};
 
-	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も; 学籍番号と残高は除く)</summary>
+	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も; サーバーが決める値は除く)</summary>
 	internal void Keep(Dictionary<string, JsonNode> record, JsonObject posted, bool planted = false)
 	{
 		foreach (var pair in posted)
