@@ -210,8 +210,15 @@ public class MenuAHomeTests
 			EngineLoop.Run(1f);
 			MenuATests.Steps("spriteButton1", "OnTapDecide", "MenuSimpleDialog", "OnClickButton1");
 			MenuATests.Open(typeof(ReceiptBoxContent), log);
+			var received = GameManager.DeliveryItems.Value.Select(d => d.id).ToList();
 			MenuATests.Steps("ContentManager", "OnRightMenuButtonReceiveAll");
 			Assert.Equal(10, GameManager.GetSilverSymbolCount());
+			// the next present (the first campaign's sword) has an id of its own, none of the received ones
+			MenuATests.Open(typeof(SerialIdInputContent), log);
+			SendSerial("20260001");
+			Func<DeliveryItemData> sword = () => GameManager.DeliveryItems.Value.FirstOrDefault(d => d.user_equippable_item != null && d.user_equippable_item.item_id == 101);
+			Assert.True(EngineLoop.RunUntil(() => sword() != null, 10f));
+			Assert.DoesNotContain(sword().id, received);
 
 			MenuATests.Open(typeof(ShopContent), log);
 			int potions = 0;

@@ -111,7 +111,8 @@ public class MenuATests
 	/// row at its sale price in crystals, and the by-exp tab's row paid with the purchase exp those crystals gave. The crystal
 	/// tab lists the premium item master's crystals; buying goes through the game's store code to the store stand-in,
 	/// which answers unpaid: the failure shows, no receipt is sent, no crystals are granted. A test-set paid purchase's
-	/// receipt, refused by the server, stays in the save data and is sent again at the next log-in.
+	/// receipt, refused by the server, stays in the save data and is sent again at the next log-in; the sale's list then
+	/// counts the day's buy of the sale row.
 	/// </summary>
 	[Fact]
 	public void ShopSellsAnItemForMoneyAndNoCrystals()
@@ -194,6 +195,10 @@ public class MenuATests
 			LogInAgain(Application.persistentDataPath);
 			Assert.Contains("/premium_shop/purchase_at_google_play", log.Text);
 			Assert.Equal(receipt, SaveDataManager.Data.purchaseReceipt);
+
+			// the sale's list read again: the server counts the day's buy of the sale row (2 a day): one more today
+			Open(typeof(ShopContent), log.Writer, delivery);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelPossiblePurchaseNumValue label=\"本日あと1個\""), 10f), PlayerScene.Show());
 		}
 	}
 
@@ -232,8 +237,8 @@ public class MenuATests
 	/// <summary>
 	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later (the home's
 	/// badge counting the request), accepts; the server makes them friends and B's friend list shows A. B likes A: each
-	/// gets the like's friend points, which pay B's friend gacha; B ends the friendship from A's profile, and A's next
-	/// start finds no friend.
+	/// gets the like's friend points, which pay B's friend gacha; A's profile shows his friend count and their bond; B ends
+	/// the friendship from it, and A's next start finds no friend.
 	/// </summary>
 	[Fact]
 	public void FriendsProposedAcceptedLikedAndEnded()
@@ -248,8 +253,11 @@ public class MenuATests
 			Steps("ContentManager", "OnRightMenuButtonFriend", "prefabRecord(Clone)", "OnClickPlayGachaButton", "MenuSimpleDialog", "OnClickButton1");
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 0, 10f), PlayerScene.Show());
 			Open(typeof(FriendListContent), log.Writer);
-			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClick",
-				"Button (UnFriend)", "OnRightMenuButtonUnFriend", "MenuSimpleDialog", "OnClickButton1");
+			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClick");
+			// A's profile: his friend count (B) and the bond of the two (the like's), counted by the server
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCategoryParam label=\"1人\""), 10f), PlayerScene.Show());
+			Assert.Matches("labelCategory label=\"絆\"\\s+mFont\\s+labelCategoryParam label=\"1\"", PlayerScene.Show());
+			Steps("Button (UnFriend)", "OnRightMenuButtonUnFriend", "MenuSimpleDialog", "OnClickButton1");
 			Assert.Contains("/friend/cancel", log.Text);
 
 			LogInAgain(friends.FolderA, true);

@@ -287,7 +287,7 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J22: after a term ranking ended, the home shows the user's result of it (the server's term ranking award: the
-	/// term's name, the user's rank and class points) and the user closes it.
+	/// term's name, the user's rank and the class points earned in the term) and the user closes it.
 	/// </summary>
 	[Fact]
 	public void TermRankingResultShowsAtHome()
@@ -296,8 +296,9 @@ public class MenuBGuildTests
 		{
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 			server.Plant(other, "{\"class_point\":500}");
-			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":120,\"team_number\":7}");
-			// the home plays the result's event: the ended winter term: the user ranked 2nd with 120 class points
+			// 120 class points earned in the winter term (2020/01/02-01/31), 30 after it
+			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":150,\"team_number\":7,\"class_point_history\":[{\"at\":1578614400,\"point\":120},{\"at\":1600000000,\"point\":30}]}");
+			// the home plays the result's event: the ended winter term: the user ranked 2nd with the term's 120 class points
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelTopTitle label=\"冬のランキング\""), 10f));
 			string shown = PlayerScene.Show();
 			Assert.Contains("spriteSingleRank.num0 sprite=Silver2", shown);
