@@ -275,6 +275,8 @@ public class MenuBTests
 			Assert.True(PlayerScene.Pointer(false, "spriteEmptys1"));
 			EngineLoop.Run(2f);
 			Assert.Equal("iconParent", unused.transform.parent.name);
+			// the title bar counts the chain's costs (Ultima 5, Fire 2) against the user's limit
+			Assert.Contains("labelValueAmount1 label=\"[FFFFFF]7/10\"", PlayerScene.Show());
 			// an ability costing more than the user's cost limit: refused as the edit mode refuses it (its dialog), back in the list
 			DeckMakeAbilityIcon heavy = UnityEngine.Object.FindObjectsOfType<DeckMakeAbilityIcon>().Distinct().Single(i => i.OwnId == 962 && i.gameObject.activeInHierarchy);
 			Assert.True(PlayerScene.Pointer(true, "draggablePanel/" + heavy.name));

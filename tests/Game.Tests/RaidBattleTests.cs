@@ -34,8 +34,9 @@ public class RaidBattleTests
 			// the raid's platoon, which RaidMissionAbility reads each battle frame
 			Assert.NotNull(RaidMissionAbility.Instance.combatantPlatoon);
 			float start = Time.time;
+			EnemyCommonData boss = MissionController.Instance.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
 			// each of its four slots (Ultima, Fire, Blizzard, Thunder), pressed as soon as it is ready, prepares its magic at the
-			// player's hands and runs its ability's effect
+			// player's hands and runs its ability's effect; Fire's, Blizzard's and Thunder's missile flies to the boss and hits him
 			foreach (var (slot, effect) in AbilityManager.Instance.abilitySlotButtons.Zip(new[] { "AbilityEffect_1001", "AbilityEffect_1101", "AbilityEffect_1201", "AbilityEffect_1301" }))
 			{
 				Assert.True(EngineLoop.RunUntil(() =>
@@ -43,6 +44,13 @@ public class RaidBattleTests
 					slot.OnPress(true);
 					return GameObject.Find(effect) != null;
 				}, 15f), effect);
+				if (effect != "AbilityEffect_1001")
+				{
+					Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Missile>().Length > 0, 10f), effect);
+					float hp = boss.attribute.HP;
+					Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Missile>().Length == 0, 5f), effect + ": its missile never hit");
+					Assert.True(boss.attribute.HP < hp, effect);
+				}
 			}
 			// the raid's time (raids.csv battle_time 60) runs out; the opening raid is never cleared
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "TutorialHomeContent", 120f));
@@ -128,6 +136,8 @@ public class RaidBattleTests
 				AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
 				return mission.summonedNpcList.Count > 0;
 			}, 10f), "no NPC summoned");
+			// the boss invokes its abilities (raid_enemies 801: the nail, the tail spin)
+			Assert.True(EngineLoop.RunUntil(() => boss.abilityController.CurrentAbilityEffect != null, 30f), "the boss invoked no ability");
 			Assert.True(EngineLoop.RunUntil(() => mission.gameOverContent != null && mission.gameOverContent.isStart, 120f), "time left " + RaidMissionTimeoutMonitor.Instance.TimeLeft);
 			Assert.True(Time.time - start >= 60f);
 			Assert.True(mission.gameOverContent.timeUpTitle.gameObject.activeSelf);
