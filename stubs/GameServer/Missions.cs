@@ -2,10 +2,10 @@
 // mission/get_companies_profile_begin_transaction (and the raid's) opens a transaction (a mission takes its action points) and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
-// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill and the mission's class points; mission/save_transaction_failed drops it;
+// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill and the mission's class points, and answers his term ranks before and after them; mission/save_transaction_failed drops it;
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
-// transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down).
+// transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down) and answers his raid term's ranks.
 // mission/get_candidates (and the raid's raid/get_status_get_candidates) answers the users the server holds who made their character as companions: friends, the team's members, guests.
 using System;
 using System.Collections.Generic;
@@ -89,10 +89,7 @@ internal sealed class Missions
 				string field = isFriend ? "friend" : isTeam ? "team" : "guest";
 				JsonObject candidate = replies.Build(type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType.GetGenericArguments()[0], user);
 				candidate["deck_slot_kinds"] = new JsonArray(Enumerable.Repeat(0, slots).Select(k => (JsonNode)k).ToArray());
-				// 装備している武器 (equipment.weapon_item_id の持ち物) のアイテム
-				int weapon = user.TryGetValue("equipment", out JsonNode equipment) ? Number(equipment as JsonObject, "weapon_item_id") : 0;
-				JsonObject owned = user.TryGetValue("user_equippable_items", out JsonNode items) && items is JsonArray array ? array.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == weapon) : null;
-				candidate["weapon_id"] = Number(owned, "item_id");
+				candidate["weapon_id"] = WeaponId(user);
 				(isFriend ? friends : isTeam ? team : guests).Add(candidate);
 			}
 			reply["friend"] = friends;
@@ -142,7 +139,7 @@ internal sealed class Missions
 			long hp = Math.Max(0, Field(raid, "raid_enemy_hp") - users.All.Where(u => Number(u, "team_number") == Number(record, "team_number")).Sum(u => Number(u, damage)));
 			reply["raid_enemy_hp"] = hp;
 			reply["raid_enemy_beaten"] = hp == 0;
-			reply["term_ranking"] = null;	// the raid counts for no term ranking here
+			reply["term_ranking"] = TermRanking(record, users, "Raid", 0);
 		}
 		else if (route == "mission/save_transaction" || route == "mission/save_transaction_get_rank" || route == "mission/save_transaction_failed")
 		{
@@ -166,7 +163,7 @@ internal sealed class Missions
 					record[point] = Number(record, point) + classPoint;
 				}
 				reply["user"] = replies.Make("UserData", record);
-				reply["term_ranking"] = null;	// the mission counts for no term ranking here
+				reply["term_ranking"] = TermRanking(record, users, "Nomal", classPoint);
 			}
 			// the user's status of the mission (kept in mission_statuses): played, one more success or failure
 			JsonArray statuses = record.TryGetValue("mission_statuses", out JsonNode kept) && kept is JsonArray list ? list : new JsonArray();
@@ -287,17 +284,59 @@ internal sealed class Missions
 			return null;
 		}
 		JsonObject profile = (JsonObject)replies.Make("MessageMissionGetCompaniesProfileBeginTransaction+MessageRecieveUserProfileData", companion);
-		// the companion's own profile (name, level...) from the user's record
-		profile["user"] = replies.Make("UserProfileData", companion);
-		// its owned items, which the profile's figure and equipment name by owned id
-		foreach (string owned in new[] { "user_equippable_items", "user_figure_items" })
+		// the companion's own profile (name, level...) from the user's record, with his weapon as get_candidates answers it
+		JsonObject user = (JsonObject)replies.Make("UserProfileData", companion);
+		user["weapon_id"] = WeaponId(companion);
+		profile["user"] = user;
+		// its owned items, which the profile's figure and equipment name by owned id (the profile's own lists are looked up as soon as it is read)
+		foreach (string[] owned in new[] { new[] { "user_equippable_items", "equippableItems" }, new[] { "user_figure_items", "figureItems" } })
 		{
-			if (companion.ContainsKey(owned))
+			if (companion.ContainsKey(owned[0]))
 			{
-				profile[owned] = companion[owned]?.DeepClone();
+				profile[owned[0]] = companion[owned[0]]?.DeepClone();
+				user[owned[1]] = companion[owned[0]]?.DeepClone();
 			}
 		}
 		return profile;
+	}
+
+	/// <summary>装備している武器 (equipment.weapon_item_id の持ち物) のアイテム</summary>
+	private static int WeaponId(Dictionary<string, JsonNode> user)
+	{
+		int weapon = user.TryGetValue("equipment", out JsonNode equipment) ? Number(equipment as JsonObject, "weapon_item_id") : 0;
+		JsonObject owned = user.TryGetValue("user_equippable_items", out JsonNode items) && items is JsonArray array ? array.OfType<JsonObject>().FirstOrDefault(o => Number(o, "id") == weapon) : null;
+		return Number(owned, "item_id");
+	}
+
+	/// <summary>
+	/// 期間ランキングの順位の前後 (いま期間中の category (TermRankingCategory) の term_rankings の行の; 無ければ null).
+	/// 順位は term_ranking のルートと同じ: 期間中のクラスポイント (class_point) の多い順 (同じなら id 順), 全体と小隊 (team_number) の中;
+	/// 前は今回のクラスポイント added を引いて数える
+	/// </summary>
+	private JsonObject TermRanking(Dictionary<string, JsonNode> record, Users users, string category, int added)
+	{
+		var styles = System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal;
+		Func<string, DateTime> at = text => DateTime.ParseExact(text, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, styles);
+		int categoryId = (int)Enum.Parse(this.game.GetType("TermRankingCategory"), category);
+		Dictionary<string, string> term = Rows("term_rankings").FirstOrDefault(t => Field(t, "category_id") == categoryId && at(t["start_at"]) <= DateTime.UtcNow && DateTime.UtcNow < at(t["end_at"]));
+		if (term == null)
+		{
+			return null;
+		}
+		Func<int, JsonObject> ranks = less =>
+		{
+			List<Dictionary<string, JsonNode>> ranked = users.All.OrderByDescending(u => Number(u, "class_point") - (u == record ? less : 0)).ThenBy(u => Number(u, "id")).ToList();
+			int team = Number(record, "team_number");
+			var rank = new JsonObject();
+			rank["user_rank"] = ranked.IndexOf(record) + 1;
+			rank["rank_in_team"] = team > 0 ? ranked.Where(u => Number(u, "team_number") == team).ToList().IndexOf(record) + 1 : null;
+			return rank;
+		};
+		var json = new JsonObject();
+		json["term_ranking_id"] = Field(term, "id");
+		json["ranking_before"] = ranks(added);
+		json["ranking_after"] = ranks(0);
+		return json;
 	}
 
 	/// <summary>マスターの行 (見出し "#" の列名 → 値)</summary>

@@ -404,10 +404,10 @@ public class BattleMissionFlowTests
 
 	/// <summary>
 	/// J30: a user with a sword picks mission 1000 in mission select (from the home's mission button), takes two guests
-	/// in the party select and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
+	/// in the party select (the server gives them their swords) and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
-	/// server, which pays the waves' gill and counts the mission's success; the result counts in the exp and gill the server gave
+	/// server, which pays the waves' gill and counts the mission's success; the result counts in the exp and gill the server gave, shows the term ranks it computed
 	/// and its next button turns to its score page.
 	/// </summary>
 	[Fact]
@@ -429,6 +429,7 @@ public class BattleMissionFlowTests
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
 			Assert.Equal(1, GameManager.MissionStatuses.GetListItemAtType(1000).succeeded_count);
 			Assert.Equal(WeaponCategory.Sword, mission.missionStartRecieveData.companyData1.userProfileData.avatarInformation.weaponCategory);
+			Assert.Equal(101, mission.missionStartRecieveData.companyData1.userProfileData.weapon_id);
 			Assert.IsType<Male_Sword>(mission.thePlayer);
 			// the result counts the gains in and shows its next button, which turns to the score page
 			var next = (TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
@@ -436,6 +437,10 @@ public class BattleMissionFlowTests
 			Func<string, string> shown = number => string.Concat(PlayerScene.FindActive(number).GetComponentsInChildren<UISprite>(false).Reverse().Select(digit => digit.spriteName));
 			Assert.True(EngineLoop.RunUntil(() => shown("spriteNumberGetGill") == "25", 30f), shown("spriteNumberGetGill"));
 			Assert.Equal(GameManager.UserData.Value.exp.ToString(), shown("spriteNumberGetExpPoint"));
+			// the spring term's ranks the server computed: the user 4th of the four users (by id among equal points) before the mission's 10 class points, 1st after
+			Assert.Equal("春のランキング", PlayerScene.FindActive("labelInTermRankingTitle").GetComponent<UILabel>().text);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("spriteNumberPersonalOldRank") != null && shown("spriteNumberPersonalOldRank") == "4", 30f), PlayerScene.Show());
+			Assert.Contains("RankUp1", PlayerScene.FindActive("objectPersonalNewRankRoot").GetComponentsInChildren<UISprite>(false).Select(digit => digit.spriteName));
 			Assert.True(PlayerScene.Tap("ContentManager", "OnClickCommonButton"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("scriptSubScore") != null, 10f));
 		}

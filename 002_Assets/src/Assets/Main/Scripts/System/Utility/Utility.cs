@@ -519,11 +519,11 @@ internal static class Utility
 	}
 
 	/// <summary>
-	/// 参照型か
+	/// 参照型か (null の入る Nullable&lt;T&gt; も)
 	/// </summary>
 	internal static bool IsReferenceType(Type type)
 	{
-		return type != null && !type.IsValueType;
+		return type != null && (!type.IsValueType || IsNullable(type));
 	}
 
 	/// <summary>
