@@ -143,7 +143,9 @@ public class RaidBattleTests
 			Tap(new[] { "buttonNo OnClickButton2" });
 			EngineLoop.Run(3f);
 			Tap(new[] { "buttonNo OnClickButton2" });
-			Func<bool> next = () => PlayerScene.FindActive("colliderCommonButton")?.GetComponent<BoxCollider>().enabled == true;
+			// (the next button once it has come in: its collider is on before)
+			Func<bool> next = () => PlayerScene.FindActive("colliderCommonButton")?.GetComponent<BoxCollider>().enabled == true
+				&& ((TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ContentManager.NowContent)).dispIn;
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is MissionResultContent && next(), 30f), ContentManager.NowContentId);
 			// it sends the HP the boss lost
 			int damage = ((MissionResultContent)ContentManager.NowContent).contentDelivery.raid_enemy_damage;
