@@ -927,8 +927,9 @@ internal static class PlayerScene
 	/// maps (ope01_01, sal01_01...): the map's ground and collision roots; the moogle's place; the area's start point and
 	/// start camera under its camera point manager (the player's camera, behind and above the player looking down, hands
 	/// control to the player's joystick); the player's walkways (two waypoints joined); the adventure and scene point
-	/// holders. The open space's adventure point 1 is an NPC's stand point (its adventure starter with its camera moves in
-	/// and out, its icon point above it with the NPC icon, the player's stop point in front of it).
+	/// holders. The open space's adventure points 1 and 2 and the classroom's point 1 are NPCs' stand points (each its
+	/// adventure starter with its camera moves in and out, its icon point above it with the NPC icon, the player's stop
+	/// point in front of it).
 	/// </summary>
 	private static void AreaPrefabs()
 	{
@@ -973,11 +974,16 @@ internal static class PlayerScene
 		GameObject points = Child(prefab, "mAdventurePoints", Vector3.zero);
 		Set(area, "mAdventurePoints", points);
 		Set(area, "mScenePoints", Child(prefab, "mScenePoints", Vector3.zero));
-		if (type != typeof(OpenSpaceContent))
+		int pointCount = type == typeof(OpenSpaceContent) ? 2 : type == typeof(ClassroomContent) ? 1 : 0;
+		for (int no = 1; no <= pointCount; no++)
 		{
-			return;
+			AdventurePoint(points.transform, no, no == 1 ? 3f : -3f);
 		}
-		GameObject point = Child(points.transform, "Point_1", new Vector3(3f, 0f, 5f));
+	}
+
+	private static void AdventurePoint(Transform points, int no, float x)
+	{
+		GameObject point = Child(points, "Point_" + no, new Vector3(x, 0f, 5f));
 		point.AddComponent<CapsuleCollider>();
 		var starter = point.AddComponent<EvlatroAdventureStarter>();
 		Set(starter, "startSetting", Child(point.transform, "start", point.transform.position).AddComponent<CameraPointSetting_EventStart>());
@@ -986,7 +992,7 @@ internal static class PlayerScene
 		Set(starter, "endSetting", end);
 		var iconPoint = Child(point.transform, "IconPoint", point.transform.position + Vector3.up * 2f).AddComponent<EvlatroEventIconPoint>();
 		Set(iconPoint, "mIconPrefab", Resources.Load<GameObject>("Evlatro/Icon/EvlatroEventIcon3D_Npc").GetComponent<EvlatroEventIcon3D_Npc>());
-		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(3f, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
+		Set(iconPoint, "mPlayerStopPoint", Child(point.transform, "stop", new Vector3(x, 0f, 4f)).AddComponent<RAIN.Path.Waypoint>());
 		Set(iconPoint, "mBasePoint", point);
 	}
 

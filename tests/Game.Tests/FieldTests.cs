@@ -29,7 +29,7 @@ public class FieldTests
 	/// shows its two pictures (blank placeholders, loaded as external resources), a tap closing each; the area then
 	/// keeps the tutorial seen.
 	/// </summary>
-	private static OpenSpaceContent OpenArea(GameServerProcess server)
+	internal static OpenSpaceContent OpenArea(GameServerProcess server)
 	{
 		string folder = MenuATests.SignUp(server);
 		MenuATests.LogInAgain(folder);
@@ -281,5 +281,44 @@ public class FieldTests
 		EngineLoop.Run(2f);
 		Assert.True(PlayerScene.Tap("groupDownAreaFirst", "OnClickFirstGachaOkButton"));
 		return made;
+	}
+}
+
+/// <summary>J41 (field): the area NPCs of the function and quest requirement rows (a class of its own: the classroom
+/// visit leaves the next new user's open space without its first-visit pictures in the same process).</summary>
+public class FieldNpcTests
+{
+	/// <summary>
+	/// J41: the function and quest NPCs placed from their requirement rows. The open space's point 2 holds NPC 2, the
+	/// gachapon NPC (requirement_function_npcs row 9001): a tap on it sends the player to it and its adventure starter
+	/// opens the gacha. A user with quest 1 accepted finds NPC 1 in the classroom's point 1 (requirement_quest_events row
+	/// 2001): a tap on it plays its event's story.
+	/// </summary>
+	[Fact]
+	public void FunctionAndQuestNpcsOpenWhatTheyDo()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenSpaceContent area = FieldTests.OpenArea(server);
+			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
+			Assert.Equal(NpcFunctionType.Gachapon, QuestManager.NpcPopupTable.Single(p => p.npcId == 2).functionId);
+			Assert.True(PlayerScene.Tap("Point_2 Character Touch Collider", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 20f), ContentManager.NowContentId);
+			EngineLoop.Run(3f);
+
+			// quest 1 accepted: the next start's classroom shows NPC 1 with the quest's event
+			server.Plant(GameManager.SessionId, "{\"user_quests\":[{\"quest_id\":1,\"accept_status\":2,\"cleared_count\":0,\"order_npc_id\":0,\"requirement_count_1\":0,\"requirement_count_2\":0,\"requirement_count_3\":0}]}");
+			((System.Collections.IDictionary)typeof(QuestManager).GetField("npcPopupTables", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+			MenuATests.LogInAgain(Application.persistentDataPath, closeBonus: true);
+			MenuAHomeTests.CloseDeviceWarning();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMap"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectClassroom") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("objectClassroom", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is ClassroomContent room && room.isFullInitialised && room.adventurePoints.transform.Find("Point_1/npc001_evlatro") != null, 20f), PlayerScene.Show());
+			EngineLoop.Run(5f);
+			Assert.True(PlayerScene.Tap("Point_1 Character Touch Collider", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => AdventureManager.IsPlaying && PlayerScene.Show().Contains("ようこそ。"), 15f), PlayerScene.Show());
+		}
 	}
 }
