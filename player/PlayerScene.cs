@@ -40,6 +40,7 @@ internal static class PlayerScene
 		MissionTutorialPrefab();
 		MissionResultPrefab();
 		ResultNumbersPrefab();
+		MenuNumbersPrefab();
 		HomeMenuPrefab();
 		StatusGaugePrefab();
 		MenuTitlePrefab();
@@ -266,11 +267,6 @@ internal static class PlayerScene
 		// its result part's in-tween of the gained group reports its end to the result part, which then starts its count
 		var result = (MissionResultContentSubResult)typeof(MissionResultContent).GetField("scriptSubResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<MissionResultContent>());
 		((TweenPosSprite)typeof(MissionResultContentSubResult).GetField("tweenGroupGet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).SetEnd(result.gameObject, "OnTweenDispGroupGet");
-		// its numbers (gains, levels, ranks) show up to eight digits, the upper zeros hidden
-		foreach (FieldInfo number in typeof(MissionResultContentSubResult).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuNumberSprite)))
-		{
-			Set(number.GetValue(result), "maxDispDigitNum", 8);
-		}
 		// its atlas (art missing) holds the rank's digit sprites, which the result part lays out by their widths
 		prefab.GetComponent<MissionResultContent>().atlas.spriteList.AddRange(new[] { "RankUp", "RankDown" }.SelectMany(rank => "0123456789".Select(d => rank + d).Append(rank + "Rank")).Select(name => new UISpriteData { name = name }));
 	}
@@ -295,6 +291,35 @@ internal static class PlayerScene
 		{
 			Set(count, "maxDispDigitNum", 2);
 		}
+	}
+
+	/// <summary>
+	/// The menus' number sprites' digit counts: the like result's points and bonuses 4, the term ranking's records' ranks
+	/// 8, class points 9 (as the class point ranking's records, RankingList) and levels 2 (MAX_PC_LEVEL 99), as the friend's
+	/// and the guild member's records' levels.
+	/// </summary>
+	private static void MenuNumbersPrefab()
+	{
+		var like = Resources.Load<GameObject>(MenuDialogLikeResult.PREFAB_NAME).GetComponent<MenuDialogLikeResult>();
+		foreach (FieldInfo f in typeof(MenuDialogLikeResult).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(MenuNumberSprite)))
+		{
+			Set(f.GetValue(like), "maxDispDigitNum", 4);
+		}
+		var ranking = Resources.Load<GameObject>(SpecRankingContent.PREFAB_NAME).GetComponent<SpecRankingContent>();
+		foreach (object sub in new[] { Field(ranking, "subRanking"), Field(ranking, "subPRanking") })
+		{
+			foreach (object record in new[] { Field(sub, "prefabRecordRankUser"), Field(sub, "prefabRecordRankTeam") })
+			{
+				Set(Field(record, "numRank"), "maxDispDigitNum", 8);
+				Set(Field(record, "numClassPoint"), "maxDispDigitNum", 9);
+				if (record is SpecRankingContentRecordRankingRankUser)
+				{
+					Set(Field(record, "numLevel"), "maxDispDigitNum", 2);
+				}
+			}
+		}
+		Set(Field(Resources.Load<GameObject>(MenuRecordFriend.PREFAB_NAME).GetComponent<MenuRecordFriend>(), "numberLv"), "maxDispDigitNum", 2);
+		Set(Field(Resources.Load<GameObject>(MenuRecordGuildMember.PREFAB_NAME).GetComponent<MenuRecordGuildMember>(), "numberLv"), "maxDispDigitNum", 2);
 	}
 
 	/// <summary>
@@ -395,7 +420,7 @@ internal static class PlayerScene
 	/// with its glow (UIButtonColorEx), the move to its place in the rows and the two scale tweens "ScaleIn" and "ScaleOut"
 	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
-	/// move-in to the window, or to the serial code's page.
+	/// move-in to the window, or to the serial code's page; the record list's "no records" group, holding its label.
 	/// </summary>
 	private static void MenuAPrefabs()
 	{
@@ -430,6 +455,12 @@ internal static class PlayerScene
 		}
 		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
 		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+		// the record list's "no records" group holds its label and the label's base, which the list hides with the group
+		var list = Resources.Load<GameObject>(RecordList.PREFAB_NAME).GetComponent<RecordList>();
+		foreach (string part in new[] { "labelRecordNone", "spriteRecordNoneBase" })
+		{
+			((Component)Field(list, part)).transform.parent = ((GameObject)Field(list, "groupRecordNone")).transform;
+		}
 	}
 
 	/// <summary>

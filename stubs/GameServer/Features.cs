@@ -486,7 +486,7 @@ internal sealed class Features
 			stack["use_limit_at"] = null;
 			stacks.Add(stack);
 		}
-		stack["item_count"] = (int)stack["item_count"] + num;
+		stack["item_count"] = Int(stack, "item_count") + num;
 		reply["user_consumable_item_stacks"] = new JsonArray(stack.DeepClone());
 		// 個数制限の無い品: 制限の記録は無い
 		reply["shop_limit_item_count"] = null;
@@ -644,6 +644,10 @@ internal sealed class Features
 		if (v.TryGetValue(out int n))
 		{
 			return n;
+		}
+		if (v.TryGetValue(out long l))
+		{
+			return (int)l;
 		}
 		return v.TryGetValue(out string s) && int.TryParse(s, out n) ? n : 0;
 	}
