@@ -72,6 +72,8 @@ namespace UnityEngine
 		internal bool finished;
 		internal float waitUntil = -1f;
 		internal object waitingFor;
+		internal Coroutine continueWhenFinished;
+		internal int continuedFrame = -1;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -109,6 +111,16 @@ namespace UnityEngine
 					if (this.stack.Count == 0)
 					{
 						this.finished = true;
+						// the coroutine that waits for this one goes on at once, in this frame (as Unity's does)
+						Coroutine waiting = this.continueWhenFinished;
+						if (waiting != null && !waiting.finished && waiting.owner.gameObject.activeInHierarchy)
+						{
+							waiting.continuedFrame = Time.frameCount;
+							if (!waiting.Step())
+							{
+								waiting.owner.coroutines.Remove(waiting);
+							}
+						}
 						return false;
 					}
 					continue;
@@ -123,6 +135,7 @@ namespace UnityEngine
 						return true;
 					case Coroutine c:
 						this.waitingFor = c;
+						c.continueWhenFinished = this;
 						continue;
 					case IEnumerator nested:
 						this.stack.Push(nested);
@@ -271,7 +284,7 @@ namespace UnityEngine
 
 		internal void StepCoroutines()
 		{
-			foreach (Coroutine c in this.coroutines.ToArray())
+			foreach (Coroutine c in this.coroutines.ToArray().Where(c => c.continuedFrame != Time.frameCount))
 			{
 				if (c.finished || !c.Step())
 				{
