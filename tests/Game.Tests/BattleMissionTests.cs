@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -451,9 +450,7 @@ public class BattleMissionFlowTests
 	[Fact]
 	public void WeakPartyEndsInGameOverWhereTheUserRevivesOrGivesUp()
 	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
+		using var log = new MenuATests.LogCapture();
 		using (var server = new GameServerProcess())
 		{
 			Func<MissionGameOverAdditionalContent> over = () => MissionController.Instance == null ? null : MissionController.Instance.gameOverContent;
@@ -476,9 +473,8 @@ public class BattleMissionFlowTests
 			Assert.True(PlayerScene.Tap("buttonNo", "OnClickButton2"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent", 20f), ContentManager.NowContentId);
 		}
-		Console.SetOut(console);
 		// the goblin's hits on the hero (his hit effect and damage numbers at his damageEffectRoot) throw nothing
-		Assert.DoesNotContain("NullReferenceException", log.ToString());
+		Assert.DoesNotContain("NullReferenceException", log.Text);
 	}
 
 	/// <summary>

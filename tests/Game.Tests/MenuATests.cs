@@ -435,7 +435,7 @@ public class MenuATests
 		return new LogCapture();
 	}
 
-	private sealed class LogCapture : IDisposable
+	internal sealed class LogCapture : IDisposable
 	{
 		private readonly TextWriter console = Console.Out;
 

@@ -672,6 +672,28 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// J24: the box ticket used from the item box: the equipment page's title counts against the 110 the server keeps; the
+	/// potion with full action points is not needed, and after its notice the back button leaves the box for the home.
+	/// </summary>
+	[Fact]
+	public void ItemBoxTicketShows110AndBackLeavesAfterTheNotice()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"item_box_num\":100,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":1,\"use_limit_at\":null},"
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":1,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
+			EngineLoop.Run(3f);
+			MenuATests.Steps("Button (Item)", "OnRightMenuButtonItem", "MenuRecordItem (Cache A)#1", "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonUse",
+				"MenuDialogItemSubEndBuyUseable", "OnClickButtonOk", "Button (Equip)", "OnRightMenuButtonEquip");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("/110\""), 10f), PlayerScene.Show());
+			MenuATests.Steps("Button (Item)", "OnRightMenuButtonItem", "MenuRecordItem (Cache A)#1", "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonUse");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("今は使う必要がありません"), 10f), PlayerScene.Show());
+			MenuATests.Steps("MenuSimpleDialog", "OnClickButton1", "RightMenu", "OnClickBack");
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f), ContentManager.NowContentId);
+		}
+	}
+
+	/// <summary>
 	/// J21: the raid's operations room (the raid in its period) shows the user's team as the server answers it from the
 	/// user's record (its platoon detail dialog: the team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
 	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.

@@ -388,6 +388,8 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 		this.listRecord.Clear();
 		this.listRecordPosInfo.Clear();
 		this.listReserveRemove.Clear();
+		// レコードなしを戻す (レコードは無い)
+		(this.groupRecordNone != null ? this.groupRecordNone : this.labelRecordNone.gameObject).SetActive(true);
 	}
 	
     //----------------------------------------
