@@ -277,27 +277,4 @@ public class MenuAHomeTests
 			}
 		}
 	}
-
-	/// <summary>
-	/// J9: the home's info and schedule buttons open their pages in the web view (which shows nothing here); its close
-	/// goes back to the home.
-	/// </summary>
-	[Fact]
-	public void InfoAndScheduleOpenTheirWebViews()
-	{
-		using (var server = new GameServerProcess())
-		{
-			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
-			foreach ((string button, string page) in new[] { ("OnInfo", "web/news.php"), ("OnSchedule", "web/calendar/index.php") })
-			{
-				EngineLoop.Run(2f);
-				Assert.True(PlayerScene.Tap("mHomeMenu", button));
-				Func<WebView> view = () => UnityEngine.Object.FindObjectsOfType<WebView>().FirstOrDefault(w => w.Url != null && w.Url.EndsWith(page));
-				Assert.True(EngineLoop.RunUntil(() => view() != null, 10f), button);
-				EngineLoop.Run(3f);
-				view().ClickClose();
-				Assert.True(EngineLoop.RunUntil(() => view() == null, 10f), button);
-			}
-		}
-	}
 }

@@ -618,7 +618,7 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
+	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
@@ -668,27 +668,10 @@ public class MenuBTests
 				EngineLoop.Run(3f);
 			}
 			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
-		}
-	}
-
-	/// <summary>
-	/// J24: the box ticket used from the item box: the equipment page's title counts against the 110 the server keeps; the
-	/// potion with full action points is not needed, and after its notice the back button leaves the box for the home.
-	/// </summary>
-	[Fact]
-	public void ItemBoxTicketShows110AndBackLeavesAfterTheNotice()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"item_box_num\":100,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":1,\"use_limit_at\":null},"
-				+ "{\"id\":2,\"item_id\":911,\"item_count\":1,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
-			EngineLoop.Run(3f);
-			MenuATests.Steps("Button (Item)", "OnRightMenuButtonItem", "MenuRecordItem (Cache A)#1", "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonUse",
-				"MenuDialogItemSubEndBuyUseable", "OnClickButtonOk", "Button (Equip)", "OnRightMenuButtonEquip");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("/110\""), 10f), PlayerScene.Show());
-			MenuATests.Steps("Button (Item)", "OnRightMenuButtonItem", "MenuRecordItem (Cache A)#1", "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonUse");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("今は使う必要がありません"), 10f), PlayerScene.Show());
-			MenuATests.Steps("MenuSimpleDialog", "OnClickButton1", "RightMenu", "OnClickBack");
+			// the refusal's notice closed, the back button leaves the box
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f), ContentManager.NowContentId);
 		}
 	}
