@@ -496,7 +496,7 @@ internal sealed class Features
 			stack["use_limit_at"] = null;
 			stacks.Add(stack);
 		}
-		stack["item_count"] = (int)stack["item_count"] + num;
+		stack["item_count"] = Int(stack, "item_count") + num;
 		reply["user_consumable_item_stacks"] = new JsonArray(stack.DeepClone());
 		bought[item["id"]] = boughtToday + count;
 		// 通算の個数制限の記録は無い; 1 日の制限のある品はその日に買った数
@@ -688,6 +688,10 @@ internal sealed class Features
 		if (v.TryGetValue(out int n))
 		{
 			return n;
+		}
+		if (v.TryGetValue(out long l))
+		{
+			return (int)l;
 		}
 		return v.TryGetValue(out string s) && int.TryParse(s, out n) ? n : 0;
 	}

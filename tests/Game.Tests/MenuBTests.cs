@@ -620,7 +620,7 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket.</summary>
+	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
@@ -670,6 +670,11 @@ public class MenuBTests
 				EngineLoop.Run(3f);
 			}
 			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
+			// the refusal's notice closed, the back button leaves the box
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f), ContentManager.NowContentId);
 		}
 	}
 
