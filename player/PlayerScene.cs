@@ -391,7 +391,8 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The home menu's down menu buttons (raid, mission, present box, mail...), hidden until the home info lists them, each
+	/// The home menu's down menu buttons (raid, mission, present box, mail...) and top menu buttons (the banners' left, right
+	/// and the banner itself), hidden until the home info or the banners list them, each
 	/// with its glow (UIButtonColorEx), the move to its place in the rows and the two scale tweens "ScaleIn" and "ScaleOut"
 	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
@@ -401,7 +402,8 @@ internal static class PlayerScene
 	{
 		GameObject homeMenu = Resources.Load<GameObject>("Menu/AdditionalContent/HomeAdditionalContent/HomeAdditionalContent").transform.Find("mHomeMenu").gameObject;
 		object downMenu = Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "downMenu");
-		foreach (GameObject button in (GameObject[])Field(downMenu, "buttonList"))
+		object topMenu = Field(homeMenu.GetComponent<HomeContentHomeMenu>(), "topMenu");
+		foreach (GameObject button in ((GameObject[])Field(downMenu, "buttonList")).Concat((GameObject[])Field(topMenu, "buttonList")))
 		{
 			button.SetActive(false);
 			button.GetComponent<BoxCollider>();
