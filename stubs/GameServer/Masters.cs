@@ -15,7 +15,7 @@ internal sealed class Masters
 {
 	private readonly string folder;
 	private readonly MethodInfo masterKey;
-	/// <summary>ファイルの無いマスター (空で送った, 版 1): 次からの版の問い合わせにも版 1 で答える</summary>
+	/// <summary>ファイルの無いマスター (空で送った, 版 1): ファイルができるまで次からの版の問い合わせにも版 1 で答える</summary>
 	private readonly HashSet<string> unfiled = new HashSet<string>();
 
 	internal Masters(string folder, Assembly game)
@@ -36,7 +36,10 @@ internal sealed class Masters
 		}
 		foreach (string name in this.unfiled)
 		{
-			versions[name] = 1;
+			if (!files.ContainsKey(name))
+			{
+				versions[name] = 1;
+			}
 		}
 		reply["versions"] = versions;
 		if (route != "master/get_masters")
