@@ -104,6 +104,41 @@ public class MenuAHomeTests
 		}
 	}
 
+	/// <summary>
+	/// J9: the home's top menu shows the banner of home_banners (in its period); a tap on it opens what its jump names
+	/// (menu:OnGacha, the gacha).
+	/// </summary>
+	[Fact]
+	public void HomeBannerOpensItsJump()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("topMenu/buttonList2") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("topMenu/buttonList2", "OnButtonBanner"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 10f), ContentManager.NowContentId);
+		}
+	}
+
+	/// <summary>
+	/// J9: the home's limited event icon (homeicon's row, its event not yet seen) opens the area its content names, the
+	/// open space, whose navigation says the icon's text.
+	/// </summary>
+	[Fact]
+	public void LimitedEventIconOpensItsArea()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList8") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("downMenu/buttonList8", "OnLimitedEvent"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "OpenSpaceContent", 20f), ContentManager.NowContentId);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"オープンスペースで案内を聞こう\""), 20f), PlayerScene.Show());
+		}
+	}
+
 	/// <summary>The other menu's button that shows the icon, once it is in.</summary>
 	private static GameObject OtherMenuButton(string icon)
 	{
