@@ -131,10 +131,18 @@ public class MenuAHomeTests
 		using (var server = new GameServerProcess())
 		{
 			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			CloseDeviceWarning();
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList8") != null, 10f), PlayerScene.Show());
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("downMenu/buttonList8", "OnLimitedEvent"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "OpenSpaceContent", 20f), ContentManager.NowContentId);
+			// the first visit's two tutorial pictures, each closed by its OK
+			foreach (string panel in new[] { "mPanelTutorial01", "mPanelTutorial02" })
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive(panel) != null, 20f), PlayerScene.Show());
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap(panel, "ClickOK"));
+			}
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"オープンスペースで案内を聞こう\""), 20f), PlayerScene.Show());
 		}
 	}
