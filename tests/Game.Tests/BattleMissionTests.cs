@@ -106,8 +106,9 @@ public class BattleMissionTests
 
 	/// <summary>
 	/// J34: the battle UI's buttons in a running mission (the mission's own, set up for the player as it loads him): a
-	/// tap on the limit-break button with the gauge not full leaves it, with the gauge full (the hits' charge) spends it
-	/// (LimitBreak.BreakLimit); a press on the dodge button with its gauge full readies the dodge; the job
+	/// tap on the limit-break button with the gauge not full leaves it; a press on the dodge button with its gauge full
+	/// readies the dodge; with the limit break's gauge full (the hits' charge) and a slime targeted, a tap spends it
+	/// (LimitBreak.BreakLimit) on the limit break, which ends; the job
 	/// ability button is a raid's: hidden in a mission.
 	/// </summary>
 	[Fact]
@@ -125,12 +126,6 @@ public class BattleMissionTests
 			float gauge = limitBreak.gauge;
 			Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
 			Assert.Equal(gauge, limitBreak.gauge);
-			while (!limitBreak.canBreakLimit())
-			{
-				limitBreak.ChargeByHit();
-			}
-			Assert.True(PlayerScene.Tap("limitButton", "OnClick"));
-			Assert.Equal(0f, limitBreak.gauge);
 
 			// the dodge gauge full (its interval, which the dodge buff sets, gone by)
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
@@ -139,6 +134,13 @@ public class BattleMissionTests
 			EngineLoop.Run(0.5f);
 			abilities.dodgeButton.gameObject.SendMessage("OnPress", true);
 			Assert.Equal(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
+
+			while (!limitBreak.canBreakLimit())
+			{
+				limitBreak.ChargeByHit();
+			}
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("limitButton", "OnClick") && !limitBreak.canBreakLimit(), 10f), "state " + player.state);
+			Assert.True(EngineLoop.RunUntil(() => !AbilityManager.Instance.isInLimitBreakSequence, 10f), "state " + player.state);
 		}
 		finally
 		{

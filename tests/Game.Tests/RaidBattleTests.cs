@@ -129,6 +129,19 @@ public class RaidBattleTests
 			EnemyCommonData boss = mission.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
 			int hp = (int)boss.attribute.HP;
 			float start = Time.time;
+			// the limit break's gauge full (the hits' charge), its button tapped: the player's AI invokes the limit-break
+			// ability (AbilityEffect_0001), which deals the boss its damage (attack power × 5.5)
+			PlayerCharacterOnMission player = mission.thePlayer;
+			LimitBreak limitBreak = player.attribute.limitBreak;
+			while (!limitBreak.canBreakLimit())
+			{
+				limitBreak.ChargeByHit();
+			}
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("limitButton", "OnClick") && !limitBreak.canBreakLimit(), 10f), "state " + player.state);
+			float before = boss.attribute.HP;
+			Assert.True(EngineLoop.RunUntil(() => player.ability.CurrentAbilityEffect is AbilityEffect_0001, 5f), "state " + player.state);
+			Assert.True(EngineLoop.RunUntil(() => boss.attribute.HP <= before - (int)(player.attribute.ATTACK_POWER * 5.5f), 5f), "boss HP " + boss.attribute.HP + " of " + before);
+			Assert.True(EngineLoop.RunUntil(() => !AbilityManager.Instance.isInLimitBreakSequence, 10f), "state " + player.state);
 			// the summon pressed: its invoke reads the raid's id as no mission, and the NPC comes
 			Assert.True(EngineLoop.RunUntil(() =>
 			{

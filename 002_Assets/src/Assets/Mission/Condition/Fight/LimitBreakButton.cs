@@ -44,9 +44,14 @@ internal class LimitBreakButton : MonoBehaviour
 	private void OnClick()
 	{
 		LimitBreak limitBreak = GetLimitBreak();
-		if (limitBreak != null && limitBreak.canBreakLimit() && owner.isUseSpecialAttack(false, true))
+		if (limitBreak != null && limitBreak.canBreakLimit() && owner.isUseSpecialAttack(false, true) && owner.targetEnemy != null)
 		{
 			limitBreak.BreakLimit();
+			// リミットブレイクのアビリティを用意し、AI の LimitBreakAttack が発動する
+			AbilityManager.Instance.isInLimitBreakSequence = true;
+			owner.ability.abilityTarget = owner.targetEnemy.attribute;
+			owner.ability.PrepareLimitBreak();
+			owner.SetState(PlayerCharacterOnMission.PlayerState.LimitBreak);
 		}
 	}
 }
