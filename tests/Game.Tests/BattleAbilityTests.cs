@@ -408,29 +408,32 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J36 in a mission's battle (mission 1000's weak slimes, which the player, owning no weapon, does not kill): the deck's
-	/// Haste (55001) in the first chain, pressed, hastes the player by its intensity for its time; Slow (53001) in the
-	/// second, pressed at the targeted slime, slows it for its time; the haste's icon shows in the player's status while it lasts.
+	/// J36 in スライム討伐's battle as README's walk plays it (mission 1, a sword, the walk's deck: the poison attack, Haste,
+	/// Slow, the summon): the first chain's Haste (55001), pressed, hastes the player by its intensity for its time; the
+	/// second chain's Slow (53001), pressed (refused while the haste's chain runs: pressed again), slows the slime the
+	/// player targets for its time (a chain whose target the party fells before it starts turns to the next one: game_constants
+	/// ENABLE_MISSION_ON_ABILITY_CHAIN_TARGET_CHANGE); the haste's icon shows in the player's status while it lasts.
 	/// </summary>
 	[Fact]
 	public void BuffAndDebuffSlotsAttachActAndExpire()
 	{
 		using (var server = new GameServerProcess())
 		{
-			EnemyCommonData slime = StartBattleWithDeck(server, "[],[2],[3],[],[]", 1000);
+			StartBattleWithDeck(server, "[5],[2],[3],[4],[]", 1, true);
 			PlayerCharacterOnMission player = MissionController.Instance.thePlayer;
 			AbilityManager.Instance.abilitySlotButtons[0].OnPress(true);
 			Assert.True(EngineLoop.RunUntil(() => player.IsEnableBuff(BattleBuffType.Haste), 5f), "no haste");
 			Assert.Equal(1.3f, player.attribute.GetHasteSpeed(), 3);
 			// the player's status shows the haste's icon while it lasts (the go sign handed the status UI its player)
 			Assert.Contains("spriteArray0 sprite=uiAbilityHaste", PlayerScene.Show());
-			// (a press while the haste is being invoked is refused: pressed again until the slow is invoked)
 			AbilitySlotButton slow = AbilityManager.Instance.abilitySlotButtons[1];
 			Assert.True(EngineLoop.RunUntil(() =>
 			{
 				slow.OnPress(true);
-				return slime.IsEnableDebuff(BattleDebuffType.Slow);
-			}, 5f), "no slow");
+				return player.state == PlayerCharacterOnMission.PlayerState.PrepareAbility;
+			}, 5f), "the slow not pressed");
+			Assert.True(EngineLoop.RunUntil(() => player.targetEnemy.IsEnableDebuff(BattleDebuffType.Slow), 5f), "no slow");
+			EnemyCommonData slime = player.targetEnemy;
 			Assert.Equal(0.5f, slime.attribute.GetSlowSpeed(), 3);
 			Assert.True(EngineLoop.RunUntil(() => !player.IsEnableBuff(BattleBuffType.Haste), 5f), "the haste stayed");
 			Assert.Equal(1f, player.attribute.GetHasteSpeed(), 3);
