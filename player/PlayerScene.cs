@@ -557,7 +557,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The quest list (QuestListAdditionalContent): its play-tween object's three UIPlayTweens (start fade-out, group 10,
-	/// and start fade-in, each reporting its end to the list; menu in).
+	/// and start fade-in, each reporting its end to the list; menu in); its return button, a button message to the list.
 	/// </summary>
 	private static void QuestListPrefab()
 	{
@@ -567,6 +567,13 @@ internal static class PlayerScene
 		{
 			return;
 		}
+		// (a part of the prefab, not an object of the scene)
+		GameObject button = Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME + "/buttonReturn");
+		button.transform.parent = prefab.transform;
+		button.AddComponent<BoxCollider>();
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = prefab;
+		message.functionName = "OnClickReturnButton";
 		foreach (string end in new[] { "OnStartFadeOutEnd", "OnStartFadeInEnd", null })
 		{
 			UIPlayTween tween = tweens.AddComponent<UIPlayTween>();
