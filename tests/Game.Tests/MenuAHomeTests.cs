@@ -122,17 +122,24 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J9: the home's limited event icon (homeicon's row, its event not yet seen) opens the area its content names, the
-	/// open space, whose navigation says the icon's text.
+	/// J9: the home's limited quest icon (homeicon's row, its quest open to accept) opens the quest board, whose return
+	/// button goes home; its limited event icon (its event not yet seen) opens the area its content names, the open
+	/// space, whose navigation says the icon's text.
 	/// </summary>
 	[Fact]
-	public void LimitedEventIconOpensItsArea()
+	public void LimitedIconsOpenTheBoardAndTheArea()
 	{
 		using (var server = new GameServerProcess())
 		{
 			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
 			CloseDeviceWarning();
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList8") != null, 10f), PlayerScene.Show());
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList7") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("downMenu/buttonList7", "OnLimitedQuest"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("questListItemPrefab(Clone) 000") != null, 20f), ContentManager.NowContentId);
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("buttonReturn", "OnClickReturnButton"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList8") != null, 20f), ContentManager.NowContentId);
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("downMenu/buttonList8", "OnLimitedEvent"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "OpenSpaceContent", 20f), ContentManager.NowContentId);
