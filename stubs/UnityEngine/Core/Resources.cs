@@ -573,7 +573,8 @@ namespace UnityEngine
 
 	public class WWW : IDisposable
 	{
-		private static readonly HttpClient client = new HttpClient();
+		/// <summary>A pooled connection goes after 5 s idle, before the server stand-in's HttpListener drops it (15 s after a response).</summary>
+		private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { PooledConnectionIdleTimeout = TimeSpan.FromSeconds(5) });
 		private static int pending;
 		private readonly Task task;
 		private byte[] result = new byte[0];
