@@ -15,7 +15,7 @@ internal sealed class Masters
 {
 	private readonly string folder;
 	private readonly MethodInfo masterKey;
-	/// <summary>ファイルの無いマスター (空で送った, 版 1): ファイルができるまで次からの版の問い合わせにも版 1 で答える</summary>
+	/// <summary>ファイルの無いマスター (ゲームのデータベースすべてと空で送ったもの): ファイルができるまで版の問い合わせに版 1 で答える</summary>
 	private readonly HashSet<string> unfiled = new HashSet<string>();
 
 	internal Masters(string folder, Assembly game)
@@ -23,6 +23,12 @@ internal sealed class Masters
 		this.folder = folder;
 		Type keyManager = game.GetType("KeyManager");
 		this.masterKey = keyManager == null ? null : keyManager.GetMethod("MasterKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		// the masters the client asks for: the name of each database of DatabaseDefinition.DatabaseTypes
+		FieldInfo databaseTypes = game.GetType("DatabaseDefinition").GetField("DatabaseTypes", BindingFlags.Static | BindingFlags.NonPublic);
+		foreach (Type type in (Type[])databaseTypes.GetValue(null))
+		{
+			this.unfiled.Add((string)type.GetProperty("DatabaseName").GetValue(Activator.CreateInstance(type, true)));
+		}
 	}
 
 	/// <summary>master/get_master_versions と master/get_masters</summary>

@@ -5,8 +5,9 @@ using Xunit;
 /// <summary>
 /// J8 (master data), through the game as the player starts it: before log-in the texts come from the app's own
 /// CSV (DatabaseManager.InitialPreparation); the log-in sets every database up from the CSV the server stand-in
-/// serves, writes the encrypted cache, and the look-ups answer; a saved database with a wrong magic is refused; the
-/// next start reads the cache and asks the server for no master that did not change.
+/// serves (a fresh server's version list names every master, those with no CSV too), writes the encrypted cache, and
+/// the look-ups answer; a saved database with a wrong magic is refused; the next start reads the cache and asks the
+/// server for no master that did not change.
 /// </summary>
 public class DatabaseTests
 {
@@ -30,7 +31,12 @@ public class DatabaseTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			LogIn(server);
+			// a fresh server's first client: the version list names the masters with no CSV too
+			using (var log = new MenuATests.LogCapture())
+			{
+				LogIn(server);
+				Assert.DoesNotContain("CheckUpdateAll not found", log.Text);
+			}
 
 			Assert.Equal("：", TextDatabase.Change("C_MENU_COMMON_CORON"));
 			Assert.Equal("ブロードソード", Database<ItemDatabase, ItemData>.Get(101).name);
