@@ -2,7 +2,7 @@
 // mission/get_companies_profile_begin_transaction (and the raid's) opens a transaction (a mission takes its action points) and answers the mission's waves (the
 // mission_waves rows of the mission from its first wave along next_wave_id, each with the enemies of one of its
 // mission_enemy_popups rows drawn by their weights) and the companions' profiles; mission/save_transaction
-// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience and gill and the mission's class points, and answers his term ranks before and after them; mission/save_transaction_failed drops it;
+// (and the result screen's save_transaction_get_rank) closes it and gives the user the waves' experience (his level raised as pc_level_exps says) and gill and the mission's class points, and answers his term ranks before and after them; mission/save_transaction_failed drops it;
 // each counts the user's success or failure in the mission's status (mission_statuses) and answers it.
 // raid/continue_play takes the crystals as mission/continue_play does; raid/save_transaction_get_rank closes the raid's
 // transaction, records the member's battle (battled_at) and his damage to the raid's boss (the platoon's HP goes down) and answers his raid term's ranks.
@@ -155,6 +155,16 @@ internal sealed class Missions
 			{
 				record["exp"] = Number(record, "exp") + transaction.exp;
 				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;
+				// レベルの経験値 (level_exp) がそのレベルの pc_level_exps の exp に届くたびにレベルを上げ, 超えた分を次のレベルへ (MAX_PC_LEVEL まで);
+				// レベルアップで行動力は最大まで戻る (レベルアップのダイアログがそう言う)
+				record["level_exp"] = Number(record, "level_exp") + transaction.exp;
+				int maxLevel = int.Parse(Rows("game_constants").First(r => r["name"] == "MAX_PC_LEVEL")["value"]);
+				for (int next; Number(record, "level") < maxLevel && (next = Field(Rows("pc_level_exps").FirstOrDefault(r => Field(r, "level") == Number(record, "level")), "exp")) > 0 && Number(record, "level_exp") >= next; )
+				{
+					record["level_exp"] = Number(record, "level_exp") - next;
+					record["level"] = Number(record, "level") + 1;
+					record["action_point"] = Math.Max(Number(record, "action_point"), Number(record, "max_action_point"));
+				}
 				record["gill"] = Number(record, "gill") + transaction.gill;
 				// ミッションのクラスポイント (base_sender_class_point)
 				int classPoint = Field(Rows("missions").FirstOrDefault(r => Field(r, "id") == transaction.missionId), "base_sender_class_point");

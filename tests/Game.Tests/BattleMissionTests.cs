@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -430,7 +431,8 @@ public class BattleMissionFlowTests
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
 	/// server, which pays the waves' gill and counts the mission's success; the result counts in the exp and gill the server gave, shows the term ranks it computed
-	/// and its next button turns to its score page.
+	/// and its next button turns to its score page. The user, 60 exp into level 1 (pc_level_exps: 100), gets the waves' 50: the result shows one
+	/// level-up (1 to 2, HP 100 to 110), which the server keeps with the 10 exp past it.
 	/// </summary>
 	[Fact]
 	public void MissionClearsItsWavesAndTheResultSavesIt()
@@ -445,7 +447,7 @@ public class BattleMissionFlowTests
 					gill = GameManager.UserData.Value.gill;
 				}
 				return ContentManager.NowContentId == "MissionResultContent" && GameManager.UserData.Value.gill > gill;
-			}, 180f, "{" + Sword);
+			}, 180f, "{\"exp\":60,\"level_exp\":60," + Sword);
 			Assert.Equal(2, mission.missionProgress);
 			Assert.Equal(new[] { 0, 0 }, mission.enemyNumbers);
 			Assert.Equal(gill + 10 + 15, GameManager.UserData.Value.gill);
@@ -455,10 +457,16 @@ public class BattleMissionFlowTests
 			Assert.IsType<Male_Sword>(mission.thePlayer);
 			// the result counts the gains in and shows its next button, which turns to the score page
 			var next = (TweenPosSprite)typeof(MissionResultContent).GetField("tweenPosCommonButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MissionResultContent>());
-			Assert.True(EngineLoop.RunUntil(() => next.dispIn, 60f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAfter label=\"110\""), 60f), PlayerScene.Show());
+			Assert.Contains("labelAfter label=\"2\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("groupLevelUpCompareParam", "OnClickButtonCompareParamOk"));
+			Assert.True(EngineLoop.RunUntil(() => next.dispIn && UnityEngine.Object.FindObjectOfType<LevelupDialogAdditionalContent>() == null, 60f));
+			JsonNode kept = MenuBGuildTests.Post(server, "user/get_user", GameManager.SessionId, "{}")["user"];
+			Assert.Equal((2, 10), ((int)kept["level"], (int)kept["level_exp"]));
 			Func<string, string> shown = number => string.Concat(PlayerScene.FindActive(number).GetComponentsInChildren<UISprite>(false).Reverse().Select(digit => digit.spriteName));
 			Assert.True(EngineLoop.RunUntil(() => shown("spriteNumberGetGill") == "25", 30f), shown("spriteNumberGetGill"));
-			Assert.Equal(GameManager.UserData.Value.exp.ToString(), shown("spriteNumberGetExpPoint"));
+			Assert.Equal("50", shown("spriteNumberGetExpPoint"));
+			Assert.Equal("2", shown("spriteNumberCurrentLevel"));
 			// the spring term's ranks the server computed: the user 4th of the four users (by id among equal points) before the mission's 10 class points, 1st after
 			Assert.Equal("春のランキング", PlayerScene.FindActive("labelInTermRankingTitle").GetComponent<UILabel>().text);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("spriteNumberPersonalOldRank") != null && shown("spriteNumberPersonalOldRank") == "4", 30f), PlayerScene.Show());
