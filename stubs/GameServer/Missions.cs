@@ -323,7 +323,7 @@ internal sealed class Missions
 
 	/// <summary>
 	/// 期間ランキングの順位の前後 (いま期間中の category (TermRankingCategory) の term_rankings の行の; 無ければ null).
-	/// 順位は term_ranking のルートと同じ: 期間中のクラスポイント (class_point) の多い順 (同じなら id 順), 全体と小隊 (team_number) の中;
+	/// 順位は term_ranking のルートと同じ (Routes.RankedInTerm: その期間に得たクラスポイントの多い順), 全体と小隊 (team_number) の中;
 	/// 前は今回のクラスポイント added を引いて数える
 	/// </summary>
 	private JsonObject TermRanking(Dictionary<string, JsonNode> record, Users users, string category, int added)
@@ -338,7 +338,7 @@ internal sealed class Missions
 		}
 		Func<int, JsonObject> ranks = less =>
 		{
-			List<Dictionary<string, JsonNode>> ranked = users.All.OrderByDescending(u => Number(u, "class_point") - (u == record ? less : 0)).ThenBy(u => Number(u, "id")).ToList();
+			List<Dictionary<string, JsonNode>> ranked = Routes.RankedInTerm(users.All, term, record, less);
 			int team = Number(record, "team_number");
 			var rank = new JsonObject();
 			rank["user_rank"] = ranked.IndexOf(record) + 1;

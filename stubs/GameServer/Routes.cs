@@ -103,25 +103,25 @@ internal sealed class Routes
 				}
 				break;
 			case "class_point_ranking/get_total":
-				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
+				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1, Number(user, "class_point"))), query);
 				break;
 			case "class_point_ranking/get_rank":
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				break;
 			case "term_ranking/get_rank":
-				// 期間中のクラスポイント (記録の class_point) の順位
-				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
-				reply["members"] = Page(RankedByClassPoint().Select((user, i) => RankingEntry(route, user, i + 1)), query);
+				// 聞かれた (無ければいまの) 期間に得たクラスポイントの順位
+				reply["rank"] = RankedInTerm(this.users.All, AskedTerm(query)).IndexOf(record) + 1;
+				reply["members"] = Page(RankedInTerm(this.users.All, AskedTerm(query)).Select((user, i) => RankingEntry(route, user, i + 1, TermPoint(user, AskedTerm(query)))), query);
 				break;
 			case "term_ranking/get_team_rank":
-				// 小隊の順位: 隊員のクラスポイントの合計
+				// 小隊の順位: 隊員がその期間に得たクラスポイントの合計
 				reply["team_number"] = Number(record, "team_number");
-				reply["rank"] = RankedTeams().IndexOf(Number(record, "team_number")) + 1;
-				reply["teams"] = Page(RankedTeams().Select((team, i) => this.replies.Build(ElementType(route, "teams"), new Dictionary<string, JsonNode>
+				reply["rank"] = RankedTeams(AskedTerm(query)).IndexOf(Number(record, "team_number")) + 1;
+				reply["teams"] = Page(RankedTeams(AskedTerm(query)).Select((team, i) => this.replies.Build(ElementType(route, "teams"), new Dictionary<string, JsonNode>
 				{
 					["rank"] = i + 1,
 					["team_number"] = team,
-					["class_point"] = this.users.All.Where(u => Number(u, "team_number") == team).Sum(u => Number(u, "class_point")),
+					["class_point"] = this.users.All.Where(u => Number(u, "team_number") == team).Sum(u => TermPoint(u, AskedTerm(query))),
 				})), query);
 				break;
 			case "term_ranking/get_rank_in_team":
@@ -214,22 +214,42 @@ internal sealed class Routes
 		return this.users.All.OrderByDescending(u => Number(u, "class_point")).ThenBy(u => Number(u, "id"));
 	}
 
-	private JsonObject RankingEntry(string route, Dictionary<string, JsonNode> user, int rank)
+	private JsonObject RankingEntry(string route, Dictionary<string, JsonNode> user, int rank, long point)
 	{
 		Type entry = ElementType(route, "members");
 		var values = new Dictionary<string, JsonNode>();
 		values["rank"] = rank;
-		values["class_point"] = Number(user, "class_point");
+		values["class_point"] = point;
 		JsonObject json = this.replies.Build(entry, values);
 		json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
 		return json;
 	}
 
-	/// <summary>小隊 (team_number 1 以上) をクラスポイントの合計の多い順に</summary>
-	private List<long> RankedTeams()
+	/// <summary>小隊 (team_number 1 以上) を隊員が期間ランキングの行 term の期間に得たクラスポイントの合計の多い順に</summary>
+	private List<long> RankedTeams(Dictionary<string, string> term)
 	{
 		return this.users.All.Where(u => Number(u, "team_number") > 0).GroupBy(u => Number(u, "team_number"))
-			.OrderByDescending(g => g.Sum(u => Number(u, "class_point"))).ThenBy(g => g.Key).Select(g => g.Key).ToList();
+			.OrderByDescending(g => g.Sum(u => TermPoint(u, term))).ThenBy(g => g.Key).Select(g => g.Key).ToList();
+	}
+
+	/// <summary>期間ランキングの行: クエリの term_ranking_id のもの, 無ければいま期間中のもの</summary>
+	private Dictionary<string, string> AskedTerm(NameValueCollection query)
+	{
+		return this.rows("term_rankings").FirstOrDefault(t => t["id"] == query["term_ranking_id"]) ?? this.rows("term_rankings").FirstOrDefault(t => !IsBefore(t["start_at"]) && IsBefore(t["end_at"]));
+	}
+
+	/// <summary>ユーザーが期間ランキングの行 term の期間 (start_at から end_at まで) に得たクラスポイント (Missions.cs の class_point_history)</summary>
+	internal static long TermPoint(Dictionary<string, JsonNode> user, Dictionary<string, string> term)
+	{
+		JsonNode node;
+		return (user.TryGetValue("class_point_history", out node) && node is JsonArray history ? history : new JsonArray()).OfType<JsonObject>()
+			.Where(h => Number(h, "at") >= UnixTime(term["start_at"]) && Number(h, "at") < UnixTime(term["end_at"])).Sum(h => Number(h, "point"));
+	}
+
+	/// <summary>期間ランキングの順位 (期間ランキングのルート, その結果, ミッションとレイドの結果の順位): 期間に得たクラスポイント (TermPoint) の多い順, 同じなら id 順; record のは less を引いて数える</summary>
+	internal static List<Dictionary<string, JsonNode>> RankedInTerm(IEnumerable<Dictionary<string, JsonNode>> users, Dictionary<string, string> term, Dictionary<string, JsonNode> record = null, long less = 0)
+	{
+		return users.OrderByDescending(u => TermPoint(u, term) - (u == record ? less : 0)).ThenBy(u => Number(u, "id")).ToList();
 	}
 
 	/// <summary>小隊内の順位 (team_number の指定が無ければ自分の小隊); 小隊に入っていなければ TEAM_NOT_JOINED</summary>
@@ -247,9 +267,9 @@ internal sealed class Routes
 		}
 		Type entry = ElementType(route, "members");
 		reply["team_number"] = team;
-		reply["members"] = new JsonArray(RankedByClassPoint().Where(u => Number(u, "team_number") == team).Select((user, i) =>
+		reply["members"] = new JsonArray(RankedInTerm(this.users.All, AskedTerm(query)).Where(u => Number(u, "team_number") == team).Select((user, i) =>
 		{
-			JsonObject json = this.replies.Build(entry, new Dictionary<string, JsonNode> { ["rank_in_team"] = i + 1, ["class_point"] = Number(user, "class_point") });
+			JsonObject json = this.replies.Build(entry, new Dictionary<string, JsonNode> { ["rank_in_team"] = i + 1, ["class_point"] = TermPoint(user, AskedTerm(query)) });
 			json["user"] = this.replies.Build(entry.GetField("user", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FieldType, user);
 			return (JsonNode)json;
 		}).ToArray());
@@ -266,13 +286,11 @@ internal sealed class Routes
 		JsonArray given = record.TryGetValue("term_rankings_awarded", out node) && node is JsonArray list ? list : new JsonArray();
 		record["term_rankings_awarded"] = given;
 		long team = Number(record, "team_number");
-		List<long> teams = RankedTeams();
 		foreach (Dictionary<string, string> term in this.rows("term_rankings").Where(t => !IsBefore(t["end_at"])))
 		{
 			int id = int.Parse(term["id"]);
-			// その期間 (start_at から end_at まで) に得たクラスポイント (Missions.cs の class_point_history)
-			long points = (record.TryGetValue("class_point_history", out node) && node is JsonArray history ? history : new JsonArray()).OfType<JsonObject>()
-				.Where(h => Number(h, "at") >= UnixTime(term["start_at"]) && Number(h, "at") < UnixTime(term["end_at"])).Sum(h => Number(h, "point"));
+			// その期間 (start_at から end_at まで) に得たクラスポイント
+			long points = TermPoint(record, term);
 			if (points <= 0 || given.Any(g => (int)g == id))
 			{
 				continue;
@@ -282,10 +300,10 @@ internal sealed class Routes
 			{
 				["term_ranking_id"] = id,
 				["class_point"] = points,
-				["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1,
+				["rank"] = RankedInTerm(this.users.All, term).IndexOf(record) + 1,
 				["team_number"] = team,
-				["team_rank"] = teams.IndexOf(team) + 1,
-				["rank_in_team"] = RankedByClassPoint().Where(u => Number(u, "team_number") == team).ToList().IndexOf(record) + 1,
+				["team_rank"] = RankedTeams(term).IndexOf(team) + 1,
+				["rank_in_team"] = RankedInTerm(this.users.All, term).Where(u => Number(u, "team_number") == team).ToList().IndexOf(record) + 1,
 				["rank_award_flag"] = false,
 				["team_rank_award_flag"] = false,
 				["rank_in_team_award_flag"] = false,

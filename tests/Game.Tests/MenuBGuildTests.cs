@@ -302,32 +302,33 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J22: the term ranking (the other menu's ranking) opens on the user's own ranking: the current term's name, the
-	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
-	/// with no points yet, on the red panel); the team ranking then ranks the teams by their members' points, and the
-	/// ranking in the user's team its members.
+	/// user's rank in the title bar and the players around the user as the server ranks them by the class points earned
+	/// in the term (the user, with no points yet, on the red panel; the same totals ranked otherwise); the team ranking then
+	/// ranks the teams by their members' points, and the ranking in the user's team its members.
 	/// </summary>
 	[Fact]
 	public void TermRankingShowsTheUsersRank()
 	{
 		using (var server = new GameServerProcess())
 		{
-			// Rolf of team 3 has 500 class points, Mia of the user's team 7 has 80
-			foreach (string user in new[] { "{\"class_point\":500,\"char_name\":\"Rolf\",\"team_number\":3}", "{\"class_point\":80,\"char_name\":\"Mia\",\"team_number\":7}" })
+			// Rolf of team 3 and Mia of the user's team 7 have 500 class points each: Rolf earned 80 of them in the raid term (from 2020/02/02), Mia 300
+			foreach (string user in new[] { "{\"class_point\":500,\"char_name\":\"Rolf\",\"team_number\":3,\"class_point_history\":[{\"at\":1578614400,\"point\":420},{\"at\":1600000000,\"point\":80}]}",
+				"{\"class_point\":500,\"char_name\":\"Mia\",\"team_number\":7,\"class_point_history\":[{\"at\":1578614400,\"point\":200},{\"at\":1600000000,\"point\":300}]}" })
 			{
 				server.Plant((string)Post(server, "user/sign_up", null, "{}")["session_id"], user);
 			}
 			MenuBTests.StartAndOpen(server, typeof(SpecRankingContent), kept: "{\"team_number\":7}", homeMenu: "OnMenu/IconRank");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueMoney1 label=\"3位\""), 10f));
 			Assert.Contains("labelName label=\"レイドランキング\"", PlayerScene.Show());
-			Assert.Equal(new[] { "Rolf uiPanelBase1", "Mia uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
+			Assert.Equal(new[] { "Mia uiPanelBase1", "Rolf uiPanelBase2", GameManager.UserData.ReferenceValue.char_name + " RankingPanelRed" }, Records<SpecRankingContentRecordRankingRankUser>());
 
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (Ranking)", "OnRightMenuButtonRanking"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (RankingTeam)", "OnRightMenuButtonRankingTeam"));
 			Assert.True(EngineLoop.RunUntil(() => Records<SpecRankingContentRecordRankingRankTeam>().Length == 2, 10f));
-			Assert.Equal(new[] { "第3小隊 uiPanelBase1", "第7小隊 uiPanelBase2" }, Records<SpecRankingContentRecordRankingRankTeam>());
-			Assert.Contains("labelValueMoney1 label=\"2位\"", PlayerScene.Show());
+			Assert.Equal(new[] { "第7小隊 uiPanelBase1", "第3小隊 uiPanelBase2" }, Records<SpecRankingContentRecordRankingRankTeam>());
+			Assert.Contains("labelValueMoney1 label=\"1位\"", PlayerScene.Show());
 
 			// and the ranking in the user's team: Mia, then the user
 			EngineLoop.Run(2f);
@@ -378,7 +379,7 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			string other = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
-			server.Plant(other, "{\"class_point\":500}");
+			server.Plant(other, "{\"class_point\":500,\"class_point_history\":[{\"at\":1578614400,\"point\":200}]}");
 			// 120 class points earned in the winter term (2020/01/02-01/31), 30 after it
 			MenuBTests.StartAndOpen(server, typeof(HomeContent), kept: "{\"class_point\":150,\"team_number\":7,\"class_point_history\":[{\"at\":1578614400,\"point\":120},{\"at\":1600000000,\"point\":30}]}");
 			// the home plays the result's event: the ended winter term: the user ranked 2nd with the term's 120 class points
