@@ -13,7 +13,7 @@ internal sealed class Routes
 	// GuildState (002_Assets): FreeRequest = 0, JoinIn = 4
 	private const int GUILD_STATE_FREE_REQUEST = 0;
 	private const int GUILD_STATE_JOIN_IN = 4;
-	// 団長の肩書き (GuildContent.LeaderTitleId)
+	// 団長の肩書き (guild_titles の行, MenuRecordGuildMember が団長に出す)
 	private const int LEADER_TITLE_ID = 1;
 	// SystemItemDatabase.ID_GILL
 	private const int GILL_ITEM_ID = 2;
@@ -323,7 +323,6 @@ internal sealed class Routes
 		var member = new Dictionary<string, JsonNode>();
 		member["user_id"] = userId;
 		member["guild_id"] = id;
-		member["title_id"] = LEADER_TITLE_ID.ToString();
 		member["guild_title_id"] = LEADER_TITLE_ID;
 		member["state"] = GUILD_STATE_JOIN_IN;
 		member["leader"] = 1;

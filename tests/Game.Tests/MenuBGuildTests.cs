@@ -199,8 +199,7 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// J20: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
-	/// (the user's guild state: that guild, not joined yet); the own guild page opens again, and on the next visit says
-	/// the request waits.
+	/// (the user's guild state: that guild, not joined yet); the own guild page opens again and says the request waits.
 	/// </summary>
 	[Fact]
 	public void GuildJoinRequestFromInviteBoard()
@@ -227,18 +226,11 @@ public class MenuBGuildTests
 			Assert.True(PlayerScene.Tap("dialogInviteBoardDetail", "OnClickButtonPropose"));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("subMyGuild") != null, 10f));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"「Lions"), 10f));
 
 			JsonObject state = Post(server, "guild/get_state", GameManager.SessionId, "{}");
 			Assert.Equal(lions, (int)state["user_guild"]["guild_id"]);
 			Assert.Equal((int)GuildState.FreeRequest, (int)state["user_guild"]["state"]);
-			// the next visit (home, then the guild again): the own guild page says the request waits
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent" && ContentManager.NowContent.ManagementControl, 20f));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("mHomeMenu", "OnGuild"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"「Lions"), 20f));
 		}
 	}
 
@@ -423,7 +415,8 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: a guild member gives gill to the guild from the own guild page: the amount turned on the drum picker's
+	/// J20: the own guild page, on its first open, shows the member count, the leader's name and the user's title (the
+	/// leader's); a guild member gives gill to the guild from it: the amount turned on the drum picker's
 	/// digit drums by dragging them (30: the tens drum three cells up), then given; the server takes the gill and adds
 	/// the guild_points row's points and money, and the dialog shows the guild's points before and after.
 	/// </summary>
@@ -433,9 +426,13 @@ public class MenuBGuildTests
 		using (var server = new GameServerProcess())
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () => Post(server, "guild/create_guild", GameManager.SessionId,
-				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: "{\"level\":10,\"gill\":10500}", homeMenu: "OnGuild");
+				"{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1,\"introduction_comment\":\"\",\"principal_comment\":\"\"}"), kept: "{\"level\":10,\"gill\":10500,\"char_name\":\"Ann\"}", homeMenu: "OnGuild");
 			var guild = (GuildContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
+			string page = PlayerScene.Show();
+			Assert.Contains("labelJoinMemberNumValue label=\"1人\"", page);
+			Assert.Contains("labelJoinLeaderValue label=\"Ann\"", page);
+			Assert.Contains("labelJoinGuildTitleValue label=\"団長\"", page);
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("subMyGuild", "OnClickButtonContributeGil"));
 			EngineLoop.Run(2f);

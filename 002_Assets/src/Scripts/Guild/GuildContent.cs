@@ -43,8 +43,6 @@ internal sealed class GuildContent : MenuContentBase
 	internal static readonly int GuildIntroductionLengthMax = 60;
 	/// 解散後、作り直せるまでの日数
 	internal static readonly int GuildRereateDay = 7;
-	/// 団長の肩書きID
-	internal static readonly int LeaderTitleId = 1;
 
 	[global::System.Reflection.ObfuscationAttribute(Exclude = true)]
 	internal static readonly string PREFAB_NAME = "Menu/Content/GuildContent/GuildContent";
@@ -144,7 +142,7 @@ internal sealed class GuildContent : MenuContentBase
 	/// </summary>
 	internal bool IsDispTypeJoinPresident
 	{
-		get { return !IsDispTypeFree && Convert.ToString(GuildMemberMy.title_id) == LeaderTitleId.ToString(); }
+		get { return !IsDispTypeFree && GuildMemberMy.leader == Bool.True; }
 	}
 
 	private RightMenu.ButtonData[] buttonData = new RightMenu.ButtonData[]
@@ -172,7 +170,6 @@ internal sealed class GuildContent : MenuContentBase
 		_Log.W("GuildContent.Open() S");
 		yield return StartCoroutine(base.Open(null));
 		ContentManager.CallCompleted(onCompleted);
-		yield return StartCoroutine(RunRenewGuildStatus(true));
 		// 自ギルド画面は無所属・申請中も表示する（JoinTop は加入直後画面: GuildContentSubCreateGuild）
 		yield return StartCoroutine(RunChangeSubScene(SubScene.MyGuild));
 		_Log.W("GuildContent.Open() E");
@@ -266,7 +263,7 @@ internal sealed class GuildContent : MenuContentBase
 	{
 		foreach (GuildUserData data in ListMemberJoin)
 		{
-			if (Convert.ToString(data.memberData.title_id) == LeaderTitleId.ToString())
+			if (data.memberData.leader == Bool.True)
 			{
 				return data.userListData.char_name;
 			}
@@ -322,6 +319,12 @@ internal sealed class GuildContent : MenuContentBase
 	{
 		_Log.W("GuildContent.RunChangeSubScene() S " + subScene + "->" + nextSubScene);
 		SetControl(false);
+		// 自ギルド画面はギルドの状態とメンバーを取り直して出す（開く時の取得失敗は前の画面へ）
+		if (SubScene.MyGuild == nextSubScene)
+		{
+			yield return StartCoroutine(RunRenewGuildStatus(SubScene.Max == subScene));
+			yield return StartCoroutine(RunGetMember());
+		}
 		if (SubScene.Max == nextSubScene)
 		{
 			RightMenuReqDisp(false);
