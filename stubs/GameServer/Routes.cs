@@ -108,6 +108,10 @@ internal sealed class Routes
 			case "class_point_ranking/get_rank":
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
 				break;
+			case "user/get_user_profile":
+				// プロフィールのクラス順位: クラスポイントランキング (class_point_ranking/get_rank) でのその人の順位
+				reply["user"]["class_point_rank"] = RankedByClassPoint().ToList().IndexOf(this.users.ById((int)Number((JsonObject)reply["user"], "id"))) + 1;
+				break;
 			case "term_ranking/get_rank":
 				// 期間中のクラスポイント (記録の class_point) の順位
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;

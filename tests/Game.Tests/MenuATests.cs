@@ -204,7 +204,8 @@ public class MenuATests
 
 	/// <summary>
 	/// J14: the player's own profile; the name and the comment changed through their input windows (the keyboard
-	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both.
+	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both and the user's
+	/// class point rank (the only user: 1st).
 	/// </summary>
 	[Fact]
 	public void ProfileNameAndCommentChange()
@@ -231,6 +232,7 @@ public class MenuATests
 			string summary = PlayerScene.Show();
 			summary = summary.Substring(summary.IndexOf("profileSummary", StringComparison.Ordinal));
 			Assert.Contains("labelName label=\"Taro\"", summary);
+			Assert.Contains("labelCategoryParam label=\"1位\"", summary);
 		}
 	}
 
