@@ -13,7 +13,7 @@ internal sealed class Routes
 	// GuildState (002_Assets): FreeRequest = 0, JoinIn = 4
 	private const int GUILD_STATE_FREE_REQUEST = 0;
 	private const int GUILD_STATE_JOIN_IN = 4;
-	// 団長の肩書き (GuildContent.LeaderTitleId)
+	// 団長の肩書き (guild_titles の行, MenuRecordGuildMember が団長に出す)
 	private const int LEADER_TITLE_ID = 1;
 	// SystemItemDatabase.ID_GILL
 	private const int GILL_ITEM_ID = 2;
@@ -107,6 +107,10 @@ internal sealed class Routes
 				break;
 			case "class_point_ranking/get_rank":
 				reply["rank"] = RankedByClassPoint().ToList().IndexOf(record) + 1;
+				break;
+			case "user/get_user_profile":
+				// プロフィールのクラス順位: クラスポイントランキング (class_point_ranking/get_rank) でのその人の順位
+				reply["user"]["class_point_rank"] = RankedByClassPoint().ToList().IndexOf(this.users.ById((int)Number((JsonObject)reply["user"], "id"))) + 1;
 				break;
 			case "term_ranking/get_rank":
 				// 聞かれた (無ければいまの) 期間に得たクラスポイントの順位
@@ -341,7 +345,6 @@ internal sealed class Routes
 		var member = new Dictionary<string, JsonNode>();
 		member["user_id"] = userId;
 		member["guild_id"] = id;
-		member["title_id"] = LEADER_TITLE_ID.ToString();
 		member["guild_title_id"] = LEADER_TITLE_ID;
 		member["state"] = GUILD_STATE_JOIN_IN;
 		member["leader"] = 1;
