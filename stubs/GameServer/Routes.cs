@@ -757,7 +757,7 @@ internal sealed class Routes
 
 	// ---- item box ----
 
-	/// <summary>行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を effect_value だけ (最大まで) 戻す</summary>
+	/// <summary>行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を最大の effect_value % (切り上げ, MenuDialogItem と同じ) だけ (最大まで) 戻す</summary>
 	private int RecoverActionPoint(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		long itemId = Number(posted, "item_id");
@@ -769,8 +769,10 @@ internal sealed class Routes
 		}
 		stack["item_count"] = Number(stack, "item_count") - 1;
 		Missions.RecoverActionPoint(record, this.replies.GameAssembly);
-		record["action_point"] = Math.Min(Number(record, "max_action_point"), Number(record, "action_point") + int.Parse(item["effect_value"]));
+		long max = Number(record, "max_action_point");
+		record["action_point"] = Math.Min(max, Number(record, "action_point") + (long)Math.Ceiling(max * int.Parse(item["effect_value"]) / 100.0));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		DropUsedUp(record, stack);
 		return Program.RESULT_SUCCESS;
 	}
 
@@ -788,7 +790,17 @@ internal sealed class Routes
 		Func<string, long> constant = name => Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
 		record["item_box_num"] = Math.Min(constant("MAX_ITEM_BOX_NUM"), Number(record, "item_box_num") + constant("ITEM_BOX_EXTENSION_BY_CRYSTAL"));
 		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		DropUsedUp(record, stack);
 		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>A stack used up (count 0) leaves the record, as the client drops it (OwnedData.IsDeleted)</summary>
+	private static void DropUsedUp(Dictionary<string, JsonNode> record, JsonObject stack)
+	{
+		if (Number(stack, "item_count") == 0)
+		{
+			Owned(record, "user_consumable_item_stacks").Remove(stack);
+		}
 	}
 
 	/// <summary>売る: 持ち物の数を減らし (数の無い物は除き), マスターの sell_price × 数のギルを足す</summary>

@@ -620,13 +620,13 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
+	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used (the 10% its dialog shows), one sold, the last used up; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"gill\":0,\"action_point\":30,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
+			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"gill\":0,\"action_point\":30,\"action_point_recovers_at\":4102444800,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
 				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
 			// the home opens the box on the equipment; the right menu's items
 			EngineLoop.Run(3f);
@@ -636,10 +636,11 @@ public class MenuBTests
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("MenuRecordItem (Cache A)", "OnClick"));
 			EngineLoop.Run(2f);
+			// the dialog shows the potion's 10% of the 50 (none comes back with time until 2100), which the server gives
+			Assert.Contains("labelInfoUseValue label=\"ACT：[FFFFFF]30[FFFFFF] → [FFFFFF]35\"", PlayerScene.Show());
 			Assert.True(PlayerScene.Tap("MenuDialogItemSubChooseToDo", "OnClickButtonUse"));
 			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(301) == 2, 10f));
-			// the server applied it: 30 + the potion's 10
-			Assert.Equal(40, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["action_point"]);
+			Assert.Equal(35, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["action_point"]);
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("MenuDialogItemSubEndBuyUseable", "OnClickButtonOk"));
 			EngineLoop.Run(3f);
@@ -654,6 +655,14 @@ public class MenuBTests
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == 5, 10f));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelAmountNum label=\"1\""), 10f));
+			// the last potion used: the server drops the used-up stack as the client does
+			foreach (string[] tap in new[] { new[] { "MenuRecordItem (Cache A)", "OnClick" }, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonUse" }, new[] { "MenuDialogItemSubEndBuyUseable", "OnClickButtonOk" } })
+			{
+				Assert.True(PlayerScene.Tap(tap[0], tap[1]), tap[0]);
+				EngineLoop.Run(3f);
+			}
+			Assert.Equal(0, GameManager.GetItemCount(301));
+			Assert.Single(Post(server, "user/get_user_full", GameManager.SessionId, "{}")["user_consumable_item_stacks"].AsArray());
 
 			// extend the box with a box ticket (the server adds ITEM_BOX_EXTENSION_BY_CRYSTAL 10 up to MAX_ITEM_BOX_NUM
 			// 300); at the limit the second ticket is refused as the box refuses it, the ticket kept
