@@ -133,6 +133,10 @@ internal sealed class Features
 			reply["results"] = results;
 			break;
 		}
+		case "user/get_point_histories":
+			// the sent (type 1) or received (type 2) history: the record keeps the likes the user sent
+			reply["point_histories"] = new JsonArray(List(record, "point_histories").Where(h => Int((JsonObject)h, "type") == QueryInt(query, "type")).Select(h => h.DeepClone()).ToArray());
+			break;
 		case "friend/like":
 			return Like(posted, record, reply);
 		case "mail/send":
@@ -353,9 +357,22 @@ internal sealed class Features
 			detail["base_bond_point"] = bondPoint;
 			reply[key] = detail;
 		}
+		// the like's history entry (sent: type 1): its own id, the user liked, the points; the client keeps it by id in LikeGrantHistories
+		JsonArray histories = List(record, "point_histories");
+		JsonObject history = this.replies.Blank("PointHistoryData");
+		history["id"] = histories.Count + 1;
+		history["type"] = 1;
+		history["target_user_name"] = Text(other, "char_name");
+		history["target_user_id"] = Int(other, "id");
+		history["target_user_class_id"] = Int(other, "class_id");
+		history["target_user_level"] = Int(other, "level");
+		history["action_type"] = Code("PointHistoryType", "Like");
+		history["point_detail"] = new JsonObject { ["cp"] = 0, ["fp"] = friendPoint, ["bond"] = bondPoint };
+		history["created_at"] = now;
+		histories.Insert(0, history);
 		reply["liked_result_code"] = Program.RESULT_SUCCESS;
 		reply["liked_at"] = now;
-		reply["point_history"] = null;
+		reply["point_history"] = history.DeepClone();
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -236,7 +236,7 @@ public class MenuATests
 
 	/// <summary>
 	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later (the home's
-	/// badge counting the request), accepts; the server makes them friends and B's friend list shows A. B likes A: each
+	/// badge counting the request), accepts; the server makes them friends and B's friend list shows A. B likes A and C (a third user, his friend on the server): each
 	/// gets the like's friend points, which pay B's friend gacha; A's profile shows his friend count and their bond; B ends
 	/// the friendship from it, and A's next start finds no friend.
 	/// </summary>
@@ -247,11 +247,20 @@ public class MenuATests
 		using (var log = Capture())
 		{
 			Friends friends = BecomeFriends(server, log);
-			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClickButtonLike");
-			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 10, 10f), log.Text);
+			// a second friend, C (who asks B on the server, B accepting): each like keeps its own history entry
+			string c = (string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"];
+			int idC = (int)MenuBGuildTests.Post(server, "user/get_user", c, "{}")["user"]["id"];
+			MenuBGuildTests.Post(server, "friend/propose", c, "{\"target_user_id\":" + GameManager.UserData.ReferenceValue.id + "}");
+			MenuBGuildTests.Post(server, "friend/accept", GameManager.SessionId, "{\"target_user_ids\":[" + idC + "]}");
+			var content = (FriendListContent)ContentManager.NowContent;
+			content.StartCoroutine(content.RunFriendDataRenew());
+			Assert.True(EngineLoop.RunUntil(() => content.listFriendUserId.Contains(idC), 10f), log.Text);
+			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClickButtonLike", "MenuRecordFriend 02", "OnClickButtonLike");
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 20, 10f), log.Text);
+			Assert.Equal(new[] { friends.IdA, idC }, GameManager.LikeGrantHistories.ReferenceValue.Select(h => h.target_user_id).OrderBy(id => id));
 			Open(typeof(GachaContent), log.Writer);
 			Steps("ContentManager", "OnRightMenuButtonFriend", "prefabRecord(Clone)", "OnClickPlayGachaButton", "MenuSimpleDialog", "OnClickButton1");
-			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 0, 10f), PlayerScene.Show());
+			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.friend_point == 10, 10f), PlayerScene.Show());
 			Open(typeof(FriendListContent), log.Writer);
 			Steps("ContentManager", "OnRightMenuButtonFriendList", "MenuRecordFriend 01", "OnClick");
 			// A's profile: his friend count (B) and the bond of the two (the like's), counted by the server
