@@ -425,7 +425,8 @@ internal static class PlayerScene
 	/// with its glow (UIButtonColorEx), the move to its place in the rows and the two scale tweens "ScaleIn" and "ScaleOut"
 	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
-	/// move-in to the window, or to the serial code's page; the record list's "no records" group, holding its label.
+	/// move-in to the window, or to the serial code's page, the web view's to the web view (which holds its UI root); the
+	/// record list's "no records" group, holding its label.
 	/// </summary>
 	private static void MenuAPrefabs()
 	{
@@ -461,6 +462,14 @@ internal static class PlayerScene
 		}
 		var serial = (Component)Field(Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>(), "subSelect");
 		((MenuTween)Field(serial, "tweenDialog")).SetCallTarget(serial.gameObject, "OnMenuTweenEndIn");
+		// the web view's tween reports the end of its moves in and out to the web view
+		var web = Resources.Load<GameObject>("Menu/Common/WebView/WebView").GetComponent<WebView>();
+		web.menuTweenWebView.SetCallTarget(web.gameObject, "OnMenuTweenEndIn");
+		// and its UI root (UIRootEx), which it looks up by name for the page's margin
+		if (web.transform.Find("UIRoot") == null)
+		{
+			Child(web.transform, "UIRoot", Vector3.zero).AddComponent<UIRootEx>();
+		}
 		// the record list's "no records" group holds its label and the label's base, which the list hides with the group
 		var list = Resources.Load<GameObject>(RecordList.PREFAB_NAME).GetComponent<RecordList>();
 		foreach (string part in new[] { "labelRecordNone", "spriteRecordNoneBase" })

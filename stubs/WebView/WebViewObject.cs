@@ -1,5 +1,5 @@
 // Stand-in for WebViewObject (the unity-webview plugin's native web view, not rebuilt): keeps the URL, margins,
-// visibility and the scripts it was asked to run, shows nothing and loads nothing.
+// visibility and the scripts it was asked to run, logs the page it is asked for, shows nothing and loads nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +29,7 @@ public class WebViewObject : MonoBehaviour
 	public void LoadURL(string url)
 	{
 		Url = url;
+		Debug.Log("WebViewObject.LoadURL " + url);
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)

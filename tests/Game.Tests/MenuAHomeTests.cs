@@ -162,6 +162,17 @@ public class MenuAHomeTests
 		EngineLoop.Run(1f);
 	}
 
+	/// <summary>
+	/// The web view once it shows the server's news page (the news that a returning user's title waits on after the
+	/// device warning, the home's info), closed with its close button as a user closes it.
+	/// </summary>
+	internal static void CloseNews()
+	{
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => w.Url != null && w.Url.EndsWith("web/news.php")), 10f), PlayerScene.Show());
+		Assert.True(PlayerScene.Tap("panelButtonClose", "ClickClose"));
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebView>() == null, 10f), PlayerScene.Show());
+	}
+
 	internal static void CloseLoginBonus()
 	{
 		PlayerScene.FindActive("RollBook").SendMessage("OnClickShareCloseButton");
@@ -325,6 +336,25 @@ public class MenuAHomeTests
 			{
 				Console.SetOut(console);
 			}
+		}
+	}
+
+	/// <summary>
+	/// J9: the home's info button opens the server's news page in the web view; its close button closes it back to the
+	/// home, whose menu button then opens the other menu.
+	/// </summary>
+	[Fact]
+	public void InfoOpensTheWebViewAndItsCloseGoesHome()
+	{
+		using (var server = new GameServerProcess())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			CloseDeviceWarning();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnInfo"));
+			CloseNews();
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
+			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") != null, 10f), PlayerScene.Show());
 		}
 	}
 }

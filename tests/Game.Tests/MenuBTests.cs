@@ -372,8 +372,9 @@ public class MenuBTests
 			PlayerScene.Load();
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 			EngineLoop.Run(3f);
-			// the title's device warning closed, then its start button
+			// the title's device warning closed, then its news (the user made his character), then its start button
 			Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+			MenuAHomeTests.CloseNews();
 			Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "MissionSelectContent" && ((MenuContentBase)ContentManager.NowContent).IsControl(), 60f), ContentManager.NowContentId);
 			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));

@@ -256,7 +256,10 @@ public class NetTests
 		}
 	}
 
-	/// <summary>The title (of a new player with the server, or of the player loaded again) with its device warning closed, then its start button.</summary>
+	/// <summary>
+	/// The title (of a new player with the server, or of the player loaded again) with its device warning closed, then (the
+	/// player loaded again: the user made his character) its news, then its start button.
+	/// </summary>
 	private static void Start(GameServerProcess server)
 	{
 		if (server != null)
@@ -267,6 +270,10 @@ public class NetTests
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 		EngineLoop.Run(3f);
 		Assert.True(PlayerScene.Tap("buttonOk", "OnClick"));
+		if (server == null)
+		{
+			MenuAHomeTests.CloseNews();
+		}
 		Assert.True(PlayerScene.Tap("ContentManager", "OnStartMainButtonClick"));
 	}
 
