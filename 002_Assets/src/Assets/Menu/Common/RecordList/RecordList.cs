@@ -389,7 +389,11 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 		this.listRecordPosInfo.Clear();
 		this.listReserveRemove.Clear();
 		// レコードなしを戻す (レコードは無い)
-		(this.groupRecordNone != null ? this.groupRecordNone : this.labelRecordNone.gameObject).SetActive(true);
+		GameObject objGroup = this.groupRecordNone;
+		if(objGroup == null) {
+			objGroup = this.labelRecordNone.gameObject;
+		}
+		objGroup.SetActive(true);
 	}
 	
     //----------------------------------------
