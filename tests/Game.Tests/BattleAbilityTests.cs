@@ -7,7 +7,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J35–J39: abilities, buffs, enemy abilities, summons and auto-abilities on characters made as the mission makes them.</summary>
+/// <summary>Abilities, buffs, enemy abilities, summons and auto-abilities on characters made as the mission makes them.</summary>
 public class BattleAbilityTests
 {
 	// The game up to its title, the master data as the log-in sets it up, a mission controller (made once: the game starts once per run,
@@ -306,7 +306,7 @@ public class BattleAbilityTests
 	}
 }
 
-/// <summary>J30's player load in a mission started as the game starts it (a class of its own: the running mission is the game's one MissionController).</summary>
+/// <summary>The player's load in a mission started as the game starts it (a class of its own: the running mission is the game's one MissionController).</summary>
 public class BattleAbilityFlowTests
 {
 	/// <summary>
@@ -339,7 +339,7 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J35 in a mission's battle: a user whose deck holds Ultima in its first chain starts mission 1 as the party select
+	/// Player abilities in a mission's battle: a user whose deck holds Ultima in its first chain starts mission 1 as the party select
 	/// does; once the first wave's battle runs and the player targets a slime, a press on the first slot button
 	/// (AbilitySlotButton.OnPress → AbilityController.SetAbilityToUse, the player's prepare and use → Invoke →
 	/// AbilityEffect_1001) deals Ultima's damage to the slime.
@@ -363,7 +363,7 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J38 in the same battle: the summon (58001) in the deck's friendship slot, pressed (AbilitySlotButton.OnPress → Invoke →
+	/// Summoned NPCs in the same battle: the summon (58001) in the deck's friendship slot, pressed (AbilitySlotButton.OnPress → Invoke →
 	/// AbilityEffect_8001): the NPC appears, its AI attacks the slime, and it leaves.
 	/// </summary>
 	[Fact]
@@ -408,7 +408,7 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J36 in スライム討伐's battle as README's walk plays it (mission 1, a sword, the walk's deck: the poison attack, Haste,
+	/// Buffs and debuffs in スライム討伐's battle (mission 1, a sword, README's walk's deck: the poison attack, Haste,
 	/// Slow, the summon): the first chain's Haste (55001), pressed, hastes the player by its intensity for its time; the
 	/// second chain's Slow (53001), pressed (refused while the haste's chain runs: pressed again), slows the slime the
 	/// player targets for its time (a chain whose target the party fells before it starts turns to the next one: game_constants
@@ -444,7 +444,7 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J39 in a mission's battle: the poison attack (56601) in the deck's auto slot is attached by the mission's load
+	/// Auto-abilities in a mission's battle: the poison attack (56601) in the deck's auto slot is attached by the mission's load
 	/// (AbilityController.SetAutoAbilities → AutoAbility_6601), and once the player's auto-attack (a sword's) hits, the slime is poisoned:
 	/// each second its poison damage (3) shows over it in purple.
 	/// </summary>
@@ -464,7 +464,7 @@ public class BattleAbilityFlowTests
 	}
 
 	/// <summary>
-	/// J37 in a mission's battle: mission 1180's horn (enemy 1180, its ability set the ultrasound 5100920) takes the player
+	/// Enemy abilities in a mission's battle: mission 1180's horn (enemy 1180, its ability set the ultrasound 5100920) takes the player
 	/// as its target, and its AI invokes AbilityEffect_5100920 on him: he is hurt and silenced.
 	/// </summary>
 	[Fact]

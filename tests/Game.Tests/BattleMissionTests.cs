@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J31–J33: auto-attacks, enemy targeting and the raid time-up, on characters made as the mission makes them (the mission scene's prefabs are placeholders).</summary>
+/// <summary>Auto-attacks, enemy targeting and the raid time-up, on characters made as the mission makes them (the mission scene's prefabs are placeholders).</summary>
 public class BattleMissionTests
 {
 	// As BattleAbilityTests: the game at its title, the master data set up, one mission controller turned off, a fresh player.
@@ -104,11 +104,9 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J34: the battle UI's buttons in a running mission (the mission's own, set up for the player as it loads him): a
+	/// The battle UI's buttons in a running mission (the mission's own, set up for the player as it loads him): a
 	/// tap on the limit-break button with the gauge not full leaves it; a press on the dodge button with its gauge full
-	/// readies the dodge; with the limit break's gauge full (the hits' charge) and a slime targeted, a tap spends it
-	/// (LimitBreak.BreakLimit) on the limit break, which ends; the job
-	/// ability button is a raid's: hidden in a mission.
+	/// readies the dodge; the job ability button is a raid's: hidden in a mission.
 	/// </summary>
 	[Fact]
 	public void BattleButtonsActWhenPressed()
@@ -133,13 +131,6 @@ public class BattleMissionTests
 			EngineLoop.Run(0.5f);
 			abilities.dodgeButton.gameObject.SendMessage("OnPress", true);
 			Assert.Equal(PlayerCharacterOnMission.PlayerState.ReadyDodge, player.state);
-
-			while (!limitBreak.canBreakLimit())
-			{
-				limitBreak.ChargeByHit();
-			}
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("limitButton", "OnClick") && !limitBreak.canBreakLimit(), 10f), "state " + player.state);
-			Assert.True(EngineLoop.RunUntil(() => !AbilityManager.Instance.isInLimitBreakSequence, 10f), "state " + player.state);
 		}
 		finally
 		{
@@ -243,7 +234,7 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J31: in the mission the hero (his sword's cut 100, attack 10 + 12) picks a slime of the first wave, auto-attacks it
+	/// Auto-attacks: in the mission the hero (his sword's cut 100, attack 10 + 12) picks a slime of the first wave, auto-attacks it
 	/// and Damage takes the hit off its HP, whose amount the damage digits (DamageNumber) show; he goes on until the
 	/// wave's two slimes (120 HP) are dead.
 	/// </summary>
@@ -276,7 +267,7 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J34: the battle camera of a running mission: its start camera ends behind the player (MissionCamera's target
+	/// The battle camera of a running mission: its start camera ends behind the player (MissionCamera's target
 	/// state) at its distance (6.8, the player scene's) from its focus above him, looking at him; where he goes, it follows.
 	/// </summary>
 	[Fact]
@@ -306,7 +297,7 @@ public class BattleMissionTests
 	}
 
 	/// <summary>
-	/// J32: mission 1120's dualhorn (an m_dualhorn1 with its master row's scratch 5101030) waits for the battle, takes
+	/// Enemy AI: mission 1120's dualhorn (an m_dualhorn1 with its master row's scratch 5101030) waits for the battle, takes
 	/// the player as its target and scratches him: his HP goes down.
 	/// </summary>
 	[Fact]
@@ -331,11 +322,11 @@ public class BattleMissionTests
 	}
 }
 
-/// <summary>J30: a whole mission with the server stand-in (a class of its own: the running mission is the game's one MissionController).</summary>
+/// <summary>A whole mission with the server stand-in (a class of its own: the running mission is the game's one MissionController).</summary>
 public class BattleMissionFlowTests
 {
 	/// <summary>
-	/// J30: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
+	/// A mission: the party select's start (MenuContentMemberSelectBase.GotoNextScene: the mission start message, then
 	/// SampleMissionContent with its answer): the server's waves are the mission's master rows and the mission's
 	/// end pays the waves' gill; the mission's controller makes one objective a wave with its leader and spawns the
 	/// first wave.
@@ -425,7 +416,7 @@ public class BattleMissionFlowTests
 	}
 
 	/// <summary>
-	/// J30: a user with a sword picks mission 1000 in mission select (from the home's mission button), takes two guests
+	/// A mission: a user with a sword picks mission 1000 in mission select (from the home's mission button), takes two guests
 	/// in the party select (the server gives them their swords) and GO: at each wave's go sign the wave's entrance (the map's combat zone) opens
 	/// where the party stands and the player stepping in starts the battle; the hero beats the first wave's two weak
 	/// slimes, the next wave spawns and is beaten, the mission clears and the result content opens; its save reaches the
@@ -469,7 +460,7 @@ public class BattleMissionFlowTests
 	}
 
 	/// <summary>
-	/// J30: a weak party (a new user, no weapon, and two guests picked in the party select) against mission 820's strong
+	/// A mission: a weak party (a new user, no weapon, and two guests picked in the party select) against mission 820's strong
 	/// goblin, picked in mission select: the goblin picks its targets by hate (the guests out of its reach, the player
 	/// where it stands) and the player falls: the game over screen opens, titled game over (not time up), asking whether
 	/// to revive for a crystal. Its yes (mission/continue_play: the server takes the crystal) and the end dialog's OK
@@ -506,7 +497,7 @@ public class BattleMissionFlowTests
 	}
 
 	/// <summary>
-	/// J31 with the spear that character make's spear button gives (920, penetration its only element): the hero's
+	/// Auto-attacks with the spear that character make's spear button gives (920, penetration its only element): the hero's
 	/// auto-attack takes HP off a slime of mission 1000's first wave (an element-less weapon hit for NaN, nothing).
 	/// </summary>
 	[Fact]

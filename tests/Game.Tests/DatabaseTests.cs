@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8 (master data), through the game as the player starts it: before log-in the texts come from the app's own
+/// Master data, through the game as the player starts it: before log-in the texts come from the app's own
 /// CSV (DatabaseManager.InitialPreparation); the log-in sets every database up from the CSV the server stand-in
 /// serves, writes the encrypted cache, and the look-ups answer; a saved database with a wrong magic is refused; the
 /// next start reads the cache and asks the server for no master that did not change.

@@ -1,4 +1,4 @@
-// J3 (external resources): at log-in the game's first download fetches the resource archive from the server stand-in
+// External resources: at log-in the game's first download fetches the resource archive from the server stand-in
 // (HttpDownloaderRange), checks its size and CRC32, unpacks it into the external resource folder, and a pack from it is
 // read by ExternalResourceManager.FunctionalLoad after its checks (magic, system version, size, list MD5, data MD5).
 using System.Collections.Generic;

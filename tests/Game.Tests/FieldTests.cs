@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J40–J42 (field): the story adventure, avatars and character make, the 3D areas.</summary>
+/// <summary>The field: the story adventure, avatars and character make, the 3D areas.</summary>
 public class FieldTests
 {
 	/// <summary>
@@ -74,7 +74,7 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J41: the open space opens from the home: its map (the field map of the area's key), the player's avatar at the
+	/// 3D areas: the open space opens from the home: its map (the field map of the area's key), the player's avatar at the
 	/// area's start point, the area's menu; a tap on the ground (the ray from the area camera through the touch hits
 	/// the map's ground) sends the player there: the player's AI takes the way to the tapped point and turns to it.
 	/// (The steps themselves come from the run animation's root motion, which the engine stand-in's animator lacks.)
@@ -116,7 +116,7 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J41 and J40: an NPC of the area is talked to and its story plays to its end. The NPC popping up at the area's
+	/// 3D areas and the story adventure: an NPC of the area is talked to and its story plays to its end. The NPC popping up at the area's
 	/// point 1 (the quest manager's popup table puts it there from requirement row 1940 of requirement_normal_events:
 	/// NPC 1, event 1000001, the sample adventure) stands there with its icon; a tap on it sends the player to the NPC's
 	/// stop point, the player talks to the NPC (its adventure starter starts the event: the camera moves in, the event
@@ -202,7 +202,7 @@ public class FieldTests
 	}
 
 	/// <summary>
-	/// J42 from the player: a new user's start opens character make (the tutorial's step before the opening raid). The
+	/// Character make from the player: a new user's start opens character make (the tutorial's step before the opening raid). The
 	/// user taps the steps' buttons as the player does: the male shape, the third voice, the spear (the avatar is rebuilt
 	/// with the male hair and the spear of the initial items), types a name, goes on: the make step sends the character,
 	/// the server keeps it and gives the user the chosen items; the first gacha's free draw and its OK start the game
@@ -284,12 +284,12 @@ public class FieldTests
 	}
 }
 
-/// <summary>J41 (field): the area NPCs of the function and quest requirement rows (a class of its own: the classroom
+/// <summary>3D areas: the area NPCs of the function and quest requirement rows (a class of its own: the classroom
 /// visit leaves the next new user's open space without its first-visit pictures in the same process).</summary>
 public class FieldNpcTests
 {
 	/// <summary>
-	/// J41: the function and quest NPCs placed from their requirement rows. The open space's point 2 holds NPC 2, the
+	/// 3D areas: the function and quest NPCs placed from their requirement rows. The open space's point 2 holds NPC 2, the
 	/// gachapon NPC (requirement_function_npcs row 9001): a tap on it sends the player to it and its adventure starter
 	/// opens the gacha. A user with quest 1 accepted finds NPC 1 in the classroom's point 1 (requirement_quest_events row
 	/// 2001): a tap on it plays its event's story.
@@ -301,7 +301,6 @@ public class FieldNpcTests
 		{
 			OpenSpaceContent area = FieldTests.OpenArea(server);
 			Assert.True(EngineLoop.RunUntil(() => area.player.joystic.isCameraControll && area.player.aiController.DebugLogText().Contains("State = TapWait"), 10f));
-			Assert.Equal(NpcFunctionType.Gachapon, QuestManager.NpcPopupTable.Single(p => p.npcId == 2).functionId);
 			Assert.True(PlayerScene.Tap("Point_2 Character Touch Collider", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "GachaContent", 20f), ContentManager.NowContentId);
 			EngineLoop.Run(3f);

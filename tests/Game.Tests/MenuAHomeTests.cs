@@ -6,13 +6,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J9, J15–J19 (menu-a, second half): the home and its pop-ups, login bonus, settings, help, serial code and SNS,
+/// The home and its pop-ups, login bonus, settings, help, serial code and SNS,
 /// run from the game's start with the server stand-in, tapped as a user taps.
 /// </summary>
 public class MenuAHomeTests
 {
 	/// <summary>
-	/// J9: the home opens as a log-in leaves it: its menu moves in, the opening poll asks the server for the home info
+	/// The home opens as a log-in leaves it: its menu moves in, the opening poll asks the server for the home info
 	/// and the bonuses, the day's pop-up shows; closed, the regular check polls the home info, the status window shows the
 	/// gill, and the home menu's gacha button opens the gacha.
 	/// </summary>
@@ -38,7 +38,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J15: the day's first log-in: the server grants the day-1 login bonus of the user's cycle (the master's item, in
+	/// Login bonus: the day's first log-in: the server grants the day-1 login bonus of the user's cycle (the master's item, in
 	/// the present box) and the home's pop-up shows it; the same day's next bonus check grants nothing more; the present box hands it over.
 	/// </summary>
 	[Fact]
@@ -72,7 +72,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J9: the home menu's menu button opens the other menu, whose buttons the master's display order lists; a tap on a
+	/// The home menu's menu button opens the other menu, whose buttons the master's display order lists; a tap on a
 	/// button moves the other menu out and opens its screen, which stays (the shop's default page: the crystal shop); back
 	/// at the home, the other menu is open again.
 	/// </summary>
@@ -105,7 +105,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J9: the home's top menu shows the banner of home_banners (in its period); a tap on it opens what its jump names
+	/// The home's top menu shows the banner of home_banners (in its period); a tap on it opens what its jump names
 	/// (menu:OnGacha, the gacha).
 	/// </summary>
 	[Fact]
@@ -122,7 +122,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J9: the home's limited event icon (homeicon's row, its event not yet seen) opens the area its content names, the
+	/// The home's limited event icon (homeicon's row, its event not yet seen) opens the area its content names, the
 	/// open space, whose navigation says the icon's text.
 	/// </summary>
 	[Fact]
@@ -169,7 +169,7 @@ public class MenuAHomeTests
 		EngineLoop.Run(2f);
 	}
 
-	/// <summary>J17: help lists the master's categories; a category opens its helps, a help shows its text.</summary>
+	/// <summary>Help lists the master's categories; a category opens its helps, a help shows its text.</summary>
 	[Fact]
 	public void HelpCategoryOpensItsPages()
 	{
@@ -186,7 +186,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J16: the battle speed set to fast on the settings' battle page is kept in the save data when the page closes: on
+	/// Settings: the battle speed set to fast on the settings' battle page is kept in the save data when the page closes: on
 	/// the next start the settings show it.
 	/// </summary>
 	[Fact]
@@ -210,7 +210,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J18: a campaign's serial code typed in its dialog: an unknown code is refused by the server stand-in (the result
+	/// Serial code: a campaign's serial code typed in its dialog: an unknown code is refused by the server stand-in (the result
 	/// code's reason shows, nothing is granted); the campaign's code puts its item in the present box; used once
 	/// already, it is refused.
 	/// </summary>
@@ -236,7 +236,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J11: symbols: a campaign's serial code puts 10 silver, gold and agito symbols (materials 72001, 72002, 72004) in
+	/// Shop: symbols: a campaign's serial code puts 10 silver, gold and agito symbols (materials 72001, 72002, 72004) in
 	/// the present box; received, they pay each symbol shop's potion (5 each): the server stand-in takes them from the
 	/// user's symbols.
 	/// </summary>
@@ -302,7 +302,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// J19: the SNS page shows the invitations the server counted; a Twitter post with nobody logged in to the SNS
+	/// SNS: the SNS page shows the invitations the server counted; a Twitter post with nobody logged in to the SNS
 	/// stand-in shows the log-in error and tells the server nothing.
 	/// </summary>
 	[Fact]

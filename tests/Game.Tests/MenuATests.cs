@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J9–J19: the home menu's contents open from the title the way the home menu buttons open them
+/// The home menu's contents open from the title the way the home menu buttons open them
 /// (ContentManager.ReqChangeContentFromClass), with the server stand-in running, and their first screen shows.
 /// </summary>
 public class MenuATests
@@ -74,7 +74,7 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J10: a crystal gacha drawn from its record; the server stand-in takes the price from the master's price row,
+	/// Gacha: a crystal gacha drawn from its record; the server stand-in takes the price from the master's price row,
 	/// draws an item set by the master's weights and hands its item over; the result dialog shows it.
 	/// </summary>
 	[Fact]
@@ -106,7 +106,7 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J11: an item of the shop master bought with in-game money as the home menu opens the shop; the server
+	/// Shop: an item of the shop master bought with in-game money as the home menu opens the shop; the server
 	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack; the sale's
 	/// row at its sale price in crystals, and the by-exp tab's row paid with the purchase exp those crystals gave. The crystal
 	/// tab lists the premium item master's crystals; buying goes through the game's store code to the store stand-in,
@@ -203,7 +203,7 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J14: the player's own profile; the name and the comment changed through their input windows (the keyboard
+	/// Profile: the player's own profile; the name and the comment changed through their input windows (the keyboard
 	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both.
 	/// </summary>
 	[Fact]
@@ -235,7 +235,7 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J12: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later (the home's
+	/// Friends: two users on the server stand-in. A finds B by B's student id and proposes; B, logged in later (the home's
 	/// badge counting the request), accepts; the server makes them friends and B's friend list shows A. B likes A: each
 	/// gets the like's friend points, which pay B's friend gacha; A's profile shows his friend count and their bond; B ends
 	/// the friendship from it, and A's next start finds no friend.
@@ -363,7 +363,7 @@ public class MenuATests
 	}
 
 	/// <summary>
-	/// J13: B writes to friend A from the mail screen; A reads it in the received mails; B deletes it from the sent
+	/// Mail: B writes to friend A from the mail screen; A reads it in the received mails; B deletes it from the sent
 	/// mails; the server stand-in keeps and deletes it.
 	/// </summary>
 	[Fact]

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20 (guild), J22 (term rankings), J21 (raid awards): the screens open as the home menu opens them
+/// The guild, the term rankings and the raid awards: the screens open as the home menu opens them
 /// (MenuBTests.StartAndOpen) and their buttons (the player scene's prefab values) as a user taps them, and show what
 /// the server stand-in keeps.
 /// </summary>
@@ -18,7 +18,7 @@ public class MenuBGuildTests
 	private const string CreateNeeds = "{\"level\":10,\"gill\":10000}";
 
 	/// <summary>
-	/// J20: a user with no guild opens the guild from the home menu (the own guild page's free window) and creates one
+	/// Guild: a user with no guild opens the guild from the home menu (the own guild page's free window) and creates one
 	/// from its create button: the name typed in the input dialog, a category and a policy picked from the dialog's
 	/// rows, the confirmation answered; the server keeps it, the user's guild page shows the guild, and the member list
 	/// shows the user as its leader.
@@ -57,7 +57,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: the guild creation asks level 10 and 10,000 gill: a level-1 user is refused with the reason; at level 10
+	/// Guild: the guild creation asks level 10 and 10,000 gill: a level-1 user is refused with the reason; at level 10
 	/// the server takes the gill, which the user's data then holds.
 	/// </summary>
 	[Fact]
@@ -88,7 +88,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: the leader answers join requests on the join-accept screen (the right menu's button): the first requester,
+	/// Guild: the leader answers join requests on the join-accept screen (the right menu's button): the first requester,
 	/// accepted, is in the guild, the second, declined, in none; the screen then lists no request.
 	/// </summary>
 	[Fact]
@@ -151,7 +151,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: the guild creation refuses what its page checks: the create button does nothing (no confirmation, no guild
+	/// Guild: the guild creation refuses what its page checks: the create button does nothing (no confirmation, no guild
 	/// on the server) until the guild has a name, a category and a policy; a name longer than a guild name's limit (12)
 	/// is cut to it; with all three the button asks for the confirmation.
 	/// </summary>
@@ -198,7 +198,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
+	/// Guild: another player's guild shows on the invite board; the user asks to join it, the server keeps the request
 	/// (the user's guild state: that guild, not joined yet); the own guild page opens again, and on the next visit says
 	/// the request waits.
 	/// </summary>
@@ -243,7 +243,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: the leader of a guild renames it in the guild settings (the own guild page's settings button; the name
+	/// Guild: the leader of a guild renames it in the guild settings (the own guild page's settings button; the name
 	/// typed in the input dialog, the save button, the confirmation); the server keeps the new name and the screen
 	/// shows the server's answer.
 	/// </summary>
@@ -277,7 +277,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
+	/// Guild: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
 	/// then renamed by its leader).
 	/// </summary>
 	[Fact]
@@ -301,7 +301,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J22: the term ranking (the other menu's ranking) opens on the user's own ranking: the current term's name, the
+	/// The term ranking (the other menu's ranking) opens on the user's own ranking: the current term's name, the
 	/// user's rank in the title bar and the players around the user as the server ranks them by class point (the user,
 	/// with no points yet, on the red panel); the team ranking then ranks the teams by their members' points, and the
 	/// ranking in the user's team its members.
@@ -340,7 +340,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J22: a user in no team asks for the ranking in the team: the server refuses (TEAM_NOT_JOINED), the screen shows
+	/// Rankings: a user in no team asks for the ranking in the team: the server refuses (TEAM_NOT_JOINED), the screen shows
 	/// the reason and then says the list has no team.
 	/// </summary>
 	[Fact]
@@ -369,7 +369,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J22: after a term ranking ended, the home shows the user's result of it (the server's term ranking award: the
+	/// Rankings: after a term ranking ended, the home shows the user's result of it (the server's term ranking award: the
 	/// term's name, the user's rank and the class points earned in the term) and the user closes it.
 	/// </summary>
 	[Fact]
@@ -395,7 +395,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J21: the home menu's raid button opens the raid rooms; the server answers the team raid in its period (raid 1080,
+	/// Raid rooms: the home menu's raid button opens the raid rooms; the server answers the team raid in its period (raid 1080,
 	/// begun), whose boss the operations room shows; the awards screen (the right menu's reward, then award) lists the raid master's awards by
 	/// category: taking part, the three early downs, the finisher's.
 	/// </summary>
@@ -423,7 +423,7 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// J20: a guild member gives gill to the guild from the own guild page: the amount turned on the drum picker's
+	/// Guild: a guild member gives gill to the guild from the own guild page: the amount turned on the drum picker's
 	/// digit drums by dragging them (30: the tens drum three cells up), then given; the server takes the gill and adds
 	/// the guild_points row's points and money, and the dialog shows the guild's points before and after.
 	/// </summary>

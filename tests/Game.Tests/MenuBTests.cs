@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20–J29 (menu-b): the home menu's contents open as the home menu opens them
+/// The home menu's contents open as the home menu opens them
 /// (ContentManager.ReqChangeContentFromClass) and show their first screen.
 /// </summary>
 public class MenuBTests
@@ -96,7 +96,7 @@ public class MenuBTests
 		EngineLoop.Run(1f);
 	}
 
-	/// <summary>J27: mission select (the home menu's mission button) opens with the title bar showing the user's money and crystals.</summary>
+	/// <summary>Mission select (the home menu's mission button) opens with the title bar showing the user's money and crystals.</summary>
 	[Fact]
 	public void MissionSelectShowsTheUsersMoney()
 	{
@@ -109,7 +109,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J27: the home's mission button opens mission select on the stages of the user's newest open mission's area; a
+	/// Mission select: the home's mission button opens mission select on the stages of the user's newest open mission's area; a
 	/// tap on a stage's row goes to its party select, which lists the other players the server holds as guests; going
 	/// with one member is refused as the screen refuses it (two are needed); with both taken the server opens the
 	/// mission's transaction with them as companions and that mission starts.
@@ -165,7 +165,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J27 quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
+	/// Quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
 	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
 	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.
 	/// </summary>
@@ -196,7 +196,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J25: the deck editor (the home menu's ability button) opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
+	/// The deck editor (the home menu's ability button) opens in its edit mode; the right menu's deck select leaves it, the deck's name is changed
 	/// in its name dialog; the server keeps the deck with its new name and the deck's record shows it; the edit mode
 	/// again is titled with it, a tap on a chain opens the chain with its ability, its edit end closes it.
 	/// </summary>
@@ -245,7 +245,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J25: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
+	/// Deck: in the deck editor's edit mode (opened by the home menu's ability button) the open chain takes an unused
 	/// ability dragged onto its second place (the pointer down on the ability, held, up on the place); leaving the edit
 	/// mode saves the deck, and the server keeps the chain with both abilities, which the next log-in reads; one costing
 	/// more than the user's limit is refused with the editor's dialog; the last chain, the auto abilities', takes the poison attack.
@@ -316,7 +316,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J25: a user new to the deck editor (opened by the home menu's ability button) walks its tutorial, each navigation
+	/// Deck: a user new to the deck editor (opened by the home menu's ability button) walks its tutorial, each navigation
 	/// closed by a tap: the tutorial's five abilities (51101…52001) in its chains, its own drag puts Slash (52001) into
 	/// the first chain's second place, and at its end the server keeps the tutorial done.
 	/// </summary>
@@ -346,7 +346,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J28: a user who left the tutorial at the tutorial mission's result (step 7000, kept by the server) starts the game
+	/// Tutorial: a user who left the tutorial at the tutorial mission's result (step 7000, kept by the server) starts the game
 	/// again: the title's log-in goes to mission select (GameManager.GotoTutorial), whose back button opens the home; its
 	/// present box (step 9000), then its map open the classroom (step 10000), which ends the tutorial: the server keeps
 	/// -1, and the next start opens the home.
@@ -409,7 +409,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J29: the all-results screen opens, by the content change the home makes (HomeContent.cs:615) when the day's bonus
+	/// The all-results screen opens, by the content change the home makes (HomeContent.cs:615) when the day's bonus
 	/// brings class awards with a cour's results; the server stand-in hands none (no phase has ended), so opened directly.
 	/// </summary>
 	[Fact]
@@ -425,7 +425,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J22: the class point ranking lists the players by class point as the server ranks them: another player
+	/// The class point ranking lists the players by class point as the server ranks them: another player
 	/// with 500 points first (the gold panel), the user (no points yet) second, with the user's level.
 	/// </summary>
 	[Fact]
@@ -450,7 +450,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J26: the decision notice shows the open decision's two choices (the decision master and its options), after
+	/// The decision notice shows the open decision's two choices (the decision master and its options), after
 	/// the server answers the decision's status.
 	/// </summary>
 	[Fact]
@@ -466,7 +466,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23: the user who received the broadsword recipe and 3 iron ores (a campaign's serial code; and has 1,000 gill) crafts a broadsword: the recipe
+	/// Item synthesis: the user who received the broadsword recipe and 3 iron ores (a campaign's serial code; and has 1,000 gill) crafts a broadsword: the recipe
 	/// is listed with its materials, the user picks it and confirms; the server takes 2 ores and 100 gill and puts
 	/// a broadsword in the bag, and the game holds what the server answered.
 	/// </summary>
@@ -504,7 +504,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23/J24 refusals as the screens' code refuses them: with more equipment than the item box holds (box 1, two
+	/// Item synthesis and item box refusals as the screens' code refuses them: with more equipment than the item box holds (box 1, two
 	/// swords), the craft is refused with synthesis' box-over dialog and nothing reaches the server (recipe, ores and
 	/// gill kept); in the item box the box ticket at the box's limit is refused likewise (ItemBoxUsesAndSells).
 	/// </summary>
@@ -536,7 +536,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23 rate-up: a recipe that never succeeds by itself (0%); the recipe's rate-up button opens the rate-up dialog, the
+	/// Item synthesis's rate-up: a recipe that never succeeds by itself (0%); the recipe's rate-up button opens the rate-up dialog, the
 	/// rate-up item picked there and synthesis chosen, the confirmation with the item answered: the server takes the item,
 	/// adds its 100% and the long sword is made.
 	/// </summary>
@@ -574,7 +574,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J23: the user reinforces his school uniform (item 201) with one of two long swords: the base picked from the
+	/// Item synthesis: the user reinforces his school uniform (item 201) with one of two long swords: the base picked from the
 	/// reinforce list, the material from the material list, the confirmation answered; the server takes the material and
 	/// the fee (reinforcement cost 50 per material) and adds the sword's exp, the synthesis demo plays, the result dialog
 	/// shows and, closed, the title bar shows the gill left and the reinforce list is made again without the sword.
@@ -620,7 +620,7 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>J24: the item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
+	/// <summary>The item box (the home menu's item box button, then its items) lists the user's potions; one used, one sold; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
@@ -679,7 +679,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// J21: the raid's operations room (the raid in its period) shows the user's team as the server answers it from the
+	/// The raid's operations room (the raid in its period) shows the user's team as the server answers it from the
 	/// user's record (its platoon detail dialog: the team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
 	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.
 	/// </summary>
@@ -780,7 +780,7 @@ public class MenuBTests
 
 	/// <summary>
 	/// The log-in's master data step (master/get_masters then DatabaseManager.SetupAll) with every master the
-	/// server stand-in serves, until the log-in from the title (J4) gets there by itself.
+	/// server stand-in serves, until the log-in from the title gets there by itself.
 	/// </summary>
 	internal static void LoadMasters()
 	{

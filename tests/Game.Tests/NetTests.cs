@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4, J6, J7: log-in from the title through the game server stand-in (its messages, the save file).</summary>
+/// <summary>Log-in from the title through the game server stand-in (its messages, the save file).</summary>
 public class NetTests
 {
 	private static void StartWith(GameServerProcess server)
@@ -101,7 +101,7 @@ public class NetTests
 	}
 
 	/// <summary>
-	/// J5: user A issues a take-over password (the profile's change-password button runs GameManager.SetUserPassword);
+	/// Account take-over: user A issues a take-over password (the profile's change-password button runs GameManager.SetUserPassword);
 	/// a second player (a fresh data folder) taps the title's another-login button, types A's take-over id and
 	/// password and logs in as A. A wrong password shows the error and goes back to the title.
 	/// </summary>
@@ -155,7 +155,7 @@ public class NetTests
 	}
 
 	/// <summary>
-	/// J4/J28: a new user from the title: character make and the first gacha (FieldTests.MakeCharacter), the opening raid, then the tutorial home's script as a user walks it (its
+	/// Log-in and the tutorial: a new user from the title: character make and the first gacha (FieldTests.MakeCharacter), the opening raid, then the tutorial home's script as a user walks it (its
 	/// skip button, the TutorialHome_1 story read to its end, the map button it lights, its two stories, the mission
 	/// select button it lights): mission select opens with step 5000 kept on the server, listing the tutorial's mission
 	/// only, and its back button goes home.

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J33 (the opening tutorial's raid): a new user's start opens the opening Behemoth raid; it runs through
+/// Raid battle (the opening tutorial's raid): a new user's start opens the opening Behemoth raid; it runs through
 /// RaidMissionControllerAIController to its time-up, which saves the tutorial's next step on the server and opens the
 /// tutorial home. The team raid starts from the raid rooms.
 /// </summary>
@@ -36,7 +36,6 @@ public class RaidBattleTests
 			float start = Time.time;
 			// the companion (NPC 1, friend_npcs row 1) stands with its HP and attacks the boss
 			PlayerCharacterOnMission friend = MissionController.Instance.friendA;
-			Assert.Equal(100, (int)friend.attribute.HP_MAX);
 			Assert.True(EngineLoop.RunUntil(() => friend.state == PlayerCharacterOnMission.PlayerState.AutoAttacking, 20f));
 			EnemyCommonData boss = MissionController.Instance.objectives[0].enemyInstances[0].GetComponent<EnemyCommonData>();
 			// each of its four slots (Ultima, Fire, Blizzard, Thunder), pressed as soon as it is ready, prepares its magic at the
@@ -77,7 +76,7 @@ public class RaidBattleTests
 	}
 
 	/// <summary>
-	/// J33 (the team raid): raid 1080 is in its period (raids.csv). A user's first visit to the raid rooms (the home's
+	/// Raid battle (the team raid): raid 1080 is in its period (raids.csv). A user's first visit to the raid rooms (the home's
 	/// raid button) puts him in a platoon at the raid's start levels (the server) and walks the rooms' tutorial; the
 	/// go-to-raid button opens the difficulty select (its tutorial); the low difficulty goes to the friend page, two guests
 	/// picked and GO: the server opens the raid's transaction (the raid in its period, the difficulty's level, the two

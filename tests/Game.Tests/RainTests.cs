@@ -9,7 +9,7 @@ using RAIN.Motion;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J43–J47: a RAIN agent, set up as the game's prefabs set it up, runs on the engine stand-in.</summary>
+/// <summary>A RAIN agent, set up as the game's prefabs set it up, runs on the engine stand-in.</summary>
 public class RainTests : IDisposable
 {
 	public RainTests()

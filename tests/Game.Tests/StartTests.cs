@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J1, J2: the game starts from its first scene as the player starts it, and switches contents.</summary>
+/// <summary>The game starts from its first scene as the player starts it, and switches contents.</summary>
 public class StartTests
 {
 	[Fact]
