@@ -348,7 +348,7 @@ public class MenuAHomeTests
 
 	/// <summary>
 	/// The home's info button opens the server's news page in the web view; its close button closes it back to the
-	/// home, whose menu button then opens the other menu.
+	/// home, whose menu button then opens the other menu, whose calendar icon opens the server's calendar page.
 	/// </summary>
 	[Fact]
 	public void InfoOpensTheWebViewAndItsCloseGoesHome()
@@ -362,6 +362,9 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent.ManagementControl, 10f));
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
 			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			OtherMenuButton("IconCalendar").SendMessage("OnClick");
+			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => w.Url != null && w.Url.EndsWith("web/calendar/index.php")), 10f), PlayerScene.Show());
 		}
 	}
 }

@@ -124,6 +124,8 @@ public class MenuATests
 			StartAndOpen(server, typeof(ShopContent), log.Writer, delivery);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelName label=\"ポーション\""), 10f));
 			Assert.Contains("labelPriceNum label=\"100\"", PlayerScene.Show());
+			// the goods with no purchase limit show no purchases left (the sale record alone counts its day's)
+			Assert.DoesNotContain("labelPossiblePurchaseNumValue label=\"[FF4545]", PlayerScene.Show());
 			int gill = GameManager.UserData.ReferenceValue.gill;
 			Assert.Equal(0, GameManager.GetItemCount(301));
 			EngineLoop.Run(3f);

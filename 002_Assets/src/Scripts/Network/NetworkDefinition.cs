@@ -130,7 +130,7 @@ internal static partial class NetworkDefinition
 
 	internal static string ecq(string page)
 	{
-		return GetWebUrl("help/" + page);
+		return GetWebUrl("calendar/" + page);
 	}
 
 	internal static string ecn()
