@@ -381,6 +381,9 @@ internal sealed class Routes
 		}
 		proposer["state"] = GUILD_STATE_JOIN_IN;
 		guild["member_count"] = Number(guild, "member_count") + 1;
+		JsonNode name;
+		this.users.ById(proposerId).TryGetValue("char_name", out name);
+		AddGuildLog((int)Number(guild, "id"), "「" + name + "」が入部しました");
 		return Program.RESULT_SUCCESS;
 	}
 
@@ -462,7 +465,12 @@ internal sealed class Routes
 		}
 		guild["guild_point"] = Number(guild, "guild_point") + Cell(row, "guild_point") * count;
 		guild["guild_money"] = Number(guild, "guild_money") + Cell(row, "guild_money") * count;
+		long level = Number(guild, "guild_level");
 		guild["guild_level"] = this.rows("guild_levels").Where(l => Cell(l, "guild_point") <= Number(guild, "guild_point")).Max(l => Cell(l, "level"));
+		if (Number(guild, "guild_level") > level)
+		{
+			AddGuildLog((int)Number(guild, "id"), "部がレベル" + Number(guild, "guild_level") + "になりました");
+		}
 		member["total_guild_point"] = Number(member, "total_guild_point") + Cell(row, "guild_point") * count;
 		reply["guild"] = this.replies.Build(FieldType(route, "guild"), guild);
 		reply["user_guild"] = this.replies.Build(FieldType(route, "user_guild"), member);

@@ -270,7 +270,7 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// Guild: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
-	/// then renamed by its leader).
+	/// then renamed by its leader, Ben's join accepted, the guild's level 2 reached by the leader's 1,000 gill).
 	/// </summary>
 	[Fact]
 	public void GuildLogListsTheGuildsEvents()
@@ -279,9 +279,14 @@ public class MenuBGuildTests
 		{
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
 			{
-				Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}");
+				int id = (int)Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}")["guild"]["id"];
 				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
-			}, kept: CreateNeeds, homeMenu: "OnGuild");
+				string ben = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				server.Plant(ben, "{\"char_name\":\"Ben\"}");
+				Post(server, "guild/propose", ben, "{\"guild_id\":" + id + "}");
+				Post(server, "guild/accept", GameManager.SessionId, "{\"user_id\":" + (int)Post(server, "user/get_user", ben, "{}")["user"]["id"] + "}");
+				Post(server, "guild/supply_to_guild", GameManager.SessionId, "{\"item_id\":2,\"count\":1000}");
+			}, kept: "{\"level\":10,\"gill\":11000}", homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
 			EngineLoop.Run(2f);
 			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
@@ -289,6 +294,7 @@ public class MenuBGuildTests
 			string shown = PlayerScene.Show();
 			int renamed = shown.IndexOf("labelMessage label=\"部の情報が「Lancers」に変わりました\"");
 			Assert.InRange(renamed, 0, shown.IndexOf("labelMessage label=\"「Knights」部ができました\""));
+			Assert.Matches("(?s)labelMessage label=\"部がレベル2になりました\".*labelMessage label=\"「Ben」が入部しました\".*部の情報が「Lancers」", shown);
 		}
 	}
 
@@ -416,8 +422,8 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
-	/// Guild: the own guild page, on its first open, shows the member count, the leader's name and the user's title (the
-	/// leader's); a guild member gives gill to the guild from it: the amount turned on the drum picker's
+	/// Guild: the own guild page, on its first open, shows the member count, the leader's name, the user's title (the
+	/// leader's) and his rank by what the members gave (the sole member's: 1); a guild member gives gill to the guild from it: the amount turned on the drum picker's
 	/// digit drums by dragging them (30: the tens drum three cells up), then given; the server takes the gill and adds
 	/// the guild_points row's points and money, and the dialog shows the guild's points before and after.
 	/// </summary>
@@ -434,6 +440,7 @@ public class MenuBGuildTests
 			Assert.Contains("labelJoinMemberNumValue label=\"1人\"", page);
 			Assert.Contains("labelJoinLeaderValue label=\"Ann\"", page);
 			Assert.Contains("labelJoinGuildTitleValue label=\"団長\"", page);
+			Assert.Contains("labelJoinRankValue label=\"1\"", page);
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("subMyGuild", "OnClickButtonContributeGil"));
 			EngineLoop.Run(2f);

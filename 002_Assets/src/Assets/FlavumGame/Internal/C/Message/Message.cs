@@ -32,6 +32,9 @@ internal abstract partial class Message : DataBasis
     [NonSerialized]      
     private   DataBasis         __cachedDataRecieve;
 
+    [NonSerialized]
+    private   DataBasis         __readDataRecieve;
+
     private bool                isNeedForceTimeCheck;
 
     private bool                __f;
@@ -53,10 +56,15 @@ internal abstract partial class Message : DataBasis
             if (__cachedDataRecieve == null) {
                 return null;
             }
-            return __cachedDataRecieve.Clone() as DataBasis;
+            // 写しは一度だけ作る (ReflectedGame の書き込みを後で読む側に渡す)
+            if (__readDataRecieve == null) {
+                __readDataRecieve = __cachedDataRecieve.Clone() as DataBasis;
+            }
+            return __readDataRecieve;
         }
         protected set {
             __cachedDataRecieve = value;
+            __readDataRecieve = null;
         }
     }
     protected DataBasis Property_Send {
