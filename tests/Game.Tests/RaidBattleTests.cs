@@ -148,6 +148,8 @@ public class RaidBattleTests
 			float before = boss.attribute.HP;
 			Assert.True(EngineLoop.RunUntil(() => player.ability.CurrentAbilityEffect is AbilityEffect_0001, 5f), "state " + player.state);
 			Assert.True(EngineLoop.RunUntil(() => boss.attribute.HP <= before - (int)(player.attribute.ATTACK_POWER * 5.5f), 5f), "boss HP " + boss.attribute.HP + " of " + before);
+			// its hit's blood bursts on the boss and over the camera
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("cam_blood") != null, 5f), "no limit break blood");
 			Assert.True(EngineLoop.RunUntil(() => !AbilityManager.Instance.isInLimitBreakSequence, 10f), "state " + player.state);
 			// the summon pressed: its invoke reads the raid's id as no mission, and the NPC comes
 			Assert.True(EngineLoop.RunUntil(() =>
