@@ -80,7 +80,8 @@ internal static class PlayerScene
 			Child(Child(spine, "RightHand", new Vector3(0.3f, 1.1f, 0.2f)).transform, "weapon_effect1", new Vector3(0.3f, 1.1f, 0.5f));
 		}
 		GuildPrefab();
-		QuestListPrefab();
+		QuestListPrefab(QuestListAdditionalContent.PREFAB_NAME, typeof(QuestListAdditionalContent));
+		QuestListPrefab(QuestClearListAdditionalContent.PREFAB_NAME, typeof(QuestClearListAdditionalContent));
 		go.SetActive(true);
 		return go;
 	}
@@ -565,19 +566,20 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The quest list (QuestListAdditionalContent): its play-tween object's three UIPlayTweens (start fade-out, group 10,
-	/// and start fade-in, each reporting its end to the list; menu in); its return button, a button message to the list.
+	/// The quest list (QuestListAdditionalContent) or the list of quests to report (QuestClearListAdditionalContent): its
+	/// play-tween object's three UIPlayTweens (start fade-out, group 10, and start fade-in, each reporting its end to the
+	/// list; menu in); its return button, a button message to the list.
 	/// </summary>
-	private static void QuestListPrefab()
+	private static void QuestListPrefab(string path, Type list)
 	{
-		GameObject prefab = Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME);
-		var tweens = (GameObject)Field(prefab.GetComponent<QuestListAdditionalContent>(), "playTweenObject");
+		GameObject prefab = Resources.Load<GameObject>(path);
+		var tweens = (GameObject)Field(prefab.GetComponent(list), "playTweenObject");
 		if (tweens.GetComponents<UIPlayTween>().Length == 3)
 		{
 			return;
 		}
 		// (a part of the prefab, not an object of the scene)
-		GameObject button = Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME + "/buttonReturn");
+		GameObject button = Resources.Load<GameObject>(path + "/buttonReturn");
 		button.transform.parent = prefab.transform;
 		button.AddComponent<BoxCollider>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();

@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board, the events the user has seen), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board, the events the user has seen, the quests reported with their rewards and history), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,9 @@ internal sealed class Routes
 	private const int GUILD_NOT_EXIST_GUILD_MANAGE = 912;
 	// ItemCategory (002_Assets): Equippable = 3
 	private const int ITEM_CATEGORY_EQUIPPABLE = 3;
+
+	// QuestAcceptStatus (002_Assets): Completed = 4
+	private const int QUEST_ACCEPT_STATUS_COMPLETED = 4;
 
 	// DecisionState (002_Assets): OutsidePeriod = 1, Accept = 3
 	private const int DECISION_STATE_OUTSIDE_PERIOD = 1;
@@ -85,11 +88,14 @@ internal sealed class Routes
 					JsonArray quests = record.TryGetValue("user_quests", out JsonNode had) && had is JsonArray held ? held : new JsonArray();
 					record["user_quests"] = quests;
 					quests.Remove(quests.OfType<JsonObject>().FirstOrDefault(q => Number(q, "quest_id") == Number(quest, "quest_id")));
+					// 報告したクエストはクリア回数を 1 増やす
+					bool reported = Number(quest, "accept_status") == QUEST_ACCEPT_STATUS_COMPLETED;
+					quest["cleared_count"] = Number(quest, "cleared_count") + (reported ? 1 : 0);
 					JsonObject status = this.replies.Build(this.replies.GameAssembly.GetType("QuestStatusDataForServer"), quest.ToDictionary(p => p.Key, p => p.Value));
 					quests.Add(status);
 					reply["user_quest"] = status.DeepClone();
 					// (a history only for a reported quest)
-					reply["user_quest_history"] = null;
+					reply["user_quest_history"] = reported ? ReportQuest(route, status, record, reply) : null;
 				}
 				// no quest or NPC changed by this call: none sent (a blank one names quest/NPC 0, which no master holds)
 				if (!(posted?["update_quest"] is JsonObject))
@@ -209,6 +215,38 @@ internal sealed class Routes
 	private int Code(string name)
 	{
 		return Convert.ToInt32(Enum.Parse(this.replies.GameAssembly.GetType("MessageResultCode"), name));
+	}
+
+	/// <summary>
+	/// 報告したクエストの報酬 (quest_awards の消費アイテム) を所持数に足して返答の user_consumable_item_stacks に入れ,
+	/// クリアの履歴をユーザーの履歴 (user_quest_histories) に残して返す
+	/// </summary>
+	private JsonObject ReportQuest(string route, JsonObject quest, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		JsonArray owned = Owned(record, "user_consumable_item_stacks");
+		var stacks = new JsonArray();
+		foreach (Dictionary<string, string> award in this.rows("quest_awards").Where(r => r["quest_id"] == Number(quest, "quest_id").ToString()))
+		{
+			JsonObject stack = owned.OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == Cell(award, "item_id"));
+			if (stack == null)
+			{
+				stack = this.replies.Build(ElementType(route, "user_consumable_item_stacks"), new Dictionary<string, JsonNode> { ["id"] = NextOwnedId(record), ["item_id"] = Cell(award, "item_id"), ["item_count"] = 0, ["removed_at"] = null, ["use_limit_at"] = null });
+				owned.Add(stack);
+			}
+			stack["item_count"] = Number(stack, "item_count") + Cell(award, "amount");
+			stacks.Add(stack.DeepClone());
+		}
+		reply["user_consumable_item_stacks"] = stacks;
+		JsonArray histories = Owned(record, "user_quest_histories");
+		JsonObject history = this.replies.Build(FieldType(route, "user_quest_history"), new Dictionary<string, JsonNode>
+		{
+			["id"] = histories.Count + 1,
+			["quest_id"] = Number(quest, "quest_id"),
+			["order_npc_id"] = Number(quest, "order_npc_id"),
+			["cleared_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+		});
+		histories.Add(history);
+		return (JsonObject)history.DeepClone();
 	}
 
 	// ---- ranking ----

@@ -174,14 +174,7 @@ public class MenuBTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			StartAndOpen(server, typeof(HomeContent), () => SeenTutorials(TutorialType.Evlatro), homeMenu: "OnMap");
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
-			EngineLoop.Run(3f);
-			Assert.True(PlayerScene.Tap("Button (EvlatroQuestList)", "OnRightMenuButtonEvlatroQuestList"));
-			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "QuestJournalContent", 20f), ContentManager.NowContentId);
+			OpenQuestBoard(server);
 			// the board's quest listed; its accept button: the server keeps it accepted, the list drops it, the title counts it
 			Func<GameObject> record = () => PlayerScene.FindActive("questListItemPrefab(Clone) 000");
 			Assert.True(EngineLoop.RunUntil(() => record() != null && PlayerScene.Show().Contains("labelTitle label=\"スライム退治\""), 10f));
@@ -193,6 +186,44 @@ public class MenuBTests
 			Assert.Equal(1, (int)quest["quest_id"]);
 			Assert.Equal((int)QuestAcceptStatus.Accepted, (int)quest["accept_status"]);
 		}
+	}
+
+	/// <summary>
+	/// Quests: スライム退治 cleared (its three slimes felled, as スライム討伐 leaves it) awaits its report: the quest board
+	/// lists it first, and its report button reports it: the server gives its reward, a potion, which the user owns (his
+	/// next start's user data holds it), and keeps the quest cleared in his history; then the board lists none to accept.
+	/// </summary>
+	[Fact]
+	public void QuestBoardReportsAClearedQuest()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenQuestBoard(server, "{\"user_quests\":[{\"quest_id\":1,\"accept_status\":2,\"cleared_count\":0,\"order_npc_id\":0,\"requirement_count_1\":3,\"requirement_count_2\":0,\"requirement_count_3\":0}]}");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("prefabQuestListItem(Clone) 000") != null && PlayerScene.Show().Contains("labelRewardItemName label=\"ポーション×1\""), 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("prefabQuestListItem(Clone) 000", "OnClickButton"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecordNone label=\"受けられるクエストがありません\""), 20f), PlayerScene.Show());
+			Assert.Equal(1, GameManager.ConsumableItems.ReferenceValue.Single(i => i.item_id == 301).Count);
+			JsonObject full = Post(server, "user/get_user_full", GameManager.SessionId, "{}");
+			JsonNode potion = full["user_consumable_item_stacks"].AsArray().Single();
+			Assert.Equal(301, (int)potion["item_id"]);
+			Assert.Equal(1, (int)potion["item_count"]);
+			Assert.Equal(1, (int)full["user_quest_histories"].AsArray().Single()["quest_id"]);
+			Assert.Equal(1, (int)full["user_quests"][0]["cleared_count"]);
+		}
+	}
+
+	/// <summary>The quest board as a user opens it: the home's map button, the map's open space icon, its side menu's quest list.</summary>
+	private static void OpenQuestBoard(GameServerProcess server, string kept = null)
+	{
+		StartAndOpen(server, typeof(HomeContent), () => SeenTutorials(TutorialType.Evlatro), kept: kept, homeMenu: "OnMap");
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("objectOpenspace") != null, 10f));
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("objectOpenspace", "OnClick"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is OpenSpaceContent open && open.isFullInitialised, 20f), ContentManager.NowContentId);
+		EngineLoop.Run(3f);
+		Assert.True(PlayerScene.Tap("Button (EvlatroQuestList)", "OnRightMenuButtonEvlatroQuestList"));
+		Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "QuestJournalContent", 20f), ContentManager.NowContentId);
 	}
 
 	/// <summary>

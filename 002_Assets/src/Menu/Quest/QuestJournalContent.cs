@@ -26,6 +26,8 @@ internal sealed class QuestJournalContent : MenuContentBase
 
 	private QuestListAdditionalContent questList;
 
+	private QuestClearListAdditionalContent clearList;
+
 	public override void OnInitialize(object delivery)
 	{
 		base.OnInitialize(delivery);
@@ -46,15 +48,27 @@ internal sealed class QuestJournalContent : MenuContentBase
 			Destroy(questList.gameObject);
 			questList = null;
 		}
+		if (clearList != null)
+		{
+			Destroy(clearList.gameObject);
+			clearList = null;
+		}
 		yield return StartCoroutine(base.ReqClose(null));
 		ContentManager.CallFinished(onFinished, true);
 	}
 
 	/// <summary>
-	/// 掲示板のクエスト一覧を出し、閉じられたらホームへ戻る
+	/// 報告待ちのクエストがあれば先にその一覧 (報告) を出し、次に掲示板のクエスト一覧を出し、閉じられたらホームへ戻る
 	/// </summary>
 	private IEnumerator RunQuestList()
 	{
+		if (QuestManager.MakeCompletedList(QuestJournalContentSubList.CLEAR_LIST_QUEST_NPC_ID, QuestJournalContentSubList.CLEAR_LIST_QUEST_GROUP_ID).Length > 0)
+		{
+			clearList = QuestClearListAdditionalContent.Create();
+			yield return StartCoroutine(clearList.Run(QuestJournalContentSubList.CLEAR_LIST_QUEST_NPC_ID, QuestJournalContentSubList.CLEAR_LIST_QUEST_GROUP_ID));
+			Destroy(clearList.gameObject);
+			clearList = null;
+		}
 		questList = QuestListAdditionalContent.Create();
 		if (questList != null)
 		{

@@ -350,7 +350,7 @@ internal sealed class QuestListItem : MonoBehaviour
                         labelAreaOrReportName.text = npcData.name;
                     }
                 }
-                else if(StatusData != null)
+                else if(StatusData != null && StatusData.order_npc_id != GlobalDefinition.INVALID_ID)
                 {
                     NpcData   npcData    = Database<NpcDatabase, NpcData>.Get(this.StatusData.order_npc_id);
                     labelAreaOrReportName.text = npcData.name;
