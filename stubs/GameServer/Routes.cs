@@ -162,6 +162,8 @@ internal sealed class Routes
 			case "guild/accept":
 			case "guild/decline":
 				return AnswerProposal(route, userId, posted);
+			case "guild/remove_member":
+				return RemoveMember(userId, posted);
 			case "guild/get_log_histories":
 				reply["histories"] = GuildLog(route, userId, query);
 				break;
@@ -422,6 +424,29 @@ internal sealed class Routes
 		JsonNode name;
 		this.users.ById(proposerId).TryGetValue("char_name", out name);
 		AddGuildLog((int)Number(guild, "id"), "「" + name + "」が入部しました");
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>団長が部員を除名する: その人は部に入っていない状態に戻り, 部員数が一人減る</summary>
+	private int RemoveMember(int userId, JsonObject posted)
+	{
+		Dictionary<string, JsonNode> mine;
+		Dictionary<string, JsonNode> member;
+		int memberId = (int)Number(posted, "user_id");
+		if (!this.members.TryGetValue(userId, out mine) || Number(mine, "state") != GUILD_STATE_JOIN_IN || Number(mine, "leader") != 1)
+		{
+			return Code("MISSING_GUILD_RIGHT");
+		}
+		if (!this.members.TryGetValue(memberId, out member) || Number(member, "guild_id") != Number(mine, "guild_id") || Number(member, "state") != GUILD_STATE_JOIN_IN)
+		{
+			return Code("NOT_JOINED_GUILD");
+		}
+		this.members.Remove(memberId);
+		Dictionary<string, JsonNode> guild = this.guilds[(int)Number(mine, "guild_id")];
+		guild["member_count"] = Number(guild, "member_count") - 1;
+		JsonNode name;
+		this.users.ById(memberId).TryGetValue("char_name", out name);
+		AddGuildLog((int)Number(guild, "id"), "「" + name + "」が退部しました");
 		return Program.RESULT_SUCCESS;
 	}
 

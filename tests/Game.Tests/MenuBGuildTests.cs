@@ -270,18 +270,20 @@ public class MenuBGuildTests
 
 	/// <summary>
 	/// Guild: the guild's log lists what happened in the guild as the server logged it, newest first (the guild made,
-	/// then renamed by its leader, Ben's join accepted, the guild's level 2 reached by the leader's 1,000 gill).
+	/// then renamed by its leader, Ben's join accepted, the guild's level 2 reached by the leader's 1,000 gill, Ben removed
+	/// by the leader from his profile in the member list, after which Ben is in no guild).
 	/// </summary>
 	[Fact]
 	public void GuildLogListsTheGuildsEvents()
 	{
 		using (var server = new GameServerProcess())
 		{
+			string ben = null;
 			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
 			{
 				int id = (int)Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}")["guild"]["id"];
 				Post(server, "guild/update_guild_info", GameManager.SessionId, "{\"name\":\"Lancers\",\"category_id\":1,\"policy_id\":1,\"title\":\"1\"}");
-				string ben = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				ben = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
 				server.Plant(ben, "{\"char_name\":\"Ben\"}");
 				Post(server, "guild/propose", ben, "{\"guild_id\":" + id + "}");
 				Post(server, "guild/accept", GameManager.SessionId, "{\"user_id\":" + (int)Post(server, "user/get_user", ben, "{}")["user"]["id"] + "}");
@@ -289,12 +291,24 @@ public class MenuBGuildTests
 			}, kept: "{\"level\":10,\"gill\":11000}", homeMenu: "OnGuild");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Lancers"), 10f));
 			EngineLoop.Run(2f);
+			// the leader removes Ben (the second of the member list, after the leader's gift) from his profile's right menu
+			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("MenuRecordGuildMember#2", "OnClick"));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (GuildLeave)", "OnRightMenuButtonGuildLeave"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (GuildLog)", "OnRightMenuButtonGuildLog"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelMessage label=\"「Knights」部ができました\""), 10f));
 			string shown = PlayerScene.Show();
 			int renamed = shown.IndexOf("labelMessage label=\"部の情報が「Lancers」に変わりました\"");
 			Assert.InRange(renamed, 0, shown.IndexOf("labelMessage label=\"「Knights」部ができました\""));
-			Assert.Matches("(?s)labelMessage label=\"部がレベル2になりました\".*labelMessage label=\"「Ben」が入部しました\".*部の情報が「Lancers」", shown);
+			Assert.Matches("(?s)labelMessage label=\"「Ben」が退部しました\".*labelMessage label=\"部がレベル2になりました\".*labelMessage label=\"「Ben」が入部しました\".*部の情報が「Lancers」", shown);
+			Assert.Null(Post(server, "guild/get_state", ben, "{}")["user_guild"]);
 		}
 	}
 
