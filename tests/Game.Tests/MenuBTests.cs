@@ -341,6 +341,8 @@ public class MenuBTests
 				Assert.True(PlayerScene.Tap("clickCollider", "OnClick"));
 			}
 			Assert.True(EngineLoop.RunUntil(() => GameManager.GetTutorialState(TutorialType.StyleEdit_StyleEditContent) == -1, 10f));
+			// twelve navigations: none follows the last
+			Assert.Null(PlayerScene.FindActive("mNavigationMenu"));
 			Assert.Equal(-1, (int)Post(server, "user/get_tutorial_states", GameManager.SessionId, "{}")["tutorial_states"][((int)TutorialType.StyleEdit_StyleEditContent).ToString()]);
 		}
 	}
