@@ -288,7 +288,7 @@ internal sealed class Features
 				for (int c = 0; c < int.Parse(set["item_count_" + i]); c++)
 				{
 					JsonObject owned = this.replies.Blank(ability ? "OwnedAbilityData" : "OwnedEquippableItemData");
-					owned["id"] = list.Count + 1;
+					owned["id"] = Program.NextId(list);
 					owned["item_id"] = itemId;
 					owned["level"] = int.Parse(set["item_level_" + i]);
 					owned["ownedCategory"] = Code("OwnedCategory", "Item");
@@ -419,7 +419,7 @@ internal sealed class Features
 		}
 		JsonArray owned = List(record, list);
 		JsonObject item = this.replies.Blank(type);
-		item["id"] = owned.Count + 1;
+		item["id"] = Program.NextId(owned);
 		item["item_id"] = itemId;
 		item["level"] = 1;
 		item["ownedCategory"] = Code("OwnedCategory", "Item");
@@ -505,7 +505,7 @@ internal sealed class Features
 		if (stack == null)
 		{
 			stack = this.replies.Blank("OwnedConsumableItemData");
-			stack["id"] = stacks.Count + 1;
+			stack["id"] = Program.NextId(stacks);
 			stack["item_id"] = itemId;
 			stack["item_count"] = 0;
 			stack["ownedCategory"] = Code("OwnedCategory", "Item");

@@ -236,7 +236,7 @@ internal sealed class HomeFeatures
 				if (owned == null)
 				{
 					owned = (JsonObject)stack.DeepClone();
-					owned["id"] = materials.Count + 1;
+					owned["id"] = Program.NextId(materials);
 					owned["item_count"] = 0;
 					materials.Add(owned);
 				}
@@ -247,14 +247,14 @@ internal sealed class HomeFeatures
 			{
 				JsonArray recipes = List(record, "user_item_synth_recipes");
 				JsonObject owned = (JsonObject)recipe.DeepClone();
-				owned["id"] = recipes.Count + 1;
+				owned["id"] = Program.NextId(recipes);
 				recipes.Add(owned);
 				box.Remove(item);
 			}
 			else if (item != null)
 			{
 				JsonObject owned = (JsonObject)item["user_equippable_item"].DeepClone();
-				owned["id"] = equippables.Count + 1;
+				owned["id"] = Program.NextId(equippables);
 				equippables.Add(owned);
 				box.Remove(item);
 			}

@@ -164,6 +164,17 @@ internal static class Program
 		}
 		return Directory.GetCurrentDirectory();
 	}
+
+	/// <summary>新しい持ち物の ID: その一覧が持つ最大の ID の次 (持ち物は一覧を離れるので, 一覧の長さでは前の ID と重なる)</summary>
+	internal static int NextId(JsonArray list)
+	{
+		int max = 0;
+		foreach (JsonNode entry in list)
+		{
+			max = Math.Max(max, int.Parse(entry["id"].ToJsonString()));
+		}
+		return max + 1;
+	}
 }
 
 /// <summary>The listener and the routing of one request.</summary>

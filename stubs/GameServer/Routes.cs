@@ -168,7 +168,7 @@ internal sealed class Routes
 			case "item/extend_item_box":
 				return ExtendItemBox(route, posted, record, reply);
 			case "item/sell_item":
-				SellItems(posted, record);
+				SellItems(route, posted, record, reply);
 				break;
 			case "deck/save_user_deck":
 				SaveDeck(posted, record);
@@ -616,7 +616,7 @@ internal sealed class Routes
 		}
 		int productId = int.Parse(recipe["product_item_id"]);
 		var product = new Dictionary<string, JsonNode>();
-		product["id"] = NextOwnedId(record);
+		product["id"] = Program.NextId(Owned(record, "user_equippable_items"));
 		product["item_id"] = productId;
 		product["removed_at"] = null;
 		// 生成物の種類 (items.category_id) の持ち物一覧へ (装備品)
@@ -815,17 +815,17 @@ internal sealed class Routes
 		return Program.RESULT_SUCCESS;
 	}
 
-	/// <summary>A stack used up (count 0) leaves the record, as the client drops it (OwnedData.IsDeleted)</summary>
-	private static void DropUsedUp(Dictionary<string, JsonNode> record, JsonObject stack)
+	/// <summary>A stack used up or sold whole (count 0) leaves the record, as the client drops it (OwnedData.IsDeleted)</summary>
+	private static void DropUsedUp(Dictionary<string, JsonNode> record, JsonObject stack, string list = "user_consumable_item_stacks")
 	{
 		if (Number(stack, "item_count") == 0)
 		{
-			Owned(record, "user_consumable_item_stacks").Remove(stack);
+			Owned(record, list).Remove(stack);
 		}
 	}
 
 	/// <summary>売る: 持ち物の数を減らし (数の無い物は除き), マスターの sell_price × 数のギルを足す</summary>
-	private void SellItems(JsonObject posted, Dictionary<string, JsonNode> record)
+	private void SellItems(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
 		foreach (JsonObject sell in ((posted["sell_items"] as JsonArray) ?? new JsonArray()).OfType<JsonObject>())
 		{
@@ -857,6 +857,12 @@ internal sealed class Routes
 			}
 			record["gill"] = Number(record, "gill") + int.Parse(row["sell_price"]) * count;
 		}
+		// 売り切った束も記録を離れる (使い切った束と同じ); 返答の一覧はその 0 個の束を持ち, クライアントも除く
+		foreach (string list in new[] { "user_consumable_item_stacks", "user_material_item_stacks" })
+		{
+			reply[list] = new JsonArray(Owned(record, list).OfType<JsonObject>().Select(o => (JsonNode)this.replies.Build(ElementType(route, list), o.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()))).ToArray());
+			Owned(record, list).OfType<JsonObject>().ToList().ForEach(stack => DropUsedUp(record, stack, list));
+		}
 	}
 
 	/// <summary>記録の持ち物一覧 (無ければ空で作る)</summary>
@@ -881,19 +887,6 @@ internal sealed class Routes
 			record[list] = node;
 		}
 		return (JsonArray)node;
-	}
-
-	private static long NextOwnedId(Dictionary<string, JsonNode> record)
-	{
-		long max = 0;
-		foreach (var pair in record.Where(p => p.Key.StartsWith("user_", StringComparison.Ordinal) && p.Value is JsonArray))
-		{
-			foreach (JsonObject item in ((JsonArray)pair.Value).OfType<JsonObject>())
-			{
-				max = Math.Max(max, Number(item, "id"));
-			}
-		}
-		return max + 1;
 	}
 
 	// ---- decision ----

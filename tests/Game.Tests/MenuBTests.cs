@@ -689,6 +689,52 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// Stacks bought, used up and sold in any order keep their own ids: in the shop a box ticket and a potion bought, the
+	/// ticket used up in the item box, an elixir bought; the elixir sold whole in the item box; the next start logs in
+	/// with the potion alone.
+	/// </summary>
+	[Fact]
+	public void StacksUsedUpSoldAndBoughtAreHeldAtTheNextStart()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = new MenuATests.LogCapture())
+		{
+			var shop = new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null);
+			// the shop's item tab's N-th row (the potion, the box ticket, the elixir) bought, its end closed
+			Action<string> buy = row => MenuATests.Steps("MenuRecordItem (Cache A)#" + row, "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubInputAmount", "OnClickButton1", "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell", "MenuDialogItemSubEndBuyUseable", "OnClickButtonBack");
+			// the item box's item page: the item's record, then its dialog's steps
+			Action<int, string[]> inBox = (itemId, steps) =>
+			{
+				MenuATests.Open(typeof(ItemBoxContent), log.Writer);
+				Assert.True(PlayerScene.Tap("Button (Item)", "OnRightMenuButtonItem"));
+				Func<MenuRecordItem> record = () => UnityEngine.Object.FindObjectsOfType<MenuRecordItem>().FirstOrDefault(r => r.itemData != null && r.itemData.id == itemId && r.gameObject.activeInHierarchy);
+				Assert.True(EngineLoop.RunUntil(() => record() != null, 10f));
+				EngineLoop.Run(3f);
+				record().gameObject.SendMessage("OnClick");
+				EngineLoop.Run(2f);
+				MenuATests.Steps(steps);
+			};
+			MenuATests.StartAndOpen(server, typeof(ShopContent), log.Writer, shop);
+			EngineLoop.Run(3f);
+			buy("2");
+			buy("1");
+			inBox(911, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonUse", "MenuDialogItemSubEndBuyUseable", "OnClickButtonOk" });
+			MenuATests.Open(typeof(ShopContent), log.Writer, shop);
+			EngineLoop.Run(3f);
+			buy("3");
+			Assert.Equal(0, GameManager.GetItemCount(911));
+			Assert.Equal(1, GameManager.GetItemCount(301));
+			Assert.Equal(1, GameManager.GetItemCount(913));
+			inBox(913, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell", "MenuDialogItemSubInputAmount", "OnClickButton1", "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" });
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(913) == 0, 10f));
+			MenuATests.LogInAgain(Application.persistentDataPath);
+			Assert.Equal(1, GameManager.ConsumableItems.ListItemCount);
+			Assert.Equal(1, GameManager.GetItemCount(301));
+		}
+	}
+
+	/// <summary>
 	/// The raid's operations room (the raid in its period) shows the user's team as the server answers it from the
 	/// user's record (its platoon detail dialog: the team's class points, the user's job ability count) and the team board with a teammate's message; the user posts
 	/// a comment in the meeting dialog and the board shows it; the member list shows the user and the teammate.
