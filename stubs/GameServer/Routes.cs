@@ -669,14 +669,14 @@ internal sealed class Routes
 			}
 			stack["item_count"] = Number(stack, "item_count") - 1;
 			rateUp = Cell(this.rows("consumable_items").First(r => r["id"] == Number(stack, "item_id").ToString()), "effect_value");
-			DropUsedUp(record, stack);
 		}
 		foreach (var need in needs)
 		{
 			need.Key["item_count"] = Number(need.Key, "item_count") - need.Value;
-			DropUsedUp(record, need.Key, "user_material_item_stacks");
 		}
 		record["gill"] = Number(record, "gill") - cost;
+		// 使い切った素材と確率アップの束は記録を離れる
+		AnswerAndDropUsedUp(route, record, reply);
 
 		// 成功率 (%): probability / (probability + probability_failure), 確率アップの分を足す (画面の成功率と同じ)
 		long sum = Cell(recipe, "probability") + Cell(recipe, "probability_failure");
@@ -930,7 +930,13 @@ internal sealed class Routes
 			}
 			record["gill"] = Number(record, "gill") + int.Parse(row["sell_price"]) * count;
 		}
-		// 売り切った束も記録を離れる (使い切った束と同じ); 返答の一覧はその 0 個の束を持ち, クライアントも除く
+		// 売り切った束も記録を離れる (使い切った束と同じ)
+		AnswerAndDropUsedUp(route, record, reply);
+	}
+
+	/// <summary>返答の一覧はその 0 個の束を持ち (クライアントも除く), 記録からは 0 個の束を除く</summary>
+	private void AnswerAndDropUsedUp(string route, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
 		foreach (string list in new[] { "user_consumable_item_stacks", "user_material_item_stacks" })
 		{
 			reply[list] = new JsonArray(Owned(record, list).OfType<JsonObject>().Select(o => (JsonNode)this.replies.Build(ElementType(route, list), o.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()))).ToArray());
