@@ -926,7 +926,11 @@ internal sealed class Routes
 			}
 			else
 			{
+				// 数の無い物 (装備品, レシピ) は removed_at 付きで返し, クライアントも除く
 				owned.Remove(item);
+				item["removed_at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				reply[list] ??= new JsonArray();
+				((JsonArray)reply[list]).Add(this.replies.Build(ElementType(route, list), item.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone())));
 			}
 			record["gill"] = Number(record, "gill") + int.Parse(row["sell_price"]) * count;
 		}

@@ -723,8 +723,8 @@ public class MenuBTests
 
 	/// <summary>
 	/// Stacks bought, used up and sold in any order keep their own ids: in the shop a box ticket and a potion bought, the
-	/// ticket used up in the item box, an elixir bought; the elixir sold whole in the item box; the next start logs in
-	/// with the potion alone.
+	/// ticket used up in the item box, an elixir bought; the elixir sold whole in the item box, and a broadsword on its
+	/// equipment page, which leaves the page at once; the next start logs in with the potion alone.
 	/// </summary>
 	[Fact]
 	public void StacksUsedUpSoldAndBoughtAreHeldAtTheNextStart()
@@ -736,11 +736,11 @@ public class MenuBTests
 			// the shop's item tab's N-th row (the potion, the box ticket, the elixir) bought, its end closed
 			Action<string> buy = row => MenuATests.Steps("MenuRecordItem (Cache A)#" + row, "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
 				"MenuDialogItemSubInputAmount", "OnClickButton1", "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell", "MenuDialogItemSubEndBuyUseable", "OnClickButtonBack");
-			// the item box's item page: the item's record, then its dialog's steps
-			Action<int, string[]> inBox = (itemId, steps) =>
+			// the item box's page (Item, Equip): the item's record, then its dialog's steps
+			Action<string, int, string[]> inBox = (page, itemId, steps) =>
 			{
 				MenuATests.Open(typeof(ItemBoxContent), log.Writer);
-				Assert.True(PlayerScene.Tap("Button (Item)", "OnRightMenuButtonItem"));
+				Assert.True(PlayerScene.Tap("Button (" + page + ")", "OnRightMenuButton" + page));
 				Func<MenuRecordItem> record = () => UnityEngine.Object.FindObjectsOfType<MenuRecordItem>().FirstOrDefault(r => r.itemData != null && r.itemData.id == itemId && r.gameObject.activeInHierarchy);
 				Assert.True(EngineLoop.RunUntil(() => record() != null, 10f));
 				EngineLoop.Run(3f);
@@ -748,19 +748,24 @@ public class MenuBTests
 				EngineLoop.Run(2f);
 				MenuATests.Steps(steps);
 			};
-			MenuATests.StartAndOpen(server, typeof(ShopContent), log.Writer, shop);
+			string folder = MenuATests.SignUp(server);
+			server.Plant(GameManager.SessionId, "{\"user_equippable_items\":[{\"id\":1,\"item_id\":910,\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}]}");
+			MenuATests.LogInAgain(folder, true);
+			MenuATests.Open(typeof(ShopContent), log.Writer, shop);
 			EngineLoop.Run(3f);
 			buy("2");
 			buy("1");
-			inBox(911, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonUse", "MenuDialogItemSubEndBuyUseable", "OnClickButtonOk" });
+			inBox("Item", 911, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonUse", "MenuDialogItemSubEndBuyUseable", "OnClickButtonOk" });
 			MenuATests.Open(typeof(ShopContent), log.Writer, shop);
 			EngineLoop.Run(3f);
 			buy("3");
 			Assert.Equal(0, GameManager.GetItemCount(911));
 			Assert.Equal(1, GameManager.GetItemCount(301));
 			Assert.Equal(1, GameManager.GetItemCount(913));
-			inBox(913, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell", "MenuDialogItemSubInputAmount", "OnClickButton1", "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" });
+			inBox("Item", 913, new[] { "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell", "MenuDialogItemSubInputAmount", "OnClickButton1", "MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell" });
 			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(913) == 0, 10f));
+			inBox("Equip", 910, new[] { "MenuDialogItemSubChooseToDoEquip", "OnClickButtonSell", "MenuDialogItemSubConfirmBuySellL", "OnClickButtonBuySell" });
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(910) == 0, 10f));
 			MenuATests.LogInAgain(Application.persistentDataPath);
 			Assert.Equal(1, GameManager.ConsumableItems.ListItemCount);
 			Assert.Equal(1, GameManager.GetItemCount(301));
