@@ -427,7 +427,7 @@ internal static class PlayerScene
 	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
 	/// move-in to the window, or to the serial code's page, the web view's to the web view (which holds its UI root); the
-	/// record list's "no records" group, holding its label; the shop record's purchases-left group, holding its label.
+	/// record list's "no records" group, holding its label; the shop record's and the equipment dialog's purchases-left group, holding its label.
 	/// </summary>
 	private static void MenuAPrefabs()
 	{
@@ -477,9 +477,12 @@ internal static class PlayerScene
 		{
 			((Component)Field(list, part)).transform.parent = ((GameObject)Field(list, "groupRecordNone")).transform;
 		}
-		// the shop record's purchases-left group holds its label, which the record hides with the group for goods with no limit
+		// the shop record's purchases-left group holds its label, which the record hides with the group for goods with no limit;
+		// so does the equipment dialog's, shown only to buy a limited good
 		var record = Resources.Load<GameObject>(MenuRecordItem.PREFAB_NAME).GetComponent<MenuRecordItem>();
 		((Component)Field(record, "labelPossiblePurchaseNumValue")).transform.parent = ((GameObject)Field(record, "groupPossiblePurchaseNum")).transform;
+		var equip = Resources.Load<GameObject>(MenuDialogItemSubChooseToDoEquip.PREFAB_NAME).GetComponent<MenuDialogItemSubChooseToDoEquip>();
+		((Component)Field(equip, "labelPossiblePurchaseNumValue")).transform.parent = ((GameObject)Field(equip, "groupPossiblePurchaseNum")).transform;
 	}
 
 	/// <summary>
