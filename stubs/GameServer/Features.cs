@@ -604,6 +604,17 @@ internal sealed class Features
 		return status;
 	}
 
+	/// <summary>viewer のホームを訪れるフレンド other: そのプロフィール、二人の絆、other が viewer にいいねした時刻</summary>
+	internal JsonObject Visitor(Dictionary<string, JsonNode> other, Dictionary<string, JsonNode> viewer)
+	{
+		JsonObject visitor = this.replies.Blank("UserProfileSetDataVisitor");
+		visitor["user"] = Profile("UserProfileData", other, viewer);
+		visitor["bond_point"] = Bond(viewer, other);
+		visitor["liked_at"] = other.TryGetValue("liked_at", out JsonNode likes) && likes is JsonObject && likes[Int(viewer, "id").ToString()] is JsonNode at ? at.DeepClone() : 0;
+		visitor["companied_at"] = 0;
+		return visitor;
+	}
+
 	/// <summary>viewer と other の絆ポイント</summary>
 	private static int Bond(Dictionary<string, JsonNode> viewer, Dictionary<string, JsonNode> other)
 	{

@@ -1,6 +1,6 @@
 // Part of the game server stand-in: the home menu's routes whose reply is worked out from the request, the
 // user's record and the master data: the serial code, the invitation, the login bonus, the present box, the home's
-// badges. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// badges, a friend's visit. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,10 +22,12 @@ internal sealed class HomeFeatures
 	private readonly Assembly game;
 	private readonly Replies replies;
 	private readonly Users users;
+	private readonly Features features;
 
-	internal HomeFeatures(string masterDir, Replies replies, Users users)
+	internal HomeFeatures(string masterDir, Replies replies, Users users, Features features)
 	{
 		this.users = users;
+		this.features = features;
 		this.masterDir = masterDir;
 		this.replies = replies;
 		this.game = replies.GameAssembly;
@@ -59,7 +61,12 @@ internal sealed class HomeFeatures
 			reply["mail_cnt"] = Int(record, "unread_mail_count");
 			reply["friend_request_cnt"] = List(record, "invited_ids").Count;
 			reply["delivery_cnt"] = List(record, "user_delivery_items").Count;
+			// 訪問を待つフレンド (記録の waiting_visitor_id) のプロフィール
+			Dictionary<string, JsonNode> visitor = this.users.ById(Int(record, "waiting_visitor_id"));
+			reply["waiting_visitors"] = visitor == null ? new JsonArray() : new JsonArray(this.features.Visitor(visitor, record));
 			return Program.RESULT_SUCCESS;
+		case "home/accept_visit":
+			return AcceptVisit(posted, record, reply);
 		}
 		return Program.RESULT_SUCCESS;
 	}
@@ -164,6 +171,31 @@ internal sealed class HomeFeatures
 		}
 		reply["login_bonuses"] = bonuses;
 		reply["cour_reset_awards"] = null;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// 訪問への応答: 迎えても断っても訪問の行動力 (visitor_action_point) を足し (最大まで; 返信はその足した分)、迎えれば訪問の
+	/// クラスポイントと経験値 (visitor_class_point, visitor_exp) も; 迎えたフレンドは訪問者に. 訪問は終わる
+	/// </summary>
+	private int AcceptVisit(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		Missions.RecoverActionPoint(record, this.game);
+		int before = Int(record, "action_point");
+		record["action_point"] = Math.Min(Int(record, "max_action_point"), before + Int(record, "visitor_action_point"));
+		reply["visitor_action_point"] = Int(record, "action_point") - before;
+		Dictionary<string, JsonNode> visitor = this.users.ById(Int(record, "waiting_visitor_id"));
+		if (Int(posted, "accept_state") == 1 && visitor != null)
+		{
+			Missions.Earn(record, Int(record, "visitor_exp"), Int(record, "visitor_class_point"), this.masterDir);
+			reply["visitor_class_point"] = Int(record, "visitor_class_point");
+			reply["visitor_exp"] = Int(record, "visitor_exp");
+			reply["visitors"] = new JsonArray(this.features.Visitor(visitor, record));
+		}
+		foreach (string key in new[] { "waiting_visitor_id", "visitor_action_point", "visitor_class_point", "visitor_exp" })
+		{
+			record.Remove(key);
+		}
 		return Program.RESULT_SUCCESS;
 	}
 

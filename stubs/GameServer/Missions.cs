@@ -153,28 +153,10 @@ internal sealed class Missions
 			this.transactions.Remove(id);
 			if (route != "mission/save_transaction_failed")
 			{
-				record["exp"] = Number(record, "exp") + transaction.exp;
-				record["cumulative_exp"] = Number(record, "cumulative_exp") + transaction.exp;
-				// レベルの経験値 (level_exp) がそのレベルの pc_level_exps の exp に届くたびにレベルを上げ, 超えた分を次のレベルへ (MAX_PC_LEVEL まで);
-				// レベルアップで行動力は最大まで戻る (レベルアップのダイアログがそう言う)
-				record["level_exp"] = Number(record, "level_exp") + transaction.exp;
-				int maxLevel = int.Parse(Rows("game_constants").First(r => r["name"] == "MAX_PC_LEVEL")["value"]);
-				for (int next; Number(record, "level") < maxLevel && (next = Field(Rows("pc_level_exps").FirstOrDefault(r => Field(r, "level") == Number(record, "level")), "exp")) > 0 && Number(record, "level_exp") >= next; )
-				{
-					record["level_exp"] = Number(record, "level_exp") - next;
-					record["level"] = Number(record, "level") + 1;
-					record["action_point"] = Math.Max(Number(record, "action_point"), Number(record, "max_action_point"));
-				}
 				record["gill"] = Number(record, "gill") + transaction.gill;
 				// ミッションのクラスポイント (base_sender_class_point)
 				int classPoint = Field(Rows("missions").FirstOrDefault(r => Field(r, "id") == transaction.missionId), "base_sender_class_point");
-				foreach (string point in new[] { "class_point", "class_point_phase", "cumulative_class_point" })
-				{
-					record[point] = Number(record, point) + classPoint;
-				}
-				// 得た時刻とクラスポイント (期間ランキングの結果はその期間に得た分)
-				(record.TryGetValue("class_point_history", out JsonNode history) && history is JsonArray earned ? earned : (JsonArray)(record["class_point_history"] = new JsonArray()))
-					.Add(new JsonObject { ["at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["point"] = classPoint });
+				Earn(record, transaction.exp, classPoint, this.folder);
 				reply["user"] = replies.Make("UserData", record);
 				reply["term_ranking"] = TermRanking(record, users, "Nomal", classPoint);
 			}
@@ -193,6 +175,31 @@ internal sealed class Missions
 			status["is_played"] = true;
 			reply["mission_status"] = status.DeepClone();
 		}
+	}
+
+	/// <summary>
+	/// 得た経験値とクラスポイントを記録に入れる: レベルの経験値 (level_exp) がそのレベルの pc_level_exps の exp に届くたびにレベルを上げ,
+	/// 超えた分を次のレベルへ (MAX_PC_LEVEL まで); レベルアップで行動力は最大まで戻る (レベルアップのダイアログがそう言う);
+	/// クラスポイントは得た時刻とともに (期間ランキングの結果はその期間に得た分)
+	/// </summary>
+	internal static void Earn(Dictionary<string, JsonNode> record, int exp, int classPoint, string folder)
+	{
+		record["exp"] = Number(record, "exp") + exp;
+		record["cumulative_exp"] = Number(record, "cumulative_exp") + exp;
+		record["level_exp"] = Number(record, "level_exp") + exp;
+		int maxLevel = int.Parse(Masters.Rows(folder, "game_constants").First(r => r["name"] == "MAX_PC_LEVEL")["value"]);
+		for (int next; Number(record, "level") < maxLevel && (next = Field(Masters.Rows(folder, "pc_level_exps").FirstOrDefault(r => Field(r, "level") == Number(record, "level")), "exp")) > 0 && Number(record, "level_exp") >= next; )
+		{
+			record["level_exp"] = Number(record, "level_exp") - next;
+			record["level"] = Number(record, "level") + 1;
+			record["action_point"] = Math.Max(Number(record, "action_point"), Number(record, "max_action_point"));
+		}
+		foreach (string point in new[] { "class_point", "class_point_phase", "cumulative_class_point" })
+		{
+			record[point] = Number(record, point) + classPoint;
+		}
+		(record.TryGetValue("class_point_history", out JsonNode history) && history is JsonArray earned ? earned : (JsonArray)(record["class_point_history"] = new JsonArray()))
+			.Add(new JsonObject { ["at"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["point"] = classPoint });
 	}
 
 	/// <summary>

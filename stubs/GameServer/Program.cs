@@ -202,7 +202,7 @@ internal sealed class Server
 		this.replies = new Replies();
 		this.masters = new Masters(masterDir, this.replies.GameAssembly);
 		this.features = new Features(masterDir, this.users, this.replies);
-		this.homeFeatures = new HomeFeatures(masterDir, this.replies, this.users);
+		this.homeFeatures = new HomeFeatures(masterDir, this.replies, this.users, this.features);
 		this.routes = new Routes(this.users, this.replies, this.features.Rows);
 		this.missions = new Missions(masterDir, this.replies.GameAssembly);
 	}

@@ -117,11 +117,12 @@ internal sealed class Users
 		return null;
 	}
 
-	// サーバーが決める値 (学籍番号、残高、行動力、未読メール数、招待): 送られても覚えない
+	// サーバーが決める値 (学籍番号、残高、行動力、未読メール数、招待、訪問): 送られても覚えない
 	private static readonly HashSet<string> Computed = new HashSet<string>
 	{
 		"identification_key", "gill", "free_crystal", "paid_crystal", "friend_point", "class_point", "cumulative_class_point", "bond_point",
 		"purchase_exp", "action_point", "action_point_recovers_at", "class_point_phase", "unread_mail_count", "inviter_id", "invitation_count",
+		"waiting_visitor_id",
 	};
 
 	/// <summary>送られた値を覚える (入れ子のオブジェクトはその中身も; サーバーが決める値は除く)</summary>

@@ -154,6 +154,36 @@ public class MenuAHomeTests
 		}
 	}
 
+	/// <summary>
+	/// A friend's visit (planted on the server: Ben, 10 action points; the user at 20 of 50): the home shows the friend-coming
+	/// button, which opens the visit's dialog with Ben's record; the welcome adds the 10 (30/50 in the home's status, as the
+	/// server answers) and ends the visit: the next start shows no friend coming and the 30.
+	/// </summary>
+	[Fact]
+	public void FriendVisitWelcomedGivesItsActionPoints()
+	{
+		using (var server = new GameServerProcess())
+		{
+			server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"Ben\"}");
+			string folder = MenuATests.SignUp(server);
+			server.Plant(GameManager.SessionId, "{\"waiting_visitor_id\":100001,\"visitor_action_point\":10,\"action_point\":20}");
+			MenuATests.LogInAgain(folder, true);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList3") != null, 10f), PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnFriendComing"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("characterName label=\"Ben\""), 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("HomeAdditionalContentFriendVisitDialog", "OnAccept"));
+			// the friend's greeting and bubble, each skipped by a tap on the home, then his bonus window
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("mMaskCollider", "OnMaskClick") && PlayerScene.FindActive("HomeAdditionalContentFriendBonus") != null, 20f), PlayerScene.Show());
+			Assert.Equal(30, GameManager.UserData.ReferenceValue.ActionPoint);
+			Assert.Equal("30", string.Concat(PlayerScene.FindActive("nowActionNum").GetComponentsInChildren<UISprite>().Reverse().Select(s => s.spriteName)));
+
+			MenuATests.LogInAgain(folder, true);
+			Assert.Null(PlayerScene.FindActive("downMenu/buttonList3"));
+			Assert.Equal(30, GameManager.UserData.ReferenceValue.ActionPoint);
+		}
+	}
+
 	/// <summary>The other menu's button that shows the icon, once it is in.</summary>
 	private static GameObject OtherMenuButton(string icon)
 	{
