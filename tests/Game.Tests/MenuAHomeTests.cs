@@ -169,7 +169,8 @@ public class MenuAHomeTests
 			server.Plant(GameManager.SessionId, "{\"waiting_visitor_id\":100001,\"visitor_action_point\":10,\"action_point\":20}");
 			MenuATests.LogInAgain(folder, true);
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList3") != null, 10f), PlayerScene.Show());
-			Assert.True(PlayerScene.Tap("mHomeMenu", "OnFriendComing"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("downMenu/buttonList3", "OnFriendComing"));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("characterName label=\"Ben\""), 10f), PlayerScene.Show());
 			EngineLoop.Run(1f);
 			Assert.True(PlayerScene.Tap("HomeAdditionalContentFriendVisitDialog", "OnAccept"));
