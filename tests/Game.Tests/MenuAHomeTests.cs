@@ -164,15 +164,7 @@ public class MenuAHomeTests
 	{
 		using (var server = new GameServerProcess())
 		{
-			server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"Ben\"}");
-			string folder = MenuATests.SignUp(server);
-			server.Plant(GameManager.SessionId, "{\"waiting_visitor_id\":100001,\"visitor_action_point\":10,\"action_point\":20}");
-			MenuATests.LogInAgain(folder, true);
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList3") != null, 10f), PlayerScene.Show());
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("downMenu/buttonList3", "OnFriendComing"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("characterName label=\"Ben\""), 10f), PlayerScene.Show());
-			EngineLoop.Run(1f);
+			string folder = OpenVisit(server);
 			Assert.True(PlayerScene.Tap("HomeAdditionalContentFriendVisitDialog", "OnAccept"));
 			// the friend's greeting and bubble, each skipped by a tap on the home, then his bonus window
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("mMaskCollider", "OnMaskClick") && PlayerScene.FindActive("HomeAdditionalContentFriendBonus") != null, 20f), PlayerScene.Show());
@@ -183,6 +175,37 @@ public class MenuAHomeTests
 			Assert.Null(PlayerScene.FindActive("downMenu/buttonList3"));
 			Assert.Equal(30, GameManager.UserData.ReferenceValue.ActionPoint);
 		}
+	}
+
+	/// <summary>A friend's visit refused (planted as above): the rest dialog follows, the visit's 10 added to the 20 all the same.</summary>
+	[Fact]
+	public void FriendVisitRefusedGivesItsActionPoints()
+	{
+		using (var server = new GameServerProcess())
+		{
+			OpenVisit(server);
+			Assert.True(PlayerScene.Tap("HomeAdditionalContentFriendVisitDialog", "OnReject"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentFriendRest") != null, 20f), PlayerScene.Show());
+			Assert.Equal(30, GameManager.UserData.ReferenceValue.ActionPoint);
+		}
+	}
+
+	/// <summary>
+	/// A user (at 20 of 50 action points) whom Ben's visit (10 points) awaits, planted on the server, at his home: its
+	/// friend-coming button opens the visit's dialog with Ben's record. Answers the user's data folder.
+	/// </summary>
+	private static string OpenVisit(GameServerProcess server)
+	{
+		server.Plant((string)MenuBGuildTests.Post(server, "user/sign_up", null, "{}")["session_id"], "{\"char_name\":\"Ben\"}");
+		string folder = MenuATests.SignUp(server);
+		server.Plant(GameManager.SessionId, "{\"waiting_visitor_id\":100001,\"visitor_action_point\":10,\"action_point\":20}");
+		MenuATests.LogInAgain(folder, true);
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("downMenu/buttonList3") != null, 10f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		Assert.True(PlayerScene.Tap("downMenu/buttonList3", "OnFriendComing"));
+		Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("characterName label=\"Ben\""), 10f), PlayerScene.Show());
+		EngineLoop.Run(1f);
+		return folder;
 	}
 
 	/// <summary>The other menu's button that shows the icon, once it is in.</summary>
