@@ -851,9 +851,28 @@ internal sealed class Routes
 
 	// ---- item box ----
 
-	/// <summary>行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を最大の effect_value % (切り上げ, MenuDialogItem と同じ) だけ (最大まで) 戻す</summary>
+	/// <summary>
+	/// 行動力回復アイテムを 1 つ使う: 所持数を減らし, 行動力を最大の effect_value % (切り上げ, MenuDialogItem と同じ) だけ (最大まで) 戻す;
+	/// クリスタルで (method_id 1): CRYSTAL_FOR_ACTION_POINT_RECOVERY 個 (無償分から) を払い, 最大まで戻す (回復ダイアログがそう言う)
+	/// </summary>
 	private int RecoverActionPoint(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
 	{
+		if (Number(posted, "method_id") == 1)
+		{
+			long price = long.Parse(this.rows("game_constants").First(r => r["name"] == "CRYSTAL_FOR_ACTION_POINT_RECOVERY")["value"]);
+			long free = Number(record, "free_crystal");
+			long paid = Number(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			record["free_crystal"] = free - Math.Min(free, price);
+			record["paid_crystal"] = paid - (price - Math.Min(free, price));
+			Missions.RecoverActionPoint(record, this.replies.GameAssembly);
+			record["action_point"] = Number(record, "max_action_point");
+			reply["user_consumable_item_stack"] = null;
+			return Program.RESULT_SUCCESS;
+		}
 		long itemId = Number(posted, "item_id");
 		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
 		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());

@@ -165,6 +165,41 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// Mission select at 0 action points: a stage's tap opens the action point recovery dialog, not the party select; its
+	/// use of the one potion gives back 10% of the 50 (the server takes the potion), still short of the stage's 10, so it
+	/// offers the crystals, whose use takes one and fills the action points; then the party select opens.
+	/// </summary>
+	[Fact]
+	public void StageTapShortOfActionPointsRecoversThem()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(MissionSelectContent), kept: "{\"action_point\":0,\"action_point_recovers_at\":4102444800,"
+				+ "\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":1,\"use_limit_at\":null}]}", homeMenu: "OnMissionSelect");
+			var content = (MissionSelectContent)ContentManager.NowContent;
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == "スライム討伐" && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && content.IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f), PlayerScene.Show());
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ActRecoveryDialogAdditionalContent>());
+			EngineLoop.Run(2f);
+			foreach (var (potions, crystals, actionPoint) in new[] { (0, 50, 5), (0, 49, 50) })
+			{
+				// its use, then the OK of the recovered dialog
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.ActionPoint == actionPoint, 10f), PlayerScene.Show());
+				Assert.Equal(potions, GameManager.GetItemCount(301));
+				Assert.Equal(crystals, GameManager.UserData.ReferenceValue.TotalCrystal);
+				EngineLoop.Run(3f);
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				EngineLoop.Run(3f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => content.subScene == MissionSelectContent.SubScene.Friend, 10f), PlayerScene.Show());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<ActRecoveryDialogAdditionalContent>());
+		}
+	}
+
+	/// <summary>
 	/// Quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
 	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
 	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.

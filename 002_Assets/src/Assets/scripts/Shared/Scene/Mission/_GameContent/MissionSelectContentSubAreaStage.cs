@@ -81,7 +81,7 @@ internal class MissionSelectContentSubAreaStage : MenuContentSubBase
 	}
 
 	/// <summary>
-	/// ステージ選択: 同行者選択へ
+	/// ステージ選択: 行動力のチェック (足りなければ回復ダイアログ) を通れば同行者選択へ
 	/// </summary>
 	private void OnClickStage(GameObject record)
 	{
@@ -91,6 +91,15 @@ internal class MissionSelectContentSubAreaStage : MenuContentSubBase
 			return;
 		}
 		missionSelect.selectStageMissionData = records[record];
-		missionSelect.StartCoroutine(missionSelect.RunChangeSubScene(MissionSelectContent.SubScene.Friend));
+		missionSelect.StartCoroutine(RunGotoFriend(missionSelect));
+	}
+
+	private static IEnumerator RunGotoFriend(MissionSelectContent missionSelect)
+	{
+		yield return missionSelect.StartCoroutine(missionSelect.RunCheckGotoBattle(missionSelect.selectStageMissionData.action_point));
+		if (missionSelect.isGotoBattle)
+		{
+			yield return missionSelect.StartCoroutine(missionSelect.RunChangeSubScene(MissionSelectContent.SubScene.Friend));
+		}
 	}
 }
