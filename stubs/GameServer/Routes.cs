@@ -164,6 +164,12 @@ internal sealed class Routes
 				return AnswerProposal(route, userId, posted);
 			case "guild/remove_member":
 				return RemoveMember(userId, posted);
+			case "guild/cancel":
+				return Cancel(userId);
+			case "guild/close_guild":
+				return CloseGuild(userId);
+			case "guild/change_user_title":
+				return ChangeUserTitle(userId, posted);
 			case "guild/get_log_histories":
 				reply["histories"] = GuildLog(route, userId, query);
 				break;
@@ -441,12 +447,68 @@ internal sealed class Routes
 		{
 			return Code("NOT_JOINED_GUILD");
 		}
+		return Leave(memberId, member);
+	}
+
+	/// <summary>部員が自分で退部する (団長は退部できない)</summary>
+	private int Cancel(int userId)
+	{
+		Dictionary<string, JsonNode> mine;
+		if (!this.members.TryGetValue(userId, out mine) || Number(mine, "state") != GUILD_STATE_JOIN_IN)
+		{
+			return Code("NOT_JOINED_GUILD");
+		}
+		if (Number(mine, "leader") == 1)
+		{
+			return Code("LEADER_NOT_ALLOWED_LEAVE_GUILD");
+		}
+		return Leave(userId, mine);
+	}
+
+	/// <summary>部員がその部を抜ける: 部に入っていない状態に戻り, 部員数が一人減り, 部のログに残る</summary>
+	private int Leave(int memberId, Dictionary<string, JsonNode> member)
+	{
 		this.members.Remove(memberId);
-		Dictionary<string, JsonNode> guild = this.guilds[(int)Number(mine, "guild_id")];
+		Dictionary<string, JsonNode> guild = this.guilds[(int)Number(member, "guild_id")];
 		guild["member_count"] = Number(guild, "member_count") - 1;
 		JsonNode name;
 		this.users.ById(memberId).TryGetValue("char_name", out name);
 		AddGuildLog((int)Number(guild, "id"), "「" + name + "」が退部しました");
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>団長が部を廃部にする: 部員も入部を申し込んだ人も部に入っていない状態に戻り, 部は一覧から消える</summary>
+	private int CloseGuild(int userId)
+	{
+		Dictionary<string, JsonNode> mine;
+		if (!this.members.TryGetValue(userId, out mine) || Number(mine, "state") != GUILD_STATE_JOIN_IN || Number(mine, "leader") != 1)
+		{
+			return Code("MISSING_GUILD_RIGHT");
+		}
+		int guildId = (int)Number(mine, "guild_id");
+		foreach (int memberId in this.members.Where(m => Number(m.Value, "guild_id") == guildId).Select(m => m.Key).ToList())
+		{
+			this.members.Remove(memberId);
+		}
+		this.guilds.Remove(guildId);
+		this.guildLogs.Remove(guildId);
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>団長が自分の部の部員の肩書きを変える (GuildMemberData.title_id: 書かれた肩書き)</summary>
+	private int ChangeUserTitle(int userId, JsonObject posted)
+	{
+		Dictionary<string, JsonNode> mine;
+		Dictionary<string, JsonNode> member;
+		if (!this.members.TryGetValue(userId, out mine) || Number(mine, "state") != GUILD_STATE_JOIN_IN || Number(mine, "leader") != 1)
+		{
+			return Code("MISSING_GUILD_RIGHT");
+		}
+		if (!this.members.TryGetValue((int)Number(posted, "user_id"), out member) || Number(member, "guild_id") != Number(mine, "guild_id") || Number(member, "state") != GUILD_STATE_JOIN_IN)
+		{
+			return Code("NOT_JOINED_GUILD");
+		}
+		member["title_id"] = Text(posted, "title_id");
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -313,6 +313,103 @@ public class MenuBGuildTests
 	}
 
 	/// <summary>
+	/// Guild: a member leaves Ann's guild from its settings (leave, yes, OK): his page then says he is in no guild, her
+	/// guild has one member less and its log says so; then the leader of a guild of his own with Ben closes it from its
+	/// settings (close, yes, OK): he and Ben are in no guild, and the guild is no longer listed.
+	/// </summary>
+	[Fact]
+	public void GuildLeftByAMemberThenClosedByItsLeader()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string ann = null;
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
+			{
+				ann = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				server.Plant(ann, CreateNeeds);
+				int id = (int)Post(server, "guild/create_guild", ann, "{\"name\":\"Lumen\",\"category_id\":1,\"policy_id\":1}")["guild"]["id"];
+				Post(server, "guild/propose", GameManager.SessionId, "{\"guild_id\":" + id + "}");
+				Post(server, "guild/accept", ann, "{\"user_id\":" + GameManager.UserId + "}");
+			}, kept: "{\"level\":10,\"gill\":10000,\"char_name\":\"Bo\"}", homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			foreach (string action in new[] { "OnClickButtonRetreat", "OnClickButtonAbolish" })
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinMemberNumValue label=\"2人\"") && guild.IsControl(), 10f));
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("buttonSetting", "OnClick"));
+				Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.Setting && guild.IsControl(), 10f));
+				Assert.True(PlayerScene.Tap("subSetting", action));
+				EngineLoop.Run(1f);
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				EngineLoop.Run(2f);
+				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"まだ部に入っていません\"") && guild.IsControl(), 10f));
+				if (action == "OnClickButtonRetreat")
+				{
+					Assert.Equal(1, (int)Post(server, "guild/get_state", ann, "{}")["guild"]["member_count"]);
+					Assert.Equal("「Bo」が退部しました", (string)Post(server, "guild/get_log_histories", ann, "{}")["histories"][0]["message"]);
+					// his own guild, Ben in it
+					Assert.True(PlayerScene.Tap("buttonCreateGuild", "OnClick"));
+					Assert.True(EngineLoop.RunUntil(() => guild.subScene == GuildContent.SubScene.CreateGuild && guild.IsControl(), 10f));
+					CreateOnThePage();
+					Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+					Assert.True(EngineLoop.RunUntil(() => guild.GuildData != null && guild.GuildData.name == "Knights" && guild.IsControl(), 10f));
+					EngineLoop.Run(2f);
+					string ben = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+					Post(server, "guild/propose", ben, "{\"guild_id\":" + guild.GuildData.id + "}");
+					Post(server, "guild/accept", GameManager.SessionId, "{\"user_id\":" + (int)Post(server, "user/get_user", ben, "{}")["user"]["id"] + "}");
+					ann = ben;
+					Assert.True(PlayerScene.Tap("Button (GuildMyGuild)", "OnRightMenuButtonGuildMyGuild"));
+				}
+			}
+			Assert.Null(Post(server, "guild/get_state", GameManager.SessionId, "{}")["user_guild"]);
+			Assert.Null(Post(server, "guild/get_state", ann, "{}")["user_guild"]);
+			Assert.Equal(new[] { "Lumen" }, ((JsonArray)Post(server, "guild/get_recruiting_messages", ann, "{}")["guilds"]).Select(g => (string)g["name"]));
+		}
+	}
+
+	/// <summary>
+	/// Guild: the leader gives Ben a title from Ben's profile in the member list (its title button, the title typed, yes,
+	/// OK): the server keeps it as Ben's, and the member list, opened again, shows it on Ben's record.
+	/// </summary>
+	[Fact]
+	public void GuildLeaderSetsAMembersTitle()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string ben = null;
+			MenuBTests.StartAndOpen(server, typeof(GuildContent), () =>
+			{
+				int id = (int)Post(server, "guild/create_guild", GameManager.SessionId, "{\"name\":\"Knights\",\"category_id\":1,\"policy_id\":1}")["guild"]["id"];
+				ben = (string)Post(server, "user/sign_up", null, "{}")["session_id"];
+				Post(server, "guild/propose", ben, "{\"guild_id\":" + id + "}");
+				Post(server, "guild/accept", GameManager.SessionId, "{\"user_id\":" + (int)Post(server, "user/get_user", ben, "{}")["user"]["id"] + "}");
+			}, kept: CreateNeeds, homeMenu: "OnGuild");
+			var guild = (GuildContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelJoinName label=\"Knights") && guild.IsControl(), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("MenuRecordGuildMember#2", "OnClick"));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (GuildEditGuildTitle)", "OnRightMenuButtonGuildEditGuildTitle"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Type("MenuInputDialog", "Captain"));
+			Assert.True(PlayerScene.Tap("MenuInputDialog", "OnClickButton1"));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			EngineLoop.Run(2f);
+			Assert.Equal("Captain", (string)Post(server, "guild/get_state", ben, "{}")["user_guild"]["title_id"]);
+			Assert.True(PlayerScene.Tap("ProfileAdditionalContent/panelRoot/RightMenu", "OnClickBack"));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (GuildMemberList)", "OnRightMenuButtonGuildMemberList"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelGuildTitle label=\"Captain\""), 10f));
+		}
+	}
+
+	/// <summary>
 	/// The term ranking (the other menu's ranking) opens on the user's own ranking: the current term's name, the
 	/// user's rank in the title bar and the players around the user as the server ranks them by the class points earned
 	/// in the term (the user, with no points yet, on the red panel; the same totals ranked otherwise); the team ranking then

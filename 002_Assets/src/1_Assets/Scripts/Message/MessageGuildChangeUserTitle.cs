@@ -11,7 +11,7 @@ sealed class MessageGuildChangeUserTitle : MessageGuild
 	{
 		MessageSendData sendData = new MessageSendData();
 		sendData.user_id = userId;
-		sendData.title_id = 1;
+		sendData.title_id = title;
 		this.SendData = sendData;
 	}
 
@@ -24,7 +24,7 @@ sealed class MessageGuildChangeUserTitle : MessageGuild
 	internal class MessageSendData : DataBasis
 	{
 		internal	int	user_id;
-		internal	int title_id;
+		internal	string title_id;
 	}
 
 	[System.Serializable]
