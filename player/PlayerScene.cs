@@ -532,8 +532,8 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds the button
-	/// that opens the guild creation, the member's window (tweenJoin) the one that opens the guild settings; each a
+	/// The guild screen's own guild page (GuildContentSubMyGuild): the free user's window (tweenFree) holds its labels and
+	/// the button that opens the guild creation, the member's window (tweenJoin) its labels and the one that opens the guild settings; each a
 	/// button message to the guild content. The create page's create button reports to the page; the category/policy
 	/// select dialog's rows are buttons to the dialog.
 	/// </summary>
@@ -554,6 +554,12 @@ internal static class PlayerScene
 			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 			message.target = content.gameObject;
 			message.functionName = handler;
+			// the window's labels, numbers and groups (labelFree*, labelJoin*, numberJoinLv...) in it, shown and hidden with it
+			foreach (FieldInfo part in myGuild.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.Name != window && f.Name.Contains(window.Substring(5)) && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+			{
+				object value = part.GetValue(myGuild);
+				(value as GameObject ?? ((Component)value).gameObject).transform.parent = ((Component)Field(myGuild, window)).transform;
+			}
 		}
 		// the create page's create button (touchable once the guild has a name, a category and a policy)
 		var create = (Component)Field(content, "subCreateGuild");

@@ -344,6 +344,7 @@ public class MenuBGuildTests
 				EngineLoop.Run(2f);
 				Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
 				Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelFreeStatus label=\"まだ部に入っていません\"") && guild.IsControl(), 10f));
+				Assert.DoesNotContain("labelJoinMemberNumValue", PlayerScene.Show());
 				if (action == "OnClickButtonRetreat")
 				{
 					Assert.Equal(1, (int)Post(server, "guild/get_state", ann, "{}")["guild"]["member_count"]);
