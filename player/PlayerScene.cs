@@ -80,6 +80,7 @@ internal static class PlayerScene
 			Child(Child(spine, "RightHand", new Vector3(0.3f, 1.1f, 0.2f)).transform, "weapon_effect1", new Vector3(0.3f, 1.1f, 0.5f));
 		}
 		GuildPrefab();
+		RankingPrefab();
 		QuestListPrefab(QuestListAdditionalContent.PREFAB_NAME, typeof(QuestListAdditionalContent));
 		QuestListPrefab(QuestClearListAdditionalContent.PREFAB_NAME, typeof(QuestClearListAdditionalContent));
 		go.SetActive(true);
@@ -427,7 +428,8 @@ internal static class PlayerScene
 	/// of the other menu's buttons, reporting their end to the home menu;
 	/// the input windows of the profile (name, comment) and the serial code's dialog: their tween reports the end of its
 	/// move-in to the window, or to the serial code's page, the web view's to the web view (which holds its UI root); the
-	/// record list's "no records" group, holding its label; the shop record's and the equipment dialog's purchases-left group, holding its label.
+	/// record list's "no records" group, holding its label; the shop record's, the equipment dialog's and the buy dialogs' amount
+	/// inputs' purchases-left group, holding its label.
 	/// </summary>
 	private static void MenuAPrefabs()
 	{
@@ -483,6 +485,11 @@ internal static class PlayerScene
 		((Component)Field(record, "labelPossiblePurchaseNumValue")).transform.parent = ((GameObject)Field(record, "groupPossiblePurchaseNum")).transform;
 		var equip = Resources.Load<GameObject>(MenuDialogItemSubChooseToDoEquip.PREFAB_NAME).GetComponent<MenuDialogItemSubChooseToDoEquip>();
 		((Component)Field(equip, "labelPossiblePurchaseNumValue")).transform.parent = ((GameObject)Field(equip, "groupPossiblePurchaseNum")).transform;
+		// and the buy dialogs' amount inputs' (the shop's and the sale's), whose group shows only for a limited good
+		foreach (var input in new Component[] { Resources.Load<GameObject>(MenuDialogItemSubInputAmount.PREFAB_NAME).GetComponent<MenuDialogItemSubInputAmount>(), Resources.Load<GameObject>(MenuDialogItemSubSaleShopInputAmount.PREFAB_NAME).GetComponent<MenuDialogItemSubSaleShopInputAmount>() })
+		{
+			((Component)Field(input, "labelPossiblePurchaseNumValue")).transform.parent = ((GameObject)Field(input, "groupPossiblePurchaseNum")).transform;
+		}
 	}
 
 	/// <summary>
@@ -569,6 +576,16 @@ internal static class PlayerScene
 		select.target = dialog.gameObject;
 		select.functionName = "OnClickRecord";
 		dialog.recordRow = row;
+	}
+
+	/// <summary>
+	/// The ranking's condition record (ConditionList): its class name sprite's atlas (art missing) holds the twelve
+	/// classes' sprites, blank, which the record sizes itself by.
+	/// </summary>
+	private static void RankingPrefab()
+	{
+		var condition = (Component)Field(Field(Resources.Load<GameObject>(RankingContent.PREFAB_NAME).GetComponent<RankingContent>(), "subCondition"), "conditionList");
+		((UISprite)Field(condition, "spriteClassName")).atlas.spriteList.AddRange(Enumerable.Range(1, 12).Select(i => new UISpriteData { name = "Class" + i }));
 	}
 
 	/// <summary>

@@ -228,7 +228,7 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
-	/// Serial code: a campaign's serial code typed in its dialog: an unknown code is refused by the server stand-in (the result
+	/// Serial code: the page shows its three tabs; a campaign's serial code typed in its dialog: an unknown code is refused by the server stand-in (the result
 	/// code's reason shows, nothing is granted); the campaign's code puts its item in the present box; used once
 	/// already, it is refused.
 	/// </summary>
@@ -238,6 +238,8 @@ public class MenuAHomeTests
 		using (var server = new GameServerProcess())
 		{
 			MenuATests.StartAndOpen(server, typeof(SerialIdInputContent), new StringWriter());
+			// the page's three tabs
+			Assert.True(EngineLoop.RunUntil(() => new[] { "SerialIdInput", "QuestOpen", "QuestReport" }.All(tab => PlayerScene.FindActive("Button (" + tab + ")") != null), 10f));
 			SendSerial("99999999");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"シリアルIDが正しくありません\""), 10f), PlayerScene.Show());
 			Assert.DoesNotContain(GameManager.DeliveryItems.Value, d => d.source_id != DeliveryItemSource.LoginBonus);

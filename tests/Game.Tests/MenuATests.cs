@@ -130,10 +130,12 @@ public class MenuATests
 			Assert.Equal(0, GameManager.GetItemCount(301));
 			EngineLoop.Run(3f);
 
-			// the record, buy, the amount (1), the confirmation
+			// the record, buy (the amount's dialog: no purchases left either), the amount (1), the confirmation
 			Steps(
 				"MenuRecordItem (Cache A)", "OnClick",
-				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell",
+				"MenuDialogItemSubChooseToDo", "OnClickButtonBuySell");
+			Assert.DoesNotContain("labelPossiblePurchaseNumValue label=\"[FF4545]", PlayerScene.Show());
+			Steps(
 				"MenuDialogItemSubInputAmount", "OnClickButton1",
 				"MenuDialogItemSubConfirmBuySellS", "OnClickButtonBuySell");
 			Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.gill == gill - 100, 10f));

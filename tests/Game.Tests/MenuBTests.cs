@@ -460,7 +460,8 @@ public class MenuBTests
 
 	/// <summary>
 	/// The class point ranking lists the players by class point as the server ranks them: another player
-	/// with 500 points first (the gold panel), the user (no points yet) second, with the user's level.
+	/// with 500 points first (the gold panel), the user (no points yet) second, with the user's level; its condition page
+	/// the twelve classes.
 	/// </summary>
 	[Fact]
 	public void RankingListsPlayersByClassPoint()
@@ -480,6 +481,13 @@ public class MenuBTests
 			Assert.Contains("uiCp5", first);
 			Assert.Contains("spriteBg=uiPanelBase2", second);
 			Assert.Contains("spriteLevel0=uiLv1", second);
+			// the condition page lists the twelve classes' conditions; its back button leaves for the home
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (RankCondition)", "OnRightMenuButtonRankCondition"));
+			Assert.True(EngineLoop.RunUntil(() => ((Component)ContentManager.NowContent).GetComponentsInChildren<ConditionList>(true).Count(c => c.name == "conditionList(Clone)") == 12, 10f));
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f));
 		}
 	}
 
