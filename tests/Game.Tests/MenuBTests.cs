@@ -182,6 +182,8 @@ public class MenuBTests
 			row().SendMessage("OnClick");
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("MenuSimpleDialog") != null, 10f), PlayerScene.Show());
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ActRecoveryDialogAdditionalContent>());
+			// its texts from texts.csv (the potion's recovery of 10%), no raw key
+			Assert.Contains("label=\"行動力を10%回復しますか？\"", PlayerScene.Show());
 			EngineLoop.Run(2f);
 			foreach (var (potions, crystals, actionPoint) in new[] { (0, 50, 5), (0, 49, 50) })
 			{
