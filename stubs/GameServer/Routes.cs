@@ -180,7 +180,9 @@ internal sealed class Routes
 			case "recovery/recover_action_point":
 				return RecoverActionPoint(route, posted, record, reply);
 			case "item/extend_item_box":
-				return ExtendItemBox(route, posted, record, reply);
+				return ExtendBox(route, "ITEM", posted, record, reply);
+			case "ability/extend_ability_box":
+				return ExtendBox(route, "ABILITY", posted, record, reply);
 			case "item/sell_item":
 				SellItems(route, posted, record, reply);
 				break;
@@ -921,15 +923,10 @@ internal sealed class Routes
 	{
 		if (Number(posted, "method_id") == 1)
 		{
-			long price = long.Parse(this.rows("game_constants").First(r => r["name"] == "CRYSTAL_FOR_ACTION_POINT_RECOVERY")["value"]);
-			long free = Number(record, "free_crystal");
-			long paid = Number(record, "paid_crystal");
-			if (free + paid < price)
+			if (!PayCrystal(record, "CRYSTAL_FOR_ACTION_POINT_RECOVERY"))
 			{
 				return Code("SHORTAGE_CRYSTAL");
 			}
-			record["free_crystal"] = free - Math.Min(free, price);
-			record["paid_crystal"] = paid - (price - Math.Min(free, price));
 			Missions.RecoverActionPoint(record, this.replies.GameAssembly);
 			record["action_point"] = Number(record, "max_action_point");
 			reply["user_consumable_item_stack"] = null;
@@ -951,21 +948,54 @@ internal sealed class Routes
 		return Program.RESULT_SUCCESS;
 	}
 
-	/// <summary>アイテムボックス拡張アイテムを 1 つ使う: 所持数を減らし, 容量を ITEM_BOX_EXTENSION_BY_CRYSTAL だけ (MAX_ITEM_BOX_NUM まで) 増やす</summary>
-	private int ExtendItemBox(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	/// <summary>game_constants の name 個のクリスタルを (無償分から) 払う. 足りなければ何も取らずに false</summary>
+	private bool PayCrystal(Dictionary<string, JsonNode> record, string name)
 	{
-		long itemId = Number(posted, "item_id");
-		JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
-		Dictionary<string, string> item = this.rows("consumable_items").FirstOrDefault(r => r["id"] == itemId.ToString());
-		if (stack == null || item == null)
+		long price = Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
+		long free = Number(record, "free_crystal");
+		long paid = Number(record, "paid_crystal");
+		if (free + paid < price)
 		{
-			return Code("ITEM_NOT_OWNED");
+			return false;
 		}
-		stack["item_count"] = Number(stack, "item_count") - 1;
+		record["free_crystal"] = free - Math.Min(free, price);
+		record["paid_crystal"] = paid - (price - Math.Min(free, price));
+		return true;
+	}
+
+	/// <summary>
+	/// ボックス (kind: ITEM, ABILITY) の拡張: クリスタルで (method_id 1) CRYSTAL_FOR_<kind>_BOX_EXTENSION 個 (無償分から) を払い,
+	/// アイテムで (method_id 2) 拡張アイテムを 1 つ使い, 容量を <kind>_BOX_EXTENSION_BY_CRYSTAL だけ (MAX_<kind>_BOX_NUM まで) 増やす
+	/// </summary>
+	private int ExtendBox(string route, string kind, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		JsonObject stack = null;
+		if (Number(posted, "method_id") == 1)
+		{
+			if (!PayCrystal(record, "CRYSTAL_FOR_" + kind + "_BOX_EXTENSION"))
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+		}
+		else
+		{
+			long itemId = Number(posted, "item_id");
+			stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == itemId && Number(s, "item_count") > 0);
+			if (stack == null || !this.rows("consumable_items").Any(r => r["id"] == itemId.ToString()))
+			{
+				return Code("ITEM_NOT_OWNED");
+			}
+			stack["item_count"] = Number(stack, "item_count") - 1;
+		}
 		Func<string, long> constant = name => Cell(this.rows("game_constants").First(r => r["name"] == name), "value");
-		record["item_box_num"] = Math.Min(constant("MAX_ITEM_BOX_NUM"), Number(record, "item_box_num") + constant("ITEM_BOX_EXTENSION_BY_CRYSTAL"));
-		reply["user_consumable_item_stack"] = this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
-		DropUsedUp(record, stack);
+		string box = kind.ToLowerInvariant() + "_box_num";
+		record[box] = Math.Min(constant("MAX_" + kind + "_BOX_NUM"), Number(record, box) + constant(kind + "_BOX_EXTENSION_BY_CRYSTAL"));
+		// クリスタルで払ったときは使ったアイテムなし
+		reply["user_consumable_item_stack"] = stack == null ? null : this.replies.Build(FieldType(route, "user_consumable_item_stack"), stack.ToDictionary(p => p.Key, p => p.Value == null ? null : p.Value.DeepClone()));
+		if (stack != null)
+		{
+			DropUsedUp(record, stack);
+		}
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -207,6 +207,57 @@ public class MenuATests
 	}
 
 	/// <summary>
+	/// A shop buy with a full box opens the box-full dialog, whose extension opens the extension dialog: a crystal for
+	/// ten more places. The item box (1, two swords) at the by-exp tab's potion: an extend that finds the crystals spent
+	/// meanwhile is refused (SHORTAGE_CRYSTAL), nothing taken; with them, 1 → 11 for one. The ability box (1, two
+	/// abilities) at the silver symbol tab's potion likewise, with no fatal error. The next start logs in with both.
+	/// </summary>
+	[Fact]
+	public void FullBoxIsExtendedForACrystal()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			string folder = SignUp(server);
+			string owned = "\"level\":1,\"exp\":0,\"limit_over\":0,\"removed_at\":null}";
+			server.Plant(GameManager.SessionId, "{\"item_box_num\":1,\"ability_box_num\":1,"
+				+ "\"user_equippable_items\":[{\"id\":1,\"item_id\":910," + owned + ",{\"id\":2,\"item_id\":910," + owned + "],"
+				+ "\"user_abilities\":[{\"id\":3,\"item_id\":51001," + owned + ",{\"id\":4,\"item_id\":51001," + owned + "]}");
+			LogInAgain(folder, true);
+			Open(typeof(ShopContent), log.Writer, new ShopContentDelivery(ShopContent.SubScene.ShopConsume, PurchasePathType.Shop, true, RightMenu.BackType.Home, null, null));
+			EngineLoop.Run(3f);
+			foreach (var (tab, box, refused) in new[] { ("OnRightMenuButtonByExp", "アイテムボックスの容量", true), ("OnRightMenuButtonSymbolSilver", "アビリティボックスの容量", false) })
+			{
+				int crystals = GameManager.UserData.ReferenceValue.TotalCrystal;
+				// the tab's potion, buy: the box-full dialog, its extension: the extension dialog
+				Steps("ContentManager", tab, "MenuRecordItem (Cache A)", "OnClick", "MenuDialogItemSubChooseToDo", "OnClickButtonBuySell", "MenuDialogItemError", "OnClickButtonExtension");
+				string shown = PlayerScene.Show();
+				Assert.Contains("labelInfoTitleU label=\"" + box + "\"", shown);
+				Assert.Contains("labelInfoValueBeforeU label=\"1\"", shown);
+				Assert.Contains("labelInfoValueAfterU label=\"11\"", shown);
+				Assert.Contains("labelInfoValueAfterD label=\"" + (crystals - 1) + "\"", shown);
+				if (refused)
+				{
+					server.Plant(GameManager.SessionId, "{\"free_crystal\":0}");
+					Steps("MenuDialogItemErrorExtension", "OnClickButtonExtension");
+					Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("コード：" + (int)MessageResultCode.SHORTAGE_CRYSTAL), 10f), PlayerScene.Show());
+					Steps("SystemDialog(Clone)/buttons1", "OnClick");
+					Assert.Equal(1, GameManager.UserData.ReferenceValue.item_box_num);
+					server.Plant(GameManager.SessionId, "{\"free_crystal\":" + crystals + "}");
+				}
+				Steps("MenuDialogItemErrorExtension", "OnClickButtonExtension");
+				Assert.True(EngineLoop.RunUntil(() => GameManager.UserData.ReferenceValue.TotalCrystal == crystals - 1, 10f), PlayerScene.Show());
+				Steps("MenuDialogItemErrorExtension", "OnClickButtonOk");
+			}
+			Assert.DoesNotContain("FATAL ERROR", log.Text);
+			LogInAgain(folder);
+			Assert.Equal(11, GameManager.UserData.ReferenceValue.item_box_num);
+			Assert.Equal(11, GameManager.UserData.ReferenceValue.ability_box_num);
+			Assert.Equal(48, GameManager.UserData.ReferenceValue.TotalCrystal);
+		}
+	}
+
+	/// <summary>
 	/// Profile: the player's own profile; the name and the comment changed through their input windows (the keyboard
 	/// types), saved on the server stand-in; the profile summary, read back from the server, shows both and the user's
 	/// class point rank (the only user: 1st).
