@@ -81,6 +81,7 @@ internal static class PlayerScene
 		}
 		GuildPrefab();
 		RankingPrefab();
+		ItemSynthPrefab();
 		QuestListPrefab(QuestListAdditionalContent.PREFAB_NAME, typeof(QuestListAdditionalContent));
 		QuestListPrefab(QuestClearListAdditionalContent.PREFAB_NAME, typeof(QuestClearListAdditionalContent));
 		go.SetActive(true);
@@ -592,6 +593,22 @@ internal static class PlayerScene
 	{
 		var condition = (Component)Field(Field(Resources.Load<GameObject>(RankingContent.PREFAB_NAME).GetComponent<RankingContent>(), "subCondition"), "conditionList");
 		((UISprite)Field(condition, "spriteClassName")).atlas.spriteList.AddRange(Enumerable.Range(1, 12).Select(i => new UISpriteData { name = "Class" + i }));
+	}
+
+	/// <summary>
+	/// The item synthesis's failure dialog (ItemSynthContentDialogResultFailure): its use, buy-crystal and give-up buttons
+	/// report their click to the content.
+	/// </summary>
+	private static void ItemSynthPrefab()
+	{
+		var content = Resources.Load<GameObject>(ItemSynthContent.PREFAB_NAME).GetComponent<ItemSynthContent>();
+		object failure = Field(Field(content, "subResult"), "dialogFailure");
+		foreach (string button in new[] { "Use", "BuyCrystal", "GiveUp" })
+		{
+			var setter = (MenuButtonSetterSimple)Field(failure, "button" + button);
+			setter.ClickTarget = content.gameObject;
+			setter.ClickFunc = "OnClickResultFailureButton" + button;
+		}
 	}
 
 	/// <summary>

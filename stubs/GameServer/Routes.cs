@@ -175,6 +175,8 @@ internal sealed class Routes
 				break;
 			case "synthesis/produce_item":
 				return ProduceItem(route, posted, record, reply);
+			case "synthesis/recover_material_items":
+				return RecoverMaterialItems(route, posted, record, reply);
 			case "reinforce/reinforce_item_exp":
 				return ReinforceItemExp(route, posted, record, reply);
 			case "recovery/recover_action_point":
@@ -747,6 +749,10 @@ internal sealed class Routes
 		if (!success)
 		{
 			owned["failed_count"] = Number(owned, "failed_count") + 1;
+			// 失った素材はログに残す (synthesis/recover_material_items で一度だけ戻る)
+			JsonArray logs = Owned(record, "synthesis_logs");
+			reply["synthesis_log_id"] = logs.Count + 1;
+			logs.Add(new JsonObject { ["id"] = logs.Count + 1, ["recovered"] = false, ["materials"] = new JsonArray(needs.Select(n => (JsonNode)new JsonObject { ["item_id"] = Number(n.Key, "item_id"), ["item_count"] = n.Value }).ToArray()) });
 			return Program.RESULT_SUCCESS;
 		}
 		int productId = int.Parse(recipe["product_item_id"]);
@@ -766,6 +772,58 @@ internal sealed class Routes
 		reply["product_item_category"] = category;
 		reply["product_user_item_id"] = product["id"].DeepClone();
 		reply["product_item_count"] = int.Parse(recipe["product_item_count"]);
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// 失敗した合成の素材を戻す (ログ 1 つにつき一度): クリスタルで (method_id 1) CRYSTAL_FOR_MATERIAL_ITEM_RECOVERY 個 (無償分から),
+	/// アイテムで (method_id 2) その 1 つを払う. 返答の持ち物とユーザーは記録から (使い切った束は離れる)
+	/// </summary>
+	private int RecoverMaterialItems(string route, JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		JsonObject log = Owned(record, "synthesis_logs").OfType<JsonObject>().FirstOrDefault(l => Number(l, "id") == Number(posted, "synthesis_log_id"));
+		if (log == null)
+		{
+			return Code("SYNTHESIS_LOG_NOT_FOUND");
+		}
+		if ((bool)log["recovered"])
+		{
+			return Code("INVALID_SYNTHESIS_LOG_STATUS");
+		}
+		if (Number(posted, "method_id") == 1)
+		{
+			long price = Cell(this.rows("game_constants").First(r => r["name"] == "CRYSTAL_FOR_MATERIAL_ITEM_RECOVERY"), "value");
+			long free = Number(record, "free_crystal");
+			long paid = Number(record, "paid_crystal");
+			if (free + paid < price)
+			{
+				return Code("SHORTAGE_CRYSTAL");
+			}
+			record["free_crystal"] = free - Math.Min(free, price);
+			record["paid_crystal"] = paid - (price - Math.Min(free, price));
+		}
+		else
+		{
+			JsonObject stack = Owned(record, "user_consumable_item_stacks").OfType<JsonObject>().FirstOrDefault(s => Number(s, "item_id") == Number(posted, "item_id") && Number(s, "item_count") > 0);
+			if (stack == null)
+			{
+				return Code("ITEM_NOT_OWNED");
+			}
+			stack["item_count"] = Number(stack, "item_count") - 1;
+		}
+		JsonArray stacks = Owned(record, "user_material_item_stacks");
+		foreach (JsonObject material in ((JsonArray)log["materials"]).OfType<JsonObject>())
+		{
+			JsonObject stack = stacks.OfType<JsonObject>().FirstOrDefault(m => Number(m, "item_id") == Number(material, "item_id"));
+			if (stack == null)
+			{
+				stack = new JsonObject { ["id"] = Program.NextId(stacks), ["item_id"] = Number(material, "item_id"), ["item_count"] = 0 };
+				stacks.Add(stack);
+			}
+			stack["item_count"] = Number(stack, "item_count") + Number(material, "item_count");
+		}
+		log["recovered"] = true;
+		AnswerAndDropUsedUp(route, record, reply);
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -653,6 +653,42 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// A failed synthesis's materials: the long sword's recipe alone never succeeds (0%); its failure dialog's use button sends
+	/// the failure's log, the server gives the iron ore back and takes a crystal, and the dialog closes to the recipe list;
+	/// the same log is not recovered twice.
+	/// </summary>
+	[Fact]
+	public void FailedSynthesisRecoversItsMaterialsForACrystal()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
+				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
+				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}]}", homeMenu: "OnComposition");
+			EngineLoop.Run(3f);
+			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			var synth = (ItemSynthContent)ContentManager.NowContent;
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
+			EngineLoop.Run(2f);
+			Assert.Equal(0, GameManager.GetItemCount(70001));
+			int crystals = GameManager.UserData.ReferenceValue.TotalCrystal;
+			Assert.True(PlayerScene.Tap("buttonUse", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => GameManager.GetItemCount(70001) == 1, 10f));
+			Assert.Equal(crystals - 1, GameManager.UserData.ReferenceValue.TotalCrystal);
+			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Generate, 10f));
+			JsonObject again = Post(server, "synthesis/recover_material_items", GameManager.SessionId, "{\"synthesis_log_id\":" + synth.subGenerate.messageRecieve.synthesis_log_id + ",\"method_id\":1}");
+			Assert.Equal((int)MessageResultCode.INVALID_SYNTHESIS_LOG_STATUS, (int)again["result_code"]);
+		}
+	}
+
+	/// <summary>
 	/// Item synthesis: the user reinforces his school uniform (item 201) with one of two long swords: the base picked from the
 	/// reinforce list, the material from the material list, the confirmation answered; the server takes the material and
 	/// the fee (reinforcement cost 50 per material) and adds the sword's exp, the synthesis demo plays, the result dialog

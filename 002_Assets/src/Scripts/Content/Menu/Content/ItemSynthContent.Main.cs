@@ -381,6 +381,40 @@ internal sealed class ItemSynthContent : MenuContentBase
 		yield return StartCoroutine(RunPopSubScene());
 	}
 
+	/// <summary>
+	/// [SendMessage] 失敗画面の使う: 失った素材をクリスタル (回復アイテムがあればそれ) で取り戻し, レシピ一覧へ
+	/// </summary>
+	private IEnumerator OnClickResultFailureButtonUse()
+	{
+		SetControl(false);
+		RequestMethodType method = subResult.DialogFailure.recoveryType == ItemSynthContentDialogResultFailure.RecoveryType.UseItem ? RequestMethodType.Item : RequestMethodType.Crystal;
+		MessageSynthesisRecoverMaterialItems msg = new MessageSynthesisRecoverMaterialItems(subGenerate.messageRecieve.synthesis_log_id, (int)method, null);
+		MessageResultCodeUtility.AfterExpectAction afterAction = MessageResultCodeUtility.AfterExpectAction.Non;
+		yield return StartCoroutine(MenuMessage.Run(msg, MenuMessage.ErrorAction.Cont, delegate(MessageResultCodeUtility.AfterExpectAction _afterAction) { afterAction = _afterAction; }));
+		RetControl();
+		if (afterAction == MessageResultCodeUtility.AfterExpectAction.Success)
+		{
+			yield return StartCoroutine(RunPopSubScene());
+		}
+	}
+
+	/// <summary>
+	/// [SendMessage] 失敗画面のクリスタル購入: ショップのクリスタル購入へ
+	/// </summary>
+	private void OnClickResultFailureButtonBuyCrystal()
+	{
+		ShopContentDelivery deliveryShop = new ShopContentDelivery(ShopContent.SubScene.ShopCrystal, PurchasePathType.SynthGenerateRecovery, false, RightMenu.BackType.Prev, ContentManager.NowContent, null);
+		ContentManager.ReqPushContentFromClass(typeof(ShopContent), deliveryShop, null);
+	}
+
+	/// <summary>
+	/// [SendMessage] 失敗画面のあきらめる: 素材は失ったまま, レシピ一覧へ
+	/// </summary>
+	private IEnumerator OnClickResultFailureButtonGiveUp()
+	{
+		yield return StartCoroutine(RunPopSubScene());
+	}
+
 	internal IEnumerator OnRightMenuButtonBack()
 	{
 		yield return StartCoroutine(RunChangeSubScene(SubScene.Max));
