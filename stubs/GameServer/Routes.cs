@@ -794,15 +794,10 @@ internal sealed class Routes
 		}
 		if (Number(posted, "method_id") == 1)
 		{
-			long price = Cell(this.rows("game_constants").First(r => r["name"] == "CRYSTAL_FOR_MATERIAL_ITEM_RECOVERY"), "value");
-			long free = Number(record, "free_crystal");
-			long paid = Number(record, "paid_crystal");
-			if (free + paid < price)
+			if (!PayCrystal(record, "CRYSTAL_FOR_MATERIAL_ITEM_RECOVERY"))
 			{
 				return Code("SHORTAGE_CRYSTAL");
 			}
-			record["free_crystal"] = free - Math.Min(free, price);
-			record["paid_crystal"] = paid - (price - Math.Min(free, price));
 		}
 		else
 		{

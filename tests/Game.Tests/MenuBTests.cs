@@ -615,32 +615,6 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// A synthesis that fails (the long sword's recipe, 0% by itself): the failure dialog offers the lost materials back
-	/// for a crystal, its two lines as texts.csv words them.
-	/// </summary>
-	[Fact]
-	public void ItemSynthFailureOffersTheMaterialsBack()
-	{
-		using (var server = new GameServerProcess())
-		{
-			StartAndOpen(server, typeof(ItemSynthContent), kept: "{\"gill\":1000,"
-				+ "\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":912,\"failed_count\":0,\"removed_at\":null}],"
-				+ "\"user_material_item_stacks\":[{\"id\":2,\"item_id\":70001,\"item_count\":1}]}", homeMenu: "OnComposition");
-			EngineLoop.Run(3f);
-			Assert.True(PlayerScene.Tap("Button (SynthGenerate)", "OnRightMenuButtonSynthGenerate"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecipeName label=\"ロングソードの作り方\""), 10f));
-			EngineLoop.Run(1f);
-			Assert.True(PlayerScene.Tap("draggablePanel/recordRecipeSource", "OnClick"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("subGenerate", "OnClickButtonSynth"));
-			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
-			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelRecoveryUse label=\"失った素材を取り戻しますか？\""), 30f), PlayerScene.Show());
-			Assert.Contains("labelCaution label=\"[FF4545]取り戻さないと素材はなくなります\"", PlayerScene.Show());
-		}
-	}
-
-	/// <summary>
 	/// Item synthesis's rate-up: a recipe that never succeeds by itself (0%); the recipe's rate-up button opens the rate-up dialog, the
 	/// rate-up item picked there and synthesis chosen, the confirmation with the item answered: the server takes the item,
 	/// adds its 100% and the long sword is made.
@@ -679,7 +653,7 @@ public class MenuBTests
 	}
 
 	/// <summary>
-	/// A failed synthesis's materials: the long sword's recipe alone never succeeds (0%); its failure dialog's use button sends
+	/// A failed synthesis's materials: the long sword's recipe alone never succeeds (0%); its failure dialog offers them back (its two lines as texts.csv words them), its use button sends
 	/// the failure's log, the server gives the iron ore back and takes a crystal, and the dialog closes to the recipe list;
 	/// the same log is not recovered twice.
 	/// </summary>
@@ -703,6 +677,8 @@ public class MenuBTests
 			var synth = (ItemSynthContent)ContentManager.NowContent;
 			Assert.True(EngineLoop.RunUntil(() => synth.subScene == ItemSynthContent.SubScene.Result, 20f));
 			EngineLoop.Run(2f);
+			Assert.Contains("labelRecoveryUse label=\"失った素材を取り戻しますか？\"", PlayerScene.Show());
+			Assert.Contains("labelCaution label=\"[FF4545]取り戻さないと素材はなくなります\"", PlayerScene.Show());
 			Assert.Equal(0, GameManager.GetItemCount(70001));
 			int crystals = GameManager.UserData.ReferenceValue.TotalCrystal;
 			Assert.True(PlayerScene.Tap("buttonUse", "OnClick"));
