@@ -202,6 +202,33 @@ public class MenuBTests
 	}
 
 	/// <summary>
+	/// The action point recovery by crystals when the server holds none of the crystals the client counts: the server
+	/// refuses (SHORTAGE_CRYSTAL), the error dialog shows its code, the action points stay 0, and the refusal's reason
+	/// (every refused message asks it) is a row of texts.csv: no TEXT_CHANGE is logged.
+	/// </summary>
+	[Fact]
+	public void CrystalRecoveryRefusedWithNoCrystalsLeft()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = new MenuATests.LogCapture())
+		{
+			StartAndOpen(server, typeof(MissionSelectContent), kept: "{\"action_point\":0,\"action_point_recovers_at\":4102444800}", homeMenu: "OnMissionSelect");
+			var content = (MissionSelectContent)ContentManager.NowContent;
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.text == "スライム討伐" && l.gameObject.activeInHierarchy).Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.True(EngineLoop.RunUntil(() => row() != null && content.IsControl(), 10f), PlayerScene.Show());
+			row().SendMessage("OnClick");
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("label=\"行動力を全回復しますか？\""), 10f), PlayerScene.Show());
+			EngineLoop.Run(2f);
+			server.Plant(GameManager.SessionId, "{\"free_crystal\":0,\"paid_crystal\":0}");
+			log.Writer.GetStringBuilder().Clear();
+			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("コード：105"), 10f), PlayerScene.Show());
+			Assert.Equal(0, GameManager.UserData.ReferenceValue.ActionPoint);
+			Assert.DoesNotContain("TEXT_CHANGE", log.Text);
+		}
+	}
+
+	/// <summary>
 	/// Quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
 	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
 	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.
