@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the routes whose reply is worked out from the request and what the server
-// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items, items used (the item box extended) and sold, the users' decks, the raid team's members and board, the events the user has seen, the quests reported with their rewards and history), not only from the caller's own record.
+// keeps (the users' class points and the term rankings' results, the guilds, their members, info and log, the decision's period, item synthesis and reinforcement from the user's recipes and items (a failed synthesis's materials recovered once), items used, the item and ability boxes extended (by an item or crystals), items sold, the users' decks, the raid team's members and board, the events the user has seen, the quests reported with their rewards and history), not only from the caller's own record.
 // Each fills the reply fields it knows; Replies fills the rest as for every message.
 using System;
 using System.Collections.Generic;
