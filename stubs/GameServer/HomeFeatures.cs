@@ -145,8 +145,8 @@ internal sealed class HomeFeatures
 
 	/// <summary>
 	/// ボーナス受け取り: その日 (UTC) 初めてなら出席日数を 1 進め、ユーザーの周期のその日数のログインボーナス
-	/// (login_bonuses.csv) のアイテム (login_bonus_items.csv) をプレゼントボックスへ. ほかの報酬 (クラス、レイド、
-	/// ランキング、リセット) はない.
+	/// (login_bonuses.csv) のアイテム (login_bonus_items.csv) をプレゼントボックスへ. クラス、総合成績、レイド、リセットの報酬は
+	/// 植えたものだけ (期間ランキングの結果は Routes).
 	/// </summary>
 	private int ReceiveBonus(Dictionary<string, JsonNode> record, JsonObject reply)
 	{
@@ -171,6 +171,33 @@ internal sealed class HomeFeatures
 		}
 		reply["login_bonuses"] = bonuses;
 		reply["cour_reset_awards"] = null;
+		// 植えた報酬 (記録の class_awards, all_result_data, raid_awards, cour_reset_awards): 植えたとおり 1 回だけ答える (記録から消す).
+		// その配布アイテム (item_id, 素材なら item_count を持つ所持データ 1 つ) は配布データにしてプレゼントボックスへ
+		foreach (string key in new[] { "class_awards", "all_result_data", "raid_awards", "cour_reset_awards" })
+		{
+			JsonNode planted;
+			if (!record.Remove(key, out planted) || planted == null)
+			{
+				continue;
+			}
+			string source = key == "raid_awards" ? "RaidAward" : "ClassAward";
+			foreach (JsonObject award in planted is JsonArray list ? list.OfType<JsonObject>() : new[] { (JsonObject)planted })
+			{
+				foreach (JsonArray items in award.Select(p => p.Value).OfType<JsonArray>().ToList())
+				{
+					for (int i = 0; i < items.Count; i++)
+					{
+						JsonObject owned = items[i] is JsonObject item ? item.Select(p => p.Value).OfType<JsonObject>().FirstOrDefault() : null;
+						if (owned != null)
+						{
+							string description = items[i]["description"] is JsonValue d ? (string)d : source == "RaidAward" ? "レイド報酬" : "クラス報酬";
+							items[i] = Deliver(record, Int(owned, "item_id"), source, description, Math.Max(1, Int(owned, "item_count")));
+						}
+					}
+				}
+			}
+			reply[key] = planted;
+		}
 		return Program.RESULT_SUCCESS;
 	}
 

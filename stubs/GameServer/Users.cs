@@ -136,7 +136,11 @@ internal sealed class Users
 			}
 			if (pair.Value is JsonObject inner)
 			{
-				Keep(record, inner, planted);
+				// 植えたオブジェクト (cour_reset_awards など) の中身はユーザーの値ではない
+				if (!planted)
+				{
+					Keep(record, inner, planted);
+				}
 				JsonNode kept;
 				if (record.TryGetValue(pair.Key, out kept) && kept is JsonObject keptObject)
 				{
