@@ -83,6 +83,7 @@ internal static class PlayerScene
 		RankingPrefab();
 		QuestListPrefab(QuestListAdditionalContent.PREFAB_NAME, typeof(QuestListAdditionalContent));
 		QuestListPrefab(QuestClearListAdditionalContent.PREFAB_NAME, typeof(QuestClearListAdditionalContent));
+		AllResultPrefab();
 		go.SetActive(true);
 		return go;
 	}
@@ -621,6 +622,22 @@ internal static class PlayerScene
 			tween.eventReceiver = end == null ? null : prefab;
 			tween.callWhenFinished = end;
 		}
+	}
+
+	/// <summary>
+	/// The all-result (AllResultContent): its map, the classroom (sch04_06); its camera's tween reports its end to the
+	/// content (OnCameraComplete); its result menu's (AllResultAdditionalContent) fade reports each fade's end to the menu (OnFadeComplete).
+	/// </summary>
+	private static void AllResultPrefab()
+	{
+		GameObject prefab = Resources.Load<GameObject>(AllResultContent.PREFAB_NAME);
+		Set(prefab.GetComponent<AllResultContent>(), "mapKey", "sch04_06");
+		UITweener camera = (UITweener)Field(prefab.GetComponent<AllResultContent>(), "cameraTween");
+		camera.eventReceiver = prefab;
+		camera.callWhenFinished = "OnCameraComplete";
+		GameObject menu = Resources.Load<GameObject>("Menu/AdditionalContent/AllResultAdditionalContent/AllResultAdditionalContent");
+		menu.GetComponent<AllResultAdditionalContent>().fadeTween.eventReceiver = menu;
+		menu.GetComponent<AllResultAdditionalContent>().fadeTween.callWhenFinished = "OnFadeComplete";
 	}
 
 	/// <summary>A script's serialized field (public or not, of its class or a base).</summary>

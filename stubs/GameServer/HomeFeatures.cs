@@ -55,8 +55,19 @@ internal sealed class HomeFeatures
 			reply["invited"] = record.ContainsKey("inviter_id");
 			return Program.RESULT_SUCCESS;
 		case "home/get_home_info":
-			// no NPC visit pending (zero_visit_event_id 0): no NPC's status goes with it
-			reply["zero_visit_user_npc_status"] = null;
+			// 植えた NPC の訪問 (記録の zero_visit_event_id, zero_visit_message, zero_visit_voice, zero_visit_npc_id): 植えたとおり
+			// 1 回だけ答える (記録から消す). NPC の状態はその NPC のもの (サーバーは NPC の絆を持たない); 訪問がなければ状態もない
+			foreach (string key in new[] { "zero_visit_event_id", "zero_visit_message", "zero_visit_voice" })
+			{
+				JsonNode planted;
+				if (record.Remove(key, out planted))
+				{
+					reply[key] = planted;
+				}
+			}
+			JsonNode npc;
+			record.Remove("zero_visit_npc_id", out npc);
+			reply["zero_visit_user_npc_status"] = reply.ContainsKey("zero_visit_event_id") ? this.replies.Build(this.game.GetType("NpcStatusData"), new Dictionary<string, JsonNode> { ["npc_id"] = Int(npc) }) : null;
 			// バッジ: 未読メール、受けたフレンド申請、プレゼントボックスの数
 			reply["mail_cnt"] = Int(record, "unread_mail_count");
 			reply["friend_request_cnt"] = List(record, "invited_ids").Count;

@@ -191,6 +191,58 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
+	/// The all-result (planted on the server: a class award, the broadsword, with the game's all-result): the home opens it,
+	/// its map and its result menu with the planted figures and the award's item; its next button goes home.
+	/// </summary>
+	[Fact]
+	public void AllResultShowsThePlantedFiguresAndGoesHome()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string folder = MenuATests.SignUp(server);
+			server.Plant(GameManager.SessionId, "{\"class_awards\":[{\"user_delivery_items\":[{\"user_equippable_item\":{\"item_id\":101}}]}],"
+				+ "\"all_result_data\":[{\"job_id\":2,\"job_level\":3,\"final_class_ranking\":2,\"final_friend_count\":1,\"final_mission_count\":4,"
+				+ "\"final_quest_count\":1,\"final_friend_gacha_count\":0,\"final_crystal_gacha_count\":1,\"final_event_count\":5,\"user_delivery_items\":[]}]}");
+			MenuATests.LogInAgain(folder);
+			CloseDeviceWarning();
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("resultNum label=\"2位\""), 30f), PlayerScene.Show());
+			Assert.NotNull(PlayerScene.FindActive("mapParent/sch04_06"));
+			Assert.Contains("itemName label=\"ブロードソード\"", PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("nextButton", "OnClickNext"));
+			// the menu's last second is the clock's (AllResultAdditionalContent.cs:642), not the frames'
+			Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return ContentManager.NowContentId == "HomeContent"; }, 60f), ContentManager.NowContentId);
+		}
+	}
+
+	/// <summary>
+	/// An NPC's visit (planted on the server: NPC 1, his greeting and his event 1060001): the home shows him with the
+	/// greeting, then plays the event, whose two lines end at the home.
+	/// </summary>
+	[Fact]
+	public void NpcVisitShowsTheNpcAndPlaysItsEvent()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string folder = MenuATests.SignUp(server);
+			server.Plant(GameManager.SessionId, "{\"zero_visit_event_id\":1060001,\"zero_visit_message\":\"おじゃまします\",\"zero_visit_voice\":\"ACE_RELATIONSHIP_BESTFRIEND\",\"zero_visit_npc_id\":1}");
+			MenuATests.LogInAgain(folder);
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("labelMessage")?.GetComponent<UILabel>().text == "おじゃまします", 20f), PlayerScene.Show());
+			Assert.NotNull(PlayerScene.FindActive("partnerAvatar0/npc001_evlatro"));
+			// the greeting's 2.5 seconds are the clock's (HomeContent.cs:690), not the frames'
+			Assert.True(EngineLoop.RunUntil(() => { System.Threading.Thread.Sleep(2); return PlayerScene.FindActive("mMessageWindow") != null; }, 60f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.Contains("mLabel label=\"おはよう。\"", PlayerScene.Show());
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(PlayerScene.Tap("mMessageWindow", "OnClick"));
+				EngineLoop.Run(1f);
+			}
+			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f), PlayerScene.Show());
+			Assert.Equal("HomeContent", ContentManager.NowContentId);
+		}
+	}
+
+	/// <summary>
 	/// A user (at 20 of 50 action points) whom Ben's visit (10 points) awaits, planted on the server, at his home: its
 	/// friend-coming button opens the visit's dialog with Ben's record. Answers the user's data folder.
 	/// </summary>
