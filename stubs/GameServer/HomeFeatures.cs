@@ -55,8 +55,19 @@ internal sealed class HomeFeatures
 			reply["invited"] = record.ContainsKey("inviter_id");
 			return Program.RESULT_SUCCESS;
 		case "home/get_home_info":
-			// no NPC visit pending (zero_visit_event_id 0): no NPC's status goes with it
-			reply["zero_visit_user_npc_status"] = null;
+			// 植えた NPC の訪問 (記録の zero_visit_event_id, zero_visit_message, zero_visit_voice, zero_visit_npc_id): 植えたとおり
+			// 1 回だけ答える (記録から消す). NPC の状態はその NPC のもの (サーバーは NPC の絆を持たない); 訪問がなければ状態もない
+			foreach (string key in new[] { "zero_visit_event_id", "zero_visit_message", "zero_visit_voice" })
+			{
+				JsonNode planted;
+				if (record.Remove(key, out planted))
+				{
+					reply[key] = planted;
+				}
+			}
+			JsonNode npc;
+			record.Remove("zero_visit_npc_id", out npc);
+			reply["zero_visit_user_npc_status"] = reply.ContainsKey("zero_visit_event_id") ? this.replies.Build(this.game.GetType("NpcStatusData"), new Dictionary<string, JsonNode> { ["npc_id"] = Int(npc) }) : null;
 			// バッジ: 未読メール、受けたフレンド申請、プレゼントボックスの数
 			reply["mail_cnt"] = Int(record, "unread_mail_count");
 			reply["friend_request_cnt"] = List(record, "invited_ids").Count;
@@ -145,8 +156,8 @@ internal sealed class HomeFeatures
 
 	/// <summary>
 	/// ボーナス受け取り: その日 (UTC) 初めてなら出席日数を 1 進め、ユーザーの周期のその日数のログインボーナス
-	/// (login_bonuses.csv) のアイテム (login_bonus_items.csv) をプレゼントボックスへ. ほかの報酬 (クラス、レイド、
-	/// ランキング、リセット) はない.
+	/// (login_bonuses.csv) のアイテム (login_bonus_items.csv) をプレゼントボックスへ. クラス、総合成績、レイド、リセットの報酬は
+	/// 植えたものだけ (期間ランキングの結果は Routes).
 	/// </summary>
 	private int ReceiveBonus(Dictionary<string, JsonNode> record, JsonObject reply)
 	{
@@ -171,6 +182,33 @@ internal sealed class HomeFeatures
 		}
 		reply["login_bonuses"] = bonuses;
 		reply["cour_reset_awards"] = null;
+		// 植えた報酬 (記録の class_awards, all_result_data, raid_awards, cour_reset_awards): 植えたとおり 1 回だけ答える (記録から消す).
+		// その配布アイテム (item_id, 素材なら item_count を持つ所持データ 1 つ) は配布データにしてプレゼントボックスへ
+		foreach (string key in new[] { "class_awards", "all_result_data", "raid_awards", "cour_reset_awards" })
+		{
+			JsonNode planted;
+			if (!record.Remove(key, out planted) || planted == null)
+			{
+				continue;
+			}
+			string source = key == "raid_awards" ? "RaidAward" : "ClassAward";
+			foreach (JsonObject award in planted is JsonArray list ? list.OfType<JsonObject>() : new[] { (JsonObject)planted })
+			{
+				foreach (JsonArray items in award.Select(p => p.Value).OfType<JsonArray>().ToList())
+				{
+					for (int i = 0; i < items.Count; i++)
+					{
+						JsonObject owned = items[i] is JsonObject item ? item.Select(p => p.Value).OfType<JsonObject>().FirstOrDefault() : null;
+						if (owned != null)
+						{
+							string description = items[i]["description"] is JsonValue d ? (string)d : source == "RaidAward" ? "レイド報酬" : "クラス報酬";
+							items[i] = Deliver(record, Int(owned, "item_id"), source, description, Math.Max(1, Int(owned, "item_count")));
+						}
+					}
+				}
+			}
+			reply[key] = planted;
+		}
 		return Program.RESULT_SUCCESS;
 	}
 
