@@ -61,6 +61,7 @@ internal static class PlayerScene
 		MemberCandidatePrefab();
 		MissionSelectPrefab();
 		RaidPrefab();
+		HomeResultPrefabs();
 		SummonedNpcPrefab();
 		// the heroes' mission prefabs (MissionController.LoadAvatarPrefab): their weapon's class (Male_Sword…Female_MagicGun) and
 		// run speed; a hero with no weapon looks for "Male/Male" or "Female/Female", which Unity lacks (its fallback is Male Sword)
@@ -147,6 +148,19 @@ internal static class PlayerScene
 			UnityEngine.Object.DestroyImmediate(abilities.abilityInvokedCharacterSource.gameObject);
 			abilities.abilityInvokedCharacterSource = Resources.Load<AbilityInvokedCharacter>("AbilityInvokedCharacter");
 		}
+		// a won raid's result (ResultRaidMissionContent): the raid's MissionController (its camera a MissionCamera) and
+		// RaidMissionController, its time limit and breaking sights, which its boss reads as it falls on its map, and its UI
+		// root (RaidUI), where it shows the success
+		GameObject result = Resources.Load<GameObject>(ResultRaidMissionContent.PREFAB_NAME);
+		Transform resultController = result.transform.Find("MissionController");
+		MissionController resultMission = resultController.GetComponent<MissionController>();
+		resultMission.missionContent = result;
+		resultMission.raidMission = true;
+		resultMission.mainCamera.GetComponent<MissionCamera>();
+		resultController.GetComponent<RaidMissionTimeoutMonitor>();
+		result.transform.Find("RaidMissionController").GetComponent<RaidMissionController>();
+		result.transform.Find("BreakingSightManager").GetComponent<BreakingSightManager>();
+		Child(result.transform, "RaidUI", Vector3.zero);
 	}
 
 	/// <summary>
@@ -536,6 +550,24 @@ internal static class PlayerScene
 			content.subFriend.bondMemberSelect = null;
 			Set(content.subFriend.gameObject, "isPlaceholder", false);
 		}
+	}
+
+	/// <summary>
+	/// The results that the home shows in its events: the raid's (RaidResultMenu), whose award list's scroll buttons each
+	/// show an arrow sprite; the class select (ClassSelect), whose drum picker reports its button to it (its parent is the
+	/// select) and whose check window's tween reports the end of its moves to it.
+	/// </summary>
+	private static void HomeResultPrefabs()
+	{
+		const string path = "Menu/AdditionalContent/HomeAdditionalContent/";
+		var raidResult = (RaidResultMenu)Field(Resources.Load<GameObject>(path + "HomeAdditionalContentRaidResult").GetComponent<HomeAdditionalContentRaidResult>(), "raidResultPrefab");
+		foreach (string scroll in new[] { "buttonUp", "buttonDown" })
+		{
+			Child(((GameObject)Field(raidResult, scroll)).transform, "spriteArrow", Vector3.zero).AddComponent<UISprite>();
+		}
+		ClassSelect select = Resources.Load<GameObject>(path + "HomeAdditionalContentClassSelect").GetComponent<HomeAdditionalContentClassSelect>().classSelectPrefab;
+		Set(select, "dramPickerParent", select.gameObject);
+		((MenuTween)Field(select, "checkWindowTween")).SetCallTarget(select.gameObject, "OnTweenEnd", "OnTweenEnd");
 	}
 
 	/// <summary>

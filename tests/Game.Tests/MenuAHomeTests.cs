@@ -191,6 +191,61 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
+	/// The results a start brings, planted on the server for a user past the tutorial: a lost raid's award (its event shows
+	/// the raid's result), a level reset's award (its result) and a class award (the class judgement's logo, then the class
+	/// result), one after another at the home, each closed as a user closes it; the awards' swords reach the present box.
+	/// The next start brings none of them: only a won raid's award, planted since, which shows the raid's boss falling and goes home.
+	/// </summary>
+	[Fact]
+	public void PlantedAwardsShowTheirResultsOnce()
+	{
+		using (var log = new MenuATests.LogCapture())
+		using (var server = new GameServerProcess())
+		{
+			const string sword = "\"user_delivery_items\":[{\"user_equippable_item\":{\"item_id\":101}}]";
+			string folder = MenuATests.SignUp(server);
+			// the next start, logged in (the results come before the home is opened)
+			Action start = () =>
+			{
+				EngineLoop.Reset();
+				Application.persistentDataPath = folder;
+				PlayerScene.Load();
+				MenuATests.LogIn();
+			};
+			server.Plant(GameManager.SessionId, "{\"class_id\":12,\"class_awards\":[{" + sword + "}],\"raid_awards\":[{\"raid_id\":1080,\"is_win\":false," + sword + "}],"
+				+ "\"cour_reset_awards\":{\"class_id\":6,\"class_point\":65,\"level\":9,\"cp_reset_awards\":[],\"cp_reset_cps\":[],\"lv_reset_awards\":[],\"lv_reset_levels\":[]}}");
+			start();
+			foreach (string[] result in new[]
+			{
+				new[] { "labelTopTitle label=\"ベヒーモス討伐戦の結果\"", "panelRoot/raidResultPrefab", "OnClosed" },
+				new[] { "labelParam label=\"最終クラスポイント 65\"", "panelRoot/lvResetResultPrefab", "OnClosed" },
+				new[] { "classResultLogoPrefab", "panelRoot/classResultLogoPrefab", "OnButton", "OnButton", "OnButton" },
+				new[] { "itemName label=\"ブロードソード\"", "panelRoot/classResultPrefab", "OnClosed" },
+			})
+			{
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive(result[1]) != null && PlayerScene.Show().Contains(result[0]), 20f), PlayerScene.Show());
+				EngineLoop.Run(1f);
+				foreach (string handler in result.Skip(2))
+				{
+					Assert.True(PlayerScene.Tap(result[1], handler));
+					EngineLoop.Run(1f);
+				}
+			}
+			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f));
+
+			server.Plant(GameManager.SessionId, "{\"raid_awards\":[{\"raid_id\":1080,\"is_win\":true," + sword + "}]}");
+			start();
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("s_bahamut_zero(Clone)"), 20f), PlayerScene.Show());
+			Assert.Null(GameManager.LastReceiveClassAwardItemList);
+			Assert.Null(GameManager.LastReceiveLvResetAwardItemList);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 20f));
+			Assert.Equal(3, GameManager.DeliveryItems.Value.Count(d => d.source_id == DeliveryItemSource.RaidAward || d.source_id == DeliveryItemSource.ClassAward));
+			// (each start's Initializer logs a test exception)
+			Assert.DoesNotContain("Exception:", log.Text.Replace("Exception: System.Exception: Test LogException", string.Empty));
+		}
+	}
+
+	/// <summary>
 	/// A user (at 20 of 50 action points) whom Ben's visit (10 points) awaits, planted on the server, at his home: its
 	/// friend-coming button opens the visit's dialog with Ben's record. Answers the user's data folder.
 	/// </summary>

@@ -65,7 +65,7 @@ public class MenuATests
 		input.selected = false;
 	}
 
-	private static void LogIn()
+	internal static void LogIn()
 	{
 		Assert.True(EngineLoop.RunUntil(() => ContentManager.IsExistInstance && ContentManager.NowContentId == "TitleContent", 30f));
 		EngineLoop.Run(2f);
