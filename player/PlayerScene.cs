@@ -557,7 +557,10 @@ internal static class PlayerScene
 	/// <summary>
 	/// The results that the home shows in its events: the raid's (RaidResultMenu), whose award list's scroll buttons each
 	/// show an arrow sprite; the class select (ClassSelect), whose drum picker reports its button to it (its parent is the
-	/// select) and whose check window's tween reports the end of its moves to it.
+	/// select) and whose check window's tween reports the end of its moves to it. The raid's, the level reset's (LvResetResult),
+	/// the class (ClassResult) and the term ranking (TermRankingResult) results: their window's tween reports its move in
+	/// to the result (OnTweenEnd) and its move out (the level reset's OnTweenEnd, the others' OnClosed); the window holds
+	/// the next button, a button message to the result (OnEventNextScene).
 	/// </summary>
 	private static void HomeResultPrefabs()
 	{
@@ -566,6 +569,21 @@ internal static class PlayerScene
 		foreach (string scroll in new[] { "buttonUp", "buttonDown" })
 		{
 			Child(((GameObject)Field(raidResult, scroll)).transform, "spriteArrow", Vector3.zero).AddComponent<UISprite>();
+		}
+		foreach (Component result in new Component[] { raidResult, Resources.Load<GameObject>(path + "HomeAdditionalContentLvResetResult").GetComponent<HomeAdditionalContentLvResetResult>().lvResetResultPrefab,
+			Resources.Load<GameObject>(path + "HomeAdditionalContentClassResult").GetComponent<HomeAdditionalContentClassResult>().classResultPrefab,
+			(Component)Field(Resources.Load<GameObject>(path + "HomeAdditionalContentTermRankingResult").GetComponent<HomeAdditionalContentTermRankingResult>(), "rankingResultPrefab") })
+		{
+			var window = (MenuTween)Field(result, "windowTween");
+			window.SetCallTarget(result.gameObject, "OnTweenEnd", result is LvResetResult ? "OnTweenEnd" : "OnClosed");
+			if (window.transform.Find("buttonNext") == null)
+			{
+				GameObject button = Child(window.transform, "buttonNext", Vector3.zero);
+				button.AddComponent<BoxCollider>();
+				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+				message.target = result.gameObject;
+				message.functionName = "OnEventNextScene";
+			}
 		}
 		ClassSelect select = Resources.Load<GameObject>(path + "HomeAdditionalContentClassSelect").GetComponent<HomeAdditionalContentClassSelect>().classSelectPrefab;
 		Set(select, "dramPickerParent", select.gameObject);

@@ -282,7 +282,13 @@ internal sealed class Server
 			{
 				return false;
 			}
-			this.users.Keep(record, (JsonObject)JsonNode.Parse(json), true);
+			var planted = (JsonObject)JsonNode.Parse(json);
+			// 植えたクラス (クラス判定) の前のクラスはクラス履歴 (user/get_user_class_history の class_history)
+			if (planted.ContainsKey("class_id") && record.TryGetValue("class_id", out JsonNode before))
+			{
+				record["class_history"] = before?.DeepClone();
+			}
+			this.users.Keep(record, planted, true);
 			return true;
 		}
 	}

@@ -244,8 +244,8 @@ public class MenuAHomeTests
 
 	/// <summary>
 	/// The results a start brings, planted on the server for a user past the tutorial: a lost raid's award (its event shows
-	/// the raid's result), a level reset's award (its result) and a class award (the class judgement's logo, then the class
-	/// result), one after another at the home, each closed as a user closes it; the awards' swords reach the present box.
+	/// the raid's result), a level reset's award (its result's two pages) and a class award (the class judgement's logo, then the class
+	/// result from the user's class before), one after another at the home, each turned and closed by its next button; the awards' swords reach the present box.
 	/// The next start brings none of them: only a won raid's award, planted since, which shows the raid's boss falling and goes home.
 	/// </summary>
 	[Fact]
@@ -264,15 +264,19 @@ public class MenuAHomeTests
 				PlayerScene.Load();
 				MenuATests.LogIn();
 			};
+			// the user's class before the class judgement, which the class result shows as his class history
+			server.Plant(GameManager.SessionId, "{\"class_id\":6}");
 			server.Plant(GameManager.SessionId, "{\"class_id\":12,\"class_awards\":[{" + sword + "}],\"raid_awards\":[{\"raid_id\":1080,\"is_win\":false," + sword + "}],"
 				+ "\"cour_reset_awards\":{\"class_id\":6,\"class_point\":65,\"level\":9,\"cp_reset_awards\":[],\"cp_reset_cps\":[],\"lv_reset_awards\":[],\"lv_reset_levels\":[]}}");
 			start();
 			foreach (string[] result in new[]
 			{
-				new[] { "labelTopTitle label=\"ベヒーモス討伐戦の結果\"", "panelRoot/raidResultPrefab", "OnClosed" },
-				new[] { "labelParam label=\"最終クラスポイント 65\"", "panelRoot/lvResetResultPrefab", "OnClosed" },
+				new[] { "labelTopTitle label=\"ベヒーモス討伐戦の結果\"", "buttonNext", "OnEventNextScene" },
+				new[] { "labelParam label=\"最終クラスポイント 65\"", "buttonNext", "OnEventNextScene" },
+				new[] { "labelParam label=\"最終レベル Lv9\"", "buttonNext", "OnEventNextScene" },
 				new[] { "classResultLogoPrefab", "panelRoot/classResultLogoPrefab", "OnButton", "OnButton", "OnButton" },
-				new[] { "itemName label=\"ブロードソード\"", "panelRoot/classResultPrefab", "OnClosed" },
+				new[] { "itemName label=\"ブロードソード\"", "buttonNext" },
+				new[] { "OldClass sprite=Class6", "buttonNext", "OnEventNextScene" },
 			})
 			{
 				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive(result[1]) != null && PlayerScene.Show().Contains(result[0]), 20f), PlayerScene.Show());

@@ -498,7 +498,9 @@ public class MenuBGuildTests
 			Assert.Contains("spriteSingleRank.num0 sprite=Silver2", shown);
 			Assert.Contains("spriteClassPoints.num1 sprite=Silver2", shown);
 			Assert.Contains("spriteClassPoints.num2 sprite=Silver1", shown);
-			Assert.True(PlayerScene.Tap("panelRoot/rankingResultPrefab", "OnClosed"));
+			// its next button closes it once the window is in
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("buttonNext", "OnEventNextScene"));
 			// the home's event ends with it
 			Assert.True(EngineLoop.RunUntil(() => !AdventureManager.IsPlaying, 10f));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<TermRankingResult>());
