@@ -560,7 +560,9 @@ internal static class PlayerScene
 	/// select) and whose check window's tween reports the end of its moves to it. The raid's, the level reset's (LvResetResult),
 	/// the class (ClassResult) and the term ranking (TermRankingResult) results: their window's tween reports its move in
 	/// to the result (OnTweenEnd) and its move out (the level reset's OnTweenEnd, the others' OnClosed); the window holds
-	/// the next button, a button message to the result (OnEventNextScene).
+	/// the next button, a button message to the result (OnEventNextScene). The class select's check window holds its yes
+	/// and no buttons (OnEventNextScene, OnEventBackScene); the class judgement's logo (ClassResultLogo) a button over the
+	/// whole screen, its mask, that moves it on (OnButton).
 	/// </summary>
 	private static void HomeResultPrefabs()
 	{
@@ -570,24 +572,29 @@ internal static class PlayerScene
 		{
 			Child(((GameObject)Field(raidResult, scroll)).transform, "spriteArrow", Vector3.zero).AddComponent<UISprite>();
 		}
+		ClassSelect select = Resources.Load<GameObject>(path + "HomeAdditionalContentClassSelect").GetComponent<HomeAdditionalContentClassSelect>().classSelectPrefab;
+		Set(select, "dramPickerParent", select.gameObject);
+		var check = (MenuTween)Field(select, "checkWindowTween");
+		check.SetCallTarget(select.gameObject, "OnTweenEnd", "OnTweenEnd");
+		ClassResultLogo logo = Resources.Load<GameObject>(path + "HomeAdditionalContentClassResultLogo").GetComponent<HomeAdditionalContentClassResultLogo>().classResultLogoPrefab;
+		var buttons = new List<(Transform, string, Component, string)> { (check.transform, "buttonYes", select, "OnEventNextScene"), (check.transform, "buttonNo", select, "OnEventBackScene"),
+			(((Component)Field(logo, "spriteMask")).transform, "buttonScreen", logo, "OnButton") };
 		foreach (Component result in new Component[] { raidResult, Resources.Load<GameObject>(path + "HomeAdditionalContentLvResetResult").GetComponent<HomeAdditionalContentLvResetResult>().lvResetResultPrefab,
 			Resources.Load<GameObject>(path + "HomeAdditionalContentClassResult").GetComponent<HomeAdditionalContentClassResult>().classResultPrefab,
 			(Component)Field(Resources.Load<GameObject>(path + "HomeAdditionalContentTermRankingResult").GetComponent<HomeAdditionalContentTermRankingResult>(), "rankingResultPrefab") })
 		{
 			var window = (MenuTween)Field(result, "windowTween");
 			window.SetCallTarget(result.gameObject, "OnTweenEnd", result is LvResetResult ? "OnTweenEnd" : "OnClosed");
-			if (window.transform.Find("buttonNext") == null)
-			{
-				GameObject button = Child(window.transform, "buttonNext", Vector3.zero);
-				button.AddComponent<BoxCollider>();
-				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-				message.target = result.gameObject;
-				message.functionName = "OnEventNextScene";
-			}
+			buttons.Add((window.transform, "buttonNext", result, "OnEventNextScene"));
 		}
-		ClassSelect select = Resources.Load<GameObject>(path + "HomeAdditionalContentClassSelect").GetComponent<HomeAdditionalContentClassSelect>().classSelectPrefab;
-		Set(select, "dramPickerParent", select.gameObject);
-		((MenuTween)Field(select, "checkWindowTween")).SetCallTarget(select.gameObject, "OnTweenEnd", "OnTweenEnd");
+		foreach (var (parent, name, target, handler) in buttons.Where(b => b.Item1.Find(b.Item2) == null))
+		{
+			GameObject button = Child(parent, name, Vector3.zero);
+			button.AddComponent<BoxCollider>();
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = target.gameObject;
+			message.functionName = handler;
+		}
 	}
 
 	/// <summary>

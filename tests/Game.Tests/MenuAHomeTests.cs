@@ -274,7 +274,7 @@ public class MenuAHomeTests
 				new[] { "labelTopTitle label=\"ベヒーモス討伐戦の結果\"", "buttonNext", "OnEventNextScene" },
 				new[] { "labelParam label=\"最終クラスポイント 65\"", "buttonNext", "OnEventNextScene" },
 				new[] { "labelParam label=\"最終レベル Lv9\"", "buttonNext", "OnEventNextScene" },
-				new[] { "classResultLogoPrefab", "panelRoot/classResultLogoPrefab", "OnButton", "OnButton", "OnButton" },
+				new[] { "classResultLogoPrefab", "panelRoot/classResultLogoPrefab/spriteMask/buttonScreen", "OnButton", "OnButton", "OnButton" },
 				new[] { "itemName label=\"ブロードソード\"", "buttonNext" },
 				new[] { "OldClass sprite=Class6", "buttonNext", "OnEventNextScene" },
 			})
