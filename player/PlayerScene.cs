@@ -85,6 +85,7 @@ internal static class PlayerScene
 		ItemSynthPrefab();
 		QuestListPrefab(QuestListAdditionalContent.PREFAB_NAME, typeof(QuestListAdditionalContent));
 		QuestListPrefab(QuestClearListAdditionalContent.PREFAB_NAME, typeof(QuestClearListAdditionalContent));
+		QuestDetailPrefab();
 		AllResultPrefab();
 		go.SetActive(true);
 		return go;
@@ -695,6 +696,21 @@ internal static class PlayerScene
 			tween.tweenGroup = end == "OnStartFadeOutEnd" ? 10 : 0;
 			tween.eventReceiver = end == null ? null : prefab;
 			tween.callWhenFinished = end;
+		}
+	}
+
+	/// <summary>
+	/// The quest detail dialog (QuestDetailDialog) of the quest board's list and of the serial page's collaboration quest
+	/// tabs: its back and report buttons report their click to the list or tab that shows it.
+	/// </summary>
+	private static void QuestDetailPrefab()
+	{
+		var serial = Resources.Load<GameObject>(SerialIdInputContent.PREFAB_NAME).GetComponent<SerialIdInputContent>();
+		foreach (object sub in new[] { Field(Resources.Load<GameObject>(QuestListAdditionalContent.PREFAB_NAME).GetComponent<QuestListAdditionalContent>(), "subList"), Field(serial, "subQuestOpen"), Field(serial, "subQuestReport") })
+		{
+			object dialog = Field(sub, "detailDialogPrefab");
+			((MenuButtonSetterSimple)Field(dialog, "buttonSetterCancelButton")).ClickFunc = "OnClickQuestDetailBackButton";
+			((MenuButtonSetterSimple)Field(dialog, "buttonSetterReportButton")).ClickFunc = "OnClickQuestDetailReceiveButton";
 		}
 	}
 

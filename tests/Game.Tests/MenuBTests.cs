@@ -231,7 +231,8 @@ public class MenuBTests
 	/// <summary>
 	/// Quests: the open space (the home's map button, the map's open space icon) and its side menu's quest list
 	/// open the quest board (QuestJournalContent), whose quest list (QuestListAdditionalContent) shows the board's quest;
-	/// its accept button: the server keeps the quest accepted, the list drops it and the title counts it.
+	/// its record opens its detail, whose back button returns to the list; its detail's accept button: the server keeps
+	/// the quest accepted, the list drops it and the title counts it.
 	/// </summary>
 	[Fact]
 	public void QuestBoardAcceptsAQuest()
@@ -239,11 +240,22 @@ public class MenuBTests
 		using (var server = new GameServerProcess())
 		{
 			OpenQuestBoard(server);
-			// the board's quest listed; its accept button: the server keeps it accepted, the list drops it, the title counts it
+			// the board's quest listed; its record opens its detail, whose back returns to the list
 			Func<GameObject> record = () => PlayerScene.FindActive("questListItemPrefab(Clone) 000");
+			Func<GameObject> detail = () => PlayerScene.FindActive("tweenDetailDialog/detailDialogPrefab");
 			Assert.True(EngineLoop.RunUntil(() => record() != null && PlayerScene.Show().Contains("labelTitle label=\"スライム退治\""), 10f));
 			EngineLoop.Run(2f);
-			Assert.True(PlayerScene.Tap("questListItemPrefab(Clone) 000", "OnClickButton"));
+			Assert.True(PlayerScene.Tap("questListItemPrefab(Clone) 000", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => detail() != null, 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("tweenDetailDialog/detailDialogPrefab/buttonSetterCancelButton", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => detail() == null, 10f));
+			EngineLoop.Run(2f);
+			// its detail's accept button: the server keeps it accepted, the list drops it, the title counts it
+			Assert.True(PlayerScene.Tap("questListItemPrefab(Clone) 000", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => detail() != null, 10f));
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("tweenDetailDialog/detailDialogPrefab/buttonSetterReportButton", "OnClick"));
 			Assert.True(EngineLoop.RunUntil(() => record() == null, 10f));
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelValueAmount1 label=\"1/10\""), 10f));
 			JsonObject quest = (JsonObject)Post(server, "user/get_user_full", GameManager.SessionId, "{}")["user_quests"][0];
