@@ -1,6 +1,6 @@
 // Part of the game server stand-in: the home menu's routes whose reply is worked out from the request, the
-// user's record and the master data: the serial code, the invitation, the login bonus, the present box, the home's
-// badges, a friend's visit. Each sets the reply fields it owns; Replies.Fill fills the rest.
+// user's record and the master data: the serial code, a collaboration's serial, the invitation, the login bonus, the
+// present box, the home's badges, a friend's visit. Each sets the reply fields it owns; Replies.Fill fills the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,6 +78,12 @@ internal sealed class HomeFeatures
 			return Program.RESULT_SUCCESS;
 		case "home/accept_visit":
 			return AcceptVisit(posted, record, reply);
+		case "collaboration/get_collabo_serials":
+			// the serials of the collaborations the user cleared (planted collaboration_serials)
+			reply["collaboration_serials"] = List(record, "collaboration_serials").DeepClone();
+			return Program.RESULT_SUCCESS;
+		case "collaboration/confirm_serial":
+			return ConfirmCollaborationSerial(posted, record, reply);
 		}
 		return Program.RESULT_SUCCESS;
 	}
@@ -110,6 +116,27 @@ internal sealed class HomeFeatures
 			delivered.Add(Deliver(record, int.Parse(row["item_id"]), "Compensation", campaign["name"], int.Parse(row["item_count"])));
 		}
 		reply["user_delivery_items"] = delivered;
+		return Program.RESULT_SUCCESS;
+	}
+
+	/// <summary>
+	/// A collaboration's serial seen: the planted serial of the asked collaboration, from then on not first (is_first 0),
+	/// so the serial page's new-serial badge goes; with none planted (not cleared) none (null: its detail shows no serial);
+	/// a collaboration that collaborations.csv does not hold: COLLABORATION_NOT_FOUND
+	/// </summary>
+	private int ConfirmCollaborationSerial(JsonObject posted, Dictionary<string, JsonNode> record, JsonObject reply)
+	{
+		int collaborationId = Int(posted, "collaboration_id");
+		if (!Rows("collaborations").Any(c => c["id"] == collaborationId.ToString()))
+		{
+			return Code("MessageResultCode", "COLLABORATION_NOT_FOUND");
+		}
+		JsonObject serial = List(record, "collaboration_serials").OfType<JsonObject>().FirstOrDefault(s => Int(s, "collaboration_id") == collaborationId);
+		reply["collaboration_serial"] = serial?.DeepClone();
+		if (serial != null)
+		{
+			serial["is_first"] = 0;
+		}
 		return Program.RESULT_SUCCESS;
 	}
 

@@ -421,6 +421,37 @@ public class MenuAHomeTests
 	}
 
 	/// <summary>
+	/// Collaborations (planted on the server: collaboration 1's quest cleared, its serial new): the serial page's quest-open
+	/// tab carries the new serial's badge; the collaboration's tap shows the planted serial and the badge goes, at the next
+	/// start too; the quest-report tab lists collaboration 2, whose quest has ended.
+	/// </summary>
+	[Fact]
+	public void PlantedCollaborationSerialShowsOnceNew()
+	{
+		using (var server = new GameServerProcess())
+		{
+			string folder = MenuATests.SignUp(server);
+			server.Plant(GameManager.SessionId, "{\"user_quests\":[{\"quest_id\":2,\"accept_status\":4,\"cleared_count\":1,\"order_npc_id\":0,\"requirement_count_1\":1,"
+				+ "\"requirement_count_2\":0,\"requirement_count_3\":0}],\"collaboration_serials\":[{\"collaboration_id\":1,\"serial\":\"COLLABO-0001\",\"is_first\":1}]}");
+			MenuATests.LogInAgain(folder, true);
+			Func<string> badge = () => PlayerScene.FindActive("Button (QuestOpen)").GetComponentsInChildren<UISprite>().Single(s => s.spriteName.StartsWith("BadgeDigit")).spriteName;
+			MenuATests.Open(typeof(SerialIdInputContent), new StringWriter());
+			Assert.Equal("BadgeDigit1", badge());
+			Assert.True(PlayerScene.Tap("Button (QuestOpen)", "OnRightMenuButtonQuestOpen"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("collaboListItemPrefab(Clone) 000") != null, 10f));
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("collaboListItemPrefab(Clone) 000", "OnClick"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCollaborationSerial label=\"COLLABO-0001\"") && badge() == "BadgeDigit0", 10f), PlayerScene.Show());
+
+			MenuATests.LogInAgain(folder, true);
+			MenuATests.Open(typeof(SerialIdInputContent), new StringWriter());
+			Assert.Equal("BadgeDigit0", badge());
+			Assert.True(PlayerScene.Tap("Button (QuestReport)", "OnRightMenuButtonQuestReport"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("collaboListItemPrefab(Clone) 001") != null, 10f), PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
 	/// Shop: symbols: a campaign's serial code puts 10 silver, gold and agito symbols (materials 72001, 72002, 72004) in
 	/// the present box; received, they pay each symbol shop's potion (5 each): the server stand-in takes them from the
 	/// user's symbols.
