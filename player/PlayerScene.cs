@@ -701,7 +701,8 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The quest detail dialog (QuestDetailDialog) of the quest board's list and of the serial page's collaboration quest
-	/// tabs: its back and report buttons report their click to the list or tab that shows it.
+	/// tabs: its back and report buttons report their click to the list or tab that shows it; the collaboration's serial
+	/// label is shown in its serial group, which only a cleared collaboration shows.
 	/// </summary>
 	private static void QuestDetailPrefab()
 	{
@@ -711,6 +712,7 @@ internal static class PlayerScene
 			object dialog = Field(sub, "detailDialogPrefab");
 			((MenuButtonSetterSimple)Field(dialog, "buttonSetterCancelButton")).ClickFunc = "OnClickQuestDetailBackButton";
 			((MenuButtonSetterSimple)Field(dialog, "buttonSetterReportButton")).ClickFunc = "OnClickQuestDetailReceiveButton";
+			((Component)Field(dialog, "labelCollaborationSerial")).transform.parent = ((GameObject)Field(dialog, "objectCollaborationSerial")).transform;
 		}
 	}
 
