@@ -534,4 +534,29 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => w.Url != null && w.Url.EndsWith("web/calendar/index.php")), 10f), PlayerScene.Show());
 		}
 	}
+
+	/// <summary>
+	/// The other menu's return button closes it back to the home, whose status window holds its gauge; the home's info
+	/// button then opens the server's news page, and nothing throws.
+	/// </summary>
+	[Fact]
+	public void OtherMenuReturnsToTheHome()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = new MenuATests.LogCapture())
+		{
+			MenuATests.LogInAgain(MenuATests.SignUp(server), true);
+			CloseDeviceWarning();
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
+			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") != null, 10f), PlayerScene.Show());
+			EngineLoop.Run(1f);
+			Assert.True(PlayerScene.Tap("mReturnButton", "OnReturn"));
+			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") == null && ContentManager.NowContent.ManagementControl, 10f), PlayerScene.Show());
+			Assert.True(PlayerScene.FindActive("statusWindow/MenuStatusUserDataGauge").activeInHierarchy, PlayerScene.Show());
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnInfo"));
+			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => w.Url != null && w.Url.EndsWith("web/news.php")), 10f), PlayerScene.Show());
+			Assert.DoesNotContain("NullReferenceException", log.Text);
+		}
+	}
 }

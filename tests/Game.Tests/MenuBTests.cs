@@ -764,14 +764,14 @@ public class MenuBTests
 		}
 	}
 
-	/// <summary>The item box (the home menu's item box button, then its items) lists the user's potions; one used (the 10% its dialog shows), one sold, the last used up; the box extended with a ticket; after the refusal's notice its back button leaves it.</summary>
+	/// <summary>The item box (the home menu's item box button, then its items) lists the user's potions; one used (the 10% its dialog shows), one sold, the last used up; the box extended with a ticket; after the refusal's notice its recipe page names a recipe's category and its back button leaves it.</summary>
 	[Fact]
 	public void ItemBoxUsesAndSells()
 	{
 		using (var server = new GameServerProcess())
 		{
 			StartAndOpen(server, typeof(ItemBoxContent), kept: "{\"gill\":0,\"action_point\":30,\"action_point_recovers_at\":4102444800,\"item_box_num\":290,\"user_consumable_item_stacks\":[{\"id\":1,\"item_id\":301,\"item_count\":3,\"use_limit_at\":null},"
-				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}]}", homeMenu: "OnItemBox");
+				+ "{\"id\":2,\"item_id\":911,\"item_count\":2,\"use_limit_at\":null}],\"user_item_synth_recipes\":[{\"id\":1,\"item_id\":80001,\"failed_count\":0,\"removed_at\":null}]}", homeMenu: "OnItemBox");
 			// the home opens the box on the equipment; the right menu's items
 			EngineLoop.Run(3f);
 			Assert.True(PlayerScene.Tap("Button (Item)", "OnRightMenuButtonItem"));
@@ -823,8 +823,11 @@ public class MenuBTests
 				EngineLoop.Run(3f);
 			}
 			Assert.Equal(300, (int)Post(server, "user/get_user", GameManager.SessionId, "{}")["user"]["item_box_num"]);
-			// the refusal's notice closed, the back button leaves the box
+			// the refusal's notice closed, the recipe page names the recipe's category, the back button leaves the box
 			Assert.True(PlayerScene.Tap("MenuSimpleDialog", "OnClickButton1"));
+			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
+			Assert.True(PlayerScene.Tap("Button (Recipe)", "OnRightMenuButtonRecipe"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelCategory label=\"レシピ\""), 10f), PlayerScene.Show());
 			Assert.True(EngineLoop.RunUntil(() => ((MenuContentBase)ContentManager.NowContent).IsControl(), 10f));
 			Assert.True(PlayerScene.Tap("RightMenu", "OnClickBack"));
 			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContentId == "HomeContent", 10f), ContentManager.NowContentId);
