@@ -347,7 +347,7 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The home menu prefab (HomeAdditionalContent): its skip button hidden, its fade player reports the fade's end to the menu (fadeEnd), the
-	/// home menu's menu button group its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
+	/// home menu's menu button group (a made part, with no other tween grown on it) its move's end to the home menu (EndMove); the other menu's button base, which the other menu copies and shows once a listed feature, is a hidden icon sprite with a collider,
 	/// a button message to the other menu and two scale tweens of itself, "ScaleIn" (to full size) and "ScaleOut" (to
 	/// nothing), each reporting its end to the other menu's EndMove with the button.
 	/// </summary>
@@ -360,7 +360,9 @@ internal static class PlayerScene
 		// the skip button shows only while the tutorial home waits
 		menu.mSkipButton.SetActive(false);
 		GameObject homeMenu = prefab.transform.Find("mHomeMenu").gameObject;
-		homeMenu.transform.Find("menuButtonGroup").GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
+		GameObject menuButtonGroup = homeMenu.transform.Find("menuButtonGroup").gameObject;
+		menuButtonGroup.GetComponent<TweenPosSprite>().SetEndTarget(homeMenu);
+		Set(menuButtonGroup, "isPlaceholder", false);
 
 		GameObject otherMenu = prefab.transform.Find("mOtherMenu").gameObject;
 		GameObject button = otherMenu.transform.Find("bottunBase").gameObject;

@@ -585,8 +585,16 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") == null && ContentManager.NowContent.ManagementControl, 10f), PlayerScene.Show());
 			Assert.True(PlayerScene.FindActive("statusWindow/MenuStatusUserDataGauge").activeInHierarchy, PlayerScene.Show());
 			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.FindActive("mHomeMenu/menuButtonGroup").activeInHierarchy, PlayerScene.Show());
 			Assert.True(PlayerScene.Tap("mHomeMenu", "OnInfo"));
 			Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => w.Url != null && w.Url.EndsWith("web/news.php")), 10f), PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("panelButtonClose", "ClickClose"));
+			EngineLoop.Run(3f);
+			// the home after the info's close: its menu button and its status window's gauge are back
+			Assert.True(PlayerScene.FindActive("mHomeMenu/menuButtonGroup").activeInHierarchy, PlayerScene.Show());
+			Assert.True(PlayerScene.FindActive("statusWindow/MenuStatusUserDataGauge").activeInHierarchy, PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("mHomeMenu", "OnMenu"));
+			Assert.True(EngineLoop.RunUntil(() => OtherMenuButton("IconProfile") != null, 10f), PlayerScene.Show());
 			Assert.DoesNotContain("NullReferenceException", log.Text);
 		}
 	}

@@ -701,6 +701,7 @@ internal sealed class HomeContentHomeMenu : MonoBehaviour
                         break;
                     }
                 }
+                mgr.menuPrev = HomeAdditionalContent.MENU.NONE;
             }
             mgr.mMaskCollider.enabled = false;
             isMoveFlag = false;
