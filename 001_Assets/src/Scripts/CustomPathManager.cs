@@ -571,7 +571,7 @@ namespace RAIN.Path
 			angDelta = MathUtils.WrapAngles(angDelta);
 			result = Mathf.Abs(angDelta.y) <= closeEnoughAngle;
 			if ((result == true) && (allow3DLook == true) &&
-			    (Mathf.Abs(angDelta.x) > closeEnoughAngle) && (Mathf.Abs(angDelta.z) > closeEnoughAngle))
+			    ((Mathf.Abs(angDelta.x) > closeEnoughAngle) || (Mathf.Abs(angDelta.z) > closeEnoughAngle)))
 			{
 			    // don't set it to true in this case, it's inconclusive result from dot products
                 result = false;

@@ -533,7 +533,7 @@ namespace RAIN.Path
 			
 			// if we can't handle 3d orientations, and one axis is out of 
 			// tolerance, then let's not stop just yet...
-			if (arrived && allow3DLook && (Mathf.Abs(eulerDelta.x) > closeEnoughAngle) && (Mathf.Abs(eulerDelta.z) > closeEnoughAngle))
+			if (arrived && allow3DLook && ((Mathf.Abs(eulerDelta.x) > closeEnoughAngle) || (Mathf.Abs(eulerDelta.z) > closeEnoughAngle)))
 			{
 			    arrived = false;
 			}
