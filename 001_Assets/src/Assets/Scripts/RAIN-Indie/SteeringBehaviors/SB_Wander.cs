@@ -70,7 +70,7 @@ namespace RAIN.Motion.Acceleration
             Vector3 slide_vect = new Vector3(-dir_vect.z, 0, dir_vect.x);
             
             dir_vect *= this._fd;
-            slide_vect *= (float) (-Math.Sin(this._slide)) * this._fr;
+            slide_vect *= (float) (-Math.Sin(this._slide * Mathf.Deg2Rad)) * this._fr;
 
             Steering steeringUpdate = new Steering();
 

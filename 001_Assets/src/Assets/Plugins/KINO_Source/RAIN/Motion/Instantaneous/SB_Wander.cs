@@ -47,7 +47,7 @@ namespace RAIN.Motion.Instantaneous
 			Vector3 targetPerp = new Vector3(-targetPosition.z, 0, targetPosition.x);		// Vector that is perpendicular.
 			
 			targetPosition = targetPosition * this._floatingDistance;
-			targetPerp = targetPerp * ((float) -Math.Sin(_currentPhi)) * _floatingRadius;
+			targetPerp = targetPerp * ((float) -Math.Sin(_currentPhi * Mathf.Deg2Rad)) * _floatingRadius;
 			
 			Steering s = new Steering();
 			
