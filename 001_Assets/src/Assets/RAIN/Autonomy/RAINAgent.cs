@@ -168,6 +168,12 @@ namespace RAIN.Core
             //Get the avatar controller
             avatarController = gameObject.GetComponent<AvatarController>();
 
+            //Default the avatar to this game object
+            if (avatar == null)
+            {
+                avatar = gameObject;
+            }
+
             //Create the agent core
             if (rainAgent == null)
             {
