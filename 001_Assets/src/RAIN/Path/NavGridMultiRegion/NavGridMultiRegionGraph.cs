@@ -156,7 +156,7 @@ namespace RAIN.Path
                 if (zPlusNode >= 0)
                 {
                     float opMult1a = 1f;
-                    if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult1a))
+                    if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zPlusNode), out opMult1a))
                     {
                         node.AddEdgeOut(new PathEdge(index, zPlusNode, region.ZTraversalCost * opMult1a));
                         node.AddEdgeIn(new PathEdge(zPlusNode, index, region.ZTraversalCost * opMult0));
@@ -164,7 +164,7 @@ namespace RAIN.Path
                         if (zPlusXMinusNode >= 0)
                         {
                             float opMult2 = 1f;
-                            if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult2))
+                            if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zPlusXMinusNode), out opMult2))
                             {
                                 node.AddEdgeOut(new PathEdge(index, zPlusXMinusNode, region.DiagonalTraversalCost * opMult2));
                                 node.AddEdgeIn(new PathEdge(zPlusXMinusNode, index, region.DiagonalTraversalCost * opMult0));
@@ -173,7 +173,7 @@ namespace RAIN.Path
                         if (zPlusXPlusNode >= 0)
                         {
                             float opMult2 = 1f;
-                            if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult2))
+                            if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zPlusXPlusNode), out opMult2))
                             {
                                 node.AddEdgeOut(new PathEdge(index, zPlusXPlusNode, region.DiagonalTraversalCost * opMult2));
                                 node.AddEdgeIn(new PathEdge(zPlusXPlusNode, index, region.DiagonalTraversalCost * opMult0));
@@ -185,7 +185,7 @@ namespace RAIN.Path
                 if (zMinusNode >= 0)
                 {
                     float opMult1a = 1f;
-                    if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult1a))
+                    if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zMinusNode), out opMult1a))
                     {
                         node.AddEdgeOut(new PathEdge(index, zMinusNode, region.ZTraversalCost * opMult1a));
                         node.AddEdgeIn(new PathEdge(zMinusNode, index, region.ZTraversalCost * opMult0));
@@ -193,7 +193,7 @@ namespace RAIN.Path
                         if (zMinusXMinusNode >= 0)
                         {
                             float opMult2 = 1f;
-                            if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult2))
+                            if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zMinusXMinusNode), out opMult2))
                             {
                                 node.AddEdgeOut(new PathEdge(index, zMinusXMinusNode, region.DiagonalTraversalCost * opMult2));
                                 node.AddEdgeIn(new PathEdge(zMinusXMinusNode, index, region.DiagonalTraversalCost * opMult0));
@@ -202,7 +202,7 @@ namespace RAIN.Path
                         if (zMinusXPlusNode >= 0)
                         {
                             float opMult2 = 1f;
-                            if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult2))
+                            if (modifiers.Count == 0 || ModifyForLocation(this.Localize(zMinusXPlusNode), out opMult2))
                             {
                                 node.AddEdgeOut(new PathEdge(index, zMinusXPlusNode, region.DiagonalTraversalCost * opMult2));
                                 node.AddEdgeIn(new PathEdge(zMinusXPlusNode, index, region.DiagonalTraversalCost * opMult0));
@@ -214,7 +214,7 @@ namespace RAIN.Path
                 if (xPlusNode >= 0)
                 {
                     float opMult1 = 1f;
-                    if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult1))
+                    if (modifiers.Count == 0 || ModifyForLocation(this.Localize(xPlusNode), out opMult1))
                     {
                         node.AddEdgeOut(new PathEdge(index, xPlusNode, region.XTraversalCost * opMult1));
                         node.AddEdgeIn(new PathEdge(xPlusNode, index, region.XTraversalCost * opMult0));
@@ -224,7 +224,7 @@ namespace RAIN.Path
                 if (xMinusNode >= 0)
                 {
                     float opMult1 = 1f;
-                    if (modifiers.Count == 0 || ModifyForLocation(referencePosition, out opMult1))
+                    if (modifiers.Count == 0 || ModifyForLocation(this.Localize(xMinusNode), out opMult1))
                     {
                         node.AddEdgeOut(new PathEdge(index, xMinusNode, region.XTraversalCost * opMult1));
                         node.AddEdgeIn(new PathEdge(xMinusNode, index, region.XTraversalCost * opMult0));
