@@ -413,6 +413,10 @@ namespace RAIN.Path
 		{
 			path = null;
 			
+			// check our initialization
+			
+			InitializeMovement(agent);
+			
 			// safe to continue, but if there are no targets there is nothing to do!
 			
 			if (moveTarget == null)
@@ -427,6 +431,11 @@ namespace RAIN.Path
 			
 			Vector3 moveTargetPosition = moveTargetKinematic.Position;
 			moveTarget.SaveLastPosition();
+			if (_pathGraph == null)
+			{
+				// no path graph, nothing to plan
+				return true;
+			}
 			bool pathfindingResult = GetPathToMoveTarget(agent, deltaTime, true, out path);
 			
 			if (pathfindingResult == true)
