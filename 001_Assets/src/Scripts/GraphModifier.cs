@@ -29,7 +29,7 @@ namespace RAIN.Path.Dynamic
 		{
 			if (gameObject.activeInHierarchy == false)
 			{
-				isActive = false;
+				return false;
 			}
 			if (isActive == false)
 			{
@@ -50,7 +50,7 @@ namespace RAIN.Path.Dynamic
 		{
 			if (gameObject.activeInHierarchy == false)
 			{
-				isActive = false;
+				return false;
 			}
 			if (isActive == false)
 			{
@@ -86,9 +86,9 @@ namespace RAIN.Path.Dynamic
 				}
 			}
 			bounds.Expand(new Vector3(
-				(bounds.extents.x * (scale.x - 1.0f)) + padding.x + padding.x, 
-				(bounds.extents.y * (scale.y - 1.0f)) + padding.y + padding.y,
-				(bounds.extents.z * (scale.z - 1.0f)) + padding.z + padding.z));
+				(bounds.size.x * (scale.x - 1.0f)) + padding.x + padding.x, 
+				(bounds.size.y * (scale.y - 1.0f)) + padding.y + padding.y,
+				(bounds.size.z * (scale.z - 1.0f)) + padding.z + padding.z));
 				
 			origin = this.transform.position;
 		}
