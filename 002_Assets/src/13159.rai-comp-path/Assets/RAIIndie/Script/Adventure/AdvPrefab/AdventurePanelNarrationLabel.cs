@@ -92,6 +92,8 @@ namespace RAI_IND {
                                 pos = tagClosePos;
                                 break;
                             default : // 通常char/Color処理
+                                addText = tempText.Substring(pos, tagClosePos - pos + 1);
+                                pos = tagClosePos;
                                 break;
                             }
                         } else {
