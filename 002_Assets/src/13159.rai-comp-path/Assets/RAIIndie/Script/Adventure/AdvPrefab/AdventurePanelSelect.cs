@@ -222,8 +222,8 @@ namespace RAI_IND {
 
                     //テキスト（ラベル）取得
                     var tempUILabel = obj.GetComponentInChildren<UILabel>();
-                    mSprite = obj.GetComponentInChildren<UISprite>();
-                    uiSprite.spriteName = "uiNoBase";
+                    var partSprite = obj.GetComponentInChildren<UISprite>();
+                    partSprite.spriteName = "uiNoBase";
                     var tempUISelectButton = obj.GetComponent<UIButtonMessage>();
                     //自身の自動設定オフ
                     ((UILabelSetter)tempUILabel.gameObject.GetComponent( typeof( UILabelSetter ) )).enabled = false;
@@ -266,8 +266,8 @@ namespace RAI_IND {
 
                     //テキスト（ラベル）取得
                     var tempUILabel = obj.GetComponentInChildren<UILabel>();
-                    mSprite = obj.GetComponentInChildren<UISprite>();
-                    uiSprite.spriteName = "uiNoBase";
+                    var partSprite = obj.GetComponentInChildren<UISprite>();
+                    partSprite.spriteName = "uiNoBase";
                     var tempUISelectButton = obj.GetComponent<UIButtonMessage>();
                     //自身の自動設定オフ
                     ((UILabelSetter)tempUILabel.gameObject.GetComponent( typeof( UILabelSetter ) )).enabled = false;
