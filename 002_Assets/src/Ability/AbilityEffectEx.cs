@@ -446,7 +446,7 @@ internal class AbilityEffectEx : AbilityEffect
                     Utility.Instantiate(effectTransform.gameObject, effectPrefab, Vector3.zero, Quaternion.identity);
                 }
 
-                hitOrMiss = Damage.DebuffHitOrMiss(ability, debuffType, user, target);
+                hitOrMiss = Damage.DebuffHitOrMiss(ability, debuffType, user, theTarget);
                 if (hitOrMiss)
                 {
                     DebuffOnTarget(debuffType, theTarget);
