@@ -127,8 +127,10 @@ internal class AbilityEffect_5400111 : AbilityEffectEx
             hitEffect = null;
         }
 
-        cameraData = Utility.Instantiate(mission.transform.parent.gameObject, cameraPrefab, mission.thePlayer.transform.position, Quaternion.identity);
-        cameraData.transform.position = new Vector3(0f, 0f, -25f);
+        if (cameraPrefab != null) {
+            cameraData = Utility.Instantiate(mission.transform.parent.gameObject, cameraPrefab, mission.thePlayer.transform.position, Quaternion.identity);
+            cameraData.transform.position = new Vector3(0f, 0f, -25f);
+        }
 
         SoundUtility.PlaySE("RAIDBOSS_BEHEMOTH_METEO_01");
 
