@@ -61,6 +61,7 @@ internal class AIFsmState_EvlatroPlayer_Talk : AIFsmState
 		//クエスト・アドベンチャー中はスキップ
 		if (QuestManager.IsInProgress || AdventureManager.IsPlaying)
 		{
+			step = Step.End;
 			return;
 		}
 		//イベント取得
