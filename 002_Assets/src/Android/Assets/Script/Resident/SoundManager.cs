@@ -359,10 +359,27 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 	//AudioClipの再生が終わったらAudioClipのポインタを解除する.
 	private void ClearNotPlayingClip(AudioSource[] sourceArray) {
 		foreach (AudioSource source in sourceArray) {
-			if (false == source.isPlaying) {
+			if (false == source.isPlaying && ! IsPausingSource(source)) {
 				source.clip = null;
 			}
 		}
+	}
+
+	// ポーズ中のAudioSourceか.
+	private bool IsPausingSource(AudioSource source) {
+		foreach (SEVoiceData data in this.sePlayingList.Values) {
+			if (data.audioSource == source && data.pausing) { return true; }
+		}
+		foreach (SEVoiceData data in this.voicePlayingList.Values) {
+			if (data.audioSource == source && data.pausing) { return true; }
+		}
+		foreach (SEVoiceData data in this.sePlayingDroppedList) {
+			if (data.audioSource == source && data.pausing) { return true; }
+		}
+		foreach (SEVoiceData data in this.voicePlayingDroppedList) {
+			if (data.audioSource == source && data.pausing) { return true; }
+		}
+		return false;
 	}
 
 	//オブジェクトにAudioListenerを配置する.(FireWorksからAudioListenerを移動しても音が鳴るように)
@@ -614,7 +631,10 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 		BGMData data = SoundManager.Instance.bgmDataList[label];
 
 		//再生中のBGMを停止しておく.
-		StopBGM(label, null);
+		if (SdSoundSystem_SoundCtrl_IsExist(data.soundID) != 0 ) {
+			SdSoundSystem_SoundCtrl_Stop(data.soundID, 0);
+		}
+		SoundManager.Instance.fadeBgmVolume = 1.0f;
 
 		//再生をＯＮにしたBGM.
 		//再利用処理.
@@ -844,6 +864,7 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 	// フェードさせるInternalなやつ.
 	private void FadeBGMVolume(float fadeVolumeRate, float duration, float delay, iTween.EaseType easeType, Action onComplete) {
 		if (SoundManager.Instance.GetBGMMute()) {
+			this.fadeBgmVolume = fadeVolumeRate;
 			if (onComplete!=null) {
 				onComplete();
 			}
@@ -1395,6 +1416,7 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 			AudioSource source = seData.audioSource;
 			if ((source != null)&&(true == source.isPlaying)) {
 				source.Pause();
+				seData.pausing = true;
 			}
 		}
 		LinkedList<SEVoiceData> droppedList = SoundManager.Instance.sePlayingDroppedList;
@@ -1404,6 +1426,7 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 			AudioSource source = seData.audioSource;
 			if ((source != null)&&(true == source.isPlaying)) {
 				source.Pause();
+				seData.pausing = true;
 			}
 			node = node.Next;
 		}
@@ -1424,6 +1447,7 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 			AudioSource source = seData.audioSource;
 			if ((source != null)&&(false == source.isPlaying)) {
 				source.Play();
+				seData.pausing = false;
 			}
 		}
 		LinkedList<SEVoiceData> droppedList = SoundManager.Instance.sePlayingDroppedList;
@@ -1433,6 +1457,7 @@ internal class SoundManager : SingletonMonoBehaviour< SoundManager > {
 			AudioSource source = seData.audioSource;
 			if ((source != null)&&(false == source.isPlaying)) {
 				source.Play();
+				seData.pausing = false;
 			}
 			node = node.Next;
 		}
