@@ -71,6 +71,7 @@ sealed class AdventureCommandShowEffect : AdventureCommandBase
 				this.panel.scanline.EffectOn();
 				return false;
 			case "noise": // ノイズ
+				this.state = EffectState.noise;
 				this.panel.noise.noiseOn = true;
 				return false;
 			case "magic": // 魔法エフェクト 
@@ -245,6 +246,9 @@ sealed class AdventureCommandShowEffect : AdventureCommandBase
 			break;
 		case EffectState.magicCircle:
 			this.magic.FadeOut();
+			AdventureManager.instance.gameObject.SendMessage("OnCompleteMessage");
+			break;
+		case EffectState.Blood:
 			AdventureManager.instance.gameObject.SendMessage("OnCompleteMessage");
 			break;
 		}
