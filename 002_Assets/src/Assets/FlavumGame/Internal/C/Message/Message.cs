@@ -174,6 +174,7 @@ internal abstract partial class Message : DataBasis
         try {
             if (! this.OnSendContent(ref __cachedUrl, ref __cachedDataRoot)) {
                 Debug.LogError("Message#Send not prepared");
+                Property_Finished = true;
                 return;
             }
         }
