@@ -64,7 +64,7 @@ internal sealed class TextFieldParser
 	/// <param name="text"></param>
 	private void SetSource(string text) {
 		text = Utility.EraseUtfBom(text);
-		source = text.Split(MARK_NEWLINE);
+		source = text.Replace("\r\n", "\n").Split(MARK_NEWLINE);
 		LineNumber = 0;
 		UpdateEndFlag();
 	}
@@ -236,6 +236,7 @@ internal sealed class TextFieldParser
 		StringBuilder buf = new StringBuilder();
 		int startIndex = index;
 		newLine = false;
+		bool delimited = false;
 		char c;
 		while(index < text.Length) {
 			if(continueLine) {
@@ -252,6 +253,7 @@ internal sealed class TextFieldParser
 						continueLine = false;
 						-- index;
 						if(CheckStartsWithArray(text, ref index, Delimiters)) {
+							delimited = true;
 							break;
 						}
 						throw new MalformedLineException("wrong end quotation. index=" + index + " line-text=[" + text + "]");
@@ -261,6 +263,7 @@ internal sealed class TextFieldParser
 				}
 			} else {
 				if(CheckStartsWithArray(text, ref index, Delimiters)) {
+					delimited = true;
 					break;
 				}
 				c = text[index ++];
@@ -274,7 +277,7 @@ internal sealed class TextFieldParser
 				}
 			}
 		}
-		newLine = (index >= text.Length);
+		newLine = !delimited && (index >= text.Length);
 		if(newLine) {
 			if(continueLine) {
 				buf.Append(MARK_NEWLINE);
