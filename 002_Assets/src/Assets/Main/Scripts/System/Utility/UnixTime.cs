@@ -130,7 +130,7 @@ sealed class UnixTimeForClient : UnixTime {
 	internal static TimeSpan BaseUtcOffset { get { return DateTimeOffset.Now.Offset; } }
 
 	protected sealed override TimeSpan GetBaseUtcOffset() {
-		return UnixTimeForServer.BaseUtcOffset;
+		return BaseUtcOffset;
 	}
 
 	public static explicit operator UnixTimeForClient(long src) {
