@@ -595,7 +595,7 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 	{
 		this.isPulldownEnable = false;
 		this.groupPulldown.SetActive(false);
-		if(this.isPullupEnable) {
+		if(!this.isPullupEnable) {
 			this.draggablePanel.disableDragIfFits = true;
 		}
 	}
@@ -620,7 +620,7 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 	{
 		this.isPullupEnable = false;
 		this.groupPullup.SetActive(false);
-		if(this.isPulldownEnable) {
+		if(!this.isPulldownEnable) {
 			this.draggablePanel.disableDragIfFits = true;
 		}
 	}
