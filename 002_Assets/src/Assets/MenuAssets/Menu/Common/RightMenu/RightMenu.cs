@@ -947,7 +947,7 @@ internal sealed class RightMenu : MonoBehaviour
 	internal IEnumerator OnClickGo()
 	{
 		MenuContentBase menuContent = MenuUtility.GetNowMenuContent();
-		if(!menuContent.IsControl())
+		if(menuContent != null && !menuContent.IsControl())
 		{
 			yield break;
 		}
@@ -964,7 +964,7 @@ internal sealed class RightMenu : MonoBehaviour
 	internal IEnumerator OnClickSubMenuMask(SimpleOnClickCall obj)
 	{
 		MenuContentBase menuContent = MenuUtility.GetNowMenuContent();
-		if(!menuContent.IsControl())
+		if(menuContent != null && !menuContent.IsControl())
 		{
 			yield break;
 		}
