@@ -621,13 +621,13 @@ internal class BattleParameterCharacter
 			specificEffectTargetEnemyAddTable = new Dictionary<int, int>();
 			foreach (int key2 in data.specificEnemyGroupData.targetEnemyAddTable.Keys)
 			{
-				int value = (int)((float)data.specificEnemyGroupData.targetEnemyAddTable[key2] * reinforceEquippableItemData.specific_factor);
+				int value = (int)((float)data.specificEnemyGroupData.targetEnemyAddTable[key2] * ((reinforceEquippableItemData == null) ? 1f : reinforceEquippableItemData.specific_factor));
 				specificEffectTargetEnemyAddTable.Add(key2, value);
 			}
 			specificEffectTargetRaidBossAddTable = new Dictionary<int, int>();
 			foreach (int key3 in data.specificEnemyGroupData.targetRaidBossAddTable.Keys)
 			{
-				int value2 = (int)((float)data.specificEnemyGroupData.targetRaidBossAddTable[key3] * reinforceEquippableItemData.specific_factor);
+				int value2 = (int)((float)data.specificEnemyGroupData.targetRaidBossAddTable[key3] * ((reinforceEquippableItemData == null) ? 1f : reinforceEquippableItemData.specific_factor));
 				specificEffectTargetRaidBossAddTable.Add(key3, value2);
 			}
 		}
