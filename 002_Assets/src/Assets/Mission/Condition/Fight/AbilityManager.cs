@@ -389,7 +389,7 @@ public class AbilityManager : MonoBehaviour
 			yield break;
 		}
 		BoxCollider collider = target.gameObject.GetComponent<BoxCollider>();
-		Vector3 pos = target.transform.position + target.transform.TransformPoint(Vector3.up * collider.center.y);
+		Vector3 pos = target.transform.TransformPoint(Vector3.up * collider.center.y);
 		pos = mainCamera.WorldToViewportPoint(pos);
 		pos = guiCamera.ViewportToWorldPoint(pos);
 		pos.z = -10f;
