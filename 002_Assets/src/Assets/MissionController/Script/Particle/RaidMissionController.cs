@@ -230,7 +230,7 @@ internal class RaidMissionController : MonoBehaviour
 						mission.thePlayer.targetEnemy.timeAfterLastAttack = 0f;
 					}
 				}
-				else if (!openingRaidBattleFlag)
+				else if (!openingRaidBattleFlag && mission.thePlayer.targetEnemy != null)
 				{
 					mission.thePlayer.targetEnemy.timeAfterLastAttack = mission.thePlayer.targetEnemy.attribute.GetAttackDelay();
 					openingRaidBattleFlag = true;
@@ -243,8 +243,14 @@ internal class RaidMissionController : MonoBehaviour
 			RaidMissionTimeoutMonitor timeoutMonitor = mission.GetComponent<RaidMissionTimeoutMonitor>();
 			if (timeoutMonitor.timeLeft <= 1f)
 			{
-				mission.thePlayer.timeAfterLastAttack = 0f;
-				mission.friendA.timeAfterLastAttack = 0f;
+				if (mission.thePlayer != null)
+				{
+					mission.thePlayer.timeAfterLastAttack = 0f;
+				}
+				if (mission.friendA != null)
+				{
+					mission.friendA.timeAfterLastAttack = 0f;
+				}
 			}
 		}
 		if (!mission.inBattle && !player_def_flag)
