@@ -192,6 +192,7 @@ internal sealed class ProfileAdditionalContent : AdditionalContentAdapterForNGUI
             this.jobLevel = userProfileData.job_level;
 			this.deckName = userProfileData.deck_name;
 			this.deckForce = userProfileData.deck_strength;
+			this.abilitySlotTypeList = new List<AbilitySlotType>();
 			foreach (var value in userProfileData.deck_slot_kinds) {
 				abilitySlotTypeList.Add(value);
 			}
@@ -211,6 +212,7 @@ internal sealed class ProfileAdditionalContent : AdditionalContentAdapterForNGUI
 			var tmpDeck = GameManager.Decks.GetListItemAtType(userData.deck_id);
 			this.deckName = tmpDeck.name;
 			this.deckForce = tmpDeck.strength;
+			this.abilitySlotTypeList = new List<AbilitySlotType>();
 			foreach (var value in tmpDeck.slots) {
 				this.abilitySlotTypeList.Add(value.kind);
 			}
@@ -815,7 +817,7 @@ internal sealed class ProfileAdditionalContent : AdditionalContentAdapterForNGUI
 	internal IEnumerator RunChangeSceneLooksChange() 
 	{
 		//　コンテンツの一時変更
-		this.menuContent.ProfileSetChangeContentLooksChangeContent();
+		yield return StartCoroutine(this.menuContent.ProfileSetChangeContentLooksChangeContent());
 
 		//　サブシーンの廃棄
         yield return StartCoroutine(this.RunChangeSubScene(SubScene.Max));
