@@ -47,6 +47,7 @@ public class MoveDirectlyToAbilityPos : RAIN.Action.Action {
 		attackMaxDistance = nextAbility.attackMaxDistance + targetSize;
 		attackMaxDistanceSqr = attackMaxDistance * attackMaxDistance;
 		
+		attackMinDistance = nextAbility.attackMinDistance;
 		if(attackMinDistance > 0.0f){
 			attackMinDistance += targetSize;
 		}
