@@ -31,6 +31,7 @@ public class MoveToTargetRaid : RAIN.Action.Action {
 		targetPos.y = thisPlayer.Position.y;
 		
 		moveSpeed = thisPlayer.attribute.GetMoveSpeed();
+		durationTime = 0f;
 		
 		return ActionResult.SUCCESS;
 	}
