@@ -402,7 +402,7 @@ class AIFsmState_MissionEnemy_BattleAttack_AbilityAttack : AIFsmState
 		base.Start ();
 		
 		Ability ability = enemy.abilityController.SelectAbility ();
-		if (ability == null) {
+		if (ability == null || enemy.targetPC == null) {
 			step = Step.End;
 		} else {
 			enemy.abilityController.abilityTarget = enemy.targetPC.attribute;
@@ -456,6 +456,7 @@ class AIFsmState_MissionEnemy_BattleAttack_AbilityAttack : AIFsmState
 			
 			attackMaxDistance = selectedAbility.attackMaxDistance + radiusSum;
 			attackMaxDistanceSqr = attackMaxDistance * attackMaxDistance;
+			attackMinDistance = selectedAbility.attackMinDistance;
 			if (attackMinDistance > 0) {
 				attackMinDistance += radiusSum;
 			}
