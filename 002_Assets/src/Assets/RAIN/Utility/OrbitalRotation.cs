@@ -12,6 +12,6 @@ public class OrbitalRotation : MonoBehaviour
 	
 	void Update() {
 		// 毎フレーム回転する
-		transform.localRotation *= Quaternion.AngleAxis(angularVelocity * Time.deltaTime, transform.up);
+		transform.localRotation *= Quaternion.AngleAxis(angularVelocity * Time.deltaTime, Vector3.up);
 	}
 }
