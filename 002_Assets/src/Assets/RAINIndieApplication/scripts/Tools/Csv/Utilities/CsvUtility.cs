@@ -331,7 +331,7 @@ internal static class CsvUtility
                     // EnumならUnderlyingTypeで変換する
                     var convertType = fieldType;
                     if (convertType.IsEnum) { convertType = Enum.GetUnderlyingType(convertType); }
-                    var value = Convert.ChangeType(source, convertType);
+                    var value = Convert.ChangeType(source, convertType, System.Globalization.CultureInfo.InvariantCulture);
                     if (fieldType.IsEnum && !value.Equals(0) && !Utility.IsEnumDefined(fieldType, value))
                     {
                         throw new Exception("fail enum value type=" + fieldType + " value=" + value);
