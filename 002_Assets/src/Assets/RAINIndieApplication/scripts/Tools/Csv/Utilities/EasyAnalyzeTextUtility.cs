@@ -75,7 +75,7 @@ internal static class EasyAnalyzeTextUtility
     public static List<List<string>> Analyze(string text, char separator, char? comment, bool isIgnoreEmptyLine, bool isUseTrim, bool isNeedProcessAlignedText = false)
     {
         // 文字列を行情報に分割して、それを一つ一つセパレータで分割していく
-        var lines = text.Split('\n');
+        var lines = text.Replace("\r\n", "\n").Split('\n');
         var commentString = comment.HasValue ? comment.Value.ToString() : null;
         var returnList = new List<List<string>>(lines.GetLength(0));
         foreach (var line in lines)
