@@ -153,9 +153,9 @@ internal class AbilityEffect_5400111 : AbilityEffectEx
         // フレンド１の攻撃終了待ち
         if (mission.friendA != null && 0 < mission.friendA.attribute.HP)
         {
-            while ((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) ||
+            while (0 < mission.friendA.attribute.HP && ((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) ||
                    (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking &&
-                    mission.friendA.state != PlayerCharacterOnMission.PlayerState.Neutral))
+                    mission.friendA.state != PlayerCharacterOnMission.PlayerState.Neutral)))
             {
                 yield return false;
             }
@@ -164,9 +164,9 @@ internal class AbilityEffect_5400111 : AbilityEffectEx
         // フレンド２の攻撃終了待ち
         if (mission.friendB != null && 0 < mission.friendB.attribute.HP)
         {
-            while ((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) ||
+            while (0 < mission.friendB.attribute.HP && ((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) ||
                    (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking &&
-                    mission.friendB.state != PlayerCharacterOnMission.PlayerState.Neutral))
+                    mission.friendB.state != PlayerCharacterOnMission.PlayerState.Neutral)))
             {
                 yield return false;
             }

@@ -159,14 +159,14 @@ internal class AbilityEffect_3000322:AbilityEffectEx
 	{
 		if((bool)mission.friendA&&(double)mission.friendA.attribute.HP>0.0)
 		{
-			while((!mission.friendA.isPlayingIdleAnimation()&&!mission.friendA.isPlayingConcentrationAnimation())||(mission.friendA.state!=PlayerCharacterOnMission.PlayerState.AutoAttacking&&mission.friendA.state!=default(PlayerCharacterOnMission.PlayerState)))
+			while((double)mission.friendA.attribute.HP>0.0&&((!mission.friendA.isPlayingIdleAnimation()&&!mission.friendA.isPlayingConcentrationAnimation())||(mission.friendA.state!=PlayerCharacterOnMission.PlayerState.AutoAttacking&&mission.friendA.state!=default(PlayerCharacterOnMission.PlayerState))))
 			{
 				yield return false;
 			}
 		}
 		if((bool)mission.friendB&&(double)mission.friendB.attribute.HP>0.0)
 		{
-			while((!mission.friendB.isPlayingIdleAnimation()&&!mission.friendB.isPlayingConcentrationAnimation())||(mission.friendB.state!=PlayerCharacterOnMission.PlayerState.AutoAttacking&&mission.friendB.state!=default(PlayerCharacterOnMission.PlayerState)))
+			while((double)mission.friendB.attribute.HP>0.0&&((!mission.friendB.isPlayingIdleAnimation()&&!mission.friendB.isPlayingConcentrationAnimation())||(mission.friendB.state!=PlayerCharacterOnMission.PlayerState.AutoAttacking&&mission.friendB.state!=default(PlayerCharacterOnMission.PlayerState))))
 			{
 				yield return false;
 			}

@@ -135,14 +135,14 @@ internal class AbilityEffect_3000471 : AbilityEffectEx
 	{
 		if (mission.friendA != null && mission.friendA.attribute.HP > 0f)
 		{
-			while ((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) || (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idle))
+			while (mission.friendA.attribute.HP > 0f && ((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) || (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idle)))
 			{
 				yield return false;
 			}
 		}
 		if (mission.friendB != null && mission.friendB.attribute.HP > 0f)
 		{
-			while ((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) || (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idle))
+			while (mission.friendB.attribute.HP > 0f && ((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) || (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idle)))
 			{
 				yield return false;
 			}

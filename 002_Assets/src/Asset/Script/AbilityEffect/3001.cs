@@ -597,7 +597,7 @@ class AbilityEffect_3001331 : AbilityEffectEx
     {
         if (mission.friendA != null && mission.friendA.attribute.HP > 0)
         {
-            while (((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) || (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.Concentration)))
+            while (mission.friendA.attribute.HP > 0 && (((!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()) || (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.Concentration))))
             {
                 yield return false;
             }
@@ -605,7 +605,7 @@ class AbilityEffect_3001331 : AbilityEffectEx
 
         if (mission.friendB != null && mission.friendB.attribute.HP > 0)
         {
-            while (((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) || (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.Concentration)))
+            while (mission.friendB.attribute.HP > 0 && (((!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()) || (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.Concentration))))
             {
                 yield return false;
             }

@@ -451,14 +451,14 @@ internal class AbilityEffect_3001490 : AbilityEffectEx
 	{
 		if (this.mission.friendA != null && this.mission.friendA.attribute.HP > 0f)
 		{
-			while ((!this.mission.friendA.isPlayingIdleAnimation() && !this.mission.friendA.isPlayingConcentrationAnimation()) || (this.mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && this.mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idle))
+			while (this.mission.friendA.attribute.HP > 0f && ((!this.mission.friendA.isPlayingIdleAnimation() && !this.mission.friendA.isPlayingConcentrationAnimation()) || (this.mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && this.mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idle)))
 			{
 				yield return false;
 			}
 		}
 		if (this.mission.friendB != null && this.mission.friendB.attribute.HP > 0f)
 		{
-			while ((!this.mission.friendB.isPlayingIdleAnimation() && !this.mission.friendB.isPlayingConcentrationAnimation()) || (this.mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && this.mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idle))
+			while (this.mission.friendB.attribute.HP > 0f && ((!this.mission.friendB.isPlayingIdleAnimation() && !this.mission.friendB.isPlayingConcentrationAnimation()) || (this.mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && this.mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idle)))
 			{
 				yield return false;
 			}

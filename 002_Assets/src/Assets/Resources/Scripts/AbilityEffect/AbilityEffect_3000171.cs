@@ -227,7 +227,7 @@ class AbilityEffect_3000171 : AbilityEffectEx
 
 		if (mission.friendA != null && mission.friendA.attribute.HP > 0.0f)
 		{
-			while (((!mission.friendA.isPlayingIdleAnimation()
+			while (mission.friendA.attribute.HP > 0.0f && ((!mission.friendA.isPlayingIdleAnimation()
 					&& !mission.friendA.isPlayingConcentrationAnimation())
 					|| (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking
 						&& mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idling)))
@@ -237,7 +237,7 @@ class AbilityEffect_3000171 : AbilityEffectEx
 		}
 		if (mission.friendB != null && mission.friendB.attribute.HP > 0.0f)
 		{
-			while (((!mission.friendB.isPlayingIdleAnimation()
+			while (mission.friendB.attribute.HP > 0.0f && ((!mission.friendB.isPlayingIdleAnimation()
 					&& !mission.friendB.isPlayingConcentrationAnimation())
 					|| (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking
 						&& mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idling)))

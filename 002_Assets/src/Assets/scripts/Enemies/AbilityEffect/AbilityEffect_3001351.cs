@@ -152,18 +152,18 @@ class AbilityEffect_3001351 : AbilityEffectEx
 		// 味方がいれば攻撃モーションを終えるまで動かさない。
 		if (mission.friendA != null && 0 < mission.friendA.attribute.HP)
 		{
-			while (!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()
+			while (0 < mission.friendA.attribute.HP && (!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation()
 				   || (mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking &&
-				   mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idling))
+				   mission.friendA.state != PlayerCharacterOnMission.PlayerState.Idling)))
 			{
 				yield return false;
 			}
 		}
 		if (mission.friendB != null && 0 < mission.friendB.attribute.HP)
 		{
-			while (!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()
+			while (0 < mission.friendB.attribute.HP && (!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation()
 				   || (mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking &&
-				   mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idling))
+				   mission.friendB.state != PlayerCharacterOnMission.PlayerState.Idling)))
 			{
 				yield return false;
 			}

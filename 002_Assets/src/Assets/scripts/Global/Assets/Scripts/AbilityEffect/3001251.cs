@@ -572,16 +572,16 @@ internal class AbilityEffect_3001251 : AbilityEffectEx
 	{
 		if (mission.friendA != null && mission.friendA.attribute.HP > 0)
 		{
-			while (!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation() ||
-					mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.SpecialAttacking)
+			while (mission.friendA.attribute.HP > 0 && (!mission.friendA.isPlayingIdleAnimation() && !mission.friendA.isPlayingConcentrationAnimation() ||
+					mission.friendA.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendA.state != PlayerCharacterOnMission.PlayerState.SpecialAttacking))
 			{
 				yield return false;
 			}
 		}
 		if (mission.friendB != null && mission.friendB.attribute.HP > 0)
 		{
-			while (!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation() ||
-					mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.SpecialAttacking)
+			while (mission.friendB.attribute.HP > 0 && (!mission.friendB.isPlayingIdleAnimation() && !mission.friendB.isPlayingConcentrationAnimation() ||
+					mission.friendB.state != PlayerCharacterOnMission.PlayerState.AutoAttacking && mission.friendB.state != PlayerCharacterOnMission.PlayerState.SpecialAttacking))
 			{
 				yield return false;
 			}
