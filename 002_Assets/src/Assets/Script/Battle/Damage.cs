@@ -3476,8 +3476,10 @@ internal class Damage : MonoBehaviour
 		number_parent.GetComponent<DamageNumberParent>().SetCombatCharacterData(chara);
 		damageParentList.Add(number_parent);
 		{
-			for (int nIndex=0; nIndex<damageParentList.Count; ++nIndex) {
-				damageParentList.Remove(null);
+			for (int nIndex=damageParentList.Count - 1; nIndex>=0; --nIndex) {
+				if ((damageParentList[nIndex] as GameObject) == null) {
+					damageParentList.RemoveAt(nIndex);
+				}
 			}
 		}
 
