@@ -382,25 +382,25 @@ public sealed class EvlatroSideMenu : MonoBehaviour
                 break;
             case ButtonID.Mission:
                 {
-                    content.NextContentId = typeof(MissionSelectContent).Name;
+                    if (content != null) content.NextContentId = typeof(MissionSelectContent).Name;
                     ContentManager.ReqChangeContentFromClass(typeof(MissionSelectContent), null, null);
                     break;
                 }
             case ButtonID.NPCList:
                 {
-                    content.NextContentId = typeof(NPCListContent).Name;
+                    if (content != null) content.NextContentId = typeof(NPCListContent).Name;
                     ContentManager.ReqChangeContentFromClass(typeof(NPCListContent), null, null);
                     break;
                 }
             case ButtonID.QuestJournal:
                 {
-                    content.NextContentId = typeof(QuestJournalContent).Name;
+                    if (content != null) content.NextContentId = typeof(QuestJournalContent).Name;
                     ContentManager.ReqChangeContentFromClass(typeof(QuestJournalContent), null, null);
                     break;
                 }
             case ButtonID.Return:
                 {
-                    content.NextContentId = typeof(HomeContent).Name;
+                    if (content != null) content.NextContentId = typeof(HomeContent).Name;
                     ContentManager.ReqChangeContentFromClass(typeof(HomeContent), null, null);
                     break;
                 }
@@ -480,7 +480,7 @@ public sealed class EvlatroSideMenu : MonoBehaviour
 
         if (blBackHome)
         {
-			content.player.joystic.isCameraControll = false;
+			if (content != null) content.player.joystic.isCameraControll = false;
             state = nextState;
             MoveOut();
             menu.joystic.FadeOut();
