@@ -74,6 +74,7 @@ internal sealed class AdventureManager : MonoBehaviour
 	{
 		instance.eventData = new EventResultData(scenarioID, null);
 		instance.completeDelegater = complete;
+		instance.lastFadeOutDelegater = null;
 		instance.eventCommon = EventDatabase.Get(scenarioID);
 		instance.StartCoroutine( instance.StartEvent(instance.eventCommon) );
 	}
@@ -549,6 +550,7 @@ internal sealed class AdventureManager : MonoBehaviour
 			var command = mScript.GetCommand();
 			while(!RunCommand())
 			{	// コマンド実行
+				command = mScript.GetCommand();
 				if(commandList[command].NextScript(mScript))
 				{
 					break;
