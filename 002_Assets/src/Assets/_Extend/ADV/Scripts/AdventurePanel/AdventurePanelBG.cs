@@ -168,7 +168,7 @@ public sealed class AdventurePanelBG : MonoBehaviour
                     break;
             }
     
-            mUITexture.transform.localScale *= parent.uiRoot.ResolutionCorrespondenceRate;
+            mUITexture.transform.localScale = Vector3.one * parent.uiRoot.ResolutionCorrespondenceRate;
             isEnable = true;
         }
         else
