@@ -25,8 +25,8 @@ public sealed class AdventurePanelChapter : MonoBehaviour
     void Start()
     {
         chapterNum.alpha = 0;
-        chapterTitleJp.alpha = 0;
-        chapterTitleEn.alpha = 0;
+        if (chapterTitleJp != null) chapterTitleJp.alpha = 0;
+        if (chapterTitleEn != null) chapterTitleEn.alpha = 0;
 
         TitleStart();
 
@@ -84,8 +84,8 @@ public sealed class AdventurePanelChapter : MonoBehaviour
         fadeOutTime = 0f;
         fadeInDelta = 1 / fadeInTime;
         chapterNum.alpha = 0;
-        chapterTitleJp.alpha = 0;
-        chapterTitleEn.alpha = 0;
+        if (chapterTitleJp != null) chapterTitleJp.alpha = 0;
+        if (chapterTitleEn != null) chapterTitleEn.alpha = 0;
         isStart = true;
         this.advPanel = advPanel;
 
@@ -109,8 +109,8 @@ public sealed class AdventurePanelChapter : MonoBehaviour
         }
 
         iTween.Stop(chapterNum.gameObject);
-        iTween.Stop(chapterTitleJp.gameObject);
-        iTween.Stop(chapterTitleEn.gameObject);
+        if (chapterTitleJp != null) iTween.Stop(chapterTitleJp.gameObject);
+        if (chapterTitleEn != null) iTween.Stop(chapterTitleEn.gameObject);
 
 
         DestroyImmediate(buttonDelegater.gameObject);
