@@ -144,7 +144,7 @@ internal sealed class MessageCampaignActivateSerial : MenuMessageBase
 	/// </summary>
 	internal static void ClearResultCode()
 	{
-		NetResultCode = MessageResultCode.Success;
+		NetResultCode = MessageResultCode.SUCCESS;
 	}
 
 	/// <summary>
