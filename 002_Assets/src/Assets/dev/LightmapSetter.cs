@@ -197,7 +197,11 @@ public class LightmapSetter : MonoBehaviour
 	/// </summary>
 	private IEnumerator CreateLightmapDatas()
 	{
-		var count = lightmapPaths.Length;
+		var count = LightmapPaths.Length;
+		if (lightmaps == null || lightmaps.Length < count)
+		{
+			lightmaps = new LightmapData[count];
+		}
 		for (var i = 0; i < count; ++i)
 		{
 			var farTexturePath  = (lightmapPaths[i].farTexturePath  is string) ? lightmapPaths[i].farTexturePath  : null;
