@@ -442,6 +442,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 				if (!keyMessage.IsSuccess)
 				{
 					success = false;
+					finishedCallback(success);
 					yield break;
 				}
 				SuccessionKey = keyMessage.getSuccessionKey();
@@ -459,6 +460,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 			if (isCancel)
 			{
 				success = false;
+				finishedCallback(success);
 				yield break;
 			}
 
@@ -484,6 +486,7 @@ internal sealed partial class GameManager : SingletonMonoBehaviour<GameManager>
 			{
 				Debug.LogError("##### ANOTHER-LOGIN fail");
 				success = false;
+				finishedCallback(success);
 				yield break;
 			}
 
