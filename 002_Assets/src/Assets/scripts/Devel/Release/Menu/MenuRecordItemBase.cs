@@ -851,7 +851,7 @@ internal class MenuRecordItemBase : MenuRecordBase
 		// アイテム名の設定
 		if (labelName != null)
 		{
-			string name = itemData.name;
+			string name = (itemData != null) ? itemData.name : string.Empty;
 
 			// アイテム名取得
 			if (IsOwned)
