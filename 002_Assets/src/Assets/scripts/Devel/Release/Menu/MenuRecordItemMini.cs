@@ -109,7 +109,7 @@ internal sealed class MenuRecordItemMini : MenuRecordItemBase
 		labelDescription.text = GetDescription();
 
 		// 購入ボタンの初期化.
-		MenuButtonSetterSimple setter = gameObject.GetComponent<MenuButtonSetterSimple>();
+		MenuButtonSetterSimple setter = buttonBuy;
 		setter.Init();
 
 		// 所持数
