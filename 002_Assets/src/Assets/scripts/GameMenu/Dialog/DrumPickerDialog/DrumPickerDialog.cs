@@ -272,7 +272,7 @@ internal sealed class DrumPickerDialog : MonoBehaviour , IMenuDisp
 
 		gameObject.SetActive(true);
 
-		for (uint i = 0; i + 1 < (uint)LayoutType.MAX; i++)
+		for (uint i = 0; i < (uint)LayoutType.MAX; i++)
 		{
 			layouyObject[i].tweenWindow.gameObject.SetActive(((uint)layoutType == i) );
 		}
