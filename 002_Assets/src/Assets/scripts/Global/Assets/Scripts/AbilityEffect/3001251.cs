@@ -560,7 +560,7 @@ internal class AbilityEffect_3001251 : AbilityEffectEx
 
 		foreach (EmblemEffectData emblem in this.emblemEffectList)
 		{
-			if (emblem != null && !emblem.IsEnd())
+			while (emblem != null && !emblem.IsEnd())
 			{
 				yield return false;
 			}
