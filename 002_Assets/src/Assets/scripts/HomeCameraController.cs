@@ -259,7 +259,7 @@ public sealed class HomeCameraController : MonoBehaviour {
 		resetDelta.easeType		= resetRotate.easeType;
 		resetDelta.time			= resetRotate.time;
 		resetDelta._from		= delta;
-		resetDelta._to			= new Vector2( ret.y - cpos.y, ret.x - cpos.x );
+		resetDelta._to			= Vector2.zero;
 		resetDelta.StartITween();
 	}
 
