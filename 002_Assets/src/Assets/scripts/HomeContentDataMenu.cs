@@ -13,6 +13,7 @@ internal class HomeContentDataMenu : MonoBehaviour {
 	// TweenPos complete management
 	private int tweenCount;
 	private bool dispIn;
+	private LayerMask savedMask;
 
 	internal void Start () {
 		mgr = NGUITools.FindInParents<HomeAdditionalContent>( transform.parent.gameObject );
@@ -34,12 +35,14 @@ internal class HomeContentDataMenu : MonoBehaviour {
 		foreach( var v in buttons ) {
 			v.OnMove( dispIn, 0f );
 		}
+		if( uiCamera.eventReceiverMask.value != 0 ) savedMask = uiCamera.eventReceiverMask;
 		uiCamera.eventReceiverMask = new LayerMask{ value = 0 };
 	}
 
 	private void EndMove( GameObject obj ) {
 		if( ++tweenCount < buttons.Length ) return;
 		
+		uiCamera.eventReceiverMask = savedMask;
 		uiCamera.enabled = true;
 		if( !dispIn ) {
 			mgr.ChangeMenu( HomeAdditionalContent.MENU.OTHER );
