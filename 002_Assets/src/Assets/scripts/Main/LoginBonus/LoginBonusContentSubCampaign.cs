@@ -18,6 +18,11 @@ internal class LoginBonusContentSubCampaign : MenuContentSubBase
 		yield return StartCoroutine(rollBook.RunInit());
 	}
 
+	internal override IEnumerator RunEnd()
+	{
+		yield return StartCoroutine(RunEnd(false));
+	}
+
 	internal IEnumerator RunEnd(bool isDispOut)
 	{
 		yield return StartCoroutine(base.RunEnd());
