@@ -23,6 +23,11 @@ internal class LoginBonusContentSubRollBook : MenuContentSubBase
 	///********************************************/
 	// end
 	///********************************************/
+	internal override IEnumerator RunEnd()
+	{
+		yield return StartCoroutine(RunEnd(false));
+	}
+
 	internal IEnumerator RunEnd(bool isDispOut)
 	{
 		yield return StartCoroutine(base.RunEnd());
