@@ -191,7 +191,10 @@ internal sealed class HomeAdditionalContentFriendBonus : AdditionalContentAdapte
 		this.spriteListMask.enabled = true;
 		this.spriteListMask.height = 101 * cnt - 5 + 20;
 		int index = ((cnt != 1) ? 1 : 0);
-		this.spriteListMask.transform.localPosition = new Vector3(this.spriteListMask.transform.localPosition.x, this.recordDetailList.GetList()[index].transform.localPosition.y + ((cnt % 2 != 0) ? 0f : 50.5f), this.spriteListMask.transform.localPosition.z);
+		if (cnt > 0)
+		{
+			this.spriteListMask.transform.localPosition = new Vector3(this.spriteListMask.transform.localPosition.x, this.recordDetailList.GetList()[index].transform.localPosition.y + ((cnt % 2 != 0) ? 0f : 50.5f), this.spriteListMask.transform.localPosition.z);
+		}
 		this.ReqDispIn();
 		while (!this.IsDispInEnd())
 		{
