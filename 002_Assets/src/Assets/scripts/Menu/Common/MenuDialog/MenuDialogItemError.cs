@@ -393,7 +393,7 @@ _Log.W("MenuDialogItemError.Run() S");
 		menuContent.RetControl();
 
 		delegateResult(dialog.status);
-		MenuUtility.Destroy(dialog.gameObject);
+		if (dialog != null) { MenuUtility.Destroy(dialog.gameObject); }
 		dialog	= null;
 _Log.W("MenuDialogItemError.Run() E");
 	}
