@@ -252,7 +252,7 @@ internal sealed class GachaRecordGacha : MonoBehaviour
 			priceChanged = false;
 			float cur_x = SetPriceSprite(GachaPriceCategory.Ticket, price, 0, true, 1, false);
 			MenuUtility.SetLocalPositionX(groupPrice, -cur_x / 2f);
-			SetButtonEnable(possibleCount > 0, groupEventButton);
+			SetButtonEnable(possibleCount > 0, groupCrystalTicketButton);
 		}
 		else if (gachaData.price_category == GachaPriceCategory.FriendPoint)
 		{
