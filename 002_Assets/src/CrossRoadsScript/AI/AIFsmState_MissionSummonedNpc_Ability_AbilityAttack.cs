@@ -146,6 +146,7 @@ internal class AIFsmState_MissionSummonedNpc_Ability_AbilityAttack : AIFsmState
 				}
 				this.attackMaxDistance = ability.attackMaxDistance + charaRadius;
 				this.attackMaxDistanceSqr = this.attackMaxDistance * this.attackMaxDistance;
+				this.attackMinDistance = ability.attackMinDistance;
 				if( this.attackMinDistance > 0.0f ) {
 					this.attackMinDistance += charaRadius;
 				}

@@ -349,6 +349,7 @@ class AIFsmState_MissionPlayer_BattleAttack_AbilityAttack : AIFsmState
 
                 attackMaxDistance = ability.attackMaxDistance + radius;
                 attackMaxDistanceSqr = attackMaxDistance * attackMaxDistance;
+                attackMinDistance = ability.attackMinDistance;
                 if (attackMinDistance > 0f)
                 {
                     attackMinDistance += radius;
