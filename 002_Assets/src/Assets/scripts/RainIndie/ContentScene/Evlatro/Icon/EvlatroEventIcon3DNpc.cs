@@ -58,7 +58,7 @@ public sealed class EvlatroEventIcon3D_Npc : EvlatroEventIcon3D {
 
 		//通常処理
 		child = gameObject.transform.FindChild("Panel").gameObject;
-		childOrgPos = child.transform.position;
+		childOrgPos = child.transform.localPosition;
 
 		if(iconSprite != null) {
 			var iconSpriteName = iconSpriteNameList.Find( (obj) => {return obj.iconId == iconId;} );
