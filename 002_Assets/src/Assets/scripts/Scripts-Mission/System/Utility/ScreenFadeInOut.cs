@@ -11,7 +11,7 @@ public class ScreenFadeInOut : MonoBehaviour
 	public float fadeOutTime = 1.0f;
 
 	public Color fadeInColor = new Color(0, 0, 0, 0);
-	public Color fadeOutColor = new Color(0, 0, 0, 255);
+	public Color fadeOutColor = new Color(0, 0, 0, 1);
 	public Color fadeInColorWhite = new Color(255, 255, 255, 0.0f);
 	public Color fadeOutColorWhite = new Color(1, 1, 1, 1);
 
