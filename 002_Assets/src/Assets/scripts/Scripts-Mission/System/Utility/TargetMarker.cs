@@ -17,6 +17,8 @@ class TargetMarker : MonoBehaviour
 	void Update()
 	{
 		target = mission.thePlayer.targetEnemy;
+		if (target == null)
+			return;
 		pos = target.gameObject.transform.position;
 		pos += Vector3.up * 1.35f;
 		pos = mission.mainCamera.WorldToViewportPoint(pos);
