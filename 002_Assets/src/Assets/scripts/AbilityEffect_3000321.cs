@@ -118,6 +118,7 @@ internal class AbilityEffect_3000321:AbilityEffectEx
 				yield return StartCoroutine(WaitForSecondsAndBoundByPauseAndAbility(0.2f));
 			}
 		}
+		rootTransform.position-=Vector3.back*1f;
 		yield return StartCoroutine(WaitForSecondsAndBoundByPause(0.4f));
 		enemyController.status=AbilityController.AbilityStatus.Resulted;
 		BreakingSightManager.Instance.DestroyAllBreakingSight();

@@ -93,6 +93,7 @@ class AbilityEffect_3000331 : AbilityEffectEx
 
 		// 五角形エフェクト生成座標のセット=======================================
 		// 中央
+		Vector3 effect_origin = effect_transform.position;
 		effect_transform.position -= thisEnemy.transform.position;
 		effect_transform.position += Vector3.back * 0.5f;
 		if (rushiEffectPrefab != null)
@@ -127,6 +128,8 @@ class AbilityEffect_3000331 : AbilityEffectEx
 		{
 			rushiEffect[4] = Utility.Instantiate(enemyController.thisEnemy.gameObject, rushiEffectPrefab, effect_transform.position, Quaternion.identity);
 		}
+
+		effect_transform.position = effect_origin;
 
 		// 下準備
 		yield return StartCoroutine(WaitForSecondsAndBoundByPause(0.1f));
