@@ -21,7 +21,7 @@ sealed class RankingPeriodList : MonoBehaviour
 		{
 			var remainingTime = endAt - date;
 			
-			end_add_text = MenuUtility.GetText("C_MENU_RANKING_CLASSAFTER", remainingTime.Hours, remainingTime.Minutes);
+			end_add_text = MenuUtility.GetText("C_MENU_RANKING_CLASSAFTER", (int)remainingTime.TotalHours, remainingTime.Minutes);
 			
 		}
 		
