@@ -197,7 +197,7 @@ internal sealed class AdventureCommandAdditionalContent : AdventureCommandBase
 			Debug.LogError(string.Empty
 				+ "AdventureCommandAdditionalContent.RunCommand : 同一命令によるインスタンスの多重登録は現在想定していません...プログラムの修正が必要");
 		}
-		this.additionalContentNoWaitDictionary.Add(name, instance);
+		this.additionalContentNoWaitDictionary[name] = instance;
 		
 		yield return adventurePanel.StartCoroutine(instance.StartMenu());
 			
