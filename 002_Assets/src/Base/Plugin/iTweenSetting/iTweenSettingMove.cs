@@ -393,7 +393,14 @@ public sealed class iTweenSettingMove : iTweenSettingBase_Callback, IiTweenSetti
 		{
 			case POS_OR_PATH.POS:
 			{
-				hash ["position"] = posTransform;
+				if(VECTOR3_OR_TRANSFORM.VECTOR3 == useType)
+				{
+					hash["position"] = pos;
+				}
+				else
+				{
+					hash ["position"] = posTransform;
+				}
 				hash.Remove("path");
 			}
 			break;
@@ -427,7 +434,7 @@ public sealed class iTweenSettingMove : iTweenSettingBase_Callback, IiTweenSetti
 
 		iTween.MoveUpdate(tweenObj , hash);
 
-		if(0 != stopTime)
+		if(0 != stopTime && !IsInvoking("Stop"))
 		{
 			Invoke("Stop" , stopTime);
 		}
@@ -448,6 +455,7 @@ public sealed class iTweenSettingMove : iTweenSettingBase_Callback, IiTweenSetti
 			break;
 			case FUNC_TYPE.MoveUpdate:
 			{
+				CancelInvoke("Stop");
 				isUpdate = true;
 				updateTargetObj = tweenTarget;
 			}
