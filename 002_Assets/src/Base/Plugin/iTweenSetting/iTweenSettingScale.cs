@@ -66,7 +66,7 @@ public sealed class iTweenSettingScale : iTweenSettingBase_Callback
 			}
 			break;
 		}
-		hash["scale"] = scale;
+		if(VECTOR3_OR_TRANSFORM.VECTOR3 == useType) hash["scale"] = scale;
 		switch(timeOrSpeed)
 		{
 			case TIME_OR_SPEED.TIME:
