@@ -144,6 +144,7 @@ public sealed class iTweenSettingShake : iTweenSettingBase_Callback
 			return;
 		}
 
+		posBackup = isLocal ? tweenObj.transform.localPosition : tweenObj.transform.position;
 		isUpdate = true;
 	}
 	public void ShakePositionLoop()
