@@ -97,7 +97,7 @@ internal class AIFsmState_RaidPlayer_BattleAttack_AbilityAttack : AIFsmState
 		}
 
 		// ターゲットチェック
-		if (step >= Step.AbilityChainStartWait && character.targetEnemy == null) {
+		if (step >= Step.AbilityChainStartWait && step < Step.ChainEnd && character.targetEnemy == null) {
 			step = Step.ChainEnd;
 		}
 
@@ -341,7 +341,9 @@ internal class AIFsmState_RaidPlayer_BattleAttack_AbilityAttack : AIFsmState
 			break;
 		// バックステップ終了
 		case Step.BackStepEnd:
-			character.SetLookAt(character.targetEnemy.Position);
+			if (character.targetEnemy != null) {
+				character.SetLookAt(character.targetEnemy.Position);
+			}
 			MissionController mission3 = MissionController.Instance;
 			if (mission3.thePlayer == this.character) {
 				RaidMissionController.Instance.player_move_flag = false;
