@@ -20,10 +20,9 @@ sealed class AdventureCommandWebView : AdventureCommandBase
 	/// </summary>
 	public override bool RunCommand (AdventurePanel adventurePanel, AdventureManager.Script script)
 	{
-		string url = script.GetArgment (0);
-		float time = float.Parse (script.GetArgment (1));
-
 		if (0 < script.GetArgmentCount ()) {
+			string url = script.GetArgment (0);
+			float time = (1 < script.GetArgmentCount ()) ? float.Parse (script.GetArgment (1)) : 0f;
 			if (url == "info_url") {
 				adventurePanel.webView.openUrl(AdventureManager.instance.eventData.infoUrl, time);
 			} else {
