@@ -114,6 +114,7 @@ public sealed class AdventurePanel : MonoBehaviour
 
 	private List<string> textList = new List<string>();
 	private int textIndex = 0;
+	private bool isFastestMessage = false;
 	private Dictionary<string, Vector2> punctuationList = new Dictionary<string, Vector2>()
 	{
 		{"、", Vector2.zero},
@@ -336,6 +337,7 @@ public sealed class AdventurePanel : MonoBehaviour
 
         state = STATE.READY;
         textIndex = 0;
+        isFastestMessage = isFastest;
 
         CreateTextList();
         
@@ -394,7 +396,7 @@ public sealed class AdventurePanel : MonoBehaviour
 
         ResetLabel();
 
-        StartCoroutine(OnMessage(false));
+        StartCoroutine(OnMessage(isFastestMessage));
 
     }
 
