@@ -62,7 +62,7 @@ internal class PlayerAndFriends : MonoBehaviour {
 
 		allFriends[0] = thePlayer;
 		if (friendA != null) allFriends[1] = friendA;
-		if (friendB != null) allFriends[2] = friendB;
+		if (friendB != null) allFriends[listSize - 1] = friendB;
 	}
 	internal PlayerCharacterOnMission[] GetLivingMembers() {
 		var living = from theFriend in allFriends where theFriend.attribute.HP >= 1 select theFriend;
