@@ -94,7 +94,7 @@ class NpcIconSetter : AsyncTextureSetterBase
 		case Type.FaceAndFrame_FrameSize:
 			if (texture.width != width)
 			{
-				texture.width = Mathf.RoundToInt(width * ((float)texture.width / texture.height));
+				texture.width = Mathf.RoundToInt(height * ((float)texture.width / texture.height));
 			}
 			if (texture.height != height)
 			{
