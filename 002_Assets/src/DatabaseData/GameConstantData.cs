@@ -130,7 +130,7 @@ internal sealed class GameConstantData : DatabaseData
 
 				case GameConstantValueType.Float:
 					float[] floatArrayTmp = new float[arrayString.Length];
-					for (int i = 0; i < floatArrayTmp.Length; ++i){ floatArrayTmp[i] = float.Parse(arrayString[i]); }
+					for (int i = 0; i < floatArrayTmp.Length; ++i){ floatArrayTmp[i] = float.Parse(arrayString[i], System.Globalization.CultureInfo.InvariantCulture); }
 					this.floatArray = floatArrayTmp;
 					break;
 
@@ -144,7 +144,7 @@ internal sealed class GameConstantData : DatabaseData
 				case GameConstantValueType.String: this.stringValue =            value ; break;
 				case GameConstantValueType.Int:    this.intValue    = int.Parse  (value); break;
 				case GameConstantValueType.Long:   this.longValue   = long.Parse (value); break;
-				case GameConstantValueType.Float:  this.floatValue  = float.Parse(value); break;
+				case GameConstantValueType.Float:  this.floatValue  = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
 				case GameConstantValueType.Time:   this.timeValue   = System.TimeSpan.Parse(value); break;
 				default: throw new System.Exception("不正なValueType=[" + this.ValueType + "] name=[" + name + "]");
 				}

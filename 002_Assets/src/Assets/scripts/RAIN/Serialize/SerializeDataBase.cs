@@ -108,7 +108,7 @@ abstract partial class SerializeDataBase : DataBasis
 		bool isNullStringVal = tryParseCommon( columns, paramName, idx, localizedRegionIndexArray, out colData );
 
 		if( !isNullStringVal ) {
-			bool isTrySuccess = float.TryParse( colData, out param );
+			bool isTrySuccess = float.TryParse( colData, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out param );
 
 			if( !isTrySuccess ) {
 				throwTryParseCsvDataErrorException( paramName, param.GetType() );
