@@ -2637,8 +2637,12 @@ public partial class MissionController : MonoBehaviour {
 		if (raidMission)
 		{
 			thePlayer.SetAIEnabled(true);
-			friendA.SetAIEnabled(true);
-			friendB.SetAIEnabled(true);
+			if (friendA != null) {
+				friendA.SetAIEnabled(true);
+			}
+			if (friendB != null) {
+				friendB.SetAIEnabled(true);
+			}
 		}
 	}
 	
