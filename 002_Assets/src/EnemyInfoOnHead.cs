@@ -52,7 +52,7 @@ public class EnemyInfoOnHead : MonoBehaviour
 				transform.localPosition = new Vector3 (transform.localPosition.x, transform.localPosition.y,transform.localPosition.z);
 
 			}
-			rootObject.SetActive (enemy.isScreenVisible && true);
+			rootObject.SetActive (enemy.isScreenVisible && show);
 			// 死亡していたら消さん
 			if (enemy.attribute.HP <= 0) {
 				Destroy (gameObject);
