@@ -32,7 +32,7 @@ public sealed class EvlatroPlayerName : MonoBehaviour {
 	}
 	
 	public void LateUpdate() {
-		if(this.content == null) {
+		if(this.content == null || this.content.player == null) {
 			return;
 		}
 		var player_pos = this.content.player.transform.position;
