@@ -583,6 +583,7 @@ internal sealed class MenuDialogItemSubSaleShopInputAmount : MenuDialogItemSubBa
 			// エラーが出るなら表示
 			if (check_err != null)
 			{
+				buyNum = check_num;
 				MenuSimpleDialog dlgError = MenuSimpleDialog.Create(check_err);
 				yield return 0;
 				yield return StartCoroutine(MenuSimpleDialog.RunDisp(dlgError));
