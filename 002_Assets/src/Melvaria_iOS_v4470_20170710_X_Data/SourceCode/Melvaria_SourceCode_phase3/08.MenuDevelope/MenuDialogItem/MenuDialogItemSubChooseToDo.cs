@@ -476,7 +476,7 @@ internal sealed class MenuDialogItemSubChooseToDo : MenuDialogItemSubBase
 				successRate = Mathf.Clamp( successRate, 0f, 1f );
 				successRate *= 100f;
 				int	d0,d1;
-				string[] stFloat = (string.Format( "{0:F9}", successRate )).Split( '.' );
+				string[] stFloat = (string.Format( System.Globalization.CultureInfo.InvariantCulture, "{0:F9}", successRate )).Split( '.' );
 				d0 = int.Parse( stFloat[0] );
 				d1 = int.Parse( stFloat[1].Substring(0,1) );
 
