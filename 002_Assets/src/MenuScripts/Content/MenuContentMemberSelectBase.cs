@@ -506,7 +506,7 @@ internal class MenuContentMemberSelectBase : MenuContentBase
 			// トランザクション開始APIの発行.
 			MessageResultCodeUtility.AfterExpectAction msgAfterAction = MessageResultCodeUtility.AfterExpectAction.Non;
 
-			MessageMissionGetCompaniesProfileBeginTransaction msg = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, memberInfo1.user.id, memberInfo2.user.id, null);
+			MessageMissionGetCompaniesProfileBeginTransaction msg = new MessageMissionGetCompaniesProfileBeginTransaction(missionId, (memberInfo1 != null) ? memberInfo1.user.id : 0, (memberInfo2 != null) ? memberInfo2.user.id : 0, null);
 
 			yield return base.StartCoroutine(MenuMessage.Run(msg, MenuMessage.ErrorAction.Cont, null, null, MenuUtility.GetText("C_MENU_FAILURE_START_MISSION"), delegate(MessageResultCodeUtility.AfterExpectAction _afterAction)
 			{
