@@ -161,7 +161,10 @@ sealed class LabelSetterStatusAbilityBond : MonoBehaviour
 
 	private void Start()
 	{
-		Init();
+		if ( blInit == false )
+		{
+			Init();
+		}
 	}
 
 
