@@ -27,6 +27,8 @@ public class EvlatroMapMenu : MonoBehaviour
             if (_asset == null)
             {
                 NGUIDebug.Log("EvlatroMapMenu#LoadAsset 指定ファイルが見つかりません。path=" + editorPath + " type=" + "EvlatroMapMenu");
+                onComplete(null);
+                return;
             }
             onComplete(Utility.Instantiate<EvlatroMapMenu>(parent, _asset.gameObject));
         }));
