@@ -30,6 +30,8 @@ sealed internal class AchievementAlertDialog : ApplicationDialog<AchievementAler
             if (_asset == null)
             {
                 NGUIDebug.Log("AchievementAlertDialog#LoadAsset 指定ファイルが見つかりません。path=" + editorPath + " type=" + "AchievementAlertDialog");
+                onComplete(null);
+                return;
             }
 			onComplete(Utility.Instantiate<AchievementAlertDialog>(null, _asset.gameObject));
         }));

@@ -33,7 +33,11 @@ internal sealed class CollaborationAlertDialog : Dialog
     yield return (object) coroutineRoot.StartCoroutine(ExternalResourceManager.FunctionalLoadForComponent<CollaborationAlertDialog>(packPath, (Action<CollaborationAlertDialog>) (_asset =>
     {
       if ((UnityEngine.Object) _asset == (UnityEngine.Object) null)
+      {
         Debug.LogError((object) ("CollaborationAlertDialog#LoadAsset 指定ファイルが見つかりません。path=" + prefabPath + " type=CollaborationAlertDialog"));
+        onComplete((CollaborationAlertDialog) null);
+        return;
+      }
       onComplete(Utility.Instantiate<CollaborationAlertDialog>((GameObject) null, _asset.gameObject));
     }), false, true));
   }

@@ -91,7 +91,11 @@ internal sealed class QuestAlertDialog : Dialog
     yield return (object) coroutineRoot.StartCoroutine(ExternalResourceManager.FunctionalLoadForComponent<QuestAlertDialog>(packPath, (Action<QuestAlertDialog>) (_asset =>
     {
       if ((UnityEngine.Object) _asset == (UnityEngine.Object) null)
+      {
         Debug.LogError((object) ("QuestAlertDialog#LoadAsset 指定ファイルが見つかりません。path=" + prefabPath + " type=QuestAlertDialog"));
+        onComplete((QuestAlertDialog) null);
+        return;
+      }
       onComplete(Utility.Instantiate<QuestAlertDialog>((GameObject) null, _asset.gameObject));
     }), false, true));
   }
