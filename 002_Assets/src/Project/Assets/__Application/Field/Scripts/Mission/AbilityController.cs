@@ -436,6 +436,7 @@ internal class AbilityController : MonoBehaviour {
 				abilitySlots[count] = new abilitySlot();
 				
 				abilitySlots[count].slot = new Ability[autoCount];
+				int filled = 0;
 				
 				for(; count2 < autoCount; count2++) {
 
@@ -455,13 +456,16 @@ internal class AbilityController : MonoBehaviour {
 						theAbility.abilityOwner = thisPlayer;
 						
 						theAbility.slotIndex = count;
-						theAbility.chainIndex = count2;
+						theAbility.chainIndex = filled;
 						theAbility.onMission = true;
 
-						abilitySlots[count].slot[count2] = theAbility;
+						abilitySlots[count].slot[filled++] = theAbility;
 					}
 				}
+				System.Array.Resize (ref abilitySlots[count].slot, filled);
 			} else {
+				abilitySlots[count] = new abilitySlot();
+				abilitySlots[count].slot = new Ability[0];
 				Debug.Log ("battleDeckData.commandSlots" + count + "Null");
 			}
 		}
