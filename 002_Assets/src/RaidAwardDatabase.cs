@@ -42,7 +42,12 @@ internal sealed class RaidAwardDatabase : Database<RaidAwardDatabase, RaidAwardD
 	{
 		SingletonMonoBehaviour<RaidAwardDatabase>.GetInstance();
 		string key = getListKey(raidId, category);
-		return SingletonMonoBehaviour<RaidAwardDatabase>.Instance.getListCache[key];
+		List<RaidAwardData> list;
+		if (SingletonMonoBehaviour<RaidAwardDatabase>.Instance.getListCache.TryGetValue(key, out list))
+		{
+			return list;
+		}
+		return new List<RaidAwardData>();
 	}
 
 	internal override DatabaseData Create(BinaryReader reader)
