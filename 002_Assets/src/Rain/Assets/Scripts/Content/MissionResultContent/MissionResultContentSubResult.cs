@@ -1645,7 +1645,7 @@ internal sealed class MissionResultContentSubResult : MonoBehaviour
 			digitSprite.MakePixelPerfect();
 
 			// 第1,2桁が0の場合表示にはしない
-			if(number <= 0 && i < digit - 1)
+			if(number <= 0 && i < digit - 1 && figure < Mathf.Pow(10, (digit - i - 1)))
 			{
 				digitSprite.gameObject.SetActive(false);
 			}
