@@ -137,7 +137,7 @@ class AbilityEffect_1203110 : AbilityEffect_ProcessBase
 				targetRightPos.y = 0f;
 				float dist = targetRightPos.magnitude;
 
-				Vector3 targetLeftPos = Target.Position - scorpion.transformRightFrontFootHit.position;
+				Vector3 targetLeftPos = Target.Position - scorpion.transformLeftFrontFootHit.position;
 				targetLeftPos.y = 0f;
 				float dist2 = targetLeftPos.magnitude;
 				if(dist <= 5|| dist2 <= 5)

@@ -5,9 +5,11 @@ using UnityEngine;
 /// </summary>
 internal class m_scorpion1 : EnemyCommonData
 {
-	/// <summary> 右前足の当たり位置 </summary>
+	/// <summary> 右前足・左前足の当たり位置 </summary>
 	[SerializeField]
 	internal Transform transformRightFrontFootHit;
+	[SerializeField]
+	internal Transform transformLeftFrontFootHit;
 
 	/// <summary> ミサイルの発射口（右・左・尻尾） </summary>
 	[SerializeField]
