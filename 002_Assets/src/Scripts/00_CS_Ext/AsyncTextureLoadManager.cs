@@ -123,8 +123,11 @@ internal sealed class AsyncTextureLoadManager : MonoBehaviour
 						else
 						{
 							Debug.LogWarning("png file not found. path:\"" + info.path + "\"");
-							info.texture.mainTexture = null;
-							info.texture.gameObject.SetActive(false);
+							if (info.texture != null)
+							{
+								info.texture.mainTexture = null;
+								info.texture.gameObject.SetActive(false);
+							}
 						}
 					}
 
