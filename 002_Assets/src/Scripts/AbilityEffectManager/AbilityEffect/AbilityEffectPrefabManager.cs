@@ -39,7 +39,7 @@ internal class AbilityEffectPrefabManager : MonoBehaviour
     {
         bool isEnd = false;
 
-        this.StartCoroutine(LoadAbilityPrefab(Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(ability), LOAD_LEVEL.ENEMY, () => isEnd = true));
+        this.StartCoroutine(LoadPlayerAbilityPrefab(ability, level, isFriend, () => isEnd = true));
 
         while (!isEnd)
         {
