@@ -150,11 +150,11 @@ public sealed class AdventurePanelTokimeKillsight : MonoBehaviour
 		if( kizunaGauge.isLimitBreak ) 
 		{
 			AccumulatedProb = groupProbability[4];
-			if (AccumulatedProb < num ) {
+			if (num < AccumulatedProb ) {
 				return UnityEngine.Random.Range( eventData.bond_hit_group4_min, eventData.bond_hit_group4_max );
 			}
 			AccumulatedProb += groupProbability[5];
-			if (AccumulatedProb < num ) {
+			if (num < AccumulatedProb ) {
 				return UnityEngine.Random.Range( eventData.bond_hit_group5_min, eventData.bond_hit_group5_max );
 			}
 			return UnityEngine.Random.Range( eventData.bond_hit_group6_min, eventData.bond_hit_group6_max );
@@ -162,11 +162,11 @@ public sealed class AdventurePanelTokimeKillsight : MonoBehaviour
 		} else {
 		
 			AccumulatedProb = groupProbability[1];
-			if (AccumulatedProb < num ) {
+			if (num < AccumulatedProb ) {
 				return UnityEngine.Random.Range( eventData.bond_hit_group1_min, eventData.bond_hit_group1_max );
 			}
 			AccumulatedProb += groupProbability[2];
-			if (AccumulatedProb < num)
+			if (num < AccumulatedProb)
 			{
 				return UnityEngine.Random.Range( eventData.bond_hit_group2_min, eventData.bond_hit_group2_max );
 			} else {
