@@ -34,10 +34,14 @@ public class TestAnimator : MonoBehaviour, IAnimator
 		{
 			string value = enumValue.ToString();
 			var field = enumValue.GetType().GetField(value);
+			if (field == null)
+			{
+				return null;
+			}
 
 			var att = Attribute.GetCustomAttribute(field, typeof(ArrayAttribute)) as ArrayAttribute;
 
-			return att.Value;
+			return att != null ? att.Value : null;
 		}
 	}
 
@@ -187,7 +191,12 @@ public class TestAnimator : MonoBehaviour, IAnimator
     public bool Play( int id)
     {
         var key = (AnimationID)id;
-        if (AnimatorUtility.Play(this, key, StringValueAttributeExtensions.GetName(key), TestAnimator.BeforeAttribute.GetValue(key)))
+        var before = TestAnimator.BeforeAttribute.GetValue(key);
+        if (before == null)
+        {
+            return false;
+        }
+        if (AnimatorUtility.Play(this, key, StringValueAttributeExtensions.GetName(key), before))
         {
             this.mAnimationID = key;
             return true;

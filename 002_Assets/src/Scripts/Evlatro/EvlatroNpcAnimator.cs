@@ -19,8 +19,11 @@ public sealed class EvlatroNPCAnimator : MonoBehaviour,IAnimator {
 		protected static AnimationID[] Get(AnimationID enumValue) {
 			var fieldName = enumValue.ToString();
 			var fieldInfo = enumValue.GetType().GetField( fieldName );
+			if( fieldInfo == null ) {
+				return null;
+			}
 			var attribute = Attribute.GetCustomAttribute(fieldInfo, typeof(ArrayAttribute)) as ArrayAttribute;
-			return attribute.Value;
+			return attribute != null ? attribute.Value : null;
 		}
 	}
 
@@ -107,7 +110,11 @@ public sealed class EvlatroNPCAnimator : MonoBehaviour,IAnimator {
 		}
 
 		var playID = (AnimationID)id;
-		if( AnimatorUtility.Play( this, playID, playID.GetName(), BeforeAttribute.GetValue( playID ) ) ) {
+		var befores = BeforeAttribute.GetValue( playID );
+		if( befores == null ) {
+			return false;
+		}
+		if( AnimatorUtility.Play( this, playID, playID.GetName(), befores ) ) {
 			mAnimationID = playID;
 			return true;
 		}
