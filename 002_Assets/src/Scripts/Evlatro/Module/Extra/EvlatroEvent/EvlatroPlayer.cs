@@ -566,8 +566,9 @@ public class EvlatroPlayer : MonoBehaviour
 		}
 		if (onCompleteMove != null)
 		{
-			onCompleteMove();
+			var callback = onCompleteMove;
 			onCompleteMove = null;
+			callback();
 		}
 	}
 
