@@ -161,6 +161,9 @@ sealed class GachaRecordHistory : MonoBehaviour
 	// ガチャで使用したものを取得
 	GachaContent.ConsumedItemType GetConsumedItemType( GachaItemHistoryData data)
 	{
+		if( !Database<GachaDatabase,GachaData>.ContainsId(data.gacha_id) ){
+			return GachaContent.ConsumedItemType.Crystal;
+		}
 		GachaData gachaData = Database<GachaDatabase,GachaData>.Get(data.gacha_id);
 		
 		if( gachaData.price_category == GachaPriceCategory.FirstFree){
