@@ -588,6 +588,8 @@ internal sealed class LooksChangeDialogAdditionalContent : MonoBehaviour, IMenuD
 			eventTarget.SendMessage ("OnMenuDialogLooksChangeContentPopFinished", gameObject);
 		}
 
+		status = Status.Extension;
+
 		_Log.W ("LooksChangeDialogAdditionalContent.OnClickButtonOk() E");
 
 		if (isLooksChange) {
@@ -624,6 +626,12 @@ internal sealed class LooksChangeDialogAdditionalContent : MonoBehaviour, IMenuD
 		}
 
 		eventTarget.SendMessage("OnMenuDialogLooksChangeRunOK", gameObject);
+
+		if (!isLooksChange) {
+			menuContent.RetControl ();
+		}
+
+		status = Status.Extension;
 
 		_Log.W ("LooksChangeDialogAdditionalContent.OnClickButtonConfirm() E");
 	}
