@@ -279,7 +279,7 @@ internal sealed class ShopContent : MenuContentBase
             RightMenuReqDisp(true);
         }
 
-        if (subScene != SubScene.Max)
+        if (subScene != SubScene.Max && (int)subScene < menuTitleAmountTypeData.Length)
         {
             MenuTitleAmount.Type type = menuTitleAmountTypeData[(int)subScene];
             TitleAmountChange(type);
