@@ -174,10 +174,10 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
         }
 
 		bool isAdditionalStatus  = (abilityData == null);
-		bool isPhysicalAttack    = (abilityData.category_id == AbilityCategory.PhysicalAttack);
-		bool isHealAndAutoHeal   = (abilityData.category_id == AbilityCategory.Heal || abilityData.category_id == AbilityCategory.Auto);
-		bool isBuff              = (abilityData.category_id == AbilityCategory.Buff || abilityData.category_id == AbilityCategory.Debuff || abilityData.category_id == AbilityCategory.Heal);
-		bool isDebuff            = (abilityData.category_id == AbilityCategory.Debuff);
+		bool isPhysicalAttack    = (abilityData != null && abilityData.category_id == AbilityCategory.PhysicalAttack);
+		bool isHealAndAutoHeal   = (abilityData != null && (abilityData.category_id == AbilityCategory.Heal || abilityData.category_id == AbilityCategory.Auto));
+		bool isBuff              = (abilityData != null && (abilityData.category_id == AbilityCategory.Buff || abilityData.category_id == AbilityCategory.Debuff || abilityData.category_id == AbilityCategory.Heal));
+		bool isDebuff            = (abilityData != null && abilityData.category_id == AbilityCategory.Debuff);
 
 		battleParameter = BattleParameterAbility.Create(abilityData, level);
 
@@ -227,6 +227,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[12], ref posY, true, battleParameter.fire);						// 火属性.
+			paramDatas[12].ChangeName("C_MENU_STATUS_ABILITY_FIRE");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Ice) {
 			RenewParamDispRate(paramDatas[13], ref posY, true, battleParameter.ice);							// 状態異常発生率.
@@ -234,6 +235,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[13], ref posY, true, battleParameter.ice);							// 氷属性.
+			paramDatas[13].ChangeName("C_MENU_STATUS_ABILITY_ICE");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Thunder) {
 			RenewParamDispRate(paramDatas[14], ref posY, true, battleParameter.thunder);						// 状態異常発生率.
@@ -241,6 +243,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[14], ref posY, true, battleParameter.thunder);						// 雷属性.
+			paramDatas[14].ChangeName("C_MENU_STATUS_ABILITY_THUNDER");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Wind) {
 			RenewParamDispRate(paramDatas[15], ref posY, true, battleParameter.wind);							// 状態異常発生率.
@@ -248,6 +251,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[15], ref posY, true, battleParameter.wind);						// 風属性.
+			paramDatas[15].ChangeName("C_MENU_STATUS_ABILITY_WIND");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Light) {
 			RenewParamDispRate(paramDatas[16], ref posY, true, battleParameter.light);							// 状態異常発生率.
@@ -255,6 +259,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[16], ref posY, true, battleParameter.light);						// 光属性.
+			paramDatas[16].ChangeName("C_MENU_STATUS_ABILITY_LIGHT");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Dark) {
 			RenewParamDispRate(paramDatas[17], ref posY, true, battleParameter.dark);							// 状態異常発生率.
@@ -262,6 +267,7 @@ internal sealed class LabelSetterStatusAbility : MonoBehaviour
 		}
 		else {
 			RenewParamDispInt(paramDatas[17], ref posY, true, battleParameter.dark);						// 闇属性.
+			paramDatas[17].ChangeName("C_MENU_STATUS_ABILITY_DARK");
 		}
 		if (isDebuff && abilityData.element_type == AbilityElement.Cut) {
 			RenewParamDispRate(paramDatas[18], ref posY, true, battleParameter.cut);							// 状態異常発生率.
