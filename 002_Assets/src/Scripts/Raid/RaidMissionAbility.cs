@@ -309,7 +309,7 @@ internal class RaidMissionAbility : MonoBehaviour
 			this.newFriendName.transform.localScale = Vector3.one;
 			this.newFriendName.SetupPlayer(this.supportChar, false);
 		});
-		if (this.squads[this.squadNum].ability == 1)
+		if (this.squads[this.squadNum].ability == 0)
 		{
 			this.now_cover_user_id = this.squads[this.squadNum].user_id;
 		}
