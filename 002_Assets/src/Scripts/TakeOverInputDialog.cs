@@ -637,7 +637,7 @@ internal sealed class TakeOverInputDialog : ApplicationDialog<TakeOverInputDialo
 	/// <summary>コピーボタン</summary>
 	internal IEnumerator OnCopyButton(MonoBehaviour buttonSetter)
 	{
-		int value = SaveClipboard.SaveTextClpboard(this.labelCharacterName.text);
+		int value = SaveClipboard.SaveTextClpboard(GameManager.SuccessionKey);
 
 		if (value != 0)
 		{
