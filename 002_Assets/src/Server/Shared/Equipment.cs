@@ -558,7 +558,7 @@ sealed class HouseItemData : CommonItemData
 	internal override void ConstructorCommon()
 	{
 		base.ConstructorCommon();
-		this.setItemCategory(ItemCategory.Equippable);
+		this.setItemCategory(ItemCategory.House);
 	}
 
 	public override void AfterSetup()
