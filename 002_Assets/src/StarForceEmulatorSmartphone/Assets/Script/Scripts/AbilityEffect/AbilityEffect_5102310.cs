@@ -86,6 +86,14 @@ internal class AbilityEffect_5102310 : AbilityEffect_ProcessBase
     protected override void ProcessEnd()
     {
         EnemyCommonData user = User as EnemyCommonData;
+        // 再表示
+        if(this.theRenderers != null)
+        {
+            foreach(SkinnedMeshRenderer renderer in this.theRenderers)
+            {
+                renderer.enabled = true;
+            }
+        }
         // 回避バフを強制的に消す
         if(user.IsEnableBuff(BattleBuffType.PerfectDodge))
         {
