@@ -97,7 +97,7 @@ sealed class MessageGuildInvitationBoardGetMessages : MessageGuildInvitationBoar
 			url += String.Format("&guild_level={0}", this.guild_level);
 		}
 		if (this.guild_name != null) {
-			url += String.Format("&guild_name={0}", this.guild_name);
+			url += String.Format("&guild_name={0}", Uri.EscapeDataString(this.guild_name));
 		}
 		return true;
 	}

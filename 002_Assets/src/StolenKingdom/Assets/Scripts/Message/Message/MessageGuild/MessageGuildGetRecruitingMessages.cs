@@ -67,7 +67,7 @@ sealed class MessageGuildGetRecruitingMessages : MessageGuild
 			url += string.Format ("&guild_level={0}", guild_level);
 		}
 		if (guild_name != null) {
-			url += string.Format ("&guild_name={0}", guild_name);
+			url += string.Format ("&guild_name={0}", Uri.EscapeDataString(guild_name));
 		}
 
 		return true;
