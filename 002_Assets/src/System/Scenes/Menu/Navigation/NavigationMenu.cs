@@ -101,6 +101,7 @@ public class NavigationMenu : MonoBehaviour
         set
         {
             texts_ = value;
+            textIndex = 0;
             text = texts_[textIndex];
         }
     }
