@@ -162,7 +162,7 @@ sealed class NavigationWindow : MonoBehaviour
         }
 
         mTweenCount++;
-        if (mIsFadeIn && mTweenCount >= mFadeInSettings.Count ||
+        if (mIsFadeIn ? mTweenCount >= mFadeInSettings.Count :
             mTweenCount >= mFadeOutSettings.Count)
         {
             if (completeTarget != null && completeFunc != string.Empty)
