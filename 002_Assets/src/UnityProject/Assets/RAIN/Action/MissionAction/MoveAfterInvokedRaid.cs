@@ -67,7 +67,7 @@ public class MoveAfterInvokedRaid : RAIN.Action.Action {
 		}
 		
 		Vector3 dir = (pos - agent.Avatar.transform.position).normalized;
-		agent.Avatar.transform.Translate(dir*moveSpeed*deltaTime);
+		agent.Avatar.transform.Translate(dir*moveSpeed*deltaTime, Space.World);
 		return ActionResult.RUNNING;
 	}
 
