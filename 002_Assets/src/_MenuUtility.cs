@@ -694,27 +694,27 @@ internal static partial class MenuUtility {
 	}
 
 	internal static void SetLocalRotateX(GameObject obj, float x) {
-		obj.transform.localRotation = Quaternion.Euler(x, obj.transform.localRotation.y, obj.transform.localRotation.z);
+		obj.transform.localRotation = Quaternion.Euler(x, obj.transform.localEulerAngles.y, obj.transform.localEulerAngles.z);
 	}
 	
 	internal static void SetLocalRotateY(GameObject obj, float y) {
-		obj.transform.localRotation = Quaternion.Euler(obj.transform.localRotation.x, y, obj.transform.localRotation.z);
+		obj.transform.localRotation = Quaternion.Euler(obj.transform.localEulerAngles.x, y, obj.transform.localEulerAngles.z);
 	}
 	
 	internal static void SetLocalRotateZ(GameObject obj, float z) {
-		obj.transform.localRotation = Quaternion.Euler(obj.transform.localRotation.x, obj.transform.localRotation.y, z);
+		obj.transform.localRotation = Quaternion.Euler(obj.transform.localEulerAngles.x, obj.transform.localEulerAngles.y, z);
 	}
 
 	internal static void SetLocalRotateXY(GameObject obj, float x, float y) {
-		obj.transform.localRotation = Quaternion.Euler(x, y, obj.transform.localRotation.z);
+		obj.transform.localRotation = Quaternion.Euler(x, y, obj.transform.localEulerAngles.z);
 	}
 	
 	internal static void SetLocalRotateXZ(GameObject obj, float x, float z) {
-		obj.transform.localRotation = Quaternion.Euler(x, obj.transform.localRotation.y, z);
+		obj.transform.localRotation = Quaternion.Euler(x, obj.transform.localEulerAngles.y, z);
 	}
 	
 	internal static void SetLocalRotateYZ(GameObject obj, float y, float z) {
-		obj.transform.localRotation = Quaternion.Euler(obj.transform.localRotation.x, y, z);
+		obj.transform.localRotation = Quaternion.Euler(obj.transform.localEulerAngles.x, y, z);
 	}
 	
 	internal static void SetLocalRotateXYZ(GameObject obj, float x, float y, float z) {
