@@ -748,6 +748,11 @@ public class MissionObjective : MonoBehaviour
 			spawnRotation = popTransform.rotation;
 		}
 
+		if (this.enemyInstancesNumber >= this.enemyInstances.Length)
+		{
+			System.Array.Resize(ref this.enemyInstances, this.enemyInstancesNumber + 1);
+		}
+
 		if (this.enemyInstances[this.enemyInstancesNumber] == null)//enemyInstancesに余裕がある場合は新しい敵を生成。
 		{
 			GameObject enemy;
