@@ -16,7 +16,7 @@ internal sealed class MenuBadge : MonoBehaviour
 
     internal int Value
     {
-        get { return number.Value; }
+        get { Start(); return number.Value; }
         set { ChangeValue(value); }
     }
 
