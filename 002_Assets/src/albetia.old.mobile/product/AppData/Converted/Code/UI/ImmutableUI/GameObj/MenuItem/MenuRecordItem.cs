@@ -1299,6 +1299,7 @@ internal sealed class MenuRecordItem : MenuRecordItemBase
 		string jobOnlyText = string.Empty;
 		string jobName = null;
 		Job onlyJob = (Job)GlobalDefinition.ebp;
+		EquippableItemData jobEquipData = itemData.equippableItemData;
 		if (IsEquippable)
 		{
 			onlyJob = itemData.equippableItemData.onlyJobId;
@@ -1308,7 +1309,8 @@ internal sealed class MenuRecordItem : MenuRecordItemBase
 			ItemData productData = itemData.itemSynthRecipeData.itemDataProduct;
 			if (MenuUtility.IsItemEquip(productData))
 			{
-				onlyJob = productData.equippableItemData.onlyJobId;
+				jobEquipData = productData.equippableItemData;
+				onlyJob = jobEquipData.onlyJobId;
 			}
 		}
 		if ((int)onlyJob != GlobalDefinition.ebp)
@@ -1319,7 +1321,7 @@ internal sealed class MenuRecordItem : MenuRecordItemBase
 		{
 			string prefix = string.Empty;
 			Job userJob = GameManager.RaidStatusData.ReferenceValue.user_raid.job_id;
-			bool canEquip = itemData.equippableItemData.IsCanEquippedJob(userJob);
+			bool canEquip = jobEquipData.IsCanEquippedJob(userJob);
 			labelJobEquipNg.text = MenuUtility.GetText("C_MENU_RECORD_ITEM_CAN_NOT_EQUIP", new object[0]);
 			labelJobEquipNg.gameObject.SetActive(!canEquip);
 			jobOnlyText = prefix + MenuUtility.GetText("C_MENU_RECORD_ITEM_JOB_ONLY", new object[] { jobName });
