@@ -24,6 +24,10 @@ sealed class HomeContentLimitedIcon : MonoBehaviour
 		yield return task.StartCoroutine(ExternalResourceManager.FunctionalLoadForComponent<HomeContentLimitedIcon>(PREFAB_NAME, (_asset) => {
 			if (_asset == null) {
 				Debug.LogError("#LoadAsset 指定ファイルが見つかりません。path=" + PREFAB_NAME);
+				if (onComplete != null) {
+					onComplete(null);
+				}
+				return;
 			}
 			HomeContentLimitedIcon obj = Utility.Instantiate<HomeContentLimitedIcon>(parent.gameObject, _asset.gameObject);
 			if (onComplete != null) {

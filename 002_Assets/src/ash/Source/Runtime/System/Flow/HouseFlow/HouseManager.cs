@@ -83,6 +83,8 @@ public sealed class HouseManager : MonoBehaviour
             if (_asset == null)
             {
                 Debug.LogError("#LoadAsset 指定ファイルが見つかりません。path=" + packPath);
+                onComplete(null);
+                return;
             }
 
             GameObject furnishing = Utility.Instantiate(parent, _asset.gameObject);
