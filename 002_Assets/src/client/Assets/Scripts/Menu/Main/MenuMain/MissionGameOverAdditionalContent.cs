@@ -288,6 +288,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 		}
 
 		while( !this.gameOverTween.IsDispInEnd() ) yield return 0;
+		if( this.isRestart ) yield break;
 
 		if (!this.isReturnShop)
 		{
