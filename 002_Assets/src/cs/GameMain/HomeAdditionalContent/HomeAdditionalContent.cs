@@ -96,6 +96,8 @@ sealed class HomeAdditionalContent : AdditionalContentAdapterForNGUI
 				delegate(HomeAdditionalContent _asset) {
 				if( _asset == null ) {
 					Debug.LogError( "HomeAdditionalContent#LoadAsset 指定ファイルが見つかりません。path=" + path + " type=HomeAdditionalContent" );
+					onComplete( null );
+					return;
 				}			
 				onComplete( Utility.Instantiate<HomeAdditionalContent>( parent.gameObject, _asset.gameObject ) );
 				},
