@@ -32,6 +32,8 @@ sealed class HomeAdditionalContentTermRankingResult : HomeAdditionalContentResul
 		yield return coroutineRoot.StartCoroutine( ExternalResourceManager.FunctionalLoadForComponent<HomeAdditionalContentTermRankingResult>( packPath, _asset => {
 			if( _asset == null ) {
 				Debug.LogError( "HomeAdditionalContentTermRankingResult#LoadAsset " + "指定ファイルが見つかりません。path=" + editorPath + " type=" + typeof( HomeAdditionalContentTermRankingResult ) );
+				onComplete( null );
+				return;
 			}
 			onComplete( Utility.Instantiate<HomeAdditionalContentTermRankingResult>( null, _asset.gameObject ) );
 		}, false, true ) );

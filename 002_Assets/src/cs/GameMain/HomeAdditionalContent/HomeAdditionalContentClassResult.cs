@@ -55,6 +55,8 @@ sealed class HomeAdditionalContentClassResult : HomeAdditionalContentResultBase
 				delegate(HomeAdditionalContentClassResult _asset) {
 				if( _asset == null ) {
 					Debug.LogError( "HomeAdditionalContentClassResultLogo#LoadAsset 指定ファイルが見つかりません。path=" + path + " type=HomeAdditionalContentClassResult" );
+					onComplete( null );
+					return;
 				}
 				onComplete( Utility.Instantiate<HomeAdditionalContentClassResult>( parent.gameObject, _asset.gameObject ) );
 				},
