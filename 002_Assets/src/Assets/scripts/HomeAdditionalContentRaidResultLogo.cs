@@ -32,6 +32,8 @@ sealed class HomeAdditionalContentRaidResultLogo : HomeAdditionalContentResultBa
 		yield return coroutineRoot.StartCoroutine( ExternalResourceManager.FunctionalLoadForComponent<HomeAdditionalContentRaidResultLogo>( packPath, _asset => {
 			if( _asset == null ) {
 				Debug.LogError( "HomeAdditionalContentRaidResultLogo#LoadAsset " + "指定ファイルが見つかりません。path=" + editorPath + " type=" + typeof( HomeAdditionalContentRaidResultLogo ) );
+				onComplete( null );
+				return;
 			}
 			onComplete( Utility.Instantiate<HomeAdditionalContentRaidResultLogo>( null, _asset.gameObject ) );
 		}, false, true ) );

@@ -32,6 +32,8 @@ sealed class HomeAdditionalContentTermRankingResultLogo : HomeAdditionalContentR
 		yield return coroutineRoot.StartCoroutine( ExternalResourceManager.FunctionalLoadForComponent<HomeAdditionalContentTermRankingResultLogo>( packPath, _asset => {
 			if( _asset == null ) {
 				Debug.LogError( "HomeAdditionalContentTermRankingResultLogo#LoadAsset " + "指定ファイルが見つかりません。path=" + editorPath + " type=" + typeof( HomeAdditionalContentTermRankingResultLogo ) );
+				onComplete( null );
+				return;
 			}
 			onComplete( Utility.Instantiate<HomeAdditionalContentTermRankingResultLogo>( null, _asset.gameObject ) );
 		}, false, true ) );

@@ -56,6 +56,8 @@ sealed class HomeAdditionalContentClassResultLogo : HomeAdditionalContentResultB
 				delegate(HomeAdditionalContentClassResultLogo _asset) {
 				if( _asset == null ) {
 					Debug.LogError( "HomeAdditionalContentClassResultLogo#LoadAsset 指定ファイルが見つかりません。path=" + path + " type=HomeAdditionalContentClassResultLogo" );
+					onComplete( null );
+					return;
 				}
 				onComplete( Utility.Instantiate<HomeAdditionalContentClassResultLogo>( parent.gameObject, _asset.gameObject ) );
 				},
