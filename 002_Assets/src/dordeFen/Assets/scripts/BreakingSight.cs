@@ -59,11 +59,11 @@ internal class BreakingSight : MonoBehaviour
 		{
 			enable = false;
 		}
-		if (mode != SightMode.MissileBreak && mode != SightMode.PartsBreak && !thePlayer.isUseSpecialAttack(true, true))
+		if (thePlayer != null && mode != SightMode.MissileBreak && mode != SightMode.PartsBreak && !thePlayer.isUseSpecialAttack(true, true))
 		{
 			enable = false;
 		}
-		if (mode != SightMode.MissileBreak && thePlayer.ability.status != Ability.Status.nowDead)
+		if (thePlayer != null && thePlayer.ability != null && mode != SightMode.MissileBreak && thePlayer.ability.status != Ability.Status.nowDead)
 		{
 			enable = false;
 		}
