@@ -237,6 +237,7 @@ class DecisionContentSubNotice : MenuContentSubBase
         {
             // 投票完了前提で処理
             decisionContent.decisionState = DecisionState.Aggregate;
+            isVote = true;
             float effectDelay = menuTweenChoice1.InTotalTime;
 
             selectRecord = record;
