@@ -781,7 +781,6 @@ internal class m_armor_zero_max1 : EnemyCommonData
                             this.RequestPlayAnimation(Animation.ZeroMaxAttack7);
                             iTween.ShakePosition(this.mCamera.gameObject, iTween.Hash("amount", new Vector3(0.2f, 0.2f, 0.05f), "isloacl", true, "time", 0.7f, "delay", 0f));
                             RaidMissionAbility.Instance.SetTargetAngle(this, 0.5f, 0f);
-                            if (this.raid_para.ability3_name_disp != 0)
                             {
                                 int num3;
                                 if (this.GetEnemyNormalAiType())
@@ -811,6 +810,9 @@ internal class m_armor_zero_max1 : EnemyCommonData
                                 {
                                     this.konoha_type = 0;
                                 }
+                            }
+                            if (this.raid_para.ability3_name_disp != 0)
+                            {
                                 GameObject obj2 = Object.Instantiate(RaidMissionAbility.Instance.LogUIPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
                                 obj2.transform.parent = this.mission.uiParent;
                                 obj2.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
