@@ -62,6 +62,8 @@ internal sealed class MessageTermRankingGetRankInGroup : MenuMessageBase
 	{
 		if( 0 <= (group_number) && (0 <= term_ranking_id) ){
 			url += string.Format("&group_number={0}&term_ranking_id={1}",this.group_number,this.term_ranking_id);
+		}else if( 0 <= term_ranking_id ){
+			url += string.Format("&term_ranking_id={0}",this.term_ranking_id);
 		}
 		return true;
 	}
