@@ -320,11 +320,11 @@ internal class n_ninbusu2 : EnemyCommonData
                 }
                 if (targetPC == mission.thePlayer)
                 {
-                    if (mission.inBattle && num > 0 && mission.friendA.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendA != null && mission.friendA.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability2, attribute, mission.friendA.attribute);
                     }
-                    if (mission.inBattle && num > 0 && mission.friendB.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendB != null && mission.friendB.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability2, attribute, mission.friendB.attribute);
                     }
@@ -355,11 +355,11 @@ internal class n_ninbusu2 : EnemyCommonData
                 }
                 if (targetPC == mission.thePlayer)
                 {
-                    if (mission.inBattle && num > 0 && mission.friendA.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendA != null && mission.friendA.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability3, attribute, mission.friendA.attribute);
                     }
-                    if (mission.inBattle && num > 0 && mission.friendB.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendB != null && mission.friendB.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability3, attribute, mission.friendB.attribute);
                     }
@@ -390,11 +390,11 @@ internal class n_ninbusu2 : EnemyCommonData
                 }
                 if (targetPC == mission.thePlayer)
                 {
-                    if (mission.inBattle && num > 0 && mission.friendA.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendA != null && mission.friendA.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability4, attribute, mission.friendA.attribute);
                     }
-                    if (mission.inBattle && num > 0 && mission.friendB.attribute.HP > 0f)
+                    if (mission.inBattle && num > 0 && mission.friendB != null && mission.friendB.attribute.HP > 0f)
                     {
                         Damage.MeleeAbilityDamage(Damage.AttackType.Physical, ability4, attribute, mission.friendB.attribute);
                     }
@@ -540,7 +540,7 @@ internal class n_ninbusu2 : EnemyCommonData
                         impactEffect = Utility.Instantiate(RaidMissionController.Instance.transform.parent.gameObject, impactEffectPrefab, mission.thePlayer.transform.position, Quaternion.identity);
                     }
                 }
-                if (mission.inBattle && num > 0 && mission.friendA.attribute.HP > 0f)
+                if (mission.inBattle && num > 0 && mission.friendA != null && mission.friendA.attribute.HP > 0f)
                 {
                     Damage.MeleeAbilityDamage(Damage.AttackType.Element, ability5, attribute, mission.friendA.attribute);
                     if (impactEffectPrefab != null)
@@ -548,7 +548,7 @@ internal class n_ninbusu2 : EnemyCommonData
                         impactEffect = Utility.Instantiate(RaidMissionController.Instance.transform.parent.gameObject, impactEffectPrefab, mission.friendA.transform.position, Quaternion.identity);
                     }
                 }
-                if (mission.inBattle && num > 0 && mission.friendB.attribute.HP > 0f)
+                if (mission.inBattle && num > 0 && mission.friendB != null && mission.friendB.attribute.HP > 0f)
                 {
                     Damage.MeleeAbilityDamage(Damage.AttackType.Element, ability5, attribute, mission.friendB.attribute);
                     if (impactEffectPrefab != null)
