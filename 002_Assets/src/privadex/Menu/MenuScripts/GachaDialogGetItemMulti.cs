@@ -87,7 +87,7 @@ internal class GachaDialogGetItemMulti : MonoBehaviour
 		}
 
 		int spriteIndex = 0;
-		while( gainCp > 0 )
+		do
 		{
 			int num = gainCp % 10;
 
@@ -97,7 +97,7 @@ internal class GachaDialogGetItemMulti : MonoBehaviour
 
 			spriteIndex ++;
 			gainCp /= 10;
-		}
+		} while( gainCp > 0 );
 
 		UISprite lastSprite = spriteGainCP[spriteIndex - 1];
 		MenuUtility.SetLocalPositionX( spriteGainCPCaption.gameObject, lastSprite.transform.localPosition.x - lastSprite.width - 30.0f );
