@@ -25,7 +25,7 @@ public class RainTests : IDisposable
 	}
 
 	/// <summary>An agent: mind, path manager, (sensor), kinematic controller and RAINAgent, as a prefab holds them.</summary>
-	private static GameObject MakeAgent(Vector3 at, string tree, string navGrid, bool sensor)
+	private static GameObject MakeAgent(Vector3 at, string tree, string navGrid, bool sensor, bool setAvatar = true)
 	{
 		var go = new GameObject("Agent");
 		go.SetActive(false);
@@ -45,7 +45,10 @@ public class RainTests : IDisposable
 		}
 		go.AddComponent<AIKinematicController>();
 		RAINAgent agent = go.AddComponent<RAINAgent>();
-		agent.avatar = go;
+		if (setAvatar)
+		{
+			agent.avatar = go;
+		}
 		agent.mind = mind;
 		agent.maxSpeed = 2f;
 		go.SetActive(true);
@@ -57,6 +60,15 @@ public class RainTests : IDisposable
 	{
 		GoToFlag.Done = 0;
 		GameObject agent = MakeAgent(Vector3.zero, "GoToFlag.xml", null, false);
+		Assert.True(EngineLoop.RunUntil(() => GoToFlag.Done > 0, 20f));
+		Assert.True((agent.transform.position - GoToFlag.Flag).magnitude < 0.2f);
+	}
+
+	[Fact]
+	public void AnAgentWithNoAvatarSetDrivesItsOwnObject()
+	{
+		GoToFlag.Done = 0;
+		GameObject agent = MakeAgent(Vector3.zero, "GoToFlag.xml", null, false, false);
 		Assert.True(EngineLoop.RunUntil(() => GoToFlag.Done > 0, 20f));
 		Assert.True((agent.transform.position - GoToFlag.Flag).magnitude < 0.2f);
 	}
