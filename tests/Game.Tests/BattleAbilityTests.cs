@@ -63,7 +63,7 @@ public class BattleAbilityTests
 		Assert.True(EngineLoop.RunUntil(() => !DatabaseManager.IsSettingUp, 5f));
 	}
 
-	private static PlayerCharacterOnMission MakePlayer(string name)
+	internal static PlayerCharacterOnMission MakePlayer(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<CharacterController>();

@@ -76,6 +76,12 @@ public class BattleMissionTests
 			new GameObject("PlayerAndFriends").AddComponent<PlayerAndFriends>();
 		}
 		EngineLoop.Run(0.1f);
+		// a companion in the second seat only (the start message's companyData2 with no companyData1): the party is the player and him
+		MissionController.Instance.friendB = BattleAbilityTests.MakePlayer("Companion");
+		PlayerAndFriends.Instance.InitializeIt();
+		Assert.Equal(new[] { player, MissionController.Instance.friendB }, PlayerAndFriends.Instance.allFriends);
+		UnityEngine.Object.Destroy(MissionController.Instance.friendB.gameObject);
+		MissionController.Instance.friendB = null;
 		PlayerAndFriends.Instance.InitializeIt();
 		// The battle field as the mission's map holds it: one objective walled at ±20, the start camera skipped.
 		MissionController mission = MissionController.Instance;
