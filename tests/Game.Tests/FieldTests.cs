@@ -202,6 +202,26 @@ public class FieldTests
 	}
 
 	/// <summary>
+	/// The story's honey sight: a tap's bond points come from a group drawn by the event's group weights. With all the
+	/// weight on group 1 (the other groups weigh 0 and give 0 points), every tap gets group 1's points.
+	/// </summary>
+	[Fact]
+	public void HoneySightTapGetsTheWeightedGroupsPoints()
+	{
+		Game.Start();
+		Assert.True(EngineLoop.RunUntil(() => AdventureManager.instance != null, 10f));
+		AdventureManager.instance.eventCommon = new EventData { bond_hit_group1_weight = 1, bond_hit_group1_min = 5, bond_hit_group1_max = 5, bond_hit_group4_weight = 1 };
+		var sight = new GameObject("sight").AddComponent<AdventurePanelTokimeKillsight>();
+		Field(sight, "kizunaGauge", new GameObject("gauge").AddComponent<AdventurePanelKizunaGauge>());
+		sight.SetEventData();
+		var getPoint = typeof(AdventurePanelTokimeKillsight).GetMethod("GetKizunaPoint", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		for (int i = 0; i < 10; i++)
+		{
+			Assert.Equal(5, getPoint.Invoke(sight, null));
+		}
+	}
+
+	/// <summary>
 	/// Character make from the player: a new user's start opens character make (the tutorial's step before the opening raid). The
 	/// user taps the steps' buttons as the player does: the male shape, the third voice, the spear (the avatar is rebuilt
 	/// with the male hair and the spear of the initial items), types a name, goes on: the make step sends the character,
