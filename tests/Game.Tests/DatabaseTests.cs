@@ -44,6 +44,12 @@ public class DatabaseTests
 			Assert.Equal("m_slime", Database<EnemyDatabase, EnemyData>.Get(1).prefab_id);
 			Assert.NotEqual(DatabaseDefinition.LocalVersion, SingletonMonoBehaviour<TextDatabase>.Instance.DatabaseVersion);
 
+			// 改行が CRLF の CSV も同じに読む (引用符で終わる行、区切りで終わる行の末尾の空の列)
+			var rows = CsvUtility.AnalyzeListListString("#,id,name,\r\n@,1,\"a,b\"\r\n");
+			Assert.NotNull(rows);
+			Assert.Equal(new[] { "#", "id", "name", "" }, rows[0]);
+			Assert.Equal(new[] { "@", "1", "a,b" }, rows[1]);
+
 			// 暗号化されたキャッシュ: 平文のキーは読めない
 			string cache = Path.Combine(DatabaseDefinition.eay(), DatabaseDefinition.eau);
 			Assert.True(File.Exists(cache));
