@@ -115,6 +115,14 @@ public class ExternalResourceTests
 			Assert.True(SaveDataManager.Data.isExternalResourceFirstDownloadOver);
 			Assert.True(File.Exists(ExternalResourceManager.GetPackPath("Test/j3_good")));
 			Assert.Equal("hello pack", LoadText("Test/j3_good"));
+
+			// 非同期テクスチャ: テクスチャの無い依頼の png が無くても、次の依頼は続けて処理される
+			AsyncTextureLoadManager.ReqAsyncLoadTexture(null, "Test/j3_none.png", null);
+			var texture = new GameObject("j3_texture").AddComponent<UITexture>();
+			bool loaded = false;
+			AsyncTextureLoadManager.ReqAsyncLoadTexture(texture, "Test/j3_none2.png", tex => { loaded = true; });
+			Assert.True(EngineLoop.RunUntil(() => loaded, 10f));
+			Assert.False(texture.gameObject.activeSelf);
 		}
 	}
 
