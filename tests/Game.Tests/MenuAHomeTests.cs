@@ -157,7 +157,7 @@ public class MenuAHomeTests
 	/// <summary>
 	/// A friend's visit (planted on the server: Ben, 10 action points; the user at 20 of 50): the home shows the friend-coming
 	/// button, which opens the visit's dialog with Ben's record; the welcome adds the 10 (30/50 in the home's status, as the
-	/// server answers) and ends the visit: the next start shows no friend coming and the 30.
+	/// server answers), whose bonus window (no item) closes with its button, and ends the visit: the next start shows no friend coming and the 30.
 	/// </summary>
 	[Fact]
 	public void FriendVisitWelcomedGivesItsActionPoints()
@@ -170,6 +170,10 @@ public class MenuAHomeTests
 			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Tap("mMaskCollider", "OnMaskClick") && PlayerScene.FindActive("HomeAdditionalContentFriendBonus") != null, 20f), PlayerScene.Show());
 			Assert.Equal(30, GameManager.UserData.ReferenceValue.ActionPoint);
 			Assert.Equal("30", string.Concat(PlayerScene.FindActive("nowActionNum").GetComponentsInChildren<UISprite>().Reverse().Select(s => s.spriteName)));
+			// the bonus window (no item in it, the visit gave action points only) closed with its button: it goes
+			EngineLoop.Run(2f);
+			Assert.True(PlayerScene.Tap("HomeAdditionalContentFriendBonus", "OnClickShareCloseButton"), PlayerScene.Show());
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("HomeAdditionalContentFriendBonus") == null, 10f), PlayerScene.Show());
 
 			MenuATests.LogInAgain(folder, true);
 			Assert.Null(PlayerScene.FindActive("downMenu/buttonList3"));
