@@ -106,6 +106,26 @@ public class MenuATests
 	}
 
 	/// <summary>
+	/// Gacha history: a draw kept by the server from a gacha that has since ended (no longer in the master) is listed
+	/// under the ended gacha's name.
+	/// </summary>
+	[Fact]
+	public void GachaHistoryListsADrawFromAnEndedGacha()
+	{
+		using (var server = new GameServerProcess())
+		using (var log = Capture())
+		{
+			LogInAgain(SignUp(server), true);
+			server.Plant(GameManager.SessionId, "{\"gacha_histories\":[{\"gacha_id\":9001,\"item_set_id\":1,\"consumed_item_id\":1,\"price\":5,"
+				+ "\"multi_play_num\":0,\"created_at\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}]}");
+			Open(typeof(GachaContent), log.Writer);
+			Assert.True(PlayerScene.Tap("ContentManager", "OnRightMenuButtonHistory"));
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.Show().Contains("labelGachaName label=\"終了したガチャ\""), 10f), PlayerScene.Show() + log.Text);
+			Assert.DoesNotContain("FATAL ERROR", log.Text);
+		}
+	}
+
+	/// <summary>
 	/// Shop: an item of the shop master bought with in-game money as the home menu opens the shop; the server
 	/// stand-in takes the shop row's price from the user's money and adds the item to the user's stack; the sale's
 	/// row at its sale price in crystals, and the by-exp tab's row paid with the purchase exp those crystals gave. The crystal
