@@ -127,7 +127,7 @@ internal class AutoPlayEnvironmentSound : MonoBehaviour
 			{
 				this.Stop();
 				float num = UnityEngine.Random.Range(this.waitTimeMin, this.waitTimeMax);
-				Debug.__neca09b525f39105b6e3fe487(" ---- wait for " + num + " sconds");
+				Debug.Log(" ---- wait for " + num + " sconds");
 				yield return new WaitForSeconds(num);
 				SoundUtility.PlaySE(base.gameObject, this.key, this.label, false);
 				yield return new WaitForSeconds(this.seLength);

@@ -75,7 +75,7 @@ internal sealed class AtlasManager
 	/// <param name="instance">インスタンス</param>
 	internal static IEnumerator Load(AtlasId atlasId, MonoBehaviour instance, bool isModal)
 	{
-		Debug.__neca09b525f39105b6e3fe487("AtlasManager Load Start. id = " + atlasId);
+		Debug.Log("AtlasManager Load Start. id = " + atlasId);
 		if (atlasId != global::AtlasId.None)
 		{
 			string atlasName = AtlasManager.GetAtlasName(atlasId);
@@ -89,9 +89,9 @@ internal sealed class AtlasManager
 				string path = directoryName + "/" + text;
 				GameObject prefab = null;
 				bool bundleNameChange = false;
-				Debug.__neca09b525f39105b6e3fe487("**[S]editorPath=" + bundleName);
-				Debug.__neca09b525f39105b6e3fe487("**[S]packPath=" + path);
-				Debug.__neca09b525f39105b6e3fe487("**[S]fileName=" + text);
+				Debug.Log("**[S]editorPath=" + bundleName);
+				Debug.Log("**[S]packPath=" + path);
+				Debug.Log("**[S]fileName=" + text);
 				UIAtlas preloadedAtlas = PreloadManager.GetPreloadedAtlas(atlasId);
 				if (preloadedAtlas != null)
 				{
@@ -139,7 +139,7 @@ internal sealed class AtlasManager
 					}
 					else
 					{
-						Debug.__neca09b525f39105b6e3fe487(string.Concat(new object[]
+						Debug.Log(string.Concat(new object[]
 						{
 							"- cache atlas id=",
 							atlasId,
@@ -152,7 +152,7 @@ internal sealed class AtlasManager
 				}
 			}
 		}
-		Debug.__neca09b525f39105b6e3fe487("AtlasManager Load End. id = " + atlasId);
+		Debug.Log("AtlasManager Load End. id = " + atlasId);
 		yield return true;
 		yield break;
 	}

@@ -51,7 +51,7 @@ internal class AbilityEffectDefinition : MonoBehaviour
 		string text2 = text + ".prefab";
 		if (AbilityEffectDefinition.IsResourceEffectPath(text))
 		{
-			Debug.__neca09b525f39105b6e3fe487("**[S]editorPath=" + text2);
+			Debug.Log("**[S]editorPath=" + text2);
 			GameObject gameObject = Resources.Load(text) as GameObject;
 			onComplete(gameObject);
 		}
@@ -61,9 +61,9 @@ internal class AbilityEffectDefinition : MonoBehaviour
 			string fileName = System.IO.Path.GetFileName(text);
 			string text3 = directoryName + "/" + fileName;
 			bool flag = false;
-			Debug.__neca09b525f39105b6e3fe487("**[S]editorPath=" + text2);
-			Debug.__neca09b525f39105b6e3fe487("**[S]packPath=" + text3);
-			Debug.__neca09b525f39105b6e3fe487("**[S]fileName=" + fileName);
+			Debug.Log("**[S]editorPath=" + text2);
+			Debug.Log("**[S]packPath=" + text3);
+			Debug.Log("**[S]fileName=" + fileName);
 			GameObject loadedPrefab = null;
 			if (isModal)
 			{

@@ -223,12 +223,6 @@ internal static class Debug
 		Break();
 	}
 
-	/// <summary>通常ログ（難読化名）</summary>
-	internal static void __neca09b525f39105b6e3fe487(object message)
-	{
-		Log(message);
-	}
-
 	/// <summary>エラーログ（難読化名：読み込み・データベースの失敗）</summary>
 	internal static void __n8bda4360a0a2357974bc7c8c(object message)
 	{

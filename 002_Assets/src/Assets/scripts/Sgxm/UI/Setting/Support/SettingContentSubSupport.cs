@@ -12,9 +12,9 @@ internal class SettingContentSubSupport : MenuContentSubBase
 
     internal override IEnumerator RunInit()
     {
-        Debug.__neca09b525f39105b6e3fe487("SettingContentSubSupport.RunInit() S");
+        Debug.Log("SettingContentSubSupport.RunInit() S");
         yield return StartCoroutine(base.RunInit());
-        Debug.__neca09b525f39105b6e3fe487("SettingContentSubSupport.RunInit() E");
+        Debug.Log("SettingContentSubSupport.RunInit() E");
     }
 
     internal override IEnumerator RunEnd()
@@ -24,7 +24,7 @@ internal class SettingContentSubSupport : MenuContentSubBase
 
     public override void ReqDisp(bool blIn, float addDelay)
     {
-        Debug.__neca09b525f39105b6e3fe487("SettingContentSubCredits.ReqDisp() S in:" + blIn);
+        Debug.Log("SettingContentSubCredits.ReqDisp() S in:" + blIn);
         if (blIn)
         {
             tweenGraphicSettingWindow.ReqDispIn();
@@ -37,7 +37,7 @@ internal class SettingContentSubSupport : MenuContentSubBase
 
     internal void OnClickSupportGotoButton()
     {
-        Debug.__neca09b525f39105b6e3fe487("OnClickSupportGotoButton");
+        Debug.Log("OnClickSupportGotoButton");
         oya.supportJobf = true;
         oya.rroot.SetActive(false);
         StartCoroutine(RunChangeWebView());
@@ -46,13 +46,13 @@ internal class SettingContentSubSupport : MenuContentSubBase
     private IEnumerator RunChangeWebView()
     {
         string url = NetworkDefinition.ecn();
-        Debug.__neca09b525f39105b6e3fe487("SettingContent.RunChangeWebView() S");
+        Debug.Log("SettingContent.RunChangeWebView() S");
         Application.OpenURL(url);
         yield return 0;
         content.SetControl(true);
         content.RetControl();
         oya.supportJobf = false;
         oya.rroot.SetActive(true);
-        Debug.__neca09b525f39105b6e3fe487("SettingContent.RunChangeWebView() E");
+        Debug.Log("SettingContent.RunChangeWebView() E");
     }
 }

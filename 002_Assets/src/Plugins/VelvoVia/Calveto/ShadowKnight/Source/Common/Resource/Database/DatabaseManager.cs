@@ -71,8 +71,8 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		ProgressStart = 0f;
 		ProgressEnd = 1f;
 		CurrentRegion = DatabaseDefinition.eaj;
-		Debug.__neca09b525f39105b6e3fe487("DatabaseManager REGION=[" + CurrentRegion + "]");
-		Debug.__neca09b525f39105b6e3fe487("- AllManager");
+		Debug.Log("DatabaseManager REGION=[" + CurrentRegion + "]");
+		Debug.Log("- AllManager");
 		System.Type[] databaseTypes = DatabaseDefinition.eav;
 		foreach (System.Type managerType in databaseTypes)
 		{
@@ -268,7 +268,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 				throw new Exception("DatabaseManager generate fail null type=" + databaseType);
 			}
 			SingletonMonoBehaviour<DatabaseManager>.Instance.DatabaseInstances.Add(database);
-			Debug.__neca09b525f39105b6e3fe487("generate [" + (SingletonMonoBehaviour<DatabaseManager>.Instance.DatabaseInstances.Count - 1) + "] database=" + database.DatabaseName);
+			Debug.Log("generate [" + (SingletonMonoBehaviour<DatabaseManager>.Instance.DatabaseInstances.Count - 1) + "] database=" + database.DatabaseName);
 			((MonoBehaviour)database).transform.parent = SingletonMonoBehaviour<DatabaseManager>.Instance.transform;
 		}
 		catch (Exception e)
@@ -474,7 +474,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	internal static void DeleteCacheDirectory()
 	{
-		Debug.__neca09b525f39105b6e3fe487("DatabaseManager.ClearCache");
+		Debug.Log("DatabaseManager.ClearCache");
 		string path = DatabaseDefinition.eay();
 		if (Directory.Exists(path))
 		{
@@ -541,7 +541,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 			{
 				needs.Add(databaseName);
 			}
-			Debug.__neca09b525f39105b6e3fe487("Database CheckUpdate [" + databaseName + "] DatabaseVersion=" + managerData.DatabaseVersion + " check=" + checkVersion + " need=" + isNeed);
+			Debug.Log("Database CheckUpdate [" + databaseName + "] DatabaseVersion=" + managerData.DatabaseVersion + " check=" + checkVersion + " need=" + isNeed);
 		}
 		return needs;
 	}
@@ -571,7 +571,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	private void RunProcessAfterAllDatabasesCreated()
 	{
-		Debug.__neca09b525f39105b6e3fe487("CallProcessAfterAllDatabasesCreated");
+		Debug.Log("CallProcessAfterAllDatabasesCreated");
 		bool isSuccess = true;
 		int failedIndex = -1;
 		foreach (IDatabase databaseInstance in DatabaseInstances)
