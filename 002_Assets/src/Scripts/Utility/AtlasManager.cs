@@ -114,7 +114,7 @@ internal sealed class AtlasManager
 				if (prefab == null)
 				{
 					AtlasManager.atlasCache.Remove(atlasName);
-					Debug.__n8bda4360a0a2357974bc7c8c(string.Concat(new object[]
+					Debug.LogError(string.Concat(new object[]
 					{
 						"AtlasManager Load not found prefab id=",
 						atlasId,
@@ -128,7 +128,7 @@ internal sealed class AtlasManager
 					UIAtlas component = prefab.GetComponent<UIAtlas>();
 					if (component == null)
 					{
-						Debug.__n8bda4360a0a2357974bc7c8c(string.Concat(new object[]
+						Debug.LogError(string.Concat(new object[]
 						{
 							"AtlasManager Load not found UIAtlas id=",
 							atlasId,
@@ -209,12 +209,12 @@ internal sealed class AtlasManager
 	{
 		if (atlasId == global::AtlasId.None)
 		{
-			Debug.__n8bda4360a0a2357974bc7c8c("AtlasManager load non-id");
+			Debug.LogError("AtlasManager load non-id");
 			return null;
 		}
 		if (!Utility.IsEnumDefined(typeof(global::AtlasId), atlasId))
 		{
-			Debug.__n8bda4360a0a2357974bc7c8c("AtlasManager load wrong id=[" + atlasId + "]");
+			Debug.LogError("AtlasManager load wrong id=[" + atlasId + "]");
 			return null;
 		}
 		UIAtlas result = null;
@@ -223,7 +223,7 @@ internal sealed class AtlasManager
 			string key = AtlasManager.GetAtlasName(atlasId);
 			if (!AtlasManager.atlasCache.TryGetValue(key, out result))
 			{
-				Debug.__n8bda4360a0a2357974bc7c8c(string.Concat(new object[]
+				Debug.LogError(string.Concat(new object[]
 				{
 					"AtlasManager load not found cache id=",
 					atlasId,
@@ -235,7 +235,7 @@ internal sealed class AtlasManager
 		}
 		catch (System.Exception e)
 		{
-			Debug.__n8bda4360a0a2357974bc7c8c("AtlasManager load fail e=" + e);
+			Debug.LogError("AtlasManager load fail e=" + e);
 		}
 		return result;
 	}

@@ -24,7 +24,7 @@ internal class AbilityEffectDefinition : MonoBehaviour
 				yield break;
 			}
 		}
-		Debug.__n8bda4360a0a2357974bc7c8c("GetEffectPrefabCoroutine name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
+		Debug.LogError("GetEffectPrefabCoroutine name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
 		yield return SingletonMonoBehaviour<ExternalResourceManager>.Instance.StartCoroutine(GetExternalEffectPrefab(effectName, onComplete));
  	}
 	
@@ -40,7 +40,7 @@ internal class AbilityEffectDefinition : MonoBehaviour
 			}
 		}
 		string text = AbilityEffectDefinition.EffectResourcePath + Database<AbilityEffectPrefabDatabase, AbilityEffectPrefabData>.Get(effectName).path;
-		Debug.__n8bda4360a0a2357974bc7c8c("GetEffectPrefab name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
+		Debug.LogError("GetEffectPrefab name=" + effectName + ": preLoad not found. プレロードマスターデータを定義して下さい ");
 		gameObject = (Resources.Load(text) as GameObject);
 		return gameObject;
 	}

@@ -224,7 +224,7 @@ internal class AbilityEffectPrefabManager : MonoBehaviour
     {
         if (!AbilityEffect_Dictionary.ContainsKey(key))
         {
-            Debug.__n8bda4360a0a2357974bc7c8c("Prefab is not loaded:" + key);
+            Debug.LogError("Prefab is not loaded:" + key);
             return null;
         }
         return AbilityEffect_Dictionary[key].Prefab;

@@ -223,12 +223,6 @@ internal static class Debug
 		Break();
 	}
 
-	/// <summary>エラーログ（難読化名：読み込み・データベースの失敗）</summary>
-	internal static void __n8bda4360a0a2357974bc7c8c(object message)
-	{
-		LogError(message);
-	}
-
 	/// <summary>警告ログ（難読化名：データベースのポップアップ項目が無い）</summary>
 	internal static void ࡕ(object message)
 	{

@@ -126,11 +126,11 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 							}
 							else
 							{
-								Debug.__n8bda4360a0a2357974bc7c8c("Cache Version is invalid : appVer(" + NetworkDefinition.ecf + ") cacheVer(" + cacheVersion + ")");
+								Debug.LogError("Cache Version is invalid : appVer(" + NetworkDefinition.ecf + ") cacheVer(" + cacheVersion + ")");
 							}
 						}
 					}
-					catch (Exception e) { Debug.__n8bda4360a0a2357974bc7c8c(e); }
+					catch (Exception e) { Debug.LogError(e); }
 				}
 			}
 		}
@@ -360,7 +360,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		int index = System.Array.IndexOf(DatabaseDefinition.eav, databaseType);
 		if (index < 0)
 		{
-			Debug.__n8bda4360a0a2357974bc7c8c("database not found type=[" + databaseType + "]");
+			Debug.LogError("database not found type=[" + databaseType + "]");
 		}
 		return index;
 	}
@@ -528,7 +528,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 			string databaseName = managerData.DatabaseName;
 			if (!versions.ContainsKey(databaseName))
 			{
-				Debug.__n8bda4360a0a2357974bc7c8c("CheckUpdateAll not found database=" + databaseName);
+				Debug.LogError("CheckUpdateAll not found database=" + databaseName);
 				if (!DatabaseDefinition.ࢄ)
 				{
 					needs.Add(databaseName);
@@ -583,7 +583,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 			}
 			catch (Exception e)
 			{
-				Debug.__n8bda4360a0a2357974bc7c8c("Database fail ProcessAfterAllDatabasesCreated database=" + databaseName + " e=" + e);
+				Debug.LogError("Database fail ProcessAfterAllDatabasesCreated database=" + databaseName + " e=" + e);
 				if (isSuccess)
 				{
 					failedIndex = GetDatabaseIndex(databaseInstance.GetType());
