@@ -222,10 +222,4 @@ internal static class Debug
 		LogError(message);
 		Break();
 	}
-
-	/// <summary>警告ログ（難読化名：データベースのポップアップ項目が無い）</summary>
-	internal static void ࡕ(object message)
-	{
-		LogWarning(message);
-	}
 }

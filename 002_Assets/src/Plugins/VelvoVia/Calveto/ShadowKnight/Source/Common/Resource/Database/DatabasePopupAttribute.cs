@@ -32,14 +32,14 @@ public class DatabasePopupAttribute : PopupAttribute
 		List<List<string>> list = EasyAnalyzeTextUtility.Load(path, ',', DatabaseDefinition.eaq[0], true, false);
 		if (list.Count == 0)
 		{
-			Debug.ࡕ("DatabasePopupAttribute not found database=[" + databaseName + "]");
+			Debug.LogWarning("DatabasePopupAttribute not found database=[" + databaseName + "]");
 			return;
 		}
 		List<string> list2 = list[DatabaseDefinition.eap];
 		int num = list2.IndexOf(fieldName);
 		if (num < 0)
 		{
-			Debug.ࡕ("DatabasePopupAttribute not found fieldName=[" + fieldName + "] database=[" + databaseName + "]");
+			Debug.LogWarning("DatabasePopupAttribute not found fieldName=[" + fieldName + "] database=[" + databaseName + "]");
 			return;
 		}
 		List<string> list3 = new List<string>();
