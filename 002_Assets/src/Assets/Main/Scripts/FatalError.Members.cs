@@ -112,10 +112,4 @@ static partial class FatalError
 	{
 		Check(errorCode, message, detail, null);
 	}
-
-	/// <summary>データベースの初期化の失敗（難読化名）</summary>
-	internal static void ࠌ(ErrorCode errorCode, string message, string detail)
-	{
-		Check(errorCode, message, detail, null);
-	}
 }

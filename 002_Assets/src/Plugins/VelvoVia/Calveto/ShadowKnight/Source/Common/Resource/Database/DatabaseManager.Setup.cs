@@ -76,7 +76,7 @@ internal partial class DatabaseManager
 		{
 			DeleteCacheDirectory();
 			int index = GetDatabaseIndex(FindDatabase(failedName).GetType());
-			FatalError.ࠌ(ErrorCode.Database_SetupAll, string.Empty + index, "Database SetupAll fail database=" + failedName);
+			FatalError.ErrorDB(ErrorCode.Database_SetupAll, string.Empty + index, "Database SetupAll fail database=" + failedName);
 		}
 		yield break;
 	}

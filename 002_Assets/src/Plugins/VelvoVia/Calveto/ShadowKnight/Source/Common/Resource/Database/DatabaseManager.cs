@@ -273,7 +273,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		}
 		catch (Exception e)
 		{
-			FatalError.ࠌ(ErrorCode.Database_Initialize, null, "generate fail type=" + databaseType + " e=" + e);
+			FatalError.ErrorDB(ErrorCode.Database_Initialize, null, "generate fail type=" + databaseType + " e=" + e);
 		}
 	}
 
@@ -292,7 +292,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		{
 			if (_backingField == Region.Invalid)
 			{
-				FatalError.ࠌ(ErrorCode.Database_Initialize, null, "not set region");
+				FatalError.ErrorDB(ErrorCode.Database_Initialize, null, "not set region");
 			}
 			return _backingField;
 		}
@@ -417,7 +417,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 	{
 		if (IsLoading || IsSaving || IsSettingUp)
 		{
-			FatalError.ࠌ(ErrorCode.Database_OperationAll, null, "PreProcessAll fail is already in progress");
+			FatalError.ErrorDB(ErrorCode.Database_OperationAll, null, "PreProcessAll fail is already in progress");
 		}
 	}
 
@@ -595,7 +595,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		{
 			DeleteCacheDirectory();
 			string errorCode = string.Empty + failedIndex;
-			FatalError.ࠌ(ErrorCode.Database_CallProcessAfterAllDatabasesCreated, errorCode, "Database CallProcessAfterAllDatabasesCreated fail");
+			FatalError.ErrorDB(ErrorCode.Database_CallProcessAfterAllDatabasesCreated, errorCode, "Database CallProcessAfterAllDatabasesCreated fail");
 		}
 		else
 		{
