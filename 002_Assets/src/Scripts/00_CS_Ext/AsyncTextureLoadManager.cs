@@ -92,7 +92,7 @@ internal sealed class AsyncTextureLoadManager : MonoBehaviour
 						var isExternal = true;
 						if (isExternal == true)
 						{
-							if (ExternalResourceDefinition.zjm == false && Database<ExternalResourceVersionDatabase, ExternalResourceVersionData>.ContainsId(identifier) == false)
+							if (ExternalResourceDefinition.useRawResource == false && Database<ExternalResourceVersionDatabase, ExternalResourceVersionData>.ContainsId(identifier) == false)
 							{
 								Debug.LogWarning("png file not found. identifier:\"" + identifier + "\"");
 							}

@@ -50,7 +50,7 @@ internal sealed class AtlasManager
 				{
 					string text = Utility.PathCombine(AtlasManager.GRAPHICS_QUALITY_FOLDER[i], atlasId.GetName());
 					string path = Utility.PathCombine(AtlasManager.ROOT_PATH, text);
-					if (global::ExternalResourceDefinition.ࢎ)
+					if (global::ExternalResourceDefinition.useRawResource)
 					{
 						path += ".prefab";
 					}

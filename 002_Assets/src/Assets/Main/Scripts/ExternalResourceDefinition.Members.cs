@@ -12,8 +12,6 @@ public static partial class ExternalResourceDefinition
 	internal static readonly string StreamingAssetsPath = "Assets/StreamingAssets/" + FE_BASE_CACHE_FOLDER;
 	/// <summary>パックにしない生のリソース (.png/.prefab) を読むか</summary>
 	internal static readonly bool useRawResource = false;
-	internal static bool ࢎ { get { return useRawResource; } }
-	internal static bool zjm { get { return useRawResource; } }
 	internal static string VersionFileName { get { return FE_EXTERNAL_RESOURCE_LIST_NAME; } }
 
 	/// <summary>外部リソースのルート (サーバ名が決まればそのURL、それまでは端末内)</summary>
