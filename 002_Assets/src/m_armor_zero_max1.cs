@@ -603,7 +603,7 @@ internal class m_armor_zero_max1 : EnemyCommonData
 
     internal override void Start()
     {
-        SaveData saveData = SaveDataManager.aaje;
+        SaveData saveData = SaveDataManager.SaveData;
         this.enemy_flag = true;
         this.alive = true;
         this.finalAbilitySet = false;

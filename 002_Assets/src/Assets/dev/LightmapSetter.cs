@@ -153,7 +153,7 @@ public class LightmapSetter : MonoBehaviour
 		
 		yield return null;
 		
-		bool isHight = (SaveDataManager.aaje != null) && (SaveDataManager.aaje.graphicsQuality != GraphicsQuality.Low);
+		bool isHight = (SaveDataManager.SaveData != null) && (SaveDataManager.SaveData.graphicsQuality != GraphicsQuality.Low);
 		
 		if ( isHight )
 		{

@@ -41,7 +41,7 @@ internal sealed class AtlasManager
 	private static string GetAtlasName(AtlasId atlasId)
 	{
 		string result = Utility.PathCombine(AtlasManager.GRAPHICS_QUALITY_FOLDER[(int)AtlasManager.DEFAULT_GET_GRAPHICS_QUALITY], atlasId.GetName());
-		SaveData saveData = SaveDataManager.aaje;
+		SaveData saveData = SaveDataManager.SaveData;
 		if (saveData != null)
 		{
 			for (int i = 0; i < 3; i++)

@@ -276,7 +276,7 @@ public sealed class MapManager : MonoBehaviour
 		}
 		
 		
-		SaveData saveData = SaveDataManager.aaje;
+		SaveData saveData = SaveDataManager.SaveData;
 		//ハイグラフィックでない場合、動的ライトを無効化
 		if(saveData!=null){
 			if(saveData.graphicsShadow != GraphicsShadow.High){

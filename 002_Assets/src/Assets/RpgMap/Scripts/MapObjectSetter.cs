@@ -99,7 +99,7 @@ public class MapObjectSetter : MonoBehaviour
 		}
 		// オブジェクト削減処理
 		List<Texture> deleteTexture = new List<Texture>();
-		if ( (SaveDataManager.aaje != null) && (SaveDataManager.aaje.graphicsQuality == GraphicsQuality.Low) )
+		if ( (SaveDataManager.SaveData != null) && (SaveDataManager.SaveData.graphicsQuality == GraphicsQuality.Low) )
 		{
 			var cameras = Utility.SearchComponentsInChildren<Camera>(gameObject);
 			foreach (var camera in cameras)

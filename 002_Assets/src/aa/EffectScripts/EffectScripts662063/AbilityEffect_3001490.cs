@@ -103,7 +103,7 @@ internal class AbilityEffect_3001490 : AbilityEffectEx
 		this.ATTACK_DELAY_BAK = this.thisEnemy.attribute.ATTACK_DELAY;
 		this.thisEnemy.attribute.ATTACK_DELAY = 999f;
 		MissionController.Instance.compulsionIdling = true;
-		SaveData saveData = SaveDataManager.aaje;
+		SaveData saveData = SaveDataManager.SaveData;
 		if ((int)saveData.graphicsQuality != 0)
 		{
 			this.effect_transform = GameObject.Find("ace_aura00(Clone)").transform;

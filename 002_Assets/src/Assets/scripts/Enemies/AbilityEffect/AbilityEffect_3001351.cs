@@ -45,7 +45,7 @@ class AbilityEffect_3001351 : AbilityEffectEx
 
 		thisEnemy = enemyController.thisEnemy;
 		thisEnemy.targetPC = mission.thePlayer;
-		SaveData saveData = SaveDataManager.aaje;
+		SaveData saveData = SaveDataManager.SaveData;
 		if (saveData.graphicsQuality != SaveData.GraphicsQualitiy.Low)
 		{
 			yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine

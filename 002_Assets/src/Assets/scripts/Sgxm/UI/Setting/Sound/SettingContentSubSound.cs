@@ -71,7 +71,7 @@ internal class SettingContentSubSound : MenuContentSubBase
 
     internal override IEnumerator RunInit()
     {
-        SaveData curOptions = SaveDataManager.aaje;
+        SaveData curOptions = SaveDataManager.SaveData;
         float curBgmVol = curOptions.bgmVolume;
         bool curBgmMute = curOptions.bgmMute;
         float curSeVol = curOptions.seVolume;
@@ -131,57 +131,57 @@ internal class SettingContentSubSound : MenuContentSubBase
     internal void OnSliderChangeBgmVolume(float input)
     {
         labelBgmVolume.text = string.Empty + (int)(input * 100f);
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.bgmVolume = input;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
     internal void OnSliderChangeSeVolume(float input)
     {
         labelSeVolume.text = string.Empty + (int)(input * 100f);
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.seVolume = input;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
     internal void OnSliderChangeVoiceVolume(float input)
     {
         labelVoiceVolume.text = string.Empty + (int)(input * 100f);
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.voiceVolume = input;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
     internal void OnActivateBgmMute(bool isChecked)
     {
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.bgmMute = isChecked;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
     internal void OnActivateSeMute(bool isChecked)
     {
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.seMute = isChecked;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
     internal void OnActivateVoiceMute(bool isChecked)
     {
-        SaveData curOptions = SaveDataManager.ࡓ;
+        SaveData curOptions = SaveDataManager.SaveData;
         curOptions.voiceMute = isChecked;
         curOptions.UpdateOptions();
-        SaveDataManager.ࡓ = curOptions;
+        SaveDataManager.SaveData = curOptions;
         SaveDataManager.ࢩ();
     }
 
@@ -201,10 +201,10 @@ internal class SettingContentSubSound : MenuContentSubBase
 
     private void BgmCtrlSetFlag()
     {
-        SaveData option = SaveDataManager.ࡓ;
+        SaveData option = SaveDataManager.SaveData;
         option.evlatroBgm = bgmctrlSetting == BGMCTRL_ACTIVE;
         option.UpdateOptions();
-        SaveDataManager.ࡓ = option;
+        SaveDataManager.SaveData = option;
         SaveDataManager.ࢩ();
     }
 

@@ -182,7 +182,7 @@ public sealed class AdventurePanelCharacterSprite : MonoBehaviour {
         this.parent = parent;
 		mp_half = true;
 
-		SaveData data = SaveDataManager.am_sd;
+		SaveData data = SaveDataManager.SaveData;
 		if( data.graphicsQuality != GraphicsQuality.High ) {
 			mp_half = true;
 		}
@@ -660,7 +660,7 @@ public sealed class AdventurePanelCharacterSprite : MonoBehaviour {
         bool isMpEnabled = MPAnimeDatabase.TryGetListFromKey( nameKey, out div );
 
         // 設定よりMPを有効無効化する
-        SaveData data = SaveDataManager.am_sd;
+        SaveData data = SaveDataManager.SaveData;
         if( !data.IsEnableEventTalkAnimation() ) {
             isMpEnabled = false;
         }
