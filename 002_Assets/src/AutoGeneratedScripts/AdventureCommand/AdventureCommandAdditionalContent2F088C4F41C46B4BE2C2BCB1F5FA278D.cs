@@ -80,7 +80,7 @@ internal sealed class AdventureCommandAdditionalContent : AdventureCommandBase
 		AdventurePanel adventurePanel, string name, bool isWait)
 	{
 		// 保存データデータ
-		SaveData saveData = SaveDataManager.assembly;
+		SaveData saveData = SaveDataManager.SaveData;
 
 		// AdditionalContent作成処理
 		HomeAdditionalContentResultBase instance = null;

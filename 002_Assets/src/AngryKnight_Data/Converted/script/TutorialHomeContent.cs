@@ -222,7 +222,7 @@ internal sealed class TutorialHomeContent : StandardContentAdapterForNGUI
 		}
 		
 		//影の設定
-		if( SaveDataManager.instance.graphicsShadow == GraphicsShadow.Round )
+		if( SaveDataManager.SaveData.graphicsShadow == GraphicsShadow.Round )
 		{
 			CircleShadow.SetAllModels( gameObject );
 		}

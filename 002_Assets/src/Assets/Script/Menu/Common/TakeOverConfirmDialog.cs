@@ -132,7 +132,7 @@ internal sealed class TakeOverConfirmDialog : ApplicationDialog<TakeOverConfirmD
 		if (appearanceType == AppearanceType.Confirm)
 		{
 			string userID = GameManager.SuccessionKey;
-			string password = SaveDataManager.instance.loginPassword;
+			string password = SaveDataManager.SaveData.loginPassword;
 
 			Title   = MenuUtility.TextColorLightYellow + TextDatabase.Change("C_MENU_TAKEOVER_DIALOG_TITLE_B6");
 			Message	= TextDatabase.Change("C_MENU_TAKEOVER_DIALOG_MESSAGES_B6");

@@ -75,7 +75,7 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 	internal void Update()
 	{
 		float deltaTime = Time.deltaTime;
-		SaveData instance = SaveDataManager.instance;
+		SaveData instance = SaveDataManager.SaveData;
 		bool evlatroBgm = instance.evlatroBgm;
 		bool playingBgmOnSong = SoundManager.PlayingBgmOnSong;
 		if ((playingBgmOnSong && !evlatroBgm) || (!playingBgmOnSong && evlatroBgm))
@@ -676,7 +676,7 @@ internal class SoundUtility : SingletonMonoBehaviour<SoundUtility>
 			return false;
 		}
 		SoundUtility.lastPlayBgmLabel = label;
-		SaveData instance = SaveDataManager.instance;
+		SaveData instance = SaveDataManager.SaveData;
 		bool enableBGMDownload = instance.enableBGMDownload;
 		if (!enableBGMDownload)
 		{

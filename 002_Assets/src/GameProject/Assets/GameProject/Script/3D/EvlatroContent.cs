@@ -526,7 +526,7 @@ internal abstract class EvlatroContent : StandardContentAdapterForNGUI
 				{
 					if( data.popupPointId.ToString().Length >= 3)
 					{//オプションNPC;
-						if (SaveDataManager.config.graphicsQuality != GraphicsQuality.Low)
+						if (SaveDataManager.SaveData.graphicsQuality != GraphicsQuality.Low)
 						{
 							CreateOptionNpc(data);
 							checkCreatedCount++;
@@ -593,7 +593,7 @@ internal abstract class EvlatroContent : StandardContentAdapterForNGUI
 							npcList.Add( evlatroNpcData );
 						}
 					}
-					switch( SaveDataManager.config.graphicsQuality )
+					switch( SaveDataManager.SaveData.graphicsQuality )
 					{
 					case GraphicsQuality.High:
 						if( checkCreatedCount > arr.Count / 2 )
@@ -636,7 +636,7 @@ internal abstract class EvlatroContent : StandardContentAdapterForNGUI
 
 				checkCreatedCount = 0;
 			}
-			if(SaveDataManager.config.graphicsShadow == GraphicsShadow.Round) CircleShadow.SetAllModels( gameObject );
+			if(SaveDataManager.SaveData.graphicsShadow == GraphicsShadow.Round) CircleShadow.SetAllModels( gameObject );
 		}
 		finally
 		{

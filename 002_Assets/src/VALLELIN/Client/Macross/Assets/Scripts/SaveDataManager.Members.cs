@@ -7,9 +7,6 @@ internal sealed partial class SaveDataManager
 	internal static SaveData LoadedData { get { return saveData; } set { saveData = value; } }
 	internal static SaveData SuccessionSaveData { get { return saveData; } }
 	internal static SaveData Property_MyUserData { get { return saveData; } }
-	internal static SaveData assembly { get { return saveData; } }
-	internal static SaveData config { get { return saveData; } }
-	internal static SaveData instance { get { return saveData; } }
 
 	internal static void SaveSaveData()
 	{
