@@ -33,11 +33,6 @@ internal sealed partial class SaveDataManager
 		Save();
 	}
 
-	internal static void ࢩ()
-	{
-		Save();
-	}
-
 	/// <summary>保持しているデータを新規にする</summary>
 	internal static void ClearSaveData()
 	{

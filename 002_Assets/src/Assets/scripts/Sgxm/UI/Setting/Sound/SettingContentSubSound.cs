@@ -135,7 +135,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.bgmVolume = input;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnSliderChangeSeVolume(float input)
@@ -145,7 +145,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.seVolume = input;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnSliderChangeVoiceVolume(float input)
@@ -155,7 +155,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.voiceVolume = input;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnActivateBgmMute(bool isChecked)
@@ -164,7 +164,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.bgmMute = isChecked;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnActivateSeMute(bool isChecked)
@@ -173,7 +173,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.seMute = isChecked;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnActivateVoiceMute(bool isChecked)
@@ -182,7 +182,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         curOptions.voiceMute = isChecked;
         curOptions.UpdateOptions();
         SaveDataManager.SaveData = curOptions;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     private void BgmCtrlButtonSet()
@@ -205,7 +205,7 @@ internal class SettingContentSubSound : MenuContentSubBase
         option.evlatroBgm = bgmctrlSetting == BGMCTRL_ACTIVE;
         option.UpdateOptions();
         SaveDataManager.SaveData = option;
-        SaveDataManager.ࢩ();
+        SaveDataManager.Save();
     }
 
     internal void OnClickBgmCtrlActiveButton()
