@@ -109,7 +109,7 @@ internal static class MenuMessage
             }
         }
 
-        yield return mono.StartCoroutine(menuMsg.aaaq());
+        yield return mono.StartCoroutine(menuMsg.RequestConnection());
         MessageResultCodeUtility.AfterExpectAction msgAfterAction = menuMsg.AfterAction;
 
         _Log.W("AfterAction:" + msgAfterAction);

@@ -70,11 +70,6 @@ internal abstract partial class Message
 		return Send();
 	}
 
-	internal IEnumerator aaaq()
-	{
-		return Send();
-	}
-
 	/// <summary>接続先ホスト名</summary>
 	internal string GetHostName()
 	{
