@@ -36,7 +36,7 @@ internal class GuildContentSubLog : MenuContentSubBase
 		MessageGuildGetLogHistories.MessageRecieveData  recieve = null;
 		if( this.msg != null )
 		{
-			recieve = this.msg.aajm as MessageGuildGetLogHistories.MessageRecieveData;
+			recieve = this.msg.RecieveData as MessageGuildGetLogHistories.MessageRecieveData;
 		}
 		if( recieve != null )
 		{
@@ -114,7 +114,7 @@ internal class GuildContentSubLog : MenuContentSubBase
 		
 		if( msgAfterAction == MessageResultCodeUtility.AfterExpectAction.Success )
 		{
-			MessageGuildGetLogHistories.MessageRecieveData	recieve = this.msg.aajm as MessageGuildGetLogHistories.MessageRecieveData;
+			MessageGuildGetLogHistories.MessageRecieveData	recieve = this.msg.RecieveData as MessageGuildGetLogHistories.MessageRecieveData;
 			if( recieve != null && recieve.histories != null )
 			{
 				this.reqNextOffset += recieve.histories.Count;

@@ -38,7 +38,6 @@ internal abstract partial class Message
 	// 受信 (旧名)
 	//============================================================
 
-	internal DataBasis aajm { get { return Property_Receive; } }
 	internal DataBasis MessageRecieveDataIns { get { return Property_Receive; } }
 	internal DataBasis messageResult { get { return Property_Receive; } }
 
