@@ -80,12 +80,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabaseManager (難読化名) -----------------------------------------------------
 
-	/// <summary>マスターデータの地域</summary>
-	internal static Region eaj
-	{
-		get { return ConnectRegion; }
-	}
-
 	/// <summary>すべてのデータベース (生成順)</summary>
 	internal static Type[] eav
 	{

@@ -116,7 +116,7 @@ internal partial class DatabaseManager
 	/// <summary>ローカライズ列を選ぶ地域 (未設定なら定義の地域)</summary>
 	internal static Region tableLocalizeDataRegia
 	{
-		get { return _backingField == Region.Invalid ? DatabaseDefinition.eaj : _backingField; }
+		get { return _backingField == Region.Invalid ? DatabaseDefinition.ConnectRegion : _backingField; }
 	}
 
 	/// <summary>接続先・表示言語を選ぶ地域 (マスターデータの地域と同じ)</summary>
@@ -186,7 +186,7 @@ internal partial class DatabaseManager
 	/// <summary>地域を定義のものに合わせる</summary>
 	internal static void CorrectActiveDatabaseType()
 	{
-		CurrentRegion = DatabaseDefinition.eaj;
+		CurrentRegion = DatabaseDefinition.ConnectRegion;
 	}
 
 	/// <summary>キャッシュから読み直す</summary>

@@ -70,7 +70,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		IsAllDatabasesCreated = false;
 		ProgressStart = 0f;
 		ProgressEnd = 1f;
-		CurrentRegion = DatabaseDefinition.eaj;
+		CurrentRegion = DatabaseDefinition.ConnectRegion;
 		Debug.Log("DatabaseManager REGION=[" + CurrentRegion + "]");
 		Debug.Log("- AllManager");
 		System.Type[] databaseTypes = DatabaseDefinition.eav;
