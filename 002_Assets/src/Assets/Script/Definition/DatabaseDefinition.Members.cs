@@ -80,12 +80,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabaseManager (難読化名) -----------------------------------------------------
 
-	/// <summary>すべてのデータベース (生成順)</summary>
-	internal static Type[] eav
-	{
-		get { return DatabaseTypes; }
-	}
-
 	/// <summary>起動前 (ログイン前) に要るデータベース</summary>
 	internal static Type[] eaw
 	{

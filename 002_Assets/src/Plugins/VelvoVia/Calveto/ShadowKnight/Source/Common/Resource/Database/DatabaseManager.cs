@@ -73,7 +73,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		CurrentRegion = DatabaseDefinition.ConnectRegion;
 		Debug.Log("DatabaseManager REGION=[" + CurrentRegion + "]");
 		Debug.Log("- AllManager");
-		System.Type[] databaseTypes = DatabaseDefinition.eav;
+		System.Type[] databaseTypes = DatabaseDefinition.DatabaseTypes;
 		foreach (System.Type managerType in databaseTypes)
 		{
 			CreateManager(managerType);
@@ -92,7 +92,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		else
 		{
 			cacheFile = DatabaseDefinition.eau;
-			databaseTypes = DatabaseDefinition.eav;
+			databaseTypes = DatabaseDefinition.DatabaseTypes;
 		}
 		cachePath = Utility.PathCombine(DatabaseDefinition.eay(), cacheFile);
 	}
@@ -306,7 +306,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 	{
 		SingletonMonoBehaviour<DatabaseManager>.GetInstance();
 		IDatabase result = null;
-		if (System.Array.IndexOf(DatabaseDefinition.eav, databaseType) >= 0)
+		if (System.Array.IndexOf(DatabaseDefinition.DatabaseTypes, databaseType) >= 0)
 		{
 			try
 			{
@@ -357,7 +357,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 	internal static int GetDatabaseIndex(System.Type databaseType)
 	{
 		SingletonMonoBehaviour<DatabaseManager>.GetInstance();
-		int index = System.Array.IndexOf(DatabaseDefinition.eav, databaseType);
+		int index = System.Array.IndexOf(DatabaseDefinition.DatabaseTypes, databaseType);
 		if (index < 0)
 		{
 			Debug.LogError("database not found type=[" + databaseType + "]");
