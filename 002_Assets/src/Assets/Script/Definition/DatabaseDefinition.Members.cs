@@ -80,12 +80,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabaseManager (難読化名) -----------------------------------------------------
 
-	/// <summary>起動前 (ログイン前) に要るデータベース</summary>
-	internal static Type[] eaw
-	{
-		get { return SnapShotDatabaseTypes; }
-	}
-
 	/// <summary>起動前のデータベースのキャッシュファイル</summary>
 	internal static string ࡱ
 	{

@@ -100,7 +100,7 @@ internal partial class DatabaseManager
 		}
 		if (_isAllLoadSucccessIfNotUpdate == false)
 		{
-			foreach (Type databaseType in DatabaseDefinition.eaw)
+			foreach (Type databaseType in DatabaseDefinition.SnapShotDatabaseTypes)
 			{
 				yield return StartCoroutine(GetDatabase(databaseType).LocalSetup());
 			}

@@ -87,7 +87,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		if (manageType == ManageType.__MT_BEFORE)
 		{
 			cacheFile = DatabaseDefinition.ࡱ;
-			databaseTypes = DatabaseDefinition.eaw;
+			databaseTypes = DatabaseDefinition.SnapShotDatabaseTypes;
 		}
 		else
 		{
