@@ -80,12 +80,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabaseManager (難読化名) -----------------------------------------------------
 
-	/// <summary>起動前のデータベースのキャッシュファイル</summary>
-	internal static string ࡱ
-	{
-		get { return BeforeStartingDatabasePath; }
-	}
-
 	/// <summary>すべてのデータベースのキャッシュファイル</summary>
 	internal static string eau
 	{

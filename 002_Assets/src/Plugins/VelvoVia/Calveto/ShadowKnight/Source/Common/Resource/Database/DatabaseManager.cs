@@ -86,7 +86,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		string cacheFile = string.Empty;
 		if (manageType == ManageType.__MT_BEFORE)
 		{
-			cacheFile = DatabaseDefinition.ࡱ;
+			cacheFile = DatabaseDefinition.BeforeStartingDatabasePath;
 			databaseTypes = DatabaseDefinition.SnapShotDatabaseTypes;
 		}
 		else
