@@ -91,7 +91,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		}
 		else
 		{
-			cacheFile = DatabaseDefinition.eau;
+			cacheFile = DatabaseDefinition.AllInOneDatabasePath;
 			databaseTypes = DatabaseDefinition.DatabaseTypes;
 		}
 		cachePath = Utility.PathCombine(DatabaseDefinition.eay(), cacheFile);
