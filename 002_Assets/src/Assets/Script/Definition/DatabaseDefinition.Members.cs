@@ -101,12 +101,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabasePopupAttribute (難読化名) ----------------------------------------------
 
-	/// <summary>ポップアップのデータのパス</summary>
-	internal static string ࢹ
-	{
-		get { return PopupResourcePathFormat; }
-	}
-
 	/// <summary>ポップアップに出す列 (既定)</summary>
 	internal static string eat
 	{

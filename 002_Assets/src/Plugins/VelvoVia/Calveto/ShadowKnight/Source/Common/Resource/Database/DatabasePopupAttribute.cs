@@ -25,7 +25,7 @@ public class DatabasePopupAttribute : PopupAttribute
 	{
 		DatabaseName = databaseName;
 		string[] array;
-		string path = string.Format(DatabaseDefinition.ࢹ, databaseName);
+		string path = string.Format(DatabaseDefinition.PopupResourcePathFormat, databaseName);
 		string dataPath = Utility.ChangePathSeparator(Application.dataPath);
 		path = Utility.PathCombine(dataPath, path);
 		fieldName = fieldName ?? DatabaseDefinition.eat;
