@@ -101,12 +101,6 @@ internal static partial class DatabaseDefinition
 
 	// ---- DatabasePopupAttribute (難読化名) ----------------------------------------------
 
-	/// <summary>ポップアップに出す列 (既定)</summary>
-	internal static string eat
-	{
-		get { return PrimaryKeyColumnName; }
-	}
-
 	/// <summary>ポップアップのデータのコメント文字</summary>
 	internal static readonly char[] eaq = new char[] { '/' };
 	/// <summary>ポップアップのデータの列名の行</summary>

@@ -28,7 +28,7 @@ public class DatabasePopupAttribute : PopupAttribute
 		string path = string.Format(DatabaseDefinition.PopupResourcePathFormat, databaseName);
 		string dataPath = Utility.ChangePathSeparator(Application.dataPath);
 		path = Utility.PathCombine(dataPath, path);
-		fieldName = fieldName ?? DatabaseDefinition.eat;
+		fieldName = fieldName ?? DatabaseDefinition.PrimaryKeyColumnName;
 		List<List<string>> list = EasyAnalyzeTextUtility.Load(path, ',', DatabaseDefinition.eaq[0], true, false);
 		if (list.Count == 0)
 		{
