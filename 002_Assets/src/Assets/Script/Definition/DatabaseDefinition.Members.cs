@@ -105,10 +105,4 @@ internal static partial class DatabaseDefinition
 	internal static readonly char[] eaq = new char[] { '/' };
 	/// <summary>ポップアップのデータの列名の行</summary>
 	internal static readonly int eap = 0;
-
-	/// <summary>ポップアップのデータのデータ行の印</summary>
-	internal static string ear
-	{
-		get { return DataToken; }
-	}
 }

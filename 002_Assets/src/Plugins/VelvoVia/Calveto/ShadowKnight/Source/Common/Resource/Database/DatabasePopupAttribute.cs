@@ -46,7 +46,7 @@ public class DatabasePopupAttribute : PopupAttribute
 		for (int i = DatabaseDefinition.eap + 1; i < list.Count; i++)
 		{
 			string text = list[i][0];
-			if (DatabaseDefinition.ear == text)
+			if (DatabaseDefinition.DataToken == text)
 			{
 				list3.Add(list[i][num]);
 			}
