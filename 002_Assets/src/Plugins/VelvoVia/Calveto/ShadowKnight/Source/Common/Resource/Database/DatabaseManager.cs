@@ -94,7 +94,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 			cacheFile = DatabaseDefinition.AllInOneDatabasePath;
 			databaseTypes = DatabaseDefinition.DatabaseTypes;
 		}
-		cachePath = Utility.PathCombine(DatabaseDefinition.eay(), cacheFile);
+		cachePath = Utility.PathCombine(DatabaseDefinition.GetCacheDirectoryPath(), cacheFile);
 	}
 
 	private bool IsCacheValid(ManageType manageType)
@@ -475,7 +475,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 	internal static void DeleteCacheDirectory()
 	{
 		Debug.Log("DatabaseManager.ClearCache");
-		string path = DatabaseDefinition.eay();
+		string path = DatabaseDefinition.GetCacheDirectoryPath();
 		if (Directory.Exists(path))
 		{
 			Directory.Delete(path, true);
