@@ -93,11 +93,11 @@ internal static partial class DatabaseDefinition
 	}
 
 	/// <summary>テキストはローカルのものを使う (サーバーで更新しない)</summary>
-	internal static readonly bool ࠌ = DatabaseFlag1;
+	internal static readonly bool IsLocalText = DatabaseFlag1;
 	/// <summary>外部リソースの版はローカルのものを使う</summary>
-	internal static readonly bool ࢉ = DatabaseFlag2;
+	internal static readonly bool IsLocalExternalResourceVersion = DatabaseFlag2;
 	/// <summary>マスターデータの更新をしない</summary>
-	internal static readonly bool ࢄ = DatabaseFlag3;
+	internal static readonly bool IsNotUpdateMasterData = DatabaseFlag3;
 
 	// ---- DatabasePopupAttribute (難読化名) ----------------------------------------------
 

@@ -99,7 +99,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	private bool IsCacheValid(ManageType manageType)
 	{
-		if (DatabaseDefinition.ࠌ || DatabaseDefinition.ࢉ || DatabaseDefinition.ࢄ)
+		if (DatabaseDefinition.IsLocalText || DatabaseDefinition.IsLocalExternalResourceVersion || DatabaseDefinition.IsNotUpdateMasterData)
 		{
 			_isAllLoadSucccessIfNotUpdate = false;
 			return false;
@@ -238,7 +238,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	private void DeleteCacheFile(ManageType manageType)
 	{
-		if (DatabaseDefinition.ࠌ || DatabaseDefinition.ࢉ || DatabaseDefinition.ࢄ)
+		if (DatabaseDefinition.IsLocalText || DatabaseDefinition.IsLocalExternalResourceVersion || DatabaseDefinition.IsNotUpdateMasterData)
 		{
 			return;
 		}
@@ -508,11 +508,11 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	protected static bool IsUpdateNeeded(IDatabase database, int currentVersion, int checkVersion)
 	{
-		if (DatabaseDefinition.ࢄ)
+		if (DatabaseDefinition.IsNotUpdateMasterData)
 		{
 			return false;
 		}
-		if ((DatabaseDefinition.ࠌ && database.GetType() == typeof(TextDatabase)) || (DatabaseDefinition.ࢉ && database.GetType() == typeof(ExternalResourceVersionDatabase)))
+		if ((DatabaseDefinition.IsLocalText && database.GetType() == typeof(TextDatabase)) || (DatabaseDefinition.IsLocalExternalResourceVersion && database.GetType() == typeof(ExternalResourceVersionDatabase)))
 		{
 			return false;
 		}
@@ -529,7 +529,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 			if (!versions.ContainsKey(databaseName))
 			{
 				Debug.LogError("CheckUpdateAll not found database=" + databaseName);
-				if (!DatabaseDefinition.ࢄ)
+				if (!DatabaseDefinition.IsNotUpdateMasterData)
 				{
 					needs.Add(databaseName);
 				}
