@@ -99,10 +99,10 @@ internal static partial class DatabaseDefinition
 	/// <summary>マスターデータの更新をしない</summary>
 	internal static readonly bool IsNotUpdateMasterData = DatabaseFlag3;
 
-	// ---- DatabasePopupAttribute (難読化名) ----------------------------------------------
+	// ---- DatabasePopupAttribute --------------------------------------------------------
 
 	/// <summary>ポップアップのデータのコメント文字</summary>
-	internal static readonly char[] eaq = new char[] { '/' };
+	internal static readonly char[] PopupCommentChars = new char[] { '/' };
 	/// <summary>ポップアップのデータの列名の行</summary>
-	internal static readonly int eap = 0;
+	internal static readonly int PopupLabelLine = 0;
 }

@@ -29,13 +29,13 @@ public class DatabasePopupAttribute : PopupAttribute
 		string dataPath = Utility.ChangePathSeparator(Application.dataPath);
 		path = Utility.PathCombine(dataPath, path);
 		fieldName = fieldName ?? DatabaseDefinition.PrimaryKeyColumnName;
-		List<List<string>> list = EasyAnalyzeTextUtility.Load(path, ',', DatabaseDefinition.eaq[0], true, false);
+		List<List<string>> list = EasyAnalyzeTextUtility.Load(path, ',', DatabaseDefinition.PopupCommentChars[0], true, false);
 		if (list.Count == 0)
 		{
 			Debug.LogWarning("DatabasePopupAttribute not found database=[" + databaseName + "]");
 			return;
 		}
-		List<string> list2 = list[DatabaseDefinition.eap];
+		List<string> list2 = list[DatabaseDefinition.PopupLabelLine];
 		int num = list2.IndexOf(fieldName);
 		if (num < 0)
 		{
@@ -43,7 +43,7 @@ public class DatabasePopupAttribute : PopupAttribute
 			return;
 		}
 		List<string> list3 = new List<string>();
-		for (int i = DatabaseDefinition.eap + 1; i < list.Count; i++)
+		for (int i = DatabaseDefinition.PopupLabelLine + 1; i < list.Count; i++)
 		{
 			string text = list[i][0];
 			if (DatabaseDefinition.DataToken == text)
