@@ -530,7 +530,7 @@ internal sealed class MenuTitleAmount : MenuTitleBase {
 
 		// 画面の横幅に合わせる
 
-		float	mul	= MenuUtility.GetScreenWidth() / GlobalDefinition.ebn;
+		float	mul	= MenuUtility.GetScreenWidth() / GlobalDefinition.BaseScreenWidth;
 		if (mul < 1f) {
 			mul	= 1f;
 		}

@@ -288,13 +288,13 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 		this.clipOrgH = rectClip.height + this.adjustH;
 		this.clipOrgX = rectClip.x;
 		this.clipOrgY = rectClip.y - this.adjustH/2.0f;
-		this.clipCX = this.clipOrgX + this.clipOrgW/2.0f - GlobalDefinition.ebn/2.0f;
+		this.clipCX = this.clipOrgX + this.clipOrgW/2.0f - GlobalDefinition.BaseScreenWidth/2.0f;
 		this.clipCY = -this.clipOrgY - this.clipOrgH/2.0f;
 		this.isScroll = false;
 		this.isRunInsert = false;
 		this.isRunRemove = false;
 		this.panelLocalPositionBakY = float.MaxValue;
-		this.recordPosX = clipOrgX + (clipOrgW - GlobalDefinition.ebn)/2.0f;
+		this.recordPosX = clipOrgX + (clipOrgW - GlobalDefinition.BaseScreenWidth)/2.0f;
 
 		// スクロールバー
 		UISprite barBase = this.scrollBar.background;
