@@ -223,7 +223,6 @@ internal static class GlobalDefinition
 
 	internal const float BaseScreenWidth = 960f;
 	internal const float BaseScreenHeight = 640f;
-	internal const float ebo = 640f;
 	internal const float HEIGHT = 640f;
 	internal const float FORWARD_SCREEN_WIDTH = 960f;
 	internal const float MENU_SCREEN_WIDTH = 960f;

@@ -56,7 +56,7 @@ public class GachaContentGetBondsAbilityItem : MonoBehaviour
 		//メッセージの表示
 		string convertedText = MenuUtility.ConvertText (messageText);
 
-		float fScrH = GlobalDefinition.ebo;
+		float fScrH = GlobalDefinition.BaseScreenHeight;
 
 		MenuUtility.InitTweenPosSprite (tweenMessageWindow, 0, -fScrH);
 		MenuUtility.InitTweenPosSprite (tweenMpSprite, 0, -fScrH);

@@ -324,17 +324,17 @@ sealed class RecordList : MonoBehaviour, IMenuDisp
 
 		float y = 0.0f;
 		if (clipOrgY > 0.0f) {
-			y = clipCY + (GlobalDefinition.ebo + this.clipOrgH)/2.0f;
+			y = clipCY + (GlobalDefinition.BaseScreenHeight + this.clipOrgH)/2.0f;
 			this.collBlockU.center = new Vector3(clipCX, y, -1.0f);
-			this.collBlockU.size = new Vector3(clipOrgW, GlobalDefinition.ebo, 1.0f);
+			this.collBlockU.size = new Vector3(clipOrgW, GlobalDefinition.BaseScreenHeight, 1.0f);
 			this.collBlockU.gameObject.SetActive(true);
 		} else {
 			this.collBlockU.gameObject.SetActive(false);
 		}
-		if ((clipOrgY + this.clipOrgH) < (GlobalDefinition.ebo)) {
-			y = clipCY - (GlobalDefinition.ebo + this.clipOrgH)/2.0f;
+		if ((clipOrgY + this.clipOrgH) < (GlobalDefinition.BaseScreenHeight)) {
+			y = clipCY - (GlobalDefinition.BaseScreenHeight + this.clipOrgH)/2.0f;
 			this.collBlockD.center = new Vector3(clipCX, y, -1.0f);
-			this.collBlockD.size = new Vector3(clipOrgW, GlobalDefinition.ebo, 1.0f);
+			this.collBlockD.size = new Vector3(clipOrgW, GlobalDefinition.BaseScreenHeight, 1.0f);
 			this.collBlockD.gameObject.SetActive(true);
 		} else {
 			this.collBlockD.gameObject.SetActive(false);

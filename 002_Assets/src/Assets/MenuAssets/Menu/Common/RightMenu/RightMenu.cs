@@ -357,7 +357,7 @@ internal sealed class RightMenu : MonoBehaviour
 						userdefinedScreenHeight = Mathf.Ceil( uiRootEx.ScerrnHeight );
 					}
 
-					allowClipRange = RightMenu.ClipDefaultMaxY - (Mathf.Max(GlobalDefinition.ebo, userdefinedScreenHeight) - GlobalDefinition.ebo);
+					allowClipRange = RightMenu.ClipDefaultMaxY - (Mathf.Max(GlobalDefinition.BaseScreenHeight, userdefinedScreenHeight) - GlobalDefinition.BaseScreenHeight);
 
 				}
 

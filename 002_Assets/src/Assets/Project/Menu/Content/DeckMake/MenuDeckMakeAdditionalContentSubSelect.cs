@@ -35,8 +35,8 @@ internal class DeckMakeAdditionalContentSubSelect : MenuContentSubBase
 		yield return base.StartCoroutine(base.RunInit());
 		iconsRoot.SetActive(false);
 		deckIdInit = DeckData.GetCurrentDeckId();
-		Rect rectClip = new Rect(0f, 66f, 812f, GlobalDefinition.ebo - 66f);
-		Rect rectScrollBar = new Rect(328f, -90f, 11f, GlobalDefinition.ebo - 86f - 154f);
+		Rect rectClip = new Rect(0f, 66f, 812f, GlobalDefinition.BaseScreenHeight - 66f);
+		Rect rectScrollBar = new Rect(328f, -90f, 11f, GlobalDefinition.BaseScreenHeight - 86f - 154f);
 		yield return base.StartCoroutine(base.RunRecordListInit(base.gameObject, additionalContent.atlas, 180f, rectClip, rectScrollBar, 1));
 		yield return 0;
 		recordListOutside.RemoveRecordAll();
