@@ -670,7 +670,7 @@ internal sealed class HistoryData : DatabaseData
 
 	public override void AfterSetup()
 	{
-		if (this.event_id != GlobalDefinition.ebp)
+		if (this.event_id != GlobalDefinition.INVALID_ID)
 		{
 			this.eventData = Database<EventDatabase, EventData>.Get(this.event_id);
 		}
@@ -842,7 +842,7 @@ internal sealed class HomeIconData : DatabaseData
 	{
 		get
 		{
-			if (this.event_quest_id != GlobalDefinition.ebp)
+			if (this.event_quest_id != GlobalDefinition.INVALID_ID)
 			{
 				if (this.category == HomeIconCategory.Event)
 				{
@@ -879,7 +879,7 @@ internal sealed class HomeIconData : DatabaseData
 					}
 				}
 			}
-			return GlobalDefinition.ebp;
+			return GlobalDefinition.INVALID_ID;
 		}
 	}
 

@@ -337,13 +337,13 @@ internal class AIFsmState_MissionController_EndComplete_EndEvent : AIFsmState
         MissionController mission = MissionController.Instance;
         if (mission.isTutorial)
         {
-            long postEventId = GlobalDefinition.ebp;
+            long postEventId = GlobalDefinition.INVALID_ID;
             if (!mission.raidMission && mission.missionStartRecieveData != null)
             {
                 MissionData missionData = Database<MissionDatabase, MissionData>.Get(mission.missionStartRecieveData.missionId);
                 postEventId = missionData.post_event_id;
             }
-            if (postEventId != GlobalDefinition.ebp && !GameManager.EventStatuses.GetListItemAtType(postEventId).IsCleared)
+            if (postEventId != GlobalDefinition.INVALID_ID && !GameManager.EventStatuses.GetListItemAtType(postEventId).IsCleared)
             {
                 mission.isEventPlaying = true;
                 QuestManager.StartEvent(postEventId, delegate

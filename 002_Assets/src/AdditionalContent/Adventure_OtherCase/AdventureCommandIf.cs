@@ -111,7 +111,7 @@ sealed class AdventureCommandIf : AdventureCommandBase
 				{
 					int eventId = int.Parse(script.GetArgment(2));
 					int resultVal = int.Parse(script.GetArgment(3));
-					if (eventId != GlobalDefinition.ebp)
+					if (eventId != GlobalDefinition.INVALID_ID)
 					{
 						if (GameManager.EventStatuses.ReferenceListItemAtType(eventId).LastResult == resultVal)
 						{

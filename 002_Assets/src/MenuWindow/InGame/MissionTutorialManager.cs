@@ -559,7 +559,7 @@ sealed class MissionTutorialManager : MonoBehaviour
 	/////////////////////////////////////////////////////////////////////
 	private void StartNaviText(string textKey, NavigationID naviId, NavigationMenu.Voice voice)
 	{
-		int npcId = GlobalDefinition.ebp;
+		int npcId = GlobalDefinition.INVALID_ID;
 		if ((naviId == NavigationID.Battle_Npc_L) || (naviId == NavigationID.Battle_Npc_R))
 		{
 			npcId = TutorialNavigationNpcId;

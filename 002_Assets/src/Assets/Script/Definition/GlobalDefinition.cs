@@ -139,9 +139,6 @@ internal static class GlobalDefinition
 	internal const int NOTHING_EQUIPMENT_MID = 0;
 	internal const int NO_CHARACTER = 0;
 
-	/// <summary>空の NPC ID</summary>
-	internal const int ebp = 0;
-
 	/// <summary>ID の対象外</summary>
 	internal const int OUT_OF_RANGE = -1;
 

@@ -108,14 +108,14 @@ internal class AbilityEffectPrefabManager : MonoBehaviour
                 int[] npcChains = new[]{ summonedNpcData.ability_chain_1_id, summonedNpcData.ability_chain_2_id, summonedNpcData.ability_chain_3_id, summonedNpcData.ability_chain_4_id };
                 foreach (var chainId in npcChains)
                 {
-                    if (chainId == GlobalDefinition.ebp) continue;
+                    if (chainId == GlobalDefinition.INVALID_ID) continue;
 
                     NpcAbilityChainData npcChain = Database<NpcAbilityChainDatabase, NpcAbilityChainData>.Get(chainId);
                     int[] abilities = new[]{ npcChain.ability_1_id, npcChain.ability_2_id, npcChain.ability_3_id, npcChain.ability_4_id, npcChain.ability_5_id };
                     int[] levels = new[]{ npcChain.ability_1_level, npcChain.ability_2_level, npcChain.ability_3_level, npcChain.ability_4_level, npcChain.ability_5_level };
                     for (int i = 0; i < abilities.Length; ++i)
                     {
-                        if (abilities[i] == GlobalDefinition.ebp) continue;
+                        if (abilities[i] == GlobalDefinition.INVALID_ID) continue;
 
                         AbilityData data = Database<AbilityDatabase, AbilityData>.Get(abilities[i]);
                         if (data != null)

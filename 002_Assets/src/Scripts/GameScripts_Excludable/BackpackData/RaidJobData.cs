@@ -61,21 +61,21 @@ internal sealed class RaidJobData : DatabaseData
 
 		cooltimes = new float[MAX_ABILITY_COUNT];
 
-		if (GlobalDefinition.ebp != ability_id_1)
+		if (GlobalDefinition.INVALID_ID != ability_id_1)
 		{
 			abilities[0] = AbilityDatabase.Get(ability_id_1);
 
 			cooltimes[0] = cooltime_1;
 		}
 
-		if (GlobalDefinition.ebp != ability_id_2)
+		if (GlobalDefinition.INVALID_ID != ability_id_2)
 		{
 			abilities[1] = AbilityDatabase.Get(ability_id_2);
 
 			cooltimes[1] = cooltime_2;
 		}
 
-		if (GlobalDefinition.ebp != ability_id_3)
+		if (GlobalDefinition.INVALID_ID != ability_id_3)
 		{
 			abilities[2] = AbilityDatabase.Get(ability_id_3);
 

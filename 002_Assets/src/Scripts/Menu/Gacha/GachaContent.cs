@@ -77,7 +77,7 @@ internal sealed class GachaContent : MenuContentBase
 	internal List<GachaItemHistoryData> gachaItemHistories = null;
 
 	/// <summary>選んだガチャ.</summary>
-	internal int selectedGachaId = GlobalDefinition.ebp;
+	internal int selectedGachaId = GlobalDefinition.INVALID_ID;
 
 	private SubScene subScene = SubScene.Max;
 

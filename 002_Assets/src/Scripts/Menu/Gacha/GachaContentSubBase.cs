@@ -65,7 +65,7 @@ internal class GachaContentSubBase : MenuContentSubBase {
 					if( data.id == first_gacha_id ){
 						continue;
 					}
-					if( (int)data.price_category == GlobalDefinition.ebp ){
+					if( (int)data.price_category == GlobalDefinition.INVALID_ID ){
 						continue;
 					}
 					if( data.ticket_1_id > 0 || data.ticket_2_id > 0 || GachaPriceDatabase.GetMaxTime( data.id ) > 0 ){
@@ -219,7 +219,7 @@ internal class GachaContentSubBase : MenuContentSubBase {
 		_Log.W("GachaContentSubBase.ReqDispInCoroutine() S");
 
 		int targetGachaId = gachaContent.selectedGachaId;
-		if ( targetGachaId != GlobalDefinition.ebp && recordListOutside != null && recordListOutside.Count > 1 )
+		if ( targetGachaId != GlobalDefinition.INVALID_ID && recordListOutside != null && recordListOutside.Count > 1 )
 		{
 			float scrollY = 0.0f;
 

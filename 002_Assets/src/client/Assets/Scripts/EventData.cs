@@ -142,7 +142,7 @@ internal sealed class EventData : DatabaseData
                 int itemId = itemIdArray[i];
                 int itemCount = this.itemCount[i];
 
-                if (itemId == GlobalDefinition.ebp)
+                if (itemId == GlobalDefinition.INVALID_ID)
                 {
                     // アイテムを指定しないのであれば、個数も指定してはいけない
                     if (itemCount != 0)

@@ -92,7 +92,7 @@ internal sealed class ActRecoveryDialogAdditionalContent : AdditionalContentAdap
 		SetupHaveItemCrystalData();
 		ChangeState(State.UseConfirmDialog);
 		result = Result.None;
-		useItemId = GlobalDefinition.ebp;
+		useItemId = GlobalDefinition.INVALID_ID;
 		isStart = true;
 	}
 

@@ -77,7 +77,7 @@ sealed class TutorialClassroomContent : EvlatroContent
     private void SetBacktoHome()
     {
         StartCoroutine(SetTutorialStateEnd());
-        StartCoroutine(StartNavi( NavigationID.Classroom, GlobalDefinition.ebp, EndNavi2 , "C_TUTORIAL_CLASS_ROOM_TEXT_02" ,NavigationMenu.Voice.Joy));
+        StartCoroutine(StartNavi( NavigationID.Classroom, GlobalDefinition.INVALID_ID, EndNavi2 , "C_TUTORIAL_CLASS_ROOM_TEXT_02" ,NavigationMenu.Voice.Joy));
     }
 
     private IEnumerator SetTutorialStateEnd()

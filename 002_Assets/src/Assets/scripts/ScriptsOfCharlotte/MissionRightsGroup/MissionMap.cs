@@ -34,7 +34,7 @@ internal sealed class MissionMapData : DatabaseData
 
 	public override void AfterSetup()
 	{
-		if (this.episode_id != GlobalDefinition.ebp)
+		if (this.episode_id != GlobalDefinition.INVALID_ID)
 		{
 			Database<EpisodeDatabase, EpisodeData>.Get(this.episode_id);
 		}

@@ -14,7 +14,7 @@ internal sealed class MissionMapDatabase : Database<MissionMapDatabase, MissionM
 		{
 			bool flag = false;
 			int num = item.episode_id;
-			if (num != GlobalDefinition.ebp && episodeId == num)
+			if (num != GlobalDefinition.INVALID_ID && episodeId == num)
 			{
 				flag = true;
 			}

@@ -11,7 +11,7 @@ internal sealed class MissionWaveDatabase : Database<MissionWaveDatabase, Missio
 	{
 		foreach (MissionWaveData missionWaveData in Database<MissionWaveDatabase, MissionWaveData>.AllData)
 		{
-			if (missionWaveData.next_wave_id != GlobalDefinition.ebp)
+			if (missionWaveData.next_wave_id != GlobalDefinition.INVALID_ID)
 			{
 				MissionWaveData missionWaveData2 = Database<MissionWaveDatabase, MissionWaveData>.Get(missionWaveData.next_wave_id);
 				if (missionWaveData2.mission_id != missionWaveData.mission_id)

@@ -34,7 +34,7 @@ class GachaItemDetailDialogController : MonoBehaviour
 		{
 			foreach (ItemData item in currentGachaItemSet.itemData)
 			{
-				if (item != null && item.id != GlobalDefinition.ebp)
+				if (item != null && item.id != GlobalDefinition.INVALID_ID)
 				{
 					gachaItemSetNum++;
 				}

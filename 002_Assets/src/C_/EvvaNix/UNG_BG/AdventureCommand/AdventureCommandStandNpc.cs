@@ -24,7 +24,7 @@ sealed class AdventureCommandStandNpc : AdventureCommandBase
 	/// </summary>
 	public override bool RunCommand(AdventurePanel adventurePanel, AdventureManager.Script script)
 	{
-		int npcId = GlobalDefinition.ebp;
+		int npcId = GlobalDefinition.INVALID_ID;
 		if(script.GetArgmentCount() > 0 && int.TryParse(script.GetArgment(0), out npcId))
 		{
 			isEnd = false;

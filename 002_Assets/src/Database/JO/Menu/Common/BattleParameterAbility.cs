@@ -427,7 +427,7 @@ class BattleParameterAbilityBond
         foreach (int chainId in listChainId)
         {
 			//空のIDは飛ばす
-            if (chainId == GlobalDefinition.ebp)
+            if (chainId == GlobalDefinition.INVALID_ID)
             {
                 continue;
             }
@@ -444,7 +444,7 @@ class BattleParameterAbilityBond
             for (int destAbilityLevelData = 0; destAbilityLevelData < abilityLevelDatas.GetLength(0); destAbilityLevelData++)
             {
                 int abilityId = abilityLevelDatas[destAbilityLevelData, 0];
-                if (abilityId == GlobalDefinition.ebp)
+                if (abilityId == GlobalDefinition.INVALID_ID)
                 {
                     continue;
                 }

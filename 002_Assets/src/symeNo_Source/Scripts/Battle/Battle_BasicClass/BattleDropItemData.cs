@@ -27,7 +27,7 @@ internal class BattleDropItemData : DataBasis
 
 	public override void AfterSetup()
 	{
-		if (this.item_id != GlobalDefinition.ebp)
+		if (this.item_id != GlobalDefinition.INVALID_ID)
 		{
 			this.itemData = Database<ItemDatabase, ItemData>.Get(this.item_id);
 		}

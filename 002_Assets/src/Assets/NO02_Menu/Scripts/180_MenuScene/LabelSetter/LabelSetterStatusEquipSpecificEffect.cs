@@ -89,7 +89,7 @@ internal sealed class LabelSetterStatusEquipSpecificEffect : MonoBehaviour
                 new TextData(idx++, gameObject, "FixText", MenuUtility.GetText("C_MENU_EQUIP_SPECIFIC_EFFECT_STATUS_TARGET_ENEMY_LIST_TITLE"));
                 foreach(int linkId in specificEnemyGroupData.targetEnemyAddTable.Keys)
                 {
-                    if(linkId != GlobalDefinition.ebp)
+                    if(linkId != GlobalDefinition.INVALID_ID)
                     {
                         EnemyData enemyData = Database<EnemyDatabase, EnemyData>.Get(linkId);
                         string textTargetEnemy = MenuUtility.GetText("C_MENU_EQUIP_SPECIFIC_EFFECT_STATUS_TARGET_LIST_FORMAT", new object[]{enemyData.name});
@@ -105,7 +105,7 @@ internal sealed class LabelSetterStatusEquipSpecificEffect : MonoBehaviour
                 new TextData(idx++, gameObject, "FixText", MenuUtility.GetText("C_MENU_EQUIP_SPECIFIC_EFFECT_STATUS_TARGET_BOSS_LIST_TITLE"));
                 foreach(int uniqueId in specificEnemyGroupData.targetRaidBossAddTable.Keys)
                 {
-                    if(uniqueId != GlobalDefinition.ebp)
+                    if(uniqueId != GlobalDefinition.INVALID_ID)
                     {
                         RaidData raidData = null;
                         foreach(RaidData data in Database<RaidDatabase, RaidData>.AllData)

@@ -31,7 +31,7 @@ internal sealed class TipData : DatabaseData
 
     public override void AfterSetup()
     {
-        if (episode_id != GlobalDefinition.ebp)
+        if (episode_id != GlobalDefinition.INVALID_ID)
         {
             EpisodeDatabase.Get(episode_id);
         }

@@ -40,7 +40,7 @@ internal sealed class RequirementNormalEventData
 		base.AfterSetup();
 		CheckBase(1000, 3999);
 		CheckCondition(false, true);
-		CheckEvent(true, (npc_id != GlobalDefinition.ebp));
+		CheckEvent(true, (npc_id != GlobalDefinition.INVALID_ID));
 		CheckPopupNpc(true);
 		CheckFunctionNpc(false);
 		

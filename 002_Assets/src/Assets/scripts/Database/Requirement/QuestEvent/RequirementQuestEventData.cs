@@ -27,7 +27,7 @@ internal sealed class RequirementQuestEventData
 		base.AfterSetup();
 		CheckBase(2000, 4999);
 		CheckCondition(true, false);
-		CheckEvent(true, (npc_id != GlobalDefinition.ebp));
+		CheckEvent(true, (npc_id != GlobalDefinition.INVALID_ID));
 		CheckPopupNpc(true);
 		CheckFunctionNpc(false);
 		

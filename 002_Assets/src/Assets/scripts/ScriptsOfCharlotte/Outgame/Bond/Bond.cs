@@ -41,7 +41,7 @@ internal sealed class BondData : DatabaseData
 
 	private void SetupWork()
 	{
-		if (this.bond_event_requirement_id == GlobalDefinition.ebp)
+		if (this.bond_event_requirement_id == GlobalDefinition.INVALID_ID)
 		{
 			this.bondEventRequirementData = null;
 		}
@@ -53,7 +53,7 @@ internal sealed class BondData : DatabaseData
 
 	private void CheckParam()
 	{
-		if (this.npc_id == GlobalDefinition.ebp)
+		if (this.npc_id == GlobalDefinition.INVALID_ID)
 		{
 			throw new Exception("npc_idの指定がありません. id=" + this.id + string.Empty);
 		}
@@ -76,7 +76,7 @@ internal sealed class BondData : DatabaseData
 		{
 			throw new Exception("name_womanの指定がありません. id=" + this.id + string.Empty);
 		}
-		if (this.bond_event_requirement_id != GlobalDefinition.ebp)
+		if (this.bond_event_requirement_id != GlobalDefinition.INVALID_ID)
 		{
 			if (this.bondEventRequirementData == null)
 			{

@@ -33,7 +33,7 @@ internal sealed class BondEventRequirementData : DatabaseData
 
 	private void CheckParam()
 	{
-		if (this.npc_id == GlobalDefinition.ebp)
+		if (this.npc_id == GlobalDefinition.INVALID_ID)
 		{
 			throw new Exception("npc_idの指定がありません. id=" + this.id + string.Empty);
 		}

@@ -701,7 +701,7 @@ class ItemSynthContentDelivery
 	private ItemSynthContent.SynthMode reqMode = ItemSynthContent.SynthMode.Reinforce;
 	private ItemSynthContent.SynthCategory reqCategory = ItemSynthContent.SynthCategory.Equip;
 	private ItemSynthContent.DispRightMenu reqDispRightMenu = ItemSynthContent.DispRightMenu.All;
-	private int reinforceBaseOwnedItemId = GlobalDefinition.ebp;
+	private int reinforceBaseOwnedItemId = GlobalDefinition.INVALID_ID;
 	private IStandardContent popContent;
 	private ContentFinishedCallback onPopFinished;
 

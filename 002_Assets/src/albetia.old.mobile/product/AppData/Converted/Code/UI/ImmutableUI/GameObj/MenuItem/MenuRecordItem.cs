@@ -1298,7 +1298,7 @@ internal sealed class MenuRecordItem : MenuRecordItemBase
 		labelPriceNum.text = priceText;
 		string jobOnlyText = string.Empty;
 		string jobName = null;
-		Job onlyJob = (Job)GlobalDefinition.ebp;
+		Job onlyJob = (Job)GlobalDefinition.INVALID_ID;
 		EquippableItemData jobEquipData = itemData.equippableItemData;
 		if (IsEquippable)
 		{
@@ -1313,7 +1313,7 @@ internal sealed class MenuRecordItem : MenuRecordItemBase
 				onlyJob = jobEquipData.onlyJobId;
 			}
 		}
-		if ((int)onlyJob != GlobalDefinition.ebp)
+		if ((int)onlyJob != GlobalDefinition.INVALID_ID)
 		{
 			jobName = TextDataAttributeExtensions.GetNameText(onlyJob);
 		}

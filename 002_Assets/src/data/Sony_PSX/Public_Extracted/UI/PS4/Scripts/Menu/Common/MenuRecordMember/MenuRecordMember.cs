@@ -110,7 +110,7 @@ internal sealed class MenuRecordMember :
 	/// </summary>
 	internal override void Init(GameObject clickEventTarget)
 	{
-		Init(string.Empty, DispType.Empty, 0, 0, GlobalDefinition.ebp, null, clickEventTarget);
+		Init(string.Empty, DispType.Empty, 0, 0, GlobalDefinition.INVALID_ID, null, clickEventTarget);
 		gameObject.name = "Empty";
 	}
 	internal void Init(UserData userData, GameObject clickEventTarget)
@@ -141,7 +141,7 @@ internal sealed class MenuRecordMember :
 		
 		if(recordBond.npcData != null) npcName = recordBond.npcData.name_short;
 		
-		Init(npcName, DispType.BondMember, 0, 0, GlobalDefinition.ebp, recordBond.npcData, clickEventTarget);
+		Init(npcName, DispType.BondMember, 0, 0, GlobalDefinition.INVALID_ID, recordBond.npcData, clickEventTarget);
 		
 		if(recordBond.npcData != null)	gameObject.name = string.Format("BondMember {0:000}", recordBond.npcData.id);
 		else							gameObject.name = string.Format("BondMember Empty");
