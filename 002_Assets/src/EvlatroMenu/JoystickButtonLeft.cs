@@ -108,7 +108,7 @@ public sealed class JoystickButtonLeft : JoystickButton
 	{
 		Debug.Log("<color=yellow> OnPress " + isPress + " </color> enable=" + enabled + ":isCtrl=" + isCtrl + ":" + UICamera.currentTouch);
 		
-		if (GlobalDefinition.ebi) {
+		if (GlobalDefinition.IsDebug) {
 			GameObject debugButton = GameObject.Find("DebugScreen");
 			if (debugButton != null && debugButton.GetComponent<EvlatroDebugScreen>() != null) {
 				debugButton.GetComponent<EvlatroDebugScreen>().AddLog("OnPress " + isPress + " enable=" + enabled + ":isCtrl=" + isCtrl + ":" + UICamera.currentTouch + "\n");

@@ -79,9 +79,6 @@ internal static class GlobalDefinition
 	/// <summary>テストデータ（開発機環境）</summary>
 	internal static readonly bool TEST_DATA_MACHINE_ENVIRONMENT = false;
 
-	/// <summary>デバッグ機能（RAIN の監視、デバッグ画面、家具アイテムの検査）</summary>
-	internal static readonly bool ebi = false;
-
 	/// <summary>通信エラーに接続情報を付ける（開発用）</summary>
 	internal static readonly bool ENABLE_NETWORK_MESSAGE_ERROR_CONNECT_INFO = false;
 

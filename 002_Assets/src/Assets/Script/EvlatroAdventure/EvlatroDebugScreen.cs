@@ -14,7 +14,7 @@ public sealed class EvlatroDebugScreen : MonoBehaviour
 	
 	internal void Update()
 	{
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			EvlatroContent pc = ContentManager.NowContent as EvlatroContent;
 			if (!pc.player.isStart)	return;
@@ -73,7 +73,7 @@ public sealed class EvlatroDebugScreen : MonoBehaviour
 	internal void AddLog(string log)
 	{
 		EvlatroContent.Log(log);
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			mLogLabel.text = log + mLogLabel.text;
 			if (mLogLabel.text.Length > 2000) {
@@ -84,7 +84,7 @@ public sealed class EvlatroDebugScreen : MonoBehaviour
 
 	internal void OnButton()
 	{
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			panel.SetActive(!panel.activeSelf);
 		}

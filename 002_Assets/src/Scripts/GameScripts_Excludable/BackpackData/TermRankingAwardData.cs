@@ -55,7 +55,7 @@ internal sealed class TermRankingAwardData : DatabaseData
 
 		itemData.CheckInvalidSystem("item_id", id, termRankingData.name, ItemData.CheckInvalidSystemOption.DisableAll);
 
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			// アイテム別有効チェック. 家具だったらエラーにしておく.
 

@@ -48,13 +48,13 @@ public sealed class EvlatroPlayerJoystickMove : MonoBehaviour {
 		this.player = this.content.player;
 		this.isStart = true;
 		this.isCameraControll = false;
-		if(GlobalDefinition.ebi){
+		if(GlobalDefinition.IsDebug){
 			GameObject dg = GameObject.Find("DebugScreen");
 			if(dg != null) if(dg.GetComponent<EvlatroDebugScreen>() != null){ dg.GetComponent<EvlatroDebugScreen>().AddLog("EvlatroPlayerJoystickMove Start:\n");}
 		}
 		var rainover = this.gameObject.AddComponent<RAINOverUpdater>();
 		rainover.lateUpdateCallBack = LateRainUpdate;
-		if(GlobalDefinition.ebi){
+		if(GlobalDefinition.IsDebug){
 			GameObject dg = GameObject.Find("DebugScreen");
 			EvlatroDebugScreen ds = null;
 			if(dg != null) ds = dg.GetComponent<EvlatroDebugScreen>();
@@ -81,12 +81,12 @@ public sealed class EvlatroPlayerJoystickMove : MonoBehaviour {
 			this.debugNo = DebugNo.Non;
 			return;
 		}
-		if(GlobalDefinition.ebi){
+		if(GlobalDefinition.IsDebug){
 			this.debugCount++;
 			this.debugCountNum++;
 		}
 
-		if(GlobalDefinition.ebi && this.debugCount==2){
+		if(GlobalDefinition.IsDebug && this.debugCount==2){
 			EvlatroContent.Log("LateRainUpdate debugCount ERR");
 
 			GameObject dg = GameObject.Find("DebugScreen");
@@ -173,7 +173,7 @@ public sealed class EvlatroPlayerJoystickMove : MonoBehaviour {
 		}
 		this.player.joystic_rate = this.menu.joystic.dragRate;
 
-		if(GlobalDefinition.ebi){
+		if(GlobalDefinition.IsDebug){
 			this.debugCount = 0;
 		}
 	}
@@ -220,7 +220,7 @@ public sealed class EvlatroPlayerJoystickMove : MonoBehaviour {
 	}
 
 	public void OnStartCameraControll() {
-		if(GlobalDefinition.ebi){
+		if(GlobalDefinition.IsDebug){
 			GameObject dg = GameObject.Find("DebugScreen");
 			if(dg != null) if(dg.GetComponent<EvlatroDebugScreen>() != null){ dg.GetComponent<EvlatroDebugScreen>().AddLog("OnStartCameraControll:\n");}
 		}

@@ -98,7 +98,7 @@ sealed class ItemSynthRecipeData : CommonItemData
             this.name,
             ItemData.CheckInvalidSystemOption.DisableAll);
 
-        if (GlobalDefinition.ebi && itemDataProduct.category_id == ItemCategory.House)
+        if (GlobalDefinition.IsDebug && itemDataProduct.category_id == ItemCategory.House)
         {
             throw new Exception("家具アイテムは未検証のためレシピに指定できません."
                                 + "機能はありますが動作検証が必要です "
@@ -149,7 +149,7 @@ sealed class ItemSynthRecipeData : CommonItemData
                 this.name,
                 ItemData.CheckInvalidSystemOption.DisableAll);
 
-            if (GlobalDefinition.ebi && itemDataMaterial[i].category_id == ItemCategory.House)
+            if (GlobalDefinition.IsDebug && itemDataMaterial[i].category_id == ItemCategory.House)
             {
                 throw new Exception("item" + (i + 1) + "_id に家具アイテムは指定できません."
                                     + "機能はありますが動作検証が必要です "

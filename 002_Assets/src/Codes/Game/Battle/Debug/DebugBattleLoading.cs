@@ -80,7 +80,7 @@ internal class DebugBattleLoading : MonoBehaviour
 #if SHIPPING
 		return null;
 #else
-		if (instance == null && IsEnable && GlobalDefinition.ebi)
+		if (instance == null && IsEnable && GlobalDefinition.IsDebug)
 		{
 			GameObject prefab = Resources.Load("Mission/DebugAndPlaytest/DebugBattleLoading") as GameObject;
 			GameObject go	  = Utility.Instantiate(SingletonMonoBehaviour<ResidentRoot>.Instance.gameObject, prefab);

@@ -143,7 +143,7 @@ public class EvlatroPlayer : MonoBehaviour
 		mainCamera = content.mainCamera.gameObject;
 		joystic.Init(content);
 
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			var watcher = gameObject.AddComponent<RAINWatcher>();
 			if (watcher == null)
@@ -489,7 +489,7 @@ public class EvlatroPlayer : MonoBehaviour
 		if(onCompleteMove != null) onCompleteMove();
 		onCompleteMove = onComplete;
 		Debug.WriteLine("自動移動開始：" +moveTarget);
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			var debugScreenObj = UnityEngine.GameObject.Find("DebugScreen");
 			if (debugScreenObj != null && debugScreenObj.GetComponent<EvlatroDebugScreen>() != null)
@@ -518,7 +518,7 @@ public class EvlatroPlayer : MonoBehaviour
 		onCompleteMove = onComplete;
 
 		Debug.WriteLine("自動移動開始：" +moveTarget);
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			var debugScreenObj = UnityEngine.GameObject.Find("DebugScreen");
 			if (debugScreenObj != null && debugScreenObj.GetComponent<EvlatroDebugScreen>() != null)
@@ -546,7 +546,7 @@ public class EvlatroPlayer : MonoBehaviour
 	public virtual void MoveEnd()
 	{
 		Debug.WriteLine("自動移動終了：" + waypoint);
-		if (GlobalDefinition.ebi)
+		if (GlobalDefinition.IsDebug)
 		{
 			var debugScreenObj = UnityEngine.GameObject.Find("DebugScreen");
 			if (debugScreenObj != null && debugScreenObj.GetComponent<EvlatroDebugScreen>() != null)

@@ -155,7 +155,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 		this.needCrystalNum = Database<GameConstantDatabase, GameConstantData>.Get( "CRYSTAL_FOR_GAMEOVER_RECOVERY" ).IntValue;
 		this.haveCrystalNum = GameManager.UserData.ReferenceValue.TotalCrystal;
 
-		if ( GlobalDefinition.ebi )
+		if ( GlobalDefinition.IsDebug )
 		{
 			if ( MissionController.Instance != null && MissionController.Instance.standAloneMode )
 			{
@@ -947,7 +947,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 	{
 		this.msgAfterAction = MessageResultCodeUtility.AfterExpectAction.Non;
 
-		if(GlobalDefinition.ebi)
+		if(GlobalDefinition.IsDebug)
 		{
 			if( MissionController.Instance != null && MissionController.Instance.standAloneMode )
 			{
@@ -988,7 +988,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 	{
 		this.msgAfterAction = MessageResultCodeUtility.AfterExpectAction.Non;
 
-		if(GlobalDefinition.ebi)
+		if(GlobalDefinition.IsDebug)
 		{
 			if( MissionController.Instance != null && MissionController.Instance.standAloneMode )
 			{
