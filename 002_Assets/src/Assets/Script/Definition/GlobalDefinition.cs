@@ -88,7 +88,7 @@ internal static class GlobalDefinition
 	/// <summary>
 	/// 救援機能を使う
 	/// </summary>
-	internal static readonly bool ebm = false;
+	internal static readonly bool USE_RESCUE = false;
 
 	/// <summary>ダイアログ本文の自動改行</summary>
 	internal static readonly bool USE_DIALOG_MESSAGE_AUTO_LINE_FEED = false;

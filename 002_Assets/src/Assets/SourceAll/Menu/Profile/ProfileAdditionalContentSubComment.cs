@@ -23,7 +23,7 @@ internal sealed class ProfileAdditionalContentSubComment : MenuContentSubBase
 		MenuRecordProfileComment.Mode mode = MenuRecordProfileComment.Mode.MissionStart;
 		for (; mode < MenuRecordProfileComment.Mode.Max; mode++)
 		{
-			if (!GlobalDefinition.ebm && mode == MenuRecordProfileComment.Mode.Thanks)
+			if (!GlobalDefinition.USE_RESCUE && mode == MenuRecordProfileComment.Mode.Thanks)
 			{
 				continue;
 			}

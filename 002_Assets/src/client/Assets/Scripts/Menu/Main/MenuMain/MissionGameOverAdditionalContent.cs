@@ -617,7 +617,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 		if( this.dialogResult == DialogResult.No )
 		{
 			// 復帰しなかった時、救援ボタン表示するか？
-			if(GlobalDefinition.ebm)
+			if(GlobalDefinition.USE_RESCUE)
 			{
 				requestNextState = State.RescueRequest;
 			}
@@ -776,7 +776,7 @@ internal sealed class MissionGameOverAdditionalContent : AdditionalContentAdapte
 
 		if( this.simpleDialog.result == MenuSimpleDialog.Result.Button1 )
 		{
-			if(!GlobalDefinition.ebm)
+			if(!GlobalDefinition.USE_RESCUE)
 			{
 				// リタイア
 				this.result = Result.Retire;
