@@ -209,7 +209,7 @@ internal static class GlobalDefinition
 	internal const int MaxGamePhase = 12;
 
 	/// <summary>牧場のチョコボを隠すフェイズ</summary>
-	internal const int ebs = 1;
+	internal const int HIDE_PASTURE_CHOCOBO_PHASE = 1;
 
 	//-------------------------------------------------------------------------
 	// 画面（NGUI の基準 960x640）

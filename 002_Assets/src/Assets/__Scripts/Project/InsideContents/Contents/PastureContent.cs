@@ -21,7 +21,7 @@ class PastureContent : EvlatroContent
 	protected override IEnumerator InitMap()
 	{
 		yield return this.StartCoroutine(base.InitMap());
-		if (GameManager.GamePhase == GlobalDefinition.ebs)
+		if (GameManager.GamePhase == GlobalDefinition.HIDE_PASTURE_CHOCOBO_PHASE)
 		{
 			GameObject choco = GameObject.Find("chocobo_all1");
 			if (choco != null)
