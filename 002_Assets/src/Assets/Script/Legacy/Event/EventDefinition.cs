@@ -6,7 +6,7 @@ internal static class EventDefinition
 	internal const long Tutorial_03_event = 1000003;
 	internal const long AcePrologueEventId = 1000010;
 	/// <summary>教室チュートリアルの背景イベント.</summary>
-	internal const long ebg = 1000020;
+	internal const long TutorialClassroomEventId = 1000020;
 
 	// ホームのボーナスイベント.
 	internal const long RAID_LOSE = 2000001;

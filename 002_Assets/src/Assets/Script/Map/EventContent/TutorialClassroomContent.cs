@@ -67,7 +67,7 @@ sealed class TutorialClassroomContent : EvlatroContent
                 //コンロのアドベンチャー
             case SeqState.start:
                 Debug.Log("SeqProgress");
-                AdventureManager.PlayEvent( new EventResultData( EventDefinition.ebg, null ), SetBacktoHome );
+                AdventureManager.PlayEvent( new EventResultData( EventDefinition.TutorialClassroomEventId, null ), SetBacktoHome );
                 break;
 
 
