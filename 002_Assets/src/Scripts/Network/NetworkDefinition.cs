@@ -99,7 +99,6 @@ internal static partial class NetworkDefinition
 	internal static readonly bool bIsGeneratingFail = false;
 	internal static readonly bool BypassForBattle = false;
 	internal static readonly bool ForceError = false;
-	internal static readonly bool ebu = false;
 
 	/// <summary>通信停止中 (メンテナンス等でホームの通信を止める)</summary>
 	internal static bool IsStop { get; set; }

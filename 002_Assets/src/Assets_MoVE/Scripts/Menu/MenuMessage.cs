@@ -218,7 +218,7 @@ internal static class MenuMessage
         // 成功していたら情報取り直す
         if (msgAfterAction == MessageResultCodeUtility.AfterExpectAction.Success)
         {
-            if (!NetworkDefinition.ebu)
+            if (!NetworkDefinition.USE_MOCK)
             {
                 menuMsg.ReflectedGame();
             }
