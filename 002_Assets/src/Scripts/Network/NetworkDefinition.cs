@@ -71,9 +71,6 @@ internal static partial class NetworkDefinition
 	internal const string AppVersionString = Version;
 	internal const string APP_VERSION = Version;
 
-	/// <summary>キャッシュの版 (データベースキャッシュに書く)</summary>
-	internal const string ecf = Version;
-
 	//============================================================
 	// 通信設定
 	//============================================================

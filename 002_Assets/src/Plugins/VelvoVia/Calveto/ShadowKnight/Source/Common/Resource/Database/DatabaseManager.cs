@@ -120,13 +120,13 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 						{
 							BinaryReader binaryReader = new BinaryReader(memoryStream);
 							string cacheVersion = binaryReader.ReadString();
-							if (NetworkDefinition.ecf == cacheVersion)
+							if (NetworkDefinition.Version == cacheVersion)
 							{
 								_isAllLoadSucccessIfNotUpdate = true;
 							}
 							else
 							{
-								Debug.LogError("Cache Version is invalid : appVer(" + NetworkDefinition.ecf + ") cacheVer(" + cacheVersion + ")");
+								Debug.LogError("Cache Version is invalid : appVer(" + NetworkDefinition.Version + ") cacheVer(" + cacheVersion + ")");
 							}
 						}
 					}
@@ -153,7 +153,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 				MemoryStream memoryStream = sld.Data as MemoryStream;
 				BinaryReader fileReader = new BinaryReader(memoryStream);
 				string loadVer = fileReader.ReadString();
-				if (NetworkDefinition.ecf == loadVer)
+				if (NetworkDefinition.Version == loadVer)
 				{
 					System.Type[] array = databases;
 					foreach (System.Type databaseType in array)
@@ -205,7 +205,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 				sld.CloseStreamMode = SaveLoadStreamData.CloseStreamType.Manual;
 				MemoryStream memoryStream = new MemoryStream();
 				BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
-				binaryWriter.Write(NetworkDefinition.ecf);
+				binaryWriter.Write(NetworkDefinition.Version);
 				System.Type[] array = databases;
 				foreach (System.Type databaseType in array)
 				{
