@@ -114,7 +114,7 @@ internal static partial class NetworkDefinition
 		return GetWebUrl(page);
 	}
 
-	internal static string ecl(string page)
+	internal static string GetInfoUrl(string page)
 	{
 		return GetWebUrl("info/" + page);
 	}

@@ -387,7 +387,7 @@ internal class HomeContentOtherMenu : MonoBehaviour
 				case MenuType.News:
 					{
 						webView = WebView.Create();
-						webView.Url = NetworkDefinition.ecl("news.php");
+						webView.Url = NetworkDefinition.GetInfoUrl("news.php");
 
 						ContentManager.AddContent(webView.gameObject);
 						StartCoroutine(WaitWebViewClose());
