@@ -119,11 +119,6 @@ internal static partial class NetworkDefinition
 		return GetWebUrl("info/" + page);
 	}
 
-	internal static string ecm(string query)
-	{
-		return GetWebUrl("official/" + query);
-	}
-
 	internal static string ecq(string page)
 	{
 		return GetWebUrl("calendar/" + page);

@@ -427,7 +427,7 @@ internal class HomeContentOtherMenu : MonoBehaviour
 				case MenuType.Recommendation:
 					{
 						webView = WebView.Create();
-						webView.Url = NetworkDefinition.ecm("?utm_source=FF_AGITO&utm_medium=app");
+						webView.Url = NetworkDefinition.GetHomepageUrl("?utm_source=FF_AGITO&utm_medium=app");
 
 						ContentManager.AddContent(webView.gameObject);
 						StartCoroutine(WaitWebViewClose());
