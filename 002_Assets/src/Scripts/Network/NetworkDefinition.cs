@@ -119,11 +119,6 @@ internal static partial class NetworkDefinition
 		return GetWebUrl("info/" + page);
 	}
 
-	internal static string ecq(string page)
-	{
-		return GetWebUrl("calendar/" + page);
-	}
-
 	internal static string ecn()
 	{
 		return GetWebUrl("support/");

@@ -449,7 +449,7 @@ internal class HomeContentOtherMenu : MonoBehaviour
 				case MenuType.Calendar:
 					{
 						webView = WebView.Create(WebViewType.Calendar);
-						webView.Url = NetworkDefinition.ecq("index.php");
+						webView.Url = NetworkDefinition.GetCalendarUrl("index.php");
 
 						ContentManager.AddContent(webView.gameObject);
 						StartCoroutine(WaitWebViewClose());
