@@ -119,11 +119,6 @@ internal static partial class NetworkDefinition
 		return GetWebUrl("info/" + page);
 	}
 
-	internal static string ecn()
-	{
-		return GetWebUrl("support/");
-	}
-
 	internal static string GetHomepageUrl(string page)
 	{
 		return GetWebUrl("official/" + (page ?? string.Empty));

@@ -45,7 +45,7 @@ internal class SettingContentSubSupport : MenuContentSubBase
 
     private IEnumerator RunChangeWebView()
     {
-        string url = NetworkDefinition.ecn();
+        string url = NetworkDefinition.GetOperatorHostUrl();
         Debug.Log("SettingContent.RunChangeWebView() S");
         Application.OpenURL(url);
         yield return 0;
