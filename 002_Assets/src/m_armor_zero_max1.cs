@@ -84,7 +84,7 @@ internal class m_armor_zero_max1 : EnemyCommonData
         {
             if (this.hoveringEffectPrefab == null)
             {
-                this.hoveringEffectPrefab = AbilityEffectDefinition.swi(this.GetCommonPrefabKey1());
+                this.hoveringEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(this.GetCommonPrefabKey1());
             }
             if ((this.hoveringEffectPrefab != null) && (this.hoveringEffect == null))
             {
@@ -703,7 +703,7 @@ internal class m_armor_zero_max1 : EnemyCommonData
                             this.RequestPlayAnimation(Animation.ZeroMaxAttack1);
                             if ((this.GetAbilityPrefabKey1a() != null) && (this.dougurumaEffectPrefab1 == null))
                             {
-                                this.dougurumaEffectPrefab1 = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey1a());
+                                this.dougurumaEffectPrefab1 = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey1a());
                             }
                             {
                                 int num;
@@ -722,14 +722,14 @@ internal class m_armor_zero_max1 : EnemyCommonData
                                 {
                                     if ((this.GetAbilityPrefabKey1b() != null) && (this.dougurumaEffectPrefab2 == null))
                                     {
-                                        this.dougurumaEffectPrefab2 = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey1b());
+                                        this.dougurumaEffectPrefab2 = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey1b());
                                     }
                                     this.animator.SetTrigger("attack1_2");
                                     if ((Random.Range(0, 100) < num2) && (this.attribute.HP <= ((this.attribute.HP_MAX * this.rakkaryusui_hp) / 100)))
                                     {
                                         if ((this.GetAbilityPrefabKey1c() != null) && (this.dougurumaEffectPrefab3 == null))
                                         {
-                                            this.dougurumaEffectPrefab3 = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey1c());
+                                            this.dougurumaEffectPrefab3 = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey1c());
                                         }
                                         this.animator.SetTrigger("attack1_3");
                                     }
@@ -752,19 +752,19 @@ internal class m_armor_zero_max1 : EnemyCommonData
                             this.RequestPlayAnimation(Animation.ZeroMaxAttack4);
                             if ((this.GetAbilityPrefabKey2a() != null) && (this.canonEffectPrefabSt == null))
                             {
-                                this.canonEffectPrefabSt = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey2a());
+                                this.canonEffectPrefabSt = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey2a());
                             }
                             if ((this.GetAbilityPrefabKey2b() != null) && (this.canonEffectPrefabLp == null))
                             {
-                                this.canonEffectPrefabLp = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey2b());
+                                this.canonEffectPrefabLp = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey2b());
                             }
                             if ((this.GetAbilityPrefabKey2c() != null) && (this.canonEffectPrefabEd == null))
                             {
-                                this.canonEffectPrefabEd = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey2c());
+                                this.canonEffectPrefabEd = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey2c());
                             }
                             if ((this.GetAbilityPrefabKey2d() != null) && (this.canonEffectPrefabHt == null))
                             {
-                                this.canonEffectPrefabHt = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey2d());
+                                this.canonEffectPrefabHt = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey2d());
                             }
                             this.targetPC = this.mission.thePlayer;
                             RaidMissionAbility.Instance.SetTargetAngle(this, 0.5f, 0f);
@@ -828,23 +828,23 @@ internal class m_armor_zero_max1 : EnemyCommonData
                             }
                             if ((this.GetAbilityPrefabKey3a() != null) && (this.konohaEffectPrefab1 == null))
                             {
-                                this.konohaEffectPrefab1 = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey3a());
+                                this.konohaEffectPrefab1 = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey3a());
                             }
                             if ((this.GetAbilityPrefabKey3b() != null) && (this.konohaEffectPrefab2 == null))
                             {
-                                this.konohaEffectPrefab2 = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey3b());
+                                this.konohaEffectPrefab2 = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey3b());
                             }
                             if ((this.GetAbilityPrefabKey3c() != null) && (this.konohaEffectPrefabSt == null))
                             {
-                                this.konohaEffectPrefabSt = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey3c());
+                                this.konohaEffectPrefabSt = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey3c());
                             }
                             if ((this.GetAbilityPrefabKey3d() != null) && (this.konohaEffectPrefabLp == null))
                             {
-                                this.konohaEffectPrefabLp = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey3d());
+                                this.konohaEffectPrefabLp = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey3d());
                             }
                             if ((this.GetAbilityPrefabKey3e() != null) && (this.konohaEffectPrefabSl == null))
                             {
-                                this.konohaEffectPrefabSl = AbilityEffectDefinition.swi(this.GetAbilityPrefabKey3e());
+                                this.konohaEffectPrefabSl = AbilityEffectDefinition.GetEffectPrefab(this.GetAbilityPrefabKey3e());
                             }
                             SoundUtility.PlaySE(base.gameObject, "RAIDBOSS_LERAJE_KONOHA_CHARGE");
                             if (this.lean_voice != 0)

@@ -513,21 +513,21 @@ internal class n_ninbusu2 : EnemyCommonData
                     enemyAbilityData5 = Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(raid_para.ability_3_no + 2);
                     if (GetAbilityPrefabKey3d() != null)
                     {
-                        impactEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey3d());
+                        impactEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey3d());
                     }
                     break;
                 case 1:
                     enemyAbilityData5 = Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(raid_para.ability_3_no + 1);
                     if (GetAbilityPrefabKey3d() != null)
                     {
-                        impactEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey3d());
+                        impactEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey3d());
                     }
                     break;
                 default:
                     enemyAbilityData5 = Database<EnemyAbilityDatabase, EnemyAbilityData>.Get(raid_para.ability_3_no);
                     if (GetAbilityPrefabKey3d() != null)
                     {
-                        impactEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey3d());
+                        impactEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey3d());
                     }
                     break;
                 }
@@ -889,7 +889,7 @@ internal class n_ninbusu2 : EnemyCommonData
     {
         GameObject gameObject = GameObject.Find(name1);
         effectRootTransform = gameObject.transform;
-        GameObject gameObject2 = AbilityEffectDefinition.swi(name2);
+        GameObject gameObject2 = AbilityEffectDefinition.GetEffectPrefab(name2);
         if (gameObject2 != null)
         {
             if (emblemEffect[no] != null)

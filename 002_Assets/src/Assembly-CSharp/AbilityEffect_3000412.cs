@@ -32,7 +32,7 @@ internal class AbilityEffect_3000412 : AbilityEffectEx
 		SoundUtility.PlaySE(thisEnemy.gameObject, "COMBAT_M_ARMOR_ZERO_01_MAGIC_WALL");
 		if (thisEnemy.GetCommonPrefabKey7() != null)
 		{
-			buffPrefab = AbilityEffectDefinition.swi(thisEnemy.GetCommonPrefabKey7());
+			buffPrefab = AbilityEffectDefinition.GetEffectPrefab(thisEnemy.GetCommonPrefabKey7());
 		}
 		BuffAll(VisualEffectTarget.Hip, BattleBuffType.RaidBoss_GabrielMagicBarrier, buffPrefab);
 		yield return StartCoroutine(WaitForSecondsAndBoundByPause(0.8f));

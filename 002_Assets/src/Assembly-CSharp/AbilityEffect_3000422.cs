@@ -32,7 +32,7 @@ internal class AbilityEffect_3000422 : AbilityEffectEx
 		SoundUtility.PlaySE(thisEnemy.gameObject, "COMBAT_M_ARMOR_ZERO_01_VOID");
 		if (thisEnemy.GetCommonPrefabKey5() != null)
 		{
-			buffPrefab = AbilityEffectDefinition.swi(thisEnemy.GetCommonPrefabKey5());
+			buffPrefab = AbilityEffectDefinition.GetEffectPrefab(thisEnemy.GetCommonPrefabKey5());
 		}
 		BuffAll(VisualEffectTarget.Hip, BattleBuffType.RaidBoss_GabrielDodge, buffPrefab);
 		yield return StartCoroutine(WaitForSecondsAndBoundByPause(0.8f));

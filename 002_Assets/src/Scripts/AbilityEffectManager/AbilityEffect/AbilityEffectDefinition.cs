@@ -97,11 +97,6 @@ internal class AbilityEffectDefinition : MonoBehaviour
 		set { PrefabManager = value; }
 	}
 
-	internal static GameObject swi(string effectName)
-	{
-		return GetEffectPrefab(effectName);
-	}
-
 	internal static GameObject GetPrefab(string effectName)
 	{
 		return GetEffectPrefab(effectName);

@@ -395,7 +395,7 @@ internal class RaidMissionController : MonoBehaviour
 		{
 			if (breakSightBomPrefab2 == null)
 			{
-				breakSightBomPrefab2 = AbilityEffectDefinition.swi("FINIS_MAHOUJIN_L_DEST");
+				breakSightBomPrefab2 = AbilityEffectDefinition.GetEffectPrefab("FINIS_MAHOUJIN_L_DEST");
 			}
 			if (breakSightBomPrefab2 != null)
 			{
@@ -413,7 +413,7 @@ internal class RaidMissionController : MonoBehaviour
 			{
 				if (breakSightBomPrefab == null)
 				{
-					breakSightBomPrefab = AbilityEffectDefinition.swi("COMMON_MIS_HIT_L");
+					breakSightBomPrefab = AbilityEffectDefinition.GetEffectPrefab("COMMON_MIS_HIT_L");
 				}
 				if (breakSightBomPrefab != null)
 				{

@@ -496,12 +496,12 @@ class s_bahamut_zero : EnemyCommonData
                     SoundUtility.PlaySE("RAIDBOSS_BAMAHUT_RUSH");
                     if (bodyblowEffectPrefab == null && GetAbilityPrefabKey2a() != null)
                     {
-                        bodyblowEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey2a());
+                        bodyblowEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey2a());
                     }
 
                     if (bodyblowhitEffectPrefab == null && GetAbilityPrefabKey2b() != null)
                     {
-                        bodyblowhitEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey2b());
+                        bodyblowhitEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey2b());
                     }
 
                     // ロックオン強制解除
@@ -525,7 +525,7 @@ class s_bahamut_zero : EnemyCommonData
 
                     if (waveEffectPrefab == null && GetAbilityPrefabKey3a() != null)
                     {
-                        waveEffectPrefab = AbilityEffectDefinition.swi(GetAbilityPrefabKey3a());
+                        waveEffectPrefab = AbilityEffectDefinition.GetEffectPrefab(GetAbilityPrefabKey3a());
                     }
 
                     // ロックオン強制解除
