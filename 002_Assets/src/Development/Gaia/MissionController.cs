@@ -307,7 +307,7 @@ public partial class MissionController : MonoBehaviour {
 		SoundUtility.SetSETemporaryMute(false);
 		SoundUtility.SetVoiceTemporaryMute(false);
 
-		AbilityEffectDefinition.swg						= null;
+		AbilityEffectDefinition.PrefabManager						= null;
 
 		abilityEffectPrefabManager.ReleaseAll();
 		abilityEffectPrefabManager						= null;
@@ -407,7 +407,7 @@ public partial class MissionController : MonoBehaviour {
 		yield return StartCoroutine(AbilityEffectDefinition.GetEffectPrefabCoroutine("SPECIFIC_HIT", (GameObject res) => { specificHitEffect = res; }));
 
 		abilityEffectPrefabManager						= gameObject.AddComponent<AbilityEffectPrefabManager>();
-		AbilityEffectDefinition.swg						= abilityEffectPrefabManager;
+		AbilityEffectDefinition.PrefabManager						= abilityEffectPrefabManager;
 
 		if (raidResultMode)
 		{

@@ -91,12 +91,6 @@ internal class AbilityEffectDefinition : MonoBehaviour
 		return LoadEffectPrefab(effectName) as GameObject;
 	}
 
-	internal static AbilityEffectPrefabManager swg
-	{
-		get { return PrefabManager; }
-		set { PrefabManager = value; }
-	}
-
 	internal static GameObject GetPrefab(string effectName)
 	{
 		return GetEffectPrefab(effectName);
