@@ -44,7 +44,7 @@ internal static partial class SaveUtility
 	/// <summary>
 	/// 「共通」ファイルの中身を復号したストリーム (読めなければ null)
 	/// </summary>
-	internal static MemoryStream cwo(FileStream fileStream)
+	internal static MemoryStream DecodeCommonFile(FileStream fileStream)
 	{
 		try
 		{
@@ -59,7 +59,7 @@ internal static partial class SaveUtility
 		}
 		catch (Exception e)
 		{
-			Debug.LogWarning("SaveUtility#cwo fail e=" + e);
+			Debug.LogWarning("SaveUtility#DecodeCommonFile fail e=" + e);
 			return null;
 		}
 	}

@@ -112,7 +112,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		{
 			using (FileStream fileStream = File.Open(cachePath, FileMode.Open))
 			{
-				using (MemoryStream memoryStream = SaveUtility.cwo(fileStream))
+				using (MemoryStream memoryStream = SaveUtility.DecodeCommonFile(fileStream))
 				{
 					try
 					{
