@@ -18,13 +18,13 @@ internal abstract partial class Database<TManager, TData>
 internal static class IDatabaseCacheExtensions
 {
 	/// <summary>キャッシュから読む</summary>
-	internal static bool ࠌ(this IDatabase database, BinaryReader reader)
+	internal static bool ReadCache(this IDatabase database, BinaryReader reader)
 	{
 		return database.Deserialize(reader.BaseStream);
 	}
 
 	/// <summary>キャッシュに書く</summary>
-	internal static bool ࡨ(this IDatabase database, BinaryWriter writer)
+	internal static bool WriteCache(this IDatabase database, BinaryWriter writer)
 	{
 		writer.Flush();
 		return database.Serialize(writer.BaseStream);

@@ -161,7 +161,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 						IDatabase managerData = GetDatabase(databaseType);
 						if (managerData != null)
 						{
-							managerData.ࠌ(fileReader);
+							managerData.ReadCache(fileReader);
 							if (isNeedProgress)
 							{
 								yield return 0;
@@ -212,7 +212,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 					IDatabase managerData = GetDatabase(databaseType);
 					if (managerData != null)
 					{
-						managerData.ࡨ(binaryWriter);
+						managerData.WriteCache(binaryWriter);
 						if (isNeedProgress)
 						{
 							yield return 0;
