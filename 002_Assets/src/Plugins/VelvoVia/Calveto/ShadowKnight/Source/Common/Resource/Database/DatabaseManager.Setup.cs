@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// DatabaseManager の残り半分: キャッシュの読み込み (zgj), サーバーのマスターデータでのセットアップ (ࡆ),
+/// DatabaseManager の残り半分: キャッシュの読み込み (LoadAllCoroutine), サーバーのマスターデータでのセットアップ (ࡆ),
 /// 起動前の準備 (ࣂ) と問い合わせ
 /// </summary>
 internal partial class DatabaseManager
@@ -12,7 +12,7 @@ internal partial class DatabaseManager
 	/// <summary>
 	/// すべてのデータベースをキャッシュから読む (キャッシュが無い・版が違うときは読まない)
 	/// </summary>
-	private IEnumerator zgj(bool isSetupAll)
+	private IEnumerator LoadAllCoroutine(bool isSetupAll)
 	{
 		try
 		{

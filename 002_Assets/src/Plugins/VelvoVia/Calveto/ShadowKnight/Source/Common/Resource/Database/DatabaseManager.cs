@@ -459,7 +459,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		SingletonMonoBehaviour<DatabaseManager>.GetInstance();
 		CheckNotInProgress();
 		IsLoading = true;
-		SingletonMonoBehaviour<DatabaseManager>.Instance.StartCoroutine(SingletonMonoBehaviour<DatabaseManager>.Instance.zgj(false));
+		SingletonMonoBehaviour<DatabaseManager>.Instance.StartCoroutine(SingletonMonoBehaviour<DatabaseManager>.Instance.LoadAllCoroutine(false));
 	}
 
 	internal static void LoadAll()
@@ -469,7 +469,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	private IEnumerator LoadAllProcess(bool isSetupAll)
 	{
-		return zgj(isSetupAll);
+		return LoadAllCoroutine(isSetupAll);
 	}
 
 	internal static void DeleteCacheDirectory()
