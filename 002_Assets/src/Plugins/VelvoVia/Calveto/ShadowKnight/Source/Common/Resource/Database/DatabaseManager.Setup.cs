@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// DatabaseManager の残り半分: キャッシュの読み込み (LoadAllCoroutine), サーバーのマスターデータでのセットアップ (ࡆ),
+/// DatabaseManager の残り半分: キャッシュの読み込み (LoadAllCoroutine), サーバーのマスターデータでのセットアップ (SetupAllCoroutine),
 /// 起動前の準備 (ࣂ) と問い合わせ
 /// </summary>
 internal partial class DatabaseManager
@@ -32,7 +32,7 @@ internal partial class DatabaseManager
 	/// 更新が要るデータベースをサーバーのマスターデータ (CSV, 復号済み) でセットアップし、キャッシュに書く.
 	/// ログインは SetupAll のすぐ後に SaveAll を呼ぶので、フレームをまたがずに最後まで進める
 	/// </summary>
-	private IEnumerator ࡆ(List<string> needs, Dictionary<string, int> versions, Dictionary<string, string> datas)
+	private IEnumerator SetupAllCoroutine(List<string> needs, Dictionary<string, int> versions, Dictionary<string, string> datas)
 	{
 		string failedName = null;
 		try

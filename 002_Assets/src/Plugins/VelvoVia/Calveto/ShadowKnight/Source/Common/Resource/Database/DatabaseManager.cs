@@ -551,7 +551,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		SingletonMonoBehaviour<DatabaseManager>.GetInstance();
 		CheckNotInProgress();
 		IsSettingUp = true;
-		SingletonMonoBehaviour<DatabaseManager>.Instance.StartCoroutine(SingletonMonoBehaviour<DatabaseManager>.Instance.ࡆ(needs, versions, datas));
+		SingletonMonoBehaviour<DatabaseManager>.Instance.StartCoroutine(SingletonMonoBehaviour<DatabaseManager>.Instance.SetupAllCoroutine(needs, versions, datas));
 	}
 
 	internal IEnumerator InitialPreparation()
