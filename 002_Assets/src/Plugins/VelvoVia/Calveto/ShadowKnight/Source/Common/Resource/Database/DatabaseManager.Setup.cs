@@ -5,7 +5,7 @@ using System.IO;
 
 /// <summary>
 /// DatabaseManager の残り半分: キャッシュの読み込み (LoadAllCoroutine), サーバーのマスターデータでのセットアップ (SetupAllCoroutine),
-/// 起動前の準備 (ࣂ) と問い合わせ
+/// 起動前の準備 (InitialPreparationCoroutine) と問い合わせ
 /// </summary>
 internal partial class DatabaseManager
 {
@@ -92,7 +92,7 @@ internal partial class DatabaseManager
 	/// <summary>
 	/// 起動前に要るデータベースを用意する: キャッシュがあればそこから、無ければアプリ内 (Resources) の CSV から
 	/// </summary>
-	private IEnumerator ࣂ()
+	private IEnumerator InitialPreparationCoroutine()
 	{
 		if (IsCacheValid(ManageType.__MT_BEFORE))
 		{

@@ -556,7 +556,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	internal IEnumerator InitialPreparation()
 	{
-		return ࣂ();
+		return InitialPreparationCoroutine();
 	}
 
 	internal static void ClearAll()
