@@ -61,7 +61,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 		}
 	}
 
-	protected virtual void ࡶ()
+	protected virtual void InitializeManager()
 	{
 		ResidentRoot.Add(SingletonMonoBehaviour<DatabaseManager>.Instance);
 		IsLoading = false;
@@ -610,7 +610,7 @@ internal partial class DatabaseManager : SingletonMonoBehaviour<DatabaseManager>
 
 	protected override void OnInitialize()
 	{
-		ࡶ();
+		InitializeManager();
 	}
 
 	private void getCacheDBInfo(ManageType manageType, ref string cachePath, ref System.Type[] databaseTypes)
