@@ -174,7 +174,7 @@ internal sealed class TestAdventureContent : StandardContentAdapterForNGUI
 		this.scenario = eventData.eventData.title;
 		this.uiListButtonLabel.text = this.scenario;
 		
-		AdventureManager.PlayEvent(eventData.eventData.id, aafn);
+		AdventureManager.PlayEvent(eventData.eventData.id, OnEndEvent);
 		
 		this.HideMenu();
 	}
@@ -407,7 +407,7 @@ internal sealed class TestAdventureContent : StandardContentAdapterForNGUI
 		this.courLabel.text = "Cour" + GameManager.DebugCreatedCour.Value;
 	}
 	
-	private void aafn()
+	private void OnEndEvent()
 	{
 		Debug.Log("end " + this.scenario);
 	}
