@@ -51,7 +51,7 @@ public class DatabaseTests
 			Assert.Equal(new[] { "@", "1", "a,b" }, rows[1]);
 
 			// 暗号化されたキャッシュ: 平文のキーは読めない
-			string cache = Path.Combine(DatabaseDefinition.eay(), DatabaseDefinition.eau);
+			string cache = Path.Combine(DatabaseDefinition.GetCacheDirectoryPath(), DatabaseDefinition.AllInOneDatabasePath);
 			Assert.True(File.Exists(cache));
 			Assert.DoesNotContain("C_MENU_COMMON_CORON", File.ReadAllText(cache));
 

@@ -78,19 +78,7 @@ internal static partial class DatabaseDefinition
 	/// <summary>(開発用) ローカルのマスターデータを使う</summary>
 	internal static readonly bool USED_LOCAL = false;
 
-	// ---- DatabaseManager (難読化名) -----------------------------------------------------
-
-	/// <summary>すべてのデータベースのキャッシュファイル</summary>
-	internal static string eau
-	{
-		get { return AllInOneDatabasePath; }
-	}
-
-	/// <summary>キャッシュの置き場所</summary>
-	internal static string eay()
-	{
-		return GetCacheDirectoryPath();
-	}
+	// ---- DatabaseManager -----------------------------------------------------
 
 	/// <summary>テキストはローカルのものを使う (サーバーで更新しない)</summary>
 	internal static readonly bool IsLocalText = DatabaseFlag1;
