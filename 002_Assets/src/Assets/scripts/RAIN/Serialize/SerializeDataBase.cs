@@ -170,7 +170,7 @@ abstract partial class SerializeDataBase : DataBasis
 	/// </summary>
 	private int getLocalizedIndexByDatabaseRegion( string colName, int[] localizedRegionIndexArray )
 	{
-		int regionId = ( int )DatabaseManager.tableLocalizeDataRegia;
+		int regionId = ( int )DatabaseManager.LocalizeRegion;
 
 		if( ( regionId < localizedRegionIndexArray.Length ) && ( regionId >= 0 ) ) {
 			// DBのカラム数が設定の配列サイズより大きい場合、DB管理ツール上リージョンが設定不可なので、DB配布時に備えIndexがあれば取り出す
@@ -181,7 +181,7 @@ abstract partial class SerializeDataBase : DataBasis
 			}
 		}
 
-		throw new Exception( "[" + colName + "_" + DatabaseManager.tableLocalizeDataRegia + "] is not found in csv for [" + GetType() + "]" );
+		throw new Exception( "[" + colName + "_" + DatabaseManager.LocalizeRegion + "] is not found in csv for [" + GetType() + "]" );
 	}
 #endregion
 

@@ -118,6 +118,6 @@ internal abstract class DataBasis : ICloneable, ISerializable, IDataAfterSetup
     /// <param name="columnDic">列番号登録先</param>
     internal void SetupFromCsv( CsvUtility.GetCsvContainerDataDelegate csvContainer, int line, System.Collections.IDictionary columnDic )
     {
-		CsvUtility.SetupFromCsv( this, csvContainer, line, columnDic, SERIALIZABLE, DatabaseManager.CurrentDataType.ToString());
+		CsvUtility.SetupFromCsv( this, csvContainer, line, columnDic, SERIALIZABLE, DatabaseManager.MasterDBRegion.ToString());
     }
 }

@@ -14,9 +14,9 @@ sealed class MessageApplicationGetApplicationStatus : Message
 	internal static readonly string TEST_RESPONSE = "{\"newest_client_version\":\"" +
 		NetworkDefinition.Version +
 		"\",\"client_update_location\":\"http://www.google.co.jp/\",\"hostname\":\"" +
-		PackageAttributeExtensions.GetHostName(NetworkDefinition.HostKind, DatabaseManager.DbgDetailMode) +
+		PackageAttributeExtensions.GetHostName(NetworkDefinition.HostKind, DatabaseManager.ActiveServer) +
 		"\",\"external_resources_hostname\":\"" +
-		PackageAttributeExtensions.GetHostName(NetworkDefinition.HostKind, DatabaseManager.DbgDetailMode) + "\",}";
+		PackageAttributeExtensions.GetHostName(NetworkDefinition.HostKind, DatabaseManager.ActiveServer) + "\",}";
 
 	// 送信専用データ
 	[Serializable]

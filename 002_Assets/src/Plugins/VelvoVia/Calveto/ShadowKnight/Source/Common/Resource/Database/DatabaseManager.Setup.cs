@@ -114,36 +114,25 @@ internal partial class DatabaseManager
 	}
 
 	/// <summary>ローカライズ列を選ぶ地域 (未設定なら定義の地域)</summary>
-	internal static Region tableLocalizeDataRegia
+	internal static Region LocalizeRegion
 	{
 		get { return _backingField == Region.Invalid ? DatabaseDefinition.ConnectRegion : _backingField; }
 	}
 
 	/// <summary>接続先・表示言語を選ぶ地域 (マスターデータの地域と同じ)</summary>
-	internal static Region DbgDetailMode
-	{
-		get { return tableLocalizeDataRegia; }
-	}
-
 	internal static Region ActiveServer
 	{
-		get { return tableLocalizeDataRegia; }
+		get { return LocalizeRegion; }
 	}
 
 	internal static Region serverRegion
 	{
-		get { return tableLocalizeDataRegia; }
+		get { return LocalizeRegion; }
 	}
 
 	internal static Region DatabaseLanguage
 	{
-		get { return tableLocalizeDataRegia; }
-	}
-
-	/// <summary>マスターデータの地域</summary>
-	internal static Region CurrentDataType
-	{
-		get { return tableLocalizeDataRegia; }
+		get { return LocalizeRegion; }
 	}
 
 	/// <summary>マスターデータの地域</summary>
@@ -155,7 +144,7 @@ internal partial class DatabaseManager
 	/// <summary>マスターデータの地域 (表示用)</summary>
 	internal static Region MasterDBRegion
 	{
-		get { return tableLocalizeDataRegia; }
+		get { return LocalizeRegion; }
 	}
 
 	/// <summary>読み込み・セーブ・セットアップのどれかをしている</summary>
