@@ -78,15 +78,6 @@ internal static partial class DatabaseDefinition
 	/// <summary>(開発用) ローカルのマスターデータを使う</summary>
 	internal static readonly bool USED_LOCAL = false;
 
-	// ---- DatabaseManager -----------------------------------------------------
-
-	/// <summary>テキストはローカルのものを使う (サーバーで更新しない)</summary>
-	internal static readonly bool IsLocalText = DatabaseFlag1;
-	/// <summary>外部リソースの版はローカルのものを使う</summary>
-	internal static readonly bool IsLocalExternalResourceVersion = DatabaseFlag2;
-	/// <summary>マスターデータの更新をしない</summary>
-	internal static readonly bool IsNotUpdateMasterData = DatabaseFlag3;
-
 	// ---- DatabasePopupAttribute --------------------------------------------------------
 
 	/// <summary>ポップアップのデータのコメント文字</summary>

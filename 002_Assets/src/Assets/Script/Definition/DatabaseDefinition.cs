@@ -3,10 +3,13 @@ using System.Diagnostics.CodeAnalysis;
 
 internal static partial class DatabaseDefinition
 {
-	internal static readonly bool DatabaseFlag1 = false;
-	internal static readonly bool DatabaseFlag2 = false;
+	/// <summary>テキストはローカルのものを使う (サーバーで更新しない)</summary>
+	internal static readonly bool IsLocalText = false;
+	/// <summary>外部リソースの版はローカルのものを使う</summary>
+	internal static readonly bool IsLocalExternalResourceVersion = false;
 
-	internal static readonly bool DatabaseFlag3 = false;
+	/// <summary>マスターデータの更新をしない</summary>
+	internal static readonly bool IsNotUpdateMasterData = false;
 	internal static readonly bool DatabaseFlag4 = true;
 
 	internal static readonly bool DatabaseFlag5 = true;
