@@ -100,6 +100,24 @@ public class NetTests
 		}
 	}
 
+	/// <summary>A vote for a decision's option, sent to the server, posts the option's id.</summary>
+	[Fact]
+	public void DecisionVotePostsTheChosenOption()
+	{
+		using (var server = new GameServerProcess())
+		{
+			StartWith(server);
+			Assert.True(EngineLoop.RunUntil(() => GameManager.IsSession && ContentManager.NowContentId != "TitleContent", 60f));
+			EngineLoop.Run(5f);
+			using (var log = new MenuATests.LogCapture())
+			{
+				BattleMissionTests.Send(new MessageDecisionVote(2, null));
+				// 送った本文 (Message#Send の JSON) に選んだ選択肢
+				Assert.Contains("\"option_id\":2", log.Text);
+			}
+		}
+	}
+
 	/// <summary>
 	/// Account take-over: user A issues a take-over password (the profile's change-password button runs GameManager.SetUserPassword);
 	/// a second player (a fresh data folder) taps the title's another-login button, types A's take-over id and

@@ -9,6 +9,15 @@ internal sealed class MessageDecisionVote : MenuMessageBase
 {
 	#region メッセージデータ
 	/// <summary>
+	/// メッセージ送信データ
+	/// </summary>
+	[System.Serializable]
+	internal class MessageSendData : DataBasis
+	{
+		internal int option_id;     // 投票する選択肢
+	}
+
+	/// <summary>
 	/// メッセージ受信データ
 	/// </summary>
 	[System.Serializable]
@@ -71,6 +80,9 @@ internal sealed class MessageDecisionVote : MenuMessageBase
 		if (this.option_id == 0)
 		{
 		}
+		MessageSendData sendData = new MessageSendData();
+		sendData.option_id = this.option_id;
+		SendData = sendData;
 	}
 
 	/// <summary>
