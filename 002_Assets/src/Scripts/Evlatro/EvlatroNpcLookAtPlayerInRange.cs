@@ -144,10 +144,10 @@ class EvlatroNpcLookAtPlayerInRange : EvlatroOptionNpcBace {
 				heartEffect.transform.localPosition = head.transform.position - transform.position;
 				isSetStartTransform = true;
 			}
+		}
 
-			if (isLookEndTween) {
-				transform.localEulerAngles = rotateAngle;
-			}
+		if (isLookEndTween) {
+			transform.localEulerAngles = rotateAngle;
 		}
 		
 		if (content != null && heartEffect != null && heartEffect.isPlaying) {
