@@ -112,7 +112,7 @@ public class NetTests
 			using (var log = new MenuATests.LogCapture())
 			{
 				BattleMissionTests.Send(new MessageDecisionVote(2, null));
-				// 送った本文 (Message#Send の JSON) に選んだ選択肢
+				// the body sent (Message#Send's JSON) carries the chosen option
 				Assert.Contains("\"option_id\":2", log.Text);
 			}
 		}
