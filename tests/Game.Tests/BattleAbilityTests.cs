@@ -220,6 +220,21 @@ public class BattleAbilityTests
 		Assert.Equal("AbilityEffect_3001241", enemy.abilityController.CurrentAbilityEffect.GetType().Name);
 		Assert.True(EngineLoop.RunUntil(() => enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 3f));
 		Assert.True(EngineLoop.RunUntil(() => !enemy.IsEnableBuff(BattleBuffType.RaidBoss_NinbusBarrier), 5f));
+		// The spear avatar's melee (2500210) on the player: it aims until frame 25 of its attack, and strikes there.
+		Ability spear = new GameObject("Ability 2500210").AddComponent<Ability>();
+		spear.abilityID = 2500210;
+		spear.standAlone = true;
+		spear.ATTACK_POWER = 30;
+		spear.CUT = 100;
+		spear.ACCURACY = 500;
+		enemy.abilityController.MakeEffect(spear);
+		int frame = -1;
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			frame = enemy.IsCurrentAnimation(EnemyCommonData.Animation.NormalAttack) ? enemy.GetCurrentAnimationFrame() : -1;
+			return player.attribute.HP < 100;
+		}, 3f), "the spear did not strike");
+		Assert.True(frame >= 25, "struck at frame " + frame);
 		UnityEngine.Object.Destroy(go);
 	}
 

@@ -105,7 +105,7 @@ class AbilityEffect_2500210 : AbilityEffect_ProcessBase
         switch ((State)this.ProcessState)
         {
             case State.Attack:
-                if (enemyCommonData.IsPassedCurrentAnimationFrame(7))
+                if (enemyCommonData.IsPassedCurrentAnimationFrame(25))
                 {
                     // ダメージ処理を呼ぶ
                     EffectOnTarget(new EffectParam(EffectType.PhysicalDamage, EffectTargetType.Target));
