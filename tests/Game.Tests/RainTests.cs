@@ -119,6 +119,17 @@ public class RainTests : IDisposable
 		Assert.True((self.Position - target.Position).magnitude < 0.5f);
 		Assert.True(self.Speed < 0.5f);
 	}
+
+	[Fact]
+	public void AccelerationWanderSeeksAndFacesTheWanderPointFromTheAgent()
+	{
+		var self = new Kinematic { Position = new Vector3(1, 0, 1), MaxAcceleration = 4, MaxSpeed = 3, MaxAngularAcceleration = 30 };
+		self.SetVelocity(new Vector3(2, 0, 0), Vector3.zero);
+		var wander = new RAIN.Motion.Acceleration.SB_Wander(2f, 1f, 0f, new RAIN.Motion.Acceleration.SB_Seek(), new RAIN.Motion.Acceleration.SB_Face(0.1f, 1f));
+		RAIN.Motion.Acceleration.Steering steering = wander.Steer(self);
+		Assert.True((steering.Acceleration - new Vector3(4, 0, 0)).magnitude < 0.01f);
+		Assert.Equal(30f, steering.AngularAcceleration.y, 3);
+	}
 }
 
 /// <summary>The tree's first custom action: move to the flag.</summary>

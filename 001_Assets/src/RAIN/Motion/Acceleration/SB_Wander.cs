@@ -82,12 +82,12 @@ namespace RAIN.Motion.Acceleration
 
             if (this._move != null)
             {
-                steeringUpdate.Acceleration = _move.Steer(kinematic).Acceleration;
+                steeringUpdate.Acceleration = _move.Steer(agent, kinematic).Acceleration;
             }
 
             if (this._look != null)
             {
-                steeringUpdate.AngularAcceleration = this._look.Steer(kinematic).AngularAcceleration;
+                steeringUpdate.AngularAcceleration = this._look.Steer(agent, kinematic).AngularAcceleration;
             }
 
             return steeringUpdate;
