@@ -67,6 +67,26 @@ public class BattleMissionTests
 		UnityEngine.Object.Destroy(enemy.gameObject);
 	}
 
+	// The move toward the attack target runs while the player is out of range and not drawing away, and ends once he draws away.
+	[Fact]
+	public void MoveTowardsAttackTargetEndsWhenThePlayerDrawsAway()
+	{
+		PlayerCharacterOnMission player = StartBattle();
+		EnemyCommonData enemy = MakeEnemy(500);
+		enemy.transform.position = new Vector3(0f, 0f, 10f);
+		MissionController.Instance.objectives = new MissionObjective[] { new GameObject("Objective").AddComponent<MissionObjective>() };
+		MissionController.Instance.missionProgress = 1;
+		EngineLoop.Run(0.2f);
+		player.targetEnemy = enemy;
+		var action = new MoveTowardsAttackTarget { actionContext = new RAIN.Action.ActionContext() };
+		action.actionContext.SetContextItem("This Player", player);
+		action.Start(null, 0.1f);
+		Assert.Equal(RAIN.Action.Action.ActionResult.RUNNING, action.Execute(null, 0.1f));
+		player.Position += new Vector3(0f, 0f, -1f);
+		Assert.Equal(RAIN.Action.Action.ActionResult.FAILURE, action.Execute(null, 0.1f));
+		UnityEngine.Object.Destroy(enemy.gameObject);
+	}
+
 	[Fact]
 	public void EnemyAIPicksThePlayerAndAttacks()
 	{

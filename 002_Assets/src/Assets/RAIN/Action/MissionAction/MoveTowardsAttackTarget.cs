@@ -27,6 +27,7 @@ public class MoveTowardsAttackTarget : RAIN.Action.Action {
 		thisPlayer = actionContext.GetContextItem<PlayerCharacterOnMission>("This Player");
 		if(thisPlayer.targetEnemy != null){
 			targetPos = thisPlayer.targetEnemy.Position;
+			lastDistanceSqr = (targetPos - thisPlayer.Position).sqrMagnitude;
 			moveSpeed = thisPlayer.attribute.GetMoveSpeed();
 			
 			Vector3 disPos = (targetPos - thisPlayer.Position).normalized*moveSpeed*deltaTime;
@@ -78,12 +79,12 @@ public class MoveTowardsAttackTarget : RAIN.Action.Action {
 		//距離が離れていっていたらアクションを終了する
 		if(distSqr > lastDistanceSqr)
 		{
-			return ActionResult.RUNNING;
+			return ActionResult.FAILURE;
 		}
 		
 		lastDistanceSqr = distSqr;
 		
-		return ActionResult.FAILURE;
+		return ActionResult.RUNNING;
 	}
 
 	public override RAIN.Action.Action.ActionResult Stop(RAIN.Core.Agent agent, float deltaTime)
