@@ -190,9 +190,9 @@ class GachaItemDetailDialogController : MonoBehaviour
 		Destroy(currentRecordItem);
 		currentRecordItem = null;
 
-		gameObject.SetActive(false);
 		if (isContinueDialog == false)
 		{
+			gameObject.SetActive(false);
 			if (eventTarget != null)
 			{
 				eventTarget.SendMessage("OnMenuDialogItemTweenEndOutStartAll", this, SendMessageOptions.DontRequireReceiver);
