@@ -45,6 +45,14 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// (Unity refuses a parent that is the transform itself or one below it)
+			for (Transform t = p; t != null; t = t.parentValue)
+			{
+				if (t == this)
+				{
+					return;
+				}
+			}
 			Vector3 worldPosition = this.position;
 			Quaternion worldRotation = this.rotation;
 			Vector3 worldScale = this.lossyScale;
