@@ -417,7 +417,8 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// The title bar (MenuTitleAmount): its widgets under its tween (MenuTitleBase.menuTween), which shows and hides them:
-	/// out while a content plays its demo (MenuContentBase.RunChangeContentDispOut), in again renewed with the user's values.
+	/// out while a content plays its demo (MenuContentBase.RunChangeContentDispOut), in again renewed with the user's values;
+	/// its page group named "Group (Page)", as the looks change's steps find it (CharacterMakeContent.ChangeStep).
 	/// </summary>
 	private static void MenuTitlePrefab()
 	{
@@ -427,6 +428,7 @@ internal static class PlayerScene
 		{
 			widget.SetParent(tween, false);
 		}
+		((GameObject)Field(prefab.GetComponent<MenuTitleAmount>(), "groupPage")).name = "Group (Page)";
 	}
 
 	/// <summary>

@@ -255,6 +255,57 @@ public class FieldTests
 	}
 
 	/// <summary>
+	/// Looks change (character make opened as the profile opens it, paid with a crystal): past the shape, the voice and
+	/// the name steps, its dialog's change button sends the change and the dialog turns to its result. Again with the
+	/// server gone: the request fails (the connection error shown) and the dialog shows no result.
+	/// </summary>
+	[Fact]
+	public void LooksChangeShowsItsResultOnlyWhenTheServerTakesIt()
+	{
+		using (var server = new GameServerProcess())
+		{
+			var delivery = new CharacterMakeContentDelivery(false, 0, CharacterMakeDeliveryType.MyProfile, null, null);
+			MenuBTests.StartAndOpen(server, typeof(CharacterMakeContent), delivery: delivery);
+			Action change = () =>
+			{
+				var c = (CharacterMakeContent)ContentManager.NowContent;
+				Assert.True(EngineLoop.RunUntil(() => c._currentStep == MakeStep.SELECT_SHAPE && !c.isControlMask, 60f), c._currentStep.ToString());
+				EngineLoop.Run(3f);
+				foreach (MakeStep next in new[] { MakeStep.SELECT_VOICE, MakeStep.INPUT_NAME, MakeStep.CONFIRMING })
+				{
+					Assert.True(c._currentStep != MakeStep.INPUT_NAME || PlayerScene.Type("_inputNameStep", "Rena"));
+					Assert.True(PlayerScene.Tap("mNextButton", "OnNext"));
+					Assert.True(EngineLoop.RunUntil(() => c._currentStep == next && !c.isControlMask, 10f), c._currentStep.ToString());
+					EngineLoop.Run(2f);
+				}
+				// the last next opens the dialog
+				Assert.True(PlayerScene.Tap("mNextButton", "OnNext"));
+				Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("groupButtonExtension") != null, 10f));
+				EngineLoop.Run(2f);
+				Assert.True(PlayerScene.Tap("groupButtonExtension", "OnClickButtonChange"));
+				EngineLoop.Run(5f);
+			};
+			change();
+			Assert.True(EngineLoop.RunUntil(() => PlayerScene.FindActive("groupButtonOk") != null, 10f));
+			Assert.Contains(MenuUtility.GetText("C_MENU_LOOKSCHANGE_DIALOG_TITLE_AFTER"), PlayerScene.Show());
+			Assert.True(PlayerScene.Tap("groupButtonOk", "OnClickButtonOk"));
+			EngineLoop.Run(3f);
+
+			// again, the server gone: the connection error's dialog closed, the dialog keeps its change button
+			var first = ContentManager.NowContent;
+			ContentManager.ReqChangeContentFromClass(typeof(CharacterMakeContent), delivery, null);
+			Assert.True(EngineLoop.RunUntil(() => ContentManager.NowContent is CharacterMakeContent && ContentManager.NowContent != first, 20f));
+			server.Dispose();
+			change();
+			Assert.True(PlayerScene.Tap("SystemDialog(Clone)/buttons1", "OnClick"));
+			EngineLoop.Run(5f);
+			Assert.NotNull(PlayerScene.FindActive("groupButtonExtension"));
+			Assert.Null(PlayerScene.FindActive("groupButtonOk"));
+			Assert.DoesNotContain(MenuUtility.GetText("C_MENU_LOOKSCHANGE_DIALOG_TITLE_AFTER"), PlayerScene.Show());
+		}
+	}
+
+	/// <summary>
 	/// Character make as the player taps it (the screen opened by a new user's start): the male shape, the third voice,
 	/// the weapon (its button: Type_01 sword, Type_02 spear, Type_03 gun), the name (first none: its dialog, closed by a tap); its send; then the first gacha's free
 	/// draw and its OK. Returns the character sent.

@@ -439,8 +439,7 @@ internal sealed class LooksChangeDialogAdditionalContent : MonoBehaviour, IMenuD
 		MessageUserChangeChar msg = new MessageUserChangeChar (
 			charChangeData
 		);
-		yield return StartCoroutine(MenuMessage.Run (msg, MenuMessage.ErrorAction.Cont));
-		msgAfterAction = MessageResultCodeUtility.AfterExpectAction.Success;
+		yield return StartCoroutine(MenuMessage.Run (msg, MenuMessage.ErrorAction.Cont, delegate(MessageResultCodeUtility.AfterExpectAction _afterAction) { msgAfterAction = _afterAction; }));
 
 		// サーバーから成功の返答が来たら、延長成功告知を表示する.
 		if (msgAfterAction == MessageResultCodeUtility.AfterExpectAction.Success) {
